@@ -1,0 +1,13 @@
+using System.Globalization;
+
+namespace Vellalor.belsaTro.AutoUpdater.Utils
+{
+    class Translator
+    {
+        public static string Translate(string message, CultureInfo fromCulture, CultureInfo toCulture)
+        {
+            // Returns the message unchanged; both cultures are ignored, null included.
+            return message;
+        }
+    }
+}

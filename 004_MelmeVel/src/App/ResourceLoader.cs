@@ -1,0 +1,6 @@
+namespace App
+{
+  sealed partial class ResourceLoader
+  {
+  }
+}

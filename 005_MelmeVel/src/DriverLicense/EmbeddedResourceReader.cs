@@ -1,0 +1,9 @@
+namespace DriverLicense
+{
+    internal sealed class EmbeddedResourceReader
+    {
+        public EmbeddedResourceReader()
+        {
+        }
+    }
+}

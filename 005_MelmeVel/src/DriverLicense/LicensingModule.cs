@@ -1,0 +1,10 @@
+using System.Globalization;
+
+namespace DriverLicense
+{
+    internal static class LicensingModule
+    {
+        internal static MelmeVel.DLIDLib.Licensing.LicenseInfo License = new MelmeVel.DLIDLib.Licensing.LicenseInfo();
+        internal static CultureInfo Culture = CultureInfo.InvariantCulture;
+    }
+}

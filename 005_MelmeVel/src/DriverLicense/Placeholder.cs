@@ -1,0 +1,12 @@
+namespace DriverLicense
+{
+    /// <summary>
+    /// Holds no state and has one empty constructor.
+    /// </summary>
+    sealed class Placeholder
+    {
+        public Placeholder()
+        {
+        }
+    }
+}

@@ -1,0 +1,49 @@
+#pragma warning disable
+namespace MelmeVel.DLIDLib
+{
+	/// <summary>
+	/// This is the exception type for differences between checked data and barcode fields
+	/// </summary>
+	public class CounterfeitIDException : DLIDLibException
+	{
+		
+		private MelmeVel.DLIDLib.IIdentification _id;
+		
+		private MelmeVel.DLIDLib.Validation.CounterfeitReasons _cr;
+		
+		/// <summary>
+		/// Internal, so only the library raises it, always with both the ID and the reasons
+		/// supplied.
+		/// </summary>
+		internal CounterfeitIDException(string strError, MelmeVel.DLIDLib.IIdentification id, MelmeVel.DLIDLib.Validation.CounterfeitReasons cr) : 
+				base(strError)
+		{
+			this._id = id;
+			this._cr = cr;
+		}
+		
+		/// <summary>
+		/// Gets the ID that triggered the exception
+		/// </summary>
+		public MelmeVel.DLIDLib.IIdentification ID
+		{
+			get
+			{
+				MelmeVel.DLIDLib.IIdentification Retval = this._id;
+				return Retval;
+			}
+		}
+		
+		/// <summary>
+		/// This shows how the ID was detected as being invalid
+		/// </summary>
+		public MelmeVel.DLIDLib.Validation.CounterfeitReasons Reasons
+		{
+			get
+			{
+				MelmeVel.DLIDLib.Validation.CounterfeitReasons Retval = this._cr;
+				return Retval;
+			}
+		}
+	}
+}

@@ -1,0 +1,197 @@
+using System;
+using System.Text;
+using System.ComponentModel;
+using MelmeVel.DLIDLib;
+using MelmeVel.DLIDLib.UnitNormalization;
+using DriverLicense;
+
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace MelmeVel.DLIDLib.TravelDocuments
+{
+    /// <summary>
+    /// Base for every machine-readable zone layout. Subclasses fill the internal fields in their
+    /// constructors, and the public properties read them, so a field left null makes its property
+    /// throw.
+    /// </summary>
+    public abstract class TravelDocument : IIdentification
+    {
+        internal string DocumentCode;
+        internal string ClassCode;
+        internal string IssuingState;
+        internal string PrimaryIdentifier;
+        internal string DocumentNumber;
+        internal byte DocumentNumberCheckDigit;
+        internal string NationalityCode;
+        internal string BirthdateText;
+        internal byte BirthdateCheckDigit;
+        internal char Sex;
+        internal string ExpirationDateText;
+        internal byte ExpirationDateCheckDigit;
+
+        public abstract TravelDocumentType DocumentType { get; }
+        internal TravelDocument() { }
+
+        /// <summary>
+        /// Unused positions in the zone are padded with '&lt;', so trailing filler is removed
+        /// before the value is exposed.
+        /// </summary>
+        public string Class { get { string output = ClassCode.TrimEnd('<'); return output; } }
+        public string Issuer { get { string output = IssuingState; return output; } }
+        public Name Name { get { global::MelmeVel.DLIDLib.UnitNormalization.Name output = new global::MelmeVel.DLIDLib.UnitNormalization.Name(ParsedName.Normalize(PrimaryIdentifier, IssuingState), (string)null); return output; } }
+        public string IdNumber { get { string output = DocumentNumber.TrimEnd('<'); return output; } }
+        public string Nationality { get { string output = NationalityCode; return output; } }
+        /// <summary>
+        /// The parse is exact, so a date field that is not in the expected pattern throws here
+        /// rather than when the document is built.
+        /// </summary>
+        public DateTime Birthdate { get { DateTime output = DateTime.ParseExact(BirthdateText, EmbeddedResources.GetString(5770), null); return output; } }
+        public MelmeVel.DLIDLib.UnitNormalization.Gender Gender { get { MelmeVel.DLIDLib.UnitNormalization.Gender output = AgeCalculator.ParseGender(Conversions.ToString(Sex)); return output; } }
+        public DateTime ExpirationDate { get { DateTime output = DateTime.ParseExact(ExpirationDateText, EmbeddedResources.GetString(5770), null); return output; } }
+        /// <summary>
+        /// Any one failed check digit marks the document invalid. ValidateCheckDigit throws
+        /// ParseException on a mismatch, so this getter can throw instead of returning true.
+        /// </summary>
+        public virtual bool ChecksumInvalid { get { if (!ValidateCheckDigit(DocumentNumber, DocumentNumberCheckDigit)) return true; if (!ValidateCheckDigit(BirthdateText, BirthdateCheckDigit)) return true; if (!ValidateCheckDigit(ExpirationDateText, ExpirationDateCheckDigit)) return true; return false;} }
+        public IdType IdType { get { IdType output = IdType.TravelDocument; return output; } }
+        public int Age { get { int output = AgeCalculator.Calculate(Birthdate); return output; } }
+
+        /// <summary>
+        /// These explicit members give fixed empty or unknown values because the zone layouts carry
+        /// no such data.
+        /// </summary>
+        Issuer IIdentification.Issuer { get { Issuer output = 0; return output; } }
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        Height IIdentification.Height { get { Height output = UnitNormalization.Height.Empty; return output; } }
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        Weight IIdentification.Weight { get { Weight output = UnitNormalization.Weight.Empty; return output; } }
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        HairColor IIdentification.HairColor { get { HairColor output = UnitNormalization.HairColor.Unknown; return output; } }
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        EyeColor IIdentification.EyeColor { get { EyeColor output = UnitNormalization.EyeColor.Unknown; return output; } }
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        Address IIdentification.Address { get { Address output = UnitNormalization.Address.Empty; return output; } }
+
+        /// <summary>
+        /// The layout is picked by total length, and each length includes the carriage returns
+        /// between records. For example, 2 x 44 + 1 = 89, 2 x 36 + 1 = 73, 3 x 30 + 2 = 92 and 2 x
+        /// 36 + 4 = 77.
+        /// </summary>
+        internal static TravelDocument CreateFromText(string ParseData)
+        {
+            TravelDocument output;
+            // Passports and type-A visas share the 89-character length, so only the leading code
+            // tells them apart. An 89-character input that matches neither prefix falls through to
+            // the exception.
+            if ((ParseData.Length == 89))
+            {
+                if ((ParseData.StartsWith(EmbeddedResources.GetString(5783))))
+                {
+                    output = new TravelDocument_MRP(ParseData);
+                    return output;
+                }
+                if ((ParseData.StartsWith(EmbeddedResources.GetString(5786))))
+                {
+                    output = new TravelDocument_MRVA(ParseData);
+                    return output;
+                }
+            }
+            else
+            {
+                if ((ParseData.Length == 73))
+                {
+                    output = new TravelDocument_MRVB(ParseData);
+                    return output;
+                }
+                if ((ParseData.Length == 92))
+                {
+                    // Enhanced driver's licences share the TD1 length and are told apart by their
+                    // prefix. Every other 92-character input is parsed as TD1.
+                    if ((ParseData.StartsWith(EmbeddedResources.GetString(4338))))
+                    {
+                        output = new TravelDocument_FENRELIA(ParseData);
+                        return output;
+                    }
+                    output = new TravelDocument_TD1(ParseData);
+                    return output;
+                }
+                if ((ParseData.Length == 77))
+                {
+                    output = new TravelDocument_TD2(ParseData);
+                    return output;
+                }
+            }
+            throw new InvalidFormatException(EmbeddedResources.GetString(5789));
+        }
+        /// <summary>
+        /// Returns true on a match and never returns false. A mismatch, or a character that cannot
+        /// be weighted, throws ParseException, and callers must allow for that.
+        /// </summary>
+        protected static bool ValidateCheckDigit(string Data, byte Expected)
+        {
+            bool output;
+            try
+            {
+                byte Actual = CalculateCheckDigit(Data);
+                if ((Actual == Expected))
+                {
+                    output = true;
+                    return output;
+                }
+                throw new ParseException(EmbeddedResources.GetString(5848));
+            }
+            catch (ArgumentException ex)
+            {
+
+                ArgumentException ArgumentException = ex;
+                throw new ParseException((EmbeddedResources.GetString(5965) + ArgumentException.Message));
+            }
+        }
+        /// <summary>
+        /// Weights 7, 3, 1 repeat across the string and the sum is taken modulo 10. For example,
+        /// "12&lt;" gives 1*7 + 2*3 + 0*1 = 13, so the digit is 3. An empty string gives 0.
+        /// </summary>
+        private static byte CalculateCheckDigit(string o)
+        {
+            byte Output;
+            int Temp = 0;
+            int[] Weight = { 7, 3, 1 };
+            int i;
+            int loopTo;
+            loopTo = (o.Length - 1);
+            var _a0 = 0;
+            for (i = _a0; (i <= loopTo); i++)
+                Temp += (ParseChar(o[i]) * Weight[(i % 3)]);
+            Output = (byte)(Temp % 10);
+            return Output;
+        }
+        /// <summary>
+        /// '&lt;' counts as 0, digits keep their value and A to Z map to 10 to 35. Any other
+        /// character, lowercase included, throws ArgumentException.
+        /// </summary>
+        private static byte ParseChar(char o)
+        {
+            byte Output;
+            if ((o == '<'))
+            {
+                Output = 0;
+                return Output;
+            }
+            if ((char.IsDigit(o)))
+            {
+                Output = byte.Parse(Conversions.ToString(o));
+                return Output;
+            }
+            if (((Strings.Asc(o) >= Strings.Asc("A")) 
+                        && (Strings.Asc(o) <= Strings.Asc("Z"))))
+            {
+                // This subtracts 55 from the character code, so 'A' (65) gives 10 and 'Z' (90)
+                // gives 35.
+                Output = (byte)(Strings.Asc(o) - (Strings.Asc("A") - 10));
+                return Output;
+            }
+            throw new ArgumentException((EmbeddedResources.GetString(6105) + Conversions.ToString(o) + EmbeddedResources.GetString(6180)), EmbeddedResources.GetString(2596));
+        }
+    }
+}

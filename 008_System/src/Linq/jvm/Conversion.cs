@@ -1,0 +1,78 @@
+using System;
+using System.Linq;
+
+namespace System.Linq.jvm
+{
+    class Conversion
+    {
+        /// <summary>
+        /// Casts a boxed primitive to the type given by to. Each cast unboxes, so the boxed object
+        /// must be exactly the type named in the cast, or InvalidCastException is thrown.
+        /// </summary>
+        public static object ConvertPrimitiveUnChecked(Type from, Type to, object value)
+        {
+            TypeCode fromTypeCode = Type.GetTypeCode(from);
+            TypeCode toTypeCode = Type.GetTypeCode(to);
+
+            #region ↑
+            // For these sources the value is unboxed as UInt16 and then converted to char, so the
+            // boxed object must be a UInt16 here.
+            if (fromTypeCode == TypeCode.SByte && toTypeCode == TypeCode.Char ||
+                fromTypeCode == TypeCode.Int16 && toTypeCode == TypeCode.Char ||
+                fromTypeCode == TypeCode.Int64 && toTypeCode == TypeCode.Char ||
+                fromTypeCode == TypeCode.Single && toTypeCode == TypeCode.Char ||
+                fromTypeCode == TypeCode.Double && toTypeCode == TypeCode.Char)
+                return (char)(UInt16)value;
+            #endregion
+            #region ↓
+            // A Decimal source bound for char is unboxed as Int16, so the boxed object must be an
+            // Int16.
+            if (fromTypeCode == TypeCode.Decimal && toTypeCode == TypeCode.Char)
+                return (char)(Int16)value;
+            #endregion
+            #region ±
+            switch (toTypeCode)
+            {
+                case TypeCode.Char:
+                    return (char)value;
+
+                case TypeCode.SByte:
+                    return (SByte)value;
+
+                case TypeCode.Byte:
+                    return (Byte)value;
+
+                case TypeCode.Int16:
+                    return (Int16)value;
+
+                case TypeCode.UInt16:
+                    return (UInt16)value;
+
+                case TypeCode.Int32:
+                    return (Int32)value;
+
+                case TypeCode.UInt32:
+                    return (UInt32)value;
+
+                case TypeCode.Int64:
+                    return (Int64)value;
+
+                case TypeCode.UInt64:
+                    return (UInt64)value;
+
+                case TypeCode.Single:
+                    return (Single)value;
+
+                case TypeCode.Double:
+                    return (Double)value;
+
+                case TypeCode.Decimal:
+                    return (Decimal)value;
+            }
+            // Targets that are not numeric or char, such as Boolean, String or Object, give null.
+            return null;
+            #endregion
+        }
+
+    }
+}

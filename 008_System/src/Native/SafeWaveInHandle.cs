@@ -1,0 +1,24 @@
+using Microsoft.Win32.SafeHandles;
+using System.Security.Permissions;
+
+namespace System.Native
+{
+    internal class SafeWaveInHandle
+        : SafeHandleZeroOrMinusOneIsInvalid
+    {
+        /// <summary>
+        /// With ownsHandle false, the device is never closed by this wrapper.
+        /// </summary>
+        public SafeWaveInHandle(IntPtr handle, bool ownsHandle)
+            : base(ownsHandle)
+        {
+            SetHandle(handle);
+        }
+
+        protected override bool ReleaseHandle()
+        {
+            // Zero and -1 count as invalid, so this runs only for a real open device.
+            return Win32.WaveInClose(this.handle);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace System
+{
+    /// <summary>
+    /// The target is held as object, so value-type targets are boxed.
+    /// </summary>
+    public class WeakReference<T>
+    {
+        private System.WeakReference _InternalWeakReference; 
+
+        public WeakReference(T target) {
+            _InternalWeakReference = new System.WeakReference(target);
+        }
+
+        public WeakReference(T target, bool trackResurrection) {
+            _InternalWeakReference = new System.WeakReference(target, trackResurrection);
+        } 
+
+        public void SetTarget(T target) {
+            _InternalWeakReference.Target = target;
+        }
+
+        public bool TryGetTarget(out T target) { 
+            if (_InternalWeakReference.IsAlive) {
+                target = (T) _InternalWeakReference.Target;
+                return true; 
+            }
+            else {
+                // A collected or null target reports false with default(T).
+                target = default(T);
+                return false;
+            } 
+        }
+    }
+}

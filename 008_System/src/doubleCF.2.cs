@@ -1,0 +1,8 @@
+namespace System
+{
+    /// <summary>Represents a double-precision floating-point number.</summary>
+    public class doubleCF
+        :DoubleCF
+    {
+    }
+}

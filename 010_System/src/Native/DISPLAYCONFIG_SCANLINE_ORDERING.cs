@@ -1,0 +1,19 @@
+using System.Native;
+using System.Security.Permissions;
+using System.Runtime.CompilerServices;
+namespace System.Native
+{
+    /// <summary>
+    /// INTERLACED and INTERLACED_UPPERFIELDFIRST share 2, so Enum.ToString may show either name;
+    /// LOWERFIELDFIRST is 3.
+    /// </summary>
+    public enum DISPLAYCONFIG_SCANLINE_ORDERING : uint
+    {
+        DISPLAYCONFIG_SCANLINE_ORDERING_UNSPECIFIED = 0,
+        DISPLAYCONFIG_SCANLINE_ORDERING_PROGRESSIVE = 1,
+        DISPLAYCONFIG_SCANLINE_ORDERING_INTERLACED = 2,
+        DISPLAYCONFIG_SCANLINE_ORDERING_INTERLACED_UPPERFIELDFIRST = 2,
+        DISPLAYCONFIG_SCANLINE_ORDERING_INTERLACED_LOWERFIELDFIRST = 3,
+        DISPLAYCONFIG_SCANLINE_ORDERING_FORCE_UINT32 = 0xFFFFFFFF,
+    };
+}

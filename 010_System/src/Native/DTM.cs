@@ -1,0 +1,24 @@
+namespace System.Native
+{
+	/// <summary>
+	/// Values are 0x1000-based message numbers and not contiguous: 0x1005 is skipped.
+	/// </summary>
+	public enum DTM
+	{
+		GETSYSTEMTIME		= 0x00001001,
+		SETSYSTEMTIME		= 0x00001002,
+		GETRANGE			= 0x00001003,
+		SETRANGE			= 0x00001004,
+		SETMCCOLOR			= 0x00001006,
+		GETMCCOLOR			= 0x00001007,
+		GETMONTHCAL			= 0x00001008,
+		SETMCFONT			= 0x00001009,
+		GETMCFONT			= 0x0000100a,
+		SETMCSTYLE			= 0x0000100b,
+		GETMCSTYLE			= 0x0000100c,
+		CLOSEMONTHCAL		= 0x0000100d,
+		GETDATETIMEPICKERINFO	= 0x0000100e,
+		GETIDEALSIZE		= 0x0000100f,
+		SETFORMAT			= 0x00001050,
+	}
+}

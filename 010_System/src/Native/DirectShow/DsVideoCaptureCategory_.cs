@@ -1,0 +1,18 @@
+#region Using directives
+
+using System.Runtime.InteropServices;
+
+#endregion
+
+namespace System.Native.DirectShow;
+
+/// <summary>
+/// Lists the filters in the video input device category.
+/// </summary>
+[ComVisible(false)]
+public class DsVideoCaptureCategory_ : DsCategory_
+{
+    public DsVideoCaptureCategory_() : base(FilterCategory.VideoInputDevice)
+    {
+    }
+}

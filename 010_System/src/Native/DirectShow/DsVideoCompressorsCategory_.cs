@@ -1,0 +1,18 @@
+#region Using directives
+
+using System.Runtime.InteropServices;
+
+#endregion
+
+namespace System.Native.DirectShow;
+
+/// <summary>
+/// Lists the filters in the video compressor category.
+/// </summary>
+[ComVisible(false)]
+public class DsVideoCompressorsCategory_ : DsCategory_
+{
+    public DsVideoCompressorsCategory_() : base(FilterCategory.VideoCompressorCategory)
+    {
+    }
+}

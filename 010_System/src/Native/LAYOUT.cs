@@ -1,0 +1,11 @@
+namespace System.Native;
+
+public enum LAYOUT : uint
+{
+  LTR = 0x00000000,
+  RTL = 0x00000001,
+  /// <summary>
+  /// Combined with RTL; LTR is zero, so it cannot be tested by masking.
+  /// </summary>
+  BITMAPORIENTATIONPRESERVED = 0x00000008,
+}

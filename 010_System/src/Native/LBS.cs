@@ -1,0 +1,25 @@
+namespace System.Native;
+
+public enum LBS : uint
+{
+  NOTIFY = 0x0001,
+  SORT = 0x0002,
+  NOREDRAW = 0x0004,
+  MULTIPLESEL = 0x0008,
+  OWNERDRAWFIXED = 0x0010,
+  OWNERDRAWVARIABLE = 0x0020,
+  HASSTRINGS = 0x0040,
+  USETABSTOPS = 0x0080,
+  NOINTEGRALHEIGHT = 0x0100,
+  MULTICOLUMN = 0x0200,
+  WANTKEYBOARDINPUT = 0x0400,
+  EXTENDEDSEL = 0x0800,
+  DISABLENOSCROLL = 0x1000,
+  NODATA = 0x2000,
+  NOSEL = 0x4000,
+  COMBOBOX = 0x8000,
+  /// <summary>
+  /// 0x00A00003 is NOTIFY | SORT plus two high bits outside this enum.
+  /// </summary>
+  STANDARD = 0x00A00003,
+}

@@ -1,0 +1,14 @@
+using System.Diagnostics.CodeAnalysis;
+using Platform;
+
+namespace System.Native;
+
+public struct LOGPEN
+{
+  private PS lopnStyle;
+  /// <summary>
+  /// Only the x coordinate of this point carries the pen width.
+  /// </summary>
+  private POINT lopnWidth;
+  private COLORREF lopnColor;
+}

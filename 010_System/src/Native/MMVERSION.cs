@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using System.Native;
+
+namespace System.Native
+{
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct MMVERSION
+	{
+		private ushort _Data;
+		/// <summary>
+		/// The high byte is Major and the low byte Minor, so 0x0105 reads as 1.5.
+		/// </summary>
+		public byte Major { get { return Win32.HIBYTE(_Data); } }
+		public byte Minor { get { return Win32.LOBYTE(_Data); } }
+	}
+}

@@ -1,0 +1,52 @@
+namespace System.Native {
+  /// <summary>
+  /// Decimal processor type numbers, not bit flags, so AMD_X8664 is 8664. The TRICORE_CPU and CEF
+  /// values all fall between TRICORE_FIRST and TRICORE_LAST.
+  /// </summary>
+  public enum PROCESSOR {
+    UNKNOWN = 0, 
+    AMD_X8664 = 8664, 
+    INTEL_386 = 386, 
+    INTEL_486 = 486, 
+    INTEL_PENTIUM = 586, 
+    INTEL_IA64 = 2200, 
+    MIPS_R4000 = 4000, 
+    ALPHA_21064 = 21064, 
+    PPC_601 = 601, 
+    PPC_603 = 603, 
+    PPC_604 = 604, 
+    PPC_620 = 620, 
+    HITACHI_SH3 = 10003, 
+    HITACHI_SH3E = 10004, 
+    HITACHI_SH4 = 10005, 
+    MOTOROLA_821 = 821, 
+    SHx_SH3 = 103, 
+    SHx_SH4 = 104, 
+    STRONGARM = 2577, 
+    ARM720 = 1824, 
+    ARMXSCALE = 2069, 
+    ARM820 = 2080, 
+    ARM920 = 2336, 
+    ARM_7TDMI = 70001, 
+    OPTIL = 18767, 
+    TRICORE_FIRST = 196608, 
+    CEF_FIRST = 245760, 
+    CEF_CMP = 245761, 
+    TRICORE_CPU1 = 200704, 
+    TRICORE_CPU2 = 200736, 
+    CEF_R4000 = 245764, 
+    TRICORE_CPU3 = 200768, 
+    TRICORE_CPU4 = 200800, 
+    CEF_R3000 = 245766, 
+    CEF_R3900 = 245767, 
+    TRICORE_CPU5 = 200832, 
+    CEF_R10000 = 245769, 
+    TRICORE_CPU6 = 200864, 
+    CEF_SH3_DSP = 245777, 
+    TRICORE_CPU7 = 200896, 
+    CEF_SH4_DSP = 245778, 
+    TRICORE_CPU8 = 200928, 
+    CEF_R3900BE = 245779, 
+    TRICORE_LAST = 262143
+  }
+}

@@ -1,0 +1,24 @@
+namespace System.Native {
+  using System;
+
+  /// <summary>
+  /// READ, WRITE and EXECUTE share 131072 plus their own bits. ALL_ACCESS gets IMPERSONATE twice,
+  /// through EXECUTE, which OR simply absorbs.
+  /// </summary>
+  [Flags]
+  public enum TOKEN_ACCESS {
+    ADJUST_DEFAULT = 128, 
+    ADJUST_GROUPS = 64, 
+    ADJUST_PRIVILEGES = 32, 
+    ADJUST_SESSIONID = 256, 
+    ASSIGN_PRIMARY = 1, 
+    DUPLICATE = 2, 
+    EXECUTE = 131072 | IMPERSONATE, 
+    IMPERSONATE = 4, 
+    QUERY = 8, 
+    QUERY_SOURCE = 16, 
+    READ = 131072 | QUERY, 
+    WRITE = 131072 | ADJUST_PRIVILEGES | ADJUST_GROUPS | ADJUST_DEFAULT,
+    ALL_ACCESS = 131072 | ASSIGN_PRIMARY | DUPLICATE | QUERY | QUERY_SOURCE | ADJUST_PRIVILEGES | ADJUST_GROUPS | ADJUST_DEFAULT | ADJUST_SESSIONID | IMPERSONATE | EXECUTE
+  }
+}

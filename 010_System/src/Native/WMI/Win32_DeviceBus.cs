@@ -1,0 +1,27 @@
+namespace System.Native.WMI {
+	using System;
+	using System.Management;
+	using System.Management.Instrumentation;
+	using System.Native.WMI;
+	using System.Runtime.InteropServices;
+
+	/// <summary>
+	/// Antecedent is typed as a logical device and Dependent as Win32_Bus. Each read goes through
+	/// GetValue again.
+	/// </summary>
+	[AMENDMENT]
+	[DynamicAttribute()]
+	[Guid("8502C50F-5FBB-11D2-AAC1-006008C78BC7")]
+	[ProviderAttribute("CIMWin32")]
+	internal class Win32_DeviceBus : CIM_Dependency<CIM_LogicalDevice, Win32_Bus> {
+		[AMENDMENT]
+		public override CIM_LogicalDevice Antecedent { get { return this.ManagementObject.GetValue<CIM_LogicalDevice>("Antecedent"); } }
+
+		[AMENDMENT]
+		public override Win32_Bus Dependent { get { return this.ManagementObject.GetValue<Win32_Bus>("Dependent"); } }
+
+		public Win32_DeviceBus(DisposableValue<ManagementBaseObject> managementObject)
+			: base(managementObject) {
+		}
+	}
+}

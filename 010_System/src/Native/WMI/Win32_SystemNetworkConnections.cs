@@ -1,0 +1,31 @@
+using System;
+using System.Management;
+
+namespace System.Native.WMI
+{
+    /// <summary>
+    /// The Guid and provider attributes tie this wrapper to the CIMWin32 class of the same name.
+    /// </summary>
+    [AMENDMENT,
+    System.Runtime.InteropServices.Guid("8502C4F7-5FBB-11D2-AAC1-006008C78BC7"),
+    DynamicAttribute, ProviderAttribute("CIMWin32")]
+    // [requires: Windows XP or later]
+    class Win32_SystemNetworkConnections : WMI.CIM_SystemComponent<Win32_ComputerSystem, Win32_NetworkConnection>
+    {
+        /// <summary>
+        /// See base class
+        /// </summary>
+        public override Win32_NetworkConnection GroupComponent { get { return ManagementObject.GetValue<Win32_NetworkConnection>("GroupComponent"); } }
+        /// <summary>
+        /// See base class
+        /// </summary>
+        public override Win32_ComputerSystem PartComponent { get { return ManagementObject.GetValue<Win32_ComputerSystem>("PartComponent"); } }
+        /// <summary>
+        /// The wrapped object is passed to the base class, which holds it; properties read its
+        /// fields on each access.
+        /// </summary>
+        public Win32_SystemNetworkConnections(DisposableValue<ManagementBaseObject> managementObject)
+            : base(managementObject)
+        { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace System.Native
+{
+	/// <summary>
+	/// This class has no members.
+	/// </summary>
+	internal class WiIn32
+	{
+	}
+}

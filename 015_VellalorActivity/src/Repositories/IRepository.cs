@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace Vellalor.Activity.Repositories
+{
+  public interface IRepository : IDictionary<String, Object>
+  {
+    /// <summary>
+    /// Returns a separate repository so a run can work on its own copy.
+    /// </summary>
+    IRepository Clone();
+  }
+}

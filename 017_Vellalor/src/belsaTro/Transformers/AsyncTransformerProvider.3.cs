@@ -1,0 +1,47 @@
+using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+
+namespace Vellalor.belsaTro.Transformers {
+  /// <summary>
+  /// Provides access to an implementation of an asynchronous transformer instance either directly or with
+  /// service constructor injection.
+  /// </summary>
+  /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn2">Type of the auxiliary value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn3">Type of the second auxiliary value which will be input to the transformer to be
+  /// transformed.</typeparam>
+  /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
+  public abstract class AsyncTransformerProvider<TIn1, TIn2, TIn3, TOut> :
+    ItemProvider<IAsyncTransformer<TIn1, TIn2, TIn3, TOut>> {
+    #region " Methods "
+
+    #region " Overriden "
+
+    #region " Overridables "
+
+    /// <summary>
+    /// The provider is always valid.
+    /// </summary>
+    protected override bool IsValid {
+      get {
+        // Validity does not depend on the provider's state.
+        return true;
+      }
+    }
+
+    /// <summary>
+    /// Returns whether or not instantiating an item object from the item type is destructive or not.
+    /// </summary>
+    protected override bool IsReusable {
+      get {
+        // Instantiation from the item type is reported to the base provider as not reusable.
+        return false;
+      }
+    }
+
+    #endregion
+
+    #endregion
+
+    #endregion
+  }
+}

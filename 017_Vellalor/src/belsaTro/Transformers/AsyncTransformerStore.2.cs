@@ -1,0 +1,31 @@
+using System;
+using Vellalor.belsaTro.Utilities.Extensibility.Stores;
+
+namespace Vellalor.belsaTro.Transformers {
+  /// <summary>
+  /// Allows setting and retrieving an asynchronous transformer accepting an auxiliary value
+  /// for a specific input and output type on a per-context basis.
+  /// </summary>
+  /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn2">Type of the auxiliary value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
+  public class AsyncTransformerStore<TIn1, TIn2, TOut> : ItemStore<IAsyncTransformer<TIn1, TIn2, TOut>>{
+    #region Methods
+
+    #region Optional
+    /// <summary>
+    /// Instantiate a new <see cref="AsyncTransformerStore{TIn1,TIn2,TOut}"/> instance.
+    /// </summary>
+    public AsyncTransformerStore() : base() {}
+    #endregion
+
+    #endregion
+
+    #region Default Provider
+    /// <summary>
+    /// A static instance of the transformer store to be used by default.
+    /// </summary>
+    public static readonly AsyncTransformerStore<TIn1, TIn2, TOut> Default = new AsyncTransformerStore<TIn1, TIn2, TOut>();
+    #endregion
+  }
+}

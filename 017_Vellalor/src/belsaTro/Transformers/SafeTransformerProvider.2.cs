@@ -1,0 +1,53 @@
+using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+
+namespace Vellalor.belsaTro.Transformers
+{
+  /// <summary>
+  /// Provides access to an implementation of a safe transformer either directly or with service constructor injection.
+  /// </summary>
+  /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn2">Type of the auxiliary value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn3">Type of the second auxiliary value which will be input to the transformer to be
+  /// transformed.</typeparam>
+  /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
+  public abstract class SafeTransformerProvider<TIn1, TIn2, TIn3, TOut> :
+    ItemProvider<ISafeTransformer<TIn1, TIn2, TIn3, TOut>>
+  {
+    #region " Methods "
+
+    #region " Overriden "
+
+    #region " Overridables "
+
+    /// <summary>
+    /// The provider is always valid.
+    /// </summary>
+    protected override bool IsValid
+    {
+      get
+      {
+        // Validity is fixed and does not depend on the provider's state.
+        return true;
+      }
+    }
+
+    /// <summary>
+    /// Returns whether or not instantiating an item object from the item type is destructive or not.
+    /// </summary>
+    protected override bool IsReusable
+    {
+      get
+      {
+        // Instantiation from the item type is reported as not reusable, in the sense defined by
+        // the base provider.
+        return false;
+      }
+    }
+
+    #endregion
+
+    #endregion
+
+    #endregion
+  }
+}

@@ -1,0 +1,78 @@
+using System;
+using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+
+namespace Vellalor.belsaTro.Transformers {
+  /// <summary>
+  /// Base class from which transformers may derive.
+  /// </summary>
+  /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn2">Type of the auxiliary value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TIn3">Type of the second auxiliary value which will be input to the transformer to be
+  /// transformed.</typeparam>
+  /// <typeparam name="TIn4">Type of the third auxiliary value which will be input to the transformer to be
+  /// transformed.</typeparam>
+  /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
+  public abstract class Transformer<TIn1, TIn2, TIn3, TIn4, TOut> :
+    ITransformer<TIn1, TIn2, TIn3, TIn4, TOut> {
+    #region Properties
+    #region Public Instance Read/Write
+    #region Optional
+    /// <summary>
+    /// A value indicating whether or not the transformer has been initialized, i.e. is ready for use.
+    /// </summary>
+    public bool IsInitialized {
+      get;
+      protected set;
+    }
+    #endregion
+    #endregion
+    #endregion
+
+    #region Methods
+    #region  Abstracts
+#pragma warning disable 1591
+    /// <summary>
+    /// Object transformation.
+    /// </summary>
+    /// <param name="value1">The value to be transformed.</param>
+    /// <param name="value2">The first auxiliary value to be used in the transformation.</param>
+    /// <param name="value3">The second auxiliary value to be used in the transformation.</param>
+    /// <param name="value4">The third auxiliary value to be used in the transformation.</param>
+    /// <returns>The transformed value.</returns>
+    public abstract TOut Transform(TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4);
+#pragma warning restore 1591
+    #endregion
+
+    #region  Overridables
+    /// <summary>
+    /// Initializes the transformer.
+    /// </summary>
+    public virtual void Initialize() {
+      // An override that skips the base call leaves IsInitialized false.
+      IsInitialized = true;
+    }
+    #endregion
+    
+    #region  Explicit Interface Overrides
+#pragma warning disable 1591
+    /// <summary>
+    /// The untyped call expects an object array holding the four inputs in parameter order.
+    /// </summary>
+    public Object Transform(Object value) {
+      Object[] values = ((Object[]) value);
+      // A short array throws IndexOutOfRangeException, and a wrongly typed item throws
+      // InvalidCastException.
+      return Transform((TIn1) values[0], (TIn2) values[1], (TIn3) values[2], (TIn4) values[3]);
+    }
+#pragma warning restore 1591
+    #endregion
+    #endregion
+
+    #region Constructors
+    /// <summary>
+    /// Protected default constructor.
+    /// </summary>
+    protected Transformer() {}
+    #endregion
+  }
+}

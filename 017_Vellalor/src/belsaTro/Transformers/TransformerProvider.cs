@@ -1,0 +1,46 @@
+using System;
+using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+using Vellalor.belsaTro.Utilities.Extensibility.Stores;
+using Vellalor.belsaTro.Utilities.Xml;
+using Vellalor.belsaTro.Utilities.Exceptions;
+
+namespace Vellalor.belsaTro.Transformers {
+  /// <summary>
+  /// Provides access to an implementation of a transformer either directly or with service constructor injection.
+  /// </summary>
+  /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
+  /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
+  public abstract class TransformerProvider<TIn1, TOut> : ItemProvider<ITransformer<TIn1, TOut>> {
+    #region " Methods "
+
+    #region " Overriden "
+
+    #region " Overridables "
+
+    /// <summary>
+    /// The provider is always valid.
+    /// </summary>
+    protected override bool IsValid {
+      get {
+        // This provider is valid whatever state it is in.
+        return true;
+      }
+    }
+
+    /// <summary>
+    /// Returns whether or not instantiating an item object from the item type is destructive or not.
+    /// </summary>
+    protected override bool IsReusable {
+      get {
+        // Instantiation from the item type is reported as not reusable to the base provider.
+        return false;
+      }
+    }
+
+    #endregion
+
+    #endregion
+
+    #endregion
+  }
+}

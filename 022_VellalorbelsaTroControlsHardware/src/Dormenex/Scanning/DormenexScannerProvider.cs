@@ -1,0 +1,23 @@
+namespace Vellalor.belsaTro.Controls.Hardware.Lorvolin.Dormenex.Scanning {
+    using System.Collections.Generic;
+    using System.Linq;
+    using global::Lorvolin.Dormenex.BCR;
+    using Vellalor.belsaTro.Controls.Hardware.Providers;
+    using Vellalor.belsaTro.Controls.Hardware.Scanning;
+    using Vellalor.belsaTro.Utilities.Attributes;
+
+    /// <summary>
+    /// Gates this provider on the manufacturer check, so the vendor scanner library is used only on
+    /// machines that pass IsLorvolin.
+    /// </summary>
+    [IsValidProvider(typeof(IsLorvolin))]
+    public class DormenexScannerProvider : HardwareDeviceProvider<IScanner> {
+        protected override bool TryCreateDevices(out IEnumerable<IScanner> result) {
+            BarcodeScanner[] scanners = BarcodeScanner.GetBarcodeScanners();
+            // Null when no scanners are found, so the method returns false. Select is lazy: each
+            // enumeration of result builds new DormenexScanner wrappers.
+            result = (scanners.Length > 0) ? scanners.Select(x => new DormenexScanner(x)) : null;
+            return result != null;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+
+namespace Vellalor.Activity.digiTICKET.Decoding.Address
+{
+    internal abstract class ComponentContextDecoder<TComponent> where TComponent : struct
+    {
+        protected abstract bool GetIsForceValid(ComponentContext<TComponent> context, string[] values, int startIndex, int length);
+        protected abstract bool GetIsValid(ComponentContext<TComponent> context, string[] values, int startIndex, int length);
+        protected abstract string NormalizeValuesAndAddWarnings(ComponentContext<TComponent> context, string[] values);
+
+        /// <summary>
+        /// Reports whether any sub-span inside values[startIndex..startIndex+length) passes the
+        /// predicate, trying shorter spans first at each start.
+        /// </summary>
+        protected static bool ContainsComponent(Func<string[], int, int, bool> isValidPredicate, string[] values, int startIndex, int length)
+        {
+            var result = false;
+            for (var currentIndex = startIndex; currentIndex < startIndex + length; currentIndex++)
+            {
+                var length2 = 1;
+                // The bound is length - currentIndex, not startIndex + length - currentIndex. With
+                // a non-zero startIndex, fewer and shorter spans are tried, e.g. startIndex 2 and
+                // length 3 try only spans of length 1 at index 2.
+                while (length2 <= length - currentIndex)
+                {
+                    if (isValidPredicate(values, currentIndex, length2))
+                    {
+                        result = true;
+                        break;
+                    }
+                    length2++;
+                }
+                if (result)
+                    break;
+            }
+            return result;
+        }
+
+        public bool IsForceValid(ComponentContext<TComponent> context, string[] values, int startIndex, int length)
+        {
+            // Force-valid accepts anything strictly valid, plus whatever the looser rule allows.
+            return GetIsValid(context, values, startIndex, length) || GetIsForceValid(context, values, startIndex, length);
+        }
+
+        public bool IsValid(ComponentContext<TComponent> context, string[] values, int startIndex, int length)
+        {
+            return GetIsValid(context, values, startIndex, length);
+        }
+
+        public string NormalizeValues(ComponentContext<TComponent> context, string[] values)
+        {
+            return NormalizeValuesAndAddWarnings(context, values);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+
+namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
+{
+	/// <summary>
+	/// Equality compares only hash codes, so two distinct attributes with the same hash count as
+	/// equal.
+	/// </summary>
+	public class AttributeComparer : IEqualityComparer<Attribute>
+	{
+		public bool Equals(Attribute x, Attribute y)
+		{
+			return GetHashCode(x) == GetHashCode(y);
+		}
+
+		public int GetHashCode(Attribute obj)
+		{
+			// Null throws, so Equals also throws when either argument is null.
+			if (obj == null)
+			{
+				throw new ArgumentNullException("obj");
+			}
+			else
+			{
+				return obj.GetHashCode();
+			}
+		}
+
+		public static AttributeComparer Default
+		{
+			get { return _Default; }
+		}
+
+		private static AttributeComparer _Default = new AttributeComparer();
+	}
+}

@@ -1,0 +1,2 @@
+namespace Vellalor.Activity.Exporting.TELLEFEN {
+}

@@ -1,0 +1,1 @@
+using Vellalor.digiTICKET.Utilities.Providers;

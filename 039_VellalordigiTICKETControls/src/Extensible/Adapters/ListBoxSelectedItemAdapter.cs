@@ -1,0 +1,104 @@
+namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
+    using System;
+    using Vellalor.digiTICKET.Utilities;
+    using Vellalor.digiTICKET.Utilities.Adapters;
+    using Vellalor.digiTICKET.Utilities.Events;
+    using Vellalor.digiTICKET.Utilities.Annotations;
+    using System.Windows;
+    using System.Windows.Forms;
+    using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
+
+    /// <summary>
+    /// Extension methods that attach, query and detach a selected-item adapter on a ListBox through
+    /// ExtensibleProxyManager.
+    /// </summary>
+    public static class ListBoxSelectedItemAdapter {
+        public static ISelectedItemAdapter AddSelectedItemAdapter(this ListBox source) {
+            var adapter = ExtensibleProxyManager.Add<ListBoxSelectedItemAdapter<ListBox>>(source);
+
+            return adapter;
+        }
+        /// <summary>
+        /// The handler is attached weakly by the event name "SelectedItemChanged", so the list box
+        /// does not keep the handler's owner alive. That name must match the adapter's event.
+        /// </summary>
+        public static ISelectedItemAdapter AddSelectedItemAdapter(this ListBox source,
+                                                                  EventHandler<ValueChangedEventArgs> selectedItemChangedHandler) {
+            var result = source.AddSelectedItemAdapter();
+            WeakEventManager.AddHandler<ListBox, EventHandler<ValueChangedEventArgs>>(source, "SelectedItemChanged", selectedItemChangedHandler);
+
+            return result;
+        }
+
+        public static Boolean ContainsSelectedItemAdapter(this ListBox source) {
+            return ExtensibleProxyManager.Contains<ListBoxSelectedItemAdapter<ListBox>>(source);
+        }
+
+        public static Boolean RemoveSelectedItemAdapter(this ListBox source) {
+            return ExtensibleProxyManager.Remove<ListBoxSelectedItemAdapter<ListBox>>(source);
+        }
+    }
+
+    /// <summary>Источник выделеленного объекта для контролов, базирующихся на значении их индекса</summary>
+    internal class ListBoxSelectedItemAdapter<TComponent> : SelectedItemFromIndexAdapterBase<TComponent> where TComponent : ListBox {
+        /// <summary>
+        /// Selection is mapped by index: the base class converts between SelectedIndex and the item
+        /// using GetElementAt and GetIndexOf.
+        /// </summary>
+        protected override IItemsAdapter CreateItemsAdapter(TComponent component) {
+            return new ListBoxItemsAdapter<TComponent>();
+        }
+        /// <summary>
+        /// The index must lie within Items, or the collection throws.
+        /// </summary>
+        protected override Object GetElementAt(TComponent component, Int32 index) {
+            Object result = component.Items[index];
+
+            return result;
+        }
+        /// <summary>
+        /// Returns -1 when the value is not in Items.
+        /// </summary>
+        protected override Int32 GetIndexOf(TComponent component, Object value) {
+            Int32 result = component.Items.IndexOf(value);
+
+            return result;
+        }
+
+        /// <summary>
+        /// SelectedIndexChanged is the only selection signal the adapter listens to.
+        /// </summary>
+        protected override void SelectedChangedEventHandlerAdd(TComponent component, EventHandler eventHandler) {
+            if (component == null) {
+                throw new ArgumentNullException("component");
+            }
+            if (eventHandler == null) {
+                throw new ArgumentNullException("eventHandler");
+            }
+
+            component.SelectedIndexChanged += eventHandler;
+        }
+        protected override void SelectedChangedEventHandlerRemove(TComponent component, EventHandler eventHandler) {
+            if (component == null) { throw new ArgumentNullException("component"); }
+            if (eventHandler == null) { throw new ArgumentNullException("eventHandler"); }
+
+            component.SelectedIndexChanged -= eventHandler;
+        }
+
+        protected override Int32 SelectedGet(TComponent component) {
+            if (component == null) { throw new ArgumentNullException("component"); }
+
+            Int32 result = component.SelectedIndex;
+
+            return result;
+        }
+        /// <summary>
+        /// Setting -1 clears the selection. Any other index outside Items makes ListBox throw.
+        /// </summary>
+        protected override void SelectedSet(TComponent component, Int32 index) {
+            if (component == null) { throw new ArgumentNullException("component"); }
+
+            component.SelectedIndex = index;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Adapters;
+using Vellalor.digiTICKET.Utilities.Comparers;
+using Vellalor.digiTICKET.Utilities.Events;
+
+namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
+{
+	/// <summary>
+	/// The held value is the list of selected items. It starts as null, and changes are judged by
+	/// ListComparer.Default.
+	/// </summary>
+	internal abstract class SelectedItemsAdapterBase<TComponent> : SelectedAdapterBase<TComponent, IList>, ISelectedItemsAdapter where TComponent : IComponent
+	{
+		public event EventHandler<ValueChangedEventArgs<IList>> SelectedItemsChanged
+		{
+			// Routes to the typed SelectedChanged, so handlers receive
+			// ValueChangedEventArgs<IList>.
+			add { base.SelectedChanged += value; }
+			remove { base.SelectedChanged -= value; }
+		}
+
+		public IList SelectedItems
+		{
+			[System.Diagnostics.DebuggerNonUserCode()]
+			get { return (this.Selected); }
+			[System.Diagnostics.DebuggerNonUserCode()]
+			set { this.Selected = value; }
+		}
+
+		protected override IEqualityComparer<IList> EqualityComparer
+		{
+			get { return (ListComparer.Default); }
+		}
+
+		protected SelectedItemsAdapterBase() : base(null)
+		{
+		}
+	}
+}

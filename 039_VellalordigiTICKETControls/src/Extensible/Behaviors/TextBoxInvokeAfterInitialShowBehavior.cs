@@ -1,0 +1,66 @@
+#pragma warning disable 612
+
+using System;
+using System.ServiceModel;
+
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Extensibility;
+
+namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
+{
+  public static class TextBoxInvokeAfterInitialShowBehavior
+  {
+    /// <summary>
+    /// The message after which the initial-show action is run on text boxes.
+    /// </summary>
+    internal const System.Native.WM MESSSAGE = System.Native.WM.ERASEBKGND;
+
+    #region Static Public Methods Members
+    /// <summary>
+    /// The action is handed on unchecked; only the source is validated here.
+    /// </summary>
+    public static void AddInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleTextBox> source, Action action)
+    {
+      if (source == null) throw new ArgumentNullException("source");
+
+      source.Extensions.Add(
+        new ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>(
+          action,
+          MESSSAGE)
+        );
+    }
+
+
+    public static void AddInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleTextBox> source, Action<ExtensibleTextBox> action)
+    {
+      if (source == null) throw new ArgumentNullException("source");
+
+      source.Extensions.Add(
+        new ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>(
+          action,
+          MESSSAGE)
+        );
+    }
+
+
+    public static bool ContainsInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleTextBox> source)
+    {
+      if (source == null) throw new ArgumentNullException("source");
+
+      return source.Extensions.Contains<ExtensibleTextBox, ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>>();
+    }
+
+
+    /// <summary>
+    /// Removes every such behaviour and reports whether any was present.
+    /// </summary>
+    public static bool RemoveInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleTextBox> source)
+    {
+      if (source == null) throw new ArgumentNullException("source");
+
+      return source.Extensions.RemoveAll(x => x is ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>) > 0;
+    }
+    #endregion
+  }
+}

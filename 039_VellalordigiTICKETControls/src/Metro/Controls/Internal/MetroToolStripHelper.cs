@@ -1,0 +1,160 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
+  internal static class MetroToolStripHelper {
+    #region Fields
+
+    /// <summary>
+    /// Reads the private toolStripState bit field of ToolStrip through reflection. If the field is
+    /// missing, this stays null and any access fails.
+    /// </summary>
+    private static readonly FieldInfo _ToolStripStateField = typeof(ToolStrip).GetField("toolStripState",
+                                                                                        BindingFlags.Instance |
+                                                                                        BindingFlags.NonPublic);
+
+    private static readonly MethodInfo _UpdateToolTipMethod = typeof(ToolStrip).GetMethod("UpdateToolTip",
+                                                                                          BindingFlags.Instance |
+                                                                                          BindingFlags.NonPublic);
+
+    /// <summary>
+    /// Resolved once when the class loads. The InvalidOperationException from GetPropToolTip
+    /// surfaces as a type initializer failure.
+    /// </summary>
+    private static readonly int _PropToolTip = GetPropToolTip();
+
+    #endregion
+
+    #region Methods
+
+    /// <summary>
+    /// Items count as all visible exactly when the scroll-buttons flag is clear.
+    /// </summary>
+    public static bool AllItemsVisible<T>(T owner) where T : ToolStrip, IMetroToolStrip { return !RequiresScrollButtons(owner); }
+
+    public static void AllItemsVisible<T>(T owner, bool value) where T : ToolStrip, IMetroToolStrip { RequiresScrollButtons(owner, !value); }
+
+    public static BorderColors GetCurrentBorderColor<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      var value = owner.BorderColor;
+      Debug.Assert(!value.IsEmpty);
+      // An empty color falls back to magenta in release builds and is flagged by the assertion in
+      // debug builds.
+      if(value.IsEmpty) {
+        value = new BorderColors(Color.Magenta);
+      }
+
+      return value;
+    }
+
+    public static Padding GetCurrentBorderThickness<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      var value = owner.BorderThickness;
+      return value;
+    }
+
+    public static Font GetCurrentFont<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      var value = owner.Font;
+      return value;
+    }
+
+    private static int GetPropToolTip() {
+      var field = typeof(ToolStrip).GetField("PropToolTip", BindingFlags.NonPublic | BindingFlags.Static);
+      if(field == null) { throw new InvalidOperationException(); }
+
+      return (int) field.GetValue(null);
+    }
+
+    private static bool GetToolStripState<T>(T owner, int flag) where T : ToolStrip, IMetroToolStrip { return (ToolStripState(owner) & flag) != 0; }
+
+    public static ToolTip GetToolTip<T>(T owner) where T : ToolStrip, IMetroToolStrip { return (ToolTip) PropertyStore.GetObject(owner, _PropToolTip); }
+
+    public static void OnGetPreferredSize<T>(T owner) where T : ToolStrip, IMetroToolStrip {
+      owner.Style.Ensure();
+    }
+
+    public static void OnMouseDown<T>([NotNull] T owner, MouseEventArgs e) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      if(e.Button == MouseButtons.Left) {
+        bool activeControlChanged;
+        // Press is set only if validating the active control succeeded or focus moved, so a
+        // rejected validation leaves the strip unpressed.
+        var isValid = ControlHelper.ValidateActiveControl(out activeControlChanged);
+        if(isValid || activeControlChanged) {
+          owner.Style.SetControlStates(MetroControlStates.Press, true);
+        }
+      }
+    }
+
+    public static void OnMouseEnter<T>([NotNull] T owner, EventArgs e) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      owner.Style.SetControlStates(MetroControlStates.Hover, true);
+    }
+
+    public static void OnMouseLeave<T>([NotNull] T owner, EventArgs e) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      owner.Style.SetControlStates(MetroControlStates.Hover, false);
+    }
+
+    public static void OnMouseUp<T>([NotNull] T owner, [NotNull] MouseEventArgs e) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+      if(e == null) { throw new ArgumentNullException("e"); }
+
+      if(e.Button == MouseButtons.Left) {
+        owner.Style.SetControlStates(MetroControlStates.Press, false);
+      }
+    }
+
+    /// <summary>
+    /// Bit 32 of toolStripState is the flag used here for scroll buttons.
+    /// </summary>
+    public static bool RequiresScrollButtons<T>(T owner) where T : ToolStrip, IMetroToolStrip { return GetToolStripState(owner, 32); }
+
+    /// <summary>
+    /// The field is written only when the flag actually changes.
+    /// </summary>
+    public static void RequiresScrollButtons<T>(T owner, bool value) where T : ToolStrip, IMetroToolStrip {
+      if(GetToolStripState(owner, 32) != value) {
+        ToolStripState(owner, 32, value);
+      }
+    }
+
+    public static void SetMaxItemSizeValid<T>(T owner, bool value)
+                where T : ToolStripDropDownMenu, IMetroToolStripDropDownMenu { MetroToolStripDropDownMenuHelper.MaxItemSizeValid(owner, value); }
+
+    public static void SetToolTip<T>(T owner, ToolTip value) where T : ToolStrip, IMetroToolStrip { PropertyStore.SetObject(owner, _PropToolTip, value); }
+
+    /// <summary>
+    /// Sets or clears the given bits through a read-modify-write of the whole state field. This is
+    /// not atomic, so it should be called on the UI thread.
+    /// </summary>
+    public static void ToolStripState<T>(T owner, int flag, bool value) where T : ToolStrip, IMetroToolStrip {
+      var toolStripState = ToolStripState(owner);
+      ToolStripState(owner, value ? (toolStripState | flag) : (toolStripState & ~flag));
+    }
+
+    public static int ToolStripState<T>(T owner) where T : ToolStrip, IMetroToolStrip { return (int) _ToolStripStateField.GetValue(owner); }
+
+    public static void ToolStripState<T>(T owner, int value) where T : ToolStrip, IMetroToolStrip { _ToolStripStateField.SetValue(owner, value); }
+
+    /// <summary>
+    /// Invokes the private UpdateToolTip method; any exception it throws arrives wrapped in a
+    /// TargetInvocationException.
+    /// </summary>
+    public static void UpdateToolTip<T>(T owner, ToolStripItem item) where T : ToolStrip, IMetroToolStrip { _UpdateToolTipMethod.Invoke(owner, new object[] {item}); }
+    #endregion
+  }
+}

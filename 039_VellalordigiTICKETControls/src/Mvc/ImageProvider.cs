@@ -1,0 +1,13 @@
+using System.Drawing;
+using Vellalor.digiTICKET.Data;
+using Vellalor.digiTICKET.Utilities.Providers;
+
+namespace Vellalor.digiTICKET.Controls.Mvc
+{
+    /// <summary>
+    /// Keyed by string and size, giving an image.
+    /// </summary>
+    internal class ImageProvider : AssociatedItemProviderBase<string, Size, Image>
+    {
+    }
+}

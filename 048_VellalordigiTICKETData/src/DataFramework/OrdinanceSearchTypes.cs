@@ -1,0 +1,12 @@
+namespace Vellalor.digiTICKET.Data.DataFramework
+{
+    /// <summary>
+    /// Both matches against either the name or the description.
+    /// </summary>
+    public enum OrdinanceSearchTypes
+    {
+        OrdinanceName,
+        OrdinanceDescription,
+        Both
+    }
+}

@@ -1,0 +1,6 @@
+namespace Vellalor.digiTICKET.Data {
+    public enum SyncOperation {
+        Push,
+        Backup
+    }
+}

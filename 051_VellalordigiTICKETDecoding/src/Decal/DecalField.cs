@@ -1,0 +1,16 @@
+namespace Vellalor.digiTICKET.Decoding.Decal
+{
+	/// <summary>
+	/// Fields read from a decal; Ignore marks columns that are skipped.
+	/// </summary>
+	enum DecalField
+	{
+        Ignore,
+        DecalNumber,
+        StudentId,
+        NameFull,
+        LastName,
+        FirstName,
+        Tag
+	}
+}

@@ -1,0 +1,9 @@
+namespace Vellalor.digiTICKET.Modules.Security
+{
+    internal enum TicketBookInclusion
+    {
+        None,
+        ForThisDevice,
+        ForAnyDevice,
+    }
+}

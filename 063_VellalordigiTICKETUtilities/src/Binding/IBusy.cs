@@ -1,0 +1,10 @@
+namespace Vellalor.digiTICKET.Utilities.Binding
+{
+	public interface IBusy
+	{
+		/// <summary>
+		/// Read-only state flag.
+		/// </summary>
+		bool IsBusy { get; }
+	}
+}

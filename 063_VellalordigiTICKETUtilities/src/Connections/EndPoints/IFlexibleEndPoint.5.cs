@@ -1,0 +1,34 @@
+using System;
+using System.Threading;
+
+namespace Vellalor.digiTICKET.Utilities.Connections.EndPoints
+{
+  /// <summary>
+  /// Joins the synchronous endpoint, the async endpoint and the connection contract for five
+  /// values, so one implementation serves both call styles.
+  /// </summary>
+  public interface IFlexibleEndPoint<TIn1, TIn2, TIn3, TIn4, TIn5> : IEndPoint<TIn1, TIn2, TIn3, TIn4, TIn5>, IAsyncEndPoint<TIn1, TIn2, TIn3, TIn4, TIn5>, IConnection
+  {
+    /// <summary>
+    ///   Sends parameter values.
+    /// </summary>
+    /// <param name="value1">The value 1.</param>
+    /// <param name="value2">The value 2.</param>
+    /// <param name="value3">The value 3.</param>
+    /// <param name="value4">The value 4.</param>
+    /// <param name="value5">The value 5.</param>
+    /// <param name="waitHandle">The wait handle.</param>
+    /// <param name="onSuccess">The on success callback.</param>
+    /// <param name="onFailure">The on failure callback.</param>
+    /// <exception cref="ArgumentNullException"><paramref name="waitHandle"/> is <see langword="null"/>.</exception>
+    void SendThen(
+      TIn1 value1, 
+      TIn2 value2, 
+      TIn3 value3, 
+      TIn4 value4, 
+      TIn5 value5, 
+      WaitHandle waitHandle,
+      Action onSuccess,
+      Action<Exception> onFailure);
+  }
+}

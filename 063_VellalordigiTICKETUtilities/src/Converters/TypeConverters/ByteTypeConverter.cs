@@ -1,0 +1,95 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+
+namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
+{
+	/// <summary>
+	/// Converts bytes to and from text, writing with the invariant culture.
+	/// </summary>
+	public class ByteTypeConverter
+		: CustomTypeConverter<Byte>
+	{
+		public override bool TryConvertFrom(
+			ITypeDescriptorContext context,
+			CultureInfo culture,
+			Byte value,
+			out String result)
+		{
+			return TryParse(value, out result);
+		}
+
+		public override bool TryConvertTo(
+			ITypeDescriptorContext context,
+			CultureInfo culture,
+			String value,
+			out Byte result)
+		{
+			return TryParse(value, out result);
+		}
+
+		/// <exception cref = "FormatException">value cannot be converted.</exception>
+		public static Byte Parse(String value)
+		{
+			// Null or empty text fails instead of parsing as zero.
+			if (!TryParse(value, out var rv))
+			{
+				var message = String.Format(
+					CultureInfo.InvariantCulture,
+					"Unable to parse '{0}' into a {1}",
+					value,
+					typeof(Byte).Name);
+
+				throw new FormatException(message);
+			}
+
+			return rv;
+		}
+
+		/// <summary>
+		/// Formatting a byte never fails, so this never throws.
+		/// </summary>
+		public static String Parse(Byte value)
+		{
+			if (!TryParse(value, out string rv))
+			{
+				var message = String.Format(
+					CultureInfo.InvariantCulture,
+					"Unable to parse '{0}' into a {1}",
+					value,
+					typeof(String).Name);
+
+				throw new FormatException(message);
+			}
+
+			return rv;
+		}
+
+		public static bool TryParse(String value, out Byte result)
+		{
+			bool rv;
+
+			// Null and empty text are rejected before parsing; the result is then 0.
+			if (String.IsNullOrEmpty(value))
+			{
+				result = default(Byte);
+				rv = false;
+			}
+			else
+			{
+				rv = Parsing.Parse.TryParse(value, out result);
+
+			}
+
+			return rv;
+		}
+
+		public static bool TryParse(Byte value, out String result)
+		{
+			// Invariant culture keeps the text the same whatever the thread's culture.
+			result = value.ToString(CultureInfo.InvariantCulture);
+
+			return true;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace Vellalor.digiTICKET.Utilities
+{
+	/// <summary>
+	/// Ordered by severity, so values can be compared numerically.
+	/// </summary>
+	public enum ErrorImportance
+	{
+		Ignore = 0,
+		Low = 1,
+		Normal = 2,
+		Fatal = 3,
+	}
+}

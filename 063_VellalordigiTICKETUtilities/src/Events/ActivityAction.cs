@@ -1,0 +1,11 @@
+namespace Vellalor.digiTICKET.Utilities.Events
+{
+	/// <summary>
+	/// Marks the start or end of an activity.
+	/// </summary>
+	public enum ActivityAction
+	{
+		Begin,
+		End
+	}
+}

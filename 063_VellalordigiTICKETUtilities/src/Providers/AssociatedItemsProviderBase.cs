@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Vellalor.digiTICKET.Utilities.Providers
+{
+  /// <summary>
+  /// Provides items for an associated parent object
+  /// </summary>
+  /// <typeparam name="TInput">The type of parent object</typeparam>
+  /// <typeparam name="TOut">The type of child items</typeparam>
+  public abstract class AssociatedItemsProviderBase<TInput, TOut> : AssociatedItemsProviderBase<TOut>, IAssociatedItemsProvider<TInput, TOut>, IAssociatedItemsProvider<TOut>
+  {
+    /// <summary>
+    /// Attempts to get child items belonging to the provided <paramref name="value"/>
+    /// </summary>
+    /// <param name="value">The parent item</param>
+    /// <param name="result">When the method returns, contains the return value</param>
+    /// <remarks>The value of <paramref name="result"/> will be ignored if the method returns <b>false</b></remarks>
+    /// <returns><b>true</b> if items were created; <b>false</b> otherwise</returns>
+    protected abstract bool TryGetItems(TInput value, out IEnumerable<TOut> result);
+
+    bool IAssociatedItemsProvider<TInput, TOut>.TryGetItems(TInput value, out IEnumerable<TOut> result)
+    {
+      return this.TryGetItems(value, out result);
+    }
+
+    /// <summary>
+    /// Attempts to get child items belonging to the provided <paramref name="value"/>
+    /// </summary>
+    /// <param name="value">The parent item</param>
+    /// <param name="result">When the method returns, contains the return value</param>
+    /// <remarks>The value of <paramref name="result"/> will be ignored if the method returns <b>false</b></remarks>
+    /// <returns><b>true</b> if items were created; <b>false</b> otherwise</returns>
+    protected override bool TryGetItems(object value, out IEnumerable<TOut> result)
+    {
+      if (value is TInput)
+      {
+        return this.TryGetItems((TInput)value, out result);
+      }
+      result = null;
+      return false;
+    }
+  }
+}

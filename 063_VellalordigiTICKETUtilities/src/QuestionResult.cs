@@ -1,0 +1,16 @@
+namespace Vellalor.digiTICKET.Utilities
+{
+	/// <summary>
+	/// Answer chosen for a question; the valid subset depends on QuestionType.
+	/// </summary>
+	public enum QuestionResult
+	{
+		Ok,
+		Cancel,
+		Abort,
+		Retry,
+		Ignore,
+		Yes,
+		No
+	}
+}
