@@ -6,7 +6,7 @@ using Vellalor.Activity.Utils.Encoding;
 
 namespace Vellalor.Activity.Common.Activities
 {
-    public class BytesToStringConverting : Activity
+    public class BytesToStringConverting : Instantiables.Activity
     {
         private const string INPUT_BYTES = "Bytes";
         private const string OUTPUT_STRING = "String";

@@ -6,7 +6,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities
 {
-    public class DirectoryProcessing : Activity
+    public class DirectoryProcessing : Instantiables.Activity
     {
         private const string OUTPUT_FILE_PATH = "FilePath";
 

@@ -8,7 +8,7 @@ using Vellalor.Activity.Utils.Extensions;
 
 namespace Vellalor.Activity.Common.Activities
 {
-    public class FileZipping : Activity
+    public class FileZipping : Instantiables.Activity
     {
         private const Boolean DEFAULT_DELETE_AFTER_ZIPPING = true;
         private const String INPUT_PATH = "InputPath";

@@ -6,13 +6,12 @@ using System.Net.Http;
 using System.Web.Script.Serialization;
 
 using Vellalor.Activity.Instantiables;
-using Vellalor.Activity.Settings;
 using Vellalor.Activity.Utils;
 using Vellalor.Activity.Utils.Encoding;
 
 namespace Vellalor.Activity.Common.Activities
 {
-    public class LogDirectoryUploading : Activity
+    public class LogDirectoryUploading : Instantiables.Activity
     {
         private const String API_QUERY_STRING_FORMAT = "api/Upload";
         private const Boolean DEFAULT_DELETE_AFTER_UPLOAD = true;

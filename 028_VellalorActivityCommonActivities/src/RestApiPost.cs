@@ -18,7 +18,7 @@ using Vellalor.Activity.Utils.Encoding;
 
 namespace Vellalor.Activity.Common.Activities
 {
-    public class RestApiPost : Activity
+    public class RestApiPost : Instantiables.Activity
     {
         private const Int32 DEFAULT_TIMEOUT = 10000;
         private const String INPUT_BODY = "Body";

@@ -6,7 +6,7 @@ using Vellalor.Activity.Utils.Encoding;
 
 namespace Vellalor.Activity.Common.Activities
 {
-    public class StringToCollectionConverting : Activity
+    public class StringToCollectionConverting : Instantiables.Activity
     {
         private const String INPUT_STRING = "String";
         private const String OUTPUT_COLLECTION = "Collection";

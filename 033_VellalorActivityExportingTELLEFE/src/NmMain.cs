@@ -289,18 +289,18 @@ new OleDbColumn<NmMainField>(NmMainField.MHPD_JUV, ILeadsDbType.Character, true,
         public TEnum Field { get; set; }
         
         /// <summary>
-        /// The dec argument only shows up in the Float type text, as Float(Length.Decimal).
+        /// The decimalPrecision argument only shows up in the Float type text, as Float(Length.Decimal).
         /// </summary>
-        public OleDbColumn(TEnum field, ILeadsDbType type, bool isNullable, int length, int dec)
-            : base(field.ToString(), type, isNullable, length, dec)
+        public OleDbColumn(TEnum field, ILeadsDbType type, bool isNullable, int maximumLength, int decimalPrecision)
+            : base(field.ToString(), type, isNullable, maximumLength, decimalPrecision)
         {
             Field = field;
         }
         /// <summary>
         /// The usual form: the decimal count is 0. For example, JPREBOOKID then gives Float(20.0).
         /// </summary>
-        public OleDbColumn(TEnum field, ILeadsDbType type, bool isNullable, int length)
-            : this(field, type, isNullable, length, 0)
+        public OleDbColumn(TEnum field, ILeadsDbType type, bool isNullable, int maximumLength)
+            : this(field, type, isNullable, maximumLength, 0)
         { }
     }
     /// <summary>

@@ -1,4 +1,3 @@
-using Vellalor.Activity.Exceptions;
 using Vellalor.Activity.Instantiables;
 using System.Linq;
 using System.Text;

@@ -77,8 +77,8 @@ namespace Vellalor.Activity.Engine
             catch (Exception ex)
             {
                 // Job failed to declare due to error within the configuration.
-                var byteArray = Encoding.ASCII.GetBytes(ex.ToString());
-                retVal = new MemoryStream(byteArray);
+                // Serialized like any job output, so the callers' Deserialize reads the text back.
+                retVal = new MemoryStream(Serialization.Serialize(ex.ToString()));
 
                 var logger = LogManager.GetLogger("EngineLogger");
                 // Any failure, including during the run, is logged with this configuration

@@ -9,14 +9,14 @@ namespace Vellalor.Activity.Repositories
     [Serializable]
     public class Repository : IRepository
     {
-        private readonly Dictionary<string, object> _InternalRepository;
+        private readonly Dictionary<string, RepositoryItem> _InternalRepository;
 
         public Repository()
         {
-            _InternalRepository = new Dictionary<string, object>();
+            _InternalRepository = new Dictionary<string, RepositoryItem>();
         }
 
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator()
+        public IEnumerator<KeyValuePair<string, RepositoryItem>> GetEnumerator()
         {
             return _InternalRepository.GetEnumerator();
         }
@@ -26,7 +26,7 @@ namespace Vellalor.Activity.Repositories
             return GetEnumerator();
         }
 
-        public void Add(KeyValuePair<string, object> item)
+        public void Add(KeyValuePair<string, RepositoryItem> item)
         {
             // Unlike Add(key, value), this overload throws ArgumentException when the key is
             // already present instead of overwriting.
@@ -38,17 +38,17 @@ namespace Vellalor.Activity.Repositories
             _InternalRepository.Clear();
         }
 
-        public bool Contains(KeyValuePair<string, object> item)
+        public bool Contains(KeyValuePair<string, RepositoryItem> item)
         {
             return _InternalRepository.Contains(item);
         }
 
-        public void CopyTo(KeyValuePair<string, object>[] array, int arrayIndex)
+        public void CopyTo(KeyValuePair<string, RepositoryItem>[] array, int arrayIndex)
         {
             _InternalRepository.ToList().CopyTo(array, arrayIndex);
         }
 
-        public bool Remove(KeyValuePair<string, object> item)
+        public bool Remove(KeyValuePair<string, RepositoryItem> item)
         {
             // Removes by key alone, so the entry goes even when its stored value differs from
             // item.Value.
@@ -70,7 +70,7 @@ namespace Vellalor.Activity.Repositories
             return _InternalRepository.ContainsKey(key);
         }
 
-        public void Add(string key, object value)
+        public void Add(string key, RepositoryItem value)
         {
             // Indexer assignment overwrites an existing key rather than throwing; a null key still
             // throws ArgumentNullException.
@@ -82,12 +82,12 @@ namespace Vellalor.Activity.Repositories
             return _InternalRepository.Remove(key);
         }
 
-        public bool TryGetValue(string key, out object value)
+        public bool TryGetValue(string key, out RepositoryItem value)
         {
             return _InternalRepository.TryGetValue(key, out value);
         }
 
-        public object this[string key]
+        public RepositoryItem this[string key]
         {
             // Throws KeyNotFoundException for an absent key; TryGetValue avoids that.
             get { return _InternalRepository[key]; }
@@ -101,7 +101,7 @@ namespace Vellalor.Activity.Repositories
             get { return _InternalRepository.Keys; }
         }
 
-        public ICollection<object> Values
+        public ICollection<RepositoryItem> Values
         {
             get { return _InternalRepository.Values; }
         }

@@ -49,5 +49,20 @@ namespace Vellalor.Activity.Utils
 			}
 			return obj;
 		}
+
+
+		public static Object Deserialize(Stream stream)
+		{
+			if (stream == null)
+			{
+				throw new ArgumentNullException("stream");
+			}
+			// Rewinds first: the job reads its output once for logging before handing it on.
+			if (stream.CanSeek)
+			{
+				stream.Seek(0, SeekOrigin.Begin);
+			}
+			return new BinaryFormatter().Deserialize(stream);
+		}
 	}
 }

@@ -4,7 +4,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Repeater
 {
-    public class Repeater : Activity
+    public class Repeater : Instantiables.Activity
     {
         private const Boolean DEFAULT_CLEAR_REPOSITORY = true;
         private const String INPUT_COUNT = "Count";

@@ -8,7 +8,7 @@ using Timer = System.Timers.Timer;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class BeatYourHeart : Activity
+    public class BeatYourHeart : Instantiables.Activity
     {
         private Int32 _HeartBeatCount;
         private Int32 _HeartWillExplodeAfterXBeats;

@@ -3,7 +3,7 @@ using System;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class DoNothing : Activity
+    public class DoNothing : Instantiables.Activity
     {
         protected override void OnInvoke()
         {

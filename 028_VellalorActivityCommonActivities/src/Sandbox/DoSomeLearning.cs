@@ -5,7 +5,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class DoSomeLearning : Activity
+    public class DoSomeLearning : Instantiables.Activity
     {
         private const String DEFAULT_SOME_STRING_PROPERTY_WITH_DEFAULT_VALUE = "A Necessary Value";
 

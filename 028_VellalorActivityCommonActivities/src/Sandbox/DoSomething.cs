@@ -4,7 +4,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class DoSomething : Activity
+    public class DoSomething : Instantiables.Activity
     {
         public Int32 SomeIntProperty { get; set; }
 

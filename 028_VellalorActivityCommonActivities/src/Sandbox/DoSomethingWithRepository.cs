@@ -4,7 +4,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class DoSomethingWithRepository : Activity
+    public class DoSomethingWithRepository : Instantiables.Activity
     {
         private const String INPUT_BAR = "Bar";
         private const String OUTPUT_TOTAL = "Total";

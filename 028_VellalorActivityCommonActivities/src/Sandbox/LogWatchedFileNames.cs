@@ -5,7 +5,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class LogWatchedFileNames : Activity
+    public class LogWatchedFileNames : Instantiables.Activity
     {
         private const Int32 DEFAULT_SLEEP_MILLISECONDS = 500;
 

@@ -5,7 +5,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class LogYourHeartbeat : Activity
+    public class LogYourHeartbeat : Instantiables.Activity
     {
         private const Int32 DEFAULT_SLEEP_MILLISECONDS = 500;
 

@@ -4,7 +4,7 @@ using Vellalor.Activity.Instantiables;
 
 namespace Vellalor.Activity.Common.Activities.Sandbox
 {
-    public class ThrowAnException : Activity
+    public class ThrowAnException : Instantiables.Activity
     {
         protected override void OnInvoke()
         {

@@ -113,6 +113,14 @@ namespace Vellalor.Activity.Utils.Extensions
             }
         }
 
+        /// <summary>
+        /// Reads back the object a job wrote as its output (see <see cref="Serialization"/>).
+        /// </summary>
+        public static object Deserialize(this Stream source)
+        {
+            return Serialization.Deserialize(source);
+        }
+
         public static byte[] ReadToEnd(this Stream source)
         {
             if (source == null)
