@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 namespace System.Native
 {
 	// http://msdn.microsoft.com/library/en-us/dnnetdev/html/UsingFontEnumeratorsDotNETCF.asp?frame=true
-	[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Unicode)]
+	[StructLayout(LayoutKind.Sequential, CharSet=System.Runtime.InteropServices.CharSet.Unicode)]
 	public struct ENUMLOGFONT
 	{
 		/// <summary>

@@ -11,11 +11,11 @@ namespace System.Native
         public int dwBitRate;
         public int dwBitErrorRate;
         public REFERENCE_TIME_100NS AvgTimePerFrame;
-        public AMINTERLACE dwInterlaceFlags;
-        public AMCOPYPROTECT dwCopyProtectFlags;
+        public DirectShow.AMInterlace dwInterlaceFlags;
+        public DirectShow.AMCopyProtect dwCopyProtectFlags;
         public int dwPictAspectRatioX;
         public int dwPictAspectRatioY;
-        public AMCONTROL dwControlFlags;
+        public DirectShow.AMControl dwControlFlags;
         public int dwReserved2;
         public BITMAPINFOHEADER bmiHeader;
     }

@@ -22,7 +22,7 @@ namespace System.Native
 		/// The channel mask is a set of speaker position bits stored where the native structure has
 		/// its DWORD.
 		/// </summary>
-		private SPEAKER dwChannelMask;
+		private DirectShow.SPEAKER dwChannelMask;
 		private Guid SubFormat;
 	}
 }

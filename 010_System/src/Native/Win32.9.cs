@@ -11,10 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using static System.Native.DeviceManagement.DeviceInfoSet;
-using static System.Native.DeviceManagement.Headers;
 using static System.Native.DeviceManagement.SystemSetupClasses;
-using static System.Native.NativeMethods;
-using static System.Native.UnsafeNativeMethods;
 
 namespace System.Native
 {

@@ -2,7 +2,7 @@ using Dbg = System.Diagnostics.Debug;
 
 namespace System.Native
 {
-    internal struct TRIVERTEX
+    public struct TRIVERTEX
     {
         public int X;
         public int Y;

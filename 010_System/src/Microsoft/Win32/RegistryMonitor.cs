@@ -6,7 +6,7 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System;
 
-namespace System.Microsoft.Win32
+namespace Microsoft.Win32
 {
     /// <summary>
     /// Watches one registry key and its subtree on a background thread. RegChanged and Error are

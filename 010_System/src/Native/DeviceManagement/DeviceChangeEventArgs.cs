@@ -1,5 +1,4 @@
 using System;
-using System.Native.DeviceManagement.Setup.Headers;
 
 namespace System.Native.DeviceManagement
 {

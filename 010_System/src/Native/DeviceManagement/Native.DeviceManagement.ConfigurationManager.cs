@@ -1,5 +1,4 @@
 using System.Native.DeviceManagement.Headers;
-using System.Native.Win32API;
 using System.Text;
 
 namespace System.Native.DeviceManagement {

@@ -1,4 +1,3 @@
-using System.Native.DirectShow.Interop;
 namespace System.Native.DirectShow
 {
     [System.Runtime.InteropServices.ComVisible(false)]

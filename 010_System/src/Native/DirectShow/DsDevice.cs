@@ -1,8 +1,6 @@
-using System.Native.REInterop;
 using System.Native;
 using System.Native.DirectShow;
 using System;
-using System.Native.PropertySystem;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Drawing.Design;
 using System.Linq;
 using System.Native;
-using System.Native.Com;
 using ComTypes = System.Runtime.InteropServices.ComTypes;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;

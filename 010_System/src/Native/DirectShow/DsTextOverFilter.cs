@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Native.Com;
 
 namespace System.Native.DirectShow
 {

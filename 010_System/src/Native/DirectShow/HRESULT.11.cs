@@ -493,10 +493,12 @@ namespace System.Native.DirectShow
         /// Unchecked reinterpretation of the bits. For example, 0xC026232F becomes a negative int,
         /// so Succeeded is false for it.
         /// </summary>
-        public static explicit operator HRESULT(uint hr)
+        public static implicit operator HRESULT(uint hr)
         {
             return new HRESULT((int)hr);
         }
+
+        private readonly int _Result;
 
         private HRESULT(int result)
         {

@@ -1,4 +1,3 @@
-using System.Native.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Threading;

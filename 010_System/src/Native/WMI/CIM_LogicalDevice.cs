@@ -52,8 +52,13 @@ namespace System.Native.WMI {
 		[AMENDMENT]
 		public abstract string SystemName { get; }
 
+		/// <summary>
+		/// Always throws NotSupportedException; no WMI class these wrappers read implements Reset.
+		/// </summary>
 		[AMENDMENT]
-		public abstract UInt32 Reset();
+		public UInt32 Reset() {
+			throw new NotSupportedException();
+		}
 
 		protected CIM_LogicalDevice(DisposableValue<ManagementBaseObject> managementObject)
 			: base(managementObject) {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Management;
-using System.Native.WMI.IO;
 using System.Runtime.InteropServices;
 
 namespace System.Native.WMI

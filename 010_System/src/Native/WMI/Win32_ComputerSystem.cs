@@ -312,5 +312,12 @@ namespace System.Native.WMI
         public Win32_ComputerSystem(DisposableValue<ManagementBaseObject> managementObject)
             : base(managementObject)
         { }
+        /// <summary>
+        /// WMI does not implement SetPowerState for Win32_ComputerSystem.
+        /// </summary>
+        public override uint SetPowerState(Win32_PowerState PowerState, DateTime Time)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

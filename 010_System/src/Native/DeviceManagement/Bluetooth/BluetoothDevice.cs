@@ -1,6 +1,4 @@
 using System.Native;
-using System.Native.DeviceManagement.DisplayDevicesWmi;
-using System.Native.Win32;
 
 namespace System.Native.DeviceManagement.Bluetooth
 {

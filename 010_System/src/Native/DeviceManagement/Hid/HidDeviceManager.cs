@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Native.DeviceManagement.Hid.Headers;
 using System.Runtime.InteropServices;
-using DeviceClass;
 using HEADERS = System.Native.DeviceManagement.Hid.Headers;
 
 namespace System.Native.DeviceManagement.Hid

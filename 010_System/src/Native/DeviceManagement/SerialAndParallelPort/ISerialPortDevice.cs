@@ -1,4 +1,3 @@
-using System.Native.DeviceManagement.Pnp;
 
 namespace System.Native.DeviceManagement.SerialAndParallelPort
 {

@@ -1,7 +1,4 @@
 using System.IO;
-using System.Native.DeviceManagement.Capabilities;
-using System.Native.DeviceManagement.Extensions;
-using System.Native.DeviceManagement.Pnp;
 using System.Native.DeviceManagement.Usb.Headers;
 
 namespace System.Native.DeviceManagement.Usb

@@ -1,5 +1,4 @@
 using System.Native.DeviceManagement.Usb.Headers;
-using System.Native.REInterop;
 
 namespace System.Native.DeviceManagement.Usb
 {

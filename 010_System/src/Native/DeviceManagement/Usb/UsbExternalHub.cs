@@ -1,6 +1,4 @@
-using System.Native.DeviceManagement.Full;
 using System.Native.DeviceManagement.Usb.Headers;
-using System.Native.DeviceManagement.Usb.Interfaces;
 using System.Runtime.InteropServices;
 
 namespace System.Native.DeviceManagement.Usb

@@ -1,6 +1,3 @@
-using System.Native.DeviceManagement.Capabilities;
-using System.Native.DeviceManagement.Extensions;
-using System.Native.DeviceManagement.Pnp;
 using System.Native.DeviceManagement.Usb.Headers;
 
 namespace System.Native.DeviceManagement.Usb

@@ -273,7 +273,7 @@ namespace System.Net.Ipc.Servers
 		/// <param name="e">Information about the event.</param>
 		protected virtual void OnListenStateChanged(IpcListenStateEventArgs e)
 		{
-			switch (e.State)
+			switch (e.ListenState)
 			{
 			case IpcListenState.None:
 				// Stop and remove all clients

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Native.DeviceManagement.Hid.HidCollections;
 using System.Native.DeviceManagement.Hid.Headers;
-using System.Native.Win32API;
 
 namespace System.Native.DeviceManagement.Hid.Reports {
   using System.Diagnostics;

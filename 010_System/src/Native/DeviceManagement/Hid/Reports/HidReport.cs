@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Native.DeviceManagement.Hid.HidCollections;
 using System.Native.DeviceManagement.Hid.HidCollections.ReportFields;
 using System.Native.DeviceManagement.Hid.Headers;
-using System.Native.DeviceManagement.Pnp;
 
 namespace System.Native.DeviceManagement.Hid.Reports
 {

@@ -2,22 +2,9 @@ using System.Collections.Generic;
 using System.Native.DeviceManagement.Hid.HidCollections;
 using System.Native.DeviceManagement.Hid.HidCollections.ReportFields;
 using System.Native.DeviceManagement.Hid.Headers;
-using System.Native.DeviceManagement.Hid.Reports.IO;
 
 namespace System.Native.DeviceManagement.Hid.Reports
 {
-    public interface IHidReport
-        : IReadOnlyDictionary<Usage, IReportFieldValue>, IFormattable
-    {
-        #region Properties
-
-        bool Continue { get; }
-        Usage Usage { get; }
-        byte[] Value { get; }
-
-        #endregion Properties
-    }
-
     /// <summary>
     /// Report whose fields are cut out of the raw bytes on demand, using the offset and size the
     /// descriptor gives for each usage.

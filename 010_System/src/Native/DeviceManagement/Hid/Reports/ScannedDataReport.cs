@@ -1,5 +1,4 @@
 using System.Native.DeviceManagement.Hid.HidCollections;
-using System.Native.DeviceManagement.Hid.Reports.IO;
 
 namespace System.Native.DeviceManagement.Hid.Reports
 {

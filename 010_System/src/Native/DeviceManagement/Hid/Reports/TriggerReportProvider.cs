@@ -1,7 +1,6 @@
 using System.Native.DeviceManagement.Hid;
 using System.Native.DeviceManagement.Hid.HidCollections;
 using System.Native.DeviceManagement.Hid.Headers;
-using System.Native.Win32API;
 
 namespace System.Native.DeviceManagement.Hid.Reports {
   internal class TriggerReportProvider : ReportProviderBase<TriggerReport> {

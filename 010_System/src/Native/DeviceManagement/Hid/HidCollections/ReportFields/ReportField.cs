@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Native.DeviceManagement.Hid.Headers;
-using System.Native.DeviceManagement.Hid.HidCollections.ReportFields.Linear;
-using System.Native.DeviceManagement.Hid.HidCollections.ReportFields.NonLinear;
 
 namespace System.Native.DeviceManagement.Hid.HidCollections.ReportFields
 {

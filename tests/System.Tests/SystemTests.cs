@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Windows;
+using Xunit;
+
+namespace System.Tests
+{
+    public class VersionCFTests
+    {
+        [Fact]
+        public void ParsesAndComparesFieldByField()
+        {
+            var older = new VersionCF("1.2.9");
+            var newer = new VersionCF("1.2.10");
+            Assert.True(newer > older);
+            Assert.True(new VersionCF("2.0") > newer);
+            Assert.True(new VersionCF("1.2.10") == new Version(1, 2, 10));
+            Assert.Equal("1.2", newer.ToString(2));
+        }
+
+        [Fact]
+        public void RejectsMalformedVersions()
+        {
+            Assert.Throws<ArgumentException>(() => new VersionCF("1"));
+            Assert.Throws<FormatException>(() => new VersionCF("1.x"));
+            Version parsed;
+            Assert.False(VersionCF.TryParse("1.2.3.4.5", out parsed));
+        }
+    }
+
+    public class ToolLauncherTests
+    {
+        [Fact]
+        public void XslTransformerRunsTheToolAndReturnsItsOutput()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "SystemTests" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var xsl = Path.Combine(folder, "t.xsl");
+                var xml = Path.Combine(folder, "d.xml");
+                File.WriteAllText(xsl, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output method=\"text\"/><xsl:template match=\"/\">Hello <xsl:value-of select=\"/r/@n\"/></xsl:template></xsl:stylesheet>");
+                File.WriteAllText(xml, "<r n=\"World\"/>");
+                var output = new StringWriter();
+
+                System.Tools.XslTransformer.XslTransformer.Invoke(xsl, xml, Encoding.UTF8, output);
+
+                Assert.Equal("Hello World", output.ToString().Trim());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+
+    public class WeakEventTests
+    {
+        public class Source
+        {
+            public event EventHandler Changed;
+            public void Raise() { Changed?.Invoke(this, EventArgs.Empty); }
+        }
+
+        private class Listener
+        {
+            public int Calls;
+            public void OnChanged(object sender, EventArgs e) { Calls++; }
+        }
+
+        [Fact]
+        public void HandlerRunsUntilRemovedAndDoesNotKeepListenerAlive()
+        {
+            var source = new Source();
+            var listener = new Listener();
+            WeakEventManager.AddHandler(source, "Changed", new EventHandler(listener.OnChanged));
+            source.Raise();
+            Assert.Equal(1, listener.Calls);
+
+            WeakEventManager.RemoveHandler(source, "Changed", new EventHandler(listener.OnChanged));
+            source.Raise();
+            Assert.Equal(1, listener.Calls);
+
+            WeakReference weak = null;
+            var thread = new System.Threading.Thread(() => weak = AddCollectableListener(source));
+            thread.Start();
+            thread.Join();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.False(weak.IsAlive);
+            source.Raise();
+        }
+
+        private static WeakReference AddCollectableListener(Source source)
+        {
+            var listener = new Listener();
+            WeakEventManager.AddHandler(source, "Changed", new EventHandler(listener.OnChanged));
+            return new WeakReference(listener);
+        }
+    }
+}
