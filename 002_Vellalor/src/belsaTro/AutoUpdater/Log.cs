@@ -7,11 +7,12 @@ using System.Collections.Concurrent;
 using System.Globalization;
 using System.Diagnostics;
 using System.ComponentModel.DataAnnotations;
-using Vellalor.belsaTro.AutoUpdater.Utils;
-using Vellalor.belsaTro.AutoUpdater.Properties;
+using Vellalor.digiTICKET.AutoUpdater.Utils;
+using Vellalor.digiTICKET.AutoUpdater.Properties;
 using System.Linq;
+using Vellalor.Activity.digiTICKET.Utilities.Threading;
 
-namespace Vellalor.belsaTro.AutoUpdater
+namespace Vellalor.digiTICKET.AutoUpdater
 {
     /// <summary>
     /// Represents a static class for logging.
@@ -93,8 +94,8 @@ namespace Vellalor.belsaTro.AutoUpdater
 
         private static void GetLogFileName(ref FileInfo currentLogFile, String shortFormat, String longFormat)
         {
-            if (!Directory.Exists(Vellalor.belsaTro.AutoUpdater.AppConfig.LogPath))
-                Directory.CreateDirectory(Vellalor.belsaTro.AutoUpdater.AppConfig.LogPath);
+            if (!Directory.Exists(Vellalor.digiTICKET.AutoUpdater.AppConfig.LogPath))
+                Directory.CreateDirectory(Vellalor.digiTICKET.AutoUpdater.AppConfig.LogPath);
 
             // A new day, detected by the name prefix, resets to the short daily name even if a
             // timed file was in use.

@@ -184,8 +184,9 @@ namespace Vellalor.digiTICKET.AutoUpdater
     /// <returns></returns>
     private static FileInfo GetExecutingAssemblyFile()
     {
-      // CodeBase is a URI string, and the file must exist or the call throws.
-      FileInfo result = new FileInfo(Assembly.GetExecutingAssembly().GetName().CodeBase);
+      // CodeBase is a URI string (file:///...), so its local path names the file, which must exist
+      // or the call throws.
+      FileInfo result = new FileInfo(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
       if (!result.Exists)
         throw new InvalidOperationException(string.Format("Assembly '{0}' does not exist.", result.FullName));
       return result;

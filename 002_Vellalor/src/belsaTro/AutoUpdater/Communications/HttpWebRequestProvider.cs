@@ -1,9 +1,11 @@
 using System;
 using System.Net;
-using Vellalor.belsaTro.AutoUpdater.Properties;
-using Vellalor.belsaTro.AutoUpdater.Utils;
+using Vellalor.digiTICKET.Communications;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.AutoUpdater.Properties;
+using Vellalor.digiTICKET.AutoUpdater.Utils;
 
-namespace Vellalor.belsaTro.AutoUpdater.Communications
+namespace Vellalor.digiTICKET.AutoUpdater.Communications
 {
     /// <summary>
     /// Represents a provider of <see cref="HttpWebRequest"/>s.

@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using Vellalor.belsaTro.AutoUpdater.Communications;
-using Vellalor.belsaTro.AutoUpdater.Controls;
-using Vellalor.belsaTro.AutoUpdater.Utils;
+using Vellalor.digiTICKET.AutoUpdater.Communications;
+using Vellalor.digiTICKET.AutoUpdater.Controls;
+using Vellalor.digiTICKET.AutoUpdater.Utils;
 
-namespace Vellalor.belsaTro.AutoUpdater.Dialogs
+namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 {
     using System.ComponentModel;
     using System.Drawing;

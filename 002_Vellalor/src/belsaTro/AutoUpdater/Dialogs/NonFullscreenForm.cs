@@ -1,7 +1,8 @@
 using System;
-using Vellalor.belsaTro.AutoUpdater.Utils;
+using System.Native;
+using Vellalor.digiTICKET.AutoUpdater.Utils;
 
-namespace Vellalor.belsaTro.AutoUpdater.Dialogs
+namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 {
     using System.ComponentModel;
     using System.Drawing;

@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Vellalor.belsaTro.AutoUpdater.Utils;
-using Vellalor.belsaTro.AutoUpdater.Settings;
+using Vellalor.digiTICKET.AutoUpdater.Utils;
+using Vellalor.digiTICKET.AutoUpdater.Settings;
 
-namespace Vellalor.belsaTro.AutoUpdater.Dialogs
+namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 {
 	internal class UpdateSummary : System.Windows.Forms.Form
 	{
@@ -24,8 +24,8 @@ namespace Vellalor.belsaTro.AutoUpdater.Dialogs
 		private static Font _BoldFont = new Font("Tahoma", BOLD_FONT_SIZE, FontStyle.Bold);
 		private static Font _NormalFont = new Font("Tahoma", NORMAL_FONT_SIZE, FontStyle.Regular);
 		private System.Windows.Forms.Panel ContentPanel;
-		private Vellalor.belsaTro.AutoUpdater.Controls.ButtonEx NextButton;
-		private Vellalor.belsaTro.AutoUpdater.Controls.ButtonEx CancelButton;
+		private Vellalor.digiTICKET.AutoUpdater.Controls.ButtonEx NextButton;
+		private Vellalor.digiTICKET.AutoUpdater.Controls.ButtonEx CancelButton;
 		private int clientWidth;
 		private UpdateConfiguration _UpdateConfiguration;
 		#endregion
@@ -249,8 +249,8 @@ namespace Vellalor.belsaTro.AutoUpdater.Dialogs
 		private void InitializeComponent()
 		{
 			ContentPanel = new System.Windows.Forms.Panel();
-			NextButton = new Vellalor.belsaTro.AutoUpdater.Controls.ButtonEx();
-			CancelButton = new Vellalor.belsaTro.AutoUpdater.Controls.ButtonEx();
+			NextButton = new Vellalor.digiTICKET.AutoUpdater.Controls.ButtonEx();
+			CancelButton = new Vellalor.digiTICKET.AutoUpdater.Controls.ButtonEx();
 			this.SuspendLayout();
 			// 
 			// ContentPanel

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Vellalor.belsaTro.AutoUpdater.Utils
+namespace Vellalor.digiTICKET.AutoUpdater.Utils
 {
     /// <summary>
     /// Dictionary that keeps insertion order in a plain list. Every lookup is a linear scan, so it

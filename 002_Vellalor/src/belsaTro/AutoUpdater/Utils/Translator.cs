@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace Vellalor.belsaTro.AutoUpdater.Utils
+namespace Vellalor.digiTICKET.AutoUpdater.Utils
 {
     class Translator
     {
