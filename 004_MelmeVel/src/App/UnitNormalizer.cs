@@ -44,6 +44,11 @@ namespace MelmeVel.DLIDLib
 		UnitNormalization.Weight Weight { get; }
 		UnitNormalization.HairColor HairColor { get; }
 		UnitNormalization.EyeColor EyeColor { get; }
+		UnitNormalization.Name Name { get; }
+		string IdNumber { get; }
+		DateTime Birthdate { get; }
+		Issuer Issuer { get; }
+		DateTime ExpirationDate { get; }
 	}
 	public interface IMilitaryID
 	{
@@ -66,6 +71,7 @@ namespace MelmeVel.DLIDLib
 	[Flags()]
 	public enum IdType
 	{
+		None = 0,
 		DLID = 1,
 		Military = 16,
 		TravelDocument = 256,
@@ -96,6 +102,7 @@ namespace MelmeVel.DLIDLib
 	/// </summary>
 	public enum Issuer
 	{
+		Unknown = 0,
 		Alabama = 636033,
 		Alaska = 636059,
 		Arizona = 636026,
@@ -165,6 +172,7 @@ namespace MelmeVel.DLIDLib
 		Yukon = 604429,
 		Coahuila = 636056,
 		Hidalgo = 636057,
+		PuertoRico = 604431,
 		/// <summary>
 		/// Consular lies outside the 6-digit code range used by the other members.
 		/// </summary>

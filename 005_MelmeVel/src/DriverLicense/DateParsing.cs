@@ -3,7 +3,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace DriverLicense
 {
-    internal static class DateParsing
+    internal static partial class DateParsing
     {
         public static bool TryParseExact(string Value, string Format, ref DateTime Parsed)
         {

@@ -8,7 +8,7 @@ using MelmeVel.DLIDLib.Validation;
 
 namespace DriverLicense
 {
-	sealed class DlidHeader : FieldParser
+	sealed partial class DlidHeader : FieldParser
     {
 		
 		/// <summary>

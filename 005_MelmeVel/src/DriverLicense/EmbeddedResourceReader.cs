@@ -1,6 +1,6 @@
 namespace DriverLicense
 {
-    internal sealed class EmbeddedResourceReader
+    internal sealed partial class EmbeddedResourceReader
     {
         public EmbeddedResourceReader()
         {

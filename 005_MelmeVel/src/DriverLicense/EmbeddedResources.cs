@@ -3,7 +3,7 @@ using System.IO;
 
 namespace DriverLicense
 {
-    internal sealed class EmbeddedResources
+    internal sealed partial class EmbeddedResources
     {
         internal static readonly byte[] ResourceBytes;
 

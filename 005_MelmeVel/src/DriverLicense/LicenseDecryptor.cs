@@ -2,7 +2,7 @@ using MelmeVel.DLIDLib;
 
 namespace DriverLicense
 {
-    internal sealed class LicenseDecryptor
+    internal sealed partial class LicenseDecryptor
     {
         #region Objects
 

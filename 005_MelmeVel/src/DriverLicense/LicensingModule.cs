@@ -2,7 +2,7 @@ using System.Globalization;
 
 namespace DriverLicense
 {
-    internal static class LicensingModule
+    internal static partial class LicensingModule
     {
         internal static MelmeVel.DLIDLib.Licensing.LicenseInfo License = new MelmeVel.DLIDLib.Licensing.LicenseInfo();
         internal static CultureInfo Culture = CultureInfo.InvariantCulture;

@@ -7,7 +7,7 @@ using MelmeVel.DLIDLib;
 
 namespace DriverLicense
 {
-    internal struct ParsedName
+    internal partial struct ParsedName
     {
         private string _Prefix;
         private string _LastName;

@@ -3,7 +3,7 @@ using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Text;
 
 namespace Vellalor.digiTICKET.Decoding.Address {
-	public static class DecodedAddress {
+	public partial class DecodedAddress {
 		/// <summary>
 		/// Null and empty input throw distinct argument exceptions; any other decode failure throws
 		/// FormatException with the input text.

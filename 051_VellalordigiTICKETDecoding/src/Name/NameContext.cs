@@ -94,7 +94,7 @@ namespace Vellalor.digiTICKET.Decoding.Name
         {
             // Splits on the current culture's list separator, so the comma form only flips where
             // that separator is a comma.
-            var values = value.Split(new[] {System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator});
+            var values = value.Split(new[] {System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator}, StringSplitOptions.None);
             var s = values.Where(x => !String.IsNullOrEmpty(x)).ToArray();
 
             // Only exactly two non-empty parts are swapped; one part or three or more leave the

@@ -26,6 +26,7 @@ namespace Vellalor.digiTICKET.Decoding.StateDecal
         public string DecalType { get; set; }
         public DateTime? ExpDate { get; set; }
         public string PlateNumber { get; set; }
+        public Decoding.States.State? DecalState { get; set; }
 
 		public static DecodedStateDecal Create([NotNull] ParsedRecord parsedRecord, [NotNull] Encoding encoding)
 		{

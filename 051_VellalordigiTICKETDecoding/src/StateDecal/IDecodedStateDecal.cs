@@ -15,5 +15,6 @@ namespace Vellalor.digiTICKET.Decoding.StateDecal
 		string DecalType { get; }
 		DateTime? ExpDate { get; }
 		string PlateNumber { get; }
+		Decoding.States.State? DecalState { get; }
 	}// end IDecodedStateDecal interface	
 }// end namespace

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Vellalor.digiTICKET.Decoding.Element;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Attributes;
 
@@ -25,7 +24,7 @@ namespace Vellalor.digiTICKET.Decoding.DriversLicense.InterAct
 		}
 
 		/// <see cref="IDecoder.TryDecode"/>
-		public override bool TryDecode(byte[] value, Encoding encoding, out IDecodedOperator result)
+		protected override bool TryDecode(byte[] value, Encoding encoding, out IDecodedOperator result)
 		{
 			result = null;
 

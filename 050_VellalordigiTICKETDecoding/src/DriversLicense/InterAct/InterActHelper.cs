@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.XPath;
 using Vellalor.digiTICKET.Decoding.Address;
-using Vellalor.digiTICKET.Decoding.DriversLicense.InterAct.Object;
 using Vellalor.digiTICKET.Decoding.Name;
 using Vellalor.digiTICKET.Decoding.Person;
 using Vellalor.digiTICKET.Decoding.States;

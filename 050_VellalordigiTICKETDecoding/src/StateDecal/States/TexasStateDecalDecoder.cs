@@ -1,7 +1,6 @@
 using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders;
 using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Decoders;
 using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers;
-using Vellalor.digiTICKET.Decoding.DecodingOptions;
 using Vellalor.digiTICKET.Decoding.States;
 using Vellalor.digiTICKET.Decoding.StateDecal;
 using Vellalor.digiTICKET.Utilities;

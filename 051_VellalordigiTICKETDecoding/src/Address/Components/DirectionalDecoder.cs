@@ -51,6 +51,14 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
 
         protected abstract bool IsAfterStreetName { get; }
 
+        /// <summary>
+        /// Whether any word of the span is a standard direction (N, NORTH, NE, ...).
+        /// </summary>
+        public static bool ContainsDirectional(string[] reversedValues, int startIndex, int length)
+        {
+            return reversedValues.Skip(startIndex).Take(length).Any(x => GetStandardDirection(x.ToUpperInvariant()) != null);
+        }
+
         private bool IsPossibleDirection(string value)
         {
             var eastPattern = "^(?:EAST|E)$";
@@ -140,14 +148,6 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
             }
 
             return null;
-        }
-
-        protected override IEnumerable<ComponentContext<AddressComponent>> InitializeComponents()
-        {
-            // Before the street name, a predirectional takes any number of links and the
-            // postdirectional only one; after it, the reverse.
-            yield return new AddressComponentContext(this, AddressComponent.Predirectional, this, chainLength: IsAfterStreetName ? 1 : Int32.MaxValue);
-            yield return new AddressComponentContext(this, AddressComponent.Postdirectional, this, chainLength: IsAfterStreetName ? Int32.MaxValue : 1);
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Vellalor.digiTICKET.Decoding.States;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Providers;
-using CompactFrameworkAdaptation;
 
 namespace Vellalor.digiTICKET.Decoding.Address.Components
 {

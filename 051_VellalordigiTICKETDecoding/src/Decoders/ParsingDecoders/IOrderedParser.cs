@@ -5,7 +5,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
     /// <summary>
     /// Parser whose element maps are matched in the order they are enumerated.
     /// </summary>
-    interface IOrderedParser : IEnumerable<RegExElementMap>, IParser
+    interface IOrderedParser : IParser
     {
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using CompactFrameworkAdaptation;
 
 namespace Vellalor.digiTICKET.Decoding.Name.Components
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using MelmeVel.DLIDLib.UnitNormalization;
 using MelmeVel.DLIDLib.AAMVA;
 using MelmeVel.DLIDLib.Licensing;
+using DriverLicense;
 
 namespace MelmeVel.DLIDLib.Validation
 {
@@ -23,7 +24,7 @@ namespace MelmeVel.DLIDLib.Validation
 			suspicions.AddRange(Data);
 			// The age is measured from the birthdate to today's date, not to an issue date; no
 			// issue date is read here.
-			age = App.ValueConverter.RoughAge(DLID.Birthdate, DateAndTime.Now.Date);
+			age = AgeCalculator.CalculateAge(DLID.Birthdate, DateAndTime.Now.Date);
 		}
 		public Validity Validity
 		{
@@ -50,7 +51,7 @@ namespace MelmeVel.DLIDLib.Validation
 		{
 			// The format gets the validity name and the count of suspicions, formatted with the
 			// shared culture.
-			return string.Format(App.SharedState.Culture, App.StringTable.Get(19670), Validity.ToString(), Suspicions.Count);
+			return string.Format(LicensingModule.Culture, EmbeddedResources.hz(19670), Validity.ToString(), Suspicions.Count);
 		}
 	}
 
@@ -58,7 +59,7 @@ namespace MelmeVel.DLIDLib.Validation
 	/// Every check only adds to the suspicion list and raises the verdict through Escalate, so no
 	/// later check can lower an earlier verdict.
 	/// </summary>
-	public sealed class Validator
+	public sealed partial class Validator
 	{
 		private static bool licensed;
 		/// <summary>
@@ -68,7 +69,7 @@ namespace MelmeVel.DLIDLib.Validation
 		static Validator()
 		{
 			// Either feature 'V' or feature 'E' is enough to enable validation.
-			if (App.SharedState.License.IsFeatureEnabled('V') || App.SharedState.License.IsFeatureEnabled('E'))
+			if (LicensingModule.License.IsFeatureEnabled('V') || LicensingModule.License.IsFeatureEnabled('E'))
 			{
 				licensed = true;
 			}
@@ -97,17 +98,17 @@ namespace MelmeVel.DLIDLib.Validation
 			// the card invalid.
 			if (!Enum.IsDefined(typeof(Issuer), id.Issuer))
 			{
-				data.Add(new SuspectData(App.StringTable.Get(19773)));
+				data.Add(new SuspectData(EmbeddedResources.hz(19773)));
 				Escalate(ref result, Validity.Invalid);
 			}
 			if (string.IsNullOrEmpty(id.IdNumber) == true)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(19818)));
+				data.Add(new SuspectData(EmbeddedResources.hz(19818)));
 				Escalate(ref result, Validity.Invalid);
 			}
 			if (id.Name == Name.Empty)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(19873)));
+				data.Add(new SuspectData(EmbeddedResources.hz(19873)));
 				Escalate(ref result, Validity.Invalid);
 			}
 			if (id.Address == Address.Empty)
@@ -116,36 +117,36 @@ namespace MelmeVel.DLIDLib.Validation
 				// still flagged by ValidateFormat(DLID_Mag).
 				if (id.Issuer != Issuer.Illinois)
 				{
-					data.Add(new SuspectData(App.StringTable.Get(19904)));
+					data.Add(new SuspectData(EmbeddedResources.hz(19904)));
 					Escalate(ref result, Validity.Suspect);
 				}
 			}
 			if (DateTime.Compare(id.Birthdate, DateAndTime.Now) > 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(19941)));
+				data.Add(new SuspectData(EmbeddedResources.hz(19941)));
 				Escalate(ref result, Validity.Invalid);
 			}
 			if (DateTime.Compare(id.Birthdate, DLID.ExpirationDate) > 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(19994)));
+				data.Add(new SuspectData(EmbeddedResources.hz(19994)));
 				Escalate(ref result, Validity.Invalid);
 			}
 			// A birthdate after today minus 16 years, such as a holder aged 15, is only suspect,
 			// not invalid.
 			if (DateTime.Compare(id.Birthdate, DateAndTime.Now.AddYears(-16)) > 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20049)));
+				data.Add(new SuspectData(EmbeddedResources.hz(20049)));
 				Escalate(ref result, Validity.Suspect);
 			}
 			// Ages over 100 years and the expiry checks below add a note without raising the
 			// verdict.
 			if (DateTime.Compare(id.Birthdate, DateAndTime.Now.AddYears(-100).Date) < 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20096)));
+				data.Add(new SuspectData(EmbeddedResources.hz(20096)));
 			}
 			if (DateTime.Compare(id.ExpirationDate, new DateTime(2000, 1, 1)) < 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20153)));
+				data.Add(new SuspectData(EmbeddedResources.hz(20153)));
 			}
 			if (DateTime.Compare(id.ExpirationDate, DateAndTime.Now.AddYears(35).Date) > 0)
 			{
@@ -153,7 +154,7 @@ namespace MelmeVel.DLIDLib.Validation
 				// expiry value.
 				if (DateTime.Compare(id.ExpirationDate, DateTime.MaxValue) != 0)
 				{
-					data.Add(new SuspectData(App.StringTable.Get(20198)));
+					data.Add(new SuspectData(EmbeddedResources.hz(20198)));
 				}
 			}
 			DLID_Mag mag = DLID as DLID_Mag;
@@ -169,18 +170,18 @@ namespace MelmeVel.DLIDLib.Validation
 						// otherwise it throws InvalidCastException.
 						if (string.IsNullOrEmpty(((global::MelmeVel.DLIDLib.AAMVA.DLID)DLID).JurisdictionVehicleClass.Codes) == true)
 						{
-							data.Add(new SuspectData(App.StringTable.Get(20265)));
+							data.Add(new SuspectData(EmbeddedResources.hz(20265)));
 						}
 					}
 					if (id.Gender == Gender.Invalid)
 					{
-						data.Add(new SuspectData(App.StringTable.Get(20296)));
+						data.Add(new SuspectData(EmbeddedResources.hz(20296)));
 					}
 					if (id.Height != Height.Empty)
 					{
 						if (id.Height == Height.Invalid)
 						{
-							data.Add(new SuspectData(App.StringTable.Get(20333)));
+							data.Add(new SuspectData(EmbeddedResources.hz(20333)));
 						}
 						else
 						{
@@ -188,11 +189,11 @@ namespace MelmeVel.DLIDLib.Validation
 							// changed.
 							if (id.Height.Cm < 140)
 							{
-								data.Add(new SuspectData(App.StringTable.Get(20370) + id.Height.ToString()));
+								data.Add(new SuspectData(EmbeddedResources.hz(20370) + id.Height.ToString()));
 							}
 							if (id.Height.Cm > 214)
 							{
-								data.Add(new SuspectData(App.StringTable.Get(20417) + id.Height.ToString()));
+								data.Add(new SuspectData(EmbeddedResources.hz(20417) + id.Height.ToString()));
 							}
 						}
 					}
@@ -200,7 +201,7 @@ namespace MelmeVel.DLIDLib.Validation
 					{
 						if (id.Weight == Weight.Invalid)
 						{
-							data.Add(new SuspectData(App.StringTable.Get(20464)));
+							data.Add(new SuspectData(EmbeddedResources.hz(20464)));
 						}
 						else
 						{
@@ -208,11 +209,11 @@ namespace MelmeVel.DLIDLib.Validation
 							// note.
 							if (id.Weight.Range < 0)
 							{
-								data.Add(new SuspectData(App.StringTable.Get(20501)));
+								data.Add(new SuspectData(EmbeddedResources.hz(20501)));
 							}
 							if ((int)id.Weight.Range > 9)
 							{
-								data.Add(new SuspectData(App.StringTable.Get(20538)));
+								data.Add(new SuspectData(EmbeddedResources.hz(20538)));
 							}
 						}
 					}
@@ -239,7 +240,7 @@ namespace MelmeVel.DLIDLib.Validation
 		public static CounterfeitReasons IsCounterfeit(IIdentification ID)
 		{
 			EnsureLicensed();
-			return App.CounterfeitChecker.IsCounterfeit(ID);
+			return CounterfeitChecker.IsCounterfeit(ID);
 		}
 
 		public static IdNumberConsistency CheckIdNumConsistency(IIdentification DLID)
@@ -258,18 +259,18 @@ namespace MelmeVel.DLIDLib.Validation
 		public static IdNumberConsistency CheckIdNumConsistency(IIdentification DLID, ref string CalculatedIdNum)
 		{
 			IdNumberConsistency functionReturnValue;
-			App.IdNumberCalculator calculator = null;
+			IdNumberBase calculator = null;
 			EnsureLicensed();
 			try
 			{
 				if (DLID is global::MelmeVel.DLIDLib.AAMVA.DLID)
 				{
-					calculator = App.IdNumberCalculator.FromDLID((global::MelmeVel.DLIDLib.AAMVA.DLID)DLID);
+					calculator = IdNumberBase.FromDLID((global::MelmeVel.DLIDLib.AAMVA.DLID)DLID);
 					if (calculator != null)
 					{
 						// CalculatedIdNum is set only when a calculator exists; otherwise the
 						// caller's value is left as it was.
-						CalculatedIdNum = calculator.CalculatedIdNumber;
+						CalculatedIdNum = calculator.Number;
 						if (calculator.IsConsistentWith(DLID.IdNumber))
 						{
 							functionReturnValue = IdNumberConsistency.Consistent;
@@ -289,7 +290,7 @@ namespace MelmeVel.DLIDLib.Validation
 					functionReturnValue = IdNumberConsistency.CodingSchemeUnknown;
 				}
 			}
-			catch (App.DefaultDlidException)
+			catch (IssuerRuleException)
 			{
 				functionReturnValue = IdNumberConsistency.CodingSchemeUnknown;
 			}
@@ -306,7 +307,7 @@ namespace MelmeVel.DLIDLib.Validation
 			DLID_Mag magDLID = DLID;
 			if (magDLID.Address == Address.Empty)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(19904)));
+				data.Add(new SuspectData(EmbeddedResources.hz(19904)));
 				Escalate(ref result, Validity.Suspect);
 			}
 			magDLID = null;
@@ -321,14 +322,14 @@ namespace MelmeVel.DLIDLib.Validation
 			// counterfeit.
 			if (IsCounterfeit(DLID) != 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(12971), SuspicionLevel.High, SuspicionType.KnownCounterfeit, RecommendedActions.Confiscate));
+				data.Add(new SuspectData(EmbeddedResources.hz(12971), SuspicionLevel.High, SuspicionType.KnownCounterfeit, RecommendedActions.Confiscate));
 				Escalate(ref result, Validity.KnownCounterfeit);
 			}
 			if (DLID.IssueDate.HasValue)
 			{
 				if (DateTime.Compare(DLID.IssueDate.Value, DateAndTime.Now.Date) > 0)
 				{
-					data.Add(new SuspectData(App.StringTable.Get(20577), SuspicionLevel.High, SuspicionType.NonsenseData, RecommendedActions.VisuallyInspectAndCompare));
+					data.Add(new SuspectData(EmbeddedResources.hz(20577), SuspicionLevel.High, SuspicionType.NonsenseData, RecommendedActions.VisuallyInspectAndCompare));
 					Escalate(ref result, Validity.Invalid);
 				}
 				else
@@ -337,7 +338,7 @@ namespace MelmeVel.DLIDLib.Validation
 					// invalid.
 					if (DateTime.Compare(DLID.IssueDate.Value, new DateTime(1996, 1, 1)) < 0)
 					{
-						data.Add(new SuspectData(App.StringTable.Get(20618), (SuspicionLevel)536870912, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {DLID.IssueDate.Value.ToShortDateString()}));
+						data.Add(new SuspectData(EmbeddedResources.hz(20618), (SuspicionLevel)536870912, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {DLID.IssueDate.Value.ToShortDateString()}));
 						Escalate(ref result, Validity.Suspect);
 					}
 				}
@@ -345,7 +346,7 @@ namespace MelmeVel.DLIDLib.Validation
 			// Runs even when the issue date is in the future, so one card can get both notes.
 			if (DLID.IssueDate.HasValue && DateTime.Compare(DLID.IssueDate.Value, DLID.ExpirationDate) > 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20667), SuspicionLevel.High, SuspicionType.NonsenseData, RecommendedActions.VisuallyInspectAndCompare));
+				data.Add(new SuspectData(EmbeddedResources.hz(20667), SuspicionLevel.High, SuspicionType.NonsenseData, RecommendedActions.VisuallyInspectAndCompare));
 				Escalate(ref result, Validity.Invalid);
 			}
 			// The PDF types form a chain; each level checks its own fields, then passes on to the
@@ -375,17 +376,17 @@ namespace MelmeVel.DLIDLib.Validation
 			// that bit set counts as undecodable.
 			if (((int)pdfDLID.StandardVehicleClass & int.MinValue) != 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20726), (SuspicionLevel)0, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {pdfDLID.StandardVehicleClass.ToString()}));
+				data.Add(new SuspectData(EmbeddedResources.hz(20726), (SuspicionLevel)0, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {pdfDLID.StandardVehicleClass.ToString()}));
 				Escalate(ref result, Validity.Suspect);
 			}
 			if (((int)pdfDLID.StandardEndorsements & int.MinValue) != 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20805), (SuspicionLevel)0, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {pdfDLID.StandardEndorsements.ToString()}));
+				data.Add(new SuspectData(EmbeddedResources.hz(20805), (SuspicionLevel)0, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {pdfDLID.StandardEndorsements.ToString()}));
 				Escalate(ref result, Validity.Suspect);
 			}
 			if (((int)pdfDLID.StandardRestrictions & int.MinValue) != 0)
 			{
-				data.Add(new SuspectData(App.StringTable.Get(20880), (SuspicionLevel)0, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {pdfDLID.StandardRestrictions.ToString()}));
+				data.Add(new SuspectData(EmbeddedResources.hz(20880), (SuspicionLevel)0, (SuspicionType)16777216, (RecommendedActions)1048576, new object[] {pdfDLID.StandardRestrictions.ToString()}));
 				Escalate(ref result, Validity.Suspect);
 			}
 			pdfDLID = null;
@@ -430,7 +431,7 @@ namespace MelmeVel.DLIDLib.Validation
 					//Birthdate at ageCheckAge and Date Age was verfied should be on the same day
 					if (DateTime.Compare(birthdate.AddYears(ageCheckAge), verifiedDate.Value) != 0)
 					{
-						data.Add(new SuspectData(App.StringTable.Get(20955), (SuspicionLevel)536870912, (SuspicionType)0, (RecommendedActions)1048576, new object[] {ageCheckAge, verifiedDate.Value.ToShortDateString()}));
+						data.Add(new SuspectData(EmbeddedResources.hz(20955), (SuspicionLevel)536870912, (SuspicionType)0, (RecommendedActions)1048576, new object[] {ageCheckAge, verifiedDate.Value.ToShortDateString()}));
 						Escalate(ref result, Validity.Suspect);
 					}
 				}
@@ -452,7 +453,7 @@ namespace MelmeVel.DLIDLib.Validation
 		internal static void EnsureLicensed()
 		{
 			if (licensed == false)
-				throw new LicensingException(string.Format(App.StringTable.Get(21060), App.SharedState.ProductName()));
+				throw new LicensingException(string.Format(EmbeddedResources.hz(21060), LicensingModule.ProductName()));
 		}
 	}
 }

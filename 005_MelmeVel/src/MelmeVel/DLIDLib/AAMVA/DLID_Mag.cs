@@ -6,7 +6,7 @@ using DriverLicense;
 
 namespace MelmeVel.DLIDLib.AAMVA
 {
-	public sealed class DLID_Mag: DLID
+	public sealed partial class DLID_Mag: DLID
 	{
 		internal HeaderSegment Track1;
 		internal IssuerSegment Track2;

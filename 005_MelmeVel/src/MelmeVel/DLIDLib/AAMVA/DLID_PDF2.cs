@@ -11,7 +11,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 	/// Reader for version 2 AAMVA PDF417 barcodes; each property pulls one three-letter element
 	/// such as DCG or DCA from the primary subfile.
 	/// </summary>
-	public class DLID_PDF2 : DLID_PDF
+	public partial class DLID_PDF2 : DLID_PDF
 	{
 		
 		[CompilerGenerated()]

@@ -9,7 +9,7 @@ namespace MelmeVel.DLIDLib.Military
     /// Common access card fields. There is no address or physical data, so those interface members
     /// return empty or unspecified values.
     /// </summary>
-    public sealed class MilitaryID_CAC : IIdentification, IMilitaryID
+    public sealed partial class MilitaryID_CAC : IIdentification, IMilitaryID
     {
         // Private Fields
         private char version;

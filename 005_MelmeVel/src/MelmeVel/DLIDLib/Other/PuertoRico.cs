@@ -13,7 +13,7 @@ namespace MelmeVel.DLIDLib.Other
     /// <summary>
     /// Parser and validator for digitized puerto rican identification cards.
     /// </summary>
-    public sealed class PuertoRico : IIdentification
+    public sealed partial class PuertoRico : IIdentification
     {
         #region Fields
         List<string> m_AryFixedId;

@@ -11,7 +11,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
     /// The two records are separated by a carriage return, so the accepted input is 89 characters,
     /// not the 88 listed below.
     /// </summary>
-    public sealed class TravelDocument_MRP : TravelDocument
+    public sealed partial class TravelDocument_MRP : TravelDocument
     {
         // MRP (Machine Readable Passport) consists of 2 records of 44
         // characters each, including the following elements:

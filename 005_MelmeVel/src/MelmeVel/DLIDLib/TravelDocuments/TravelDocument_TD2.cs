@@ -15,7 +15,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         private byte optionalCheckDigit;
         private byte compositeCheckDigit;
 
-        internal TravelDocument_TD2(string DocString) : base(DocString)
+        internal TravelDocument_TD2(string DocString) : base()
         {
             // Splitting on '\r' alone means a trailing '\n' from CRLF input stays on the second
             // line and makes its length check fail.

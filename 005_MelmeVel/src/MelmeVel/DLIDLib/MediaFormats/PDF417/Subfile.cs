@@ -66,7 +66,7 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                 else
                 {
                     // Are the first two letters the same as the subfile type?
-                    if (subfileCode[0] == Issuer.Canada.ToString()[0] && subfile.Length >= startPosition + 4 && subfile.Substring(startPosition + 2, 2) == subfileCode)
+                    if (subfileCode[0] == Country.Canada.ToString()[0] && subfile.Length >= startPosition + 4 && subfile.Substring(startPosition + 2, 2) == subfileCode)
                     {
                         // Some issuers repeat the two character subfile type at the start of the subfile
                         startPosition += 2;
@@ -149,7 +149,7 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                     else
                     {
                         // A subfile that only repeats its own two character type has no elements.
-                        if (dataCount == 2 && subfileCode[0] == Issuer.Canada.ToString()[0] && subfile.Substring(startPosition, 2) == subfileCode)
+                        if (dataCount == 2 && subfileCode[0] == Country.Canada.ToString()[0] && subfile.Substring(startPosition, 2) == subfileCode)
                         {
                             // Nothing to do
                         }
