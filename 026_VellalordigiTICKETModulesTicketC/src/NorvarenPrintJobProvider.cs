@@ -17,7 +17,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
     /// <summary>
     /// The print context is not used; every ticket gets the same single page.
     /// </summary>
-    public override PrintJob<Incident> GetPrintJob(PrintContext<Incident> value)
+    public override IPrintJob<Incident> GetPrintJob(PrintContext<Incident> value)
     {
       var job = new PrintJob<Incident>();
 

@@ -3,7 +3,6 @@ using Vellalor.digiTICKET.Controls.VectorGraphics;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importing.Controllers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Collections.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

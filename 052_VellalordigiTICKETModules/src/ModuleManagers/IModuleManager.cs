@@ -1,7 +1,6 @@
 namespace Vellalor.digiTICKET.Modules.ModuleManagers {
     using Controls.Mvc;
     using Controls.Mvc.Controllers;
-    using Controls.Mvc.Filters;
     using Data;
     using Data.DataFramework;
     using Data.DataObjects;

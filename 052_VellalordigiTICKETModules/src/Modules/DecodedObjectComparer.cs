@@ -4,7 +4,6 @@ namespace Vellalor.digiTICKET.Modules.Modules
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
 
-	using Vellalor.digiTICKET.Data.Domain.Clients;
 	using Vellalor.digiTICKET.Decoding;
 	using Vellalor.digiTICKET.Decoding.Address;
 	using Vellalor.digiTICKET.Decoding.Configuration.Printer;

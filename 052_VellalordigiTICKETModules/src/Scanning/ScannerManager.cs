@@ -11,14 +11,9 @@ using Vellalor.digiTICKET.Decoding;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Comparers;
 using Vellalor.digiTICKET.Utilities.Commanding;
-using Vellalor.digiTICKET.Utilities.Configuration;
-using Vellalor.digiTICKET.Utilities.Configuration.Attributes;
 using Vellalor.digiTICKET.Utilities.Converters;
 using Vellalor.digiTICKET.Utilities.Events;
-using Vellalor.digiTICKET.Utilities.Observing;
-using Vellalor.digiTICKET.Utilities.Observing.Attributes;
 using Vellalor.digiTICKET.Utilities.Providers;
-using Vellalor.digiTICKET.Utilities.ChangeTracking;
 using Vellalor.digiTICKET.Utilities.Synchronization;
 using Vellalor.digiTICKET.Utilities.Threading;
 

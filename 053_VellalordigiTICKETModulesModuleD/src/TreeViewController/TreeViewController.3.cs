@@ -1,4 +1,3 @@
-using Vellalor.digiTICKET.Assemblies;
 using Vellalor.digiTICKET.Controls;
 using Vellalor.digiTICKET.Data.Client;
 using System;

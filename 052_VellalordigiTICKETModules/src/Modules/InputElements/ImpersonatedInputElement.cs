@@ -25,6 +25,11 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 		private InputElementViewController _ViewController;
 		private IInputElement _BaseElement;
 
+		public ControllerStates ControllerState
+		{
+			get { return _ViewController != null ? _ViewController.ControllerState : ControllerStates.None; }
+		}
+
 		internal IInputElement BaseElement
 		{
 			get { return _BaseElement; }

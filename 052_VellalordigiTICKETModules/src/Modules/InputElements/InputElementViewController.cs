@@ -37,6 +37,11 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
         /// </summary>
         public event EventHandler Disposed;
 
+        public ControllerStates ControllerState
+        {
+            get { return IsDisposed ? ControllerStates.ControllerDisposeBegin | ControllerStates.ControllerDisposeEnd : IsDisposing ? ControllerStates.ControllerDisposeBegin : ControllerStates.None; }
+        }
+
         /// <summary>
         /// Gets or sets the boundaries of the view.
         /// </summary>

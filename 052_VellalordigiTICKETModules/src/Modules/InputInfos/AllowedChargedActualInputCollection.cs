@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Extensions;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
 namespace Vellalor.digiTICKET.Modules.Modules.InputInfos

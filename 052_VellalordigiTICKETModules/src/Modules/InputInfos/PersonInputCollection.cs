@@ -8,7 +8,6 @@ using Vellalor.digiTICKET.Decoding.Person;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
-using PersonAddress = Vellalor.digiTICKET.Data.ServiceDataContracts.Person.Address;
 
 namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 {

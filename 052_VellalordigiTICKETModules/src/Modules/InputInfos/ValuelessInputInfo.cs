@@ -2,10 +2,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 {
     using System;
     using System.ComponentModel;
-    using Vellalor.digiTICKET.Data.Enumerations;
-    using Vellalor.digiTICKET.DomainModels.Listings;
     using Vellalor.digiTICKET.Modules.Modules.InputElements;
-    using Vellalor.digiTICKET.Modules.Modules.Validation;
     using Vellalor.digiTICKET.Utilities;
     using Vellalor.digiTICKET.Utilities.Annotations;
 

@@ -4,11 +4,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
-    using Vellalor.digiTICKET.DomainModels;
     using Vellalor.digiTICKET.Modules.Modules.InputElements;
     using Vellalor.digiTICKET.Utilities;
     using Vellalor.digiTICKET.Utilities.Annotations;
-    using Vellalor.digiTICKET.Utilities.Runtime;
 
     [Obsolete("User ManyToOneTypeConverterBase<TEnum,TValue>")]
     [SuppressMessage("ReSharper", "StringLiteralTypo")]

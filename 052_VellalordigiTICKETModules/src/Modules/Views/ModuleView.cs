@@ -4,7 +4,6 @@ namespace Vellalor.digiTICKET.Modules.Modules.Views {
     using Controls.Extensible.Adapters;
     using Controls.Mvc.App.Views;
     using Controls.Mvc.Controllers;
-    using Controls.Mvc.Filters;
     using Controls.Mvc.Views;
     using System;
     using System.Collections;

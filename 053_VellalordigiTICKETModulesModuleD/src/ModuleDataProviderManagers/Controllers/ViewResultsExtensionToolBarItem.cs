@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importi
 using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
 using Vellalor.digiTICKET.Utilities.Commanding;
 using Vellalor.digiTICKET.Controls.Mvc;
-using Vellalor.digiTICKET.Utilities.Extensions;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importing.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using Vellalor.digiTICKET.Decoding.Address;
-using Vellalor.digiTICKET.Decoding.Barcode;
-using Vellalor.digiTICKET.Decoding.Common;
 using Vellalor.digiTICKET.Decoding.DriversLicense;
 using Vellalor.digiTICKET.Decoding.Name;
 using Vellalor.digiTICKET.Decoding.Person;

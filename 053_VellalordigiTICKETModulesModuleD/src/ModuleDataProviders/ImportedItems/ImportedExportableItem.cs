@@ -1,5 +1,4 @@
 using Vellalor.digiTICKET.Decoding;
-using Vellalor.digiTICKET.Decoding.Exporting;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importing.Controllers;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Providers;

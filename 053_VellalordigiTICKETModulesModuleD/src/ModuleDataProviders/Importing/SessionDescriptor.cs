@@ -1,4 +1,3 @@
-using Vellalor.digiTICKET.UtilitiesCS.Import;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importing
 {

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Vellalor.digiTICKET.Utilities.TypeExtendSupporting;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.AttributeProviders
 {

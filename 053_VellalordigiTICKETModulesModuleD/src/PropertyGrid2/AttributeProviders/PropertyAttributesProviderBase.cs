@@ -5,7 +5,7 @@ using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.AttributeProviders
 {
-    public abstract class PropertyAttributesProviderBase : AssociatedItemProviderBase<IPropertyIdentifier, object, AttributeCollection>
+    public abstract class PropertyAttributesProviderBase : AssociatedItemProviderBase<IPropertyIdentifier, object, AttributeCollection>, ModuleDataProviders.Importing.IPropertyAttributesProvider
     {
         protected static AttributeCollection SetAttribute<TAttribute>(TAttribute value, AttributeCollection attributes)
             where TAttribute : Attribute

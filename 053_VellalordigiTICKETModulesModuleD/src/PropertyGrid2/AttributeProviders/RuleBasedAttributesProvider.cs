@@ -9,7 +9,6 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Attribute
     using Utilities;
     using Utilities.Annotations;
     using Utilities.Comparers;
-    using Scopes;
 
     /// <summary>
     /// Holds the rule collections as a list; the same identifier can end up in more than one

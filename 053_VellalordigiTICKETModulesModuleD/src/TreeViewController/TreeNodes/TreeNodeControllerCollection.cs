@@ -33,7 +33,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
         /// <summary>
         /// Held weakly, so this collection does not keep the tree view alive.
         /// </summary>
-        WeakValue<Controls.TreeViewController> _TreeView;
+        WeakValue<TreeViewController> _TreeView;
         TreeNodeCollection _UnderlyingTreeNodeCollection;
         TreeNodeControllerCollection() => _InternalNodeCollection = new List<TreeNodeController>();
 
@@ -44,7 +44,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
             parent.IsCheckedChanged += OnParentIsCheckedChanged;
         }
 
-        internal TreeNodeControllerCollection(Controls.TreeViewController parent) : this(parent.UnderlyingNodes) => TreeView = parent;
+        internal TreeNodeControllerCollection(TreeViewController parent) : this(parent.UnderlyingNodes) => TreeView = parent;
 
         /// <summary>Gets or sets an <see cref="IEnumerable" /> that contains the items corresponding to each node in this collection.</summary>
         public IEnumerable ItemsSource
@@ -65,8 +65,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
         /// <summary>Gets the <see cref="TreeNodeController" /> that this collection is attached to.</summary>
         public TreeNodeController Parent { get; private set; }
 
-        /// <summary>Gets the <see cref="Controls.TreeViewController" /> that this collection is attached to.</summary>
-        public Controls.TreeViewController TreeView
+        /// <summary>Gets the <see cref="TreeViewController" /> that this collection is attached to.</summary>
+        public TreeViewController TreeView
         {
             get => _TreeView?.Value;
             internal set
@@ -75,7 +75,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
                 if (oldTreeView != value)
                 {
                     var oldValue = oldTreeView;
-                    _TreeView = value != null ? new WeakValue<Controls.TreeViewController>(value) : null;
+                    _TreeView = value != null ? new WeakValue<TreeViewController>(value) : null;
                     OnTreeViewChanged(oldValue, value);
                 }
             }
@@ -177,7 +177,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
                 UpdateChildrenIsChecked(e.Value);
         }
 
-        void OnTreeViewChanged(Controls.TreeViewController oldValue, Controls.TreeViewController newValue)
+        void OnTreeViewChanged(TreeViewController oldValue, TreeViewController newValue)
         {
             // Nodes are created only while a tree view is set, so a new tree view rebuilds them
             // all from ItemsSource.

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Controls.Items;
-using Vellalor.digiTICKET.Controls.Items.Decorating;
-using Vellalor.digiTICKET.Controls.Items.Formatting;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Controls.Providers;
@@ -14,7 +11,6 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Binding;
 using Vellalor.digiTICKET.Utilities.Events;
-using Vellalor.digiTICKET.Utilities.Resources.Images;
 
 namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Controllers
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 
-using Vellalor.digiTICKET.Utilities.Conversions;
 using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 
 namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.CustomDataTypes

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Data;
 using Vellalor.digiTICKET.Utilities.Events;
 
 namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationTargets

@@ -11,11 +11,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.Adapters
     using System.Windows.Forms;
 
     using Vellalor.digiTICKET.Controls;
-    using Vellalor.digiTICKET.Modules.Modules.General;
     using Vellalor.digiTICKET.Utilities;
     using Vellalor.digiTICKET.Utilities.Adapters;
     using Vellalor.digiTICKET.Utilities.Annotations;
-    using Vellalor.digiTICKET.Utilities.Configuration.ApplicationSettings;
     using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
     using Vellalor.digiTICKET.Utilities.Parsing;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls;
-using Vellalor.digiTICKET.Controls.LayoutConstants;
+using static Vellalor.digiTICKET.Controls.LayoutConstants;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Providers;
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using Vellalor.digiTICKET.Data;
-using Vellalor.digiTICKET.Data.DataAccess;
+using static Vellalor.digiTICKET.Data.DataAccess;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Utilities.Providers;
 

@@ -7,7 +7,7 @@ using Vellalor.digiTICKET.Controls.Extensible;
 using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 using Vellalor.digiTICKET.Controls.Mvc.Views;
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Display;
+using static Vellalor.digiTICKET.Utilities.Display;
 using Vellalor.digiTICKET.Utilities.Synchronization;
 
 namespace Vellalor.digiTICKET.Modules.Modules.PhotoCapture.Views

@@ -10,7 +10,6 @@ using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Controls.Providers;
 using System.Windows.Input;
 using Vellalor.digiTICKET.Utilities.Binding;
-using Vellalor.digiTICKET.Controls.Binding;
 
 namespace Vellalor.digiTICKET.Modules.Modules.PhotoCapture.Views {
     public class PhotoCaptureView : FormViewBase {

@@ -12,7 +12,7 @@ namespace Vellalor.digiTICKET.Modules.Security.Authenticator.Controllers
     using Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers;
     using Vellalor.digiTICKET.Data;
     using Vellalor.digiTICKET.Data.Client;
-    using Vellalor.digiTICKET.Data.DataAccess.Utilities;
+    using static Vellalor.digiTICKET.Data.DataAccess.Utilities;
     using Vellalor.digiTICKET.Data.DataFramework;
     using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
     using Vellalor.digiTICKET.Modules.Security.Authenticator.Views;

@@ -3,7 +3,6 @@ using Vellalor.digiTICKET.Controls;
 using System.Windows.Data;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities;
-using System.Windows.Controls;
 
 namespace Vellalor.digiTICKET.Modules.Utils.Evaluations.EvalutionBindings
 {

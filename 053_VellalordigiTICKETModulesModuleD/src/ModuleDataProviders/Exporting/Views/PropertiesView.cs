@@ -12,7 +12,6 @@ using Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.AttributeProviders;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Providers;
-using Vellalor.digiTICKET.Utilities.Providers.Instances;
 using Vellalor.digiTICKET.Utilities.Reflection;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exporting.Views

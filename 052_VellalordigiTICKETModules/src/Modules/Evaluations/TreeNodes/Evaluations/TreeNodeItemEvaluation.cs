@@ -3,7 +3,6 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.TreeNodes.Evaluations
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
-    using Vellalor.digiTICKET.DomainModels.Listings;
     using Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationItems;
     using Vellalor.digiTICKET.Modules.Modules.Evaluations.TreeNodes.EvaluationItems;
     using Vellalor.digiTICKET.Utilities;

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Linq;
 using Vellalor.digiTICKET.Data.DataFramework;
-using Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManagers;
+using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.ModuleManager;
 using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;

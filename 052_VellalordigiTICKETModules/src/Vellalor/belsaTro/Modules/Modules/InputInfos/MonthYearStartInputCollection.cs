@@ -1,7 +1,6 @@
-namespace Vellalor.belsaTro.Modules.Modules.InputInfos
+namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 {
-    using Vellalor.belsaTro.Data;
-    using Vellalor.belsaTro.Controls.Inputs;
+    using Vellalor.digiTICKET.Data;
 
     /// <summary>
     /// A constrained <see cref="IInputInfo"/> class that represents properties in a <see cref="IModuleData"/>

@@ -1,11 +1,11 @@
-namespace Vellalor.belsaTro.Modules.Modules.TypeConverters
+namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters
 {
     using System;
     using System.Collections.Generic;
 
-    using Vellalor.belsaTro.Modules.Modules.InputElements;
-    using Vellalor.belsaTro.Utilities.Annotations;
-    using Vellalor.belsaTro.Utilities.Parsing;
+    using Vellalor.digiTICKET.Modules.Modules.InputElements;
+    using Vellalor.digiTICKET.Utilities.Annotations;
+    using Vellalor.digiTICKET.Utilities.Parsing;
 
     /// <summary>
     /// A <see cref="ManyToOneTypeConverterBase{TPart,TValue}"/> class that is used by the <see cref="IInputElementsController"/>

@@ -1,10 +1,10 @@
-namespace Vellalor.belsaTro.Modules.Modules.TypeConverters
+namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters
 {
     using System.ComponentModel;
     using System.Globalization;
 
-    using Vellalor.belsaTro.Modules.Modules.InputElements;
-    using Vellalor.belsaTro.Utilities.Annotations;
+    using Vellalor.digiTICKET.Modules.Modules.InputElements;
+    using Vellalor.digiTICKET.Utilities.Annotations;
 
     /// <summary>
     /// Shows and stores text exactly as entered, with no parsing or formatting.
