@@ -1,7 +1,7 @@
 using System.IO;
 using System.Xml;
 
-namespace Vellalor.digiTICKET
+namespace Vellalor.digiTICKET.Configuration
 {
 	/// <summary>
 	/// Defines the global configuration settings for the application.

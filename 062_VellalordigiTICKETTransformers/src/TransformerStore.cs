@@ -106,7 +106,7 @@ namespace Vellalor.digiTICKET.Transformers {
         /// </summary>
         public static object Transform(object value) {
             ITransformer result;
-            if(GetItems<ITransformer>().TryGetFirst(out result))
+            if(!GetItems<ITransformer>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value);
         }
@@ -116,7 +116,7 @@ namespace Vellalor.digiTICKET.Transformers {
         /// </summary>
         public static TOut Transform<TIn, TOut>(TIn value) {
             ITransformer<TIn, TOut> result;
-            if(GetItems<ITransformer<TIn, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value);
         }
@@ -126,43 +126,43 @@ namespace Vellalor.digiTICKET.Transformers {
         /// </summary>
         public static TOut Transform<TIn1, TIn2, TOut>(TIn1 value1, TIn2 value2) {
             ITransformer<TIn1, TIn2, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TOut>(TIn1 value1, TIn2 value2, TIn3 value3) {
             ITransformer<TIn1, TIn2, TIn3, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2, value3);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TOut>(TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2, value3, value4);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TOut>(TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2, value3, value4, value5);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut>(TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5, TIn6 value6) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2, value3, value4, value5, value6);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut>(TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5, TIn6 value6, TIn7 value7) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut>>().TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2, value3, value4, value5, value6, value7);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut>(TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5, TIn6 value6, TIn7 value7, TIn8 value8) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut> result;
-            if (GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut>>().TryGetFirst(out result))
+            if (!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut>>().TryGetFirst(out result))
                 throw new InvalidOperationException("Unable to locate transfomer");
             return result.Transform(value1, value2, value3, value4, value5, value6, value7, value8);
         }
@@ -171,7 +171,7 @@ namespace Vellalor.digiTICKET.Transformers {
         /// </summary>
         public static object Transform(string name, object value) {
             ITransformer result;
-            if(GetItems<ITransformer>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value);
         }
@@ -181,49 +181,49 @@ namespace Vellalor.digiTICKET.Transformers {
         /// </summary>
         public static TOut Transform<TIn, TOut>(string name, TIn value) {
             ITransformer<TIn, TOut> result;
-            if(GetItems<ITransformer<TIn, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value);
         }
         public static TOut Transform<TIn1, TIn2, TOut>(string name, TIn1 value1, TIn2 value2) {
             ITransformer<TIn1, TIn2, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TOut>(string name, TIn1 value1, TIn2 value2, TIn3 value3) {
             ITransformer<TIn1, TIn2, TIn3, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2, value3);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TOut>(string name, TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2, value3, value4);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TOut>(string name, TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2, value3, value4, value5);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut>(string name, TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5, TIn6 value6) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2, value3, value4, value5, value6);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut>(string name, TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5, TIn6 value6, TIn7 value7) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut> result;
-            if(GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut>>(name).TryGetFirst(out result))
+            if(!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2, value3, value4, value5, value6, value7);
         }
         public static TOut Transform<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut>(string name, TIn1 value1, TIn2 value2, TIn3 value3, TIn4 value4, TIn5 value5, TIn6 value6, TIn7 value7, TIn8 value8) {
             ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut> result;
-            if (GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut>>(name).TryGetFirst(out result))
+            if (!GetItems<ITransformer<TIn1, TIn2, TIn3, TIn4, TIn5, TIn6, TIn7, TIn8, TOut>>(name).TryGetFirst(out result))
                 throw new InvalidOperationException(string.Format("Unable to locate transfomer named '{0}'", name));
             return result.Transform(value1, value2, value3, value4, value5, value6, value7, value8);
         }

@@ -138,6 +138,12 @@ namespace Vellalor.digiTICKET.Utilities
       get { return new Uri(BaseUrl, UriKind.Absolute); }
     }
 
+    public static Uri InternetUri
+    {
+      // The site that tells whether the internet is reachable; the InternetURL setting, else Google.
+      get { String value; return new Uri(TryGetAppSetting("InternetURL", out value) ? value : "http://www.google.com/", UriKind.Absolute); }
+    }
+
     public static String TimeZone
     {
       get { return GetAppSetting(TIME_ZONE_KEY); }

@@ -80,7 +80,7 @@ namespace Vellalor.digiTICKET.Utilities.Behaviors {
         
         protected virtual void OnAssociatedObjectChanged(T oldValue, T newValue) {
             if ((this.AssociatedObjectChanged != null)) {
-                this.AssociatedObjectChanged(this, new ValueChangedFromEventArgs<T>(oldValue, newValue));
+                this.AssociatedObjectChanged(this, new ValueChangedFromEventArgs<T>(newValue, oldValue));
             }
         }
     }

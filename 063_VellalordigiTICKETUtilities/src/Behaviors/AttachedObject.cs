@@ -88,7 +88,7 @@ namespace Vellalor.digiTICKET.Utilities.Behaviors {
         /// </summary>
         protected virtual void OnAssociatedObjectChanged( object oldValue, object newValue ) {
             if( _AssociatedObjectChanged != null ) {
-                _AssociatedObjectChanged( this, new ValueChangedFromEventArgs<object>( oldValue, newValue ) );
+                _AssociatedObjectChanged( this, new ValueChangedFromEventArgs<object>( newValue, oldValue ) );
             }
         }
     }

@@ -50,7 +50,7 @@ namespace Vellalor.digiTICKET.Utilities.Behaviors {
         /// <summary>
         /// Typed form: the delegates receive T directly.
         /// </summary>
-        public static Behavior<T> Create<T>( Action<T> onAttachDelegate, Action<T> onDetachDelegate ) {
+        public static Behavior<T> Create<T>( Action<T> onAttachDelegate, Action<T> onDetachDelegate ) where T : System.ServiceModel.IExtensibleObject<T> {
             return DynamicBehavior<T>.Create( onAttachDelegate, onDetachDelegate );
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Vellalor.digiTICKET.Utilities.Extensibility.Filters;
 
 namespace Vellalor.digiTICKET.Utilities.Collections
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Vellalor.digiTICKET.Utilities.Extensibility.Filters;
 
 namespace Vellalor.digiTICKET.Utilities.Collections
 {

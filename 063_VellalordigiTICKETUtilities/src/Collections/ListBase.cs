@@ -15,7 +15,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections
     /// 
     /// <typeparam name="T">
     /// The type of the elements in the list.</typeparam>
-    public abstract class ListBase<T> : EnumerableBase<T>, IList<T>, System.Collections.IList
+    public abstract partial class ListBase<T> : EnumerableBase<T>, IList<T>, System.Collections.IList
     {
         #region Instance Fields
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
-using Vellalor.digiTICKET.Utilities.Properties;
 
 namespace Vellalor.digiTICKET.Utilities.Commanding
 {

@@ -8,7 +8,6 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
     using System.Collections.Generic;
     using System.Reflection;
 
-    using Vellalor.digiTICKET.Utilities.Core;
 
     #endregion
 

@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace Vellalor.digiTICKET.Utilities.Drawing 
 {
-	public class FontGroup  : Disposable
+	public class FontGroup  : Disposable, IFontGroup
 	{
 		/// <summary>
 		/// Sizes scale from the normal em size; with 12pt the sizes are 9, 12, 15, 18 and 21.

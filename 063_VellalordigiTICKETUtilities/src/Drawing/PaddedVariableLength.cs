@@ -1,7 +1,6 @@
 namespace Vellalor.digiTICKET.Utilities.Drawing {
     #region Using Directives
 
-    using Vellalor.digiTICKET.Utilities.TypeConversions;
 
     using System;
     using System.ComponentModel;

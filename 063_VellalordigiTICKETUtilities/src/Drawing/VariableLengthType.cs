@@ -5,9 +5,14 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
   /// </summary>
   public enum VariableLengthType
   {
-    AutoSize,
+    Auto,
     Absolute,
     Stretch,
-    Percent
+    Percent,
+    Unspecified,
+    AutoFill,
+    Minimum,
+    RelativeMax,
+    RelativePortion
   }
 }

@@ -91,7 +91,7 @@ namespace Vellalor.digiTICKET.Utilities.Events
                     runningProcessesCount = _RunningProcesses.Count;
                 }
                 // Right after an Add the count is at least 1, so this always yields Active.
-                Status = (runningProcessesCount > 0) ? ActivityStatus.Active : ActivityStatus.Inactive;
+                Status = (runningProcessesCount > 0) ? ActivityStatus.Working : ActivityStatus.Idle;
 
                 OnActivityDetailChanged(processActivityInfo);
             }
@@ -116,7 +116,7 @@ namespace Vellalor.digiTICKET.Utilities.Events
                 }
                 // The status changes before the "Finished" detail is raised. The entry has already
                 // left the list, so GetActivityDetail returns null for it from here on.
-                Status = (runningProcessesCount > 0) ? ActivityStatus.Active : ActivityStatus.Inactive;
+                Status = (runningProcessesCount > 0) ? ActivityStatus.Working : ActivityStatus.Idle;
                 processActivityInfo.ActivityDetail = "Finished";
                 OnActivityDetailChanged(processActivityInfo);
                 processActivityInfo.Dispose();
@@ -229,7 +229,7 @@ namespace Vellalor.digiTICKET.Utilities.Events
 
         private List<ProcessActivityInfo> _RunningProcesses;
         private object _RunningProcessesLock = new Object();
-        private ActivityStatus _Status = ActivityStatus.Inactive;
+        private ActivityStatus _Status = ActivityStatus.Idle;
         #endregion
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Caching;
-using Vellalor.digiTICKET.Utilities.Synchronization.Monitors;
 
 namespace Vellalor.digiTICKET.Utilities.Synchronization
 {

@@ -211,7 +211,7 @@ namespace Vellalor.digiTICKET.Utilities.Synchronization
                 WaitHandle waitHandle = null;
                 InvokeWaiting(delegate(IList<WaitHandle> x)
                 {
-                    waitHandle = new WaitHandleProvider().GetItem(EventResetMode.ManualReset, false);
+                    waitHandle = new EventWaitHandleProvider().GetItem(EventResetMode.ManualReset, false);
                     x.Add(waitHandle);
                 }
 );

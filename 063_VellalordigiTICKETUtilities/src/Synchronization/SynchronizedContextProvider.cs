@@ -6,7 +6,6 @@ namespace Vellalor.digiTICKET.Utilities.Synchronization
     using System;
     using System.Threading;
 
-    using Vellalor.digiTICKET.Utilities.Core;
     using Vellalor.digiTICKET.Utilities.Providers;
     using Vellalor.digiTICKET.Utilities.Threading;
 

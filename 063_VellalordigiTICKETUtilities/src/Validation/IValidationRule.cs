@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Vellalor.digiTICKET.Utilities.Extensibility.Extensions;
 
 namespace Vellalor.digiTICKET.Utilities.Validation
 {

@@ -42,7 +42,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
 			{
 				if (this._ObjectName == null)
 				{
-					this._ObjectName = Serialization.GetTypeName(this);
+					this._ObjectName = Serialization.GetTypeName(this.GetType());
 				}
 				return this._ObjectName;
 			}

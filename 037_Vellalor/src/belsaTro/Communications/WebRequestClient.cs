@@ -8,15 +8,15 @@ using System.Linq;
 using System.Net;
 using System.Net.Security;
 using System.Threading;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Net;
-using Vellalor.belsaTro.Utilities.Providers;
-using Vellalor.belsaTro.Utilities.Threading;
-using Vellalor.belsaTro.Utilities.Xml;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Net;
+using Vellalor.digiTICKET.Utilities.Providers;
+using Vellalor.digiTICKET.Utilities.Threading;
+using Vellalor.digiTICKET.Utilities.Xml;
 
 #endregion
 
-namespace Vellalor.belsaTro.Communications
+namespace Vellalor.digiTICKET.Communications
 {
 	public class WebRequestClient : IWebRequestClient
 	{

@@ -1,6 +1,5 @@
 using System;
 
-using Vellalor.digiTICKET.Utilities.Plumbing;
 
 namespace Vellalor.digiTICKET.Utilities.Binding.DataPaths
 {

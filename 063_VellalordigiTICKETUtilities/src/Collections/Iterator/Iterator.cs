@@ -73,7 +73,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Iterator {
                                 Current = default(T);
                             }
 
-                            State = result ? EnumeratorState.BeforeEnd : EnumeratorState.AfterEnd;
+                            State = result ? EnumeratorState.Iterating : EnumeratorState.AfterEnd;
                         }
                         catch {
                             Dispose();

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using Vellalor.digiTICKET.Utilities.Properties;
 
 namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 {

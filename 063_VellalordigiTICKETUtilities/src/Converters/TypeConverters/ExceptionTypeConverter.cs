@@ -6,7 +6,7 @@ using System.Text;
 
 using Vellalor.digiTICKET.Utilities.Exceptions;
 using Vellalor.digiTICKET.Utilities.Xml;
-using Vellalor.digiTICKET.Utilities.Xml.XmlElementNameEncoding;
+using static Vellalor.digiTICKET.Utilities.Xml.XmlElementNameEncoding;
 
 namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 {

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 
-using Vellalor.digiTICKET.Utilities.Xml.XmlElementNameEncoding;
+using static Vellalor.digiTICKET.Utilities.Xml.XmlElementNameEncoding;
 
 namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 {

@@ -1,4 +1,3 @@
-using Vellalor.digiTICKET.Utilities.UorMols;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

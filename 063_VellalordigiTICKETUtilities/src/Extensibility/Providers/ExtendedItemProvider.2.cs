@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities.Extensibility.Stores;
-using Vellalor.digiTICKET.Utilities.Properties;
 using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.digiTICKET.Utilities.Extensibility.Providers

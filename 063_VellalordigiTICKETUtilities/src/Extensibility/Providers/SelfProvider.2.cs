@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Vellalor.digiTICKET.Utilities.Properties;
 using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.digiTICKET.Utilities.Extensibility.Providers

@@ -1,7 +1,6 @@
 using Vellalor.digiTICKET.Utilities.Extensibility.ExtensibleHosts;
 using Vellalor.digiTICKET.Utilities.Extensibility.Extensions;
 using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
-using Vellalor.digiTICKET.Utilities.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;

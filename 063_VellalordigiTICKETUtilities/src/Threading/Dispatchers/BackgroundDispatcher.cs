@@ -44,6 +44,19 @@ namespace Vellalor.digiTICKET.Utilities.Threading.Dispatchers
 		/// Does not wait for the action to run, and errors go to ExceptionHandler.Handle instead of
 		/// the caller.
 		/// </summary>
+		/// <summary>
+		/// Runs the function on a pool thread and waits for its result (BackgroundThread's static entry).
+		/// </summary>
+		internal static TOut InvokeBackground<TOut>(Func<TOut> function)
+		{
+			return new BackgroundDispatcher().Invoke(function);
+		}
+
+		internal static void InvokeBackground(Action action)
+		{
+			new BackgroundDispatcher().Invoke(action);
+		}
+
 		protected override void Invoke(Action action)
 		{
 			InvokeThen(action, null, () => { }, ExceptionHandler.Handle);

@@ -1,7 +1,5 @@
 using Vellalor.digiTICKET.Utilities.Collections;
-using Vellalor.digiTICKET.Utilities.Drawing.PropertyDescriptors;
 using Vellalor.digiTICKET.Utilities.Types.TypeDescriptors;
-using Vellalor.digiTICKET.Utilities.UorMols;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

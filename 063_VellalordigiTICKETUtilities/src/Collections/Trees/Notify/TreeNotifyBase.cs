@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
-using Vellalor.digiTICKET.Utilities.Json;
-using Vellalor.digiTICKET.Utilities.Json.Notify;
 
 namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Notify
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel.Channels;
 using Vellalor.digiTICKET.Utilities.Events;
-using Vellalor.digiTICKET.Utilities.Properties;
 
 namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Relay
 {

@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Utilities
+namespace Vellalor.digiTICKET.Utilities
 {
     using System;
     using System.Collections.Generic;

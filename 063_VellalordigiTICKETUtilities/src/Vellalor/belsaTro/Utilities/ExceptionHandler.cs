@@ -1,11 +1,11 @@
-namespace Vellalor.belsaTro.Utilities
+namespace Vellalor.digiTICKET.Utilities
 {
     using System;
     using System.ComponentModel.DataAnnotations;
     using System.Globalization;
     using System.Net;
     using System.Threading;
-    using Vellalor.belsaTro.Utilities.Exceptions;
+    using Vellalor.digiTICKET.Utilities.Exceptions;
 
     /// <summary>
     /// Exception handling helpers.

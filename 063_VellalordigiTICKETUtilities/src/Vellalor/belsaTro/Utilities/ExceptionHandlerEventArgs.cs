@@ -1,7 +1,7 @@
-namespace Vellalor.belsaTro.Utilities
+namespace Vellalor.digiTICKET.Utilities
 {
     using System;
-    using Vellalor.belsaTro.Utilities.Events;
+    using Vellalor.digiTICKET.Utilities.Events;
 
     /// <summary>
     /// Provides arguments for <see cref="ExceptionHandler.ErrorOccurred"/>.

@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Utilities.Attributes
+namespace Vellalor.digiTICKET.Utilities.Attributes
 {
     using System;
     using System.Linq;

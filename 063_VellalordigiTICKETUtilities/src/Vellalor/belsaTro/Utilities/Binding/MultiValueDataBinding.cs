@@ -1,6 +1,6 @@
-namespace Vellalor.belsaTro.Utilities.Binding
+namespace Vellalor.digiTICKET.Utilities.Binding
 {
-    using Vellalor.belsaTro.Utilities.Binding.DataPaths;
+    using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -10,8 +10,8 @@ namespace Vellalor.belsaTro.Utilities.Binding
     /// <summary>
     /// Represents multiple data bindings which share a single data binding source.
     /// </summary>
-    /// <seealso cref="System.Collections.Generic.List{Vellalor.belsaTro.Utilities.Binding.IDataBinding}" />
-    /// <seealso cref="Vellalor.belsaTro.Utilities.Binding.IMultiValueDataBinding" />
+    /// <seealso cref="System.Collections.Generic.List{Vellalor.digiTICKET.Utilities.Binding.IDataBinding}" />
+    /// <seealso cref="Vellalor.digiTICKET.Utilities.Binding.IMultiValueDataBinding" />
     public class MultiValueDataBinding : List<IDataBinding>, IMultiValueDataBinding
     {
         #region Fields

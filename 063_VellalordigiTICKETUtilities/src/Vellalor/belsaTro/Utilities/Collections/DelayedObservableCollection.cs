@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Threading;
 
-using Vellalor.belsaTro.Utilities.Threading;
+using Vellalor.digiTICKET.Utilities.Threading;
 
-namespace Vellalor.belsaTro.Utilities.Collections
+namespace Vellalor.digiTICKET.Utilities.Collections
 {
 	/// <summary>
 	/// Queues change notifications and raises them, passed through Merge, in one batch once the

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace Vellalor.belsaTro.Utilities.Comparers
+namespace Vellalor.digiTICKET.Utilities.Comparers
 {
 	/// <summary>
 	/// Provides support for equality comparison of culture info in a fast single call operation.

@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using Vellalor.belsaTro.Utilities.Converters.BinaryTypeFormatters;
-using Vellalor.belsaTro.Utilities.Exceptions;
+using Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters;
+using Vellalor.digiTICKET.Utilities.Exceptions;
 
-namespace Vellalor.belsaTro.Utilities.Converters
+namespace Vellalor.digiTICKET.Utilities.Converters
 {
 	/// <summary>
 	/// .Net's System.Runtime.Serialization.Formatters.Binary.BinaryFormatter has a number of significant short-comings, most notably

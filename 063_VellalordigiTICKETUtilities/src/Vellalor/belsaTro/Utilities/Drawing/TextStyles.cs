@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Utilities.Drawing
+namespace Vellalor.digiTICKET.Utilities.Drawing
 {
     using System;
     using System.Drawing;

@@ -1,7 +1,7 @@
-namespace Vellalor.belsaTro.Utilities.Events
+namespace Vellalor.digiTICKET.Utilities.Events
 {
     using System;
-    using Vellalor.belsaTro.Utilities.Annotations;
+    using Vellalor.digiTICKET.Utilities.Annotations;
 
     /// <summary>
     /// Specifies an <see cref="Exception"/>.

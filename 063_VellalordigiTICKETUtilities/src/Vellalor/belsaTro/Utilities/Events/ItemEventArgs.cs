@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Utilities.Events
+namespace Vellalor.digiTICKET.Utilities.Events
 {
     using System;
 

@@ -1,11 +1,11 @@
-namespace Vellalor.belsaTro.Utilities.Extensibility
+namespace Vellalor.digiTICKET.Utilities.Extensibility
 {
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.ServiceModel;
-    using Vellalor.belsaTro.Utilities.Annotations;
-    using Vellalor.belsaTro.Utilities.Attributes;
+    using Vellalor.digiTICKET.Utilities.Annotations;
+    using Vellalor.digiTICKET.Utilities.Attributes;
 
     /// <summary>
     /// Specifies a set of extension methods for <see cref="IExtensibleObject{T}"/> and <see cref="IExtension{T}"/>.

@@ -5,9 +5,9 @@ using System.Net.NetworkInformation;
 using System.Native;
 using System.ServiceModel;
 using System.Threading;
-using Vellalor.belsaTro.Utilities.Events;
+using Vellalor.digiTICKET.Utilities.Events;
 
-namespace Vellalor.belsaTro.Utilities.Net
+namespace Vellalor.digiTICKET.Utilities.Net
 {
 	[ DefaultInterfaceImplementation (typeof(IConfigurableNetworkMonitor))]
 	public class DefaultNetworkMonitor : Disposable, IConfigurableNetworkMonitor

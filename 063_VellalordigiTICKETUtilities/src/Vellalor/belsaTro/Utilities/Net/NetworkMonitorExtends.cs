@@ -1,9 +1,9 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Utilities.Net
+namespace Vellalor.digiTICKET.Utilities.Net
 {
     public static class NetworkMonitorExtends
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Vellalor.belsaTro.Utilities.Providers
+namespace Vellalor.digiTICKET.Utilities.Providers
 {
 	/// <summary>
 	/// Each arity extends the one with one fewer input. The inherited shorter overload is sealed to

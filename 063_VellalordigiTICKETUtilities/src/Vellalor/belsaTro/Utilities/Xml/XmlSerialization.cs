@@ -5,9 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Exceptions;
-namespace Vellalor.belsaTro.Utilities.Xml
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Exceptions;
+namespace Vellalor.digiTICKET.Utilities.Xml
 {
 internal static class XmlSerialization
 {
@@ -44,7 +44,7 @@ internal static class XmlSerialization
         get => new XmlWriterSettings {
             CheckCharacters = false,
             ConformanceLevel = ConformanceLevel.Fragment,
-            Encoding = belsaTroEncoding.Default,
+            Encoding = digiTICKETEncoding.Default,
             NewLineHandling = NewLineHandling.None,
             OmitXmlDeclaration = true
         };
@@ -437,7 +437,7 @@ internal static class XmlSerialization
         if (!value.CanSeek) throw new ArgumentException("Stream cannot seek", nameof(value));
         bool isException;
         long position = value.Position;
-        using (TextReader reader = new IO.SafeStreamReader(value, belsaTroEncoding.Default, true))
+        using (TextReader reader = new IO.SafeStreamReader(value, digiTICKETEncoding.Default, true))
             isException = reader.Peek() != -1 && IsException(reader);
         // The reader may buffer past the first element, so the position is reset by seeking rather
         // than relying on what was consumed.

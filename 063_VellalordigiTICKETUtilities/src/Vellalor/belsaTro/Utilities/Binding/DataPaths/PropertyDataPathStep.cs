@@ -1,6 +1,6 @@
-namespace Vellalor.belsaTro.Utilities.Binding.DataPaths
+namespace Vellalor.digiTICKET.Utilities.Binding.DataPaths
 {
-    using Vellalor.belsaTro.Utilities.Exceptions;
+    using Vellalor.digiTICKET.Utilities.Exceptions;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -9,7 +9,7 @@ namespace Vellalor.belsaTro.Utilities.Binding.DataPaths
     /// <summary>
     /// Represents a single data binding path step that refers to a property on a source object.
     /// </summary>
-    /// <seealso cref="Vellalor.belsaTro.Utilities.Binding.DataPaths.DataPathStep" />
+    /// <seealso cref="Vellalor.digiTICKET.Utilities.Binding.DataPaths.DataPathStep" />
     internal class PropertyDataPathStep : DataPathStep
     {
         #region Fields

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Vellalor.belsaTro.Utilities.Collections.Internal
+namespace Vellalor.digiTICKET.Utilities.Collections.Internal
 {
 #if !SILVERLIGHT
     [Serializable]

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Threading;
 
-namespace Vellalor.belsaTro.Utilities.Collections.Iterator
+namespace Vellalor.digiTICKET.Utilities.Collections.Iterator
 {
 	/// <summary>
 	/// Provides an enumerator implementation.

@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Utilities.Collections.Ordered
+namespace Vellalor.digiTICKET.Utilities.Collections.Ordered
 {
 	/// <summary>
 	/// Provides an ordered (auto-sort) list implementation that does not permit duplicate items.

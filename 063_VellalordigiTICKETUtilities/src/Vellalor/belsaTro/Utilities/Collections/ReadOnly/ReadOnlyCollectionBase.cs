@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Vellalor.belsaTro.Utilities.Collections.ReadOnly
+namespace Vellalor.digiTICKET.Utilities.Collections.ReadOnly
 {
 	/// <summary>
 	/// Provides a strong-typed read-only collection base class.

@@ -1,10 +1,10 @@
 using System;
 using System.Threading;
-using Vellalor.belsaTro.Utilities.Events;
-using Vellalor.belsaTro.Utilities.Providers;
-using Vellalor.belsaTro.Utilities.Threading;
+using Vellalor.digiTICKET.Utilities.Events;
+using Vellalor.digiTICKET.Utilities.Providers;
+using Vellalor.digiTICKET.Utilities.Threading;
 
-namespace Vellalor.belsaTro.Utilities.Connections.EndPoints
+namespace Vellalor.digiTICKET.Utilities.Connections.EndPoints
 {
 	/// <summary>
 	/// An abstract base class for IFlexibleEndPoint implementations that use flow tokens.

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 
-namespace Vellalor.belsaTro.Utilities.Converters.TypeConverters
+namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 {
 	/// <summary>
 	/// Provides custom <see cref="long"/> conversion features.

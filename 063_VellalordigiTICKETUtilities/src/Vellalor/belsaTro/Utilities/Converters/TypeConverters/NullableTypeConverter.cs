@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
-namespace Vellalor.belsaTro.Utilities.Converters.TypeConverters
+namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 {
 	/// <summary>
 	/// Provides conversion for nullable underlying types.

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Vellalor.belsaTro.Utilities.Converters.TypeConverters
+namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 {
 	/// <summary>
 	/// Provides extended <see cref="Version"/> conversion features.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Vellalor.belsaTro.Utilities.Threading.Dispatchers
+namespace Vellalor.digiTICKET.Utilities.Threading.Dispatchers
 {
 	internal class NonUiDispatcher: BackgroundDispatcher
 	{

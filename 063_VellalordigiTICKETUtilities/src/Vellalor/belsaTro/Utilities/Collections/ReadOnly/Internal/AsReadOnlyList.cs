@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace Vellalor.belsaTro.Utilities.Collections.ReadOnly.Internal
+namespace Vellalor.digiTICKET.Utilities.Collections.ReadOnly.Internal
 {
 	/// <summary>
 	/// Provides read access to the source list.
