@@ -343,15 +343,14 @@ namespace Vellalor.digiTICKET.Exporting
 		#region Filtering
 
 		private static readonly TemplateParts _IncidentBaseTemplateParts = (DataFrameworkObject.AllAvailableTemplateParts
-			& ~TemplateParts.GeoPoints
 		);
 
 		/// <summary>
-		/// GeoPoints are excluded from all incident templates. Plain selects also omit ExportItems,
-		/// while export selects keep them so that the exclusions can inspect them.
+		/// Plain selects omit ExportItems, while export selects keep them so that the exclusions can
+		/// inspect them.
 		/// </summary>
 		private static readonly TemplateParts _IncidentSelectTemplateParts = (_IncidentBaseTemplateParts
-			& ~TemplateParts.ExportItems
+			& ~TemplateParts.TicketExportItems
 		);
 
 		private static readonly TemplateParts _IncidentExportSelectTemplateParts = (_IncidentBaseTemplateParts);

@@ -77,15 +77,15 @@ namespace Vellalor.digiTICKET.Exporting.AutoExport
       Select ticketsNotForThisExporter = Table.Select<ExportItem>("TicketId").Where("ExporterId", BinaryConditionType.Equal, exporter.ExporterId);
       ticketsNotForThisExporter.IsXmlSelect = false;
       ICondition ticketNotInIncident = Ticket.Where.TicketId.IsNotIn(ticketsNotForThisExporter);
-      ICondition ticketIsVoided = Ticket.Where.TicketStatusBitmask.Is(TicketStatusBitmaskFlags.Void);
+      ICondition ticketIsVoided = ExporterExclusionsBuilder.Tickets.ProcessStatuses.Void;
       ExporterExclusionsBuilder.ApplyExclusions(selectTemplate, exporter);
-      ExporterExclusionsBuilder.ApplyAdditionalExclusions(selectTemplate, ticketNotInIncident, ticketIsVoided);
+      ExporterExclusionsBuilder.ApplyAdditionalExclusions(selectTemplate, new[] { ticketNotInIncident, ticketIsVoided.Reverse });
       return selectTemplate;
     }
 
     private static IEnumerable<Incident> GetEligibleIncidents([NotNull] IApplicationCredentials credentials, IExporter exporter, int exportQuantity)
     {
-      Incident selectTemplate = CreateSelectTemplate(exporter, DataFrameworkObject.AllAvailableTemplateParts & ~(TemplateParts.Recursive));
+      Incident selectTemplate = CreateSelectTemplate(exporter, DataFrameworkObject.AllAvailableTemplateParts);
       // The range is inclusive and zero based, so a quantity of 10 asks for rows 0 to 9; a
       // quantity of 0 gives the range 0 to -1.
       return DataAccess.Select(credentials, selectTemplate.AsEnumerable(), new RangeBase<int>(0, exportQuantity - 1));

@@ -88,7 +88,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 						IDatabaseSelectable target = GetTarget(template
 							, keyValuePair2.Key);
 						if (exporters.Count<IExporter>() == 1
-							&& exporters.Single<IExporter>().Type == ExporterType.File)
+							&& exporters.Single<IExporter>().Type == ExporterType.Download)
 						{
 							// Ordering is cleared only when the single exporter is a file
 							// exporter; with several exporters or other types the template's
@@ -259,14 +259,14 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 					select x.OrdinanceId).ToArray<string>();
 				BinaryConditionType binaryConditionType;
 				// Whichever list is shorter is sent to the database: with 100 cached ordinances
-				// and 70 matches, the 30 non-matches are sent with NotEqualTo instead.
+				// and 70 matches, the 30 non-matches are sent with NotIn instead.
 				if (array.Length <= OrdinanceCache.Default.Count / 2)
 				{
-					binaryConditionType = BinaryConditionType.EqualTo;
+					binaryConditionType = BinaryConditionType.In;
 				}
 				else
 				{
-					binaryConditionType = BinaryConditionType.NotEqualTo;
+					binaryConditionType = BinaryConditionType.NotIn;
 					array = (from x in OrdinanceCache.Default
 						where !values.Contains(ExporterExclusionsBuilder.Ordinances.GetOrdinanceCategoryKey(categoryNumber, x), StringComparer.CurrentCultureIgnoreCase)
 						select x.OrdinanceId).ToArray<string>();
@@ -331,11 +331,11 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 				// or non-empty set are sent, with the comparison flipped to match.
 				if (array.Length <= OrdinanceCache.Default.Count / 2)
 				{
-					binaryConditionType = BinaryConditionType.EqualTo;
+					binaryConditionType = BinaryConditionType.In;
 				}
 				else
 				{
-					binaryConditionType = BinaryConditionType.NotEqualTo;
+					binaryConditionType = BinaryConditionType.NotIn;
 					array = (from x in OrdinanceCache.Default
 						where !string.IsNullOrEmpty(x.ExternalIds[externalIdIndex])
 						select x.OrdinanceId).ToArray<string>();

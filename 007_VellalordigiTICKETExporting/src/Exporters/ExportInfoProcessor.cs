@@ -42,19 +42,18 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
                 {
                     switch (ExporterType)
                     {
-                        case ExporterType.ServiceEndPoint:
+                        case ExporterType.Download:
                             // The service response is read as a single IDataInfo and passed on for
                             // download, and completion is reported later by the download monitor.
                             OnDownloadDataInfo(exportInfo, Serialization.Deserialize<IDataInfo>(reader, new Type[0]));
                             success = true;
                             break;
-                        case ExporterType.LocalExport:
+                        case ExporterType.None:
                             MarkObjectsAsExported(exportInfo);
                             success = true;
                             break;
                         case ExporterType.Proxy:
-                        case ExporterType.ExportConnection:
-                            // Proxy and connection exporters cannot produce export data here.
+                            // Proxy exporters cannot produce export data here.
                             error = new InvalidOperationException(string.Format("Invalid exporter type '{0}'", ExporterType));
                             break;
                         default:
@@ -93,15 +92,15 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
                 // same switch.
                 switch (Exporter.TransformType.GetValueOrDefault())
                 {
-                    case Data.DataFramework.ExporterTransformTypes.ServiceProxy:
+                    case Data.DataFramework.ExporterTransformTypes.None:
                         throw new InvalidOperationException("Cannot create export file for proxy");
 
-                    case Data.DataFramework.ExporterTransformTypes.DataInfoXml:
-                    case Data.DataFramework.ExporterTransformTypes.SeedXml:
+                    case Data.DataFramework.ExporterTransformTypes.Xml:
+                    case Data.DataFramework.ExporterTransformTypes.Pdf:
                         ExportToFile(exportInfo);
                         break;
 
-                    case Data.DataFramework.ExporterTransformTypes.OutputReport:
+                    case Data.DataFramework.ExporterTransformTypes.Report:
                         ExportToReport(exportInfo);
                         break;
 

@@ -50,14 +50,14 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
             var transformType = exportInfo.ExportingExporter.TransformType.GetValueOrDefault();
             switch (transformType)
             {
-                case Data.DataFramework.ExporterTransformTypes.ServiceProxy:
+                case Data.DataFramework.ExporterTransformTypes.None:
                     throw new InvalidOperationException("Cannot create export file for proxy");
 
-                case Data.DataFramework.ExporterTransformTypes.DataInfoXml:
-                case Data.DataFramework.ExporterTransformTypes.SeedXml:
+                case Data.DataFramework.ExporterTransformTypes.Xml:
+                case Data.DataFramework.ExporterTransformTypes.Pdf:
                     // Only service endpoints need the download command; local exports pass it
                     // through even when it is null.
-                    if (exportInfo.ExportingExporter.Type == ExporterType.ServiceEndPoint)
+                    if (exportInfo.ExportingExporter.Type == ExporterType.Download)
                     {
                         if (exportInfoProcessorDelegates.DownloadExportFileCommand == null)
                         {
@@ -75,7 +75,7 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
                     TransformToFileThen(exportInfo, exportInfoProcessorDelegates.DownloadExportFileCommand, exportCompleted, onFailure);
                     break;
 
-                case Data.DataFramework.ExporterTransformTypes.OutputReport:
+                case Data.DataFramework.ExporterTransformTypes.Report:
                     if (exportInfoProcessorDelegates.GenerateReportCommand == null)
                     {
                         throw new InvalidOperationException("Cannot generate report command not specified");
@@ -106,7 +106,7 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
             var exporterType = exportInfo.ExportingExporter.Type.GetValueOrDefault();
             switch (exporterType)
             {
-                case ExporterType.ServiceEndPoint:
+                case ExporterType.Download:
                     responseProcessor = reader =>
                                             {
                                                 var dataInfo = Serialization.Deserialize<IDataInfo>(reader, new Type[0]);
@@ -116,12 +116,11 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
                                                 new AsyncStatusMonitorHelper().ProcessThen(downloadExportFileCommand, new object[] { exportInfo, dataInfo }, onSuccess, onFailure);
                                             };
                     break;
-                case ExporterType.LocalExport:
+                case ExporterType.None:
                     // For local exports, producing the data is itself success, so the response is
                     // not read.
                     responseProcessor = reader => onSuccess(true);
                     break;
-                case ExporterType.ExportConnection:
                 case ExporterType.Proxy:
                     throw new InvalidOperationException(string.Format("Invalid exporter type '{0}'", exporterType));
                 default:

@@ -4,7 +4,6 @@ using System.Linq;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using Vellalor.digiTICKET.Exporting.ExportConditions.Customer;
-using Vellalor.digiTICKET.Data.DataFramework.Enumerations;
 using CustomerExporterOverrides = Vellalor.digiTICKET.Exporting.ExportConditions.CustomerExportExclusionOverrides.CustomerExporterOverrides;
 
 namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
@@ -96,7 +95,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
 
             //if there is no ordinance external id the DPS will probably not accept the ticket.
             var Global = ExporterCache.Default.Lookup("Global");
-            var zenvaDexExclusion2 = ExporterExclusionsBuilder.Ordinances.EmptyOrdinanceExternalId().Or(ExporterExclusionsBuilder.Tickets.ProcessStatuses.VoidOrDeclined);
+            var zenvaDexExclusion2 = ExporterExclusionsBuilder.Ordinances.EmptyOrdinanceExternalId(0).Or(ExporterExclusionsBuilder.Tickets.ProcessStatuses.VoidOrDeclined);
             TicketExclusions.Add(Global, zenvaDexExclusion2);
 
             return new CustomerExporterOverrides("ZenvaDex", TicketExclusions);
@@ -157,9 +156,9 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
             var lessThan7DaysAgo = GetXDaysAgo(7);
 
             var select = Table.Select<Incident>("IncidentId")
-                           .Where("Category1ParameterId", BinaryConditionType.IsEqual,
+                           .Where("Category1ParameterId", BinaryConditionType.Equal,
                                        _IsNot7DayRepairParamterId)
-                           .And("IncidentDate", BinaryConditionType.GreaterThanOrEqual,
+                           .And("IncidentDate", BinaryConditionType.GreaterThanEqual,
                                        lessThan7DaysAgo);
 
             return new Field(typeof(Incident), "IncidentId").IsIn(select);
@@ -260,10 +259,10 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
             // cached ordinances and 3 matches, 3 <= 5 gives IsIn on those 3. With 8 matches,
             // IsNotIn is used on the other 2 instead. A tie at exactly half goes to IsIn.
             if (court.Count() <= (OrdinanceCache.Default.Count() / 2))
-                oper = BinaryConditionType.IsIn;
+                oper = BinaryConditionType.In;
             else
             {
-                oper = BinaryConditionType.IsNotIn;
+                oper = BinaryConditionType.NotIn;
                 // The list is rebuilt as the complement so that the IsNotIn condition selects the
                 // same tickets the IsIn branch would have. Swapping the operator without
                 // rebuilding the list would reverse the meaning.
