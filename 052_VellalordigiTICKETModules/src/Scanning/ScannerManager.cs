@@ -277,7 +277,7 @@ namespace Vellalor.digiTICKET.Modules.Scanning
 			{
 				try
 				{
-					if (DecoderManager.TryDecode(e.Result, digiTICKETEncoding.Default, ref decodedObjects))
+					if (DecoderManager.TryDecode(e.Result, digiTICKETEncoding.Default, out decodedObjects))
 						Log.Add("Data Scanned and decoded.", LogMessageType.Information);
 					else
 						error = new ValidationException("Unknown scan type");

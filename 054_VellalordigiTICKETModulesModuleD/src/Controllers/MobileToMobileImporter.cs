@@ -36,7 +36,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.MobileToMobile.Controll
 			}
 		}
 
-		public override ImportedDataRetention DataRetentionPolicy { get; } = ImportedDataRetention.KeepInMemoryAndFilesystem;
+		public override ImportedDataRetention DataRetentionPolicy { get; } = ImportedDataRetention.Always;
 
 		public override IDecodedObjectProvider DecodedObjectProvider
 		{

@@ -144,7 +144,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.ModuleManager
             // A ticket with no raw citation number keeps the base format. Otherwise the entity id
             // comes first and the suffix last, e.g. "AB" + "12345" + "C" gives "AB12345C". Both
             // lookups are dereferenced here, so each must resolve to a parameter.
-            return string.IsNullOrEmpty(ticket.RawCitationNumber)
+            return !ticket.RawCitationNumber.HasValue
                          ? citationNumber
                          : string.Format("{0}{1}{2}", EntityId.Text, citationNumber, TwoDigitAlphaIncrementalSuffix.Text);
         }

@@ -188,11 +188,16 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 			}
 
 			// Detaching and clearing the binding source run while the page is prevented.
-			using (page.PreventExternalChanges())
+			page.PreventExternalChanges();
+			try
 			{
 				page.IsChangedChanged -= OnPageIsChangedChanged;
 				page.VisibleChanged -= OnPageVisibleChanged;
 				page.SetBindingSource(null);
+			}
+			finally
+			{
+				page.AllowExternalChanges();
 			}
 		}
 

@@ -20,12 +20,12 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 		private readonly string _Name;
 		private bool _IsScanned;
 
-		public InputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name)
+		public InputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName)
 		{
-			if (controller == null)
-				throw new ArgumentNullException("controller");
-			_Controller = controller;
-			_Name = name;
+			if (inputElementsController == null)
+				throw new ArgumentNullException("inputElementsController");
+			_Controller = inputElementsController;
+			_Name = inputName;
 		}
 
 		protected IInputElementsController Controller
@@ -275,18 +275,18 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 	{
 		private readonly Func<IInputElement, TypeConverter> _TypeConverterFactory;
 
-		public InputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name)
-			: base(controller, name)
+		public InputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName)
+			: base(inputElementsController, inputName)
 		{
 		}
 
-		public InputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name, [CanBeNull] TypeConverter typeConverter)
-			: this(controller, name, typeConverter == null ? null : (Func<IInputElement, TypeConverter>)(x => typeConverter))
+		public InputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName, [CanBeNull] TypeConverter typeConverter)
+			: this(inputElementsController, inputName, typeConverter == null ? null : (Func<IInputElement, TypeConverter>)(x => typeConverter))
 		{
 		}
 
-		public InputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name, [CanBeNull] Func<IInputElement, TypeConverter> typeConverterFactory)
-			: base(controller, name)
+		public InputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName, [CanBeNull] Func<IInputElement, TypeConverter> typeConverterFactory)
+			: base(inputElementsController, inputName)
 		{
 			_TypeConverterFactory = typeConverterFactory;
 		}
@@ -340,18 +340,18 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 	public class NullableInputInfo<T> : InputInfo<T?>, INullableInputInfo<T>
 		where T : struct
 	{
-		public NullableInputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name)
-			: base(controller, name)
+		public NullableInputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName)
+			: base(inputElementsController, inputName)
 		{
 		}
 
-		public NullableInputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name, [CanBeNull] TypeConverter typeConverter)
-			: base(controller, name, typeConverter)
+		public NullableInputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName, [CanBeNull] TypeConverter typeConverter)
+			: base(inputElementsController, inputName, typeConverter)
 		{
 		}
 
-		public NullableInputInfo([NotNull] IInputElementsController controller, [CanBeNull] string name, [CanBeNull] Func<IInputElement, TypeConverter> typeConverterFactory)
-			: base(controller, name, typeConverterFactory)
+		public NullableInputInfo([NotNull] IInputElementsController inputElementsController, [CanBeNull] string inputName, [CanBeNull] Func<IInputElement, TypeConverter> typeConverterFactory)
+			: base(inputElementsController, inputName, typeConverterFactory)
 		{
 		}
 

@@ -15,6 +15,13 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
     /// </summary>
     public static class InputInfoExtends
     {
+        /// <summary>
+        /// The value of the input read without a type descriptor context.
+        /// </summary>
+        public static bool TryGetValue<T>([NotNull] this IInputInfo<T> source, out T result) => source.TryGetValue(null, out result);
+
+        public static bool TryGetValue<T>([NotNull] this INullableInputInfo<T> source, out T result) where T : struct => source.TryGetValue(null, out result);
+
         public static void ClearValue([NotNull]this IEnumerable<IInputInfo> source)
         {
             if (source == null)

@@ -1,6 +1,6 @@
 namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Reissue
 {
-	public class ReissueIncidentComments : Modules.ModuleManagers.Reissue.ReissueItemBase<Data.DataFramework.Incident>
+	public class ReissueIncidentComments : Vellalor.digiTICKET.Modules.ModuleManagers.Reissue.ReissueItemBase<Data.DataFramework.Incident>
 	{
 		public ReissueIncidentComments() { }
 		public ReissueIncidentComments(bool defaultSelected) : base(defaultSelected) { }

@@ -6,7 +6,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Reissue
   /// <summary>
   /// Reissue category for the vehicle entity.
   /// </summary>
-  public class ReissueVehicle : Modules.ModuleManagers.Reissue.ReissueItemBase<Incident>
+  public class ReissueVehicle : Vellalor.digiTICKET.Modules.ModuleManagers.Reissue.ReissueItemBase<Incident>
   {
     #region Properties
     #region Protected Properties

@@ -10,24 +10,12 @@ using Vellalor.digiTICKET.Controls.Extensions;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Data;
 using Vellalor.digiTICKET.Data.DataFramework;
-using Vellalor.digiTICKET.Modules.Events;
-using Vellalor.digiTICKET.Modules.Messaging;
 using Vellalor.digiTICKET.Modules.Modules.Controllers;
-using Vellalor.digiTICKET.Modules.Modules.Controllers.Editors;
-using Vellalor.digiTICKET.Modules.Modules.Controllers.HeaderControllers;
-using Vellalor.digiTICKET.Modules.Modules.EditRestrictors;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Modules.Views;
-using Vellalor.digiTICKET.Modules.Saving;
-using Vellalor.digiTICKET.Modules.Services;
-using Vellalor.digiTICKET.Modules.Ticket.Data;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers.Editors;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers.HeaderControllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Reissue;
-using Vellalor.digiTICKET.Modules.Thermal;
-using Vellalor.digiTICKET.Modules.Validation;
 using Vellalor.digiTICKET.Utilities;
 
 

@@ -24,27 +24,18 @@ using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting;
 using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.Controllers;
-using Vellalor.digiTICKET.Modules.Modules.Controllers.Builders;
-using Vellalor.digiTICKET.Modules.Modules.ControllersBuilders;
 using Vellalor.digiTICKET.Modules.Modules.Evaluations;
-using Vellalor.digiTICKET.Modules.Modules.Indexes;
-using Vellalor.digiTICKET.Modules.Modules.Indexes.Providers;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Scanning;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Binary;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Indexes.Providers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.PairedScrollers.Controllers;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Printing.Controllers;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.PrintPreview.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager;
-using Vellalor.digiTICKET.Modules.Ticket.MvcDatasets;
+using Vellalor.digiTICKET.Modules.Ticket.Utils;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
@@ -175,12 +166,12 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
             {
                 IEnumerable<IInputInfo> common =
                 ((IInputInfo)IncidentInputs.Violation).GetDescendantsAndSelf().Where(x =>
-                x.Exists && (x.Input.Utilization & (Utilization.CanWrite | Utilization.IsVisible)) != Utilization.None &&
+                x.Exists && (x.Input.Utilization & (InputElementUtilization.Value | InputElementUtilization.Visible)) != 0 &&
                     x.Input.Binding != null);
 
                 IEnumerable<IInputInfo> busSpecific =
                 ViolationsController.ViolationSpecificInputs.GetDescendantsAndSelf().Where(x =>
-                x.Exists && (x.Input.Utilization & (Utilization.CanWrite | Utilization.IsVisible)) != Utilization.None &&
+                x.Exists && (x.Input.Utilization & (InputElementUtilization.Value | InputElementUtilization.Visible)) != 0 &&
                     x.Input.Binding != null);
 
                 // Common inputs are the writable or visible bound descendants of the Violation

@@ -10,7 +10,6 @@ using Vellalor.digiTICKET.Controls.Mvc.App.Controllers;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.CustomLookups;
-using Vellalor.digiTICKET.Modules.Modules.DataTransferMaps;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Ticket.Modules;

@@ -441,6 +441,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.AudioCapture.Controllers
 				value);
 		}
 
+		private SynchronizedCommandDictionary<CommandType> Commands { get; } = new SynchronizedCommandDictionary<CommandType>();
+
 		private enum CommandType
 		{
 			Cancel,

@@ -10,17 +10,11 @@ using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.InputInfos;
-using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Prints.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.TypeConverters;
-using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Validators;
 using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Violations.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.ModuleManager;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Prints;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Prints.Controllers;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Trackers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Validators;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager;
@@ -28,7 +22,7 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Localization;
 using IInputInfo = Vellalor.digiTICKET.Modules.Modules.InputInfos.IInputInfo;
-using Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManagers;
+using Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations;
 
 namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
