@@ -14,7 +14,7 @@ namespace Vellalor.digiTICKET.Data.Client
 		}
 		public IClientDataStoreConnection CreateConnection()
 		{
-			var rRetValue = new ClientDataStoreConnection(
+			IClientDataStoreConnection rRetValue = new ClientDataStoreConnection(
 				Path.Combine(AppConfig.DataPath, LocalDataAccess.DatabaseName),
 				"<DATASTORE_SECRET_1>",
 				"<DATASTORE_SECRET_2>"

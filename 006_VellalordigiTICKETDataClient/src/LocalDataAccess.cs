@@ -303,7 +303,7 @@ namespace Vellalor.digiTICKET.Data.Client {
             // No known types are supplied, so only the runtime types of the templates drive the
             // predicate. If no predicate can be built, this throws InvalidOperationException
             // instead of returning an empty description.
-            if ( !RecordPredicateWithDescriptionProvider.TryCreate( templates, knownTypes: null, recordPredicateWithDescription: out predicate ) )
+            if ( !RecordPredicateWithDescriptionProvider.TryCreate( templates, knownTypes: null, result: out predicate ) )
             {
                 throw new InvalidOperationException( "Unable to get record context predicate" );
             }

@@ -3,6 +3,7 @@ namespace Vellalor.digiTICKET.UserInterface
 	using Vellalor.digiTICKET.Utilities;
 	using Vellalor.digiTICKET.Utilities.Converters;
 
+	using Vellalor.digiTICKET.Utilities.Annotations;
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;

@@ -544,7 +544,8 @@ namespace Vellalor.digiTICKET.Controls
                 // below.
                 for (index = -1;
                      index < array.Length - 1 &&
-                     (index = array.IndexOfAny(++index, _AllowedDelimiters)) > -1;)
+                     (index = Array.FindIndex(array, ++index, _AllowedDelimiters.Contains)) > -1;)
+
                 {
                     if (!hasDelimiter)
                     {
@@ -689,6 +690,7 @@ namespace Vellalor.digiTICKET.Controls
         [SuppressMessage("Microsoft.Design", "CA1044:PropertiesShouldNotBeWriteOnly")]
         Rectangle IMetroPosition.Bounds
         {
+            get { return base.Bounds; }
             set { base.Bounds = value; }
         }
 

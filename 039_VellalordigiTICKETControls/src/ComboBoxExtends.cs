@@ -7,7 +7,9 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
+
 using Vellalor.digiTICKET.Utilities.Comparers;
 
 namespace Vellalor.digiTICKET.Controls
@@ -317,7 +319,7 @@ namespace Vellalor.digiTICKET.Controls
                 object obj2 = control.Items[selectedIndex];
                 if (obj2 != null)
                 {
-                    if (string.IsNullOrEmpty(control.ValueMember) || (!obj2.GetType().TryGetValue(obj2, control.ValueMember, out result)))
+                    if (string.IsNullOrEmpty(control.ValueMember) || (!obj2.GetType().TryGetPropertyValue(control.ValueMember, obj2, null, out result)))
                     {
                         result = obj2;
                     }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Display;
 using Vellalor.digiTICKET.Utilities.Events;
 
 namespace Vellalor.digiTICKET.Controls
@@ -116,5 +115,11 @@ namespace Vellalor.digiTICKET.Controls
       }
     }
     #endregion
+    // The child controls come from the designer's InitializeComponent, so the create, layout and
+    // destroy hooks of UserControlBase have nothing to add.
+    protected override bool LayoutControlOnResize { get { return false; } }
+    protected override void OnCreateControls() { }
+    protected override void OnDestroyControls() { }
+    protected override void OnLayoutControls() { }
   }
 }

@@ -337,6 +337,12 @@ namespace Vellalor.digiTICKET.Controls
         }
         private INetworkMonitor _NetworkMonitor;
         #endregion
+      // The child controls come from the designer's InitializeComponent, so the create, layout and
+      // destroy hooks of UserControlBase have nothing to add.
+      protected override bool LayoutControlOnResize { get { return false; } }
+      protected override void OnCreateControls() { }
+      protected override void OnDestroyControls() { }
+      protected override void OnLayoutControls() { }
     }
 
 }

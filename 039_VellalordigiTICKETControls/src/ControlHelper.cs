@@ -6,6 +6,14 @@ namespace Vellalor.digiTICKET.Controls
     internal static class ControlHelper
     {
         /// <summary>
+        /// True while the controls are being created by a designer rather than at run time.
+        /// </summary>
+        public static bool IsDesignMode
+        {
+            get { return System.ComponentModel.LicenseManager.UsageMode == System.ComponentModel.LicenseUsageMode.Designtime; }
+        }
+
+        /// <summary>
         /// Looked up once by reflection because Control.ValidateActiveControl is not public; if the
         /// lookup finds nothing this field is null and every Invoke below throws.
         /// </summary>

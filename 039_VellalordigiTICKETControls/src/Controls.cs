@@ -255,12 +255,12 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
     /// <summary>
     /// The items adapter exposes ComboBox.Items. The component argument is not used here.
     /// </summary>
-    protected override Vellalor.digiTICKET.Utilities.ItemsAdapter.IItemsAdapter CreateItemsAdapter(TComboBox component)
+    protected override Vellalor.digiTICKET.Controls.Extensible.Adapters.IItemsAdapter CreateItemsAdapter(TComboBox component)
     {
       return new ComboBoxItemsAdapter<TComboBox>();
     }
   }
-  internal class MenuItemsAdapter<TMenu> : Vellalor.digiTICKET.Utilities.Adapters.ItemsAdapterBase<TMenu>
+  internal class MenuItemsAdapter<TMenu> : Vellalor.digiTICKET.Controls.Extensible.Adapters.ItemsAdapterBase<TMenu>
     where TMenu : System.Windows.Forms.Menu
   {
     protected override System.Collections.IList GetItems(TMenu component)
@@ -272,7 +272,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
       return component.MenuItems;
     }
   }
-  internal class ComboBoxItemsAdapter<TComboBox> : Vellalor.digiTICKET.Utilities.Adapters.ItemsAdapterBase<TComboBox>
+  internal class ComboBoxItemsAdapter<TComboBox> : Vellalor.digiTICKET.Controls.Extensible.Adapters.ItemsAdapterBase<TComboBox>
     where TComboBox : System.Windows.Forms.ComboBox
   {
     protected override System.Collections.IList GetItems(TComboBox component)
@@ -286,13 +286,13 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 }
 namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers.ToolStripItemControllers
 {
-  internal class ToolStripItemControllerProvider : Vellalor.digiTICKET.Utilities.Providers.AssociatedItemProviderBase<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers.ViewController.IViewController>
+  internal class ToolStripItemControllerProvider : Vellalor.digiTICKET.Utilities.Providers.AssociatedItemProviderBase<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers.IViewController>
   {
     /// <summary>
     /// result is cleared first, so it is null whenever false is returned, including for values that
     /// are not ToolStripItems.
     /// </summary>
-    protected override bool TryGetValue(object value, out Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers.ViewController.IViewController result)
+    protected override bool TryGetValue(object value, out Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers.IViewController result)
     {
       result = null;
       if (value is System.Windows.Forms.ToolStripItem)
@@ -329,13 +329,13 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
   public abstract class ToolBarExtensionBase<T> : Vellalor.digiTICKET.Controls.Mvc.Controllers.ControllerBase, Vellalor.digiTICKET.Controls.Mvc.Controllers.IToolBarExtension<T>, Vellalor.digiTICKET.Controls.Mvc.Controllers.IToolBarExtension, Vellalor.digiTICKET.Controls.Mvc.Controllers.IController, System.IDisposable, System.ServiceModel.IExtension<T>
     where T : Vellalor.digiTICKET.Controls.Mvc.Controllers.IToolBarController, System.ServiceModel.IExtensibleObject<T>
   {
-    private Vellalor.digiTICKET.Controls.Mvc.Controllers.SynchronizedVisualPart<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>> _SynchronizedToolBarItems;
+    private Vellalor.digiTICKET.Controls.Mvc.SynchronizedVisualPart<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>> _SynchronizedToolBarItems;
     /// <summary>
     /// Set on attach and reset to default on detach. Between those calls it holds the attached
     /// controller.
     /// </summary>
     protected T Owner { get; private set; }
-    protected Vellalor.digiTICKET.Controls.Mvc.Controllers.SynchronizedVisualPart<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>> SynchronizedToolBarItems
+    protected Vellalor.digiTICKET.Controls.Mvc.SynchronizedVisualPart<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>> SynchronizedToolBarItems
     {
       get
       {
@@ -393,7 +393,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
         // The part is wired to three callbacks: the controller-state test, the factory below that
         // builds the items, and DestroyExtendingToolBarItems, which releases items the part no
         // longer holds.
-        _SynchronizedToolBarItems = new Vellalor.digiTICKET.Controls.Mvc.Controllers.SynchronizedVisualPart<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>>(
+        _SynchronizedToolBarItems = new Vellalor.digiTICKET.Controls.Mvc.SynchronizedVisualPart<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>>(
           new System.Func<Vellalor.digiTICKET.Controls.Mvc.Controllers.ControllerStates, bool>(IsControllerState),
           new Vellalor.digiTICKET.Utilities.TryGetValueDelegate<Vellalor.digiTICKET.Controls.Mvc.Controllers.ViewContext, System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>>(TryGetOrCreateToolBarItems),
           new System.Action<System.Collections.Generic.IEnumerable<Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers.IVisualToolItem>>(DestroyExtendingToolBarItems));

@@ -192,7 +192,20 @@ namespace Vellalor.digiTICKET.Controls
 		{
 			return LayoutConstants.RoundUp(Display.Unscale(LayoutConstants.Graphics.MeasureString(text, font)));
 		}
+		/// <summary>
+		/// Height a new control of that type takes for the font (a throwaway instance, as for the
+		/// calendar button), unscaled like the other measures.
+		/// </summary>
+		private static int GetControlHeight<T>(System.Drawing.Font font) where T : Control, new()
+		{
+			using (T control = new T())
+			{
+				control.Font = font;
+				return Display.Unscale(new System.Drawing.Size(0, control.Height)).Height;
+			}
+		}
 		private static int RoundUp(float value)
+
 		{
 			return (int)System.Math.Ceiling((double)value);
 		}

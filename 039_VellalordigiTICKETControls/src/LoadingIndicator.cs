@@ -145,7 +145,7 @@ base.BackColor = Color.Transparent;
 ForeColor = Color.FromArgb(180, Color.Blue);
 // The frame count starts at MIN_ANGLE, which is 30, so one cycle lasts 30 ticks.
 _FrameCount = MIN_ANGLE;
-_EasingFunc = Interpolate.GetEasingFunc(EaseType.InOutQuad);
+_EasingFunc = Interpolate.GetEasingFunc(EaseType.EaseInOutQuad);
 }
 
 #endregion

@@ -708,7 +708,7 @@ namespace Vellalor.digiTICKET.Controls {
                     throw new ArgumentNullException("control");
                 }
 
-                return ControlExtends.TrySetValue(control, value);
+                return ComboBoxExtends.TrySetValue(control, value);
             }
 
             protected override bool TryGetValue(ComboBox control, out object result) {
@@ -716,7 +716,7 @@ namespace Vellalor.digiTICKET.Controls {
                     throw new ArgumentNullException("control");
                 }
 
-                return ControlExtends.TryGetValue(control, out result);
+                return ComboBoxExtends.TryGetValue(control, out result);
             }
 
             /// <summary>
@@ -760,7 +760,8 @@ namespace Vellalor.digiTICKET.Controls {
                 if (BaseControl.DropDownStyle == ComboBoxStyle.DropDown) {
                     if (BaseControl.SelectedIndex == -1 && !string.IsNullOrEmpty(BaseControl.Text)) {
                         int index;
-                        if (ControlExtends.TryGetIndexOf(BaseControl, BaseControl.Text, out index)) {
+                        if (ComboBoxExtends.TryGetIndexOf(BaseControl, BaseControl.Text, out index)) {
+
                             handled = true;
 
                             // Changing SelectedIndex replaces the text and moves the caret. The

@@ -156,7 +156,7 @@ namespace Vellalor.digiTICKET.Controls {
         public CultureInfo Language {
             get { return _Language; }
             set {
-                if (!Comparers.CultureInfoComparer.Default.Equals(_Language, value)) {
+                if (!Utilities.Comparers.CultureInfoComparer.Default.Equals(_Language, value)) {
                     _Language = value;
                     OnLanguageChanged(value);
                     OnPropertyChanged("Language");

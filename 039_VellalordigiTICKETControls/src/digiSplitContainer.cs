@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Vellalor.digiTICKET.Utilities.Display;
 
 namespace Vellalor.digiTICKET.Controls
 {

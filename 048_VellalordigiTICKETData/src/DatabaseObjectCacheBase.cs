@@ -229,7 +229,19 @@ namespace Vellalor.digiTICKET.Data
             {
                 OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, temp, 0));
             }
+
+            // Caches that depend on this one (court date rules on courts) refresh after a load.
+            var loaded = Loaded;
+            if (IsLoaded && loaded != null)
+            {
+                loaded(this, EventArgs.Empty);
+            }
         }
+
+        /// <summary>
+        /// Raised after the cache has loaded its items.
+        /// </summary>
+        public event EventHandler Loaded;
 
         protected void PauseCollectionChanged()
         {
@@ -729,7 +741,7 @@ namespace Vellalor.digiTICKET.Data
             // type throws InvalidCastException here.
             var template = (LookupGroup)LoadTemplate;
 
-            var ar = DataAccess.BeginSelect(credentials, template.AsEnumerable<LookupGroup>(), null, null, new Type[0]);
+            var ar = DataAccess.BeginSelect(credentials, template.AsEnumerable<LookupGroup>(), (AsyncCallback)null, null, new Type[0]);
             var result = DataAccess.EndSelect<LookupGroup>(ar, out Exception error);
 
             return result.Any();

@@ -3,6 +3,7 @@ using System;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes;
 using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Collections;
 using Vellalor.digiTICKET.Utilities.Xml;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using System.Xml;
@@ -66,7 +67,7 @@ namespace Vellalor.digiTICKET.Data
             writer.AddItem(NAME, Name);
             writer.AddItem(LAST_CHECK_DATE, LastCheckDate);
             // The items are written as one nested element, which holds the group's own contents.
-            writer.AddItem(ITEMS, this);
+            writer.AddItem(ITEMS, (IEnumerable<IDataFramework>)this);
         }
 
         private void SetValueFromXml(XmlReader reader)

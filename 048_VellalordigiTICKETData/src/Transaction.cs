@@ -6,7 +6,7 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Xml;
-using Vellalor.digiTICKET.Utilities.Xml.Serialization;
+using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 
 namespace Vellalor.digiTICKET.Data
 {

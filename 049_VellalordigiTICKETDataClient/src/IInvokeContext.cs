@@ -1,7 +1,6 @@
 namespace Vellalor.digiTICKET.Data.Client
 {
     using System;
-    using Vellalor.digiTICKET.Data.DataFramework.Enums;
     using DataStores;
 
     /// <summary>

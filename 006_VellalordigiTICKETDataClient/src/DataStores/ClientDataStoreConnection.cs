@@ -7,8 +7,6 @@ using System.Security.Cryptography;
 using Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore;
 using Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
-using Vellalor.digiTICKET.Data.Entities;
-using Vellalor.digiTICKET.Data.Entities.Interfaces;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Cryptography;
@@ -573,7 +571,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
             // to a full select.
             if (CachedResultsHelper.CanCachePrimaryKeyValues(predicate) && CachedResultsHelper.TryGetPrimaryKeyValues(predicate, out cachedPrimaryKeys) && cachedPrimaryKeys.Count > 0)
             {
-                Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties.IColumnProperty primaryKey = Table.GetPrimaryKeyColumnProperty(predicate.ObjectType);
+                Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties.IColumnProperty primaryKey = DataFramework.Supporting.Xsql.Table.GetPrimaryKeyColumnProperty(predicate.ObjectType);
                 predicate = RecordPredicateWithDescriptionProvider.Create(predicate.ObjectType, primaryKey, cachedPrimaryKeys, predicate.KnownTypes);
                 usedCachedPrimaryKeys = true;
             }

@@ -26,9 +26,10 @@ namespace Vellalor.digiTICKET.UserInterface.Components
          private static PropertyDescriptor CreateValidationPropertyDescriptor(ILayoutComponent component)
          {
             // Read-only: the setter argument is null.
-            return new DynamicPropertyDescriptor<Object>(
+            return new DynamicPropertyDescriptor(
                component.GetType(),
                component.Layout.Name,
+               typeof(Object),
                GetComponentValue,
                null,
                component.Layout.Validations.Cast<Attribute>());

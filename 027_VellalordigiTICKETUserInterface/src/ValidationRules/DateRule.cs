@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Drawing.Design;
+using System.Globalization;
+
 using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.Serialization;
@@ -115,7 +117,8 @@ namespace Vellalor.digiTICKET.UserInterface.ValidationRules
         internal static bool TryParseDate(string value, string dateFormat, out DateTime result)
         {
             result = default(DateTime);
-            return !String.IsNullOrEmpty(value) && (String.IsNullOrEmpty(dateFormat) ? TryParseDate(value, out result) : Parse.TryParseExact(value, dateFormat, out result));
+            return !String.IsNullOrEmpty(value) && (String.IsNullOrEmpty(dateFormat) ? TryParseDate(value, out result) : Parse.TryParseExact(value, dateFormat, null, DateTimeStyles.None, out result)
+);
         }
 
         internal static bool TryParseDate(string value, out DateTime result)

@@ -1,5 +1,6 @@
 namespace Vellalor.digiTICKET.UserInterface.ValidationRules
 {
+	using Vellalor.digiTICKET.Utilities.Annotations;
 	using Vellalor.digiTICKET.Utilities.Xml;
 
 	using System.Diagnostics.CodeAnalysis;

@@ -5,6 +5,7 @@ using System.ServiceModel;
 
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible
 {
@@ -54,7 +55,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible
     internal static class ExtensionHelper<TComponent> where TComponent : IExtensibleObject<TComponent>
     {
         public static TInstance Add<TInstance>(IExtensibleObject<TComponent> source)
-            where TInstance : IExtension<TComponent>, new()
+            where TInstance : new()
         {
             if (source == null)
             {
@@ -65,20 +66,30 @@ namespace Vellalor.digiTICKET.Controls.Extensible
             // value type, the default value is added as it is.
             var retVal = default(TInstance) == null ? new TInstance() : default(TInstance);
             // Existing instances of the same type are not checked first, so repeated calls add
-            // duplicates.
-            source.Extensions.Add(retVal);
+            // duplicates. A proxy behavior is added to the component's proxy instead.
+            var extension = retVal as IExtension<TComponent>;
+            if (extension != null)
+            {
+                source.Extensions.Add(extension);
+            }
+            else
+            {
+                ExtensibleProxyManager.Add(source, (IExtension<IExtensibleProxy>)retVal);
+            }
             return retVal;
         }
 
         public static bool Contains<TInstance>(IExtensibleObject<TComponent> source)
-            where TInstance : IExtension<TComponent>, new()
+            where TInstance : new()
         {
             if (source == null)
             {
                 throw new ArgumentNullException(@"source");
             }
 
-            return source.Extensions.Contains<TComponent, TInstance>();
+            IExtensibleProxy proxy;
+            return source.Extensions.Any(x => x is TInstance)
+                || (ExtensibleProxyManager.TryGetProxy(source, out proxy) && proxy.Extensions.Any(x => x is TInstance));
         }
 
         /// <summary>
@@ -117,15 +128,22 @@ namespace Vellalor.digiTICKET.Controls.Extensible
         }
 
         public static bool Remove<TInstance>(IExtensibleObject<TComponent> source)
-            where TInstance : IExtension<TComponent>, new()
+            where TInstance : new()
         {
             if (source == null)
             {
                 throw new ArgumentNullException(@"source");
             }
 
-            // Removes every instance of TInstance, not just the first one.
-            return source.Extensions.RemoveAll(x => x is TInstance) > 0;
+            // Removes every instance of TInstance, not just the first one, from the component and
+            // from its proxy.
+            IExtensibleProxy proxy;
+            bool removed = source.Extensions.RemoveAll(x => x is TInstance) > 0;
+            if (ExtensibleProxyManager.TryGetProxy(source, out proxy))
+            {
+                removed |= proxy.Extensions.RemoveAll(x => x is TInstance) > 0;
+            }
+            return removed;
         }
     }
 }

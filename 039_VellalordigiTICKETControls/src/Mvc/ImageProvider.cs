@@ -7,7 +7,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc
     /// <summary>
     /// Keyed by string and size, giving an image.
     /// </summary>
-    internal class ImageProvider : AssociatedItemProviderBase<string, Size, Image>
+    internal abstract class ImageProvider : AssociatedItemProviderBase<string, Size, Image>
     {
     }
 }

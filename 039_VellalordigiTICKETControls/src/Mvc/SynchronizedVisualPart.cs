@@ -268,7 +268,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc {
 			// When called off the UI thread it re-enters itself through UiThread.Invoke, so the
 			// creation delegate only runs on the UI thread.
 			var returnValue = UiThread.InvokeRequired
-			                  ? UiThread.Invoke<ViewContext, TPart>(TryCreateVisualPart, context, out result)
+			                  ? UiThread.Invoke<ViewContext, TPart, Boolean>(TryCreateVisualPart, context, out result)
 			                  : _TryCreatePartMethod(context, out result);
 
 			if (returnValue) {

@@ -135,7 +135,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc
             IList<IVisualToolItem> result;
             IEnumerable<IVisualToolItem> items;
 
-            if (commonToolBarController.TryCreateCommonToolBarItems(context, out items))
+            if (commonToolBarController.TryGetOrCreateCommonToolBarItems(context, out items))
             {
                 result = items.ToList();
             }

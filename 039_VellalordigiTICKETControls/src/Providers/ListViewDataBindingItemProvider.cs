@@ -113,7 +113,9 @@ namespace Vellalor.digiTICKET.Controls.Providers
 
 			if (binding != null)
 			{
-				columnValue = binding.GetValue(bindingSource);
+				binding.Source = bindingSource;
+				columnValue = binding.Value;
+
 			}
 
 			return FormatValue(columnValue);

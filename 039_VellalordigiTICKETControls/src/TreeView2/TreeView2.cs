@@ -845,7 +845,7 @@ namespace Vellalor.digiTICKET.Controls.TreeView2 {
 		public bool TryFindNode(object value, out TreeViewNode result) {
 			result = null;
 			var comparer = NodeValueComparer;
-			return null != value && Nodes.SelectMany(x => x.GetDescendantsAndSelf()).TryGetFirst(x => comparer.Equals(x.Value, value), ref result);
+			return null != value && Nodes.SelectMany(x => x.GetDescendantsAndSelf()).TryGetFirst(x => comparer.Equals(x.Value, value), out result);
 		}
 
 		#endregion

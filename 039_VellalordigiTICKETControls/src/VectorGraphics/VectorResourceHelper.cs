@@ -13,9 +13,9 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
     /// </summary>
     public sealed class VectorResourceHelper<T>
     {
-        private static readonly PropertyInfo _CultureProperty = typeof(T).GetProperty("Culture", BindingFlags.Static | BindingFlags.Public);
+        private static readonly PropertyInfo _CultureProperty = typeof(T).GetProperty("Culture", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
 
-        private static readonly PropertyInfo _ResourceManagerProperty = typeof(T).GetProperty("ResourceManager", BindingFlags.Static | BindingFlags.Public);
+        private static readonly PropertyInfo _ResourceManagerProperty = typeof(T).GetProperty("ResourceManager", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
 
         /// <summary>
         /// Per-instance cache keyed by exact property name with an ordinal comparison; a graphic is

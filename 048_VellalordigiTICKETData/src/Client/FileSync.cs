@@ -3,6 +3,7 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Threading;
 using Vellalor.digiTICKET.Utilities.Versioning;
+using Vellalor.digiTICKET.Data.DataObjects;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.IO;
-using Vellalor.digiTICKET.Utilities.Network;
 using Vellalor.digiTICKET.Utilities.Threading;
 using Vellalor.digiTICKET.Utilities.Xml;
 using System.IO;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting;
-using Vellalor.digiTICKET.Data.DataFrameworkManagers;
 using Vellalor.digiTICKET.Utilities;
 
 namespace Vellalor.digiTICKET.Data.Client

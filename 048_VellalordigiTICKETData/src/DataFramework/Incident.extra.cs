@@ -2009,7 +2009,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 					}
 					catch (Exception e)
 					{
-						ExceptionHandler.Handle(new InvalidOperationException("Configuration Not Loaded (Incident.extra.cs)", e), ErrorImportance.FATAL);
+						ExceptionHandler.Handle(new InvalidOperationException("Configuration Not Loaded (Incident.extra.cs)", e), ErrorImportance.Fatal);
 					}
 				}
 				// When the read failed, this returns false. Because the cache stays empty, the

@@ -414,111 +414,111 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         /// </summary>
         public class Where
         {
-            public static Xsql.Field ParameterId
+            public static Supporting.Xsql.Field ParameterId
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(PARAMETER_ID);
+                    return Supporting.Xsql.Table<Parameter>.Field(PARAMETER_ID);
                 }
             }
-            public static Xsql.Field Category
+            public static Supporting.Xsql.Field Category
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(CATEGORY);
+                    return Supporting.Xsql.Table<Parameter>.Field(CATEGORY);
                 }
             }
-            public static Xsql.Field Key
+            public static Supporting.Xsql.Field Key
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(KEY);
+                    return Supporting.Xsql.Table<Parameter>.Field(KEY);
                 }
             }
-            public static Xsql.Field Text_en
+            public static Supporting.Xsql.Field Text_en
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(TEXT_EN);
+                    return Supporting.Xsql.Table<Parameter>.Field(TEXT_EN);
                 }
             }
-            public static Xsql.Field Text_es
+            public static Supporting.Xsql.Field Text_es
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(TEXT_ES);
+                    return Supporting.Xsql.Table<Parameter>.Field(TEXT_ES);
                 }
             }
-            public static Xsql.Field Text_fr
+            public static Supporting.Xsql.Field Text_fr
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(TEXT_FR);
+                    return Supporting.Xsql.Table<Parameter>.Field(TEXT_FR);
                 }
             }
-            public static Xsql.Field Description_en
+            public static Supporting.Xsql.Field Description_en
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(DESCRIPTION_EN);
+                    return Supporting.Xsql.Table<Parameter>.Field(DESCRIPTION_EN);
                 }
             }
-            public static Xsql.Field Description_es
+            public static Supporting.Xsql.Field Description_es
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(DESCRIPTION_ES);
+                    return Supporting.Xsql.Table<Parameter>.Field(DESCRIPTION_ES);
                 }
             }
-            public static Xsql.Field Description_fr
+            public static Supporting.Xsql.Field Description_fr
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(DESCRIPTION_FR);
+                    return Supporting.Xsql.Table<Parameter>.Field(DESCRIPTION_FR);
                 }
             }
-            public static Xsql.Field SortOrder_en
+            public static Supporting.Xsql.Field SortOrder_en
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(SORT_ORDER_EN);
+                    return Supporting.Xsql.Table<Parameter>.Field(SORT_ORDER_EN);
                 }
             }
-            public static Xsql.Field SortOrder_es
+            public static Supporting.Xsql.Field SortOrder_es
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(SORT_ORDER_ES);
+                    return Supporting.Xsql.Table<Parameter>.Field(SORT_ORDER_ES);
                 }
             }
-            public static Xsql.Field SortOrder_fr
+            public static Supporting.Xsql.Field SortOrder_fr
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field(SORT_ORDER_FR);
+                    return Supporting.Xsql.Table<Parameter>.Field(SORT_ORDER_FR);
                 }
             }
-            public static Xsql.Field ModifiedBy
+            public static Supporting.Xsql.Field ModifiedBy
             {
                 get
                 {
                     // Unlike the fields above, these column names are literal strings and have no
                     // matching constant.
-                    return Xsql.Table<Parameter>.Field("ModifiedBy");
+                    return Supporting.Xsql.Table<Parameter>.Field("ModifiedBy");
                 }
             }
-            public static Xsql.Field ModifiedDate
+            public static Supporting.Xsql.Field ModifiedDate
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field("ModifiedDate");
+                    return Supporting.Xsql.Table<Parameter>.Field("ModifiedDate");
                 }
             }
-            public static Xsql.Field Active
+            public static Supporting.Xsql.Field Active
             {
                 get
                 {
-                    return Xsql.Table<Parameter>.Field("Active");
+                    return Supporting.Xsql.Table<Parameter>.Field("Active");
                 }
             }
         }

@@ -15,7 +15,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework
     public class RacialProfileSearch
         : DataFrameworkObject,
           IDataFrameworkProperty<RacialProfileSearch>,
-          IChildOf<RacialProfile>
+          IChildOf<RacialProfile>,
+          IDataFrameworkConditions
     {
         #region XML constants
         internal const string RACIAL_PROFILE_SEARCH_ID = "RacialProfileSearchId";

@@ -4,12 +4,11 @@ using System.Data;
 using System.Xml;
 
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Security;
 using Vellalor.digiTICKET.Utilities.Xml;
 using Vellalor.digiTICKET.Utilities;
 
-using Vellalor.digiTICKET.Data.DataFramework.Validation;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes;
+using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 
 
 

@@ -9,11 +9,9 @@ using Vellalor.digiTICKET.Utilities.Xml;
 using Vellalor.digiTICKET.Utilities.Attributes;
 using Table = Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql.Table<Vellalor.digiTICKET.Data.DataFramework.VoiceNote>;
 using Field = Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql.Field;
-using Vellalor.digiTICKET.Communications.laptop;
 using XmlReader = System.Xml.XmlReader;
 using XmlWriter = System.Xml.XmlWriter;
 using Encoding = System.Text.Encoding;
-using XmlFilter = Vellalor.digiTICKET.Utilities.Attributes.XmlAttribute.Filter;
 using Vellalor.digiTICKET.Configuration;
 
 namespace Vellalor.digiTICKET.Data.DataFramework

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Xml;
@@ -539,5 +540,19 @@ namespace Vellalor.digiTICKET.Data.DataFramework {
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The values of the condition and of every condition nested in it, in order.
+		/// </summary>
+		public static IEnumerable<IXsqlValue> GetDescendantAndSelfValues([NotNull] this ICondition source) {
+			if (source == null) {
+				throw new ArgumentNullException("source");
+			}
+
+			var conditions = source as IEnumerable<ICondition>;
+			return conditions != null
+				? conditions.SelectMany(x => x.GetDescendantAndSelfValues())
+				: source.Values.Where(x => x != null);
+		}
 	}
 }

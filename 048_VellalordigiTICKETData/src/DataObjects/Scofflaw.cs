@@ -30,6 +30,11 @@ namespace Vellalor.digiTICKET.Data.DataObjects
 
         #endregion
 
+        /// <summary>
+        /// How well this scofflaw record matches the entity (a vehicle, a defendant).
+        /// </summary>
+        public abstract MatchType IsMatch(DataFramework.IDataFramework value);
+
         #region Properties
 
         [PrimaryKeyColumn]

@@ -1641,7 +1641,7 @@ namespace Vellalor.digiTICKET.Data.Utils
                 return result != null;
             }
 
-            private static bool TryParseNot<TIn, TIn2>(TryGetValueDelegate<TIn2, Func<TIn, bool>> tryParseDelegate, TIn2 value, out Func<TIn, bool> result)
+            private static bool TryParseNot<TIn, TIn2>(Vellalor.digiTICKET.Utilities.TryGetValueDelegate<TIn2, Func<TIn, bool>> tryParseDelegate, TIn2 value, out Func<TIn, bool> result)
             {
                 result = null;
                 if (tryParseDelegate != null)

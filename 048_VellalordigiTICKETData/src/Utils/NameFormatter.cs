@@ -13,6 +13,16 @@ namespace Vellalor.digiTICKET.Data.Utils
 			Suffix = 8
 		}
 
+		/// <summary>
+		/// The person's name in the format.
+		/// </summary>
+		public static string FormatName(this DataFramework.IPerson person, FullNameFormat format)
+		{
+			if (person == null) throw new ArgumentNullException("person");
+
+			return FormatName(format, person.FirstName, person.MiddleName, person.LastName, person.Suffix);
+		}
+
 		public static string FormatName(FullNameFormat format, string first, string middle, string last, string suffix)
 		{
 			NameFormatParts parts = GetParts(first, middle, last, suffix);

@@ -7,10 +7,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using Vellalor.digiTICKET.Data.Client.DataStores.DatabasePackages;
 using Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties;
-using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.Validator.ColumnValidator;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -50,7 +48,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 			{
                 // Only the top directory is searched; this enumeration is lazy and rescans the
                 // directory on each use.
-                return Native.Win32.FindFiles(Path.Combine(TablePath, "*.DTR"), SearchOption.TopDirectoryOnly).Select(x => x.FileName);
+                return System.Native.Win32.FindFiles(Path.Combine(TablePath, "*.DTR"), SearchOption.TopDirectoryOnly).Select(x => x.cFileName);
             }
 		}
 		private IEnumerable<String> FileFullNames

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Threading;
 using Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates;
+using Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Collections;
@@ -604,7 +605,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                     string key = record.Name;
                     if (!keysToRemove.Remove(key))
                     {
-                        TableIndexEntry entry = EntryCreate(record, stream, new IndexedValues(_IndexedProperties, record.Value), false);
+                        TableIndexEntry entry = EntryCreate(record, stream, new IndexedValues(_IndexedProperties, ((IRecord)record).Value), false);
                         existingEntries.Add(key, entry);
                     }
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties;
-using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.Validator.ColumnValidator;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;

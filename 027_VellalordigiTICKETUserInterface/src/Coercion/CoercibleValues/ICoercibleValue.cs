@@ -2,6 +2,7 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.CoercibleValues
 {
 	using Vellalor.digiTICKET.Utilities.Behaviors;
 
+	using Vellalor.digiTICKET.Utilities.Annotations;
 	using System;
 	using System.Diagnostics.Contracts;
 	using System.ServiceModel;

@@ -4,6 +4,7 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers
 	using Vellalor.digiTICKET.UserInterface.Coercion.ValueCoercion;
 	using Vellalor.digiTICKET.Utilities.Behaviors;
 
+	using Vellalor.digiTICKET.Utilities.Annotations;
 	using System;
 	using System.Diagnostics.Contracts;
 	using System.ServiceModel;

@@ -105,7 +105,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 				// value setter gets the first chance.
 				if (value == null || Object.Equals(value, String.Empty))
 				{
-					if (!ControlExtends.TrySetValue(component, value))
+					if (!ComboBoxExtends.TrySetValue(component, value))
+
 					{
 						// Clearing is skipped when the text is already empty, so no needless
 						// change events are raised.

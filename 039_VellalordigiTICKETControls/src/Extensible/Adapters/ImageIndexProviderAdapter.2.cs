@@ -92,9 +92,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 			{
 				// Smooth animates change in size... good for watching
 				// and bad for real time reasons
-				CompactFrameworkAdaptationExtends.DrawImage(
-					graphics,
+				graphics.DrawImage(
 					value,
+
 					new Rectangle(0, 0, newImageSize.Width, newImageSize.Height),
 					0,
 					0,

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms.Extensibility;
 using System.Windows.Forms;
 using System.ServiceModel;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms.Extensibility;
 using System.Windows.Forms;
 using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities.Extensibility;

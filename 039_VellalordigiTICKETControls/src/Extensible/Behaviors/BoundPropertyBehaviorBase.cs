@@ -16,7 +16,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
   /// One-way binding: copies a property of a weakly held source onto a property of the associated
   /// target, and copies it again each time the source raises its changed event.
   /// </summary>
-  internal abstract class BoundPropertyBehaviorBase<TTargetComponent, TSourceComponent> : SynchronizedBehavior<TTargetComponent>
+  internal abstract class BoundPropertyBehaviorBase<TTargetComponent, TSourceComponent> : Utilities.Behaviors.SynchronizedBehavior<TTargetComponent>
     where TTargetComponent : ISynchronizable, IExtensibleObject<TTargetComponent>
     where TSourceComponent : class
   {
@@ -140,7 +140,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       _WeakSource = new WeakValue<TSourceComponent>( component );
       // The source property is resolved once from the runtime type of the source; the target
       // property is resolved per attachment.
-      SourceProperty = component.GetType().GetTopmostPropertyInfo( sourcePropertyName );
+      SourceProperty = ExtensionHelper.GetTopmostPropertyInfo( component.GetType(), sourcePropertyName );
     }
 
     /// <summary>
@@ -163,7 +163,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         }
         if( !Equals( newValue, default( TTargetComponent ) ) )
         {
-          TargetProperty = newValue.GetType().GetTopmostPropertyInfo( _TargetPropertyName );
+          TargetProperty = ExtensionHelper.GetTopmostPropertyInfo( newValue.GetType(), _TargetPropertyName );
+
           // Pushes the current value straight away, so the target is in sync before the first
           // change event.
           TargetValue = ConvertedSourceValue;

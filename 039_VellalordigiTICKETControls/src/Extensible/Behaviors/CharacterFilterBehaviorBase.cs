@@ -8,7 +8,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
   /// Provides a base class for character filters.
   /// </summary>
   /// <typeparam name="TComponent">The type of <see cref="Control"/>.</typeparam>
-  internal abstract class CharacterFilterBehaviorBase<TComponent> : ProxyBehavior<TComponent>
+  public abstract class CharacterFilterBehaviorBase<TComponent> : ProxyBehavior<TComponent>
       where TComponent : Control
   {
     /// <summary>

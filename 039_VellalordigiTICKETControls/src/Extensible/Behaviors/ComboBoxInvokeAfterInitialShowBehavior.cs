@@ -3,6 +3,7 @@ using System.Native;
 using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -26,7 +27,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
             }
 
             // Parameterless action; use the other overload to receive the combo box.
-            source.Extensions.Add(new ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
         }
 
         public static void AddInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleComboBox> source, Action<ExtensibleComboBox> action)
@@ -36,7 +37,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
 
-            source.Extensions.Add(new ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
         }
 
         public static bool ContainsInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleComboBox> source)
@@ -46,7 +47,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
 
-            return source.Extensions.Contains<ExtensibleComboBox, ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>>();
+            return ExtensibleProxyManager.Contains<ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>>(source);
         }
 
         public static bool RemoveInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleComboBox> source)
@@ -58,7 +59,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 
             // Removes instances added by either overload, since both create the same type; true if
             // any was removed.
-            return source.Extensions.RemoveAll(x => x is ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>) > 0;
+            return ExtensibleProxyManager.Remove<ControlInvokeAfterInitialShowBehavior<ExtensibleComboBox>>(source);
         }
     }
 }

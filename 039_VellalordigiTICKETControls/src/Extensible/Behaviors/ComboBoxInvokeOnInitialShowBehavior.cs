@@ -4,6 +4,7 @@ using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -26,7 +27,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
             // No check for an existing behavior is made here, so calling Add twice attaches two.
-            source.Extensions.Add(new ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
         }
 
         public static void AddInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleComboBox> source,
@@ -37,7 +38,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
             // Same as above, but the callback receives the combo box.
-            source.Extensions.Add(new ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>(action, MESSSAGE));
         }
 
         public static bool ContainsInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleComboBox> source)
@@ -47,7 +48,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
             // Matches the exact closed generic type, the same type the Add overloads create.
-            return source.Extensions.Contains<ExtensibleComboBox, ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>>();
+            return ExtensibleProxyManager.Contains<ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>>(source);
         }
 
         public static bool RemoveInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleComboBox> source)
@@ -57,7 +58,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
             // Removes every matching instance; true when at least one was removed.
-            return source.Extensions.RemoveAll(x => x is ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>) > 0;
+            return ExtensibleProxyManager.Remove<ControlInvokeOnInitialShowBehavior<ExtensibleComboBox>>(source);
         }
     }
 }

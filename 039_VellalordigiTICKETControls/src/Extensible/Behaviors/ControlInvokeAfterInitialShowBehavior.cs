@@ -1,7 +1,9 @@
 using System;
 using System.Native;
 using System.ServiceModel;
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Synchronization;
+
 using Vellalor.digiTICKET.Utilities.Threading;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors {

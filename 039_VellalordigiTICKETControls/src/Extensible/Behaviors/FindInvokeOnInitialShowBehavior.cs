@@ -7,6 +7,7 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities.Synchronization;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -20,7 +21,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       if( source == null )
         throw new ArgumentNullException( "source" );
 
-      source.Extensions.Add( new FindInvokeOnInitialShowBehavior<T>() );
+      ExtensibleProxyManager.Add(source, new FindInvokeOnInitialShowBehavior<T>() );
     }
 
     public static Boolean ContainsFindInvokeOnInitialShowBehavior<T>( [NotNull] this IExtensibleObject<T> source )
@@ -29,7 +30,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       if( source == null )
         throw new ArgumentNullException( "source" );
 
-      return source.Extensions.Find<FindInvokeOnInitialShowBehavior<T>>() != null;
+      return ExtensibleProxyManager.Contains<FindInvokeOnInitialShowBehavior<T>>(source);
     }
 
     public static Boolean RemoveFindInvokeOnInitialShowBehavior<T>( [NotNull] this IExtensibleObject<T> source )
@@ -38,7 +39,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       if( source == null )
         throw new ArgumentNullException( "source" );
 
-      return source.Extensions.RemoveAll( x => (x as FindInvokeOnInitialShowBehavior<T>) != null ) > 0;
+      return ExtensibleProxyManager.Remove<FindInvokeOnInitialShowBehavior<T>>(source);
     }
   }
 
@@ -52,7 +53,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     private SafeHandle _SafeHook;
 
     public FindInvokeOnInitialShowBehavior()
-      : base( delegate { } ) { }
+      : base( () => { } ) { }
 
     private void AddInitialShowEventHandler( TComponent component )
     {
@@ -120,7 +121,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     {
       if( hWnd == _AssociatedObjectHandle )
       {
-        if( GetIsShown(AssociatedObject))
+        if( GetIsShown(Component))
+
         {
           // The hook is released on the first message that finds the control shown, so this runs
           // at most once per hook.

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -16,21 +17,21 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       if (source == null) throw new ArgumentNullException("source");
 
       // The action runs once, on first display.
-      source.Extensions.Add(new FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>(action));
+      ExtensibleProxyManager.Add(source, new FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>(action));
     }
 
     public static void AddInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleFormBase> source, Action<ExtensibleFormBase> action)
     {
       if (source == null) throw new ArgumentNullException("source");
 
-      source.Extensions.Add(new FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>(action));
+      ExtensibleProxyManager.Add(source, new FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>(action));
     }
 
     public static bool ContainsInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleFormBase> source)
     {
       if (source == null) throw new ArgumentNullException("source");
 
-      return source.Extensions.Contains<ExtensibleFormBase, FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>>();
+      return ExtensibleProxyManager.Contains<FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>>(source);
     }
 
     public static bool RemoveInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleFormBase> source)
@@ -38,7 +39,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       if (source == null) throw new ArgumentNullException("source");
 
       // Removes all instances and reports true if any were present.
-      return source.Extensions.RemoveAll(x => x is FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>) > 0;
+      return ExtensibleProxyManager.Remove<FormBaseInvokeOnInitialShowBehavior<ExtensibleFormBase>>(source);
     }
   }
 

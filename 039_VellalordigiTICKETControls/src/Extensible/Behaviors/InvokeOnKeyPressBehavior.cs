@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.ServiceModel;
+
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Behaviors;

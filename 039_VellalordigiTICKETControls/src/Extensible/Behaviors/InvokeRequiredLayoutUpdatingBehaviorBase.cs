@@ -7,7 +7,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     /// Base for behaviours that must suspend and resume layout on their component; subclasses
     /// supply both steps for the concrete control type.
     /// </summary>
-    public abstract class InvokeRequiredLayoutUpdatingBehaviorBase<TComponent> : InvokeRequiredBehaviorBase<TComponent> where TComponent : ISynchronizable, IExtensibleObject<TComponent>
+    public abstract class InvokeRequiredLayoutUpdatingBehaviorBase<TComponent> : InvokeRequiredBehaviorBase<TComponent> where TComponent : System.ComponentModel.IComponent, ISynchronizable, IExtensibleObject<TComponent>
     {
         protected abstract void ResumeLayout(TComponent component, bool performLayout);
         protected abstract void SuspendLayout(TComponent component);

@@ -4,7 +4,9 @@ using System.ServiceModel;
 using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Synchronization;
+
 
 using ArgumentNullException=System.ArgumentNullException;
 using InvalidOperationException=System.InvalidOperationException;

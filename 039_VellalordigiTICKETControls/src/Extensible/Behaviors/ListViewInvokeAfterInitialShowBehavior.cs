@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -26,21 +27,21 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            source.Extensions.Add(new ControlInvokeAfterInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
         }
 
         public static void AddInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleListView> source, Action<ExtensibleListView> action)
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            source.Extensions.Add(new ControlInvokeAfterInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
         }
 
         public static bool ContainsInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleListView> source)
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            return source.Extensions.Contains<ExtensibleListView, ControlInvokeAfterInitialShowBehavior<ExtensibleListView>>();
+            return ExtensibleProxyManager.Contains<ControlInvokeAfterInitialShowBehavior<ExtensibleListView>>(source);
         }
 
         /// <summary>
@@ -50,7 +51,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            return source.Extensions.RemoveAll(x => x is ControlInvokeAfterInitialShowBehavior<ExtensibleListView>) > 0;
+            return ExtensibleProxyManager.Remove<ControlInvokeAfterInitialShowBehavior<ExtensibleListView>>(source);
         }
         #endregion
     }

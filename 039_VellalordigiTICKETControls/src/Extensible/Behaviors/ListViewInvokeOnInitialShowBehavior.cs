@@ -3,6 +3,7 @@ using System.Native;
 using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -25,7 +26,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
             }
 
             // The action takes no arguments; the overload below receives the list view itself.
-            source.Extensions.Add(new ControlInvokeOnInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeOnInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
         }
 
         public static void AddInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleListView> source, Action<ExtensibleListView> action)
@@ -35,7 +36,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
 
-            source.Extensions.Add(new ControlInvokeOnInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeOnInitialShowBehavior<ExtensibleListView>(action, MESSSAGE));
         }
 
         public static bool ContainsInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleListView> source)
@@ -45,7 +46,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("source");
             }
 
-            return source.Extensions.Contains<ExtensibleListView, ControlInvokeOnInitialShowBehavior<ExtensibleListView>>();
+            return ExtensibleProxyManager.Contains<ControlInvokeOnInitialShowBehavior<ExtensibleListView>>(source);
         }
 
         public static bool RemoveInvokeOnInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleListView> source)
@@ -57,7 +58,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 
             // Both overloads create the same behavior type, so this removes instances added by
             // either; true if any was removed.
-            return source.Extensions.RemoveAll(x => x is ControlInvokeOnInitialShowBehavior<ExtensibleListView>) > 0;
+            return ExtensibleProxyManager.Remove<ControlInvokeOnInitialShowBehavior<ExtensibleListView>>(source);
         }
     }
 }

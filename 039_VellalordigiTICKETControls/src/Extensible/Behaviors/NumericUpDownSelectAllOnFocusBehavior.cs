@@ -77,6 +77,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     /// <summary>
     /// Selects from index 0 through the full text length, for example 0 to 4 for the text "1234".
     /// </summary>
-    protected override void SelectAll(TComponent control) => CompactFrameworkAdaptationExtends.Select(control, 0, control.Text.Length);
+    protected override void SelectAll(TComponent control) => control.Select(0, control.Text.Length);
+
   }
 }

@@ -1,6 +1,8 @@
 using System;
 using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Synchronization;
+
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {

@@ -9,7 +9,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 	/// component; subclasses supply how layout is suspended and resumed.
 	/// </summary>
 	public abstract class SynchronizedLayoutUpdatingBehaviorBase<TComponent> : SynchronizedBehaviorBase<TComponent>
-		where TComponent : IExtensibleObject<TComponent>
+		where TComponent : System.ComponentModel.IComponent, IExtensibleObject<TComponent>
 	{
 		protected abstract void ResumeLayout(TComponent component, bool performLayout);
 		protected abstract void SuspendLayout(TComponent component);

@@ -6,6 +6,7 @@ using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -24,8 +25,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     {
       if (source == null) throw new ArgumentNullException("source");
 
-      source.Extensions.Add(
-        new ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>(
+      ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>(
           action,
           MESSSAGE)
         );
@@ -36,8 +36,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     {
       if (source == null) throw new ArgumentNullException("source");
 
-      source.Extensions.Add(
-        new ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>(
+      ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>(
           action,
           MESSSAGE)
         );
@@ -48,7 +47,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     {
       if (source == null) throw new ArgumentNullException("source");
 
-      return source.Extensions.Contains<ExtensibleTextBox, ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>>();
+      return ExtensibleProxyManager.Contains<ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>>(source);
     }
 
 
@@ -59,7 +58,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     {
       if (source == null) throw new ArgumentNullException("source");
 
-      return source.Extensions.RemoveAll(x => x is ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>) > 0;
+      return ExtensibleProxyManager.Remove<ControlInvokeAfterInitialShowBehavior<ExtensibleTextBox>>(source);
     }
     #endregion
   }

@@ -43,11 +43,12 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     }
 
     /// <summary>
-    /// All behavior comes from the base; this closed type gives Contains and Remove one distinct
-    /// type to match.
+    /// Selects the whole text; this closed type gives Contains and Remove one distinct type to
+    /// match.
     /// </summary>
     internal class TextBoxSelectAllOnFocusBehavior<TTextBox> : SelectAllOnFocusBehaviorBase<TTextBox>
         where TTextBox : TextBox, IExtensibleObject<TTextBox>
     {
+        protected override void SelectAll(TTextBox control) => control.SelectAll();
     }
 }

@@ -33,7 +33,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         /// Unhooks the old strip before hooking the new one, so a replaced strip no longer drives
         /// visibility through this behaviour.
         /// </summary>
-        protected override void OnComponentChanged(TComponent oldValue, TComponent newValue)
+        protected override void OnComponentChangedSync(TComponent oldValue, TComponent newValue)
         {
             if (oldValue != null)
             {
@@ -48,7 +48,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 newValue.VisibleChanged += OnVisibleChanged;
             }
 
-            base.OnComponentChanged(oldValue, newValue);
+            base.OnComponentChangedSync(oldValue, newValue);
         }
         #endregion
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Extensibility;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 {
@@ -27,21 +28,21 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            source.Extensions.Add(new ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>(action, MESSSAGE));
         }
 
         public static void AddInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleUserControl> source, Action<ExtensibleUserControl> action)
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            source.Extensions.Add(new ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>(action, MESSSAGE));
+            ExtensibleProxyManager.Add(source, new ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>(action, MESSSAGE));
         }
 
         public static bool ContainsInvokeAfterInitialShowBehavior([NotNull] this IExtensibleObject<ExtensibleUserControl> source)
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            return source.Extensions.Contains<ExtensibleUserControl, ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>>();
+            return ExtensibleProxyManager.Contains<ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>>(source);
         }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         {
             if (source == null) throw new ArgumentNullException("source");
 
-            return source.Extensions.RemoveAll(x => x is ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>) > 0;
+            return ExtensibleProxyManager.Remove<ControlInvokeAfterInitialShowBehavior<ExtensibleUserControl>>(source);
         }
         #endregion
     }

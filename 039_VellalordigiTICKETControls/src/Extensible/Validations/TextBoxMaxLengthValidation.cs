@@ -17,5 +17,10 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Validations
     public TextBoxMaxLengthValidation(int maxDataLength) : base(maxDataLength)
     { }
     #endregion
+
+    protected override string GetSelectedText(TTextBox component)
+    {
+      return component.SelectedText;
+    }
   }
 }

@@ -252,7 +252,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations
                 // With AutoReverse the total is twice the duration. Example: 500 ms becomes 1000
                 // ms.
                 TotalDurationMs = (int)(animation.AutoReverse ? animation.Duration.TotalMilliseconds * 2 : animation.Duration.TotalMilliseconds);
-                const ProgressStepType type = ProgressStepType.ZeroToOne;
+                const ProgressStepType type = ProgressStepType.Forward;
                 StepType = type;
                 WorkingStepType = type;
             }
@@ -265,13 +265,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations
             public void UpdateTarget(double progress)
             {
                 // After Reverse the same progress is mirrored. Example: 0.3 becomes 0.7.
-                double value = WorkingStepType == ProgressStepType.ZeroToOne ? progress : 1.0 - progress;
+                double value = WorkingStepType == ProgressStepType.Forward ? progress : 1.0 - progress;
                 _Animation.UpdateTarget(value);
             }
 
             private static ProgressStepType Reverse(ProgressStepType value)
             {
-                return value == ProgressStepType.ZeroToOne ? ProgressStepType.OneToZero : ProgressStepType.ZeroToOne;
+                return value == ProgressStepType.Forward ? ProgressStepType.Reverse : ProgressStepType.Forward;
             }
         }
     }

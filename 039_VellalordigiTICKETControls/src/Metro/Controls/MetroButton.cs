@@ -502,11 +502,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             // coordinates.
             Rectangle bounds = new Rectangle(Point.Empty, !IsHandleCreated ? Size : Win32.GetWindowRect(Handle).Size);
 
-            // Portions are cumulative by enum order: above Default the border is removed, and
+            // Portions are cumulative by enum order: above None the border is removed, and
             // above Padding the padding is removed too. For a 100x40 button with a 2-pixel border
             // and padding of 5, the inner rectangle is 86x26 at (7,7). A portion equal to Border
             // or Padding removes only the border.
-            if (portion > MetroBoundsPortion.Default)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Border)
@@ -1025,6 +1025,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Rectangle IMetroPosition.Bounds
         {
+            get { return base.Bounds; }
             set { base.Bounds = value; }
         }
 

@@ -11,7 +11,6 @@ using System.Runtime.CompilerServices;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
-using Vellalor.digiTICKET.Controls.Metro.Helpers;
 using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
 using Vellalor.digiTICKET.Controls.VectorGraphics;
 
@@ -225,7 +224,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             Rectangle shape = new Rectangle(Point.Empty, Size);
 
             // Exclude BorderThickness
-            if (portion > MetroBoundsPortion.Bounds)
+            if (portion > MetroBoundsPortion.None)
             {
                 // For example, a 100×20 control with a border of 1 on each side deflates to 98×18
                 // at (1,1) before the indicator and padding are taken out.
@@ -244,7 +243,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
                     // Padding is removed last, so it is measured inside the space left after the
                     // indicator, not from the border.
-                    if (portion > MetroBoundsPortion.CheckIndicator)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         // Exclude Padding
                         ShapeHelper.Deflate(ref shape, Padding);
@@ -1006,7 +1005,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         int IMetroPosition.Bottom { get { return base.Bottom; } }
 
-        Rectangle IMetroPosition.Bounds { set { base.Bounds = value; } }
+        Rectangle IMetroPosition.Bounds { get { return base.Bounds; } set { base.Bounds = value; } }
 
         int IMetroPosition.Height { get { return base.Height; } set { base.Height = value; } }
 

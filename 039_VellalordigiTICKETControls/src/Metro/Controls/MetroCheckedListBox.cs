@@ -334,7 +334,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         internal Rectangle GetBounds(MetroBoundsPortion portion)
         {
             Rectangle r = new Rectangle(Point.Empty, Size);
-            if (portion > MetroBoundsPortion.Unit)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref r, CurrentBorderThickness);
                 // The Border and Padding portions both return the area inside the border; padding
@@ -648,7 +648,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         int IMetroPosition.Bottom => base.Bottom;
 
-        Rectangle IMetroPosition.Bounds { set => base.Bounds = value; }
+        Rectangle IMetroPosition.Bounds { get => base.Bounds; set => base.Bounds = value; }
 
         int IMetroPosition.Height { get => base.Height; set => base.Height = value; }
 

@@ -19,7 +19,6 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
     using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
     using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
     using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
-    using BorderStyle = Vellalor.digiTICKET.Controls.Metro.Controls.Internal.BorderStyle;
 
     [ToolboxBitmap(typeof(ComboBox))]
     [MetroStyleName("ComboBox")]

@@ -12,7 +12,7 @@ using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
 
 
-using BorderColors = Vellalor.digiTICKET.Controls.Metro.Themes.BorderColors;
+using BorderColors = Vellalor.digiTICKET.Controls.Metro.Controls.BorderColors;
 using MouseButtons = System.Windows.Forms.MouseButtons;
 using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
 
@@ -423,7 +423,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             // innermost portion.
             var result = new Rectangle(Point.Empty, Size);
 
-            if (portion > MetroBoundsPortion.Margin)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref result, CurrentBorderThickness);
 

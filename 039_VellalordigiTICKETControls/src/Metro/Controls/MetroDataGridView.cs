@@ -541,14 +541,14 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             // size at the origin. Every later portion has the border thickness removed, and only
             // portions after ClientBounds also have Padding removed. Border and ClientBounds give
             // the same rectangle.
-            if (portion > MetroBoundsPortion.Containing)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref result, this.CurrentBorderThickness);
                 // This inner test adds nothing on its own, because every portion that passes the
                 // check after it also passes this one.
                 if (portion > MetroBoundsPortion.Border)
                 {
-                    if (portion > MetroBoundsPortion.ClientBounds)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref result, base.Padding);
                     }
@@ -1767,13 +1767,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         }
 
         /// <summary>
-        /// The interface exposes the Bounds setter as a plain method, and this forwards it to
-        /// Control.Bounds.
+        /// Forwards to Control.Bounds.
         /// </summary>
-        void IMetroPosition.set_Bounds(Rectangle a)
-        {
-            this.Bounds = a;
-        }
+        Rectangle IMetroPosition.Bounds { get { return this.Bounds; } set { this.Bounds = value; } }
 
         int IMetroPosition.Height
         {

@@ -502,7 +502,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             Rectangle rectangle = new Rectangle(Point.Empty, this.IsHandleCreated ? Win32.GetWindowRect(this.Handle).Size : this.Size);
             // Each larger portion deflates the result further: first the border thickness, then
             // the drop-down button width, then the Padding.
-            if (portion > MetroBoundsPortion.Bounds)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref rectangle, this.CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Border)
@@ -515,7 +515,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                         int width = dropDownButton.GetPreferredSize(Size.Empty).Width - dropDownButton.Margin.Horizontal;
                         ShapeHelper.DeflateRight(ref rectangle, width);
                     }
-                    if (portion > MetroBoundsPortion.DropDown)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref rectangle, this.Padding);
                     }

@@ -1548,11 +1548,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
         /// </summary>
         internal Rectangle GetBounds(MetroBoundsPortion portion) {
             Rectangle bounds = new Rectangle(Point.Empty, ((IsHandleCreated) ? (Win32.GetWindowRect(Handle).Size) : (Size)));
-            if(portion > MetroBoundsPortion.Edges) {
+            if(portion > MetroBoundsPortion.None) {
                 ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
                 if(portion > MetroBoundsPortion.Borders) {
                     ShapeHelper.DeflateTop(ref bounds, GetHeaderHeight(bounds.Width));
-                    if(portion > MetroBoundsPortion.Header) {
+                    if(portion > MetroBoundsPortion.Padding) {
                         ShapeHelper.Deflate(ref bounds, Padding);
                     }
                 }

@@ -354,7 +354,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         {
             var r = new Rectangle(Point.Empty, Size);
             // Relies on the declared order of the portion values.
-            if (portion > MetroBoundsPortion.Body)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref r, CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Content)
@@ -767,6 +767,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Rectangle Internal.IMetroPosition.Bounds
         {
+            get { return base.Bounds; }
             set { base.Bounds = value; }
         }
 

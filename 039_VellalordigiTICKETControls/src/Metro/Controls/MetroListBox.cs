@@ -656,6 +656,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Rectangle IMetroPosition.Bounds
         {
+            get => Bounds;
             set => Bounds = value;
         }
 

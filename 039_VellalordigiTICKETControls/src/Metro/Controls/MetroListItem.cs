@@ -243,16 +243,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         /// <summary>
         /// Bounds are local, starting at (0,0), and shrink step by step as the portion goes deeper.
-        /// This relies on the enum order Margins &lt; Borders &lt; CheckIndicator. Example: size
+        /// This relies on the enum order None = Borders &lt; Padding. Example: size
         /// 100x20, border 1 all round, padding 2, no check box gives (1,1,98,18) after borders and
         /// (3,3,94,14) after padding.
         /// </summary>
         private Rectangle GetBounds(MetroBoundsPortion portion)
         {
             var bounds = new Rectangle(Point.Empty, Size);
-            // Margins and any earlier portion return the full item size; Margin itself is never
+            // None and any earlier portion return the full item size; Margin itself is never
             // subtracted here.
-            if (portion > MetroBoundsPortion.Margins)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Borders)
@@ -264,7 +264,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                         // alignment before padding applies.
                         ShapeHelper.ExcludeAlign(ref bounds, checkIndicator.Size, checkIndicator.Margin, checkIndicator.Alignment);
                     }
-                    if (portion > MetroBoundsPortion.CheckIndicator)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref bounds, Padding);
                     }

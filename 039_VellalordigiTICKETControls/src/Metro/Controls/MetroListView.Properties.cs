@@ -461,6 +461,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Rectangle IMetroPosition.Bounds
         {
+            get { return Bounds; }
             set { Bounds = value; }
         }
 

@@ -180,13 +180,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             // Uses the native window size once the handle exists, so the non-client area is
             // included; before that, the managed Size is used.
             var bounds = new Rectangle(Point.Empty, IsHandleCreated ? Win32.GetWindowRect(Handle).Size : Size);
-            if (portion > MetroBoundsPortion.Entire)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
 
                 if (portion > MetroBoundsPortion.Border)
                 {
-                    if (portion > MetroBoundsPortion.Canvas)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref bounds, Padding);
                     }
@@ -234,7 +234,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             }
             // ItemBoundsPortion has values 0 through 3; anything else throws
             // InvalidEnumArgumentException.
-            if (!ClientUtils.IsEnumValid(portion, (int) portion, 0, 3))
+            if ((int) portion < 0 || (int) portion > 3)
+
             {
                 throw new InvalidEnumArgumentException("portion", (int) portion, typeof (ItemBoundsPortion));
             }

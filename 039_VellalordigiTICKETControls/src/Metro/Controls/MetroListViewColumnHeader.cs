@@ -898,11 +898,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
         internal Rectangle GetBounds(MetroBoundsPortion portion)
         {
             Rectangle rectangle = new Rectangle(Point.Empty, this.Size);
-            // Portions are ordered from outermost to innermost: Component keeps the full size,
+            // Portions are ordered from outermost to innermost: None keeps the full size,
             // Border removes the current border, and Padding removes nothing more. Anything beyond
             // Padding also removes the padding. For example, a 100x20 header with a border of 1
             // and padding of 4 gives a content area of 90x10.
-            if (portion > MetroBoundsPortion.Component)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref rectangle, this.CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Border)

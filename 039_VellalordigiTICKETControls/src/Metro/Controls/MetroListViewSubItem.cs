@@ -583,7 +583,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 					offset += CurrentBorderThickness.Right;
 					if (portion > MetroBoundsPortion.Border)
 					{
-						if (portion > MetroBoundsPortion.Outer)
+						if (portion > MetroBoundsPortion.Padding)
 						{
 							offset += Padding.Right;
 						}
@@ -606,7 +606,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
 					if (portion > MetroBoundsPortion.Border)
 					{
-						if (portion > MetroBoundsPortion.Outer)
+						if (portion > MetroBoundsPortion.Padding)
 						{
 							ShapeHelper.Deflate(ref result, Padding);
 						}
@@ -646,7 +646,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 								);
 						}
 
-						if (portion > MetroBoundsPortion.Outer)
+						if (portion > MetroBoundsPortion.Padding)
 						{
 							ShapeHelper.Deflate(ref result, Padding);
 						}

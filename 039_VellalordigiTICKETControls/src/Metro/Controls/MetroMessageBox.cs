@@ -481,7 +481,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         {
             // Rejects button sets outside OK..RetryCancel before any form is built. This also
             // guarantees CreateDialogButtons returns at least one button.
-            if (!ClientUtils.IsEnumValid(buttons, (int)buttons, (int)MessageBoxButtons.OK, (int)MessageBoxButtons.RetryCancel))
+            if (buttons < MessageBoxButtons.OK || buttons > MessageBoxButtons.RetryCancel)
+
             {
                 throw new InvalidEnumArgumentException("buttons", (int)buttons, typeof(MessageBoxButtons));
             }

@@ -339,7 +339,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 				// The BorderAndPadding portion deflates by the border only, the same as Border.
 				if (portion > MetroBoundsPortion.Border)
 				{
-					if (portion > MetroBoundsPortion.BorderAndPadding)
+					if (portion > MetroBoundsPortion.Padding)
 					{
 						ShapeHelper.Deflate(ref r, this.Padding);
 					}

@@ -293,7 +293,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 			// The portions are ordered: Bounds keeps the full size, Background removes the border,
 			// and later values also remove Padding. For a 100x50 panel with a 1-pixel border and
 			// Padding 3, Background is 98x48 and the inner area is 92x42.
-			if (portion > MetroBoundsPortion.Bounds)
+			if (portion > MetroBoundsPortion.None)
 			{
 				ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
 				if (portion > MetroBoundsPortion.Background)

@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
-using Vellalor.digiTICKET.Controls.Metro.Helpers;
 using Vellalor.digiTICKET.Utilities;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls
@@ -448,9 +447,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             if(portion > MetroBoundsPortion.Border)
             {
                 ShapeHelper.Deflate(ref r, this.CurrentBorderThickness);
-                if(portion > MetroBoundsPortion.Physical)
+                if(portion > MetroBoundsPortion.Border)
                 {
-                    if(portion > MetroBoundsPortion.LayoutBounds)
+                    if(portion > MetroBoundsPortion.Padding)
                         ShapeHelper.Deflate(ref r, this.Padding);
                 }
             }
@@ -849,6 +848,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         }
         Rectangle IMetroPosition.Bounds
         {
+            get { return base.Bounds; }
             set { base.Bounds = value; }
         }
 

@@ -1,6 +1,5 @@
 namespace Vellalor.digiTICKET.Controls.Metro.Controls
 {
-    using Vellalor.digiTICKET.Controls.Metro.Attributes;
 
     /// <summary>
     /// Splash form looked up by the "Form.Splash" style name.

@@ -109,7 +109,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
       if (_DropDownButton == null) {
         this.EnsureNotDisposing();
         var newValue = new MetroGlyphComponent("*.DropDownButton", this) {
-                                                                            Glyph = GlyphType.DownArrow,
+                                                                            Glyph = Rendering.GlyphType.DownArrow,
                                                                             ClickBehavior =
                                                                               ClickBehaviorType.ToggleIsSelected
                                                                           };
@@ -128,7 +128,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
       // Portions add up. Each larger portion also removes borders, then the arrow, then Padding.
       if (portion > MetroBoundsPortion.None) {
         ShapeHelper.Deflate(ref result, CurrentBorderThickness);
-        if (portion > MetroBoundsPortion.ExcludingBorders) {
+        if (portion > MetroBoundsPortion.None) {
           // Arrow
           var dropDownButton = DropDownButton;
           if (dropDownButton != null) {
@@ -139,7 +139,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
             ShapeHelper.Deflate(ref result, 0, 0, buttonWidth, 0);
           }
 
-          if (portion > MetroBoundsPortion.ExcludingArrow) ShapeHelper.Deflate(ref result, Padding);
+          if (portion > MetroBoundsPortion.Padding) ShapeHelper.Deflate(ref result, Padding);
         }
       }
 

@@ -635,7 +635,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 		protected sealed override Padding DefaultPadding => this._Padding.DefaultValue;
 
 		int IMetroPosition.Bottom => base.Bottom;
-		void IMetroPosition.set_Bounds(Rectangle a) => base.Bounds = a;
+		Rectangle IMetroPosition.Bounds { get { return base.Bounds; } set { base.Bounds = value; } }
 		int IMetroPosition.Height { get => base.Height; set => base.Height = value; }
 		int IMetroPosition.Left { get => base.Left; set => base.Left = value; }
 		Point IMetroPosition.Location { get => base.Location; set => base.Location = value; }

@@ -675,6 +675,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
                 get { return this.Bottom; }
         }
         Rectangle IMetroPosition.Bounds {
+                get { return this.Bounds; }
                 set { this.Bounds = value; }
         }
         Int32 IMetroPosition.Height {

@@ -750,7 +750,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             // Each higher portion removes a further layer: the border, then the space for the
             // scroll buttons, then the padding.
             Rectangle bounds = Bounds;
-            if (portion > MetroBoundsPortion.Inclusive)
+            if (portion > MetroBoundsPortion.None)
             {
                 Deflate(ref bounds, CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.BackgroundContainer)
@@ -769,7 +769,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                         var inset = upButton.GetPreferredSize(Size.Empty).Width + upButton.Margin.Horizontal;
                         Deflate(ref bounds, 0, 0, inset, 0);
                     }
-                    if (portion > MetroBoundsPortion.ButtonContainerInclusive)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         Deflate(ref bounds, Padding);
                     }
@@ -818,7 +818,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             var tabContentOutsideBorder = new Padding(0, _Items.Count > 0 ? _Items[0].Height : 0, 0, 0);
             var tabControlBorder = tabControl.CurrentBorderThickness;
             var tabControlPadding = tabControl.Padding;
-            return Deflate(value, tabControlBorder + tabContentInsideBorder + tabContentOutsideBorder + tabControlPadding);
+            return value.Deflate(tabControlBorder + tabContentInsideBorder + tabContentOutsideBorder + tabControlPadding);
+
         }
         void InitializeComponent()
         {
@@ -1202,10 +1203,17 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             OnClientSizeChanged();
         }
 
+        private void OnSetItemSize(Size value)
+        {
+            _ItemSize = value;
+            OnItemSizeChanged();
+        }
+
         private void OnSetMinTabWidth(int value)
         {
             MinTabWidth = value;
         }
+
 
         private void OnSetPadding(Point value)
         {

@@ -666,6 +666,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
         /// Sets the client area of the control.
         /// </summary>
         Rectangle IMetroPosition.Bounds {
+            get { return base.Bounds; }
             set { base.Bounds = value; }
         }
 
@@ -788,14 +789,14 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
             // Control both give (1,1,98,48); any portion past Control gives (4,4,92,42).
             Rectangle result = new Rectangle(Point.Empty, Size);
 
-            if (portion > MetroBoundsPortion.Bounds) {
+            if (portion > MetroBoundsPortion.None) {
                 // CurrentBorderThickness returns BorderThickness, meaning the override when one is
                 // set and the themed default otherwise.
                 ShapeHelper.Deflate(ref result, CurrentBorderThickness);
                 // Border and Control produce the same rectangle, because the padding is removed
                 // only for portions past Control.
                 if (portion > MetroBoundsPortion.Border) {
-                    if (portion > MetroBoundsPortion.Control) {
+                    if (portion > MetroBoundsPortion.Padding) {
                         ShapeHelper.Deflate(ref result, Padding);
                     }
                 }

@@ -463,13 +463,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
       // Once a handle exists the window rectangle is used, since it includes the non-client frame
       // that the client size leaves out.
       Rectangle r = new Rectangle(Point.Empty, IsHandleCreated ? Win32.GetWindowRect(Handle).Size : Size);
-      if (portion > MetroBoundsPortion.Whole)
+      if (portion > MetroBoundsPortion.None)
       {
         ShapeHelper.Deflate(ref r, CurrentBorderThickness);
         if (portion > MetroBoundsPortion.Borders)
         {
           ShapeHelper.Deflate(ref r, InternalScrollBars.ScrollBarsPadding);
-          if (portion > MetroBoundsPortion.NonClient)
+          if (portion > MetroBoundsPortion.Padding)
           {
             ShapeHelper.Deflate(ref r, Padding);
           }
@@ -804,7 +804,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
       #region Constructors
 
-      public SingleLineUpdateFontHeight() : base((int)WindowMessage.SetFont, (int)WindowMessage.MmBorderThicknessChanged) { }
+      public SingleLineUpdateFontHeight() : base((int)WindowMessage.SetFont, (int)MetroMessage.BORDER_THICKNESS_CHANGED) { }
 
       #endregion Constructors
 
@@ -822,7 +822,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         case (int)WindowMessage.SetFont:
           WmSetFont(ref m);
           break;
-        case (int)WindowMessage.MmBorderThicknessChanged:
+        case (int)MetroMessage.BORDER_THICKNESS_CHANGED:
           MmBorderThicknessChanged(ref m);
           break;
         }
@@ -867,7 +867,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
     {
       #region Constructors
 
-      public TextBoxScrollBars() : base(new[] { Shared.WM_REFLECT + (int)WindowMessage.Command }) { }
+      public TextBoxScrollBars() : base(new[] { (int)WM.WM_REFLECT + (int)WindowMessage.Command }) { }
 
       #endregion Constructors
 
@@ -890,7 +890,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
       {
         switch (m.Msg)
         {
-        case (int)WindowMessage.Command + Shared.WM_REFLECT:
+        case (int)WindowMessage.Command + (int)WM.WM_REFLECT:
           return WmReflectWmCommand(ref m);
         default:
           return base.PreFilterMessage(ref m);
@@ -1228,6 +1228,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
     Rectangle IMetroPosition.Bounds
     {
+      get => base.Bounds;
       set => base.Bounds = value;
     }
 

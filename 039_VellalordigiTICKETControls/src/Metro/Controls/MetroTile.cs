@@ -513,7 +513,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
                 if (portion > MetroBoundsPortion.Border)
                 {
-                    if (portion > MetroBoundsPortion.Text)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         // Text is measured against the width left inside the border, with height
                         // 0, so wrapping follows that width. An empty Text still contributes the
@@ -1010,7 +1010,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             get { return Bottom; }
         }
 
-        Rectangle IMetroPosition.Bounds { set { Bounds = value; } }
+        Rectangle IMetroPosition.Bounds { get { return Bounds; } set { Bounds = value; } }
 
         int IMetroPosition.Height
         {

@@ -552,6 +552,7 @@ internal class MetroToolStrip : ToolStrip, IMetroToolStrip, IMetroScrollableCont
     }
     Rectangle IMetroPosition.Bounds
     {
+        get { return base.Bounds; }
         set
         {
             base.Bounds = value;

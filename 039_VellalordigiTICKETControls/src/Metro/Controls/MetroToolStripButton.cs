@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
 using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
-using Vellalor.digiTICKET.Controls.Metro.Themes.Internal.Definitions;
 using Vellalor.digiTICKET.Controls.VectorGraphics;
 using Vellalor.digiTICKET.Utilities;
 

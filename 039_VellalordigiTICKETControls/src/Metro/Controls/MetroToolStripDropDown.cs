@@ -1021,6 +1021,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 		/// </summary>
 		Rectangle IMetroPosition.Bounds
 		{
+			get { return base.Bounds; }
 			set { base.Bounds = value; }
 		}
 

@@ -9,7 +9,6 @@ using System.Windows.Forms.Design;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
 using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
-using Vellalor.digiTICKET.Controls.Metro.Controls.Type_Converters;
 using Vellalor.digiTICKET.Controls.VectorGraphics;
 using IComponent = Vellalor.digiTICKET.Controls.Metro.Controls.Internal.IMetroComponent;
 namespace Vellalor.digiTICKET.Controls.Metro.Controls

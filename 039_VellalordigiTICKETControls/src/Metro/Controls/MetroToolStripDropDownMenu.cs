@@ -1269,6 +1269,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         /// </summary>
         Rectangle IMetroPosition.Bounds
         {
+            get { return base.Bounds; }
             set
             {
                 base.Bounds = value;

@@ -869,10 +869,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         int IMetroPosition.Bottom => base.Bottom;
 
-        void IMetroPosition.set_Bounds(Rectangle a)
-        {
-            base.Bounds = a;
-        }
+        Rectangle IMetroPosition.Bounds { get { return base.Bounds; } set { base.Bounds = value; } }
 
         int IMetroPosition.Height
         {

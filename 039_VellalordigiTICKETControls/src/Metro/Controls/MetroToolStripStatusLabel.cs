@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
-using Vellalor.digiTICKET.Controls.Metro.Extenders;
 using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
 using Vellalor.digiTICKET.Controls.VectorGraphics;
 

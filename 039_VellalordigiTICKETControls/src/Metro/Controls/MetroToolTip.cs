@@ -1082,13 +1082,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         {
             Rectangle rectangle = new Rectangle(Point.Empty, this.Size);
 
-            if (portion > MetroBoundsPortion.Complete)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref rectangle, this.CurrentBorderThickness);
 
                 if (portion > MetroBoundsPortion.Background)
                 {
-                    if (portion > MetroBoundsPortion.CurrentBorder)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref rectangle, this.Padding);
                     }

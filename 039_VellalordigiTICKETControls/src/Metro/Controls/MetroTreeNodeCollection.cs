@@ -134,7 +134,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         public bool Remove(MetroTreeNode node)
         {
             var result = false;
-            if (node != null && node.Parent.Nodes == this)
+            if (node != null && node.ParentNodes == this)
+
             {
                 node.Remove();
                 result = true;

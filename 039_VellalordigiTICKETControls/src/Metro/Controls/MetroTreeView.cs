@@ -471,12 +471,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         {
             Rectangle bounds = new Rectangle(Point.Empty,
                 IsHandleCreated ? Win32.GetWindowRect(Handle).Size : Size);
-            if (portion > MetroBoundsPortion.Bounds)
+            if (portion > MetroBoundsPortion.None)
             {
                 ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Border)
                 {
-                    if (portion > MetroBoundsPortion.DrawBackground)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref bounds, Padding);
                     }
@@ -1160,6 +1160,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Rectangle IMetroPosition.Bounds
         {
+            get { return base.Bounds; }
             set { base.Bounds = value; }
         }
 

@@ -396,15 +396,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         internal Rectangle GetBounds(MetroBoundsPortion portion)
         {
             // The bounds are in client coordinates and grow narrower by portion. For Size 100x50,
-            // border 1 and Padding 4, Border gives (0,0,100,50), Control and Content give
+            // border 1 and Padding 4, Border gives (0,0,100,50), Background and Content give
             // (1,1,98,48), and any portion past Content gives (5,5,90,40).
             var bounds = new Rectangle(Point.Empty, Size);
             if (portion > MetroBoundsPortion.Border)
             {
                 ShapeHelper.Deflate(ref bounds, CurrentBorderThickness);
-                // Control and Content give the same rectangle; only a portion past Content also
+                // Border and Content give the same rectangle; only a portion past Content also
                 // removes Padding.
-                if (portion > MetroBoundsPortion.Control)
+                if (portion > MetroBoundsPortion.Border)
                 {
                     if (portion > MetroBoundsPortion.Content)
                     {
@@ -834,10 +834,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             get { return Bottom; }
         }
 
-        void IMetroPosition.set_Bounds(Rectangle a)
-        {
-            Bounds = a;
-        }
+        Rectangle IMetroPosition.Bounds { get { return Bounds; } set { Bounds = value; } }
 
         int IMetroPosition.Height
         {

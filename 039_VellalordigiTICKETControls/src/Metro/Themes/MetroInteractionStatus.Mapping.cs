@@ -55,7 +55,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes {
 
             // Empty is always supported. Any other key needs all of its flags present in support;
             // for example, Hover passes against Normal|Hover and fails against Normal alone.
-            Boolean result = key == MetroControlState.Empty || ((MetroControlStates)key & support) == (MetroControlStates)key;
+            Boolean result = key == MetroControlState.Normal || ((MetroControlStates)key & support) == (MetroControlStates)key;
 
             return result;
         }

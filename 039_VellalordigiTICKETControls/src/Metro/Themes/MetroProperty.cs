@@ -141,7 +141,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes
             PropertyDescriptor descriptor = null;
             // Looks up the owner type's descriptor for this key; a missing descriptor means this
             // control style does not support the property.
-            if (MetroPropertyDescriptorProvider.Default.TryGetItem(ownerType, this.KeyRaw, ref descriptor))
+            if (MetroPropertyDescriptorProvider.Default.TryGetItem(ownerType, this.KeyRaw, out descriptor))
             {
                 ParsedValueContext<object> value2;
                 if (TryGetValue((object)owner, descriptor, out value2))
@@ -303,7 +303,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes
                 object adjustment = null;
                 // The adjustment provider turns the resolved value into the final one; when an
                 // adjustment is set, the unadjusted value is not stored in Result.
-                if (!MetroAdjustedValueProvider.Default.TryGetItem(value, AdjustmentRaw, ref adjustment))
+                if (!MetroAdjustedValueProvider.Default.TryGetItem(value, AdjustmentRaw, out adjustment))
                 {
                     result.Error = new InvalidOperationException(
                         string.Format("Unable to adjust property '{0}' value '{1}' by '{2}'", KeyRaw, value, AdjustmentRaw));

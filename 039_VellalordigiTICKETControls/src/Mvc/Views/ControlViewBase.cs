@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
-using Vellalor.digiTICKET.Controls.Mvc.Models;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.ViewProviders;
 using Vellalor.digiTICKET.Utilities.Mvc;

@@ -10,6 +10,8 @@ using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems;
 using Vellalor.digiTICKET.Utilities.Adapters;
 using Vellalor.digiTICKET.Utilities.Configuration;
+using Vellalor.digiTICKET.Utilities.Providers;
+
 using Vellalor.digiTICKET.Utilities.Synchronization;
 namespace Vellalor.digiTICKET.Controls.Mvc.Views
 {

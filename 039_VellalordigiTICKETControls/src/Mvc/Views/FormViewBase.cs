@@ -1209,7 +1209,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Views
 				switch (name)
 				{
 					case "Size":
-						Size = reader.ReadElementContentAs(SystemTypeConverter<Size>.Default);
+						Size = reader.ReadElementContentAs<Size>(SystemTypeConverter<Size>.Default);
+
 						return;
 
 					case "WindowState":

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Controls.Metro.Attributes;
 using Vellalor.digiTICKET.Controls.Metro.Controls;
 using Vellalor.digiTICKET.Controls.Mvc.Views;
 

@@ -35,7 +35,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems
       // Result is null whenever false is returned, including for a null value.
       result = null;
       return (value != null)
-        && value.TryGetItem(out result)
+        && ((IItemProvider<Extensible.ExtensibleMenuItem>)value).TryGetItem(out result)
         ;
     }
 

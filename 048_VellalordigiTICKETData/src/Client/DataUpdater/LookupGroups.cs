@@ -16,7 +16,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataUpdater
 	/// A cached lookup table holding every object of one type, stored and restored as a single
 	/// local record keyed by the type's name.
 	/// </summary>
-	public class LookupGroup : EnumerableBase<IDataFramework>, IDatabaseObject, IXmlConvertable
+	public class LookupGroup : EnumerableBase<IDataFramework>, IDatabaseObject, IXmlConvertible
 	{
 		#region Fields
 
@@ -69,7 +69,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataUpdater
 
 		#region IDatabaseObject Members
 
-		[DataFramework.Supporting.Attributes.Column(IsLocalIndex = true)]
+		[DataFramework.Supporting.Attributes.Column, DataFramework.Supporting.Attributes.LocalIndex]
 		public DateTime ModifiedDate
 		{
 			// Unlike MostRecent, this has no empty guard, and Max throws on an empty group.
@@ -110,7 +110,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataUpdater
 
 		#region IXmlConvertable Members
 
-		void IXmlConvertable.WriteXml(XmlWriter writer)
+		void IXmlConvertible.WriteXml(XmlWriter writer)
 		{
 			writer.AddItem(null, this);
 		}

@@ -8,7 +8,6 @@ using Vellalor.digiTICKET.Utilities.Validation;
 using Vellalor.digiTICKET.Data.DataObjects;
 using Vellalor.digiTICKET.Data.DataFramework;
 using System.Linq;
-using Vellalor.digiTICKET.Utilities.Web;
 using Vellalor.digiTICKET.Utilities.Versioning;
 using System.Reflection;
 

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows;
 
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.InversionOfControl;
 using Vellalor.digiTICKET.Utilities.Providers;
 
 #endregion

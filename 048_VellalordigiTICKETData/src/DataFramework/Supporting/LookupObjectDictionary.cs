@@ -147,7 +147,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
                 {
                     if (_InternalDictionary == null)
                     {
-                        var temp = DatabaseObjectCache;
+                        IEnumerable<TLookup> temp = DatabaseObjectCache;
                         if (_Filter != null)
                         {
                             temp = temp.Where(x => _Filter(x));

@@ -140,7 +140,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                 _Table.RemoveFromIndex(this);
             }
             
-            FileCF.Delete(_FullName);
+            File.Delete(_FullName);
             // The cached state stays known, so Exists reports false without probing the file.
             _Exists = false;
             _IndexedValues = null;
@@ -166,7 +166,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
         {
             if (!_ExistsKnown)
             {
-                _Exists = FileCF.Exists(_FullName);
+                _Exists = File.Exists(_FullName);
                 _ExistsKnown = true;
             }
         }

@@ -37,6 +37,11 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 			set { m_ObjectType = value; }
 		}
 
+		public bool IsAll
+		{
+			get { return m_Description == ALL_RECORDS_DESCRIPTION; }
+		}
+
 		public RecordPredicate Predicate
 		{
 			get

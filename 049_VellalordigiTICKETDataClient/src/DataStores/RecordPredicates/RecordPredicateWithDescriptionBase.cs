@@ -20,6 +20,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 		/// </summary>
 		public RecordPredicate Predicate { get { return new RecordPredicate(IsMatch); } }
 		public abstract string Description { get; }
+		public bool IsAll { get { return false; } }
 
 		protected abstract bool IsMatch(IRecord record);
 

@@ -11,7 +11,7 @@ using Vellalor.digiTICKET.Utilities.Reflection;
 
 namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 {
-	internal class RecordPredicateWithDescriptionProvider : IAssociatedItemProvider<Type, Type[], IRecordPredicateWithDescription>
+	internal class RecordPredicateWithDescriptionProvider
 	{
 		private const string AND_DESCRIPTION = "AND";
 		private const string OR_DESCRIPTION = "OR";
@@ -38,6 +38,19 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 				throw new InvalidOperationException("Unable to create record context predicate");
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Matches the records whose primary key is one of the values, compared as the key
+		/// column compares them.
+		/// </summary>
+		public static IRecordPredicateWithDescription Create(Type objectType, IColumnProperty primaryKey, System.Collections.ICollection primaryKeyValues, Type[] knownTypes)
+		{
+			var comparer = RecordPredicateWithDescriptionBase.GetComparer(primaryKey);
+			var values = primaryKeyValues.Cast<object>().ToArray();
+			return new PrimaryKeyRecordPredicateWithDescription(objectType, primaryKey,
+				string.Format("{0} IN ({1})", primaryKey.Name, string.Join(", ", values.Select(x => Convert.ToString(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray())),
+				x => values.Any(y => comparer.Equals(x, y)), primaryKeyValues, knownTypes);
 		}
 
 		public static IRecordPredicateWithDescription Create<T>(IEnumerable<T> templates, Type[] knownTypes) where T : IDatabaseObject
@@ -224,7 +237,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 					var primaryKeyValue = template.GetPrimaryKeyValue();
 					var column = Table.GetPrimaryKeyColumnProperty(declaringType, AppConfig.CurrentPlatform);
 					if (!column.IsNullOrEmpty(primaryKeyValue)) {
-						recordPredicates.Add(new PrimaryKeyRecordPredicateWithDescription(declaringType, column, primaryKeyValue, knownTypes));
+						recordPredicates.Add(Create(declaringType, column, new[] { primaryKeyValue }, knownTypes));
 					}
 				}
 				else {
@@ -234,7 +247,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 						IRecordPredicateWithDescription recordPredicate;
 						switch (GetRecordPredicateType(column)) {
 							case RecordPredicateType.PrimaryKey:
-								recordPredicate = new PrimaryKeyRecordPredicateWithDescription(declaringType, column, value, knownTypes);
+								recordPredicate = Create(declaringType, column, new[] { value }, knownTypes);
 								break;
 							case RecordPredicateType.Indexed:
 								recordPredicate = new IndexedRecordPredicateWithDescription(declaringType, column, value, knownTypes);

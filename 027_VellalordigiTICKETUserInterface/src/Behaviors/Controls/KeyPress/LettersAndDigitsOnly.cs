@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using Vellalor.digiTICKET.UserInterface.Behaviors.Controls.Text.KeyPress;
 using Vellalor.digiTICKET.Utilities.Xml;
 using Vellalor.digiTICKET.Controls.Properties;
 using System.Windows.Forms;

@@ -1,5 +1,6 @@
 namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers.Controls
 {
+	using Vellalor.digiTICKET.Utilities.Annotations;
 	using System;
 	using System.Diagnostics.Contracts;
 	using System.ServiceModel;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Vellalor.digiTICKET.UserInterface.DataTemplates;
 using Vellalor.digiTICKET.UserInterface.Layouts.Utils;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Xml;

@@ -58,15 +58,18 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils {
             // Uses a shared binding instance temporarily, so calls that overlap on different
             // threads can see each other's value.
             var dataBinding = this._DataBindings[column];
-            dataBinding.Value = value;
+            dataBinding.Source = value;
             var result = dataBinding.TargetType;
             // The value is cleared so the binding does not keep the row item alive.
-            dataBinding.Value = null;
+            dataBinding.Source = null;
             return result;
         }
         private object GetCellValue(object value, int column)
         {
-            return this._DataBindings[column].GetValue(value);
+            var dataBinding = this._DataBindings[column];
+            dataBinding.Source = value;
+            return dataBinding.Value;
+
         }
 
         public bool TryGetColumnDataType(int column, out Type result)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Native;
+using System.ServiceModel;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Extensibility;

@@ -6,7 +6,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
     /// <summary>
     /// Contract for a themed numeric spinner mirroring NumericUpDown.
     /// </summary>
-    internal interface IMetroNumericUpDown : IMetroUpDownBase
+    internal interface IMetroNumericUpDown : IMetroUpDownBase, IMetroText
     {
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]

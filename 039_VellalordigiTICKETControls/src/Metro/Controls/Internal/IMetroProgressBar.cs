@@ -1,4 +1,3 @@
-using Vellalor.digiTICKET.Controls.Metro.Controls.Enums;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Controls.Metro.Controls.Utility;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 {

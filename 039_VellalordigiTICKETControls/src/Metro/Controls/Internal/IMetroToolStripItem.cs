@@ -10,7 +10,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
 	/// <summary>
 	/// Represents the <see cref="ToolStripItem"/> as an interface.
 	/// </summary>
-	internal interface IMetroToolStripItem : IMetroSelectableText, IRelayThemeChanged {
+	internal interface IMetroToolStripItem : IMetroSelectableText, IMetroImage, IRelayThemeChanged {
 
 		[DefaultValue(ToolStripItemAlignment.Left)]
 		ToolStripItemAlignment Alignment { get; set; }

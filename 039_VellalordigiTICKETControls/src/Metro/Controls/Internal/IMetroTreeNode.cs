@@ -15,7 +15,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
   /// Contract for a themed tree node. It also receives theme changes so it can repaint when the
   /// owning tree's theme changes.
   /// </summary>
-  internal interface IMetroTreeNode : IMetroSelectableText, IRelayThemeChanged {
+  internal interface IMetroTreeNode : IMetroSelectableText, IMetroCheckable, IRelayThemeChanged {
 
     #region Properties
 

@@ -360,7 +360,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                     {
                         if (!ScrollBarHelper.TryGetScrollBarInfo(Handle, _ScrollBarFlag, out scrollBarInfo))
                             throw new InvalidOperationException();
-                        if (!Win32.TryGetScrollInfo(Handle, _ScrollBarFlag, SIF.ALL, ref scrollInfo))
+                        if (!Win32.TryGetScrollInfo(Handle, _ScrollBarFlag, SIF.ALL, out scrollInfo))
                             throw new InvalidOperationException();
                         OnGotScrollBarInfo(ref scrollBarInfo, ref scrollInfo);
                     }

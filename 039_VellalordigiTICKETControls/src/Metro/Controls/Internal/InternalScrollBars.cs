@@ -287,7 +287,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             IMetroNcScrollableComponent owner;
             if (MetroComponent.TryGetFromHandle(Handle, out owner))
             {
-                flag = (Visible && owner.IsHandleCreated && Win32.TryGetScrollBarInfo(Handle, orientation == Orientation.Horizontal ? OBJID.HSCROLL : OBJID.VSCROLL, ref scrollBarInfo) && !((scrollBarInfo.ScrollBarState & STATE_SYSTEM.INVISIBLE) == STATE_SYSTEM.INVISIBLE));
+                flag = (Visible && owner.IsHandleCreated && Win32.TryGetScrollBarInfo(Handle, orientation == Orientation.Horizontal ? OBJID.HSCROLL : OBJID.VSCROLL, out scrollBarInfo) && !((scrollBarInfo.ScrollBarState & STATE_SYSTEM.INVISIBLE) == STATE_SYSTEM.INVISIBLE));
                 if (flag)
                 {
                     if (scrollBar == null)

@@ -25,8 +25,19 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     Borders,
     BackgroundContainer,
     Background,
-    Content
+    Content,
+
+    // The components' own GetBounds name the same nested regions by what has been removed so
+    // far: None keeps the whole bounds, Border and Padding lie inside the border, and Content
+    // also lies inside the padding.
+    None = Borders,
+    Border = BackgroundContainer,
+    Padding = Background,
+    // The progress bar's older names for the two regions inside the border.
+    Content2 = BackgroundContainer,
+    Content3 = Background
   }
+
 
   /// <summary>
   /// A flags enum: values can be combined with bitwise OR. Each member uses its own bit, so adding

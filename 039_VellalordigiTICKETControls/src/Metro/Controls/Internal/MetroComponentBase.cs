@@ -734,7 +734,7 @@ internal abstract class MetroComponentBase : IMessageFilter, IMouseMessageRelayR
 			ShapeHelper.Deflate(ref result, CurrentBorderThickness);
 
 			if (portion > MetroBoundsPortion.Borders) {
-				if (portion > MetroBoundsPortion.BordersAndMargins) {
+				if (portion > MetroBoundsPortion.Padding) {
 					ShapeHelper.Deflate(ref result, Padding);
 				}
 			}

@@ -16,7 +16,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 	{
 		#region Methods
 
-		public static void InvalidateNc(IntPtr hWnd, Rectangle r)
+		public static void InvalidateNc(this IntPtr hWnd, Rectangle r)
 		{
 			// FRAME is included so the non-client area is redrawn together with the given
 			// rectangle.

@@ -35,7 +35,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                 PropertyDescriptor member = null;
                 // An entry naming a property that the owner's type lacks, or whose type has no
                 // comparer, is a configuration error and stops the whole sync with an exception.
-                if (!MetroPropertyDescriptorProvider.Default.TryGetItem(ownerType, key, ref member))
+                if (!MetroPropertyDescriptorProvider.Default.TryGetItem(ownerType, key, out member))
                 {
                     throw new NotSupportedException(string.Format("{0} does not support property '{1}'", owner.Style.Name, kvp.Key));
                 }

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Windows;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Messages;
-using Vellalor.digiTICKET.Controls.Metro.Controls.Themes;
 using Vellalor.digiTICKET.Controls.Metro.Themes;
 using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
 using Vellalor.digiTICKET.Utilities;
@@ -363,11 +362,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                         }
                         
                         // No state specific support defined, assume all state supported...
-                        return InteractionStatuses.ActiveAll;
+                        return InteractionStatuses.All;
                     }
                 }
 
-                return InteractionStatuses.ActiveAll;
+                return InteractionStatuses.All;
                 
             }
         }

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
@@ -155,6 +156,77 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     /// TargetInvocationException.
     /// </summary>
     public static void UpdateToolTip<T>(T owner, ToolStripItem item) where T : ToolStrip, IMetroToolStrip { _UpdateToolTipMethod.Invoke(owner, new object[] {item}); }
+
+    public static Color GetCurrentBackColor<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      var value = owner.BackColor;
+      Debug.Assert(!value.IsEmpty);
+      // As with the border colour, an empty colour is drawn magenta so a missing theme value shows.
+      if(value.IsEmpty) {
+        value = Color.Magenta;
+      }
+
+      return value;
+    }
+
+    public static Color GetCurrentForeColor<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      var value = owner.ForeColor;
+      Debug.Assert(!value.IsEmpty);
+      if(value.IsEmpty) {
+        value = Color.Magenta;
+      }
+
+      return value;
+    }
+
+    /// <summary>
+    /// Local bounds: the whole strip, inside the border, then inside the padding.
+    /// </summary>
+    public static Rectangle GetBounds<T>([NotNull] T owner, MetroBoundsPortion portion) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      var bounds = new Rectangle(Point.Empty, owner.Size);
+      if(portion > MetroBoundsPortion.None) {
+        ShapeHelper.Deflate(ref bounds, GetCurrentBorderThickness(owner));
+        if(portion > MetroBoundsPortion.Padding) {
+          ShapeHelper.Deflate(ref bounds, owner.Padding);
+        }
+      }
+
+      return bounds;
+    }
+
+    /// <summary>
+    /// The strip's items are drawn by the Metro tool strip renderer.
+    /// </summary>
+    public static void InitializeComponent<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      owner.Renderer = MetroToolStripRenderer.Default;
+    }
+
+    public static void OnEnabledChanged<T>([NotNull] T owner, EventArgs e) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      owner.Style.SetControlStates(MetroControlStates.Disabled, !owner.Enabled);
+    }
+
+    /// <summary>
+    /// Passes a theme change on to the strip's items.
+    /// </summary>
+    public static void OnRelayThemeChanged<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
+      if(owner == null) { throw new ArgumentNullException("owner"); }
+
+      foreach(ToolStripItem item in owner.Items) {
+        var relay = item as Messages.MessageRelaying.IRelayThemeChanged;
+        if(relay != null) {
+          relay.OnRelayThemeChanged();
+        }
+      }
+    }
     #endregion
   }
 }

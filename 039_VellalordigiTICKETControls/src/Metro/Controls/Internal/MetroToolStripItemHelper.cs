@@ -126,7 +126,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             return image != null ? image.Size : Size.Empty;
         }
 
-        private static void FireOnMouseLeave<T>([NotNull] T owner)
+        private static void FireOnMouseLeave<T>([NotNull] this T owner)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
@@ -138,7 +138,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             method.Invoke(owner, new Object[] { EventArgs.Empty });
         }
 
-        public static BorderColors GetCurrentBorderColor<T>([NotNull] T owner)
+        public static BorderColors GetCurrentBorderColor<T>([NotNull] this T owner)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
@@ -155,7 +155,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             return result;
         }
 
-        public static Padding GetCurrentBorderThickness<T>([NotNull] T owner)
+        public static Padding GetCurrentBorderThickness<T>([NotNull] this T owner)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
@@ -258,7 +258,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             return result;
         }
 
-        public static void InitializeComponent<T>(T owner) where T : ToolStripItem, IMetroToolStripItem {
+        public static void InitializeComponent<T>(this T owner) where T : ToolStripItem, IMetroToolStripItem {
         }
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// Converts the last recorded cursor position from screen to item coordinates, then tests
         /// it against the border bounds, not the content bounds.
         /// </summary>
-        private static Boolean IsMouseOverItem<T>([NotNull] T owner) where T : ToolStripItem, IMetroToolStripItem {
+        private static Boolean IsMouseOverItem<T>([NotNull] this T owner) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
@@ -305,7 +305,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// Only unhooks the handler when disposing is true. The same delegate instance that
         /// OnParentChanged attached must be passed, or removing it has no effect.
         /// </summary>
-        public static void OnDispose<T>([NotNull] T owner, [NotNull] EventHandler onParentVisibleChanged,
+        public static void OnDispose<T>([NotNull] this T owner, [NotNull] EventHandler onParentVisibleChanged,
             bool disposing)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
@@ -322,7 +322,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
         }
 
-        public static void OnGetPreferredSize<T>(T owner) where T : ToolStripItem, IMetroToolStripItem {
+        public static void OnGetPreferredSize<T>(this T owner) where T : ToolStripItem, IMetroToolStripItem {
             String styleName;
             // The style is ensured only when a parent style name could be found.
             bool isSet = TryGetParentStyleName(owner, out styleName);
@@ -331,7 +331,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
         }
 
-        public static void OnMouseDown<T>([NotNull] T owner, MouseEventArgs e) where T : ToolStripItem, IMetroToolStripItem {
+        public static void OnMouseDown<T>([NotNull] this T owner, MouseEventArgs e) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
@@ -346,21 +346,21 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
         }
 
-        public static void OnMouseEnter<T>([NotNull] T owner, EventArgs e) where T : ToolStripItem, IMetroToolStripItem {
+        public static void OnMouseEnter<T>([NotNull] this T owner, EventArgs e) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
             owner.Style.SetControlStates(MetroControlStates.Hover, true);
         }
 
-        public static void OnMouseLeave<T>([NotNull] T owner, EventArgs e) where T : ToolStripItem, IMetroToolStripItem {
+        public static void OnMouseLeave<T>([NotNull] this T owner, EventArgs e) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
             owner.Style.SetControlStates(MetroControlStates.Hover, false);
         }
 
-        public static void OnMouseUp<T>([NotNull] T owner, [NotNull] MouseEventArgs e)
+        public static void OnMouseUp<T>([NotNull] this T owner, [NotNull] MouseEventArgs e)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
@@ -375,7 +375,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
         }
 
-        public static void OnParentChanged<T>([NotNull] T owner, [NotNull] EventHandler onParentVisibleChanged,
+        public static void OnParentChanged<T>([NotNull] this T owner, [NotNull] EventHandler onParentVisibleChanged,
             [CanBeNull] ToolStrip oldParent,
             [CanBeNull] ToolStrip newParent) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
@@ -407,21 +407,21 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// <summary>
         /// Screen to item coordinates. The item's bounds are taken relative to its strip.
         /// </summary>
-        public static void PointToClient<T>([NotNull] T owner, ref Point p) where T : ToolStripItem, IMetroToolStripItem {
+        public static void PointToClient<T>([NotNull] this T owner, ref Point p) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
             Translate(owner, ref p, ToolStripCoordinateType.Screen, ToolStripCoordinateType.ToolStripItem);
         }
 
-        public static void PointToScreen<T>([NotNull] T owner, ref Point p) where T : ToolStripItem, IMetroToolStripItem {
+        public static void PointToScreen<T>([NotNull] this T owner, ref Point p) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
             Translate(owner, ref p, ToolStripCoordinateType.ToolStripItem, ToolStripCoordinateType.Screen);
         }
 
-        public static void RectangleToClient<T>([NotNull] T owner,
+        public static void RectangleToClient<T>([NotNull] this T owner,
             ref Rectangle r)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
@@ -430,7 +430,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             Translate(owner, ref r, ToolStripCoordinateType.Screen, ToolStripCoordinateType.ToolStripItem);
         }
 
-        public static void RectangleToScreen<T>([NotNull] T owner,
+        public static void RectangleToScreen<T>([NotNull] this T owner,
             ref Rectangle r)
             where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
@@ -439,12 +439,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             Translate(owner, ref r, ToolStripCoordinateType.ToolStripItem, ToolStripCoordinateType.Screen);
         }
 
-        public static void Render<T>([NotNull] T owner, Graphics graphics, bool renderBackground)
+        public static void Render<T>([NotNull] this T owner, Graphics graphics, bool renderBackground)
             where T : ToolStripItem, IMetroToolStripItem {
             throw new NotSupportedException();
         }
 
-        public static void RenderBackground<T>([NotNull] T owner, Graphics graphics)
+        public static void RenderBackground<T>([NotNull] this T owner, Graphics graphics)
             where T : ToolStripItem, IMetroToolStripItem {
             throw new NotSupportedException();
         }

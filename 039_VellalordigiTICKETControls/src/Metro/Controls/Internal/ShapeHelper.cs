@@ -387,7 +387,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     /// Swapping X with Y and width with height mirrors the rectangle across the main diagonal. It
     /// is not a rotation about a centre.
     /// </summary>
-    public static void Rotate(ref Rectangle value) {
+    public static void Rotate(this ref Rectangle value) {
       var x = value.X;
       value.X = value.Y;
       value.Y = x;
@@ -395,7 +395,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
       value.Width = value.Height;
       value.Height = width;
     }
-    public static void Rotate(ref Line value) {
+    public static void Rotate(this ref Line value) {
       int x1 = value.X1;
       value.X1 = value.Y1;
       value.Y1 = x1;
@@ -408,7 +408,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     /// rotated clockwise and then flipped horizontally. The rotation always runs before the flip.
     /// </summary>
     public static void RotateIn(
-      Rectangle bounds,
+      this Rectangle bounds,
       RotateFlipType rotateFlip,
       ref Rectangle value) {
       int rotate;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Text;
-using Vellalor.digiTICKET.Controls.Metro.Core;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 {

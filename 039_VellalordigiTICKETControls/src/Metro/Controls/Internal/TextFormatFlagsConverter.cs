@@ -46,7 +46,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 					throw new InvalidOperationException();
 			}
 		}
-		public static TextFormatFlags Convert(ContentAlignment textAlign)
+		public static TextFormatFlags Convert(this ContentAlignment textAlign)
 		{
 			return Convert(textAlign, false);
 		}
@@ -55,7 +55,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 		/// two. A value outside the nine named alignments adds no position flag and yields top-left
 		/// placement.
 		/// </summary>
-		public static TextFormatFlags Convert(ContentAlignment textAlign, bool wrapToLine)
+		public static TextFormatFlags Convert(this ContentAlignment textAlign, bool wrapToLine)
 		{
 			TextFormatFlags t = 0;
 			if (wrapToLine)

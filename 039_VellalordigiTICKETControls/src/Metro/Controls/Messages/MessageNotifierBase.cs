@@ -12,6 +12,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             : base(messageIds)
         { }
 
+        protected MessageNotifierBase(params int[] messageIds)
+            : base(messageIds)
+        { }
+
+
         private IntPtr _Handle;
         protected override IntPtr Handle
         {

@@ -387,7 +387,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                 // non-static one still runs first.
                 result = nonStaticItems == null
                              ? GetEnabled(staticItems)
-                             : GetEnabled(nonStaticItems).Concat(GetEnabled(staticItems)).OrderBy(Compare);
+                             : GetEnabled(nonStaticItems).Concat(GetEnabled(staticItems)).OrderBy(x => x, Comparer<T>.Create(Compare));
+
             }
             else if (nonStaticItems != null)
             {

@@ -37,9 +37,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             (int)WM.NCPAINT,
             
             // MetroForm
-            (int)MM.BORDERTHICKNESSCHANGED,
-            (int)MM.BORDERCOLORCHANGED,
-            (int)MM.PADDINGCHANGED,
+            (int)MetroMessage.BORDER_THICKNESS_CHANGED,
+            (int)MetroMessage.BORDER_COLOR_CHANGED,
+            (int)MetroMessage.PADDING_CHANGED,
         };
 
         /// <summary>
@@ -176,11 +176,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                     return WmExitSizeMove(ref m);
                 case (int)WM.PRINT:
                     return NonClientHelper.WmPrint(ref m);
-                case (int)MM.BORDERTHICKNESSCHANGED:
+                case (int)MetroMessage.BORDER_THICKNESS_CHANGED:
                     return MmBorderThicknessChanged(ref m);
-                case (int)MM.BORDERCOLORCHANGED:
+                case (int)MetroMessage.BORDER_COLOR_CHANGED:
                     return MmBorderColorChanged(ref m);
-                case (int)MM.PADDINGCHANGED:
+                case (int)MetroMessage.PADDING_CHANGED:
                     return MmPaddingChanged(ref m);
                 default:
                     return false;

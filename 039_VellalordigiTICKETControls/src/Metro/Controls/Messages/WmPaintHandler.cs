@@ -101,7 +101,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                 }
                 else
                 {
-                    result.SetHandle(Win32.BeginPaint(hWnd, ref result._Ps));
+                    result.SetHandle(Win32.BeginPaint(hWnd, out result._Ps));
                     if (!result.IsInvalid)
                     {
                         result._Clip = (Rectangle)result._Ps.rcPaint;
@@ -229,7 +229,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             else
             {
                 ps = new PAINTSTRUCT();
-                hDc = Win32.BeginPaint(hWnd, ref ps);
+                hDc = Win32.BeginPaint(hWnd, out ps);
                 clip = hDc != IntPtr.Zero ? (Rectangle)ps.rcPaint : Rectangle.Empty;
             }
             return hDc != IntPtr.Zero;

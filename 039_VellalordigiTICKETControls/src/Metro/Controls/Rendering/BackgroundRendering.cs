@@ -295,7 +295,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                         if(parentNonClient == null || !parentNonClient.ChildNcRenderers.Contains(owner)) { result = new NonVisualStylesComponentRenderer(owner.Location, parent); }
                     }
                 }
-                else if(MetroComponentHelper.TryGetHandle(owner, out ownerHandle) && Win32.TryGetParent(ownerHandle, ref parentHandle))
+                else if(MetroComponentHelper.TryGetHandle(owner, out ownerHandle) && Win32.TryGetParent(ownerHandle, out parentHandle))
                 {
                     var parentControl = Control.FromHandle(parentHandle);
                     if(parentControl != null) { result = new NonVisualStylesControlRenderer(owner.Location, parentControl); }
@@ -328,7 +328,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                                 result = TryGetVisualStylesRenderer(ownerHandle, parentHandle, out tempResult) ? tempResult : null;
                             }
                         }
-                        else { if(Win32.TryGetParent(ownerHandle, ref parentHandle)) { TransparentBackgroundRendererBase tempResult; result = TryGetVisualStylesRenderer(ownerHandle, parentHandle, out tempResult) ? tempResult : null; } }
+                        else { if(Win32.TryGetParent(ownerHandle, out parentHandle)) { TransparentBackgroundRendererBase tempResult; result = TryGetVisualStylesRenderer(ownerHandle, parentHandle, out tempResult) ? tempResult : null; } }
                     }
                 }
                 return result != null;

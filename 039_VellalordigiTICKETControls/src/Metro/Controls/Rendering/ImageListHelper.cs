@@ -11,7 +11,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         #region Methods
 
         /// <exception cref="ArgumentOutOfRangeException">Index is out of range if <paramref name="imageList"/> exist.</exception>
-        public static bool TryGetImage(ImageList imageList, int imageIndex, out Image result)
+        public static bool TryGetImage(this ImageList imageList, int imageIndex, out Image result)
         {
             // A null list or a negative index gives false with a null result.
             result = null;
@@ -24,7 +24,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         }
 
         /// <exception cref="ArgumentOutOfRangeException">Index is out of range if <paramref name="imageList"/> exist.</exception>
-        public static bool TryGetImage(ImageList imageList, int imageIndex, string imageKey, out Image result)
+        public static bool TryGetImage(this ImageList imageList, int imageIndex, string imageKey, out Image result)
         {
             result = null;
             if (imageList != null)
@@ -43,7 +43,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         }
 
         /// <exception cref="ArgumentOutOfRangeException">Index is out of range if <paramref name="imageList"/> exist.</exception>
-        public static bool TryGetImage(ImageList imageList, string imageKey, int imageIndex, out Image result)
+        public static bool TryGetImage(this ImageList imageList, string imageKey, int imageIndex, out Image result)
         {
             result = null;
             if (imageList != null)
@@ -62,7 +62,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 
         /// <exception cref="ArgumentOutOfRangeException">Index is out of range if <paramref name="imageList"/> exist.</exception>
         public static bool TryGetImage(
-            ImageList imageList, int imageIndex, string imageKey,
+            this ImageList imageList, int imageIndex, string imageKey,
             int defaultImageIndex, string defaultImageKey,
             bool tryIndexFirst,
             out Image result)

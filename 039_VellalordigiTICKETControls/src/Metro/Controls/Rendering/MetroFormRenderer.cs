@@ -193,7 +193,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             var area = new Size();
             IEnumerable<IMetroGlyphComponent> glyphComponents;
 
-            if (owner.TryGetChildComponents(out glyphComponents))
+            if (RenderingHelper.TryGetChildComponents(owner, out glyphComponents))
             {
                 foreach (IMetroGlyphComponent glyphComponent in glyphComponents)
                 {

@@ -177,7 +177,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         {
             if (owner == null) throw new ArgumentNullException("owner");
             if (graphics == null) throw new ArgumentNullException("graphics");
-            RenderingHelper.RenderComponents(graphics, owner.ChildRenderers, ignoreVisibility: true);
+            RenderingHelper.RenderComponents(graphics, owner.ChildRenderers, RenderingOptions.Background | RenderingOptions.Foreground);
+
         }
 
         protected virtual void RenderContent([NotNull] Graphics graphics, [NotNull] T owner, Rectangle bounds)

@@ -39,7 +39,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         /// unconstrained 0 or int.MaxValue passes through intact. Example: (100, 0) reduced by (30,
         /// 10) gives (70, 0); (20, 50) reduced by (30, 10) gives (1, 40).
         /// </summary>
-        public static Size Reduce(Size proposedSize, int width, int height)
+        public static Size Reduce(this Size proposedSize, int width, int height)
         {
             Size result = proposedSize;
             switch (GetConstraintType(proposedSize))

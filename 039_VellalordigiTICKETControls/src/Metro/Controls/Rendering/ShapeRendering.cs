@@ -235,7 +235,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderEllipse([NotNull] Graphics graphics,
+		public static void RenderEllipse([NotNull] this Graphics graphics,
 			Pen pen,
 			Rectangle bounds)
 		{
@@ -257,7 +257,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderEllipse([NotNull] Graphics graphics,
+		public static void RenderEllipse([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			[NotNull] PenDescriptor descriptor,
 			Rectangle bounds)
@@ -280,7 +280,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderEllipse(graphics, theme.GetCachedPen(descriptor), bounds);
 		}
 
-		public static void RenderEllipse([NotNull] Graphics graphics,
+		public static void RenderEllipse([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,
@@ -329,7 +329,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderSolidArrowImpl(graphics, theme.GetCachedBrush(color), direction, bounds);
 		}
 
-		public static void RenderFilledEllipse([NotNull] Graphics graphics,
+		public static void RenderFilledEllipse([NotNull] this Graphics graphics,
 			[NotNull] Brush brush,
 			Rectangle bounds)
 		{
@@ -350,7 +350,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			graphics.SmoothingMode = old;
 		}
 
-		public static void RenderFilledEllipse([NotNull] Graphics graphics,
+		public static void RenderFilledEllipse([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			Rectangle rectangle)
@@ -363,7 +363,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderFilledEllipse(graphics, theme.GetCachedBrush(color), rectangle);
 		}
 
-		public static void RenderFilledPolygon([NotNull] Graphics graphics, [NotNull] MetroTheme theme, Color color, Point[] points)
+		public static void RenderFilledPolygon([NotNull] this Graphics graphics, [NotNull] MetroTheme theme, Color color, Point[] points)
 		{
 			if (theme == null)
 			{
@@ -373,7 +373,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderFilledPolygon(graphics, theme.GetCachedBrush(color), points);
 		}
 
-		public static void RenderFilledPolygon([NotNull] Graphics graphics, [NotNull] Brush brush, Point[] points)
+		public static void RenderFilledPolygon([NotNull] this Graphics graphics, [NotNull] Brush brush, Point[] points)
 		{
 			if (graphics == null)
 			{
@@ -388,12 +388,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			graphics.FillPolygon(brush, points);
 		}
 
-		public static void RenderFilledRectangle([NotNull] Graphics graphics, [NotNull] MetroTheme theme, Color color, Rectangle rectangle)
+		public static void RenderFilledRectangle([NotNull] this Graphics graphics, [NotNull] MetroTheme theme, Color color, Rectangle rectangle)
 		{
 			RenderFilledRectangle(graphics, theme.GetCachedBrush(color), rectangle);
 		}
 
-		public static void RenderFilledRectangle([NotNull] Graphics graphics, [NotNull] Brush brush, Rectangle rectangle)
+		public static void RenderFilledRectangle([NotNull] this Graphics graphics, [NotNull] Brush brush, Rectangle rectangle)
 		{
 			if (graphics == null)
 			{
@@ -412,7 +412,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderFilledRectangles([NotNull] Graphics graphics, [NotNull] MetroTheme theme, Color color, Rectangle[] rectangles)
+		public static void RenderFilledRectangles([NotNull] this Graphics graphics, [NotNull] MetroTheme theme, Color color, params Rectangle[] rectangles)
 		{
 			if (theme == null)
 			{
@@ -422,7 +422,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderFilledRectangles(graphics, theme.GetCachedBrush(color), rectangles);
 		}
 
-		public static void RenderFilledRectangles([NotNull] Graphics graphics, [NotNull] Brush brush, Rectangle[] rectangles)
+		public static void RenderFilledRectangles([NotNull] this Graphics graphics, [NotNull] Brush brush, Rectangle[] rectangles)
 		{
 			if (graphics == null)
 			{
@@ -490,7 +490,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			graphics.DrawRectangle(GetFocusPen(owner.CurrentBackColor, owner.CurrentForeColor, ((bounds.X + bounds.Y) % 2) == 1), bounds);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,
@@ -500,7 +500,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLine(graphics, theme, color, penThickness, point1.X, point1.Y, point2.X, point2.Y);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			Point point1,
@@ -509,7 +509,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLine(graphics, theme, color, 1.0F, point1.X, point1.Y, point2.X, point2.Y);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			int x1,
@@ -520,7 +520,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLine(graphics, theme, color, 1.0F, x1, y1, x2, y2);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,
@@ -539,7 +539,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 		}
 
 		public static void RenderLine(
-			[NotNull] Graphics graphics,
+			[NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			PenDescriptor descriptor,
 			Point start,
@@ -568,7 +568,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 		}
 
 		public static void RenderLine(
-			[NotNull] Graphics graphics,
+			[NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			PenDescriptor descriptor,
 			int x1,
@@ -597,7 +597,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,
@@ -616,7 +616,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLine(graphics, theme, color, penThickness, line.X1, line.Y1, line.X2, line.Y2);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			PenDescriptor descriptor,
 			Line line)
@@ -639,14 +639,14 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLine(graphics, theme, descriptor, line.X1, line.Y1, line.X2, line.Y2);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] Pen pen,
 			Line line)
 		{
 			RenderLine(graphics, pen, line.X1, line.Y1, line.X2, line.Y2);
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] Pen pen,
 			int x1,
 			int y1,
@@ -670,7 +670,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLine([NotNull] Graphics graphics,
+		public static void RenderLine([NotNull] this Graphics graphics,
 			[NotNull] Pen pen,
 			Point point1,
 			Point point2)
@@ -691,7 +691,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics,
+		public static void RenderLines([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			Point[] points)
@@ -699,7 +699,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLines(graphics, theme, color, 1.0F, points);
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics,
+		public static void RenderLines([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,
@@ -709,7 +709,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderLines(graphics, theme, descriptor, points);
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics,
+		public static void RenderLines([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			PenDescriptor descriptor,
 			[NotNull] Point[] points)
@@ -726,7 +726,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics, [NotNull] Pen pen, [NotNull] Point[] points)
+		public static void RenderLines([NotNull] this Graphics graphics, [NotNull] Pen pen, [NotNull] Point[] points)
 		{
 			if (points == null)
 			{
@@ -740,7 +740,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics,
+		public static void RenderLines([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,
@@ -765,7 +765,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics,
+		public static void RenderLines([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			[NotNull] PenDescriptor descriptor,
 			[NotNull] Line[] lines)
@@ -792,7 +792,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderLines([NotNull] Graphics graphics, [NotNull] Pen pen, [NotNull] Line[] lines)
+		public static void RenderLines([NotNull] this Graphics graphics, [NotNull] Pen pen, [NotNull] Line[] lines)
 		{
 			if (lines == null)
 			{
@@ -880,7 +880,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderRectangle([NotNull] Graphics graphics,
+		public static void RenderRectangle([NotNull] this Graphics graphics,
 			[NotNull] Pen pen,
 			Rectangle bounds)
 		{
@@ -901,7 +901,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			}
 		}
 
-		public static void RenderRectangle([NotNull] Graphics graphics,
+		public static void RenderRectangle([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			[NotNull] PenDescriptor descriptor,
 			Rectangle bounds)
@@ -924,7 +924,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 			RenderRectangle(graphics, theme.GetCachedPen(descriptor), bounds);
 		}
 
-		public static void RenderRectangle([NotNull] Graphics graphics,
+		public static void RenderRectangle([NotNull] this Graphics graphics,
 			[NotNull] MetroTheme theme,
 			Color color,
 			float penThickness,

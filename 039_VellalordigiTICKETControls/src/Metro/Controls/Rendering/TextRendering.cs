@@ -18,13 +18,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 
         #region MeasureText
 
-        public static Size MeasureText(Font font, string text, string defaultText, TextFormatFlags textFormatFlags, Size proposedSize)
+        public static Size MeasureText(this Font font, string text, string defaultText, TextFormatFlags textFormatFlags, Size proposedSize)
         {
             return MeasureText(font, text, defaultText, textFormatFlags,
                                ProposedSizeHelper.GetConstraintType(proposedSize), proposedSize);
         }
 
-        public static Size MeasureText(Font font, string text, TextFormatFlags textFormatFlags, Size proposedSize)
+        public static Size MeasureText(this Font font, string text, TextFormatFlags textFormatFlags, Size proposedSize)
         {
             return MeasureText(font, text, null, textFormatFlags,
                                ProposedSizeHelper.GetConstraintType(proposedSize), proposedSize);
@@ -34,7 +34,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         /// Measures text, or defaultText when text is null or empty; returns Size.Empty when both
         /// are empty, so callers get a zero size and never a measured blank line.
         /// </summary>
-        public static Size MeasureText(Font font, string text, string defaultText, TextFormatFlags textFormatFlags, ConstraintType constraint, Size proposedSize)
+        public static Size MeasureText(this Font font, string text, string defaultText, TextFormatFlags textFormatFlags, ConstraintType constraint, Size proposedSize)
         {
             var t = (string.IsNullOrEmpty(text) ? defaultText : text);
             if (string.IsNullOrEmpty(t))
@@ -124,7 +124,6 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                         case RotateFlipType.RotateNoneFlipNone:
                         case RotateFlipType.RotateNoneFlipX:
                         case RotateFlipType.RotateNoneFlipY:
-                        case RotateFlipType.RotateNoneFlipXY:
                             throw new System.InvalidOperationException();
                         default:
                             throw new System.ArgumentOutOfRangeException(nameof(rotate), rotate, null);
@@ -151,7 +150,6 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                     break;
                 case RotateFlipType.RotateNoneFlipX:
                 case RotateFlipType.RotateNoneFlipY:
-                case RotateFlipType.RotateNoneFlipXY:
                     throw new System.NotSupportedException();
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(rotate), rotate, null);

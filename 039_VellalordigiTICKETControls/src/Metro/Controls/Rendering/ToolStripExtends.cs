@@ -22,7 +22,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         /// The parameter list picks the one SetBounds overload taking a rectangle and
         /// BoundsSpecified.
         /// </summary>
-        private static MethodInfo _ToolStripItemSetBoundsMethod = typeof(ToolStripItem).GetMethod("SetBounds", BindingFlags.Instance | BindingFlags.NonPublic, new Type[] { typeof(Rectangle), typeof(BoundsSpecified) });
+        private static MethodInfo _ToolStripItemSetBoundsMethod = typeof(ToolStripItem).GetMethod("SetBounds", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(Rectangle), typeof(BoundsSpecified) }, null);
+
         private static MethodInfo _FlowDirectionMethod;
         private static PropertyInfo _GripGripThiknessProperty;
 

@@ -267,7 +267,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
 
                 return String.Format(CultureInfo.InvariantCulture,
                                      format,
-                                     AppConfig.Version.ToString(ExtendedVersionFormatter.Default),
+                                     String.Format(ExtendedVersionFormatter.Default, "{0}", AppConfig.Version),
 
                                      AppConfig.Environment,
                                      assemblyVersion.Build,
@@ -635,7 +635,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
             {
                 // Any other startup failure also aborts, after the exception handler has processed
                 // it.
-                ExceptionHandler.Handle(exception, ErrorImportance.Higest);
+                ExceptionHandler.Handle(exception, ErrorImportance.Fatal);
                 result = DialogResult.Abort;
             }
             return result;
@@ -678,9 +678,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
                 // the process are reported at the highest importance.
                 AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
                 DebugX.WriteLine("Customer - {0} ({1}) {2}", AppConfig.CustomerName,
-                                 AppConfig.Environment, AppConfig.Version.ToString(ExtendedVersionFormatter.Default));
+                                 AppConfig.Environment, String.Format(ExtendedVersionFormatter.Default, "{0}", AppConfig.Version));
                 Log.AddNormal("Customer - {0} ({1}) {2}", AppConfig.CustomerName,
-                              AppConfig.Environment, AppConfig.Version.ToString(ExtendedVersionFormatter.Default));
+                              AppConfig.Environment, String.Format(ExtendedVersionFormatter.Default, "{0}", AppConfig.Version));
                 Log.AddDebug("Memory Used({0})", Win32.GetVirtualMemoryUsed());
                 using (var splashView = new SplashView())
                 {
@@ -707,8 +707,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
         private static void OnUnhandledException(Object sender, UnhandledExceptionEventArgs e)
         {
             ExceptionHandler.Handle((Exception)e.ExceptionObject, e.IsTerminating
-                                                                      ? ErrorImportance.Higest
-                                                                      : ErrorImportance.High);
+                                                                      ? ErrorImportance.Fatal
+                                                                      : ErrorImportance.Normal);
         }
 
         private IVisualToolItem CreateBusyVisualToolItem(ViewContext context, bool visible, out BusyHandler busyHandler)

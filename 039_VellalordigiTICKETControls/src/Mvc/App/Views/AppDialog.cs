@@ -10,7 +10,6 @@ using Vellalor.digiTICKET.Controls.Extensible.Behaviors;
 using Vellalor.digiTICKET.Controls.Mvc.Views;
 using Vellalor.digiTICKET.Controls.Properties;
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Display;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Synchronization;
 
@@ -86,7 +85,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Views
                 // The form is clamped to the screen's working area, and the border style is set
                 // through reflection on Form's FormBorderStyle property, which bypasses any
                 // redeclaration in the base dialog. This is skipped in the designer.
-                Size screenSize = ScreenWorkingArea.Size;
+                Size screenSize = SystemInformation.WorkingArea.Size;
                 var newSize = new Size(Math.Min(Width, screenSize.Width), Math.Min(Height, screenSize.Height));
                 if (Size != newSize)
                 {

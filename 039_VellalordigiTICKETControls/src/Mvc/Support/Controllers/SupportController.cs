@@ -13,7 +13,7 @@ using Vellalor.digiTICKET.Utilities.Extensibility;
 namespace Vellalor.digiTICKET.Controls.Mvc.Support.Controllers
 {
 	[IsValidIfExtensionsExist(typeof(ISupportController))]
-	public class SupportController : FormControllerBase<SupportView>, ISupportController
+	public class SupportController : FormControllerBase<SupportView>, ISupportController, IExtension<IApp>
     {
         #region Extensions
 

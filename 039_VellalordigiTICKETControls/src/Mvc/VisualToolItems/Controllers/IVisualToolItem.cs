@@ -9,7 +9,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers
 	/// Items form a tree through ITreeNode. Each settable property has a matching Changed event
 	/// that bound view controllers can listen to.
 	/// </summary>
-	public interface IVisualToolItem : ITreeNode<IVisualToolItem>
+	public interface IVisualToolItem : ITreeNode<IVisualToolItem>, System.ServiceModel.IExtensibleObject<IVisualToolItem>
+
 	{
 		event EventHandler AlignmentChanged;
 		event EventHandler EnabledChanged;

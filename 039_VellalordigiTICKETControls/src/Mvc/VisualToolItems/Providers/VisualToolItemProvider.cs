@@ -18,7 +18,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Providers
 
         protected virtual void AddBinding(IVisualToolItem visualToolItem, object value)
         {
-            VisualToolItemBindingManager.Default.AddBinding(visualToolItem, value);
+            VisualToolItemBindingManager.Default.Add(visualToolItem, value);
         }
 
         /// <summary>

@@ -1,14 +1,14 @@
-namespace Vellalor.belsaTro.Controls
+namespace Vellalor.digiTICKET.Controls
 {
     using System;
     using System.Collections.Generic;
     using System.Threading;
     using System.Windows.Forms;
 
-    using Vellalor.belsaTro.Configuration;
-    using Vellalor.belsaTro.Utilities;
-    using Vellalor.belsaTro.Utilities.Events;
-    using Vellalor.belsaTro.Utilities.Threading;
+    using Vellalor.digiTICKET.Configuration;
+    using Vellalor.digiTICKET.Utilities;
+    using Vellalor.digiTICKET.Utilities.Events;
+    using Vellalor.digiTICKET.Utilities.Threading;
 
     /// <summary>
     /// Tracks named running jobs and turns them into the busy state, the wait cursor, the timeout
@@ -135,7 +135,7 @@ namespace Vellalor.belsaTro.Controls
 
         private static void OnStatusNotifierStatusChanged(object sender, ValueChangedEventArgs<ActivityStatus> e)
         {
-            AddRemove(((IActivityStatusNotifier)sender).Name, e.Value != ActivityStatus.Inactive);
+            AddRemove(((IActivityStatusNotifier)sender).Name, e.Value != ActivityStatus.Idle);
         }
 
         private static void OnStatusNotifierActivityDetailChanged(object sender, ActivityDetailChangedEventArgs e)

@@ -1,7 +1,4 @@
 using System;
-using Vellalor.digiTICKET.Data.DataFramework.ChangeTracking;
-using Vellalor.digiTICKET.Data.DataFramework.CodeFirst;
-using Vellalor.digiTICKET.Data.DataFramework.Related;
 using Vellalor.digiTICKET.Utilities.Providers;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Attributes;

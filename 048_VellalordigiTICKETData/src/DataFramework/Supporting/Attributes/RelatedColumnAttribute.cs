@@ -1,7 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Vellalor.digiTICKET.Data.DataFramework.Related;
-using Vellalor.digiTICKET.Utilities.Extensions;
 using Vellalor.digiTICKET.Utilities.Attributes;
 using Vellalor.digiTICKET.Utilities.Reflection;
 using Vellalor.digiTICKET.Utilities.Annotations;

@@ -84,9 +84,9 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.CourtDateRuleEnumera
 				}
 				break;
 			}
-			// Fifth means the last seven days of the month: days 25 to 31 in a 31-day month, and
+			// Last means the last seven days of the month: days 25 to 31 in a 31-day month, and
 			// days 22 to 28 in a 28-day February, the same as Fourth.
-			case WeekOfMonth.Fifth:
+			case WeekOfMonth.Last:
 			{
 				end = new DateTime(year, month, DateTime.DaysInMonth(year, month));
 				start = end.AddDays(-6.0);

@@ -12,11 +12,11 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
     /// <typeparam name="TParent">The type of the <see cref="IDataFrameworkPropertyHost{TProperty, TValue}"/>.</typeparam>
     /// <typeparam name="TProperty">The type of the <see cref="IDataFrameworkProperty{TValue}"/> used to back the collection.</typeparam>
     internal class DataFrameworkPropertyDictionary<TParent, TProperty, TValue> : IDataFrameworkPropertyDictionary<TValue> 
-        where TParent : IDataFrameworkPropertyHost<TProperty, TValue>
-        where TProperty : IDataFrameworkProperty<TValue>, IChildOf<TParent>, new()
+        where TParent : IList<TProperty>
+        where TProperty : IDataFrameworkProperty<TValue>, new()
     {
         /// <summary>
-        /// The host whose properties back the dictionary.
+        /// The host's property list (a child collection, which sets each added property's parent).
         /// </summary>
         private readonly TParent _Parent;
 
@@ -45,7 +45,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
             _ValueInfo = XsqlValueInfoProvider.Default.GetXsqlValueInfo(typeof(TValue));
             // Category and key lookups ignore case under the current culture, so "Color" and
             // "COLOR" resolve to the same Parameter.
-            _PropertyTypeParametersDictionary = new LookupObjectDictionary<Parameter, string>(x => string.Equals(x.Category, keyParameterCategory, StringComparison.CurrentCultureIgnoreCase), x => x.Key, StringComparer.CurrentCultureIgnoreCase);            
+            _PropertyTypeParametersDictionary = new LookupObjectDictionary<string, Parameter>(x => string.Equals(x.Category, keyParameterCategory, StringComparison.CurrentCultureIgnoreCase), x => x.Key, StringComparer.CurrentCultureIgnoreCase);            
         }        
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         {
             // Only active properties are enumerated. A missing Active flag (null) counts as
             // active.
-            return ActiveProperties != null ? ActiveProperties.Select(x => new KeyValuePair<int, TValue>(x.KeyParameterId, x.Value)).GetEnumerator() : new List<KeyValuePair<int, TValue>>().GetEnumerator();
+            return ActiveProperties != null ? ActiveProperties.Select(x => new KeyValuePair<int, TValue>(x.Key, x.Value)).GetEnumerator() : new List<KeyValuePair<int, TValue>>().GetEnumerator();
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         /// <returns>
         /// true if the <see cref="IDataFrameworkPropertyDictionary{TValue}"/> contains an element with the specified <paramref name="key"/>; otherwise, false.
         /// </returns>        
-        public bool ContainsKey(Parameter key)
+        public bool ContainsKey(IParameter key)
         {
             if (key == null)
             {
@@ -203,7 +203,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         /// <exception cref="ArgumentNullException"> <paramref name="key"/> is null.</exception>
         /// <exception cref="ArgumentOutOfRangeException"> <paramref name="key"/> is less than or equal to zero.</exception>
         /// <exception cref="System.NotSupportedException">The <see cref="IDataFrameworkPropertyDictionary{TValue}"/> is read-only.</exception>
-        public void Add(Parameter key, TValue value)
+        public void Add(IParameter key, TValue value)
         {
             if (key == null)
             {
@@ -259,7 +259,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         /// </returns>
         /// <exception cref="ArgumentOutOfRangeException"> <paramref name="key"/> is less than or equal to zero.</exception>
         /// <exception cref="System.NotSupportedException">The <see cref="IDataFrameworkPropertyDictionary{TValue}"/> is read-only.</exception>
-        public bool Remove(Parameter key)
+        public bool Remove(IParameter key)
         {
             if (key == null)
             {
@@ -315,7 +315,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         /// The value of the element with the specified key.
         /// </value>
         /// <exception cref="ArgumentNullException"> <paramref name="key"/> is null.</exception>
-        public TValue this[Parameter key]
+        public TValue this[IParameter key]
         {
             get
             {
@@ -365,7 +365,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         {
             get
             {
-                return ActiveProperties.Select(x => x.KeyParameterId).ToArray();
+                return ActiveProperties.Select(x => x.Key).ToArray();
             }
         }
 
@@ -406,7 +406,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         /// true if the object that implements <see cref="IDataFrameworkPropertyDictionary{TValue}" /> contains an element with  the specified key; otherwise, false.
         /// </returns>
         /// <exception cref="ArgumentNullException"> <paramref name="key"/> is null.</exception>
-        public bool TryGetValue(Parameter key, out TValue value)
+        public bool TryGetValue(IParameter key, out TValue value)
         {
             if (key == null)
             {
@@ -460,7 +460,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
             {
                 // A host with null Properties reads as empty. Adding then fails when AddProperty
                 // writes to the null collection.
-                return _Parent.Properties ?? new TProperty[0];
+                return (IEnumerable<TProperty>)_Parent ?? new TProperty[0];
             }
         }
 
@@ -490,7 +490,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
         {
             result = default(TProperty);
             // Takes the first active match. If a key has duplicates, the later ones are hidden.
-            return key != 0 && ActiveProperties.TryGetFirst(x => key == x.KeyParameterId, out result);
+            return key != 0 && ActiveProperties.TryGetFirst(x => key == x.Key, out result);
         }
 
         private void AddProperty(int key, TValue value)
@@ -500,7 +500,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
                 TProperty existing;
                 // A saved, deactivated property is reused and reactivated, so re-adding a key
                 // never creates a second row for it.
-                if (InactiveProperties.TryGetFirst(x => x.KeyParameterId == key, out existing))
+                if (InactiveProperties.TryGetFirst(x => x.Key == key, out existing))
                 {
                     existing.Value = value;
                     existing.Active = true;
@@ -509,14 +509,11 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
                 {
                     var result = new TProperty
                     {
-                        KeyParameterId = key,
+                        Key = key,
                         Value = value,
                         Active = true,
                     };
-                    _Parent.Properties.Add(result);
-                    // The parent is set after the item is added to the collection, so the child is
-                    // already a member when SetParent runs.
-                    result.SetParent(_Parent);
+                    _Parent.Add(result);
                 }
             }
         }
@@ -531,7 +528,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
             }
             else
             {
-                _Parent.Properties.Remove(property);
+                _Parent.Remove(property);
             }
         }
 

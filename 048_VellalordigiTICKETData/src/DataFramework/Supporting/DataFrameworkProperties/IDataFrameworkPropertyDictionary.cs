@@ -2,7 +2,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.DataFrameworkPropert
     using System.Collections.Generic;
     using Vellalor.digiTICKET.Utilities.Annotations;
 
-    public interface IDataFrameworkPropertyDictionary<T> : IReadOnlyDictionary<int, T> {
+    public interface IDataFrameworkPropertyDictionary<T> : IDictionary<int, T> {
         /// <summary>
         /// String and IParameter keys map onto the int keys of the base dictionary.
         /// </summary>

@@ -228,7 +228,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
             }
 
             // create a backup of the current item collection
-            ConditionCollection backup = new ConditionCollection(this, this.LogicalOperator);
+            ConditionCollection backup = new ConditionCollection((IEnumerable<ICondition>)this, this.LogicalOperator);
             // clear the items
             base.Clear();
             // set the new condition operator type
@@ -400,7 +400,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
             // The element names written here must match the cases in SetValueFromXml; reading
             // matches by name, so order is free.
             writer.AddItem(LOGICAL_OPERATOR, this.LogicalOperator);
-            writer.AddItem(ITEMS, this);
+            writer.AddItem(ITEMS, (IEnumerable<ICondition>)this);
         }
 
         #endregion

@@ -5,7 +5,7 @@ using System.Xml;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Xml;
-using Vellalor.digiTICKET.Utilities.Xml.Serialization;
+using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 
 namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 {

@@ -62,7 +62,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 
 		void IXmlConvertible.WriteXml(XmlWriter writer)
 		{
-			writer.AddItem(string.Empty, this);
+			writer.AddItem(string.Empty, (IEnumerable<OrderByItem>)this);
 		}
 
 		#endregion

@@ -64,7 +64,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
         {
             // OrderBy is written before the base fields; reading works by element name, so order
             // is not checked.
-            writer.AddItem(ORDER_BY, OrderBy);
+            writer.AddItem(ORDER_BY, (System.Collections.Generic.IEnumerable<OrderByItem>)OrderBy);
             base.WriteXml(writer);
         }
 

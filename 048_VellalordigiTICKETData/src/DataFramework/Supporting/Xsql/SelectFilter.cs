@@ -112,7 +112,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
             // because reading matches by name their order is not fixed.
             base.WriteXml(writer);
             writer.AddItem(IS_REQUIRED, this.IsRequired);
-            writer.AddItem(ORDER_BY, this.OrderBy);
+            writer.AddItem(ORDER_BY, (System.Collections.Generic.IEnumerable<OrderByItem>)this.OrderBy);
         }
 
         #endregion

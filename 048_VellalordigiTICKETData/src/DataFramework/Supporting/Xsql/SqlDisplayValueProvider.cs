@@ -333,7 +333,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql {
 				if (value != null) {
 					// This quotes the version without escaping it and relies on the formatter
 					// never putting out a single quote.
-					result = String.Format("'{0}'", value.ToString(ExtendedVersionFormatter.Default));
+					result = String.Format(ExtendedVersionFormatter.Default, "'{0}'", value);
 					return true;
 				}
 				result = null;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Extends;
 
 namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql {
 	/// <summary>

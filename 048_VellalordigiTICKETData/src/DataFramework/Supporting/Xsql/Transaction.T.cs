@@ -38,7 +38,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
         /// <param name="result">Object wrapped by the transaction.</param>
         /// <param name="error">Transaction exception</param>
         public Transaction(T result, Exception error)
-            : base((IXmlConvertable)result, error)
+            : base((IXmlConvertible)result, error)
         { }
     }
 }

@@ -20,7 +20,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
     /// </summary>
     BinaryConditionType IBinaryCondition.ConditionType
     {
-      get { return ConditionType == UnaryConditionType.IsNull ? BinaryConditionType.Equals : BinaryConditionType.NotEquals; }
+      get { return ConditionType == UnaryConditionType.IsNull ? BinaryConditionType.Equal : BinaryConditionType.NotEqual; }
     }
 
     /// <summary>

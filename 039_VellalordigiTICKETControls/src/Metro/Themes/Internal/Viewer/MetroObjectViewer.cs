@@ -257,7 +257,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal.Viewer
 
         private DecoratorView View
         {
-            get { return this.XmlViewCheckBox.Checked ? DecoratorView.Xml : DecoratorView.Original; }
+            get { return this.XmlViewCheckBox.Checked ? DecoratorView.Xml : DecoratorView.Normal; }
         }
 
         private void SaveButton_Click(object sender, EventArgs e)

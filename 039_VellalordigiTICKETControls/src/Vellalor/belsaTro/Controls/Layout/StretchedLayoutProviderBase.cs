@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace Vellalor.belsaTro.Controls.Layout
+namespace Vellalor.digiTICKET.Controls.Layout
 {
     /// <summary>
     /// Specifies layout for streched items.

@@ -43,6 +43,14 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
 			_IndexedValues = indexedValues;
 		}
 
+		/// <summary>
+		/// The indexed properties' values read from the object.
+		/// </summary>
+		public IndexedValues(PropertyInfo[] indexedProperties, IDatabaseObject value)
+			: this(indexedProperties, indexedProperties.Select(x => x.GetValue(value, null)).ToArray())
+		{
+		}
+
 		#endregion
 
 		#region Methods

@@ -2,15 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using Vellalor.belsaTro.Data.DataFramework.Supporting;
-using Vellalor.belsaTro.Data.DataFramework.Supporting.CourtDateRuleEnumerators;
-using Vellalor.belsaTro.Data.DataObjects;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Collections;
-using Vellalor.belsaTro.Utilities.Xml;
+using Vellalor.digiTICKET.Data.DataFramework.Supporting;
+using Vellalor.digiTICKET.Data.DataFramework.Supporting.CourtDateRuleEnumerators;
+using Vellalor.digiTICKET.Data.DataObjects;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Collections;
+using Vellalor.digiTICKET.Utilities.Xml;
 
-namespace Vellalor.belsaTro.Data.DataFramework
+namespace Vellalor.digiTICKET.Data.DataFramework
 {
 	/// <summary>
 	///	Extension methods for <see cref="ICourtDateRule"/>

@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Utilities.Adapters;
-using Vellalor.belsaTro.Utilities.Extensibility.Proxy;
+using Vellalor.digiTICKET.Utilities.Adapters;
+using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
 
-namespace Vellalor.belsaTro.Controls.Extensible.Adapters
+namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 {
     #region Attached
 

@@ -5,13 +5,13 @@ using System.Drawing;
 using System.Linq;
 using System.Native;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Metro.Controls.Internal;
-using Vellalor.belsaTro.Controls.Metro.Controls.Messages;
-using Vellalor.belsaTro.Controls.Metro.Controls.Messages.MessageRelaying;
-using Vellalor.belsaTro.Controls.Metro.Controls.Rendering;
-using Vellalor.belsaTro.Controls.Metro.Themes.Internal;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Messages;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
+using Vellalor.digiTICKET.Controls.Metro.Themes.Internal;
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls
+namespace Vellalor.digiTICKET.Controls.Metro.Controls
 {
     /// <summary>
     /// Exposes a stock horizontal scroll bar as a themed component: painting goes through the
@@ -234,7 +234,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls
                 ShapeHelper.Deflate(ref count, CurrentBorderThickness);
                 if (portion > MetroBoundsPortion.Content)
                 {
-                    if (portion > MetroBoundsPortion.Client)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref count, Padding);
                     }
@@ -469,7 +469,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls
 
         int IMetroPosition.Bottom => this.Bottom;
 
-        Rectangle IMetroPosition.Bounds { set => this.Bounds = value; }
+        Rectangle IMetroPosition.Bounds { get => this.Bounds; set => this.Bounds = value; }
 
         int IMetroPosition.Height { get => this.Height; set => this.Height = value; }
 

@@ -5,13 +5,13 @@ using System.Drawing.Design;
 using System.Native;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Metro.Controls.Internal;
-using Vellalor.belsaTro.Controls.Metro.Controls.Messages;
-using Vellalor.belsaTro.Controls.Metro.Controls.Messages.MessageRelaying;
-using Vellalor.belsaTro.Controls.Metro.Controls.Rendering;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Messages;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
 using Timer=System.Threading.Timer;
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls
+namespace Vellalor.digiTICKET.Controls.Metro.Controls
 {
 	using System.Collections.Generic;
 
@@ -99,7 +99,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls
             get { return _BorderColor; }
             set
             {
-                if (!Vellalor.belsaTro.Controls.Metro.Themes.Internal.MetroComparerProvider<BorderColors>.Default.Equals(_BorderColor, value))
+                if (!Vellalor.digiTICKET.Controls.Metro.Themes.Internal.MetroComparerProvider<BorderColors>.Default.Equals(_BorderColor, value))
                 {
                     _BorderColor = value;
                     OnBorderColorChanged(value);
@@ -289,7 +289,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls
             get { return _WatermarkFont; }
             set
             {
-                if (!Vellalor.belsaTro.Controls.Metro.Themes.Internal.MetroComparerProvider<Font>.Default.Equals(_WatermarkFont, value))
+                if (!Vellalor.digiTICKET.Controls.Metro.Themes.Internal.MetroComparerProvider<Font>.Default.Equals(_WatermarkFont, value))
                 {
                     _WatermarkFont = value;
                     OnWatermarkFontChanged(); 
@@ -303,7 +303,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls
             get { return _WatermarkForeColor; }
             set
             {
-                if (!Vellalor.belsaTro.Controls.Metro.Themes.Internal.MetroComparerProvider<Color>.Default.Equals(_WatermarkForeColor, value))
+                if (!Vellalor.digiTICKET.Controls.Metro.Themes.Internal.MetroComparerProvider<Color>.Default.Equals(_WatermarkForeColor, value))
                 {
                     _WatermarkForeColor = value;
                     OnWatermarkForeColorChanged();
@@ -392,7 +392,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls
                     int downButtonWidth = downButton.GetPreferredSize(Size.Empty).Width + downButton.Margin.Horizontal;
                     Padding arrows = new Padding(upButtonWidth, 0, downButtonWidth, 0);
                     ShapeHelper.Deflate(ref result, arrows);
-                    if (portion > MetroBoundsPortion.BorderContent)
+                    if (portion > MetroBoundsPortion.Padding)
                     {
                         ShapeHelper.Deflate(ref result, Padding);
                     }

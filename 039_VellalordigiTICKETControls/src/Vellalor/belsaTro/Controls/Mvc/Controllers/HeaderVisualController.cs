@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Mvc.VisualToolItems.Controllers;
-using Vellalor.belsaTro.Controls.Mvc.Views;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Collections.Generic;
-using Vellalor.belsaTro.Utilities.Events;
+using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
+using Vellalor.digiTICKET.Controls.Mvc.Views;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Collections.Generic;
+using Vellalor.digiTICKET.Utilities.Events;
 
-namespace Vellalor.belsaTro.Controls.Mvc.Controllers
+namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
 {
 	#region HeaderVisualController
 
@@ -722,7 +722,7 @@ namespace Vellalor.belsaTro.Controls.Mvc.Controllers
 		/// </returns>
 		/// <seealso cref="OnViewCreated"/>
 		/// <seealso cref="VisualController.TryDestroyView"/>
-		/// <seealso cref="VisualController.TryGetOrCreateView(Vellalor.belsaTro.Controls.Mvc.Controllers.ViewContext,Vellalor.belsaTro.Controls.Mvc.Views.IView@)"/>
+		/// <seealso cref="VisualController.TryGetOrCreateView(Vellalor.digiTICKET.Controls.Mvc.Controllers.ViewContext,Vellalor.digiTICKET.Controls.Mvc.Views.IView@)"/>
 		protected sealed override bool TryCreateView(ViewContext context, out Control result)
 		{
 			TView value;

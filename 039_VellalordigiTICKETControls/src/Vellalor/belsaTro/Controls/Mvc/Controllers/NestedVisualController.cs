@@ -1,12 +1,12 @@
 using System;
-using Vellalor.belsaTro.Controls.Mvc.Views;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Collections.Generic;
-using Vellalor.belsaTro.Utilities.Extensibility;
+using Vellalor.digiTICKET.Controls.Mvc.Views;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Collections.Generic;
+using Vellalor.digiTICKET.Utilities.Extensibility;
 using Boolean=System.Boolean;
 
-namespace Vellalor.belsaTro.Controls.Mvc.Controllers
+namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
 {
 	/// <summary>
 	/// 	Represents a base <see cref="INestedController"/> implementation.

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Mvc.Views;
-using Vellalor.belsaTro.Controls.Mvc.VisualToolItems.Controllers;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Collections.Generic;
-using Vellalor.belsaTro.Utilities.Logging;
-using Vellalor.belsaTro.Utilities.Synchronization;
+using Vellalor.digiTICKET.Controls.Mvc.Views;
+using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Collections.Generic;
+using Vellalor.digiTICKET.Utilities.Logging;
+using Vellalor.digiTICKET.Utilities.Synchronization;
 
-namespace Vellalor.belsaTro.Controls.Mvc.Controllers
+namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
 {
 	#region VisualController
 
@@ -317,7 +317,7 @@ namespace Vellalor.belsaTro.Controls.Mvc.Controllers
 		/// </returns>
 		/// <seealso cref="OnViewCreated"/>
 		/// <seealso cref="TryDestroyView"/>
-		/// <seealso cref="TryGetOrCreateView(Vellalor.belsaTro.Controls.Mvc.Controllers.ViewContext,Vellalor.belsaTro.Controls.Mvc.Views.IView@)"/>
+		/// <seealso cref="TryGetOrCreateView(Vellalor.digiTICKET.Controls.Mvc.Controllers.ViewContext,Vellalor.digiTICKET.Controls.Mvc.Views.IView@)"/>
 		private bool TryCreateViewImpl(ViewContext context, out Control result)
 		{
 			result = null;
@@ -375,7 +375,7 @@ namespace Vellalor.belsaTro.Controls.Mvc.Controllers
 		/// 	</para>
 		/// </returns>
 		/// <seealso cref="ViewExists"/>
-		/// <seealso cref="TryGetOrCreateView(Vellalor.belsaTro.Controls.Mvc.Controllers.ViewContext,Vellalor.belsaTro.Controls.Mvc.Views.IView@)"/>
+		/// <seealso cref="TryGetOrCreateView(Vellalor.digiTICKET.Controls.Mvc.Controllers.ViewContext,Vellalor.digiTICKET.Controls.Mvc.Views.IView@)"/>
 		protected bool TryGetExistingView(out Control result)
 		{
 			return SynchronizedView.TryGetExistingVisualPart(out result);
@@ -412,7 +412,7 @@ namespace Vellalor.belsaTro.Controls.Mvc.Controllers
 		/// 	</para>
 		/// </returns>
 		/// <seealso cref="SynchronizedView"/>
-		/// <seealso cref="TryGetExistingView(Vellalor.belsaTro.Controls.Mvc.Views.IView@)"/>
+		/// <seealso cref="TryGetExistingView(Vellalor.digiTICKET.Controls.Mvc.Views.IView@)"/>
 		/// <seealso cref="ViewExists"/>
 		protected bool TryGetOrCreateView(ViewContext context, out Control result)
 		{

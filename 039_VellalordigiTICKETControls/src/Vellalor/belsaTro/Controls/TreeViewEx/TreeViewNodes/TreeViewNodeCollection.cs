@@ -5,9 +5,9 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Runtime;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Utilities.Events;
+using Vellalor.digiTICKET.Utilities.Events;
 
-namespace Vellalor.belsaTro.Controls.TreeViewEx.TreeViewNodes
+namespace Vellalor.digiTICKET.Controls.TreeViewEx.TreeViewNodes
 {
 	public class TreeViewNodeCollection : IEnumerable<TreeViewNode>, ITreeViewNodeCollection
 	{

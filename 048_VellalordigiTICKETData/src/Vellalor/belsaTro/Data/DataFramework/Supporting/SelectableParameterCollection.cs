@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Xml.Schema;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Xml;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Xml;
 
-namespace Vellalor.belsaTro.Data.DataFramework.Supporting
+namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
 {
 	public partial class SelectableParameterCollection : SelectableValueCollection<String, IParameter>
 	{

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms.VisualStyles;
 using ContentAlignment = System.Drawing.ContentAlignment;
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 {
     internal static class ContentAlignmentExtends
     {

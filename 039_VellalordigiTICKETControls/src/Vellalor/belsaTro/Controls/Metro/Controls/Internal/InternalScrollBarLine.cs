@@ -3,10 +3,10 @@ using System.Drawing;
 using System.Native;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Metro.Controls.Rendering;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Rendering;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 {
     [MetroStyleName("*.Arrows")]
     internal class InternalScrollBarLine : InternalScrollBarChild
@@ -38,10 +38,10 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal
             switch (Orientation)
             {
                 case Orientation.Horizontal:
-                    _GlyphType = isIncrease ? GlyphType.ScrollBarArrowRight : GlyphType.ScrollBarArrowLeft;
+                    _GlyphType = isIncrease ? GlyphType.RightArrow : GlyphType.LeftArrow;
                     break;
                 case Orientation.Vertical:
-                    _GlyphType = isIncrease ? GlyphType.ScrollBarArrowDown : GlyphType.ScrollBarArrowUp;
+                    _GlyphType = isIncrease ? GlyphType.DownArrow : GlyphType.UpArrow;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

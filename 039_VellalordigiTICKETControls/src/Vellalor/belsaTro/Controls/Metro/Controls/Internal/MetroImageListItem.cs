@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Metro.Controls.Messages.MessageRelaying;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 {
     /// <summary>
     /// An image shown inside a parent component. Its colors follow the parent, its image comes from

@@ -7,7 +7,7 @@ using System.Native;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal {
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     /// <summary>
     /// Represents a Windows Calendar control.
     /// </summary>
@@ -67,8 +67,8 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal {
 
             // Arrow keys are claimed so that dialog navigation leaves them to the calendar.
             // Notifications arrive reflected from the parent.
-            MessageRouter.Add(Messages.DelegateMessageFilter.Create(Messages.WM.WM_GETDLGCODE, WmGetDlgCode));
-            MessageRouter.Add(Messages.DelegateMessageFilter.Create(Messages.WM.WM_REFLECT + Messages.WM.WM_NOTIFY, WmReflectCommand));
+            MessageRouter.Add(Messages.DelegateMessageFilter.Create((int)WM.WM_GETDLGCODE, WmGetDlgCode));
+            MessageRouter.Add(Messages.DelegateMessageFilter.Create((int)WM.WM_REFLECT + (int)WM.WM_NOTIFY, WmReflectCommand));
         }
 
         [Browsable(false)]
@@ -471,7 +471,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal {
         public Size SingleMonthSize {
             get {
                 Rectangle rect = default(Rectangle);
-                Win32.MonthCal_GetMinReqRect(Handle, ref rect);
+                Win32.MonthCal_GetMinReqRect(Handle, out rect);
                 return rect.Size;
             }
         }
@@ -514,7 +514,7 @@ namespace Vellalor.belsaTro.Controls.Metro.Controls.Internal {
                 if (TodayDateSet) {
                     return _TodayDate;
                 }
-                Win32.MonthCal_GetToday(Handle, ref value);
+                Win32.MonthCal_GetToday(Handle, out value);
                 return value.Date;
             }
             // A value is stored without its time of day. Once set, TodayDateSet stays true and the

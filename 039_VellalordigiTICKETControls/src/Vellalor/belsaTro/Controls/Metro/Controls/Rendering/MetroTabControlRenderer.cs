@@ -1,8 +1,8 @@
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Rendering
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 {
     using System;
     using System.Drawing;
-    using Vellalor.belsaTro.Controls.Metro.Controls.Internal;
+    using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 
     /// <summary>
     /// Metro TabControl renderer class.

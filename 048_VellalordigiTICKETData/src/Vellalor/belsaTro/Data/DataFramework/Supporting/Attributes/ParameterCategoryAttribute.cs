@@ -1,8 +1,7 @@
 using System;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Properties;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Data.DataFramework.Supporting.Attributes
+namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes
 {
 	/// <summary>
 	/// Marks a property with the parameter category it belongs to.

@@ -6,14 +6,14 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using System.Xml;
-using Vellalor.belsaTro.Data.DataFramework.Supporting.Xsql;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
-using Vellalor.belsaTro.Utilities.Comparers;
-using Vellalor.belsaTro.Utilities.Data;
-using Vellalor.belsaTro.Utilities.Xml;
+using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Comparers;
+using Vellalor.digiTICKET.Utilities.Collections;
+using Vellalor.digiTICKET.Utilities.Xml;
 
-namespace Vellalor.belsaTro.Data.DataFramework.Supporting.Xsql
+namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 {
 	public sealed class LiteralList : ListBase<Literal>, IXsqlValue, IXsqlObject, IXmlConvertible
 	{
@@ -67,7 +67,7 @@ namespace Vellalor.belsaTro.Data.DataFramework.Supporting.Xsql
 
 		void IXmlConvertible.WriteXml(XmlWriter writer)
 		{
-			writer.AddItem(null, this);
+			writer.AddItem(null, (IEnumerable<Literal>)this);
 		}
 		#endregion
 
@@ -110,7 +110,7 @@ namespace Vellalor.belsaTro.Data.DataFramework.Supporting.Xsql
 	}
 }
 
-namespace Vellalor.belsaTro.Data.DataFramework.Supporting
+namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
 {
 	/// <summary>
 	/// Compares database objects by their primary key value for the given platform rather than by

@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Data.DataFramework.Supporting.Xsql
+namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 {
 	/// <summary>
 	/// Every read and write goes through the supplied delegates, so values live in the owner's

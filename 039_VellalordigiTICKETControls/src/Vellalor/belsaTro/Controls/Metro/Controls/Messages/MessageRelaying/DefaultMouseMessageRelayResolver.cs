@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Metro.Controls.Internal;
-using Vellalor.belsaTro.Utilities.Providers;
+using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
+using Vellalor.digiTICKET.Utilities.Providers;
 
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Messages.MessageRelaying
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying
 {
     /// <summary>
     /// Finds the component that should receive a mouse message. That is either the window's own

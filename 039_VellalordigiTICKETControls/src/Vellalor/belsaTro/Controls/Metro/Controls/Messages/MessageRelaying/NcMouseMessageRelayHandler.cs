@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Native;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Metro.Controls.Messages.MessageRelaying
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying
 {
     /// <summary>
     /// An implementation of a non-client mouse message handler.

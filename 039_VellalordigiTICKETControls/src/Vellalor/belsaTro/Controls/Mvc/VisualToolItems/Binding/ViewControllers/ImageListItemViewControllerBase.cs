@@ -1,7 +1,7 @@
 using System;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Mvc.VisualToolItems.Binding.ViewControllers
+namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers
 {
     internal abstract class ImageListItemViewControllerBase<TView> : CommandingViewControllerBase<TView>, IImageListItemViewController where TView : class
     {

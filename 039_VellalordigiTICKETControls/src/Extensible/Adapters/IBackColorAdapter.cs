@@ -1,0 +1,9 @@
+namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
+{
+    /// <summary>
+    /// Exposes a component's back color.
+    /// </summary>
+    public interface IBackColorAdapter : IColorAdapter
+    {
+    }
+}

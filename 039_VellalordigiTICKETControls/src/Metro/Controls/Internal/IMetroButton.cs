@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
+{
+	/// <summary>Contract for a themed push button.</summary>
+	internal interface IMetroButton : IMetroButtonBase, IMetroTextImageRelation
+	{
+	}
+}

@@ -1,0 +1,217 @@
+#!/usr/bin/env python3
+"""Stand-in for the digiTICKET server (a host the project cannot have).
+
+Answers what the client's WebRequestClient sends: POST {base}Request.ashx with an XML Package
+(<Package><UserId/><DeviceName/><Request><RequestType/><RequestList>items</RequestList><Header/></Request></Package>)
+and GET {base}Customers/<badge>.png. Rows are kept per type (the element name) and key (the
+<Type>Id element, e.g. TicketId); it starts from the seed files in data/ and stores what it is sent.
+Replies are what the client reads: Select -> the matching rows, Save/Sync -> one Transaction
+per item, Utility -> per option (Login, ServerGetUtc, ...), failures -> an <Exception> element.
+
+  python3 server.py [--port 8080] [--data DIR]     (listens on 127.0.0.1)
+"""
+import argparse, copy, datetime, glob, os, re, sys, threading
+import xml.etree.ElementTree as ET
+from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+
+LOCK = threading.Lock()
+STORE = {}  # type name -> {key text -> Element}
+SKIP = {'ModifiedBy', 'ModifiedDate', 'SelectFilter'}
+
+
+def fragment(text):
+    rows = list(ET.fromstring('<r>%s</r>' % text)) if text.strip() else []
+    for row in rows:  # the client reads no whitespace between elements
+        for e in row.iter():
+            if e.tail is not None and not e.tail.strip():
+                e.tail = None
+            if len(e) and e.text is not None and not e.text.strip():
+                e.text = None
+    return rows
+
+
+def key_name(row):
+    return row.tag + 'Id'
+
+
+def key_of(row):
+    return row.findtext(key_name(row))
+
+
+def put(row):
+    """Stores a row and its child rows (collections of typed elements), giving new rows a key."""
+    table = STORE.setdefault(row.tag, {})
+    if key_of(row) in (None, '', '0'):  # the client leaves a new row's 0 key out
+        key = row.find(key_name(row))
+        if key is None:
+            key = ET.Element(key_name(row))
+            row.insert(0, key)
+        key.text = str(max([int(k) for k in table if k and k.isdigit()] + [0]) + 1)
+    if row.find('Active') is None:  # the column's default, as the database gives it
+        ET.SubElement(row, 'Active').text = 'true'
+    stamp = row.find('ModifiedDate')
+    if stamp is None:
+        stamp = ET.SubElement(row, 'ModifiedDate')
+    stamp.text = datetime.datetime.utcnow().strftime('%Y-%m-%dT%H:%M:%S')
+    for holder in list(row):
+        children = [c for c in holder if len(c)]
+        if children and holder.tag.endswith('s'):
+            for child in children:
+                link = child.find(key_name(row))
+                if link is None:
+                    link = ET.SubElement(child, key_name(row))
+                link.text = key_of(row)
+                put(child)
+            row.remove(holder)
+    table[key_of(row)] = row
+    return row
+
+
+def literal(node):
+    lit = node.find('Literal') if node is not None else None
+    return None if lit is None else (lit.findtext('Value') or '')
+
+
+def condition_holds(cond, row):
+    if cond.tag == 'ConditionCollection' or cond.tag == 'SelectFilter':
+        items = [c for c in cond.find('Items') or []]
+        results = [condition_holds(c, row) for c in items]
+        return any(results) if cond.findtext('LogicalOperator') == 'Or' else all(results)
+    field = cond.find('Value0/Field')
+    if field is None:
+        return True
+    value = row.findtext(field.findtext('Name') or '')
+    kind = cond.findtext('ConditionType') or ('IsNull' if cond.tag == 'UnaryCondition' else 'Equal')
+    if kind in ('IsNull', 'IsNotNull'):
+        return (value in (None, '')) == (kind == 'IsNull')
+    target = literal(cond.find('Value1'))
+    if target is None:
+        return True
+    def num(x):
+        try: return float(x)
+        except (TypeError, ValueError): return x or ''
+    a, b = num(value), num(target)
+    if type(a) != type(b): a, b = str(value or ''), target
+    return {'Equal': a == b, 'NotEqual': a != b, 'GreaterThan': a > b, 'GreaterThanEqual': a >= b,
+            'LessThan': a < b, 'LessThanEqual': a <= b,
+            'Like': str(target).lower() in str(value or '').lower(),
+            'NotLike': str(target).lower() not in str(value or '').lower()}.get(kind, True)
+
+
+def matches(template, row):
+    for field in template:
+        if len(field) or field.tag in SKIP:
+            continue
+        if (field.text or '') in ('', '0', 'false'):
+            continue
+        if (row.findtext(field.tag) or '') != field.text:
+            return False
+    flt = template.find('SelectFilter/SelectFilter')
+    return flt is None or condition_holds(flt, row)
+
+
+def with_children(template, row):
+    """Fills the collections the template asks for with the stored rows that point back at the row."""
+    result = copy.deepcopy(row)
+    for holder in template:
+        for child in list(holder):
+            rows = [r for r in STORE.get(child.tag, {}).values()
+                    if r.findtext(key_name(row)) == key_of(row) and matches(child, r)]
+            if rows:
+                box = result.find(holder.tag)
+                if box is None:
+                    box = ET.SubElement(result, holder.tag)
+                box.extend(with_children(child, r) for r in rows)
+    return result
+
+
+def select(items):
+    out = []
+    for template in items:
+        for row in list(STORE.get(template.tag, {}).values()):
+            if matches(template, row):
+                out.append(with_children(template, row))
+    return out
+
+
+def exception(message, kind='System.UnauthorizedAccessException'):
+    return '<Exception><ExceptionType>%s</ExceptionType><Message>%s</Message></Exception>' % (kind, message)
+
+
+def users(name):
+    return [r for t in ('User', 'Officer') for r in STORE.get(t, {}).values()
+            if (r.findtext('UserName') or '').lower() == (name or '').lower()]
+
+
+def utility(option, header):
+    if option == 'ServerGetUtc':
+        return '<ServerUTC>%s</ServerUTC>' % datetime.datetime.utcnow().strftime('%Y-%m-%dT%H:%M:%SZ')
+    if option in ('Login', 'ChangePassword'):
+        password = header.get('PASSWORD', header.get('OLDPASSWORD'))
+        found = [u for u in users(header.get('USERNAME')) if (u.findtext('Password') or '') == (password or '')]
+        if not found:
+            return exception('Invalid user name or password')
+        if option == 'ChangePassword':
+            found[0].find('Password').text = header.get('NEWPASSWORD')
+        return ET.tostring(found[0], encoding='unicode')
+    if option in ('OfficerCheckoutTickets', 'AllocateTicketBook', 'CheckoutTicketBlocks'):
+        return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get('TicketBook', {}).values()
+                       if r.findtext('OfficerId') == header.get('OFFICERID', r.findtext('OfficerId')))
+    stored = {'NotificationGetPendingNotifications': 'Notification', 'GetChangeSets': 'ChangeSet',
+              'GetTicketCheckoutBlockInfo': 'TicketCheckoutBlockInfo', 'SyncFiles': 'SyncedFile'}.get(option)
+    return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get(stored, {}).values())
+
+
+def handle(body):
+    package = ET.fromstring(body)
+    request = package.find('Request')
+    kind = request.findtext('RequestType') or 'Select'
+    items = list(request.find('RequestList') or [])
+    header = {h.tag: (h.text or '') for h in (request.find('Header') or [])}
+    with LOCK:
+        if kind == 'Utility':
+            return utility(header.get('UtilityOption'), header)
+        if kind == 'Select':
+            return ''.join(ET.tostring(r, encoding='unicode') for r in select(items))
+        saved = [put(copy.deepcopy(i)) for i in items]
+        return ''.join('<Transaction><Result>%s</Result></Transaction>' % ET.tostring(r, encoding='unicode') for r in saved)
+
+
+class Handler(BaseHTTPRequestHandler):
+    def reply(self, code, data, kind='text/xml; charset=utf-8'):
+        self.send_response(code)
+        self.send_header('Content-Type', kind)
+        self.send_header('Content-Length', str(len(data)))
+        self.end_headers()
+        self.wfile.write(data)
+
+    def do_POST(self):
+        if not self.path.lower().split('?')[0].endswith('request.ashx'):
+            return self.reply(404, b'')
+        body = self.rfile.read(int(self.headers.get('Content-Length') or 0))
+        try:
+            text = handle(body.decode('utf-8-sig'))
+        except Exception as e:  # the client reads an <Exception> reply as the failure
+            text = exception(str(e), 'System.InvalidOperationException')
+        self.reply(200, text.encode('utf-8'))
+
+    def do_GET(self):
+        m = re.search(r'/Customers/([^/]+\.png)$', self.path)
+        path = m and os.path.join(DATA, 'Customers', os.path.basename(m.group(1)))
+        if path and os.path.isfile(path):
+            return self.reply(200, open(path, 'rb').read(), 'image/png')
+        self.reply(404, b'')
+
+
+if __name__ == '__main__':
+    parser = argparse.ArgumentParser(description='digiTICKET server stand-in')
+    parser.add_argument('--port', type=int, default=8080)
+    parser.add_argument('--data', default=os.path.join(os.path.dirname(os.path.abspath(__file__)), 'data'))
+    args = parser.parse_args()
+    DATA = args.data
+    for name in sorted(glob.glob(os.path.join(DATA, '*.xml'))):
+        for row in fragment(open(name, encoding='utf-8').read()):
+            put(row)
+    server = ThreadingHTTPServer(('127.0.0.1', args.port), Handler)
+    print('digiTICKET stand-in on http://127.0.0.1:%d/' % server.server_port, flush=True)
+    server.serve_forever()

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Vellalor.digiTICKET.Data.Client;
+using Vellalor.digiTICKET.Data.DataFramework;
+using Vellalor.digiTICKET.Utilities;
+using Xunit;
+
+namespace Data.Tests
+{
+    public class LocalStoreTests
+    {
+        [Fact]
+        public void SavedRecordIsEncryptedFoundByItsIndexAndDeleted()
+        {
+            LocalDataAccess.Save(new[] { new Device { DeviceId = 7, Name = "UNIT-7", Platform = "_990" } });
+
+            var file = Path.Combine(AppConfig.DataPath, LocalDataAccess.DatabaseName, "Device", "7.DTR");
+            Assert.True(File.Exists(file));
+            Assert.DoesNotContain("UNIT-7", Encoding.UTF8.GetString(File.ReadAllBytes(file)));
+
+            var found = LocalDataAccess.Select(new[] { new Device { Name = "UNIT-7" } }).Single();
+            Assert.Equal(7, found.DeviceId);
+            Assert.Equal("_990", found.Platform);
+
+            Assert.Equal(1, LocalDataAccess.Delete(new[] { new Device { DeviceId = 7 } }));
+            Assert.False(File.Exists(file));
+            Assert.Empty(LocalDataAccess.Select(new[] { new Device { Name = "UNIT-7" } }));
+        }
+
+        [Fact]
+        public void SelectReturnsOnlyTheRecordsMatchingTheTemplate()
+        {
+            LocalDataAccess.Delete<Ticket>();
+            LocalDataAccess.Save(new[]
+            {
+                new Ticket { TicketId = 1, CitationNumber = "A1", IsWarning = true },
+                new Ticket { TicketId = 2, CitationNumber = "A2", IsWarning = false },
+                new Ticket { TicketId = 3, CitationNumber = "A3", IsWarning = true },
+            });
+
+            var warnings = LocalDataAccess.Select(new[] { new Ticket { IsWarning = true } });
+
+            Assert.Equal(new[] { "A1", "A3" }, warnings.Select(x => x.CitationNumber).OrderBy(x => x).ToArray());
+        }
+
+        [Fact]
+        public void SavingNothingIsRefused()
+        {
+            Assert.ThrowsAny<ArgumentException>(() => LocalDataAccess.Save(new Device[0]));
+        }
+    }
+}
