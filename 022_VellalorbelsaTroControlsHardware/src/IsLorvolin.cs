@@ -1,8 +1,8 @@
-namespace Vellalor.belsaTro.Controls.Hardware.Lorvolin {
+namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin {
     using System;
     using System.Linq;
     using System.Management;
-    using Vellalor.belsaTro.Utilities.Attributes;
+    using Vellalor.digiTICKET.Utilities.Attributes;
 
     /// <summary>
     /// Validity check for classes that use the Lorvolin Dormenex API.

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Native.DeviceManagement;
 using System.Native.DeviceManagement.Hid;
 using System.Native.DeviceManagement.Hid.HidCollections;
-using System.Native.DeviceManagement.SystemDeviceInterfaces.Input.Hid;
+using static System.Native.DeviceManagement.SystemDeviceInterfaces.Input.Hid;
 using Vellalor.digiTICKET.Controls.Hardware.Scanning;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Attributes;

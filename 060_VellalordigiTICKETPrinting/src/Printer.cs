@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Transformers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Exceptions;
-using Vellalor.digiTICKET.Utilities.Extensibility.ObjectModel;
 using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
 using Vellalor.digiTICKET.Utilities.Threading;
 using Vellalor.digiTICKET.Utilities.Xml;
@@ -429,6 +428,20 @@ namespace Vellalor.digiTICKET.Printing
             }
 
             return WrappedAsyncResult.End<Stream>(ar, out error);
+        }
+
+        /// <summary>
+        /// Prints the item and waits for the job; a failure of the job is thrown.
+        /// </summary>
+        public static void Print<T>([NotNull] T item)
+            where T : IXmlConvertiblePrint
+        {
+            Exception error;
+            EndPrint(BeginPrint(item, null, null), out error);
+            if (error != null)
+            {
+                throw error;
+            }
         }
     }
 }

@@ -59,7 +59,7 @@ public static class SvgSerializer
         {
             // The true argument leaves the stream open after the writer is disposed, so it can be
             // returned.
-            using(TextWriter textWriter = new SafeStreamWriter(stream, true))
+            using(TextWriter textWriter = new SafeStreamWriter(stream, Vellalor.digiTICKET.Utilities.digiTICKETEncoding.Default, true))
             using(var writer = XmlWriter.Create(textWriter, WriterSettings))
             {
                 value.Write(writer);

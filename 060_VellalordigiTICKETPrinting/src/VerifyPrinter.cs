@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Threading;
 
-using Vellalor.digiTICKET.Data.Core;
 using Vellalor.digiTICKET.Printing;
 using Vellalor.digiTICKET.Printing.PrintJobs;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Generics;
-using Vellalor.digiTICKET.Utilities.Logging;
 using Vellalor.digiTICKET.Utilities.Threading;
 using Vellalor.digiTICKET.Utilities.Xml;
 

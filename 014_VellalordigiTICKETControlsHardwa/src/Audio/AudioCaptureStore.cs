@@ -1,5 +1,4 @@
 using System;
-using Vellalor.digiTICKET.Controls.Hardware.Tolerances;
 using Vellalor.digiTICKET.Controls.Hardware.Providers;
 using Vellalor.digiTICKET.Configuration;
 using Vellalor.digiTICKET.Utilities;

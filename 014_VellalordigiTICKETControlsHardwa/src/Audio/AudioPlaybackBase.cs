@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Native.Audio;
-using Vellalor.digiTICKET.Controls.DevicesStatus;
 
 
 

@@ -1,5 +1,4 @@
 using Vellalor.digiTICKET.Controls.Hardware.Providers;
-using Vellalor.digiTICKET.Controls.Hardware.Tolerances;
 using Vellalor.digiTICKET.Utilities;
 
 namespace Vellalor.digiTICKET.Controls.Hardware.Fingerprinting

@@ -28,7 +28,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Printer
         protected static readonly BluetoothService SerialPortServiceType = BluetoothService.SerialPort;
 
         private CachedBluetoothDeviceInfo _DeviceInfo;
-        private BluetoothClient _Client;
+        private IBluetoothClient _Client;
         private NetworkStream _Stream;
         
         protected abstract BluetoothService ServiceType { get; }
@@ -140,7 +140,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Printer
 
                 // The stream is taken only after a successful connect, so IsOpen being true
                 // implies _Stream is set.
-                _Stream = _Client.BaseStream();
+                _Stream = _Client.Stream;
             }
         }
 
@@ -359,7 +359,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Printer
         /// <summary>
         /// Try to connect to the bluetooth
         /// </summary>
-        private static bool TryConnect(BluetoothEndPoint endPoint, out BluetoothClient result)
+        private static bool TryConnect(BluetoothEndPoint endPoint, out IBluetoothClient result)
         {
             var connected = false;
             var retryAllowed = true;
@@ -372,7 +372,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Printer
                     // The first try and three retries give at most four attempts. Only a refused
                     // connection keeps retryAllowed set.
                     retryAllowed = retryCount++ < 3;
-                    result = new BluetoothClient();
+                    result = BluetoothClient.Create();
                     result.Connect(endPoint);
                     connected = result.Connected;
                 }

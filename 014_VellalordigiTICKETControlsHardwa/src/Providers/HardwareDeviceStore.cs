@@ -205,7 +205,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
         {
             // The device is already gone from its provider, so the index reported is the sorted
             // position it would occupy.
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, device, this.GetBinaryInsertIndex(device, 0, Count, false)));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, device, this.ToList().GetBinaryInsertIndex(device, 0, Count, false)));
         }
 
         #endregion

@@ -60,14 +60,14 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 			TDevice device;
 			// A removal without a device instance: every known device is refreshed and those no
 			// longer configured are dropped.
-			if (e.DeviceInst == 0)
+			if (e.DeviceInst == default(DEVINST))
 			{
                 // Snapshot, because RemoveDevice changes Devices while the loop runs.
                 TDevice[] toRemove = this.Devices.ToArray(); 
 				foreach (TDevice x in toRemove)
 				{
-					x.RefreshDeviceStates();
-					if ((x.States & HardwareStates.Configured) == 0)
+					x.RefreshDeviceState();
+					if ((x.DeviceState & HardwareStates.Configured) == 0)
 					{
 						RemoveDevice(x);
 					}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Vellalor.digiTICKET.Controls.Hardware.Tolerances;
 using Vellalor.digiTICKET.Controls.Hardware.Printer;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Extensibility;
@@ -13,7 +12,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 	/// <summary>
 	/// Merges the devices of every extension provider into one collection.
 	/// </summary>
-	public abstract class HardwareStore<TDevice> : ItemStore<TDevice>, IHardwareProvider<TDevice>
+	public abstract class HardwareStore<TDevice> : ExtensibleStore<TDevice>, IHardwareProvider<TDevice>
 		where TDevice : IHardwareDevice, IComparable<TDevice>
 	{
 		private OnDemand<ReadOnlyObservableCollection<TDevice>> _Devices;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using Vellalor.digiTICKET.Controls.Hardware.Tolerances;
 
 namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 {

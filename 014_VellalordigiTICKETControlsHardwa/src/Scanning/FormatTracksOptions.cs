@@ -17,5 +17,9 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Scanning
         /// Inserts a sentinel after the track separator.
         /// </summary>
         InsertSentinel = 1 << 1,
+
+        RemoveSsSfCharacterValidation = 1 << 2,
+
+        RemovedEndSentinelValidation = 1 << 3,
     }
 }

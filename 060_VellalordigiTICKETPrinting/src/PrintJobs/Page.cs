@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Exceptions;
-using Vellalor.digiTICKET.Utilities.Linq;
 using Vellalor.digiTICKET.Utilities.Xml;
 using Vellalor.digiTICKET.Data;
 using Vellalor.digiTICKET.Data.DataFramework;

@@ -54,7 +54,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
     public PrintJob() {
       // Default parameters are set on each new job; later writes with the same keys replace them
       // because keys are case-insensitive.
-      Parameters[PLATFORM_KEY] = Platform.Device.ToString();
+      Parameters[PLATFORM_KEY] = Platform.Laptop.ToString();
       Parameters[ENVIRONMENT_KEY] = AppConfig.Environment;
       // Formatted with the current culture at construction time, so a cloned job gets the time of
       // cloning.

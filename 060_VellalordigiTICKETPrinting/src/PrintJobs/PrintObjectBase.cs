@@ -14,7 +14,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
   /// Represents an abstract base-class for <see cref="IPrintObject"/> instances
   /// </summary>
   /// <seealso cref="Vellalor.digiTICKET.Printing.PrintJobs.IPrintObject" />
-  public abstract class PrintObjectBase : IPrintObject
+  public abstract class PrintObjectBase : IPrintObject, IChildOf<IPrintObject>
   {
     private const string COPY_KEY       = "Copy";
     private const string DEPTH_KEY      = "Depth";

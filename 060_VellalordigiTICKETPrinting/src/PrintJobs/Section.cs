@@ -1,7 +1,6 @@
 namespace Vellalor.digiTICKET.Printing.PrintJobs;
 
 using Vellalor.digiTICKET.Printing.SvgCommands;
-using Vellalor.digiTICKET.Printing.Utilities;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Exceptions;
@@ -130,7 +129,7 @@ public class Section : SectionBase
             // The transform leaves the position at the end, so the stream is rewound before the
             // SVG is read back.
             tmpStream.Seek(0, SeekOrigin.Begin);
-            var result = global::SvgSerializer.Deserialize(tmpStream);
+            var result = (ISvgPage)global::SvgSerializer.Deserialize(tmpStream);
             AdjustSvg(result, bounds);
             return result;
         }

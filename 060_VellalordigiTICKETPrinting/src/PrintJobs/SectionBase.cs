@@ -130,7 +130,7 @@ public abstract class SectionBase : PrintObjectBase, ISection
                 Length = reader.ReadElementContentAs<VariableLength>(VariableLengthTypeConverter.Default);
                 return;
             case MARGIN:
-                Margin = reader.ReadElementContentAs<PaddingF>(PaddingFConverter.Default);
+                Margin = reader.ReadElementContentAs<PaddingF>(new PaddingFConverter());
                 return;
             case HORIZONTAL_ALIGNMENT:
                 HorizontalAlignment = reader.ReadElementContentAsEnum<StringAlignment>();
@@ -156,7 +156,7 @@ public abstract class SectionBase : PrintObjectBase, ISection
         writer.AddItem(LENGTH, Length, VariableLengthTypeConverter.Default);
         // Values equal to the given default are passed with it, so defaults set by the constructor
         // can be omitted in the XML; Length has no default and is always written.
-        writer.AddItem(MARGIN, Margin, PaddingFConverter.Default, PaddingF.Empty);
+        writer.AddItem(MARGIN, Margin, new PaddingFConverter(), PaddingF.Empty);
         writer.AddItem(HORIZONTAL_ALIGNMENT, HorizontalAlignment, StringAlignment.Near);
         writer.AddItem(VERTICAL_ALIGNMENT, VerticalAlignment, StringAlignment.Near);
         writer.AddItem(SCALE_MODE, ScaleMode, ScaleMode.UniformFill);

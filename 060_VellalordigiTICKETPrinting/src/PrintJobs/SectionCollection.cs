@@ -14,7 +14,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
    using Utilities.Drawing;
    using Utilities.Xml;
 
-   public class SectionCollection : SectionBase, ISectionCollection
+   public class SectionCollection : SectionBase, ISectionCollection, IChildOf<IPage>
    {
       private const string ITEMS = "Items";
       private IList<ISection> _InternalCollection;
@@ -26,6 +26,8 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
       }
 
       void IChildOf<IPage>.SetParent(IPage parent) => base.SetParent(parent);
+
+      IEnumerable<ISvgPage> IPrintObjectCollection<ISection>.CreateSvg(Stream dataObjectStream, RectangleF bounds) => new[] { this.CreateSvg(dataObjectStream, bounds) };
 
       public override object Clone()
       {
@@ -182,7 +184,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
             VariableLength length = this[index].Length;
             switch (length.Type)
             {
-               case VariableLengthType.AbsoluteValue:
+               case VariableLengthType.Absolute:
                {
                   if (length.Value < 0f) { throw new InvalidOperationException("Length absolute value is less than 0"); }
                   if (length.Value == 0f) { throw new InvalidOperationException("Length absolute value is 0"); }
@@ -314,7 +316,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
          if (writer == null) { throw new ArgumentNullException("writer"); }
 
          base.WriteXml(writer);
-         writer.AddItem(SectionCollection.ITEMS, this);
+         writer.AddItem<ISection>(SectionCollection.ITEMS, this);
       }
 
       private static void MergePages(ISvgPage mainPage, ISvgPage subPage)

@@ -10,7 +10,6 @@ using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Transformers.Xsl;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Linq;
 using Vellalor.digiTICKET.Utilities.Providers;
 using Vellalor.digiTICKET.Utilities.Threading;
 
@@ -108,7 +107,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
             Action<IEnumerable<Setting>> onSuccess = settings => retVal = settings.FirstOrDefault();
             Action<Exception> onError = err => error = err;
 
-            using (WaitHandle waitHandle = new WaitHandleProvider().GetItem(EventResetMode.ManualReset, false))
+            using (WaitHandle waitHandle = new EventWaitHandleProvider().GetItem(EventResetMode.ManualReset, false))
             {
                 // The handler is subscribed but never removed, so it stays on the data access
                 // object after the call.

@@ -5,11 +5,8 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Xml;
-using Vellalor.digiTICKET.Printing.Dataset;
-using Vellalor.digiTICKET.Printing.Providers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Cached;
 using Vellalor.digiTICKET.Utilities.Collections;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Providers;
@@ -282,12 +279,12 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands {
       public SvgCommandCollection() {
          // The ChildList is given this collection as owner so that it can call SetParent on each
          // item as it is added.
-         this._InternalCollection = new ChildList<ISvgCommandCollection, ISvgCommand>(this);
+         this._InternalCollection = new ChildCollection<ISvgCommandCollection, ISvgCommand>(this);
       }
 
       public SvgCommandCollection(PointF location, SizeF size)
          : base(location, size) {
-         this._InternalCollection = new ChildList<ISvgCommandCollection, ISvgCommand>(this);
+         this._InternalCollection = new ChildCollection<ISvgCommandCollection, ISvgCommand>(this);
       }
 
       public SvgCommandCollection(IEnumerable<ISvgCommand> commands)

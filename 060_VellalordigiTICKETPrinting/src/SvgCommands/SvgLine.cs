@@ -5,8 +5,6 @@ using System.Xml;
 using Vellalor.digiTICKET.Utilities.Converters;
 using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 using Vellalor.digiTICKET.Utilities.Drawing;
-using Vellalor.digiTICKET.Utilities.Values;
-using Vellalor.digiTICKET.Utilities.Tokenization;
 
 #endregion
 

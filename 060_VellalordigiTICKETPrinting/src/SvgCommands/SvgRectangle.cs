@@ -3,8 +3,6 @@
 using System.Drawing;
 using System.Xml;
 using Vellalor.digiTICKET.Utilities.Converters;
-using Vellalor.digiTICKET.Utilities.Values;
-using Vellalor.digiTICKET.Utilities.Tokenization;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Vellalor.digiTICKET.DomainModel.Enumerations;
 using Vellalor.digiTICKET.Printing.SvgCommands;
 using Vellalor.digiTICKET.Utilities.Collections;
 using Vellalor.digiTICKET.Utilities.Drawing;

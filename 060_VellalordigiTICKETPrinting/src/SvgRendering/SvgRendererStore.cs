@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Extensibility.Stores;
-using Vellalor.digiTICKET.Utilities.Linq;
 using Vellalor.digiTICKET.Utilities.Text;
 using Vellalor.digiTICKET.Utilities.Threading;
 

@@ -10,7 +10,7 @@ namespace Lorvolin.Dormenex.GPS {
         /// adding codes.
         /// </summary>
         [System.Obsolete("GPS API is deprecated")]
-        TBERR_OK						= 0,	// It is normally completed.
+        TBERR_SUCCESS					= 0,	// It is normally completed.
         [System.Obsolete("GPS API is deprecated")]
         TBERR_INVALID_ARGUMENT			= 1,	// The argument is illegal.
         [System.Obsolete("GPS API is deprecated")]

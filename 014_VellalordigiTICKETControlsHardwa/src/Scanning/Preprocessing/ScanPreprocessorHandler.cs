@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Utilities.Extensibility.Stores;
 
 
 
-using Vellalor.digiTICKET.Controls.DevicesStatus;
 
 
 

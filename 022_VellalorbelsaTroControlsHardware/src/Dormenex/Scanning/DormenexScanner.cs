@@ -1,10 +1,10 @@
-namespace Vellalor.belsaTro.Controls.Hardware.Lorvolin.Dormenex.Scanning {
+namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
     using System;
     using System.Linq;
     using global::Lorvolin.Dormenex.BCR;
-    using Vellalor.belsaTro.Controls.Hardware.Scanning;
-    using Vellalor.belsaTro.Utilities;
-    using Vellalor.belsaTro.Utilities.Annotations;
+    using Vellalor.digiTICKET.Controls.Hardware.Scanning;
+    using Vellalor.digiTICKET.Utilities;
+    using Vellalor.digiTICKET.Utilities.Annotations;
 
     internal class DormenexScanner : HardwareDeviceWithExistsBase, IScanner {
         public const string DEVICE_NAME = "DormenexScanner";

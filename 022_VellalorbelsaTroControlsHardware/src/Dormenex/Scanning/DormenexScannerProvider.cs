@@ -1,10 +1,10 @@
-namespace Vellalor.belsaTro.Controls.Hardware.Lorvolin.Dormenex.Scanning {
+namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
     using System.Collections.Generic;
     using System.Linq;
     using global::Lorvolin.Dormenex.BCR;
-    using Vellalor.belsaTro.Controls.Hardware.Providers;
-    using Vellalor.belsaTro.Controls.Hardware.Scanning;
-    using Vellalor.belsaTro.Utilities.Attributes;
+    using Vellalor.digiTICKET.Controls.Hardware.Providers;
+    using Vellalor.digiTICKET.Controls.Hardware.Scanning;
+    using Vellalor.digiTICKET.Utilities.Attributes;
 
     /// <summary>
     /// Gates this provider on the manufacturer check, so the vendor scanner library is used only on

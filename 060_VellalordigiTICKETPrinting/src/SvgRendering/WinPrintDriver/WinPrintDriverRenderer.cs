@@ -21,6 +21,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.WinPrintDriver
       internal const string NAME = "Image Printer Device";
       private PrintJobContext _Context;
 
+      public override IEnumerable<string> SupportedPrinterNames => new[] { NAME };
+
       public int Copies { get; set; }
       public bool DisplayPrinterSelection { get; set; }
       public bool ForcePaperSize { get; set; }

@@ -12,7 +12,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering
         /// </summary>
         IEnumerable<String> SupportedPrinterNames { get; }
 
-        IAsyncResult BeginRenderPrintJob(PrintJob printJob, AsyncCallback callback, Object state);
+        IAsyncResult BeginRenderPrintJob(IPrintJob printJob, AsyncCallback callback, Object state);
         
         /// <summary>
         /// Gives back the rendered printer data; any failure comes back through error.

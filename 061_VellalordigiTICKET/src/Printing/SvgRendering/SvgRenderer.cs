@@ -52,7 +52,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering
 
 		#region Public Methods
 
-		public IAsyncResult BeginRenderPrintJob(PrintJob printJob, AsyncCallback callback, object state)
+		public IAsyncResult BeginRenderPrintJob(IPrintJob printJob, AsyncCallback callback, object state)
 		{
 			// RenderPrintJob runs through AsyncResult; its result or exception is collected by
 			// EndRenderPrintJob.

@@ -7,7 +7,6 @@ using System.Native;
 using Vellalor.digiTICKET.Controls.Hardware.Printer;
 using Vellalor.digiTICKET.Printing.PrintJobs;
 using Vellalor.digiTICKET.Printing.SvgCommands;
-using Vellalor.digiTICKET.Printing.SvgFactories;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Drawing.Imaging.ImageConverter;
 
@@ -90,7 +89,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.CasioIt9000
 
                 ((Bitmap)image).SaveRaw("\\My Documents\\junk.bmp");
 
-                var data = ImageConverter.Convert(image, new CasioIt9000ImageConversion());
+                var data = Utilities.Drawing.Imaging.ImageConverter.ImageConverter.Convert(image, new CasioIt9000ImageConversion());
 
                 Printer.Write(data);
             }

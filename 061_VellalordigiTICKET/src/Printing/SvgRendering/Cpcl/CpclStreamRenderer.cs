@@ -5,7 +5,6 @@ using Vellalor.digiTICKET.Printing.SvgRendering.Zpl;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Drawing.GraphicsValues;
 using Vellalor.digiTICKET.Printing.SvgRendering.Cpcl;
-using Vellalor.digiTICKET.Printing.SvgRendering.Cpcl.Commands;
 using System.Drawing;
 
 namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl

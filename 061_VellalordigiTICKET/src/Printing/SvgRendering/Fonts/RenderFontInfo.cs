@@ -12,7 +12,10 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Fonts
     {
         private Rotation _Rotation;
 
-        public abstract PointF GetPrintPosition(SvgText value);
+        public virtual PointF GetPrintPosition(SvgText value)
+        {
+            return value.Bounds.Location;
+        }
 
         public bool IsBold { get; private set; }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Drawing;
 using System.Text;
-using Vellalor.digiTICKET.Printing.PrintedTickets;
 using Vellalor.digiTICKET.Printing.SvgCommands;
 using Vellalor.digiTICKET.Printing.SvgRendering.Fonts;
 using Vellalor.digiTICKET.Utilities;

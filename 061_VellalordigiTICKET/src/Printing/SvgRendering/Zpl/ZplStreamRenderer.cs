@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using Vellalor.digiTICKET.Printing.SvgRendering.Fonts;
 using Vellalor.digiTICKET.Printing.SvgCommands;
+using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Drawing.GraphicsValues;
 
 namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl {

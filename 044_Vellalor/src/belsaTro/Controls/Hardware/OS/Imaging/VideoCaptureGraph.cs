@@ -7,10 +7,10 @@ using System.Native.DirectShow;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.belsaTro.Controls.Hardware.OS;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Controls.Hardware.OS;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Hardware.OS.Imaging {
+namespace Vellalor.digiTICKET.Controls.Hardware.OS.Imaging {
 	/// <summary>
 	/// DirectShow graph that previews a capture device and grabs single still frames on request,
 	/// optionally rotating the stream to match the device orientation.

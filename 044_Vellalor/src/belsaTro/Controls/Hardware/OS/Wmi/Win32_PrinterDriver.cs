@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Management;
-using Vellalor.belsaTro.Controls.Hardware.OS.Imaging;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Controls.Hardware.OS.Imaging;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Hardware.OS.Wmi {
+namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi {
 	/// <summary>
 	/// Read-only wrapper over a WMI Win32_PrinterDriver instance; missing properties yield an empty
 	/// string, an empty array or zero instead of null.

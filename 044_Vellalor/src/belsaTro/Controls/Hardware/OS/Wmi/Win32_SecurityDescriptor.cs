@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Controls.Hardware.OS.Wmi {
+namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi {
 	/// <summary>
 	/// Exposes the owner, group and access control lists of a WMI security descriptor; these are
 	/// only set from within the class.

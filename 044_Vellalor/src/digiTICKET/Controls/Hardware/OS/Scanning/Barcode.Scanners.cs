@@ -10,8 +10,6 @@ using System.Native.DeviceManagement.Usb;
 
 using System.Native.DeviceManagement.Hid;
 
-using System.Native.DeviceManagement.Hid.ThirdParties;
-using System.Native.DeviceManagement.Hid.ThirdParties.Symbol;
 
 using System.Native.DeviceManagement.Hid.HidCollections;
 
@@ -87,7 +85,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Scanning
                     IHidReportDescriptor report = default(IHidReportDescriptor);
                     // A device matched by DevInst still yields no scanner if it lacks the
                     // scanned-data input report.
-                    if (dev.TryGetInputReport(_ScannedDataReportUsage, ref report))
+                    if (dev.TryGetInputReport(_ScannedDataReportUsage, out report))
                     {
                         result = new HidBarcodeScanner(dev, report);
                     }
@@ -130,7 +128,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Scanning
                 // every enumeration.
                 foreach (var hidDev in hidBarcodeScannersDevices)
                 {
-                    if (hidDev.TryGetInputReport(_ScannedDataReportUsage, ref report))
+                    if (hidDev.TryGetInputReport(_ScannedDataReportUsage, out report))
                         yield return new HidBarcodeScanner(hidDev, report);
                 }
             }

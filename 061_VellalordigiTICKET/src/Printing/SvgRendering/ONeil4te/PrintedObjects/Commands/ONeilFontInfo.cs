@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using Vellalor.digiTICKET.Printing.SvgCommands;
 using Vellalor.digiTICKET.Printing.SvgRendering.Fonts;
-using Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.Measurement;
 using Vellalor.digiTICKET.Transformers;
 using Vellalor.digiTICKET.Utilities;
 

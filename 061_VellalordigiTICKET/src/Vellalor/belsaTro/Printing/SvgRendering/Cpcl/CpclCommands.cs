@@ -1,10 +1,10 @@
 using System;
 using System.Drawing;
 using System.Text;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Utilities;
 using Math = System.Math;
 
-namespace Vellalor.belsaTro.Printing.SvgRendering.Cpcl
+namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
 {
 	// ReSharper disable InconsistentNaming
 	internal class CpclCommands

@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Printing.SvgRendering.ONeil4te
+namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te
 {
 	/// <summary>
 	/// Registers the O'Neil renderer with the renderer extension system. It always succeeds.

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using Vellalor.belsaTro.Controls.Hardware.Brother.Printer.Commands;
-using Vellalor.belsaTro.Controls.Hardware.Printer;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.IO;
-using Vellalor.belsaTro.Utilities.Providers;
+using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer.Commands;
+using Vellalor.digiTICKET.Controls.Hardware.Printer;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.IO;
+using Vellalor.digiTICKET.Utilities.Providers;
 
-namespace Vellalor.belsaTro.Printing.SvgRendering.Rj4030
+namespace Vellalor.digiTICKET.Printing.SvgRendering.Rj4030
 {
 	/// <summary>
 	/// ZPL renderer for the listed RJ printer models, at 203 dpi on both axes. The page height is
@@ -139,5 +139,15 @@ namespace Vellalor.belsaTro.Printing.SvgRendering.Rj4030
 			result = new RjGenericZplRenderer();
 			return true;
 		}
+	}
+}
+
+namespace Vellalor.digiTICKET.Printing.SvgRendering.Rj4030
+{
+	/// <summary>
+	/// The RJ printers' ZPL emulation takes the same resident font as the Rw420.
+	/// </summary>
+	internal class RjGenericFontConverter : Rw420.Rw420FontConverter
+	{
 	}
 }

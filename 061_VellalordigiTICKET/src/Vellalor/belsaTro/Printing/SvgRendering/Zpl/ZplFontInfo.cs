@@ -1,10 +1,10 @@
 using System;
 using System.Drawing;
 
-using Vellalor.belsaTro.Printing.SvgCommands;
-using Vellalor.belsaTro.Printing.SvgRendering.Fonts;
+using Vellalor.digiTICKET.Printing.SvgCommands;
+using Vellalor.digiTICKET.Printing.SvgRendering.Fonts;
 
-namespace Vellalor.belsaTro.Printing.SvgRendering.Zpl
+namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl
 {
     /// <summary>
     /// Represents font information for Zebra printing device

@@ -3,13 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Native.DeviceManagement.Hid;
 using System.Text;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
-using Vellalor.belsaTro.Controls.Hardware.Scanning.Preprocessing;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning.Preprocessing;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing {
     /// <summary>
     /// Feeds raw device reports through one command processor at a time. It pairs a verifiable scan
     /// with the scan that follows it and sends command results back to the device as

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using Vellalor.belsaTro.Controls.Hardware.Scanning;
-using Vellalor.belsaTro.Controls.Hardware.Scanning.Preprocessing;
-using Vellalor.belsaTro.Utilities.Extensibility.Composition;
-using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning.Preprocessing;
+using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
 {
     public class HoneywellScanPreprocessorProvider : ExtendedItemsProvider<IScanner, IScanPreprocessor>
     {

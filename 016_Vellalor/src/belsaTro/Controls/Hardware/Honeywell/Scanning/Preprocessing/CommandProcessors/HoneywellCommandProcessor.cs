@@ -1,13 +1,13 @@
 using System.IO;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors.Imaging;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Menu;
-using Vellalor.belsaTro.Controls.Hardware.Scanning.Preprocessing;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors.Imaging;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Menu;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning.Preprocessing;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors
 {
     /// <summary>
     /// Wraps one parsed command. Subclasses write its data and expose the scan result.

@@ -1,4 +1,4 @@
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands
 {
     /// <summary>
     /// Base for commands identified by a three-byte prefix that comes from the subclass overrides.

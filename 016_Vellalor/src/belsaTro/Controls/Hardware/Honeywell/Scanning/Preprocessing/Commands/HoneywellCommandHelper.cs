@@ -1,10 +1,10 @@
 using System;
 using System.IO;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Menu;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Menu;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands {
     /// <summary>
     /// Menu commands are tried before imaging commands. On failure the stream is rewound, so the
     /// caller can try another parser from the same position.

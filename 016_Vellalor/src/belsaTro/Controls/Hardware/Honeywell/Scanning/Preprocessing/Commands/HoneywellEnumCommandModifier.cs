@@ -1,6 +1,6 @@
 using System;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands {
     internal class HoneywellEnumCommandModifier<TEnum> : HoneywellCommandModifier<TEnum> {
         public HoneywellEnumCommandModifier(TEnum defaultValue) : base(defaultValue, IsValueValid, ToEnumValue) { }
 

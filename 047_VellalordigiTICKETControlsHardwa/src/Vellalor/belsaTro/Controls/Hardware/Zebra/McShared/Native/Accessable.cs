@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.IO;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Zebra.McShared.Native {
+namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native {
     /// <summary>
     /// Base for native parameter blocks: a fixed array of 32-bit params plus optional nested
     /// marshal objects. Any setter that alters a value marks the block changed until AcceptChanges

@@ -1,13 +1,13 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Native.Win32;
+using static System.Native.Win32;
 using System.Runtime.InteropServices;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
-using Vellalor.belsaTro.Controls.Hardware.Scanning.Preprocessing;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning.Preprocessing;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors.Imaging {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors.Imaging {
     /// <summary>
     /// Collects shipped image bytes until GDI+ can decode the whole buffer as a bitmap. That decode
     /// is the only signal that the image is complete.

@@ -1,11 +1,11 @@
 using System;
 using System.IO;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
-using Vellalor.belsaTro.Controls.Hardware.Scanning.Preprocessing;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning.Preprocessing;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors.Imaging {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors.Imaging {
     /// <summary>
     /// A box result needs two command streams. The first one's bytes are kept as the result, and
     /// the second only marks completion.

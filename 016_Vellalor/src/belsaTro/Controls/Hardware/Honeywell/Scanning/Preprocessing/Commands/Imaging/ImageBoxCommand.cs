@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging
 {
     internal class ImageBoxCommand : ImagingCommand
     {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging {
     /// <summary>
     /// Ship command settings, all stored in one modifier table that ignores case. Keys can be two
     /// letters long, as in "IX", "IY", "IF" and "IR", so they are not limited to single characters.

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging {
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging {
     /// <summary>
     /// Snap command settings are read from the modifier table below. Every public property is a
     /// typed view of one entry in it.

@@ -1,8 +1,8 @@
 using System.IO;
-using Vellalor.belsaTro.Utilities;
-using Vellalor.belsaTro.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging
 {
     internal abstract class ImagingCommand : HoneyWellCommandBase
     {
@@ -97,7 +97,7 @@ namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.C
 
                     if (value.Read(bytes, 1, bytes.Length - 1) == (bytes.Length - 1))
                     {
-                        var commandHeader = belsaTroEncoding.Default.GetString(bytes, 0, bytes.Length);
+                        var commandHeader = digiTICKETEncoding.Default.GetString(bytes, 0, bytes.Length);
                         if (commandHeader.Equals(ImageBoxCommand.COMMAND, System.StringComparison.OrdinalIgnoreCase))
                             result = new ImageBoxCommand();
                         else if (commandHeader.Equals("IMGSNP", System.StringComparison.OrdinalIgnoreCase))

@@ -1,8 +1,8 @@
-using Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors;
-using Vellalor.belsaTro.Controls.Hardware.Scanning.Preprocessing;
-using Vellalor.belsaTro.Utilities;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.CommandProcessors;
+using Vellalor.digiTICKET.Controls.Hardware.Scanning.Preprocessing;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Menu
+namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Menu
 {
     internal class MenuCommandProcessor : HoneywellCommandProcessor<MenuCommand>
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.Text;
 
-namespace Vellalor.belsaTro.Controls.Hardware.Zebra.Rw420.Printer.Commands.Zpl {
+namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands.Zpl {
     /// <summary>
     /// Parsed form of the printer's comma-separated status reply; instances come only from
     /// TryParse.
@@ -253,8 +253,8 @@ namespace Vellalor.belsaTro.Controls.Hardware.Zebra.Rw420.Printer.Commands.Zpl {
                     // 'K' maps to Cut, a digit to the enum value of that number ('3' gives 3), and
                     // anything else to Tear.
                     char printModeCharacter = fields[INDEX_PRINT_MODE][0];
-                    result.PrintMode = printModeCharacter == 'K' ? PrintMode.Cut :
-                                       ('0' <= printModeCharacter && printModeCharacter <= '9') ? (PrintMode)(printModeCharacter - '0') : PrintMode.Tear;
+                    result.PrintMode = printModeCharacter == 'K' ? PrintMode.CUTTER :
+                                       ('0' <= printModeCharacter && printModeCharacter <= '9') ? (PrintMode)(printModeCharacter - '0') : PrintMode.TEAR_OFF;
                 }
                 if (result != null) {
                     // Any code other than '6' gives NaN. Since NaN never compares equal, callers

@@ -1,0 +1,6 @@
+namespace Vellalor.digiTICKET.Printing.SvgRendering
+{
+	internal interface IDrawingPen
+	{
+	}
+}
