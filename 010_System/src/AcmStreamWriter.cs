@@ -362,7 +362,7 @@ internal class AcmStreamWriter : RiffStreamWriter
 		result = null;
 		var inWfxFormat = new WAVEFORMATEX();
 		bool hasInFormat = false, hasOutFormat = false;
-		IntPtr[] driverIdArray = Win32.AcmDriverIdEnum(IntPtr.Zero, ACM_DRIVERENUMF.None);
+		IntPtr[] driverIdArray = Win32.AcmDriverIdEnum(0, ACM_DRIVERENUMF.None);
 		for (int i = 0; i < driverIdArray.Length; i++)
 		{
 			IntPtr driverId = driverIdArray[i];

@@ -29,7 +29,7 @@ namespace Generic
 ///
 /// </remarks>
 ///
-internal abstract class LazyWeakDisposableReadOnlyList<T> : LazyDisposableReadOnlyList<T>
+internal abstract class LazyWeakDisposableReadOnlyList<T> : LazyDisposableReadOnlyList<T> where T : class
 {
 
 	/// <summary>

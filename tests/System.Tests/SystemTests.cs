@@ -55,6 +55,31 @@ namespace System.Tests
         }
     }
 
+    public class ImageWriterTests
+    {
+        [Fact]
+        public void ConvertsAnImageThroughTheTool()
+        {
+            var source = Path.Combine(Path.GetTempPath(), "SystemTests" + Guid.NewGuid().ToString("N") + ".png");
+            var target = Path.ChangeExtension(source, ".bmp");
+            try
+            {
+                using (var bitmap = new System.Drawing.Bitmap(4, 3))
+                    bitmap.Save(source, System.Drawing.Imaging.ImageFormat.Png);
+
+                System.Tools.ImageWriter.ImageWriter.Invoke(source, target, System.Drawing.Imaging.ImageFormat.Bmp);
+
+                var bytes = File.ReadAllBytes(target);
+                Assert.Equal("BM", Encoding.ASCII.GetString(bytes, 0, 2));
+            }
+            finally
+            {
+                File.Delete(source);
+                File.Delete(target);
+            }
+        }
+    }
+
     public class WeakEventTests
     {
         public class Source

@@ -84,7 +84,7 @@ namespace System.Drawing
             return new PointF((value.X * toUnitsPerDpiX) / fromUnitsPerDpiX, (value.Y * toUnitsPerDpiY) / fromUnitsPerDpiY);
         }
 
-        public static SizeF Convert(SizeF value, GraphicsUnit fromUnit, GraphicsUnit toUnit) { return Convert(value, fromUnit, toUnit, _DefaultDpi); }
+        public static SizeF Convert(this SizeF value, GraphicsUnit fromUnit, GraphicsUnit toUnit) { return Convert(value, fromUnit, toUnit, _DefaultDpi); }
 
         public static SizeF Convert(SizeF value, GraphicsUnit fromUnit, GraphicsUnit toUnit, SizeF dpi)
         {
@@ -106,7 +106,7 @@ namespace System.Drawing
             return new SizeF((value.Width * toUnitsPerDpiX) / fromUnitsPerDpiX, (value.Height * toUnitsPerDpiY) / fromUnitsPerDpiY);
         }
 
-        public static RectangleF Convert(RectangleF value, GraphicsUnit fromUnit, GraphicsUnit toUnit) { return Convert(value, fromUnit, toUnit, _DefaultDpi); }
+        public static RectangleF Convert(this RectangleF value, GraphicsUnit fromUnit, GraphicsUnit toUnit) { return Convert(value, fromUnit, toUnit, _DefaultDpi); }
 
         public static RectangleF Convert(RectangleF value, GraphicsUnit fromUnit, GraphicsUnit toUnit, SizeF dpi)
         {

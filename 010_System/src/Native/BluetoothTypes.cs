@@ -129,7 +129,6 @@ namespace System.Native
     public enum SDP_SPECIFICTYPE : ushort
     {
         NONE = 0x0000,
-        NIL = 0x0000,
         UINT8 = 0x0010,
         UINT16 = 0x0110,
         UINT32 = 0x0210,
@@ -141,13 +140,15 @@ namespace System.Native
         INT64 = 0x0320,
         INT128 = 0x0420,
         UUID16 = 0x0130,
-        UUID32 = 0x0220,
+        UUID32 = 0x0230, // the header's 0x0220 repeats INT32; size index 2 with type UUID is 0x0230
         UUID128 = 0x0430,
-        STRING = 0x0000,
-        BOOLEAN = 0x0000,
-        SEQUENCE = 0x0000,
-        ALTERNATIVE = 0x0000,
-        URL = 0x0000,
+        // Not in the header: the element types with no fixed size, (type << 4) | 1.
+        NIL = 0x0001,
+        STRING = 0x0041,
+        BOOLEAN = 0x0051,
+        SEQUENCE = 0x0061,
+        ALTERNATIVE = 0x0071,
+        URL = 0x0081,
     }
 
     /// <summary>WSASetService operations.</summary>
@@ -168,6 +169,7 @@ namespace System.Native
     public enum WSA_ERROR : int
     {
         SUCCESS = 0,
+        NO_MORE = 10110, // WSA_E_NO_MORE
     }
 
     /// <summary>bluetoothapis.h PFN_AUTHENTICATION_CALLBACK.</summary>

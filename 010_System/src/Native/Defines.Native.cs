@@ -383,6 +383,7 @@ namespace System.Native
 
     public enum BkMode
     {
+        Error = 0,
         Transparent = 1,
         Opaque = 2,
     }

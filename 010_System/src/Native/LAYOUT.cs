@@ -2,6 +2,7 @@ namespace System.Native;
 
 public enum LAYOUT : uint
 {
+  ERROR = 0xFFFFFFFF, // GDI_ERROR
   LTR = 0x00000000,
   RTL = 0x00000001,
   /// <summary>

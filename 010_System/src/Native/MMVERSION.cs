@@ -12,5 +12,8 @@ namespace System.Native
 		/// </summary>
 		public byte Major { get { return Win32.HIBYTE(_Data); } }
 		public byte Minor { get { return Win32.LOBYTE(_Data); } }
+
+		/// <summary>mmsystem.h MMVERSION is a UINT whose low word holds major (high byte) and minor.</summary>
+		public static implicit operator MMVERSION(uint value) { return new MMVERSION { _Data = (ushort)value }; }
 	}
 }

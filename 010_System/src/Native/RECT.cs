@@ -45,6 +45,14 @@ namespace System.Native {
       this.bottom = r.Y + r.Height;
     }
 
+    public int Left { get { return left; } }
+    public int Top { get { return top; } }
+    public int Right { get { return right; } }
+    public int Bottom { get { return bottom; } }
+
+    public static implicit operator RECT(Rectangle r) { return new RECT(r); }
+    public static implicit operator Rectangle(RECT r) { return r.ToRectangle(); }
+
     public Rectangle ToRectangle() {
       return Rectangle.FromLTRB(this.left, this.top, this.right, this.bottom);
     }

@@ -534,6 +534,7 @@ namespace System.Native
         PENWINDOWS = 41,
         DBCSENABLED = 42,
         CMOUSEBUTTONS = 43,
+        SECURE = 44,
         CXEDGE = 45,
         CYEDGE = 46,
         CXMINSPACING = 47,

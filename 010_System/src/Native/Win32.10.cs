@@ -367,7 +367,7 @@ namespace System.Native
             IntPtr hMixer = default(IntPtr);
             // A failure makes MustEqual fail, so no SafeMixerHandle is built for a mixer that did
             // not open.
-            MustEqual(mixerOpen(hMixer, mixerId, callback, instance, open), MMSYSERR.NOERROR);
+            MustEqual(mixerOpen(out hMixer, mixerId, callback, instance, open), MMSYSERR.NOERROR);
             // The true argument gives the SafeMixerHandle ownership, so it releases the native
             // handle.
             return new SafeMixerHandle(hMixer, true);
@@ -835,7 +835,7 @@ namespace System.Native
             ref WAVEFORMATEX waveFormat, WaveOutProc callback, IntPtr hInstance, WAVE_OPEN_FLAGS openFlags)
         {
             IntPtr hWaveOut = default(IntPtr);
-            HandleWaveOutResult(waveOutOpen(hWaveOut, deviceId, ref waveFormat, callback, hInstance, openFlags));
+            HandleWaveOutResult(waveOutOpen(out hWaveOut, deviceId, ref waveFormat, callback, hInstance, openFlags));
             return hWaveOut;
         }
 
@@ -844,7 +844,7 @@ namespace System.Native
         {
             var result = default(IntPtr);
             // Errors from this open are turned into text through the wave-in error table.
-            HandleWaveInResult(waveOutOpen(result, deviceId, ref format, hCallbackInstance, hInstance, openFlags));
+            HandleWaveInResult(waveOutOpen(out result, deviceId, ref format, hCallbackInstance, hInstance, openFlags));
             // The true argument gives the SafeWaveOutHandle ownership of the device.
             return new SafeWaveOutHandle(result, true);
         }
@@ -854,7 +854,7 @@ namespace System.Native
         {
             IntPtr hWaveOut = default(IntPtr);
             // No callback is passed here; openFlags decide how the device reports its progress.
-            HandleWaveOutResult(waveOutOpen(hWaveOut, deviceId, ref waveFormat, default(WaveOutProc), hInstance, openFlags));
+            HandleWaveOutResult(waveOutOpen(out hWaveOut, deviceId, ref waveFormat, default(WaveOutProc), hInstance, openFlags));
             return hWaveOut;
         }
 
@@ -1033,7 +1033,7 @@ namespace System.Native
                 (inRectIsDisplay ? 1 : 0), ref innerOuterRect) != IntPtr.Zero)
                 outRect = innerOuterRect;
             else
-                outRect = Rectangle.Empty;
+                outRect = System.Drawing.Rectangle.Empty;
             // Success is judged by the result, so a rectangle the tooltip adjusts to zero size
             // also reports false.
             return !outRect.IsEmpty;

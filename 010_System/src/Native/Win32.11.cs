@@ -266,7 +266,7 @@ namespace System.Native
             DateTime dtTimeOut;
             bool retVal = false;
             T tempResult = default(T);
-            WndProc origWndProc = Win32.GetWndProc(hWnd);
+            WndProc origWndProc = (WndProc)Marshal.GetDelegateForFunctionPointer(Win32.GetWndProc(hWnd), typeof(WndProc));
             try
             {
                 // The deadline is taken in UTC so a local clock change during the wait cannot

@@ -20,7 +20,7 @@ namespace System.Native
         }
         public static int ListView_GetItemSpacing(nint hwndLV, bool fSmall)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETITEMSPACING, (IntPtr)BooleanIntPtrConverter.To(fSmall), nint.Zero));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETITEMSPACING, (IntPtr)BooleanIntPtrConverter.To(fSmall), IntPtr.Zero));
         }
         public static LVIS ListView_GetItemState(nint hwndLV, int i, LVIS mask)
         {
@@ -39,34 +39,34 @@ namespace System.Native
         }
         public static int ListView_GetNextItem(nint hwnd, int i, LVNI flags)
         {
-            var result = SendMessage(hwnd, LVM_GETNEXTITEM, (IntPtr)i, MAKELPARAM((ushort)flags, 0));
+            var result = SendMessage(hwnd, LVM_GETNEXTITEM, (IntPtr)i, MAKELPARAM((ushort)flags, (ushort)0));
             return result == IntPtr.Zero && !IsWindow(hwnd) ? -1 : IntPtrToInt32(result);
         }
         public static int ListView_GetNumberOfWorkAreas(nint hwnd)
         {
             var count = default(int);
-            return SendMessage(hwnd, LVM_GETNUMBEROFWORKAREAS, nint.Zero, ref count) == IntPtr.Zero ? throw new Win32Exception() : count;
+            return SendMessage(hwnd, LVM_GETNUMBEROFWORKAREAS, IntPtr.Zero, ref count) == IntPtr.Zero ? throw new Win32Exception() : count;
         }
         public static Point ListView_GetOrigin(nint hwndLV)
         {
             var point = default(POINT);
-            return SendMessage(hwndLV, LVM_GETORIGIN, nint.Zero, ref point) == IntPtr.Zero ? throw new Win32Exception() : (Point)point;
+            return SendMessage(hwndLV, LVM_GETORIGIN, IntPtr.Zero, ref point) == IntPtr.Zero ? throw new Win32Exception() : (Point)point;
         }
         public static int ListView_GetSelectedColumn(nint hwndLV)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETSELECTEDCOLUMN, nint.Zero, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETSELECTEDCOLUMN, IntPtr.Zero, IntPtr.Zero));
         }
         public static int ListView_GetSelectedCount(nint hwndLV)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETSELECTEDCOUNT, nint.Zero, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETSELECTEDCOUNT, IntPtr.Zero, IntPtr.Zero));
         }
         public static int ListView_GetSelectionMark(nint hwnd)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_GETSELECTIONMARK, nint.Zero, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_GETSELECTIONMARK, IntPtr.Zero, IntPtr.Zero));
         }
         public static int ListView_GetStringWidth(nint hwndLV, string psz)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETSTRINGWIDTH, nint.Zero, psz));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETSTRINGWIDTH, IntPtr.Zero, psz));
         }
         public static Rectangle ListView_GetSubItemRect(nint hwnd, int iItem, int iSubItem, ItemBoundsPortion code)
         {
@@ -75,24 +75,24 @@ namespace System.Native
         }
         public static Color ListView_GetTextBkColor(nint hwnd)
         {
-            return ColorIntPtrConverter.FromWin32(SendMessage(hwnd, LVM_GETTEXTBKCOLOR, nint.Zero, nint.Zero));
+            return ColorIntPtrConverter.FromWin32(SendMessage(hwnd, LVM_GETTEXTBKCOLOR, IntPtr.Zero, IntPtr.Zero));
         }
         public static Color ListView_GetTextColor(nint hwnd)
         {
-            return ColorIntPtrConverter.FromWin32(SendMessage(hwnd, LVM_GETTEXTCOLOR, nint.Zero, nint.Zero));
+            return ColorIntPtrConverter.FromWin32(SendMessage(hwnd, LVM_GETTEXTCOLOR, IntPtr.Zero, IntPtr.Zero));
         }
         public static nint ListView_GetToolTips(nint hwndLV)
         {
-            return SendMessage(hwndLV, LVM_GETTOOLTIPS, nint.Zero, nint.Zero);
+            return SendMessage(hwndLV, LVM_GETTOOLTIPS, IntPtr.Zero, IntPtr.Zero);
         }
         public static int ListView_GetTopIndex(nint hwndLV)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETTOPINDEX, nint.Zero, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_GETTOPINDEX, IntPtr.Zero, IntPtr.Zero));
         }
         public static Rectangle ListView_GetViewRect(nint hwnd)
         {
             var rect = new RECT();
-            return SendMessage(hwnd, LVM_GETVIEWRECT, nint.Zero, ref rect) == IntPtr.Zero ? throw new Win32Exception() : (Rectangle)rect;
+            return SendMessage(hwnd, LVM_GETVIEWRECT, IntPtr.Zero, ref rect) == IntPtr.Zero ? throw new Win32Exception() : (Rectangle)rect;
         }
         public static Rectangle ListView_GetWorkAreas(nint hwnd, int nWorkAreas)
         {
@@ -101,11 +101,11 @@ namespace System.Native
         }
         public static bool ListView_HasGroup(nint hwnd, int dwGroupId)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_HASGROUP, (IntPtr)dwGroupId, nint.Zero));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_HASGROUP, (IntPtr)dwGroupId, IntPtr.Zero));
         }
         public static int ListView_HitTest(nint hwndLV, ref LV_HITTESTINFO pinfo)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_HITTEST, nint.Zero, ref pinfo));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_HITTEST, IntPtr.Zero, ref pinfo));
         }
         public static int ListView_InsertColumn(nint hwnd, int iCol, ref LV_COLUMN pcol)
         {
@@ -117,23 +117,23 @@ namespace System.Native
         }
         internal static int ListView_InsertGroupSorted(nint hwnd, ref LVINSERTGROUPSORTED structInsert)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_INSERTGROUPSORTED, ref structInsert, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_INSERTGROUPSORTED, ref structInsert, IntPtr.Zero));
         }
         public static int ListView_InsertItem(nint hwnd, ref LVITEM pitem)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_INSERTITEM, nint.Zero, ref pitem));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_INSERTITEM, IntPtr.Zero, ref pitem));
         }
         public static bool ListView_IsGroupViewEnabled(nint hwnd)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_ISGROUPVIEWENABLED, nint.Zero, nint.Zero));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_ISGROUPVIEWENABLED, IntPtr.Zero, IntPtr.Zero));
         }
         public static int ListView_MapIDToIndex(nint hwnd, uint id)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_MAPIDTOINDEX, (IntPtr)(int)id, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_MAPIDTOINDEX, (IntPtr)(int)id, IntPtr.Zero));
         }
         public static uint ListView_MapIndexToID(nint hwnd, int index)
         {
-            return (uint)(int)SendMessage(hwnd, LVM_MAPINDEXTOID, (IntPtr)index, nint.Zero);
+            return (uint)(int)SendMessage(hwnd, LVM_MAPINDEXTOID, (IntPtr)index, IntPtr.Zero);
         }
         public static int ListView_MoveGroup(nint hwnd, int iGroupId, int toIndex)
         {
@@ -149,11 +149,11 @@ namespace System.Native
         }
         public static int ListView_RemoveAllGroups(nint hwnd)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_REMOVEALLGROUPS, nint.Zero, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_REMOVEALLGROUPS, IntPtr.Zero, IntPtr.Zero));
         }
         public static int ListView_RemoveGroup(nint hwnd, int iGroupId)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_REMOVEGROUP, (IntPtr)iGroupId, nint.Zero));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_REMOVEGROUP, (IntPtr)iGroupId, IntPtr.Zero));
         }
         public static bool ListView_Scroll(nint hwndLV, int dx, int dy)
         {
@@ -161,15 +161,15 @@ namespace System.Native
         }
         public static bool ListView_SetBkColor(nint hwnd, Color clrBk)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETBKCOLOR, nint.Zero, ColorIntPtrConverter.ToWin32(clrBk)));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETBKCOLOR, IntPtr.Zero, ColorIntPtrConverter.ToWin32(clrBk)));
         }
         public static bool ListView_SetBkImage(nint hwnd, nint plvbki)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETBKIMAGE, nint.Zero, plvbki));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETBKIMAGE, IntPtr.Zero, plvbki));
         }
         public static bool ListView_SetCallbackMask(nint hwnd, LVIS mask)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETCALLBACKMASK, (IntPtr)(int)mask, nint.Zero));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETCALLBACKMASK, (IntPtr)(int)mask, IntPtr.Zero));
         }
         public static void ListView_SetCheckState(nint hwndLV, int i, bool fCheck)
         {
@@ -189,7 +189,7 @@ namespace System.Native
         }
         public static int ListView_SetExtendedListViewStyle(nint hwndLV, int dw)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_SETEXTENDEDLISTVIEWSTYLE, nint.Zero, (IntPtr)dw));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_SETEXTENDEDLISTVIEWSTYLE, IntPtr.Zero, (IntPtr)dw));
         }
         public static int ListView_SetExtendedListViewStyleEx(nint hwndLV, int dwMask, int dw)
         {
@@ -201,11 +201,11 @@ namespace System.Native
         }
         public static int ListView_SetGroupMetrics(nint hwnd, nint pGroupMetrics)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_SETGROUPMETRICS, nint.Zero, pGroupMetrics));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_SETGROUPMETRICS, IntPtr.Zero, pGroupMetrics));
         }
         public static int ListView_SetIconSpacing(nint hwndLV, int cx, int cy)
         {
-            return IntPtrToInt32(SendMessage(hwndLV, LVM_SETICONSPACING, nint.Zero, MAKELPARAM(cx, cy)));
+            return IntPtrToInt32(SendMessage(hwndLV, LVM_SETICONSPACING, IntPtr.Zero, MAKELPARAM(cx, cy)));
         }
         public static nint ListView_SetImageList(nint hwnd, nint himl, nint iImageList)
         {
@@ -213,15 +213,15 @@ namespace System.Native
         }
         public static bool ListView_SetInfoTip(nint hwndLV, nint plvInfoTip)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwndLV, LVM_SETINFOTIP, nint.Zero, plvInfoTip));
+            return BooleanIntPtrConverter.From(SendMessage(hwndLV, LVM_SETINFOTIP, IntPtr.Zero, plvInfoTip));
         }
         public static bool ListView_SetItem(nint hwnd, ref LVITEM pitem)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETITEM, nint.Zero, ref pitem));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETITEM, IntPtr.Zero, ref pitem));
         }
         public static void ListView_SetItemCount(nint hwndLV, int cItems)
         {
-            SendMessage(hwndLV, LVM_SETITEMCOUNT, (IntPtr)cItems, nint.Zero);
+            SendMessage(hwndLV, LVM_SETITEMCOUNT, (IntPtr)cItems, IntPtr.Zero);
         }
         public static void ListView_SetItemCountEx(nint hwndLV, int cItems, int dwFlags)
         {
@@ -256,19 +256,19 @@ namespace System.Native
         }
         public static int ListView_SetSelectionMark(nint hwnd, int i)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_SETSELECTIONMARK, nint.Zero, (IntPtr)i));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_SETSELECTIONMARK, IntPtr.Zero, (IntPtr)i));
         }
         public static bool ListView_SetTextBkColor(nint hwnd, Color color)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETTEXTBKCOLOR, nint.Zero, ColorIntPtrConverter.ToWin32(color)));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETTEXTBKCOLOR, IntPtr.Zero, ColorIntPtrConverter.ToWin32(color)));
         }
         public static bool ListView_SetTextColor(nint hwnd, Color color)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETTEXTCOLOR, nint.Zero, ColorIntPtrConverter.ToWin32(color)));
+            return BooleanIntPtrConverter.From(SendMessage(hwnd, LVM_SETTEXTCOLOR, IntPtr.Zero, ColorIntPtrConverter.ToWin32(color)));
         }
         public static nint ListView_SetToolTips(nint hwndLV, nint hwndNewHwnd)
         {
-            return SendMessage(hwndLV, LVM_SETTOOLTIPS, hwndNewHwnd, nint.Zero);
+            return SendMessage(hwndLV, LVM_SETTOOLTIPS, hwndNewHwnd, IntPtr.Zero);
         }
         public static bool ListView_SetWorkAreas(nint hwnd, int nWorkAreas, Rectangle area)
         {
@@ -286,7 +286,7 @@ namespace System.Native
         }
         public static int ListView_SubItemHitTest(nint hwnd, ref LVHITTESTINFO plvhti)
         {
-            return IntPtrToInt32(SendMessage(hwnd, LVM_SUBITEMHITTEST, nint.Zero, ref plvhti));
+            return IntPtrToInt32(SendMessage(hwnd, LVM_SUBITEMHITTEST, IntPtr.Zero, ref plvhti));
         }
         public static bool ListView_TryGetItemRect(nint hwnd, int i, ItemBoundsPortion code, out Rectangle result)
         {
@@ -316,7 +316,7 @@ namespace System.Native
         }
         public static bool ListView_Update(nint hwndLV, int i)
         {
-            return BooleanIntPtrConverter.From(SendMessage(hwndLV, LVM_UPDATE, (IntPtr)i, nint.Zero));
+            return BooleanIntPtrConverter.From(SendMessage(hwndLV, LVM_UPDATE, (IntPtr)i, IntPtr.Zero));
         }
         private static int STATEIMAGETOINDEX(int i)
         {

@@ -259,7 +259,7 @@ namespace System.Native
 			}
 		}
 
-		public static SafeHandle FindFirstFile(string fileName, ref WIN32_FIND_DATA data)
+		public static SafeHandle FindFirstFile(string fileName, out WIN32_FIND_DATA data)
 		{
 			if (fileName == null)
 				throw new ArgumentNullException("fileName");
@@ -269,7 +269,7 @@ namespace System.Native
 				throw new ArgumentException(
 					string.Format(CultureInfo.InvariantCulture, "'{0} is an invalid file name.", fileName),
 					"fileName");
-			var hFilFind = FindFirstFile_(fileName, ref data);
+			var hFilFind = FindFirstFile_(fileName, out data);
 			// InvalidHandle is the only failure value checked here. Win32Exception with no
 			// arguments picks up the last native error.
 			if (hFilFind == InvalidHandle)
@@ -593,7 +593,7 @@ namespace System.Native
 				throw new ArgumentException(
 					string.Format(CultureInfo.InvariantCulture, "'{0} is an invalid file name.", fileName),
 					"fileName");
-			var hFilFind = FindFirstFile_(fileName, ref data);
+			var hFilFind = FindFirstFile_(fileName, out data);
 			// No exception is thrown on failure; null and false are returned instead, and the
 			// native error stays available to the caller.
 			result = hFilFind == InvalidHandle ? null : new SafeFindHandle(hFilFind, true);

@@ -566,7 +566,7 @@ namespace System.Native
                     AcmFormatDetails(hDriver, ref formatDetails, ACM_FORMATDETAILSF.UNKNOWN);
                     // This copies the driver-filled bytes back into the managed format before the
                     // handle is disposed at the end of the using block.
-                    ToStruct(hFormat, format);
+                    MarshalSafe.ToStruct(hFormat, format);
                     results[i] = format;
                 }
             }
@@ -644,7 +644,7 @@ namespace System.Native
                 if (detailsPtr != IntPtr.Zero)
                 {
                     ACMFORMATTAGDETAILS details = new ACMFORMATTAGDETAILS();
-                    ToStruct(detailsPtr, details);
+                    detailsPtr.ToStruct(details);
                     list.Add(details);
                 }
                 return true;
@@ -764,7 +764,7 @@ namespace System.Native
             {
                 resultCode = acmMetrics(hAcmObject, metricIndex, hMetric.DangerousGetHandle());
                 MustEqual<int>(resultCode, 0);
-                result = ReadUInt32(hMetric);
+                result = MarshalSafe.ReadUInt32(hMetric);
             }
             return result;
         }

@@ -446,10 +446,10 @@ namespace System.Native
             }
             else
             {
-                result = Rectangle.Empty;
+                result = System.Drawing.Rectangle.Empty;
             }
             // A rectangle that comes back as all zeros is also reported as failure.
-            return (result != Rectangle.Empty);
+            return (result != System.Drawing.Rectangle.Empty);
         }
 
         public static TVIS TreeView_GetItemState(IntPtr hwndTV, IntPtr hti, TVIS mask)

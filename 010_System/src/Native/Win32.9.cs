@@ -482,7 +482,7 @@ namespace System.Native
         {
             var result = SendMessage(hwndCtl, EM.CHARFROMPOS, IntPtr.Zero, MAKELPARAM((ushort)pt.X, (ushort)pt.Y));
             // Only the low word of the result is the character index.
-            var index = LOWORD(result);
+            int index = LOWORD(result);
             //positions outside the control
             if (index < 0)
                 index = 0;

@@ -509,7 +509,13 @@ namespace System.Native
 
         public static void SetEvent(WaitHandle waitHandle)
         {
-            SetEvent(waitHandle.SafeWaitHandle);
+            // An event the runtime made is set through it (the same SetEvent on Windows; the only
+            // way under Mono, where its handle is the runtime's own).
+            var eventWaitHandle = waitHandle as EventWaitHandle;
+            if (eventWaitHandle != null)
+                eventWaitHandle.Set();
+            else
+                SetEvent(waitHandle.SafeWaitHandle);
         }
 
         public static void SetEvent(IntPtr hEvent)

@@ -20,6 +20,10 @@ namespace System.Native
         public string cFileName;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 14)]
         public string cAlternateFileName;
+
+        /// <summary>The "." and ".." entries a folder search returns first.</summary>
+        public bool IsDots { get { return cFileName == "." || cFileName == ".."; } }
+        public bool IsFolder() { return (dwFileAttributes & FILE_ATTRIBUTE.DIRECTORY) != 0; }
     }
 
     /// <summary>fileapi.h WIN32_FILE_ATTRIBUTE_DATA.</summary>
@@ -202,7 +206,7 @@ namespace System.Native
         public int xHotspot;
         public int yHotspot;
         public IntPtr hbmMask;
-        public IntPtr hbmColor;
+        public IntPtr hBitmapColor;
     }
 
     /// <summary>winuser.h SCROLLINFO.</summary>
@@ -226,7 +230,7 @@ namespace System.Native
         public WndProc lpfnWndProc;
         public int cbClsExtra;
         public int cbWndExtra;
-        public IntPtr hInstance;
+        public IntPtr Instance;
         public IntPtr hIcon;
         public IntPtr hCursor;
         public IntPtr hbrBackground;
@@ -244,7 +248,7 @@ namespace System.Native
         public IntPtr lpfnWndProc;
         public int cbClsExtra;
         public int cbWndExtra;
-        public IntPtr hInstance;
+        public IntPtr Instance;
         public IntPtr hIcon;
         public IntPtr hCursor;
         public IntPtr hbrBackground;
@@ -368,9 +372,9 @@ namespace System.Native
     public struct PRINTER_DEFAULTS
     {
         [MarshalAs(UnmanagedType.LPTStr)]
-        public string pDatatype;
-        public IntPtr pDevMode;
-        public uint DesiredAccess;
+        public string DataType;
+        public IntPtr DevMode;
+        public PRINTER_ACCESS DesiredAccess;
     }
 
     /// <summary>winuser.h message-range constants of the common controls.</summary>

@@ -14,10 +14,10 @@ namespace System.Native
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
     public struct TVITEM
     {
-        public uint mask;
+        public TVIF mask;
         public IntPtr hItem;
-        public uint state;
-        public uint stateMask;
+        public TVIS state;
+        public TVIS stateMask;
         [MarshalAs(UnmanagedType.LPTStr)]
         public string pszText;
         public int cchTextMax;
@@ -52,8 +52,8 @@ namespace System.Native
         public uint mask;
         public int iItem;
         public int iSubItem;
-        public uint state;
-        public uint stateMask;
+        public LVIS state;
+        public LVIS stateMask;
         [MarshalAs(UnmanagedType.LPTStr)]
         public string pszText;
         public int cchTextMax;
@@ -207,14 +207,14 @@ namespace System.Native
     [StructLayout(LayoutKind.Sequential)]
     public struct MEMORYSTATUSEX
     {
-        public int dwLength;
+        public int Length;
         public uint dwMemoryLoad;
         public ulong ullTotalPhys;
         public ulong ullAvailPhys;
         public ulong ullTotalPageFile;
         public ulong ullAvailPageFile;
-        public ulong ullTotalVirtual;
-        public ulong ullAvailVirtual;
+        public ulong TotalVirtual;
+        public ulong AvailVirtual;
         public ulong ullAvailExtendedVirtual;
     }
 

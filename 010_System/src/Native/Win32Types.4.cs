@@ -217,7 +217,7 @@ namespace System.Native
     [StructLayout(LayoutKind.Sequential)]
     public struct PRINTER_INFO_9
     {
-        public IntPtr pDevMode;
+        public IntPtr DevMode;
     }
 
     /// <summary>commctrl.h TOOLINFO as the tooltip control reads it.</summary>

@@ -16,9 +16,9 @@ namespace System.Native
             Y = y;
         }
 
-        public static explicit operator POINT(Point value) { return new POINT(value.X, value.Y); }
+        public static implicit operator POINT(Point value) { return new POINT(value.X, value.Y); }
         public static explicit operator POINT(Size value) { return new POINT(value.Width, value.Height); }
-        public static explicit operator Point(POINT value) { return new Point(value.X, value.Y); }
+        public static implicit operator Point(POINT value) { return new Point(value.X, value.Y); }
 
         public override string ToString() { return string.Format("{{X={0},Y={1}}}", X, Y); }
     }
@@ -35,6 +35,16 @@ namespace System.Native
         public short Minute;
         public short Second;
         public short Milliseconds;
+
+        public static explicit operator SYSTEMTIME(DateTime value)
+        {
+            return new SYSTEMTIME { Year = (short)value.Year, Month = (short)value.Month, DayOfWeek = (short)value.DayOfWeek, Day = (short)value.Day,
+                Hour = (short)value.Hour, Minute = (short)value.Minute, Second = (short)value.Second, Milliseconds = (short)value.Millisecond };
+        }
+
+        public static explicit operator DateTime(SYSTEMTIME value) { return value.ToDateTime(DateTimeKind.Unspecified); }
+
+        public DateTime ToDateTime(DateTimeKind kind) { return new DateTime(Year, Month, Day, Hour, Minute, Second, Milliseconds, kind); }
     }
 
     /// <summary>wingdi.h LOGFONT.</summary>
@@ -216,6 +226,7 @@ namespace System.Native
     public enum GWL : int
     {
         WNDPROC = -4,
+        HWNDPARENT = -8,
         STYLE = -16,
         EXSTYLE = -20,
     }

@@ -330,7 +330,7 @@ namespace System.Native
                 (ushort)classAtom.DangerousGetHandle().ToInt32(),
                 windowName,
                 (WS)0,
-                Rectangle.Empty,
+                System.Drawing.Rectangle.Empty,
                 hWndParent,
                 IntPtr.Zero,
                 IntPtr.Zero,
@@ -347,7 +347,7 @@ namespace System.Native
                                                                        className,
                                                                        windowName,
                                                                        (WS)0,
-                                                                       Rectangle.Empty,
+                                                                       System.Drawing.Rectangle.Empty,
                                                                        hWndParent,
                                                                        IntPtr.Zero,
                                                                        IntPtr.Zero,
@@ -550,7 +550,7 @@ namespace System.Native
             // The delegate stays referenced by the local cb while the synchronous native
             // enumeration runs. Returning true keeps the enumeration going, so every top-level
             // window is offered to the predicate.
-            EnumWindowsProc cb = hWnd =>
+            EnumWindowsProc cb = (hWnd, lParam) =>
             {
                 if (hWndPredicate(hWnd))
                     retVal.Add(hWnd);

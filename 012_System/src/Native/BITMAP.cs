@@ -19,6 +19,11 @@ namespace System.Native
         public ushort BitsPixel;
         public IntPtr Bits;
 
+        // The SDK field names the 010 callers use.
+        public int bmWidth { get { return Width; } }
+        public int bmHeight { get { return Height; } }
+        public ushort bmBitsPixel { get { return BitsPixel; } }
+
         public override int GetHashCode()
         {
             // Multiplication binds before XOR, and every field except Type gets the same 397

@@ -22,6 +22,14 @@ namespace System.Native
         public uint ClrUsed;
         public uint ClrImportant;
 
+        // The SDK field names the 010 callers use.
+        public int biSize { get { return Size; } set { Size = value; } }
+        public int biWidth { get { return Width; } set { Width = value; } }
+        public int biHeight { get { return Height; } set { Height = value; } }
+        public ushort biPlanes { get { return Planes; } set { Planes = value; } }
+        public ushort biBitCount { get { return BitCount; } set { BitCount = value; } }
+        public BI biCompression { get { return Compression; } set { Compression = value; } }
+
         public override int GetHashCode()
         {
             // Same mixing as BITMAPINFO without the colour table. Planes 1 with BitCount 32 hashes

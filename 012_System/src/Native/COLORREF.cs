@@ -104,6 +104,10 @@ namespace System.Native
             return new COLORREF(color.R, color.G, color.B);
         }
 
+        public static explicit operator uint(COLORREF value) { return value.Value; }
+        public static explicit operator COLORREF(uint value) { return new COLORREF(value); }
+        public static explicit operator COLORREF(int value) { return new COLORREF(unchecked((uint)value)); }
+
         public static explicit operator RGBQUAD
             (COLORREF value)
         {

@@ -50,7 +50,7 @@ namespace System.Native
             // we treat the format sub-chunk here only, for convenience 
 
             stream.Write(Encoding.ASCII.GetBytes("fmt "), 0, 4);
-            byte[] buff = Win32.StructToBinary((object)format);
+            byte[] buff = MarshalBinary.StructToBinary((object)format);
             // The fmt size is the byte count of the marshalled format structure.
             stream.Write(BitConverter.GetBytes(buff.Length), 0, 4);
             stream.Write(buff, 0, buff.Length);

@@ -1,6 +1,5 @@
 using Microsoft.Win32.SafeHandles;
 
-using Err = System.Native.Win32Error;
 
 namespace System.Native
 {

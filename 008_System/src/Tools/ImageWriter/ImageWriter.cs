@@ -22,6 +22,10 @@ namespace System.Tools.ImageWriter
 
         static int GetImageFormatType(ImageFormat value)
         {
+            // The desktop ImageFormat has no m_imgfmt field; there its Guid tells the format.
+            if (_FormatTypeField == null)
+                return value.Guid == ImageFormat.Bmp.Guid ? BMP : value.Guid == ImageFormat.Png.Guid ? PNG
+                    : value.Guid == ImageFormat.Jpeg.Guid ? JPEG : value.Guid == ImageFormat.Gif.Guid ? GIF : -1;
             return (int)_FormatTypeField.GetValue(value);
         }
 

@@ -112,7 +112,7 @@ namespace System.Windows.Forms
                 return Rectangle.Empty;
             }
 
-            return Win32.ListView_GetItemRect(Handle, index, (int)portion);
+            return Win32.ListView_GetItemRect(Handle, index, portion);
         }
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace System.Windows.Forms
                 throw new System.ArgumentOutOfRangeException("subItemIndex");
             }
 
-            return Win32.ListView_GetSubItemRect(Handle, itemIndex, subItemIndex, (int)portion);
+            return Win32.ListView_GetSubItemRect(Handle, itemIndex, subItemIndex, portion);
         }
 
         /// <summary>

@@ -170,7 +170,7 @@ namespace System.Windows.Forms
 		public static int FontSmoothingContrast
 		{
 			get
-      { return Win32.SystemParameters.FontSmoothingContrast; }
+      { return SystemParameters.FontSmoothingContrast; }
 		}
 
 		[ObsoleteAttribute("Not Supported", true)]
@@ -283,7 +283,7 @@ namespace System.Windows.Forms
     public static bool IsFontSmoothingEnabled
     {
       get
-      { return Win32.SystemParameters.FontSmoothing; }
+      { return SystemParameters.FontSmoothing; }
     }
 
 		[ObsoleteAttribute("Not Supported", true)]
@@ -542,7 +542,7 @@ namespace System.Windows.Forms
 		public static int MouseWheelScrollLines
 		{
 			get
-			{ return Win32.SystemParameters.WheelScrollLines; }
+			{ return SystemParameters.WheelScrollLines; }
 		}
 
 		private static bool MultiMonitorSupport
@@ -594,7 +594,7 @@ namespace System.Windows.Forms
 			get
 			{
 				if (_PowerStatus == null)
-					_PowerStatus = new PowerStatus();
+					_PowerStatus = SystemInformation.PowerStatus;
 				return _PowerStatus;
 			}
 		}
@@ -804,7 +804,7 @@ namespace System.Windows.Forms
       get
       {
         RECT rect;
-        Win32.SystemParameters.TryGetWorkArea(out rect);
+        SystemParameters.TryWorkAreaGet(out rect);
 
         // The work area is taken as edges, not origin plus size, so edges 0,26,240,320 give width
         // 240 and height 294.

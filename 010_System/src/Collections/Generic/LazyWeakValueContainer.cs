@@ -4,7 +4,7 @@ namespace System.Collections.Generic
     /// Only a weak reference to the value is kept. If the target is collected, the delegate is
     /// called again to reload it.
     /// </summary>
-    internal class LazyWeakValueContainer<TKey, TValue> : ValueContainerBase<TValue>
+    internal class LazyWeakValueContainer<TKey, TValue> : ValueContainerBase<TValue> where TValue : class
     {
         #region Fields
 

@@ -55,13 +55,13 @@ namespace System.Native
     public struct ACMSTREAMHEADER
     {
         public int Size;
-        public uint Status;
+        public ACMSTREAMHEADER_STATUSF Status;
         public IntPtr User;
         public IntPtr Src;
         public int SrcLength;
         public int SrcLengthUsed;
         public IntPtr SrcUser;
-        public IntPtr Dst;
+        public IntPtr Dest;
         public int DstLength;
         public int DstLengthUsed;
         public IntPtr DstUser;
@@ -194,7 +194,7 @@ namespace System.Native
     /// <summary>acmFormatEnum callback.</summary>
     public delegate bool ACMFORMATENUMCB(IntPtr hadid, ref ACMFORMATDETAILS pafd, IntPtr dwInstance, uint fdwSupport);
     /// <summary>acmFormatTagEnum callback.</summary>
-    public delegate bool ACMFORMATTAGENUMCB(IntPtr hadid, ref ACMFORMATTAGDETAILS paftd, IntPtr dwInstance, uint fdwSupport);
+    public delegate bool ACMFORMATTAGENUMCB(IntPtr hadid, IntPtr paftd, IntPtr dwInstance, uint fdwSupport);
     /// <summary>waveInOpen callback.</summary>
     public delegate void WaveInProc(IntPtr hwi, uint uMsg, IntPtr dwInstance, IntPtr dwParam1, IntPtr dwParam2);
     /// <summary>waveOutOpen callback.</summary>

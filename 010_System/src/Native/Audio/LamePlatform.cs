@@ -415,3 +415,16 @@ internal abstract class LamePlatform
         }
     }
 }
+
+/// <summary>The lame_enc.dll encoder, called through <see cref="LamePlatform.Current"/>; its name heads the error messages.</summary>
+internal static class LameEncoder
+{
+}
+
+/// <summary>An encoding stream of lame_enc.dll, closed with beCloseStream.</summary>
+internal class SafeLameStream : Microsoft.Win32.SafeHandles.SafeHandleZeroOrMinusOneIsInvalid
+{
+    internal SafeLameStream(nint handle, bool ownsHandle) : base(ownsHandle) { SetHandle(handle); }
+
+    protected override bool ReleaseHandle() { return LamePlatform.Current.TryCloseStream(handle); }
+}

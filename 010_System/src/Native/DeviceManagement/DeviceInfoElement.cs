@@ -195,7 +195,7 @@ namespace System.Native.DeviceManagement
             try
             {
                 uint memberIndex;
-                var filter = new DeviceInfoSetFilter( setupClassGuid, enumerator, IntPtr.Zero, DIGCF.Present );
+                var filter = new DeviceInfoSetFilter( setupClassGuid, enumerator, null, DIGCF.Present );
                 if ( DeviceInfoSet.TryCreate( filter, out devInfoSet ) &&
                     devInfoSet.TryGetMemberIndex( devInst, out memberIndex ) )
                     deviceInfo = devInfoSet[ ( int )memberIndex ];

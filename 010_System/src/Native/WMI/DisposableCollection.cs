@@ -25,7 +25,7 @@ namespace System.Native.WMI
 
         #endregion
 
-        public DisposableCollection(IDisposable[] values)
+        public DisposableCollection(params IDisposable[] values)
         {
             if (values == null)
                 throw new ArgumentNullException("values");

@@ -17,6 +17,15 @@ namespace System.Native.WMI
             return value == null ? default(T) : (T)ConvertTo(value, typeof(T));
         }
 
+        /// <summary>A property read through the caller's converter; no value gives default(T).</summary>
+        public static T GetValue<T>(this ManagementBaseObject source, string propertyName, Func<object, T> convert)
+        {
+            if (source == null)
+                throw new ArgumentNullException("source");
+            object value = source.GetPropertyValue(propertyName);
+            return value == null ? default(T) : convert(value);
+        }
+
         private static object ConvertTo(object value, Type type)
         {
             if (type.IsInstanceOfType(value))

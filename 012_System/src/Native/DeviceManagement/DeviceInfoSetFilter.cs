@@ -40,6 +40,12 @@ namespace System.Native.DeviceManagement
             set;
         }
 
+        /// <summary>The window handle of Parent, or zero when there is none.</summary>
+        internal IntPtr ParentWindow
+        {
+            get { return Parent == null ? IntPtr.Zero : Parent.DangerousGetHandle(); }
+        }
+
         internal DIGCF Flags
         {
             get;

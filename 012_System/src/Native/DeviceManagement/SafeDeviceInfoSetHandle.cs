@@ -1,5 +1,6 @@
 using Microsoft.Win32.SafeHandles;
 using System.Diagnostics;
+using System.Threading;
 using System.Native.DeviceManagement.Headers;
 
 namespace System.Native.DeviceManagement
@@ -27,6 +28,20 @@ namespace System.Native.DeviceManagement
         #endregion
 
         #region Overrides
+        private int _References;
+
+        /// <summary>Each AddRef makes one more Dispose needed before the list is destroyed.</summary>
+        internal void AddRef()
+        {
+            Interlocked.Increment(ref _References);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (!disposing || Interlocked.Decrement(ref _References) < 0)
+                base.Dispose(disposing);
+        }
+
         protected override bool ReleaseHandle()
         {
             Debug.WriteLine("Closing: DeviceInfoSet " + _Id.ToString("x"));

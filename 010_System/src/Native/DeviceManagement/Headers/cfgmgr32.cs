@@ -28,7 +28,7 @@ namespace System.Native.DeviceManagement.Headers
         public static extern CONFIGRET CM_Disable_DevNode(DEVINST devInst, CM_DISABLE flags);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Enable_DevNode(DEVINST devInst, uint flags);
+        public static extern CONFIGRET CM_Enable_DevNode(DEVINST devInst, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Enumerate_Classes(uint cassIndex, out Guid classGuid, CM_ENUMERATE_CLASSES flags);
@@ -39,10 +39,10 @@ namespace System.Native.DeviceManagement.Headers
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Enumerate_Enumerators(uint enumIndex,
-            StringBuilder buffer, ref int length, uint flags);
+            StringBuilder buffer, ref int length, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Child(out DEVINST childDevInst, DEVINST devInst, uint flags);
+        public static extern CONFIGRET CM_Get_Child(out DEVINST childDevInst, DEVINST devInst, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_Class_Property(ref Guid classGuid,
@@ -63,11 +63,11 @@ namespace System.Native.DeviceManagement.Headers
             nint buffer, ref int length, uint flags, nint hMachine);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Depth(out uint depth, DEVINST devInst, uint flags);
+        public static extern CONFIGRET CM_Get_Depth(out uint depth, DEVINST devInst, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_Device_ID(DEVINST devInst,
-            StringBuilder buffer, int bufferLen, uint flags);
+            StringBuilder buffer, int bufferLen, uint flags = 0);
 
         /// <summary>
         /// The list is written as UTF-16 strings separated by nulls, with an extra null at the end,
@@ -86,7 +86,7 @@ namespace System.Native.DeviceManagement.Headers
             CM_GETIDLIST_FILTER flags);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Device_ID_Size(out int length, DEVINST devInst, uint flags);
+        public static extern CONFIGRET CM_Get_Device_ID_Size(out int length, DEVINST devInst, uint flags = 0);
 
         /// <summary>
         /// The interface list comes back in the same null-separated form as the device id list,
@@ -109,7 +109,7 @@ namespace System.Native.DeviceManagement.Headers
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_DevNode_Property(DEVINST devInst, ref DEVPROPKEY propertyKey,
-            ref DEVPROP_TYPE propertyType, ref byte[] propertyBuffer, ref int propertyBufferSize, uint flags);
+            ref DEVPROP_TYPE propertyType, ref byte[] propertyBuffer, ref int propertyBufferSize, uint flags = 0);
 
         /// <summary>
         /// Two overloads take the same call: one writes into caller-managed unmanaged memory, the
@@ -118,24 +118,24 @@ namespace System.Native.DeviceManagement.Headers
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_DevNode_Registry_Property(DEVINST devInst, CM_DRP property,
-            ref Microsoft.Win32.RegistryValueKind regDataType, nint buffer, ref int length, uint flags);
+            ref Microsoft.Win32.RegistryValueKind regDataType, nint buffer, ref int length, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_DevNode_Registry_Property(DEVINST devInst, CM_DRP property,
-            ref Microsoft.Win32.RegistryValueKind regDataType, byte[] buffer, ref int length, uint flags);
+            ref Microsoft.Win32.RegistryValueKind regDataType, byte[] buffer, ref int length, uint flags = 0);
 
         /// <summary>
         /// The problem number is meaningful only when the status flags report a problem.
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_DevNode_Status(out DN status, out CM_PROB problemNumber,
-            DEVINST devInst, uint flags);
+            DEVINST devInst, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Parent(out DEVINST parentDevInst, DEVINST devInst, uint flags);
+        public static extern CONFIGRET CM_Get_Parent(out DEVINST parentDevInst, DEVINST devInst, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Sibling(out DEVINST siblingDevInst, DEVINST devInst, uint flags);
+        public static extern CONFIGRET CM_Get_Sibling(out DEVINST siblingDevInst, DEVINST devInst, uint flags = 0);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Is_Dock_Station_Present([MarshalAs(UnmanagedType.Bool)] out bool present);
@@ -150,7 +150,7 @@ namespace System.Native.DeviceManagement.Headers
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Request_Device_Eject(DEVINST devInst,
-            out PNP_VETO_TYPE vetoType, string vetoName, int nameLength, uint flags);
+            out PNP_VETO_TYPE vetoType, string vetoName, int nameLength, uint flags = 0);
 
         /// <summary>
         /// Returns normally only on SUCCESS; every other known code throws an IOException with a

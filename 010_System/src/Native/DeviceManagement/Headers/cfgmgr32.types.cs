@@ -152,9 +152,9 @@ namespace System.Native.DeviceManagement.Usb.Headers
     [StructLayout(LayoutKind.Sequential, Pack = Constants.PackingSize)]
     internal struct USBUSER_REQUEST_HEADER
     {
-        public uint UsbUserRequest;
+        public USBUSER UsbUserRequest;
         public USB_USER_ERROR_CODE UsbUserStatusCode;
-        public uint RequestBufferLength;
+        public int RequestBufferLength;
         public uint ActualBufferLength;
     }
 
@@ -227,4 +227,65 @@ namespace System.Native.DeviceManagement.Usb.Headers
 
     /// <summary>usb100.h standard request codes (USB_REQUEST_*).</summary>
     internal enum WINUSB_SETUP_PACKET_REQUEST : byte { }
+}
+
+namespace System.Native.DeviceManagement.Usb
+{
+    using System.Native.DeviceManagement.Usb.Headers;
+    using System.Runtime.InteropServices;
+
+    /// <summary>usbioctl.h USB_HCD_DRIVERKEY_NAME, as IOCTL_GET_HCD_DRIVERKEY_NAME returns the controller's name.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    internal struct USB_HCD_NAME
+    {
+        public uint ActualLength;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+        public string Name;
+    }
+
+    /// <summary>usbioctl.h USB_ROOT_HUB_NAME.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    internal struct USB_ROOT_HUB_NAME
+    {
+        public uint ActualLength;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+        public string RootHubName;
+    }
+
+    /// <summary>usbioctl.h USB_NODE_CONNECTION_DRIVERKEY_NAME.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    internal struct USB_NODE_CONNECTION_DRIVERKEY_NAME
+    {
+        public uint ConnectionIndex;
+        public uint ActualLength;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+        public string DriverKeyName;
+    }
+
+    /// <summary>usbuser.h USB_UNICODE_NAME.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = Constants.PackingSize)]
+    internal struct USB_UNICODE_NAME
+    {
+        public uint Length;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+        public string String;
+    }
+
+    /// <summary>usbuser.h USBUSER_CONTROLLER_UNICODE_NAME.</summary>
+    [StructLayout(LayoutKind.Sequential, Pack = Constants.PackingSize)]
+    internal struct USBUSER_UNICODE_NAME_REQUEST
+    {
+        public USBUSER_REQUEST_HEADER Header;
+        public USB_UNICODE_NAME UnicodeName;
+    }
+
+    /// <summary>usbspec.h USB_STRING_DESCRIPTOR.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = Constants.PackingSize)]
+    internal struct USB_STRING_DESCRIPTOR
+    {
+        public byte Length;
+        public byte DescriptorType;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
+        public string String;
+    }
 }

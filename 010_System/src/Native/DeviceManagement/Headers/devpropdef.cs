@@ -122,7 +122,7 @@ namespace System.Native.DeviceManagement.Headers
         }
 
         /// <summary>Unrecognized when no PKEY member names the key.</summary>
-        public static PKEY ToDEVPKEY(DEVPROPKEY key)
+        public static PKEY ToDEVPKEY(this DEVPROPKEY key)
         {
             foreach (var pair in _Keys)
                 if (pair.Value.FormatId == key.FormatId && pair.Value.PropertyId == key.PropertyId)

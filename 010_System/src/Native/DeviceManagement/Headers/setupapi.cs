@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace System.Native.DeviceManagement
 {
@@ -12,6 +13,73 @@ namespace System.Native.DeviceManagement
         public Guid ClassGuid;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
         public string Name;
+    }
+
+    /// <summary>dbt.h DEV_BROADCAST_HDR, the header every device broadcast starts with.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct DEV_BROADCAST_HDR
+    {
+        public int Size;
+        public DBT_DEVTYP DeviceType;
+        private uint Reserved;
+    }
+
+    /// <summary>dbt.h DEV_BROADCAST_OEM.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct DEV_BROADCAST_OEM
+    {
+        public int Size;
+        public DBT_DEVTYP DeviceType;
+        private uint Reserved;
+        public uint Identifier;
+        public uint SuppFunc;
+    }
+
+    /// <summary>dbt.h DEV_BROADCAST_DEVNODE.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct DEV_BROADCAST_DEVNODE
+    {
+        public int Size;
+        public DBT_DEVTYP DeviceType;
+        private uint Reserved;
+        public uint DevNode;
+    }
+
+    /// <summary>dbt.h DEV_BROADCAST_PORT with the port name inline.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public struct DEV_BROADCAST_PORT
+    {
+        public int Size;
+        public DBT_DEVTYP DeviceType;
+        private uint Reserved;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
+        public string Name;
+    }
+
+    /// <summary>dbt.h DEV_BROADCAST_NET.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct DEV_BROADCAST_NET
+    {
+        public int Size;
+        public DBT_DEVTYP DeviceType;
+        private uint Reserved;
+        public uint Resource;
+        public uint Flags;
+    }
+
+    /// <summary>dbt.h DEV_BROADCAST_HANDLE.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct DEV_BROADCAST_HANDLE
+    {
+        public int Size;
+        public DBT_DEVTYP DeviceType;
+        private uint Reserved;
+        public IntPtr Handle;
+        public IntPtr DevNotify;
+        public Guid EventGuid;
+        public int NameOffset;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
+        public byte[] Data;
     }
 
     /// <summary>SetupDiGetClassDevs flags.</summary>
@@ -98,7 +166,7 @@ namespace System.Native.DeviceManagement.Headers
     {
         public int Size;
         public Guid InterfaceClassGuid;
-        public uint Flags;
+        public SPINT Flags;
         private IntPtr Reserved;
     }
 
@@ -328,9 +396,54 @@ namespace System.Native.DeviceManagement.Headers
         INSTALLER = 0x00000001,
     }
 
+    [Flags]
+    public enum SPINT : uint { ACTIVE = 1, DEFAULT = 2, REMOVED = 4 }
+
+    public enum DICUSTOMDEVPROP : uint { NONE = 0, MERGE_MULTISZ = 1 }
+
     /// <summary>SetupDiGetClassRegistryProperty properties (SPCRP_*).</summary>
     public enum SPCRP : uint
     {
+    }
+
+    /// <summary>SetupDiGetDeviceRegistryProperty properties; the values are those of DRP, which the callers cast.</summary>
+    public enum SPDRP : uint { }
+
+    /// <summary>The setupapi.dll functions the device information set classes call.</summary>
+    internal static class SetupAPI
+    {
+        const string SetupApi = "setupapi.dll";
+
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiBuildClassInfoList(DIBCI flags, [Out] Guid[] classGuidList, int classGuidListSize, out int requiredSize);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiBuildDriverInfoList(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, SPDIT driverType);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiChangeState(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData);
+        [DllImport(SetupApi, EntryPoint = "SetupDiClassNameFromGuidW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiClassNameFromGuid(ref Guid classGuid, StringBuilder className, int classNameSize, IntPtr requiredSize);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiDestroyDeviceInfoList(IntPtr deviceInfoSet);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiEnumDeviceInfo(SafeHandle deviceInfoSet, uint memberIndex, ref SP_DEVINFO_DATA deviceInfoData);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiEnumDeviceInterfaces(SafeHandle deviceInfoSet, IntPtr deviceInfoData, ref Guid interfaceClassGuid, uint memberIndex, ref SP_DEVICE_INTERFACE_DATA deviceInterfaceData);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiEnumDeviceInterfaces(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, ref Guid interfaceClassGuid, uint memberIndex, ref SP_DEVICE_INTERFACE_DATA deviceInterfaceData);
+        [DllImport(SetupApi, EntryPoint = "SetupDiEnumDriverInfoW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiEnumDriverInfo(SafeHandle deviceInfoSet, IntPtr deviceInfoData, SPDIT driverType, uint memberIndex, ref SP_DRVINFO_DATA driverInfoData);
+        [DllImport(SetupApi, EntryPoint = "SetupDiEnumDriverInfoW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiEnumDriverInfo(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, SPDIT driverType, uint memberIndex, ref SP_DRVINFO_DATA driverInfoData);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiGetClassBitmapIndex(ref Guid classGuid, ref int miniIconIndex);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetClassDescriptionW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetClassDescription(ref Guid classGuid, StringBuilder classDescription, int classDescriptionSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetClassDevsW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern IntPtr SetupDiGetClassDevs(IntPtr classGuid, string enumerator, IntPtr hwndParent, DIGCF flags);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetClassDevsW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern IntPtr SetupDiGetClassDevs(ref Guid classGuid, string enumerator, IntPtr hwndParent, DIGCF flags);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetClassPropertyW", SetLastError = true)] public static extern bool SetupDiGetClassProperty(ref Guid classGuid, ref DEVPROPKEY propertyKey, ref DEVPROP_TYPE propertyType, byte[] propertyBuffer, int propertyBufferSize, out int requiredSize, DICLASSPROP flags);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetClassPropertyKeys", SetLastError = true)] public static extern bool SetupDiGetClassPropertyKeys(ref Guid classGuid, [Out] DEVPROPKEY[] propertyKeyArray, int propertyKeyCount, out int requiredPropertyKeyCount, DICLASSPROP flags);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetClassRegistryPropertyW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetClassRegistryProperty(ref Guid classGuid, SPCRP property, ref Microsoft.Win32.RegistryValueKind propertyRegDataType, byte[] propertyBuffer, int propertyBufferSize, out int requiredSize, string machineName, IntPtr reserved);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetCustomDevicePropertyW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetCustomDeviceProperty(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, string customPropertyName, DICUSTOMDEVPROP flags, ref Microsoft.Win32.RegistryValueKind propertyRegDataType, IntPtr propertyBuffer, int propertyBufferSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetCustomDevicePropertyW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetCustomDeviceProperty(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, string customPropertyName, DICUSTOMDEVPROP flags, ref Microsoft.Win32.RegistryValueKind propertyRegDataType, byte[] propertyBuffer, int propertyBufferSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDeviceInstanceIdW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetDeviceInstanceId(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, StringBuilder deviceInstanceId, int deviceInstanceIdSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDeviceInterfaceDetailW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetDeviceInterfaceDetail(SafeHandle deviceInfoSet, ref SP_DEVICE_INTERFACE_DATA deviceInterfaceData, ref SP_DEVICE_INTERFACE_DETAIL_DATA deviceInterfaceDetailData, int deviceInterfaceDetailDataSize, out int requiredSize, IntPtr deviceInfoData);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDeviceInterfacePropertyW", SetLastError = true)] public static extern bool SetupDiGetDeviceInterfaceProperty(SafeHandle deviceInfoSet, ref SP_DEVICE_INTERFACE_DATA deviceInterfaceData, ref DEVPROPKEY propertyKey, ref DEVPROP_TYPE propertyType, byte[] propertyBuffer, int propertyBufferSize, out int requiredSize, int flags);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiGetDeviceInterfacePropertyKeys(SafeHandle deviceInfoSet, ref SP_DEVICE_INTERFACE_DATA deviceInterfaceData, [Out] DEVPROPKEY[] propertyKeyArray, int propertyKeyCount, out int requiredPropertyKeyCount, int flags);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDevicePropertyW", SetLastError = true)] public static extern bool SetupDiGetDeviceProperty(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, ref DEVPROPKEY propertyKey, ref DEVPROP_TYPE propertyType, byte[] propertyBuffer, int propertyBufferSize, out int requiredSize, int flags);
+        [DllImport(SetupApi, SetLastError = true)] public static extern bool SetupDiGetDevicePropertyKeys(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, [Out] DEVPROPKEY[] propertyKeyArray, int propertyKeyCount, out int requiredPropertyKeyCount, int flags);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDeviceRegistryPropertyW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetDeviceRegistryProperty(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, SPDRP property, ref Microsoft.Win32.RegistryValueKind propertyRegDataType, IntPtr propertyBuffer, int propertyBufferSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDeviceRegistryPropertyW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetDeviceRegistryProperty(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, SPDRP property, ref Microsoft.Win32.RegistryValueKind propertyRegDataType, byte[] propertyBuffer, int propertyBufferSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDriverInfoDetailW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetDriverInfoDetail(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, ref SP_DRVINFO_DATA driverInfoData, ref SP_DRVINFO_DETAIL_DATA driverInfoDetailData, int driverInfoDetailDataSize, out int requiredSize);
+        [DllImport(SetupApi, EntryPoint = "SetupDiGetDriverInfoDetailW", CharSet = CharSet.Unicode, SetLastError = true)] public static extern bool SetupDiGetDriverInfoDetail(SafeHandle deviceInfoSet, IntPtr deviceInfoData, ref SP_DRVINFO_DATA driverInfoData, ref SP_DRVINFO_DETAIL_DATA driverInfoDetailData, int driverInfoDetailDataSize, out int requiredSize);
+        [DllImport(SetupApi, SetLastError = true)] public static extern IntPtr SetupDiOpenDevRegKey(SafeHandle deviceInfoSet, ref SP_DEVINFO_DATA deviceInfoData, DICS_FLAG scope, int hwProfile, DIREG_DEV keyType, REGSAM samDesired);
     }
 }
 

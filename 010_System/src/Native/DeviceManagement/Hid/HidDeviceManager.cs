@@ -144,7 +144,7 @@ namespace System.Native.DeviceManagement.Hid
           
     internal static bool TryGetLinkCollectionNodes(SafeHandle preparsedData, HEADERS.HIDP_CAPS caps, out HEADERS.HIDP_LINK_COLLECTION_NODE[] result)
     {
-      var linkCollectionNodeCount = caps.NumberLinkCollectionNodes;
+      uint linkCollectionNodeCount = caps.NumberLinkCollectionNodes;
       return TryGetLinkCollectionNodes(preparsedData, ref linkCollectionNodeCount, out result);
     }
 

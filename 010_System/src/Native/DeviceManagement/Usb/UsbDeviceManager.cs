@@ -303,6 +303,24 @@ namespace System.Native.DeviceManagement.Usb
         }
 
         [DebuggerHidden, DebuggerStepThrough]
+        /// <summary>
+        /// The element plugged into each port of a hub, found by the driver key name the hub
+        /// reports for the port; a port with nothing plugged in stays null.
+        /// </summary>
+        internal static IUsbDeviceInterfaceElement[] GetPorts(SafeHandle hub, byte numberOfPorts)
+        {
+            var elements = SystemDeviceInterfaces.Usb.Devices.Cast<IUsbDeviceInterfaceElement>().Concat(SystemDeviceInterfaces.Usb.Hubs).ToList();
+            var result = new IUsbDeviceInterfaceElement[numberOfPorts];
+            for (uint port = 1; port <= numberOfPorts; port++)
+            {
+                string driverKeyName;
+                if (TryGetNodeConnectionDriverKeyName(hub, port, out driverKeyName))
+                    result[port - 1] = elements.FirstOrDefault(x => string.Equals(x.Driver, driverKeyName, StringComparison.OrdinalIgnoreCase));
+            }
+            return result;
+        }
+
+        [DebuggerHidden, DebuggerStepThrough]
         internal static bool IsRootHub(ref SP_DEVINFO_DATA deviceInfoData)
         {
             // A root hub is taken to be a device node whose address is 0.

@@ -163,9 +163,13 @@ namespace System.Net.Ipc.Channels
         {
             // The final false leaves the socket open after the stream is disposed, so the channel
             // keeps its connection across sends.
+            // The protocol seeks back to fill in the message length, which a socket stream cannot
+            // do, so the message is built in memory and then sent as a whole.
+            using (var buffer = new MemoryStream())
             using (Stream stream = new NetworkStream(_Socket, FileAccess.Write, false))
             {
-                Protocol.Write(message, stream);
+                Protocol.Write(message, buffer);
+                buffer.WriteTo(stream);
             }
         }
 
@@ -200,8 +204,9 @@ namespace System.Net.Ipc.Channels
             EnsureListening();
             ListenState = IpcListenState.Stopping;
 
-            // The field is cleared before cancelling, and the using block disposes the source
-            // after the worker signals its handle.
+            // The field is cleared before cancelling. Cancel already signals the handle, so the
+            // using block disposes the source only after the wait for None, once the worker's
+            // finally block is done with the token.
             using (CancellationTokenSource _ = _CancellationTokenSource)
             {
                 _CancellationTokenSource = null;
@@ -210,8 +215,8 @@ namespace System.Net.Ipc.Channels
                     _.Cancel(true);
                     _.Token.WaitHandle.WaitOne();
                 }
+                WaitForState(IpcListenState.None);
             }
-            WaitForState(IpcListenState.None);
         }
 
         protected override void Dispose(Boolean disposing)

@@ -97,8 +97,8 @@ namespace System.Net.Ipc.Servers
 			EnsureListening();
 			ListenState = IpcListenState.Stopping;
 
-			// The field is cleared before cancel. The wait blocks until the worker's finally block
-			// signals the handle.
+			// The field is cleared before cancel. Cancel already signals the handle, so it is the
+			// wait for None that waits for the worker's finally block, which still uses the token.
 			using (CancellationTokenSource _ = _CancellationTokenSource)
 			{
 				_CancellationTokenSource = null;
@@ -107,8 +107,8 @@ namespace System.Net.Ipc.Servers
 					_.Cancel(true);
 					_.Token.WaitHandle.WaitOne();
 				}
+				WaitForState(IpcListenState.None);
 			}
-			WaitForState(IpcListenState.None);
 		}
 
 		protected void EnsureListening(params IpcListenState[] ignoreStates)

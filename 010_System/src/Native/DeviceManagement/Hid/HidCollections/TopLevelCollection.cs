@@ -171,7 +171,7 @@ namespace System.Native.DeviceManagement.Hid.HidCollections
                                     // per-collection lookup is a single dictionary hit. A
                                     // collection with no value caps for a report type gets no
                                     // entry, and TryGetValueCaps returns false for it.
-                                    dictionary[reportType] = array.GroupBy(x => x.LinkCollection).ToDictionary(y => y.Key, y => y.ToArray());
+                                    dictionary[reportType] = array.GroupBy(x => x.LinkCollection).ToDictionary(y => (int)y.Key, y => y.ToArray());
                                 }
                             }
                         }

@@ -10,13 +10,13 @@ namespace System.Native.DeviceManagement.Hid.Reports
     {
         #region Usages
 
-        internal static Usage ByteCountUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.GENERIC_DESKTOP_PAGE, 0x3B)); } }
-        internal static Usage DataContinuedUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER_PAGE, 0xFF)); } }
-        internal static Usage DecodedDataUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER_PAGE, 0xFE)); } }
-        internal static Usage ReportUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER_PAGE, 0x12)); } }
-        internal static Usage SymbologyIdentifier1Usage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER_PAGE, 0xFB)); } }
-        internal static Usage SymbologyIdentifier2Usage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER_PAGE, 0xFC)); } }
-        internal static Usage SymbologyIdentifier3Usage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER_PAGE, 0xFD)); } }
+        internal static Usage ByteCountUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.GENERIC_DESKTOP, 0x3B)); } }
+        internal static Usage DataContinuedUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER, 0xFF)); } }
+        internal static Usage DecodedDataUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER, 0xFE)); } }
+        internal static Usage ReportUsage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER, 0x12)); } }
+        internal static Usage SymbologyIdentifier1Usage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER, 0xFB)); } }
+        internal static Usage SymbologyIdentifier2Usage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER, 0xFC)); } }
+        internal static Usage SymbologyIdentifier3Usage { get { return (new Usage(Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.BARCODE_SCANNER, 0xFD)); } }
 
         #endregion Usages
 

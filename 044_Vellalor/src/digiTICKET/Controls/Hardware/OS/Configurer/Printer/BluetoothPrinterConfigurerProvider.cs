@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Drawing.Printing;
 using System.Linq;
-using System.Microsoft.Win32;
+using Microsoft.Win32;
 using System.Native;
 using System.Threading;
 
