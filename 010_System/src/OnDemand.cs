@@ -12,7 +12,7 @@ namespace System
 /// The item type.
 /// </typeparam>
 ///
-internal class OnDemand<T>
+public class OnDemand<T>
 {
 
 	/// <summary>

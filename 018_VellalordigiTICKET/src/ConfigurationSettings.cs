@@ -270,6 +270,8 @@ namespace Vellalor.digiTICKET.ConfigurationSettings
 	public class VoiceNotesSettings : ConfigSection
 	{
 		public int DurationSeconds { get; set; }
+		public int VoiceNotesPerIncident { get; set; }
+		public int SoundQuality { get; set; }
 	}
 
 	/// <summary>

@@ -138,6 +138,19 @@ namespace Vellalor.digiTICKET.Utilities
       get { return new Uri(BaseUrl, UriKind.Absolute); }
     }
 
+    /// <summary>
+    /// This program is the laptop (desktop) client.
+    /// </summary>
+    public static Platform CurrentPlatform
+    {
+      get { return Platform.Laptop; }
+    }
+
+    public static System.Drawing.Color ApplicationBackgroundColor
+    {
+      get { return System.Drawing.SystemColors.Control; }
+    }
+
     public static Uri InternetUri
     {
       // The site that tells whether the internet is reachable; the InternetURL setting, else Google.

@@ -9,5 +9,12 @@ namespace Vellalor.digiTICKET.Utilities
 		Low = 1,
 		Normal = 2,
 		Fatal = 3,
+
+		// Named by callers for their context; each is handled as the level it equals.
+		Debug = Ignore,
+		Expected = Ignore,
+		Inconsequential = Ignore,
+		High = Normal,
+		ApplicationInitialization = Fatal,
 	}
 }

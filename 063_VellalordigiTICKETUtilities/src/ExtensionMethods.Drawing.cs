@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace Vellalor.digiTICKET.Utilities
 {
@@ -49,6 +50,31 @@ namespace Vellalor.digiTICKET.Utilities
 			{
 				bitmap.UnlockBits(data);
 			}
+		}
+
+		/// <summary>Draws the sides of a border in the control style: a line for FixedSingle, sunken 3-D for Fixed3D.</summary>
+		public static void DrawBorder(this Graphics graphics, Rectangle bounds, BorderStyle style, Border3DSide sides)
+		{
+			if (style == BorderStyle.Fixed3D)
+				ControlPaint.DrawBorder3D(graphics, bounds, Border3DStyle.Sunken, sides);
+			else if (style == BorderStyle.FixedSingle)
+			{
+				var pen = SystemPens.WindowFrame;
+				int right = bounds.Right - 1, bottom = bounds.Bottom - 1;
+				if ((sides & Border3DSide.Left) != 0) graphics.DrawLine(pen, bounds.Left, bounds.Top, bounds.Left, bottom);
+				if ((sides & Border3DSide.Top) != 0) graphics.DrawLine(pen, bounds.Left, bounds.Top, right, bounds.Top);
+				if ((sides & Border3DSide.Right) != 0) graphics.DrawLine(pen, right, bounds.Top, right, bottom);
+				if ((sides & Border3DSide.Bottom) != 0) graphics.DrawLine(pen, bounds.Left, bottom, right, bottom);
+			}
+		}
+
+		/// <summary>The padding scaled from 96 dpi to the screen's resolution.</summary>
+		public static Padding Scale(this Padding value)
+		{
+			float factor;
+			using (var graphics = Graphics.FromHwnd(IntPtr.Zero))
+				factor = graphics.DpiX / 96f;
+			return new Padding((int)(value.Left * factor), (int)(value.Top * factor), (int)(value.Right * factor), (int)(value.Bottom * factor));
 		}
 
 		public static object InvokeSync(this SynchronizationContext context, Delegate method, params object[] args)

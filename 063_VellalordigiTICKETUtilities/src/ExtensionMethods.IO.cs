@@ -262,6 +262,13 @@ namespace Vellalor.digiTICKET.Utilities
 			return ((EventWaitHandle)waitHandle).Set();
 		}
 
+		public static void CastAsyncState<T1, T2>(this IAsyncResult ar, out T1 value1, out T2 value2)
+		{
+			var state = (object[])ar.AsyncState;
+			value1 = (T1)state[0];
+			value2 = (T2)state[1];
+		}
+
 		public static void CastAsyncState<T1, T2, T3, T4>(this IAsyncResult ar, out T1 value1, out T2 value2, out T3 value3, out T4 value4)
 		{
 			var state = (object[])ar.AsyncState;
@@ -269,26 +276,6 @@ namespace Vellalor.digiTICKET.Utilities
 			value2 = (T2)state[1];
 			value3 = (T3)state[2];
 			value4 = (T4)state[3];
-		}
-
-		/// <summary>
-		/// Runs the delegate on the source's synchronization context, waiting for it; directly when it has none.
-		/// </summary>
-		public static object InvokeSync(this ISynchronizable source, Delegate method, params object[] args)
-		{
-			var context = source.Context;
-			if (context == null || context == SynchronizationContext.Current)
-				return method.DynamicInvoke(args);
-			object result = null;
-			Exception error = null;
-			context.Send(_ =>
-			{
-				try { result = method.DynamicInvoke(args); }
-				catch (TargetInvocationException e) { error = e.InnerException ?? e; }
-			}, null);
-			if (error != null)
-				throw error;
-			return result;
 		}
 
 		public static TDelegate Cast<TDelegate>(this Delegate source) where TDelegate : class

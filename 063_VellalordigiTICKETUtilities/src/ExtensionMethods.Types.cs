@@ -276,9 +276,15 @@ namespace Vellalor.digiTICKET.Utilities
 			return AttributeCollection.FromExisting(source, attributes.ToArray());
 		}
 
-		public static AttributeCollection Merge(AttributeCollection source, AttributeCollection attributes)
+		public static AttributeCollection Merge(this AttributeCollection source, AttributeCollection attributes)
 		{
 			return AttributeCollection.FromExisting(source, attributes.Cast<Attribute>().ToArray());
+		}
+
+		/// <summary>The attributes other than those of type TAttribute.</summary>
+		public static AttributeCollection Except<TAttribute>(this AttributeCollection source) where TAttribute : Attribute
+		{
+			return new AttributeCollection(source.Cast<Attribute>().Where(x => !(x is TAttribute)).ToArray());
 		}
 
 		/// <summary>

@@ -136,6 +136,12 @@ namespace Vellalor.digiTICKET.Utilities
 			directory.Refresh();
 		}
 
+		// A List<T> is both an IList<T> and an IReadOnlyList<T>; this form settles which one is meant.
+		public static int IndexOf<T>(this List<T> source, T item, IEqualityComparer<T> comparer)
+		{
+			return IndexOf((IList<T>)source, item, comparer);
+		}
+
 		public static int IndexOf<T>(this IList<T> source, T item, IEqualityComparer<T> comparer)
 		{
 			for (var i = 0; i < source.Count; i++)

@@ -15,5 +15,6 @@ namespace Vellalor.digiTICKET.Utilities
 		Sql,
 		_990,
 		All,
+		Launcher,
 	}
 }

@@ -11,6 +11,8 @@ namespace Vellalor.digiTICKET.Utilities
 		Retry,
 		Ignore,
 		Yes,
-		No
+		No,
+		// The callers' name for the answer taken as yes.
+		Button2 = Yes
 	}
 }

@@ -9,6 +9,8 @@ namespace Vellalor.digiTICKET.Utilities
 		AbortRetryIgnore,
 		YesNoCancel,
 		YesNo,
-		RetryCancel
+		RetryCancel,
+		// Asked as Yes/No.
+		Default = YesNo
 	}
 }

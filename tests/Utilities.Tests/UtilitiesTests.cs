@@ -152,6 +152,23 @@ namespace Utilities.Tests
         }
 
         [Fact]
+        public void LocalSettings_KeepsValuesForTheNextRun()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                new LocalSettings(file)["LastLogons"] = "SMITH,JONES";
+                var next = new LocalSettings(file);
+                Assert.Equal("SMITH,JONES", next["LastLogons"]);
+                Assert.Null(next["FormSize"]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void WebRequestClient_PostsAPackageAndHandsBackTheReply()
         {
             using (var listener = new HttpListener())

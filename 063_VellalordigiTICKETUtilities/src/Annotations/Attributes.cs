@@ -45,7 +45,7 @@ namespace Vellalor.digiTICKET.Utilities.Annotations
 	/// <summary>
 	/// The return value of the method marked must be used.
 	/// </summary>
-	[AttributeUsage(AttributeTargets.Method)]
+	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
 	public sealed class MustUseReturnValueAttribute : Attribute
 	{
 	}

@@ -23,7 +23,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
         /// <exception cref="System.ArgumentOutOfRangeException">
         /// lowerBounds - Lower bounds must be less than or equal to upper bounds
         /// </exception>
-        public static bool IsBetween<T>(T value, T lowerBounds, T upperBounds) where T:IComparable {
+        public static bool IsBetween<T>(this T value, T lowerBounds, T upperBounds) where T:IComparable {
             // object.Equals is used so that value types, which are never null, pass this check.
             if (object.Equals(value, null)) {
                 throw new ArgumentNullException("value");

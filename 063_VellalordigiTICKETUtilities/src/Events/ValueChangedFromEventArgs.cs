@@ -20,11 +20,11 @@ namespace Vellalor.digiTICKET.Utilities.Events
 	/// </summary>
 	public class ValueChangedFromEventArgs : ValueChangedEventArgs
 	{
-		public object OldValue { get; private set; }
+		public object PreviousValue { get; private set; }
 
-		public ValueChangedFromEventArgs(object value, object oldValue) : base(value)
+		public ValueChangedFromEventArgs(object value, object previousValue) : base(value)
 		{
-			OldValue = oldValue;
+			PreviousValue = previousValue;
 		}
 	}
 
@@ -32,9 +32,9 @@ namespace Vellalor.digiTICKET.Utilities.Events
 	{
 		public new T Value { get { return (T)base.Value; } }
 
-		public new T OldValue { get { return (T)base.OldValue; } }
+		public new T PreviousValue { get { return (T)base.PreviousValue; } }
 
-		public ValueChangedFromEventArgs(T value, T oldValue) : base(value, oldValue) { }
+		public ValueChangedFromEventArgs(T value, T previousValue) : base(value, previousValue) { }
 	}
 
 	/// <summary>

@@ -54,6 +54,13 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility
 			return ExtensibilityHelper.TryFind(extensibleObject, out result);
 		}
 
+		/// <summary>The first extension of type E the object (or its proxy) holds, or the default when none.</summary>
+		public static E FindExtension<E>(this object extensibleObject)
+		{
+			E result;
+			return TryFindExtension(extensibleObject, out result) ? result : default(E);
+		}
+
 		public static bool TryFindAllExtensions<E>(object extensibleObject, out Collection<E> result)
 		{
 			return ExtensibilityHelper.TryFindAll(extensibleObject, out result);

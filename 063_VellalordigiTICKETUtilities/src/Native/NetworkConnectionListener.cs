@@ -4,8 +4,7 @@ using Vellalor.digiTICKET.Utilities.Events;
 namespace Vellalor.digiTICKET.Utilities.Native
 {
 	/// <summary>
-	/// The network monitor behind Network: DefaultNetworkMonitor, with its states given in this
-	/// namespace's NetworkConnectionStates flags.
+	/// The network monitor behind Network: DefaultNetworkMonitor behind this namespace's INetworkMonitor.
 	/// </summary>
 	internal sealed class NetworkConnectionListener : INetworkMonitor
 	{
@@ -14,12 +13,12 @@ namespace Vellalor.digiTICKET.Utilities.Native
 		public NetworkConnectionListener(Uri internetUri, Uri customerServerUri)
 		{
 			_Monitor = new Net.DefaultNetworkMonitor(internetUri, customerServerUri);
-			_Monitor.ConnectionStateChanged += (sender, e) => ConnectionStateChanged?.Invoke(this, new ValueChangedEventArgs<NetworkConnectionStates>(Convert(e.Value)));
+			_Monitor.ConnectionStateChanged += (sender, e) => ConnectionStateChanged?.Invoke(this, e);
 		}
 
 		public event EventHandler<ValueChangedEventArgs<NetworkConnectionStates>> ConnectionStateChanged;
 
-		public NetworkConnectionStates ConnectionState { get { return Convert(_Monitor.ConnectionState); } }
+		public NetworkConnectionStates ConnectionState { get { return _Monitor.ConnectionState; } }
 
 		public Uri CustomerServerUri { get { return _Monitor.CustomerServerUri; } set { _Monitor.CustomerServerUri = value; } }
 
@@ -28,16 +27,6 @@ namespace Vellalor.digiTICKET.Utilities.Native
 		public void RefreshNetworkConnectionState()
 		{
 			_Monitor.Refresh();
-		}
-
-		private static NetworkConnectionStates Convert(Net.NetworkConnectionStates value)
-		{
-			var result = (NetworkConnectionStates)0;
-			if ((value & Net.NetworkConnectionStates.Network) != 0) result |= NetworkConnectionStates.Network;
-			if ((value & Net.NetworkConnectionStates.Internet) != 0) result |= NetworkConnectionStates.Internet;
-			if ((value & Net.NetworkConnectionStates.CustomerServer) != 0) result |= NetworkConnectionStates.CustomerServer;
-			if ((value & Net.NetworkConnectionStates.Forced) != 0) result |= NetworkConnectionStates.Forced;
-			return result == 0 ? NetworkConnectionStates.None : result;
 		}
 	}
 }

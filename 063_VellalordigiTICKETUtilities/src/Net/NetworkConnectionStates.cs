@@ -1,6 +1,6 @@
 using System;
 
-namespace Vellalor.digiTICKET.Utilities.Net
+namespace Vellalor.digiTICKET.Utilities
 {
   /// <summary>
   /// Flags: states combine by bit, e.g. Network|Internet is 3; None is 0 so it cannot be tested
@@ -16,5 +16,14 @@ namespace Vellalor.digiTICKET.Utilities.Net
     CustomerServer = 4,
     Forced = 8,
     Refreshing = 16,
+
+    // What the status views show, each entry tested as (state & entry) == entry.
+    Disconnected = None,
+    Limited = Network,
+    Unknown = Network,
+    ServerError = Network | Internet,
+    LimitedConnection = Network | Internet,
+    Good = Network | Internet | CustomerServer,
+    Connected = Network | Internet | CustomerServer,
   }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 
@@ -14,6 +15,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 		private readonly object _SyncRoot = new object();
 		private ManualResetEvent _WaitHandle;
 		private volatile bool _IsCompleted;
+		private IDictionary<string, object> _ObjectBuffer;
 
 		public AsyncResult(object asyncObject, AsyncCallback asyncCallback, object asyncState)
 		{
@@ -30,9 +32,19 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 
 		public bool IsCompleted { get { return _IsCompleted; } }
 
-		public Exception Error { get; protected set; }
+		public Exception Error { get; set; }
 
 		public object Result { get; protected set; }
+
+		/// <summary>Values the steps of a multi-step operation hand on to each other.</summary>
+		public IDictionary<string, object> ObjectBuffer
+		{
+			get
+			{
+				lock (_SyncRoot)
+					return _ObjectBuffer ?? (_ObjectBuffer = new Dictionary<string, object>());
+			}
+		}
 
 		public WaitHandle AsyncWaitHandle
 		{
@@ -47,13 +59,13 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 			}
 		}
 
-		protected void Complete(bool isAsync, object result)
+		public void Complete(bool isAsync, object result)
 		{
 			Result = result;
 			Complete(isAsync);
 		}
 
-		protected void Complete(bool isAsync)
+		public void Complete(bool isAsync)
 		{
 			lock (_SyncRoot)
 			{
@@ -69,18 +81,24 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 		}
 
 		/// <summary>
-		/// Blocks until completed, then releases what the operation held.
+		/// Blocks until completed, then releases what the operation held; returns the result.
 		/// </summary>
-		public void WaitForCompletion(out Exception error)
+		public object WaitForCompletion(out Exception error)
 		{
 			if (!_IsCompleted)
 				AsyncWaitHandle.WaitOne();
 			error = Error;
 			Cleanup();
+			return Result;
 		}
 
 		protected virtual void Cleanup()
 		{
+		}
+
+		public void Close()
+		{
+			Dispose();
 		}
 
 		public void Dispose()

@@ -73,6 +73,11 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 			return (TResult)Invoke((Delegate)method, new object[0]);
 		}
 
+		public static TResult Invoke<T, TResult>(Func<T, TResult> method, T value)
+		{
+			return (TResult)Invoke((Delegate)method, new object[] { value });
+		}
+
 		public static TOut Invoke<TIn1, TRef1, TOut>(InvokeVal1Out1Delegate<TIn1, TRef1, TOut> method, TIn1 value1, out TRef1 refValue)
 		{
 			var args = new object[] { value1, null };

@@ -411,7 +411,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
 
         }
         
-        public static T Deserialize<T>([NotNull] TextReader input, params Type[] knownTypes)
+        public static T Deserialize<T>([NotNull] this TextReader input, params Type[] knownTypes)
         {
             if (input == null)
             {
@@ -748,7 +748,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
 
         }
 
-        public static IEnumerable<T> DeserializeEnumerable<T>([NotNull] TextReader input, params Type[] knownTypes)
+        public static IEnumerable<T> DeserializeEnumerable<T>([NotNull] this TextReader input, params Type[] knownTypes)
         {
             if (input == null)
             {
@@ -1896,7 +1896,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             return Activator.CreateInstance(type);
         }
 
-        public static string GetTypeName([NotNull] Type type)
+        public static string GetTypeName([NotNull] this Type type)
         {
             if (type == null)
             {
@@ -1906,7 +1906,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             return Serialization._NameProvider.GetName(type);
         }
 
-        public static string GetTypeName([NotNull] IXmlConvertible instance)
+        public static string GetTypeName([NotNull] this IXmlConvertible instance)
         {
             if (instance == null)
             {
@@ -1931,7 +1931,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             return Serialization.GetType(typeof(T), typeName, knownTypes);
         }
 
-        public static bool TryGetType<T>([CanBeNull] string typeName, [CanBeNull] Type[] knownTypes,
+        public static bool TryGetType<T>([CanBeNull] this string typeName, [CanBeNull] Type[] knownTypes,
                                             out Type result) where T : IXmlConvertible
         {
             return Serialization.TryGetType(typeof(T), typeName, knownTypes, out result);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace System.Collections.Generic
 {
-    internal class ObjectEqualityComparer : IEqualityComparer
+    public class ObjectEqualityComparer : IEqualityComparer
     {
         bool IEqualityComparer.Equals( object x, object y )
         {

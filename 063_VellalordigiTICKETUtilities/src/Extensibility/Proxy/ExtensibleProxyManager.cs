@@ -81,7 +81,7 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
             return GetOrAddProxy(component).Extensions;
         }
 
-        public static IExtensibleProxy GetOrAddProxy([NotNull] object component)
+        public static IExtensibleProxy GetOrAddProxy([NotNull] this object component)
         {
             if (component == null) { throw new ArgumentNullException("component"); }
             // Managers are looked up by the exact runtime type, so a derived instance and a base

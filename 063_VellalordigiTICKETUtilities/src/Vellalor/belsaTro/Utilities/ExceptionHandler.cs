@@ -131,7 +131,7 @@ namespace Vellalor.digiTICKET.Utilities
         /// messagebox.
         /// </summary>
         /// <param name="exception">The <see cref="Exception"/> to handle.</param>
-        public static void Handle(Exception exception)
+        public static void Handle(this Exception exception)
         {
             Handle(exception, ErrorImportance.Normal);
         }
@@ -152,7 +152,7 @@ namespace Vellalor.digiTICKET.Utilities
         /// <param name="exception">The <see cref="Exception"/> to handle.</param>
         /// <param name="importance">A <see cref="ErrorImportance"/> specifying how important the <see cref="Exception"/>
         /// is for handling.</param>
-        public static void Handle(Exception exception, ErrorImportance importance)
+        public static void Handle(this Exception exception, ErrorImportance importance)
         {
             if (exception == null)
             {
