@@ -1,5 +1,5 @@
 namespace System.Collections.Generic
 {
     /// <summary>Looks a value up by key; false when there is none.</summary>
-    public delegate bool TryGetValueDelegate<in TKey, TValue>(TKey key, out TValue value);
+    internal delegate bool TryGetValueDelegate<in TKey, TValue>(TKey key, out TValue value);
 }
