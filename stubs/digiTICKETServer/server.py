@@ -7,16 +7,20 @@ and GET {base}Customers/<badge>.png. Rows are kept per type (the element name) a
 <Type>Id element, e.g. TicketId); it starts from the seed files in data/ and stores what it is sent.
 Replies are what the client reads: Select -> the matching rows, Save/Sync -> one Transaction
 per item, Utility -> per option (Login, ServerGetUtc, ...), failures -> an <Exception> element.
+A Device select naming a device with no row yet (the client's DeviceCache asks for its own
+AppConfig.DeviceName, "L-<machine>-<hardware id>") registers it, so login finds this machine.
 
   python3 server.py [--port 8080] [--data DIR]     (listens on 127.0.0.1)
 """
-import argparse, copy, datetime, glob, os, re, sys, threading
+import argparse, base64, copy, datetime, glob, os, re, sys, threading
 import xml.etree.ElementTree as ET
+from xml.sax.saxutils import escape
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 LOCK = threading.Lock()
 STORE = {}  # type name -> {key text -> Element}
 SKIP = {'ModifiedBy', 'ModifiedDate', 'SelectFilter'}
+AMBIENT = {'X', 'WA=='}  # a large column's placeholder in a template: not asked for, so not sent
 
 
 def fragment(text):
@@ -102,7 +106,7 @@ def matches(template, row):
     for field in template:
         if len(field) or field.tag in SKIP:
             continue
-        if (field.text or '') in ('', '0', 'false'):
+        if (field.text or '') in ('', '0', 'false') or field.text in AMBIENT:
             continue
         if (row.findtext(field.tag) or '') != field.text:
             return False
@@ -113,6 +117,9 @@ def matches(template, row):
 def with_children(template, row):
     """Fills the collections the template asks for with the stored rows that point back at the row."""
     result = copy.deepcopy(row)
+    for field in template:
+        if field.text in AMBIENT and result.find(field.tag) is not None:
+            result.remove(result.find(field.tag))
     for holder in template:
         for child in list(holder):
             rows = [r for r in STORE.get(child.tag, {}).values()
@@ -128,6 +135,9 @@ def with_children(template, row):
 def select(items):
     out = []
     for template in items:
+        name = template.findtext('Name')
+        if template.tag == 'Device' and name and not any(r.findtext('Name') == name for r in STORE.get('Device', {}).values()):
+            put(ET.fromstring('<Device><Name>%s</Name><Platform>%s</Platform></Device>' % (escape(name), escape(template.findtext('Platform') or ''))))
         for row in list(STORE.get(template.tag, {}).values()):
             if matches(template, row):
                 out.append(with_children(template, row))
@@ -157,6 +167,20 @@ def utility(option, header):
     if option in ('OfficerCheckoutTickets', 'AllocateTicketBook', 'CheckoutTicketBlocks'):
         return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get('TicketBook', {}).values()
                        if r.findtext('OfficerId') == header.get('OFFICERID', r.findtext('OfficerId')))
+    if option == 'CreateExportData':  # the export file of the tickets, as a serialized DataInfo
+        ids = set((header.get('ActualExportItemIds') or '').split(','))
+        rows = ''.join(ET.tostring(r, encoding='unicode') for k, r in STORE.get('Ticket', {}).items() if k in ids)
+        content = base64.b64encode(('<Tickets>%s</Tickets>' % rows).encode('utf-8')).decode('ascii')
+        return '<DataInfo><Name>Export_%s.xml</Name><Content>%s</Content></DataInfo>' % (header.get('ExporterId'), content)
+    if option == 'UpdateAutoExportStatus':  # records each ticket of the request key as exported
+        exporter = [r for r in STORE.get('Exporter', {}).values() if r.findtext('Name') == header.get('ExporterName')]
+        for ticket_id in filter(None, (header.get('AutoExportRequestKey') or '').split(',')):
+            item = ET.Element('ExportItem')
+            for tag, text in (('TicketId', ticket_id), ('ExporterId', exporter[0].findtext('ExporterId') if exporter else None),
+                              ('IsSuccess', 'true'), ('ExportDate', datetime.datetime.utcnow().strftime('%Y-%m-%dT%H:%M:%S'))):
+                ET.SubElement(item, tag).text = text
+            put(item)
+        return 'true'
     stored = {'NotificationGetPendingNotifications': 'Notification', 'GetChangeSets': 'ChangeSet',
               'GetTicketCheckoutBlockInfo': 'TicketCheckoutBlockInfo', 'SyncFiles': 'SyncedFile'}.get(option)
     return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get(stored, {}).values())

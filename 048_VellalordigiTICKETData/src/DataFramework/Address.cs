@@ -263,6 +263,19 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         }
 
         /// <summary>
+        /// Copies the street lines, city, state and zip code onto the target address.
+        /// </summary>
+        public void CopyTo(Address target)
+        {
+            if (target == null) throw new ArgumentNullException("target");
+            target.Line1 = Line1;
+            target.Line2 = Line2;
+            target.City = City;
+            target.StateParameterId = StateParameterId;
+            target.ZipCode = ZipCode;
+        }
+
+        /// <summary>
         /// The == comparisons on strings are ordinal and case-sensitive. Null and "" count as
         /// different values, so the same text that differs only in case is unequal.
         /// </summary>

@@ -34,6 +34,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         private const string AREA = "Area";
         private const string OTHER = "Other";
         private const string TYPE_PARAMETER_ID = "TypeParameterId";
+        private const string CATEGORY1_PARAMETER_ID = "Category1ParameterId";
+        private const string COUNTY_PARAMETER_ID = "CountyParameterId";
 
         private int _AtOrNearId;
         private string _Number;
@@ -50,6 +52,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         private string _Area;
         private string _Other;
         private int? _TypeParameterId;
+        private int? _Category1ParameterId;
+        private int? _CountyParameterId;
 
         [PrimaryKeyColumn]
         public int AtOrNearId
@@ -189,6 +193,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             writer.AddItem(AREA, _Area);
             writer.AddItem(OTHER, _Other);
             writer.AddItem(TYPE_PARAMETER_ID, _TypeParameterId);
+            writer.AddItem(CATEGORY1_PARAMETER_ID, _Category1ParameterId);
+            writer.AddItem(COUNTY_PARAMETER_ID, _CountyParameterId);
             base.WriteXml(writer);
         }
 
@@ -241,6 +247,12 @@ namespace Vellalor.digiTICKET.Data.DataFramework
                 case TYPE_PARAMETER_ID:
                     _TypeParameterId = reader.ReadElementContentAsInt();
                     break;
+                case CATEGORY1_PARAMETER_ID:
+                    _Category1ParameterId = reader.ReadElementContentAsInt();
+                    break;
+                case COUNTY_PARAMETER_ID:
+                    _CountyParameterId = reader.ReadElementContentAsInt();
+                    break;
                 default:
                     base.SetValueFromXml(reader);
                     break;
@@ -264,7 +276,37 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             writer.AddItem(AREA, _Area);
             writer.AddItem(OTHER, _Other);
             writer.AddItem(TYPE_PARAMETER_ID, _TypeParameterId);
+            writer.AddItem(CATEGORY1_PARAMETER_ID, _Category1ParameterId);
+            writer.AddItem(COUNTY_PARAMETER_ID, _CountyParameterId);
             base.WritePrintXml(writer);
+        }
+
+        [ForeignKeyColumn(PrimaryKeyDeclaringType = typeof(Parameter), PrimaryKeyName = "ParameterId", ForeignKeyName = CATEGORY1_PARAMETER_ID, ObjectName = "Category1")]
+        public int? Category1ParameterId
+        {
+            get { return _Category1ParameterId; }
+            set { if (_Category1ParameterId != value) { _Category1ParameterId = value; OnPropertyChanged<AtOrNear>(CATEGORY1_PARAMETER_ID); } }
+        }
+
+        [ParameterCategory("AtOrNearCategories1")]
+        public IParameter Category1
+        {
+            get { return _Category1ParameterId.HasValue ? ParameterCache.Default.Lookup(_Category1ParameterId.Value) : null; }
+            set { Category1ParameterId = value == null ? (int?)null : value.ParameterId; }
+        }
+
+        [ForeignKeyColumn(PrimaryKeyDeclaringType = typeof(Parameter), PrimaryKeyName = "ParameterId", ForeignKeyName = COUNTY_PARAMETER_ID, ObjectName = "County")]
+        public int? CountyParameterId
+        {
+            get { return _CountyParameterId; }
+            set { if (_CountyParameterId != value) { _CountyParameterId = value; OnPropertyChanged<AtOrNear>(COUNTY_PARAMETER_ID); } }
+        }
+
+        [ParameterCategory("Counties")]
+        public IParameter County
+        {
+            get { return _CountyParameterId.HasValue ? ParameterCache.Default.Lookup(_CountyParameterId.Value) : null; }
+            set { CountyParameterId = value == null ? (int?)null : value.ParameterId; }
         }
 
         public static AtOrNear GetTemplate()

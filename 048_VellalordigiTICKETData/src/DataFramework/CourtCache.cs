@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Vellalor.digiTICKET.Data.DataFramework
 {
@@ -33,6 +34,24 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         public ICourt Lookup(int courtId)
         {
             return this[courtId];
+        }
+
+        /// <summary>
+        /// The courts of the court type with the key (e.g. "CIRCUIT"), in cache order.
+        /// </summary>
+        public IReadOnlyList<ICourt> Lookup(string courtTypeKey)
+        {
+            return this.Where(x => x.CourtType != null && string.Equals(x.CourtType.Key, courtTypeKey, StringComparison.OrdinalIgnoreCase)).ToList();
+        }
+
+        /// <summary>
+        /// The courts of the court type, in cache order.
+        /// </summary>
+        public IReadOnlyList<ICourt> Lookup(IParameter courtType)
+        {
+            if (courtType == null) throw new ArgumentNullException("courtType");
+
+            return this.Where(x => x.CourtTypeParameterId == courtType.ParameterId).ToList();
         }
 
         public bool TryLookup(int courtId, out ICourt result)

@@ -19,6 +19,19 @@ namespace Vellalor.digiTICKET.Data.DataFramework
     public static class DataFrameworkExtends
     {
         /// <summary>
+        /// Whether the item is in force today: activated by today (or without an activation date)
+        /// and not expired before today (or without an expiration date).
+        /// </summary>
+        public static bool GetIsActive([NotNull] this IDataFrameworkActiveDateRange source)
+        {
+            if (source == null) throw new ArgumentNullException("source");
+
+            DateTime today = DateTime.Today;
+            return (!source.ActivationDate.HasValue || source.ActivationDate.Value.Date <= today)
+                && (!source.ExpirationDate.HasValue || source.ExpirationDate.Value.Date >= today);
+        }
+
+        /// <summary>
         /// The template's plain columns (keys, values, audit columns), each with its value; the
         /// related objects and collections are left out.
         /// </summary>

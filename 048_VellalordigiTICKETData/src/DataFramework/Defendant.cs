@@ -31,6 +31,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         private const string RACE_PARAMETER_ID = "RaceParameterId";
         private const string HAIR_COLOR_PARAMETER_ID = "HairColorParameterId";
         private const string EYE_COLOR_PARAMETER_ID = "EyeColorParameterId";
+        private const string PARENT = "Parent";
 
         private int _DefendantId;
         private int _IncidentId;
@@ -45,6 +46,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         private int? _RaceParameterId;
         private int? _HairColorParameterId;
         private int? _EyeColorParameterId;
+        private Person _Parent;
 
         [PrimaryKeyColumn]
         public int DefendantId
@@ -145,6 +147,16 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         public Defendant(TemplateParts templateParts)
             : base(templateParts)
         {
+            _Parent = new Person(templateParts);
+        }
+
+        /// <summary>
+        /// The parent or guardian named on a juvenile's ticket.
+        /// </summary>
+        public Person Parent
+        {
+            get { return _Parent; }
+            set { if (!object.Equals(_Parent, value)) { _Parent = value; OnPropertyChanged<Defendant>(PARENT); } }
         }
 
         protected override object PKeyValue
@@ -169,6 +181,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             writer.AddItem(RACE_PARAMETER_ID, _RaceParameterId);
             writer.AddItem(HAIR_COLOR_PARAMETER_ID, _HairColorParameterId);
             writer.AddItem(EYE_COLOR_PARAMETER_ID, _EyeColorParameterId);
+            writer.AddItem(PARENT, _Parent);
             base.WriteXml(writer);
         }
 
@@ -215,6 +228,9 @@ namespace Vellalor.digiTICKET.Data.DataFramework
                 case EYE_COLOR_PARAMETER_ID:
                     _EyeColorParameterId = reader.ReadElementContentAsInt();
                     break;
+                case PARENT:
+                    _Parent = reader.ReadContentAs<Person>();
+                    break;
                 default:
                     base.SetValueFromXml(reader);
                     break;
@@ -236,6 +252,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             writer.AddItem(RACE_PARAMETER_ID, _RaceParameterId);
             writer.AddItem(HAIR_COLOR_PARAMETER_ID, _HairColorParameterId);
             writer.AddItem(EYE_COLOR_PARAMETER_ID, _EyeColorParameterId);
+            writer.AddPrintItem(PARENT, _Parent);
             base.WritePrintXml(writer);
         }
 

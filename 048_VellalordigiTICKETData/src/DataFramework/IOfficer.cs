@@ -31,6 +31,11 @@ namespace Vellalor.digiTICKET.Data.DataFramework {
         IList<TicketBook> TicketBooks { get; }
 
         /// <summary>
+        /// The ticket numbers left in the officer's unlocked books of the ticket type.
+        /// </summary>
+        int GetRemainingTicketCount(IParameter ticketType);
+
+        /// <summary>
         /// A null rawCitationNumber is allowed; ticketIndex and isWarning let one incident give
         /// several distinct citation numbers.
         /// </summary>

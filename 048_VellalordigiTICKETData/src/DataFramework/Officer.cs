@@ -224,6 +224,13 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             return result;
         }
 
+        public int GetRemainingTicketCount(IParameter ticketType)
+        {
+            return TicketBooks
+                .Where(x => !x.IsLocked && (ticketType == null || x.TicketTypeParameterId == ticketType.ParameterId))
+                .Sum(x => x.TicketNumbersRemaining);
+        }
+
         /// <summary>
         /// The citation number as printed: the raw number, or without one the incident number
         /// and the ticket's place on it (e.g. "2024-0001-2").

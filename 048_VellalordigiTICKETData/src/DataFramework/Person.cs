@@ -279,6 +279,17 @@ namespace Vellalor.digiTICKET.Data.DataFramework {
 		public Person(): this(TemplateParts.None) {
 		}
 
+		/// <summary>
+		/// Copies the first, middle and last name and the suffix onto the target person.
+		/// </summary>
+		public void CopyNameTo(Person target) {
+			if(target == null) throw new ArgumentNullException("target");
+			target.FirstName = FirstName;
+			target.MiddleName = MiddleName;
+			target.LastName = LastName;
+			target.Suffix = Suffix;
+		}
+
 		public Person(TemplateParts templateParts): base() {
 			// The child collection is bound to this person as its owner, and the setter is
 			// private, so the list instance is only ever the one made here.

@@ -95,7 +95,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 					return;
 
 				this._Version = value;
-				this.OnPropertyChanged<Device>(VERSION);
+				this.OnPropertyChanged<Setting>(VERSION);
 			}
 		}
 
@@ -111,6 +111,14 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 				this._Value = value;
 				this.OnPropertyChanged<Setting>(VALUE);
 			}
+		}
+
+		/// <summary>
+		/// A reader over the value, e.g. for loading the configuration XML it holds.
+		/// </summary>
+		public System.IO.TextReader ValueAsTextReader
+		{
+			get { return new System.IO.StringReader(this._Value ?? string.Empty); }
 		}
 
 		#endregion

@@ -20,7 +20,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
     {
         internal const string VEHICLE_ID = "VehicleId";
         private const string INCIDENT_ID = "IncidentId";
-        private const string TAG = "Tag";
+        private const string TAG_DATA = "TagData";
+        private const string TAG_MONTH = "TagMonth";
+        private const string TAG_YEAR = "TagYear";
+        private const string REGISTERED_OWNER = "RegisteredOwner";
         private const string VIN = "Vin";
         private const string MODEL = "Model";
         private const string MODEL_YEAR = "ModelYear";
@@ -42,7 +45,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 
         private int _VehicleId;
         private int _IncidentId;
-        private string _Tag;
+        private string _TagData;
+        private int? _TagMonth;
+        private int? _TagYear;
+        private Person _RegisteredOwner;
         private string _Vin;
         private string _Model;
         private int? _ModelYear;
@@ -77,10 +83,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         }
 
         [Column]
-        public string Tag
+        public string TagData
         {
-            get { return _Tag; }
-            set { if (_Tag != value) { _Tag = value; OnPropertyChanged<Vehicle>(TAG); } }
+            get { return _TagData; }
+            set { if (_TagData != value) { _TagData = value; OnPropertyChanged<Vehicle>(TAG_DATA); } }
         }
 
         [Column]
@@ -216,6 +222,30 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 
         public Vehicle(TemplateParts templateParts)
         {
+            _RegisteredOwner = new Person(templateParts);
+        }
+
+        [Column]
+        public int? TagMonth
+        {
+            get { return _TagMonth; }
+            set { if (_TagMonth != value) { _TagMonth = value; OnPropertyChanged<Vehicle>(TAG_MONTH); } }
+        }
+
+        [Column]
+        public int? TagYear
+        {
+            get { return _TagYear; }
+            set { if (_TagYear != value) { _TagYear = value; OnPropertyChanged<Vehicle>(TAG_YEAR); } }
+        }
+
+        /// <summary>
+        /// The owner the vehicle is registered to, where that is not the defendant.
+        /// </summary>
+        public Person RegisteredOwner
+        {
+            get { return _RegisteredOwner; }
+            set { if (!object.Equals(_RegisteredOwner, value)) { _RegisteredOwner = value; OnPropertyChanged<Vehicle>(REGISTERED_OWNER); } }
         }
 
         protected override object PKeyValue
@@ -229,7 +259,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         {
             writer.AddItem(VEHICLE_ID, _VehicleId);
             writer.AddItem(INCIDENT_ID, _IncidentId);
-            writer.AddItem(TAG, _Tag);
+            writer.AddItem(TAG_DATA, _TagData);
+            writer.AddItem(TAG_MONTH, _TagMonth);
+            writer.AddItem(TAG_YEAR, _TagYear);
+            writer.AddItem(REGISTERED_OWNER, _RegisteredOwner);
             writer.AddItem(VIN, _Vin);
             writer.AddItem(MODEL, _Model);
             writer.AddItem(MODEL_YEAR, _ModelYear);
@@ -261,8 +294,17 @@ namespace Vellalor.digiTICKET.Data.DataFramework
                 case INCIDENT_ID:
                     _IncidentId = reader.ReadElementContentAsInt();
                     break;
-                case TAG:
-                    _Tag = reader.ReadElementContentAsString();
+                case TAG_DATA:
+                    _TagData = reader.ReadElementContentAsString();
+                    break;
+                case TAG_MONTH:
+                    _TagMonth = reader.ReadElementContentAsInt();
+                    break;
+                case TAG_YEAR:
+                    _TagYear = reader.ReadElementContentAsInt();
+                    break;
+                case REGISTERED_OWNER:
+                    _RegisteredOwner = reader.ReadContentAs<Person>();
                     break;
                 case VIN:
                     _Vin = reader.ReadElementContentAsString();
@@ -328,7 +370,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         {
             writer.AddItem(VEHICLE_ID, _VehicleId);
             writer.AddItem(INCIDENT_ID, _IncidentId);
-            writer.AddItem(TAG, _Tag);
+            writer.AddItem(TAG_DATA, _TagData);
+            writer.AddItem(TAG_MONTH, _TagMonth);
+            writer.AddItem(TAG_YEAR, _TagYear);
+            writer.AddPrintItem(REGISTERED_OWNER, _RegisteredOwner);
             writer.AddItem(VIN, _Vin);
             writer.AddItem(MODEL, _Model);
             writer.AddItem(MODEL_YEAR, _ModelYear);
@@ -410,7 +455,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         {
             public static Field VehicleId { get { return Table<Vehicle>.Field(VEHICLE_ID); } }
             public static Field IncidentId { get { return Table<Vehicle>.Field(INCIDENT_ID); } }
-            public static Field Tag { get { return Table<Vehicle>.Field(TAG); } }
+            public static Field TagData { get { return Table<Vehicle>.Field(TAG_DATA); } }
             public static Field Vin { get { return Table<Vehicle>.Field(VIN); } }
             public static Field Model { get { return Table<Vehicle>.Field(MODEL); } }
             public static Field ModelYear { get { return Table<Vehicle>.Field(MODEL_YEAR); } }

@@ -76,6 +76,14 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             }
         }
 
+        /// <summary>
+        /// The recording as a read-only stream, for playback.
+        /// </summary>
+        public System.IO.Stream ValueAsStream()
+        {
+            return new System.IO.MemoryStream(Value ?? new byte[0], false);
+        }
+
         #endregion
 
         #region [   Auxilliary Methods   ]

@@ -9,7 +9,11 @@ namespace Vellalor.digiTICKET.Data.Utils {
         ///<summary>Last name, First name Suffix Middle initial</summary>
         Lsfm,
         ///<summary>Last name, First name</summary>
-        Lf
+        Lf,
+        ///<summary>First name Last name</summary>
+        FirstLast,
+        ///<summary>First name Middle name Last name</summary>
+        FirstMiddleLast
     }
 
 }

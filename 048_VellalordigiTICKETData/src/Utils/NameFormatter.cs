@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Vellalor.digiTICKET.Data.Utils
 {
@@ -41,6 +42,12 @@ namespace Vellalor.digiTICKET.Data.Utils
 					mask = NameFormatParts.First | NameFormatParts.Last;
 					break;
 
+				case FullNameFormat.FirstLast:
+					return JoinFirstNameFirst(first, null, last);
+
+				case FullNameFormat.FirstMiddleLast:
+					return JoinFirstNameFirst(first, middle, last);
+
 				default:
 					// Any other format value throws, even when the name parts are present.
 					throw new ArgumentOutOfRangeException("format");
@@ -53,6 +60,14 @@ namespace Vellalor.digiTICKET.Data.Utils
             // Middle shrinks to its upper-case initial; the added space keeps [0] valid for null
             // or empty. ("john","quincy","Adams","Jr") with Lsfm gives "Adams Jr, john Q.".
             return String.Format(GetLastNameFirstFormat(anded), first, ((middle ?? string.Empty).ToUpperInvariant() + " ")[0], last, suffix);
+		}
+
+		/// <summary>
+		/// The given parts in reading order, each once, separated by single spaces.
+		/// </summary>
+		private static string JoinFirstNameFirst(string first, string middle, string last)
+		{
+			return string.Join(" ", new[] { first, middle, last }.Where(x => !string.IsNullOrEmpty(x)));
 		}
 
 		private static String GetLastNameFirstFormat(NameFormatParts parts)
