@@ -699,12 +699,6 @@ namespace System.Native
 
         #region MSGQUEUE
 
-        public static SafeHandle CreateMsgQueue(string name, ref MSGQUEUEOPTIONS options)
-        {
-            IntPtr result = MustNotEqual(CreateMsgQueue_(name, ref options), IntPtr.Zero);
-            return new SafeMessageQueueHandle(result, true);
-        }
-
         public static bool ReadMsgQueue<T>(SafeHandle hMsgQ, out T result, out int bytesRead, int timeout, out int flags)
             where T : struct
         {
@@ -718,11 +712,6 @@ namespace System.Native
             }
 
             return success;
-        }
-
-        public static bool ReadMsgQueue(SafeHandle hMsgQ, SafeHandle buffer, int buffSize, out int bytesRead, int timeout, out int flags)
-        {
-            return ReadMsgQueue(hMsgQ.DangerousGetHandle(), buffer.DangerousGetHandle(), buffSize, out bytesRead, timeout, out flags);
         }
         #endregion
 

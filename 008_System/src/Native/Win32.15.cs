@@ -913,14 +913,6 @@ namespace System.Native
 
     #region Bluetooth Helper Functions
 
-    internal static SafeHandle RequestBluetoothNotifications(BTE_CLASS eventClass, SafeHandle hMsgQ)
-    {
-      IntPtr hNotify = MustNotEqual(RequestBluetoothNotifications(eventClass, hMsgQ.DangerousGetHandle()),
-                                    IntPtr.Zero);
-
-      return new SafeBluetoothNotificationsHandle(hNotify, true);
-    }
-
     public static void BthAcceptSCOConnections(bool accept)
     {
       // Any return code other than ERROR.SUCCESS is raised as a failure. The other Bth wrappers

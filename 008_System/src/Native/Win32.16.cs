@@ -144,7 +144,7 @@ namespace System.Native
             }
 
             // RFCOMM
-            using (var bs = new Net.Sockets.Socket(AddressFamily.Bluetooth, Net.Sockets.SocketType.Stream, Net.Sockets.ProtocolType.Ggp))
+            using (var bs = new Net.Sockets.Socket(BluetoothEndPoint.AddressFamilyBluetooth, Net.Sockets.SocketType.Stream, Net.Sockets.ProtocolType.Ggp))
             {
                 // The restriction blob asks for a combined service search and attribute request,
                 // filtered by one 128-bit UUID.
@@ -171,7 +171,7 @@ namespace System.Native
                 // pointers in the query set. They must outlive the lookup, which is why the
                 // disposals are nested in this order.
                 using (var blobSafe = BLOB.CreatePtr(blob))
-                using (var btAddr0 = new SOCKET_ADDRESS(AddressFamily.Bluetooth, ref address))
+                using (var btAddr0 = new SOCKET_ADDRESS(BluetoothEndPoint.AddressFamilyBluetooth, ref address))
                 {
                     var btAddr1 = new CSADDR_INFO
                     {
@@ -270,7 +270,7 @@ namespace System.Native
             }
 
             // RFCOMM
-            using (var bs = new Net.Sockets.Socket(AddressFamily.Bluetooth, Net.Sockets.SocketType.Stream, Net.Sockets.ProtocolType.Ggp))
+            using (var bs = new Net.Sockets.Socket(BluetoothEndPoint.AddressFamilyBluetooth, Net.Sockets.SocketType.Stream, Net.Sockets.ProtocolType.Ggp))
             {
                 var blob = new BTHNS_RESTRICTIONBLOB
                 {
@@ -286,7 +286,7 @@ namespace System.Native
                 };
 
                 using (var blobSafe = BLOB.CreatePtr(blob))
-                using (var btAddr0 = new SOCKET_ADDRESS(AddressFamily.Bluetooth, ref address))
+                using (var btAddr0 = new SOCKET_ADDRESS(BluetoothEndPoint.AddressFamilyBluetooth, ref address))
                 {
                     var btAddr1 = new CSADDR_INFO
                     {

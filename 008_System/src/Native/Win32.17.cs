@@ -77,23 +77,6 @@ namespace System.Native
             }
         }
 
-        /// <summary>
-        /// Only the address is compared, so entries that differ only in class of device count as
-        /// duplicates.
-        /// </summary>
-        private class BT_ADDR_CODComparer : IEqualityComparer<BT_ADDR_COD>
-        {
-            public bool Equals(BT_ADDR_COD x, BT_ADDR_COD y)
-            {
-                return x.Address.ToInt64() == y.Address.ToInt64();
-            }
-
-            public int GetHashCode(BT_ADDR_COD obj)
-            {
-                return obj.Address.ToInt64().GetHashCode();
-            }
-        }
-
 
         /// <summary>
         /// Wraps an Action as a Func that returns null, so both overloads share one path.

@@ -4,6 +4,7 @@ namespace System.Native;
 
 [Flags] enum LUP : uint
 {
+  NONE              = 0x0000,
   DEEP              = 0x0001,
   CONTAINERS        = 0x0002,
   NOCONTAINERS      = 0x0004,

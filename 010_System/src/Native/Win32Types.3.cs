@@ -125,7 +125,7 @@ namespace System.Native
 
     /// <summary>commctrl.h MONTHDAYSTATE: one bit per day of a month.</summary>
     [StructLayout(LayoutKind.Sequential)]
-    public struct MONTHDAYSTATE
+    public partial struct MONTHDAYSTATE
     {
         public uint Value;
     }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Native;
 
@@ -62,9 +63,16 @@ namespace System.Net.Bluetooth
             _AttributeIds = new OnDemand<IReadOnlyList<ServiceAttributeId>>(() => new ReadOnlyCollectionCF<ServiceAttributeId>(_InternalList.Value.Select(x => x.Id).ToList()));
         }
 
+        /// <summary>
+        /// Parses one raw record, as the stack returns it: a sequence of attribute id and value
+        /// pairs.
+        /// </summary>
+        public static ServiceRecord Parse(byte[] value)
+        {
+            return new ServiceRecord(SDP_TREE_ROOT_NODE.Parse(value).RootNode.Link);
+        }
+
         #endregion
-
-
 
         #region IReadOnlyList<ServiceAttribute> Members
 
