@@ -142,13 +142,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
               var value = reader.ReadElementContentAsString().ToUpperInvariant().Trim();
               // The value is tried first as a parameter code and then as a parameter description;
               // if neither matches, BodyStyle stays unset.
-              if (ParameterCache.Default.TryLookup<IParameter>(
+              if (ParameterCache.Default.TryLookup(
                 PARAMETER_CATEGORY_VEHICLE_STYLES, value, out var parameter
               ))
               {
                 this.BodyStyle = parameter;
               }
-              else if (ParameterCache.Default.TryLookupByDescription<IParameter>(
+              else if (ParameterCache.Default.TryLookupByDescription(
                 PARAMETER_CATEGORY_VEHICLE_STYLES, value, out parameter
               ))
               {
@@ -215,13 +215,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
               var value = reader.ReadElementContentAsString().ToUpperInvariant().Trim();
               // Same code-then-description lookup as BodyStyle, against the vehicle colour
               // category.
-              if (ParameterCache.Default.TryLookup<IParameter>(
+              if (ParameterCache.Default.TryLookup(
                 PARAMETER_CATEGORY_VEHICLE_COLORS, value, out var parameter
               ))
               {
                 this.VehicleColor = parameter;
               }
-              else if (ParameterCache.Default.TryLookupByDescription<IParameter>(
+              else if (ParameterCache.Default.TryLookupByDescription(
                 PARAMETER_CATEGORY_VEHICLE_COLORS, value, out parameter
               ))
               {

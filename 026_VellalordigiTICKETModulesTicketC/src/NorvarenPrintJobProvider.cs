@@ -29,7 +29,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
     private static Page GetPage()
     {
       // One portrait page, centred across and aligned to the top.
-      var page = new Page { HorizontalAlignment = StringAlignment.Center, VerticalAlignment = StringAlignment.Near, Layout = LayoutType.PortraitSingle };
+      var page = new Page { HorizontalAlignment = StringAlignment.Center, VerticalAlignment = StringAlignment.Near, Layout = LayoutType.Vertical };
 
       // The page holds only the section named "STANDARD".
       page.Add(new Section("STANDARD"));

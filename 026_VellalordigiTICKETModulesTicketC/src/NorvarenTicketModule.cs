@@ -2,6 +2,7 @@ using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties;
 using Vellalor.digiTICKET.Decoding;
 using Vellalor.digiTICKET.Decoding.Decal;
+using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Modules.CustomLookups;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;

@@ -59,7 +59,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
           {
               var result = new Page
               {
-                  Layout = LayoutType.Portrait,
+                  Layout = LayoutType.Vertical,
                   HorizontalAlignment = StringAlignment.Center,
                   VerticalAlignment = StringAlignment.Near
               };

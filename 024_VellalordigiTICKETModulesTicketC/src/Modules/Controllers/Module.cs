@@ -17,7 +17,6 @@ using Vellalor.digiTICKET.Modules.Ticket.Modules;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.AtOrNear;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.EvaluationProviders;
-using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.Filtered.GroupedIdCollections;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;
 using Vellalor.digiTICKET.Modules.Ticket.Pellavel.ModuleManager;
@@ -514,7 +513,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         {
         }
 
-        protected override void TriggerSetLidarVisible()
+        protected void TriggerSetLidarVisible()
         {
             var lidarIsNeeded = false;
             var isSpeeding = TriggerOverrideIsSpeeding();
@@ -856,7 +855,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         {
             // The default index comes from configuration and defaults to 1, the second date. An
             // index of 0, a negative index, or an index past the end falls back to the first date.
-            var itemsSourceCount = (int)(IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetCount());
+            var itemsSourceCount = (int)(IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().Count());
             if (itemsSourceCount > 0)
             {
                 object firstValue = null;
@@ -868,7 +867,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 }
                 else
                 {
-                    firstValue = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetFirst();
+                    firstValue = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().First();
                 }
 
                 if ((firstValue != null) && (firstValue is DateTime))
@@ -2126,7 +2125,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 result.AddRange(lockableElements.Except(voiceElements));
             }
 
-            return result.AsReadOnly();
+            return result.AsReadOnlyCollection();
         }
     }
 }

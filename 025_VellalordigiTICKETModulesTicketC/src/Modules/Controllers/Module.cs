@@ -17,6 +17,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
     using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations;
     using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.AtOrNear;
     using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.EvaluationProviders;
+    using Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters;
     using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;
     using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers;
     using Vellalor.digiTICKET.Utilities;
@@ -1045,7 +1046,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
             {
                 // IsDigits rejects a sign, so negative input never reaches TryParse. TryParse
                 // still fails on digit strings too large for int, such as "99999999999".
-                if (string.IsNullOrEmpty(number) == false && number.IsDigits() == true)
+                if (string.IsNullOrEmpty(number) == false && number.All(char.IsDigit) == true)
                 {
                     int testInt = 0;
                     bool success = int.TryParse(number, out testInt);
@@ -2226,7 +2227,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                     {
                         // Only a leading separator is stripped. A trailing "; " or a doubled one
                         // in the middle can remain.
-                        formatedString = formatedString.ReplaceFirst(COMMITS_OFFENSE_COMMENTS_SEPARATOR, string.Empty);
+                        formatedString = formatedString.Substring(COMMITS_OFFENSE_COMMENTS_SEPARATOR.Length);
                     }
                 }
             }
@@ -2235,7 +2236,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
             // 2) Assign the current violation's list of Commits Offense Comments to the ListOfCommitsOffenseComments.
             if (ListOfCommitsOffenseComments != null && ListOfCommitsOffenseComments.Count > 0)
             {
-                ListOfCommitsOffenseComments.RemoveAll();
+                ListOfCommitsOffenseComments.Clear();
             }
             // The list built in this run becomes the reference for the next run.
             ListOfCommitsOffenseComments = listOfCommitsOffenseComments;
@@ -2503,7 +2504,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 result.AddRange(lockableElements.Except(listToLeaveUnLocked));
             } // if
 
-            return result.AsReadOnly();
+            return result.AsReadOnlyCollection();
         } // GetLockedElements()
 
         /// <summary>
@@ -3170,7 +3171,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
             }
             else if( type.Key.Equals(AtOrNearTypeFreeForm.Key, StringComparison.CurrentCultureIgnoreCase ))
             {
-                AtOrNearItemProvider freeformprovider = new AtOrNearItemProvider(AtOrNearItemType.FreeForm, AtOrNearType, IncidentInputs.AtOrNear.Name);
+                AtOrNearItemProvider freeformprovider = new AtOrNearItemProvider(AtOrNearItemType.Name, AtOrNearType, IncidentInputs.AtOrNear.Name);
                 collection.Add(freeformprovider);
             }
             else

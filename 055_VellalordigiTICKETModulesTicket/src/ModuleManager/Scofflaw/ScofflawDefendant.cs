@@ -66,6 +66,15 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw
 			get { return GetValueOrNull<System.DateTime>(TICKET_DATE_INDEX); }
 		}
 
+		/// <summary>
+		/// How well this record matches an incident's defendant, by the lookup's own rules.
+		/// </summary>
+		public override Data.DataObjects.MatchType IsMatch(Data.DataFramework.IDataFramework value)
+		{
+			var incident = value as Data.DataFramework.Incident;
+			return incident != null ? new ScofflawDefendantController().GetMatchType(incident, this) : Data.DataObjects.MatchType.None;
+		}
+
 		public int TicketId
 		{
 			// Unlike the other properties this is non-nullable, so it relies on the ticket id

@@ -38,16 +38,16 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw
 
 		protected override IEnumerable<ScofflawGridColumn> GetColumns(IEnumerable<IScofflawResult<ScofflawDefendant>> value)
 		{
-			yield return new ScofflawGridColumn("FirstName", "First Name", 0, ScofflawGridColumnType.Defendant) { Width = 120 };
-			yield return new ScofflawGridColumn("LastName", "Last Name", 1, ScofflawGridColumnType.Defendant) { Width = 120 };
-			yield return new ScofflawGridColumn("DOB", "DOB", "{0:MM/dd/yyyy}", 2, ScofflawGridColumnType.Defendant) { Width = 120 };
-			yield return new ScofflawGridColumn("DLState", "DL State", 3, ScofflawGridColumnType.Defendant) { Width = 120 };
-			yield return new ScofflawGridColumn("DLNumber", "DL #", 4, ScofflawGridColumnType.Defendant) { Width = 120 };
+			yield return new ScofflawGridColumn("FirstName", "First Name", 0, ScofflawGridColumnType.Summary) { Width = 120 };
+			yield return new ScofflawGridColumn("LastName", "Last Name", 1, ScofflawGridColumnType.Summary) { Width = 120 };
+			yield return new ScofflawGridColumn("DOB", "DOB", "{0:MM/dd/yyyy}", 2, ScofflawGridColumnType.Summary) { Width = 120 };
+			yield return new ScofflawGridColumn("DLState", "DL State", 3, ScofflawGridColumnType.Summary) { Width = 120 };
+			yield return new ScofflawGridColumn("DLNumber", "DL #", 4, ScofflawGridColumnType.Summary) { Width = 120 };
 
-			yield return new ScofflawGridColumn("TicketDate", "Date", "{0:MM/dd/yyyy}", 5, ScofflawGridColumnType.Incident) { Width = 120 };
-			yield return new ScofflawGridColumn("OrdinanceName", "Statute", 6, ScofflawGridColumnType.Incident) { Width = 120 };
-			yield return new ScofflawGridColumn("OrdinanceDescription", "Description", 7, ScofflawGridColumnType.Incident) { Width = 120 };
-			yield return new ScofflawGridColumn("IsWarning", "Type", 8, ScofflawGridColumnType.Incident) { Width = 120 };
+			yield return new ScofflawGridColumn("TicketDate", "Date", "{0:MM/dd/yyyy}", 5, ScofflawGridColumnType.Detail) { Width = 120 };
+			yield return new ScofflawGridColumn("OrdinanceName", "Statute", 6, ScofflawGridColumnType.Detail) { Width = 120 };
+			yield return new ScofflawGridColumn("OrdinanceDescription", "Description", 7, ScofflawGridColumnType.Detail) { Width = 120 };
+			yield return new ScofflawGridColumn("IsWarning", "Type", 8, ScofflawGridColumnType.Detail) { Width = 120 };
 		}
 
 		protected override IEnumerable<IScofflawResult<ScofflawDefendant>> DecorateMatches([NotNull] Incident value, IEnumerable<IScofflawResult<ScofflawDefendant>> items, IDictionary<string, object> additionalData)
@@ -63,7 +63,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw
 				{
 					parent.Status = InteractionStatuses.Required;
 				}
-				IScofflawResult<ScofflawDefendant>[] childMatches = parent.ToArray();
+				IScofflawResult<ScofflawDefendant>[] childMatches = parent.ToArray<IScofflawResult<ScofflawDefendant>>();
 				for (int i = 0; i < childMatches.Length; i++)
 				{
 					IScofflawResult<ScofflawDefendant> child = childMatches[i];
@@ -169,6 +169,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw
 				}
 			}
 			return result;
+		}
+
+		internal MatchType GetMatchType(Incident value, ScofflawDefendant scofflaw)
+		{
+			return GetMatchType(value, scofflaw, null);
 		}
 
 		protected override bool TryGetMatchSelectTemplate(Incident value, IDictionary<string, object> additionalData, out ScofflawDefendant result)

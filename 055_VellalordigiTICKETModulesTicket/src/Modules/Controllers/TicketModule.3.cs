@@ -4,9 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Configuration.Sections;
 using Vellalor.digiTICKET.Controls;
-using Vellalor.digiTICKET.Controls.Extensions;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Data;
 using Vellalor.digiTICKET.Data.DataFramework;
@@ -170,7 +168,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
         public IEnumerable<DateTime> GetCourtDates(IEnumerable<DateTime> courtDates, IEnumerable<DateTime> assignedCourtDates)
         {
             // add in any existing court dates (outside of the new options).
-            using (var existingDateEnumerator = assignedCourtDates.Distinct().OrderBy().GetEnumerator())
+            using (var existingDateEnumerator = assignedCourtDates.Distinct().OrderBy(x => x).GetEnumerator())
             {
                 // Null marks an exhausted or empty assigned list, which stops the inner loop.
                 DateTime? existingDate = null;

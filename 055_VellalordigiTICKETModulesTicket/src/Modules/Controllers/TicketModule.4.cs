@@ -139,7 +139,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
             get { return new IParameter[0]; }
         }
 
-        protected virtual bool IsSpeeding([NotNull] IOrdinance value)
+        protected static bool IsSpeeding([NotNull] IOrdinance value)
         {
             if (value == null) throw new ArgumentNullException("value");
             return value.IsSpeeding.GetValueOrDefault();
@@ -163,12 +163,41 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
         }
 
         /// <summary>
-        /// The violation's own court, else the court of its ticket.
+        /// The court of the violation's ticket, else the court of its ordinance's court type
+        /// (Violation.Court asks here, so it is not read back).
         /// </summary>
         public virtual bool TryGetCourt([CanBeNull] Violation value, out ICourt result)
         {
-            result = value == null ? null : value.Court ?? (value.Ticket != null ? value.Ticket.Court : null);
+            result = null;
+            if (value != null)
+            {
+                if (value.Ticket != null && value.Ticket.Court != null)
+                    result = value.Ticket.Court;
+                else if (value.Ordinance != null && value.Ordinance.CourtType != null)
+                    result = GetMatchingCourt(value, CourtCache.Default.Lookup(value.Ordinance.CourtType));
+            }
             return result != null;
+        }
+
+        /// <summary>
+        /// The court, of those holding the ordinance's court type, that hears the violation.
+        /// </summary>
+        protected virtual ICourt GetMatchingCourt([NotNull] Violation value, [NotNull] IReadOnlyList<ICourt> courts)
+        {
+            return courts.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The court's dates from the incident date plus its lead days.
+        /// </summary>
+        protected IEnumerable<DateTime> GetPossibleCourtDates([NotNull] ICourt selectedCourt)
+        {
+            return GetPossibleCourtDates(selectedCourt, 0, TimeSpan.Zero);
+        }
+
+        protected virtual IEnumerable<DateTime> GetPossibleCourtDates([NotNull] ICourt selectedCourt, int maxLeadDays, TimeSpan calculatedDateOffset)
+        {
+            return GetCourtDates(selectedCourt, maxLeadDays, calculatedDateOffset);
         }
 
         /// <summary>

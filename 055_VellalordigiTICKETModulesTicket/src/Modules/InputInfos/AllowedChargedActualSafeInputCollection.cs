@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
-using Vellalor.digiTICKET.Modules.Ticket.Descriptors.ValueProviders;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers;
 using Vellalor.digiTICKET.Utilities;
 

@@ -358,6 +358,21 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             : this(controller, new InputInfo<IParameter>(controller, AT_NEAR_TYPE_INPUT_NAME), new InputInfo<string>(controller, TRAVEL_DIRECTION_INPUT_NAME))
         {
         }
+
+        /// <summary>
+        /// Builds one type collection for each at-or-near type of the parameter cache.
+        /// </summary>
+        protected AtOrNearInputCollection([NotNull] IInputElementsController controller, [NotNull] IInputInfo<IParameter> type, [NotNull] IInputInfo<string> travelDirection)
+            : base(controller, null)
+        {
+            if (type == null) { throw new ArgumentNullException("type"); }
+            if (travelDirection == null) { throw new ArgumentNullException("travelDirection"); }
+
+            Type = type;
+            TravelDirection = travelDirection;
+            _ParameterComparer = EqualityComparer<IParameter>.Default;
+            _InternalDictionary = ParameterCache.Default.Lookup(AT_OR_NEAR_TYPES_PARAMETER_CATEGORY).ToDictionary(x => x.ParameterId, x => new AtOrNearTypeInputCollection(controller, x));
+        }
         #endregion
 
         #region Methods
@@ -453,7 +468,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             // lookup fails, the type is left as it was.
             switch (value.LocationType)
             {
-                case LocationType.FullAddress:
+                case LocationType.Address:
                     {
                         if (ParameterCache.Default.TryLookup(AT_OR_NEAR_TYPES_PARAMETER_CATEGORY, AT_OR_NEAR_ADDRESS_KEY, out matchingType))
                         {

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.Modules;
+using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -91,7 +92,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             [NotNull] IInputInfo<string> city,
             [NotNull] IInputInfo<IParameter> state,
             [NotNull] IInputInfo<string> zipCode)
-            : base(controller)
+            : base(controller, null)
         {
             // Every argument is required; a null fails here before any property is assigned, so
             // the object is never left partly built.
@@ -323,9 +324,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
                     this.Input.DataElement = this._DataElement;
                     // Bound inputs are repointed at the controller's current data object before
                     // loading, since that object may have changed while hidden.
-                    if ((this.Input.Utilization & ElementUtilization.Bound) != 0 && this.Input.Binding != null)
+                    if ((this.Input.Utilization & InputElementUtilization.BoundValue) != 0 && this.Input.Binding != null)
                     {
-                        this.Input.Binding.Source = this.Controller.DataObject;
+                        this.Input.Binding.Source = ((Vellalor.digiTICKET.Modules.Modules.Controllers.IModule)this.Controller).DataObject;
                         this.Input.LoadBoundValue();
                     }
                     // Clearing the saved name marks the input as shown, so a repeated Show does

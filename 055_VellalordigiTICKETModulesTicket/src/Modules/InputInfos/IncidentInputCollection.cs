@@ -399,7 +399,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
                                        [NotNull] IInputInfo voiceNotesButton,
                                        [NotNull] RacialProfileInputCollection racialProfile,
                                        [NotNull] IInputInfo finishButton)
-            : base(controller)
+            : base(controller, null)
         {
             // Every child input is checked before any is assigned. A null argument therefore
             // throws before any property is set. Because the setters are private and only this

@@ -106,7 +106,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
         /// property is assigned, so a built instance never holds a null input.
         /// </summary>
         public PrintingInputCollection([NotNull] IInputElementsController controller, [NotNull] IInputInfo printViolations, [NotNull] IInputInfo<IParameter> language, [NotNull] IInputInfo<IParameter> paperFormat, [NotNull] IInputInfo printButton)
-            : base(controller)
+            : base(controller, null)
         {
             if (printViolations == null)
             {

@@ -258,10 +258,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             isSixteenPlusPersons: new NullableInputInfo<bool>(inputElementsController: controller, inputName: IS_SIXTEEN_PLUS_PERSONS_INPUT_NAME),
             weight: new AllowedChargedActualInputCollection(
                 controller: controller,
-                unableToCalculateInputName: null,
-                legalInputName: LEGAL_WEIGHT_INPUT_NAME,
-                chargedInputName: CHARGED_WEIGHT_INPUT_NAME,
-                chargedAsCopyOfLegalCheckboxInputName: null),
+                container: null,
+                allowedName: LEGAL_WEIGHT_INPUT_NAME,
+                chargedName: CHARGED_WEIGHT_INPUT_NAME,
+                actualName: null),
             owner: new VehicleOwnerInputCollection(controller))
         {
         }

@@ -6,7 +6,6 @@ using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Components;
 
 namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos {                                                                    
   /// <summary>
@@ -44,7 +43,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos {
         new InputInfo<IParameter>(controller, TAG_STATE_INPUT_NAME)) {
     }
 
-    public VehicleTagInputCollection([NotNull] IInputElementsController controller, [NotNull] MonthYearInputCollection expiration, [NotNull] IInputInfo<string> number, [NotNull] IInputInfo<IParameter> state) : base(controller) {
+    public VehicleTagInputCollection([NotNull] IInputElementsController controller, [NotNull] MonthYearInputCollection expiration, [NotNull] IInputInfo<string> number, [NotNull] IInputInfo<IParameter> state) : base(controller, null) {
       if (expiration == null)
         throw new ArgumentNullException("expiration");
 

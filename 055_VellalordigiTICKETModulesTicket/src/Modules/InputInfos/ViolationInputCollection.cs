@@ -237,7 +237,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos {
                                       , [NotNull] IInputInfo<IParameter> bondType, [NotNull] IInputInfo<string> bondAmount, [NotNull] IInputInfo<IParameter> severity
                                       , [NotNull] IInputInfo<IParameter> ticketCategory1, [NotNull] IInputInfo<IParameter> ticketCategory2, [NotNull] IInputInfo<string> otherComments
                                       , [NotNull] IInputInfo<string> otherInfo1, [NotNull] IInputInfo<string> otherInfo2, [NotNull] SpeedingInputCollection speeding
-                                      , [NotNull] INullableInputInfo<DateTime> courtDateDropDown, [NotNull] IInputInfo<IParameter> fineAdjusted) : base(controller) {
+                                      , [NotNull] INullableInputInfo<DateTime> courtDateDropDown, [NotNull] IInputInfo<IParameter> fineAdjusted) : base(controller, null) {
             // All arguments are validated before any property is assigned, so a null argument
             // throws before this collection stores any input. The base constructor has already run
             // with the controller by then.

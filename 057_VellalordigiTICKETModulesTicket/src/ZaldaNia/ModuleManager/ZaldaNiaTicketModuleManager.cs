@@ -33,7 +33,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.ModuleManager
 		/// True for the pedestrian stop ordinance (its Category1 key), which the Stop Type drop-down
 		/// adds and removes.
 		/// </summary>
-		public bool IsPedestrianStop(Ordinance value)
+		public bool IsPedestrianStop(IOrdinance value)
 		{
 			return value != null && value.Category1 != null
 			       && string.Equals(value.Category1.Key, Module.PEDESTRIAN_STOP_ORDINANCE_CATEGORY1_KEY, StringComparison.OrdinalIgnoreCase);

@@ -12,6 +12,7 @@ using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.CustomLookups;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
+using Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Ticket.Modules;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos;
@@ -84,7 +85,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
         private IParameter _ReissueAtOrNearType;
         private IParameter _PreviousSpeedDetermination;
         private IParameter _PreviousSpeedZone;
-        private bool _IsMustAppear;
+        protected bool _IsMustAppear;
         private List<DateTime> _PossibleCourtDates;
         private bool _ShouldMessageDisplay = true;
         protected bool _CourtDateIsDirty = true;
@@ -754,7 +755,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
         /// </summary>
         /// <param name="memberNames">The member names.</param>
         /// <returns>The validation results if not decimal parsable</returns>
-        protected IEnumerable<ValidationResult> ValidateChemTestValue(IEnumerable<string> memberNames)
+        protected virtual IEnumerable<ValidationResult> ValidateChemTestValue(IEnumerable<string> memberNames)
         {
             if (!string.IsNullOrEmpty(IncidentInputs.ChemTestValue.Value))
             {
@@ -1270,7 +1271,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
 
         #region SetPostedSpeedValue
 
-        private void TriggerSetPostedSpeed()
+        protected virtual void TriggerSetPostedSpeed()
         {
             var postedSpeed = IncidentInputs.Violation.Speeding.Speed.Allowed;
 
@@ -1367,7 +1368,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
         {
             // Picks the item at index only when the dropdown has items and no value yet. The index
             // must be below the item count.
-            var count = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetCount();
+            var count = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().Count();
 
             if (count > 0)
             {
@@ -1623,7 +1624,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
             return value;
         }
 
-        protected abstract bool IsOverMaxSpeedMustAppear(string chartKey);
+        /// <summary>
+        /// A speeding chart with a maximum allowance makes speeds above it must-appear.
+        /// </summary>
+        protected virtual bool IsOverMaxSpeedMustAppear(string chartKey)
+        {
+            return GetMaximumSpeedingChartAllowance(chartKey) > 0;
+        }
 
         /// <summary>
         /// Gets the table cell value.

@@ -90,7 +90,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.InputInfos
                                       [NotNull] IInputInfo<string> commCompanyName,
                                       [NotNull] IInputInfo<string> commCompanyCity,
                                       [NotNull] IInputInfo<IParameter> commCompanyState)
-            : base(controller)
+            : base(controller, null)
         {
             #region PARAMETER VALIDATION
 

@@ -44,10 +44,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.InputInfos
         public IncidentInputCollectionWy([NotNull] IInputElementsController controller)
             : this(controller, new DefendantInputCollection(controller), new DriverLicenseInputCollection(controller),
                    new VehicleInputCollection(controller),
-                   new ViolationInputCollectionWy(controller,
-                                                  new InputInfo<IParameter>(controller, ViolationInputCollectionWy.ORDINANCE_TYPE_INPUT_NAME),
-                                                  new InputInfo<bool>(controller, ViolationInputCollectionWy.MUST_APPEAR_CHECKBOX_INPUT_NAME),
-                                                  new InputInfo<IParameter>(controller, ViolationInputCollectionWy.SPEED_ZONE_INPUT_NAME)),
+                   new ViolationInputCollectionWy(controller),
                    new RacialProfileInputCollection(controller), new InputInfo<IParameter>(controller, COURT_TYPE_INPUT_NAME),
                    new InputInfo<string>(controller, CHEM_TEST_VALUE_INPUT_NAME), new InputInfo<IParameter>(controller, CHEM_TEST_TYPE_INPUT_NAME),
                    new CommVehInputCollectionWy(controller), new InputInfo<string>(controller, COMM_GF_LIC_INPUT_NAME))

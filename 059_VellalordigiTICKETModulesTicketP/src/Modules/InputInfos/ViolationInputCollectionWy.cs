@@ -57,6 +57,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.InputInfos
         /// All three inputs are required; a null one throws ArgumentNullException before any
         /// property is assigned.
         /// </summary>
+        public ViolationInputCollectionWy([NotNull] IInputElementsController controller)
+            : this(controller, new InputInfo<IParameter>(controller, ORDINANCE_TYPE_INPUT_NAME), new InputInfo<bool>(controller, MUST_APPEAR_CHECKBOX_INPUT_NAME), new InputInfo<IParameter>(controller, SPEED_ZONE_INPUT_NAME))
+        {
+        }
+
         public ViolationInputCollectionWy([NotNull] IInputElementsController controller, [NotNull] IInputInfo<IParameter> ordinanceType, [NotNull] IInputInfo<bool> isMustAppear, [NotNull] IInputInfo<IParameter> speedZone) : base(controller)
         {
             if (isMustAppear == null) throw new ArgumentNullException("isMustAppear");

@@ -4,7 +4,6 @@ using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Extensions;
 
 namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.TypeConverters
 {

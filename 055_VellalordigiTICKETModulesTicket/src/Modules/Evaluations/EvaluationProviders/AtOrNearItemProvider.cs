@@ -98,7 +98,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.EvaluationProvi
                     case AtOrNearItemType.XPostDirection:
                         // All four direction kinds, including the cross-street ones, sort as
                         // directions rather than as plain text.
-                        return DirectionComparer.Default;
+                        return Comparer<string>.Create(DirectionComparer.Default.Compare);
 
                     case AtOrNearItemType.Name:
                     case AtOrNearItemType.XName:

@@ -274,7 +274,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers
                 if(Module.DataObject.Tickets.Count() - removeList.Count() == 0)
                 {
                     var remainingValidTicket = removeList.First();
-                    remainingValidTicket.OrdinanceSafe = null;
+                    remainingValidTicket.Ordinance = null;
                     Module.DataObject.Tickets.RemoveItems(removeList);
                     Module.DataObject.Tickets.Add(remainingValidTicket);
                 }
@@ -792,7 +792,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers
         {
             // The view can still raise events during teardown, and those are ignored after
             // disposal.
-            if (IsControllerState(ControllerStates.Disposed)) return;
+            if (IsControllerState(ControllerStates.ControllerDisposeEnd)) return;
             // When set, this flag tells OnSelectedViolationChanged not to push the selection back
             // into the view.
             if (ViewSelectedItemChanging) return;

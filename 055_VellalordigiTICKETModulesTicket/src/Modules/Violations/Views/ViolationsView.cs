@@ -16,6 +16,7 @@ using Vellalor.digiTICKET.Utilities.Decorators;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Providers;
+using ControlExtends = Vellalor.digiTICKET.Controls.ControlExtends;
 
 
 namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Views

@@ -879,7 +879,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
 
             if (CourtDateDropDown.IsVisible)
             {
-                var count = CourtDateDropDown.ItemsSource.GetCount();
+                var count = CourtDateDropDown.ItemsSource.Cast<object>().Count();
 
                 if (count > 0 && count > index)
                 {
@@ -1023,7 +1023,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
         {
             // The licence number default is the first of NoDlNumberCheckValues. Using that list
             // keeps TriggerSetStopTypeRequired seeing the ticket as having no licence number.
-            get { return NoDlNumberCheckValues.GetFirstOrDefault().ToString(); }
+            get { return NoDlNumberCheckValues.FirstOrDefault().ToString(); }
         }
 
         protected virtual IParameter ParkingCitationResolutionValue

@@ -27,7 +27,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.TypeConverters
                 var weekOfMonth = (value.Day - 1) / 7 + 1;
                 // True when no later date with the same weekday fits in the month. In a 31-day
                 // month, day 25 qualifies since 31 - 7 = 24 < 25.
-                var isCandidateForMaximum = value.GetDaysInMonth() - 7 < value.Day;
+                var isCandidateForMaximum = DateTime.DaysInMonth(value.Year, value.Month) - 7 < value.Day;
 
                 result = string.Format("{0} - {1}{2} {3:dddd}{4}", 
                     value.ToString(Format),

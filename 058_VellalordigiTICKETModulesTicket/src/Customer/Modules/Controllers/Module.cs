@@ -10,6 +10,7 @@ using Vellalor.digiTICKET.Modules.Modules.Evaluations;
 using Vellalor.digiTICKET.Modules.Modules.Evaluations.Filtered.GroupedIdCollections;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
+using Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManagers;
 using Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.TypeConverters;
@@ -388,7 +389,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 			// when the list is empty.
 			IncidentInputs.Violation.CourtType.TrySetValue((ITypeDescriptorContext)null, (IParameter)null);
 			IncidentInputs.Violation.CourtType.Value = IncidentInputs.Violation.CourtType.ItemsSource.GetAny() ?
-				(IParameter)IncidentInputs.Violation.CourtType.ItemsSource.GetFirst()
+				(IParameter)IncidentInputs.Violation.CourtType.ItemsSource.Cast<object>().First()
 				: null;
 		}
 
@@ -460,7 +461,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 				newList.AddRange(lockableElements.Except(allowedUnlockedElements));
 			}
 
-			return newList.AsReadOnly();
+			return newList.AsReadOnlyCollection();
 		}
 
 		protected override void OnSelectedPageChanged(Page oldValue, Page newValue)
@@ -559,10 +560,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 			var correctAtOrNearType = collection.AtOrNearType.Key;
 			if (String.Equals(correctAtOrNearType, @"ADD", StringComparison.CurrentCultureIgnoreCase))
 			{
-				var preDirection = new AtOrNearItemProvider(AtOrNearItemType.PreDirectional, type, IncidentInputs.AtOrNear.PreDirection);
+				var preDirection = new AtOrNearItemProvider(AtOrNearItemType.PreDirection, type, IncidentInputs.AtOrNear.PreDirection);
 				var name = new AtOrNearItemProvider(AtOrNearItemType.Name, type, IncidentInputs.AtOrNear.Name);
 				var suffix = new AtOrNearItemProvider(AtOrNearItemType.Suffix, type, IncidentInputs.AtOrNear.Suffix);
-				var postDirection = new AtOrNearItemProvider(AtOrNearItemType.PostDirectional, type, IncidentInputs.AtOrNear.PostDirection);
+				var postDirection = new AtOrNearItemProvider(AtOrNearItemType.PostDirection, type, IncidentInputs.AtOrNear.PostDirection);
 				collection.Add(preDirection);
 				collection.Add(name);
 				collection.Add(suffix);
@@ -570,13 +571,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 			}
 			else if (String.Equals(correctAtOrNearType, @"INT", StringComparison.CurrentCultureIgnoreCase))
 			{
-				var preDirection = new AtOrNearItemProvider(AtOrNearItemType.PreDirectional, type, IncidentInputs.AtOrNear.PreDirection);
+				var preDirection = new AtOrNearItemProvider(AtOrNearItemType.PreDirection, type, IncidentInputs.AtOrNear.PreDirection);
 				var name = new AtOrNearItemProvider(AtOrNearItemType.Name, type, IncidentInputs.AtOrNear.Name);
 				var suffix = new AtOrNearItemProvider(AtOrNearItemType.Suffix, type, IncidentInputs.AtOrNear.Suffix);
-				var postDirection = new AtOrNearItemProvider(AtOrNearItemType.PostDirectional, type, IncidentInputs.AtOrNear.PostDirection);
+				var postDirection = new AtOrNearItemProvider(AtOrNearItemType.PostDirection, type, IncidentInputs.AtOrNear.PostDirection);
 
-				var xPreDirection = preDirection.CopyAs(AtOrNearItemType.BetweenXPreDirectional, IncidentInputs.AtOrNear.XPreDirection);
-				var xName = name.CopyAs(AtOrNearItemType.BetweenXName, IncidentInputs.AtOrNear.XName);
+				var xPreDirection = preDirection.CopyAs(AtOrNearItemType.XPreDirection, IncidentInputs.AtOrNear.XPreDirection);
+				var xName = name.CopyAs(AtOrNearItemType.XName, IncidentInputs.AtOrNear.XName);
 
 				collection.Add(preDirection);
 				collection.Add(name);
@@ -587,8 +588,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 				xPreDirection.EvalProvider = AtOrNearItemProvider.NonFilteringProvider;
 				collection.Add(xPreDirection);
 				collection.Add(xName);
-				collection.Add(suffix.CopyAs(AtOrNearItemType.BetweenXSuffix, IncidentInputs.AtOrNear.XSuffix));
-				collection.Add(postDirection.CopyAs(AtOrNearItemType.BetweenXPostDirectional, IncidentInputs.AtOrNear.XPostDirection));
+				collection.Add(suffix.CopyAs(AtOrNearItemType.XSuffix, IncidentInputs.AtOrNear.XSuffix));
+				collection.Add(postDirection.CopyAs(AtOrNearItemType.XPostDirection, IncidentInputs.AtOrNear.XPostDirection));
 			}
 			else if (String.Equals(correctAtOrNearType, FREEFORM_CUSTOMLOOKUP_KEY, StringComparison.CurrentCultureIgnoreCase))
 			{
@@ -807,13 +808,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		private IEnumerable<IParameter> GetCourtTypes()
 		{
 			// Adults see every court type except JUVENILESUMMONS.
-			return ParameterCache.Default.Lookup(@"CourtTypes").Except(ParameterCache.Default.Lookup(@"CourtTypes", JUVENILE_SUMMONS_COURT_TYPE_KEY));
+			return ParameterCache.Default.Lookup(@"CourtTypes").Except(new[] { ParameterCache.Default.Lookup(@"CourtTypes", JUVENILE_SUMMONS_COURT_TYPE_KEY) });
 		}
 
 		private IEnumerable<IParameter> GetJuvenileCourtTypes()
 		{
 			// Juveniles see every court type except SUMMONS.
-			return ParameterCache.Default.Lookup(@"CourtTypes").Except(ParameterCache.Default.Lookup(@"CourtTypes", SUMMONS_COURT_TYPE_KEY));
+			return ParameterCache.Default.Lookup(@"CourtTypes").Except(new[] { ParameterCache.Default.Lookup(@"CourtTypes", SUMMONS_COURT_TYPE_KEY) });
 		}
 	}
 }

@@ -11,8 +11,6 @@ using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Core;
-using Vellalor.digiTICKET.Utilities.Extensions;
 
 #pragma warning disable 0419
 namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Violations.Controllers

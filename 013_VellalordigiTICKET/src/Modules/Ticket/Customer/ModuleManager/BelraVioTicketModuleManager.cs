@@ -1,6 +1,4 @@
 using Vellalor.digiTICKET.Data.DataFramework;
-using Vellalor.digiTICKET.Decoding.Pellavel;
-using Vellalor.digiTICKET.Decoding.Pellavel.Decoders;
 using Vellalor.digiTICKET.Modules.ModuleManagers.Reissue;
 using Vellalor.digiTICKET.Modules.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers;

@@ -168,7 +168,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.ViolationLookup.
             this.Controls.Add(_SearchTextBox);
             _SearchTextBox.TextChanged += this.OnSearchTextBoxTextChanged;
             _SearchTextBox.GotFocus += this.OnSearchTextBoxGotFocus;
-            TextBoxInvokeOnInitialShowBehavior.AddInvokeOnInitialShowBehavior(_SearchTextBox, delegate
+            TextBoxInvokeOnInitialShowBehavior.AddInvokeOnInitialShowBehavior(_SearchTextBox, delegate()
             {
                 _SearchTextBox.Focus();
             });

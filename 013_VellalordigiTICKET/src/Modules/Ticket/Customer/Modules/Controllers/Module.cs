@@ -324,7 +324,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 				throw new ArgumentNullException("collection");
 
 
-			var segmentFilter = new AtOrNearItemProvider(AtOrNearItemType.StreetName, this.AtOrNearType, IncidentInputs.AtOrNear.Name);
+			var segmentFilter = new AtOrNearItemProvider(AtOrNearItemType.Name, this.AtOrNearType, IncidentInputs.AtOrNear.Name);
 			collection.Add(segmentFilter);
 		}
 
@@ -616,6 +616,14 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		}
 
 		/// <summary>
+		/// The speeding chart column: HEAVY for a commercial vehicle, else AUTO.
+		/// </summary>
+		protected override string LookupTableColumnValue(Violation violation)
+		{
+			return DataObject.Vehicle != null && (DataObject.Vehicle.IsCommercial ?? false) ? "HEAVY" : "AUTO";
+		}
+
+		/// <summary>
 		/// Gets the Seatbelt fine adjustment amount.
 		/// </summary>
 		/// <value>The Seatbelt fine adjustment amount; otherwise, zero (0).</value>
@@ -755,10 +763,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		/// </summary>
 		protected void SelectDefaultCourtDateDropDownValue()
 		{
-			int courtDatesDropDownItemCount = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetCount();
+			int courtDatesDropDownItemCount = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().Count();
 			if (courtDatesDropDownItemCount > 0)
 			{
-				object firstIndice = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetFirst();
+				object firstIndice = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().First();
 				if (firstIndice is DateTime)
 				{
 					// The first date is picked only when nothing is selected yet, so an officer's
@@ -820,7 +828,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 				var buttons = lockableElements.Where(x => x.Name == "btnStatuteLookup");
 				result.AddRange(buttons);
 			}
-            return result.AsReadOnly();
+            return result.AsReadOnlyCollection();
 		}
 
 		/// <summary>

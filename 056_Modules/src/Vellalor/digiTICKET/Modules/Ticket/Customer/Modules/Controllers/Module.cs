@@ -12,6 +12,7 @@ using Vellalor.digiTICKET.Modules.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Modules.Evaluations.Filtered.GroupedIdCollections;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.InputInfos;
+using Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos;
 using Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.TypeConverters;
@@ -130,7 +131,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 result.Officer = CurrentOfficer;
                 result.ModifiedBy = CurrentOfficer.UserId;
                 result.CreateDate = DateTime.Now;
-                result.Device = Application.CurrentDevice;
+                result.Device = (IDevice)Application.CurrentDevice;
                 result.Group = CurrentOfficer.PrimaryGroup;
 
                 // default to freestanding
@@ -448,7 +449,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         protected void SelectCourtDate()
         {
             var allViolationWarnings = AreAllViolationsWarnings();
-            var possibleCourtDateCount = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetCount();
+            var possibleCourtDateCount = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().Count();
 
             if (possibleCourtDateCount > 0)
             {
@@ -472,7 +473,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 }
                 else
                 {
-                    var firstItemSource = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.GetFirst();
+                    var firstItemSource = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().First();
 
                     if (IncidentInputs.Violation.CourtDateDropDown.Exists && !IncidentInputs.Violation.CourtDateDropDown.Value.HasValue)
                         IncidentInputs.Violation.CourtDateDropDown.TrySetValue(null, firstItemSource);
@@ -736,7 +737,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         protected virtual IParameter ParkingCitationActivityValue => ParameterCache.Default.Lookup(UNLAWFUL_ACTIVITY_PARAMETER_CATEGORY, "PARK");
         protected virtual string ParkingCitationNoDlNumberClassValue => "NA";
         protected virtual IParameter ParkingCitationNoDlNumberStateValue => NoDlNumberStateValue;
-        protected virtual string ParkingCitationNoDlNumberValue => NoDlNumberCheckValues.GetFirstOrDefault().ToString();
+        protected virtual string ParkingCitationNoDlNumberValue => NoDlNumberCheckValues.FirstOrDefault().ToString();
         protected virtual IParameter ParkingCitationResolutionValue => ParameterCache.Default.Lookup(TICKET_RESOLUTION_PARAMETER_CATEGORY, "OTHER");
         protected virtual IParameter CourtTimeAmOffsetParameter => ParameterCache.Default.Lookup(COURT_TIME_LOGIC_CATEGORY, COURT_TIME_AM_OFFSET_KEY);
         protected virtual IParameter CourtTimePmOffsetParameter => ParameterCache.Default.Lookup(COURT_TIME_LOGIC_CATEGORY, COURT_TIME_PM_OFFSET_KEY);
@@ -829,20 +830,20 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 
             switch (element.Name)
             {
-                case IncidentInputCollectionTorriRen.TXT_INCIDENT_NUMBER:
+                case IncidentInputCollectionTorriRen.INCIDENT_NUMBER1_INPUT_NAME:
                     return new TwoPartIncidentNumberConverter(element, 0, IncidentNumberFormat, true);
-                case IncidentInputCollectionTorriRen.TXT_INCIDENT_NUMBER_2:
+                case IncidentInputCollectionTorriRen.INCIDENT_NUMBER2_INPUT_NAME:
                     return new TwoPartIncidentNumberConverter(element, 1, IncidentNumberFormat, true);
 
-                case IncidentInputCollectionTorriRen.TXT_CASE_NUMBER:
+                case IncidentInputCollectionTorriRen.CASE_NUMBER1_INPUT_NAME:
                     return new TwoPartIncidentNumberConverter(element, 0, base.IncidentNumberFormat, true);
-                case IncidentInputCollectionTorriRen.TXT_CASE_NUMBER_2:
+                case IncidentInputCollectionTorriRen.CASE_NUMBER2_INPUT_NAME:
                     return new TwoPartIncidentNumberConverter(element, 1, base.IncidentNumberFormat, true);
 
-                case IncidentInputCollectionTorriRen.CHK_CUSTODY:
+                case IncidentInputCollectionTorriRen.SUBJECT_IN_CUSTODY_INPUT_NAME:
                     return new DefendantInCustodyConverter();
 
-                case IncidentInputCollectionTorriRen.DDL_COURT_DATE:
+                case ViolationInputCollection.COURT_DATE_INPUT_NAME:
                     return new DateTimePartsConverter(element, DateTimePart.Date) { OnlyConvertWhenVisible = true };
 
                 default:
@@ -1111,7 +1112,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 result.AddRange(lockableElements.Except(locked));
             }
 
-            return result.AsReadOnly();
+            return result.AsReadOnlyCollection();
         }
 
         protected override void OnSelectedPageChanged(Page oldValue, Page newValue)
@@ -1256,7 +1257,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 
             var freestanding =
                 new AtOrNearItemProvider(
-                    AtOrNearItemType.All, AtOrNearType, IncidentInputs.AtOrNear.Name);
+                    AtOrNearItemType.Name, AtOrNearType, IncidentInputs.AtOrNear.Name);
 
             collection.Add(freestanding);
         }

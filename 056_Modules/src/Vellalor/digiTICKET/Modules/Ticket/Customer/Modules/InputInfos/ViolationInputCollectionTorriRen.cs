@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -16,7 +17,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos
             {
                 // Drops the standard grant-type and is-grant inputs and appends the customer grant
                 // inputs, so those come after every remaining base input.
-                return base.AllInputs.Except(GrantType).Except(IsGrant).Concat(Grant);
+                return base.AllInputs.Except(new IInputInfo[] { GrantType, IsGrant }).Concat(Grant);
             }
         }
 

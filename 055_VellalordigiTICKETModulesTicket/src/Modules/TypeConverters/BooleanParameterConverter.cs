@@ -6,7 +6,7 @@ using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
-namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
+namespace Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters
 {
 	public class BooleanParameterConverter : VisibleTypeConverterBase<IParameter>
 	{

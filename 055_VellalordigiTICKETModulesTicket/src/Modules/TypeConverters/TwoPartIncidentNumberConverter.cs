@@ -7,7 +7,7 @@ using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Exceptions;
 using Vellalor.digiTICKET.Utilities.Text;
 
-namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
+namespace Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters
 {
 	/// <summary>
 	/// Splits an incident number into parts and joins them again through a format string,
