@@ -1,5 +1,6 @@
 namespace Vellalor.digiTICKET.Modules.App {
     using Data;
+    using Data.Client;
     using Data.DataFramework;
     using System;
     using System.Collections.Generic;
@@ -7,6 +8,9 @@ namespace Vellalor.digiTICKET.Modules.App {
     using System.Linq;
     using System.Net;
     using Utilities;
+    using Utilities.Collections;
+    using Utilities.Net;
+    using Utilities.Providers;
     using IO = System.IO;
 
     /// <summary>
@@ -31,7 +35,7 @@ namespace Vellalor.digiTICKET.Modules.App {
             Update(credentials, template.AsEnumerable());
             var setting = LocalDataAccess.Select(new Setting { Name = CONFIGURATION_SETTING_NAME }.AsEnumerable()).SingleOrDefault();
             if (setting != null)
-                Configuration.FromXml(setting.ValueAsTextReader);
+                Configuration.Configuration.FromXml(setting.ValueAsTextReader);
         }
 
         public IDevice EnsureDevice(IApplicationCredentials credentials) {
@@ -59,7 +63,7 @@ namespace Vellalor.digiTICKET.Modules.App {
 
         public void EnsureSystemTime(IApplicationCredentials credentials) {
             if (credentials == null) throw new ArgumentNullException("credentials");
-            DeviceHelper.AdjustCurrentTimeBy(DataAccess.Utilities.GetSystemTimeOffset(credentials));
+            System.Native.Win32.SetLocalTime(DateTime.Now.Add(DataAccess.Utilities.GetSystemTimeOffset(credentials)));
         }
 
         public void EnsureTemplates(IApplicationCredentials credentials, IEnumerable<IDataFramework> templates) {
@@ -116,7 +120,7 @@ namespace Vellalor.digiTICKET.Modules.App {
         }
 
         public void VerifySystemTime() {
-            if (Utilities.Net.NetworkMonitor.Default.IsConnected())
+            if (NetworkMonitor.Default.IsConnected())
                 EnsureSystemTime(new ApplicationCredentialsProvider().GetItem(null, null));
         }
 

@@ -9,6 +9,7 @@ namespace Vellalor.digiTICKET.Modules.Scanning
     [Flags]
     public enum ScannerTypes
     {
+        None = 0,
         Polling = 1 << 0,
         Listening = 1 << 1,
     }

@@ -3,6 +3,7 @@ using System.Windows;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Commanding;
 using Vellalor.digiTICKET.Utilities.Events;
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Net;
 
 namespace Vellalor.digiTICKET.Modules.SummaryItems

@@ -314,10 +314,10 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2
         {
             if (value){
                 // A flat toolbar uses the system renderer. Otherwise the professional renderer is
-                // used with ColorTable colours and square edges.
+                // used with the professional colours and square edges.
                 ToolStrip.Renderer = new ToolStripSystemRenderer();
             }else{
-                ToolStrip.Renderer = new ToolStripProfessionalRenderer(new ColorTable()){
+                ToolStrip.Renderer = new ToolStripProfessionalRenderer(new ProfessionalColorTable()){
                     RoundedEdges = false
                 };
             }

@@ -75,7 +75,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
         {
             // The handler is copied to a local first, so an unsubscribe between the check and the
             // call cannot make it null.
-            var handler = this.bh;
+            var handler = this.AfterNodeCheck;
 
             if (handler != null)
             {
@@ -87,7 +87,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnAfterNodeCollapse(TreeViewControllerEventArgs e)
         {
-            var handler = this.bi;
+            var handler = this.AfterNodeCollapse;
 
             if (handler != null)
             {
@@ -99,7 +99,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnAfterNodeEdit(TreeNodeControllerEditEventArgs e)
         {
-            var handler = this.bj;
+            var handler = this.AfterNodeEdit;
 
             if (handler != null)
             {
@@ -111,7 +111,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnAfterNodeExpand(TreeViewControllerEventArgs e)
         {
-            var handler = this.bk;
+            var handler = this.AfterNodeExpand;
 
             if (handler != null)
             {
@@ -123,7 +123,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnAfterNodeSelect(TreeViewControllerEventArgs e)
         {
-            var handler = this.bl;
+            var handler = this.AfterNodeSelect;
 
             if (handler != null)
             {
@@ -137,7 +137,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnBeforeNodeCheck(TreeViewControllerCancelEventArgs e)
         {
-            var handler = this.bm;
+            var handler = this.BeforeNodeCheck;
             
             if (handler != null)
             {
@@ -151,7 +151,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnBeforeNodeCollapse(TreeViewControllerCancelEventArgs e)
         {
-            var handler = this.bn;
+            var handler = this.BeforeNodeCollapse;
 
             if (handler != null)
             {
@@ -163,7 +163,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnBeforeNodeEdit(TreeNodeControllerEditEventArgs e)
         {
-            var handler = this.bo;
+            var handler = this.BeforeNodeEdit;
 
             if (handler != null)
             {
@@ -175,7 +175,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnBeforeNodeExpand(TreeViewControllerCancelEventArgs e)
         {
-            var handler = this.bp;
+            var handler = this.BeforeNodeExpand;
 
             if (handler != null)
             {
@@ -187,7 +187,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnBeforeNodeSelect(TreeViewControllerCancelEventArgs e)
         {
-            var handler = this.bq;
+            var handler = this.BeforeNodeSelect;
 
             if (handler != null)
             {
@@ -207,7 +207,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnDrawTreeNodeController(TreeNodeControllerDrawEventArgs e)
         {
-            var handler = this.br;
+            var handler = this.DrawTreeNodeController;
 
             if (handler != null)
             {
@@ -219,7 +219,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnNodeClick(TreeNodeControllerMouseEventArgs e)
         {
-            var handler = this.bs;
+            var handler = this.NodeClick;
 
             if (handler != null)
             {
@@ -231,7 +231,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnNodeDoubleClick(TreeNodeControllerMouseEventArgs e)
         {
-            var handler = this.bt;
+            var handler = this.NodeDoubleClick;
 
             if (handler != null)
             {
@@ -243,7 +243,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
         
         protected virtual void OnNodeMouseOver(TreeViewControllerEventArgs e)
         {
-            var handler = this.bu;
+            var handler = this.NodeMouseOver;
 
             if (handler != null)
             {
@@ -255,7 +255,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnSelectedItemChanged(Object value)
         {
-            var handler = this.bv;
+            var handler = this.SelectedItemChanged;
 
             if (handler != null)
             {
@@ -287,7 +287,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
         protected virtual void OnSelectedNodeChanged(TreeNodeController value)
         {
-            var handler = this.bw;
+            var handler = this.SelectedNodeChanged;
 
             if (handler  != null)
             {
@@ -595,7 +595,9 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
             TabStopChanged = 0x40000000000000L,
             Validated = 0x80000000000000L,
             Validating = 0x100000000000000L,
-            VisibleChanged = 0x200000000000000L
+            VisibleChanged = 0x200000000000000L,
+            // Every event above: the set the wrapper hooks for itself, never requested one by one.
+            AutomaticEvents = 0x3FFFFFFFFFFFFFFUL
         }
         #endregion
     }

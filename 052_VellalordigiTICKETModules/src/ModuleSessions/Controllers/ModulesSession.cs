@@ -10,6 +10,7 @@ using Vellalor.digiTICKET.Controls.Mvc.App.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Security.Authenticated.Controllers;
 using Vellalor.digiTICKET.Data;
+using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataObjects;
 using Vellalor.digiTICKET.Modules.ModuleManagers;
@@ -57,7 +58,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 
 		public ILocationProvider LocationProvider
 		{
-			get { return _LocationProvider ?? (LocationProviderStore.Default.TryGetItem(out _LocationProvider) ? _LocationProvider : null); }
+			get { return _LocationProvider ?? (_LocationProvider = LocationProviderStore.Default.Devices.FirstOrDefault()); }
 		}
 
 		public void ToggleTheme()

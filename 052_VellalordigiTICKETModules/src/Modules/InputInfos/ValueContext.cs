@@ -40,7 +40,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
                 {
                     _ValueMappingDictionary = Configuration.Configuration.Current.ClientShared.DLScanning.ValueMappings.Values
                         .Where(x => !String.IsNullOrEmpty(x.FromValue))
-                        .GroupBy(x => x.DLField, StringComparer.OrdinalIgnoreCase).ToDictionary(x => x.Key, y => y.ToDictionary(z => z.FromValue, z => z.ToValue, StringComparer.OrdinalIgnoreCase));
+                        .GroupBy(x => x.DLField, StringComparer.OrdinalIgnoreCase).ToDictionary(x => x.Key, y => (IDictionary<string, string>)y.ToDictionary(z => z.FromValue, z => z.ToValue, StringComparer.OrdinalIgnoreCase));
                 }
 
                 return _ValueMappingDictionary;

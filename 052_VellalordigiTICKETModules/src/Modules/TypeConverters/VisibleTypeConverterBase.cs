@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 
 namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters {
     /// <summary>
@@ -54,6 +55,17 @@ namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters {
 	    protected string CurrentTextValue {
 		    get {
 			    return GetTextValueFromContext(Context);
+		    }
+	    }
+
+	    /// <summary>
+	    /// The value the element's binding reads from the data object, before it becomes text.
+	    /// </summary>
+	    protected TValue CurrentValue {
+		    get {
+			    object value;
+			    var binding = Context.Binding;
+			    return binding != null && binding.Source != null && binding.Path.TryGetValue(binding.Source, out value) && value is TValue ? (TValue)value : default(TValue);
 		    }
 	    }
 

@@ -10,6 +10,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Views {
     using System.Drawing;
     using System.Threading;
     using System.Windows.Forms;
+    using Utilities;
     using Utilities.Adapters;
     using Utilities.Events;
     using Utilities.Providers;

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Data;
+using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.Profiles.Views;
@@ -31,7 +32,7 @@ namespace Vellalor.digiTICKET.Modules.Profiles.Controllers
 	{
 		private IModulesSession Session
 		{
-			get { return Parent as IModulesSession; }
+			get { return Owner as IModulesSession; }
 		}
 
 		void IExtension<IModulesSession>.Attach(IModulesSession owner)

@@ -12,7 +12,7 @@ namespace Vellalor.digiTICKET.Modules.SummaryItems.Controllers
     /// <summary>
     /// Also acts as a scan processor, so scans can be routed straight to the summary list.
     /// </summary>
-    public interface ISummaryItems : INestedController, IExtensibleObject<ISummaryItems>, IExtension<IModulesSession>,
+    public interface ISummaryItems : INestedController, IToolBarController, IExtensibleObject<ISummaryItems>, IExtension<IModulesSession>,
         IChildOf<IController>, IScanProcessor, INotifySelectedItemsChanged<ISummaryItem>
     {
         /// <summary>

@@ -15,7 +15,6 @@ using Vellalor.digiTICKET.Controls;
 using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 using Vellalor.digiTICKET.Controls.Extensible.Behaviors;
 using Vellalor.digiTICKET.Controls.Hardware.Scanning;
-using Vellalor.digiTICKET.Controls.Hardware.Scanning.Scanners;
 using Vellalor.digiTICKET.Controls.Mvc;
 using Vellalor.digiTICKET.Controls.Mvc.App.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;

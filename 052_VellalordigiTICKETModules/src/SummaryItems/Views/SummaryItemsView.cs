@@ -9,6 +9,7 @@ using Vellalor.digiTICKET.Controls;
 using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 using Vellalor.digiTICKET.Controls.Extensible.Behaviors;
 using Vellalor.digiTICKET.Controls.Extensible.Behaviors.KeyPressBehaviors;
+using KeyPressBehavior = Vellalor.digiTICKET.Controls.Extensible.Behaviors.KeyPressBehaviors.KeyPressBehavior;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.ModuleManagers;
 using Vellalor.digiTICKET.Utilities;

@@ -2,6 +2,9 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Collections.Trees;
 using Vellalor.digiTICKET.Utilities.Xml;
 using System;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using Vellalor.digiTICKET.Utilities.Events;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.ImportedItems
 {
@@ -18,7 +21,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Imp
   /// <summary>
   /// A node of the imported-data tree that can also be converted to XML.
   /// </summary>
-  internal interface IImportedItem : IXmlConvertible, ITreeNode<IImportedItem>
+  internal interface IImportedItem : IXmlConvertible, ITreeNode<IImportedItem>, INotifyCollectionChanged, INotifyPropertyChanged, IRelayNotifyCollectionChanged, IRelayNotifyPropertyChanged
   {
     DateTime DateCreated { get; }
 

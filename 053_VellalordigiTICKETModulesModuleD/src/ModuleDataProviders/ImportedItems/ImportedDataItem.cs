@@ -150,7 +150,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Imp
 
     private Object GetValue()
     {
-      if ((_WeakValue == null) || !_WeakValue.TryGetTarget(out var value))
+      if ((_WeakValue == null) || !_WeakValue.TryGetTarget(out Object value))
       {
         value = _SerializedValue != null ?
 

@@ -12,40 +12,38 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
     /// value, text, image, font, menu, three-state check and child nodes
     /// (<see cref="Nodes"/>, built from their ItemsSource while the node is in a tree view).
     /// </summary>
-    public class TreeNodeController : Disposable, IRelayTreeNodeEvents
+    public class TreeNodeController : TreeNode, IRelayTreeNodeEvents, IDisposable
     {
-        private readonly TreeNode _Node;
         private bool? _IsChecked = false;
+        private bool _IsSelected;
         private TreeNodeControllerCollection _Nodes;
         private WeakValue<TreeViewController> _TreeView;
 
+        /// <summary>
+        /// The node's Tag holds the controller itself, so the tree's nodes map back to their controllers.
+        /// </summary>
         public TreeNodeController(string text, object value)
+            : base(text)
         {
             Value = value;
-            _Node = new TreeNode(text) { Tag = this };
+            Tag = this;
         }
 
         public event EventHandler<ValueChangedEventArgs<bool?>> IsCheckedChanged;
 
-        public virtual ContextMenuStrip ContextMenuStrip
-        {
-            get { return _Node.ContextMenuStrip; }
-            set { _Node.ContextMenuStrip = value; }
-        }
-
         public Font Font
         {
-            get { return _Node.NodeFont; }
-            set { _Node.NodeFont = value; }
+            get { return NodeFont; }
+            set { NodeFont = value; }
         }
 
-        public string ImageKey
+        public new string ImageKey
         {
-            get { return _Node.ImageKey; }
+            get { return base.ImageKey; }
             set
             {
-                _Node.ImageKey = value;
-                _Node.SelectedImageKey = value;
+                base.ImageKey = value;
+                SelectedImageKey = value;
             }
         }
 
@@ -61,7 +59,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
                 if (_IsChecked != value)
                 {
                     _IsChecked = value;
-                    _Node.Checked = value == true;
+                    Checked = value == true;
                     var handler = IsCheckedChanged;
                     if (handler != null)
                         handler(this, new ValueChangedEventArgs<bool?>(value));
@@ -69,25 +67,49 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
             }
         }
 
-        public TreeNode Node
+        protected bool IsDisposed { get; private set; }
+
+        protected bool IsDisposing { get; private set; }
+
+        public new bool IsExpanded
         {
-            get { return _Node; }
+            get { return base.IsExpanded; }
+            set
+            {
+                if (value)
+                    Expand();
+                else
+                    Collapse();
+            }
         }
 
-        public TreeNodeControllerCollection Nodes
+        /// <summary>
+        /// Set before the node is in a tree view, the selection is made once it is.
+        /// </summary>
+        public bool IsSelected
+        {
+            get { return TreeView != null ? TreeView.SelectedNode == this : _IsSelected; }
+            set
+            {
+                _IsSelected = value;
+                if (value && TreeView != null)
+                    TreeView.SelectedNode = this;
+            }
+        }
+
+        public TreeNode Node
+        {
+            get { return this; }
+        }
+
+        public new TreeNodeControllerCollection Nodes
         {
             get { return _Nodes ?? (_Nodes = new TreeNodeControllerCollection(this)); }
         }
 
-        public TreeNodeControllerCollection Parent { get; private set; }
+        public TreeNodeControllerCollection ParentNodeCollection { get; private set; }
 
-        public string Text
-        {
-            get { return _Node.Text; }
-            set { _Node.Text = value; }
-        }
-
-        public TreeViewController TreeView
+        public new TreeViewController TreeView
         {
             get { return _TreeView != null ? _TreeView.Value : null; }
             internal set
@@ -98,7 +120,11 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
                     _TreeView = value != null ? new WeakValue<TreeViewController>(value) : null;
                     Nodes.TreeView = value;
                     if (value != null)
+                    {
                         OnLoaded();
+                        if (_IsSelected)
+                            value.SelectedNode = this;
+                    }
                 }
             }
         }
@@ -107,7 +133,13 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
 
         internal void SetParent(TreeNodeControllerCollection parent)
         {
-            Parent = parent;
+            ParentNodeCollection = parent;
+        }
+
+        protected void EnsureNotDisposed()
+        {
+            if (IsDisposed)
+                throw new ObjectDisposedException(GetType().Name);
         }
 
         /// <summary>
@@ -117,15 +149,28 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
         {
         }
 
-        protected override void Dispose(bool disposing)
+        public void Dispose()
+        {
+            IsDisposing = true;
+            try
+            {
+                Dispose(true);
+            }
+            finally
+            {
+                IsDisposing = false;
+                IsDisposed = true;
+            }
+        }
+
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
                 if (_Nodes != null)
                     _Nodes.Dispose();
-                _Node.Tag = null;
+                Tag = null;
             }
-            base.Dispose(disposing);
         }
 
         #region IRelayTreeNodeEvents

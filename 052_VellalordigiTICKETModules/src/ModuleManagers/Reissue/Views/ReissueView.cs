@@ -7,6 +7,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Reissue.Views
 	using System.Threading;
 	using System.Windows.Forms;
 	using Vellalor.digiTICKET.Controls;
+	using ControlExtends = Vellalor.digiTICKET.Controls.ControlExtends;
 	using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 	using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 	using Vellalor.digiTICKET.Controls.Mvc.Views;

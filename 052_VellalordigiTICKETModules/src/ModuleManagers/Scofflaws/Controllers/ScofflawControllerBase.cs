@@ -367,7 +367,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Controllers
 
                     success = LocalDataAccess.TrySelect(
                         selectTemplate.AsEnumerable(),
-                        ref selectResults);
+                        out selectResults);
 
                     // This line runs even when TrySelect fails; it relies on selectResults being
                     // non-null in that case, otherwise ToArray throws.

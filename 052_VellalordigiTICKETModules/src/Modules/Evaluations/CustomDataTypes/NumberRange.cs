@@ -185,7 +185,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.CustomDataTypes
         {
             // The switch matches the upper-cased character, so 'e' and 'o' pick the same filters.
             // Subset itself keeps the character as given.
-            switch (subset.ToUpper())
+            switch (char.ToUpper(subset))
             {
                 case NULL:
                     return null;

@@ -4,6 +4,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.CustomLookupItems
   using Data.DataFramework;
   using System;
   using System.Collections.Generic;
+  using Utilities;
 
   static class CustomLookupBuilder
   {

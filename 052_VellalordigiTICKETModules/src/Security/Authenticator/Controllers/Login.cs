@@ -337,7 +337,7 @@ namespace Vellalor.digiTICKET.Modules.Security.Authenticator.Controllers
                                         : ViewContext.Empty;
                 using (var c = new ChangePassword(this))
                 {
-                    result = c.TryInvoke(invokeContext, new object[] {userName, password}, ref error, ref user);
+                    result = c.TryInvoke(invokeContext, new object[] {userName, password}, out error, out user);
                 }
             }
             return result;

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls;
+using ControlExtends = Vellalor.digiTICKET.Controls.ControlExtends;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exporting.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.ImportedItems;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2;
