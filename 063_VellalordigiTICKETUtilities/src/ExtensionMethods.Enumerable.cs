@@ -48,6 +48,22 @@ namespace Vellalor.digiTICKET.Utilities
 			return -1;
 		}
 
+		/// <summary>
+		/// The first item, through the selector; false for an empty sequence.
+		/// </summary>
+		public static bool TryGetFirst<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector, out TResult result)
+		{
+			T first;
+			var found = source.TryGetFirst(out first);
+			result = found ? selector(first) : default(TResult);
+			return found;
+		}
+
+		public static IOrderedEnumerable<T> OrderByDescending<T>(this IEnumerable<T> source, IComparer<T> comparer)
+		{
+			return source.OrderByDescending(x => x, comparer);
+		}
+
 		public static int GetIndexOf<T>(this IEnumerable<T> source, Func<T, bool> predicate)
 		{
 			var index = 0;

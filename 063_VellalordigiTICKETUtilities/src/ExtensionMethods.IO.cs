@@ -188,6 +188,31 @@ namespace Vellalor.digiTICKET.Utilities
 			file.Refresh();
 		}
 
+		/// <summary>
+		/// Opens the file, trying again while another process still holds it, until the timeout.
+		/// </summary>
+		public static bool TryOpen(this FileInfo file, FileMode mode, FileAccess access, TimeSpan timeout, out FileStream result)
+		{
+			var until = DateTime.UtcNow + timeout;
+			while (true)
+			{
+				try
+				{
+					result = file.Open(mode, access, FileShare.None);
+					return true;
+				}
+				catch (IOException)
+				{
+					if (DateTime.UtcNow >= until || !file.Exists)
+					{
+						result = null;
+						return false;
+					}
+					Thread.Sleep(100);
+				}
+			}
+		}
+
 		public static IDictionary<string, object> GetValues(this RegistryKey key)
 		{
 			return key.GetValueNames().ToDictionary(x => x, x => key.GetValue(x), StringComparer.OrdinalIgnoreCase);

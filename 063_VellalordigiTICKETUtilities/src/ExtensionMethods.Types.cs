@@ -202,6 +202,24 @@ namespace Vellalor.digiTICKET.Utilities
 					method.Invoke(instance, new[] { sender, e });
 			};
 			source.PropertyChanged += relay;
+			_WeakPropertyChangedRelays.GetOrCreateValue(source).Add(Tuple.Create(target, method, relay));
+		}
+
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<INotifyPropertyChanged, List<Tuple<WeakReference, MethodInfo, PropertyChangedEventHandler>>> _WeakPropertyChangedRelays = new System.Runtime.CompilerServices.ConditionalWeakTable<INotifyPropertyChanged, List<Tuple<WeakReference, MethodInfo, PropertyChangedEventHandler>>>();
+
+		/// <summary>
+		/// Drops the subscriptions AddWeakPropertyChangedHandler made for this handler.
+		/// </summary>
+		public static void RemoveWeakPropertyChangedHandler(this INotifyPropertyChanged source, PropertyChangedEventHandler handler)
+		{
+			List<Tuple<WeakReference, MethodInfo, PropertyChangedEventHandler>> relays;
+			if (!_WeakPropertyChangedRelays.TryGetValue(source, out relays))
+				return;
+			foreach (var relay in relays.Where(x => x.Item2 == handler.Method && x.Item1.Target == handler.Target).ToList())
+			{
+				source.PropertyChanged -= relay.Item3;
+				relays.Remove(relay);
+			}
 		}
 
 		public static T GetValue<T>(this PropertyInfo property, object instance, object[] index)
@@ -274,6 +292,11 @@ namespace Vellalor.digiTICKET.Utilities
 		public static AttributeCollection Merge(this AttributeCollection source, IEnumerable<Attribute> attributes)
 		{
 			return AttributeCollection.FromExisting(source, attributes.ToArray());
+		}
+
+		public static AttributeCollection Merge(this AttributeCollection source, params Attribute[] attributes)
+		{
+			return AttributeCollection.FromExisting(source, attributes);
 		}
 
 		public static AttributeCollection Merge(this AttributeCollection source, AttributeCollection attributes)

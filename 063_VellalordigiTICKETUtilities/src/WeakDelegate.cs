@@ -6,12 +6,12 @@ namespace Vellalor.digiTICKET.Utilities
 	/// <summary>
 	/// Holds a delegate's target weakly, so the subscriber can be collected; once it is, Invoke does nothing.
 	/// </summary>
-	public abstract class WeakDelegate
+	public class WeakDelegate
 	{
 		private readonly WeakReference _Target;
 		private readonly MethodInfo _Method;
 
-		protected WeakDelegate(Delegate method)
+		public WeakDelegate(Delegate method)
 		{
 			if (method == null)
 				throw new ArgumentNullException("method");
@@ -24,7 +24,7 @@ namespace Vellalor.digiTICKET.Utilities
 			get { return _Target == null || _Target.IsAlive; }
 		}
 
-		protected object Invoke(params object[] args)
+		public object Invoke(params object[] args)
 		{
 			object target = null;
 			if (_Target != null && (target = _Target.Target) == null)

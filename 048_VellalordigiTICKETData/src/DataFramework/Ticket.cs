@@ -19,6 +19,15 @@ namespace Vellalor.digiTICKET.Data.DataFramework
     /// </summary>
     public class Ticket : DataFrameworkObject, IChildOf<Incident>
     {
+        /// <summary>
+        /// A ticket counts as old once this long has passed since its incident (configuration
+        /// hours, read on each access).
+        /// </summary>
+        public static TimeSpan TicketOldAfterDuration
+        {
+            get { return TimeSpan.FromHours(Vellalor.digiTICKET.Configuration.Configuration.Current.Laptop.Ticket.PreviousTickets.TicketOldAfterHrs); }
+        }
+
         internal const string TICKET_ID = "TicketId";
         private const string INCIDENT_ID = "IncidentId";
         private const string CITATION_NUMBER = "CitationNumber";

@@ -140,6 +140,19 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 			return result;
 		}
 
+		public static IAsyncResult Begin<TKey, TValue>(AsyncCallback callback, object state, TryGetValueOrErrorDelegate<TKey, TValue> method, TKey key)
+		{
+			Func<TValue> invoke = () =>
+			{
+				Exception error;
+				TValue value;
+				if (!method(key, out error, out value) && error != null)
+					throw error;
+				return value;
+			};
+			return Begin(callback, state, invoke);
+		}
+
 		public static IAsyncResult Begin<TKey1, TKey2, TValue>(AsyncCallback callback, object state, TryGetValueOrErrorDelegate<TKey1, TKey2, TValue> method, TKey1 key1, TKey2 key2)
 		{
 			Func<TValue> invoke = () =>

@@ -20,7 +20,7 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
     public static class ExtensibleProxyManager
     {
         #region Add
-        public static void Add([NotNull] object component, IExtension<IExtensibleProxy> extension)
+        public static void Add([NotNull] this object component, IExtension<IExtensibleProxy> extension)
         {
             if (component == null) { throw new ArgumentNullException("component"); }
             GetExtensions(component).Add(extension);
@@ -29,7 +29,7 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
         /// <summary>
         /// Creates a fresh TExtension on every call, so calling twice attaches two instances.
         /// </summary>
-        public static TExtension Add<TExtension>(object component)
+        public static TExtension Add<TExtension>(this object component)
             where TExtension : IExtension<IExtensibleProxy>, new()
         {
             if (component == null) { throw new ArgumentNullException("component"); }
@@ -44,7 +44,7 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
         /// <summary>
         /// Never creates a proxy, so an object that has never been extended just answers false.
         /// </summary>
-        public static bool Contains<TExtension>(object component)
+        public static bool Contains<TExtension>(this object component)
             where TExtension : IExtension<IExtensibleProxy>
         {
             if (component == null) { throw new ArgumentNullException("component"); }
@@ -101,7 +101,7 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
         /// Removes every attached extension of type TExtension, not just the first. Returns false
         /// when the object has no proxy.
         /// </summary>
-        public static bool Remove<TExtension>([NotNull] object value)
+        public static bool Remove<TExtension>([NotNull] this object value)
             where TExtension : IExtension<IExtensibleProxy>
         {
             if (value == null) { throw new ArgumentNullException("value"); }
