@@ -59,7 +59,7 @@ namespace System.Native
 
 		private void CreateHandle()
 		{
-			CreateHandle(new CreateParams());
+			CreateHandle(new CreateParams { Caption = string.Empty });
 		}
 
 		public bool RemoveMessageMonitor(IMessageMonitor messageMonitor)

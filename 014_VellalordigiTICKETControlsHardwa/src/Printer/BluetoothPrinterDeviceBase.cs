@@ -9,6 +9,7 @@ using System.Threading;
 using Vellalor.digiTICKET.Controls.Hardware.Providers.Bluetooth;
 using Vellalor.digiTICKET.Utilities.Threading;
 using System.Native;
+using System.Native.DeviceManagement.Bluetooth;
 
 namespace Vellalor.digiTICKET.Controls.Hardware.Printer
 {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using Vellalor.digiTICKET.Controls.Hardware.Printer;
 using Vellalor.digiTICKET.Utilities;
@@ -12,7 +14,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 	/// <summary>
 	/// Merges the devices of every extension provider into one collection.
 	/// </summary>
-	public abstract class HardwareStore<TDevice> : ExtensibleStore<TDevice>, IHardwareProvider<TDevice>
+	public abstract class HardwareStore<TDevice> : ExtensibleStore<TDevice>, IHardwareProvider<TDevice>, IEnumerable<TDevice>, INotifyCollectionChanged
 		where TDevice : IHardwareDevice, IComparable<TDevice>
 	{
 		private OnDemand<ReadOnlyObservableCollection<TDevice>> _Devices;
@@ -35,6 +37,25 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 		public ReadOnlyObservableCollection<TDevice> Devices
 		{
 			get { return _Devices.Value; }
+		}
+
+		/// <summary>
+		/// Raised as devices arrive in and leave Devices.
+		/// </summary>
+		public event NotifyCollectionChangedEventHandler CollectionChanged
+		{
+			add { ((INotifyCollectionChanged)Devices).CollectionChanged += value; }
+			remove { ((INotifyCollectionChanged)Devices).CollectionChanged -= value; }
+		}
+
+		public IEnumerator<TDevice> GetEnumerator()
+		{
+			return Devices.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
 		}
 
 		/// <summary>

@@ -337,7 +337,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Scanning
         {
             // A null or empty command means the device needs nothing sent at that step.
             if (command != null && command.Length > 0)
-                stream.Write(command);
+                stream.Write(command, 0, command.Length);
         }
 
         #endregion

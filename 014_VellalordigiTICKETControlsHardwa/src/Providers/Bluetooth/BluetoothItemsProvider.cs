@@ -32,8 +32,9 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers.Bluetooth
             }
             catch (Exception exception)
             {
-                // Without the Bluetooth stack (or its radio) there are no paired devices to offer.
-                ExceptionHandler.Handle(exception, ErrorImportance.Low);
+                // Without the Bluetooth stack (or its radio) there are no paired devices to offer;
+                // that is logged, not shown, since every Bluetooth provider meets it.
+                ExceptionHandler.Handle(exception, ErrorImportance.Ignore);
                 return new TDevice[0];
             }
 

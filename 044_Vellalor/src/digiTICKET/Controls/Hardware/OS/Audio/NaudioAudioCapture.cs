@@ -22,8 +22,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Audio
         internal const string DEVICE_NAME = "NaudioAudioCapture";
 
         /// <summary>
-        /// Set by Cancel before Stop so that OnRecordingStopped reports Canceled instead of
-        /// Completed; it is cleared there.
+        /// Set by Cancel before Stop so that OnRecordingStopped reports Canceling instead of
+        /// Complete; it is cleared there.
         /// </summary>
         private bool _Canceling;
         private WaveIn _Recorder;
@@ -151,17 +151,17 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Audio
             // Does nothing if DestroyRecorder has already run, for example after Dispose.
             if (_Recorder != null)
             {
-                // The writer is closed before the status changes, so anyone reacting to Completed
-                // or Canceled sees a finished stream.
+                // The writer is closed before the status changes, so anyone reacting to Complete
+                // or Canceling sees a finished stream.
                 _Writer.Close();
                 if (_Canceling)
                 {
-                    this.Status = AudioCaptureStatus.Canceled;
+                    this.Status = AudioCaptureStatus.Canceling;
                     _Canceling = false;
                 }
                 else
                 {
-                    this.Status = AudioCaptureStatus.Completed;
+                    this.Status = AudioCaptureStatus.Complete;
                 }
                 this.DestroyRecorder();
             }
@@ -220,7 +220,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Audio
         {
             if (this.Status == AudioCaptureStatus.Capturing)
             {
-                // Status stays Capturing until OnRecordingStopped sets Completed or Canceled.
+                // Status stays Capturing until OnRecordingStopped sets Complete or Canceling.
                 this.Recorder.StopRecording();
                 this.DeviceState &= ~HardwareStates.InUse;
             }
@@ -241,11 +241,11 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Audio
         {
             switch (quality)
             {
-                case AudioCaptureQuality.Best:
+                case AudioCaptureQuality.High:
                     // Every defined quality gives the same 22050 Hz mono format; any other value
                     // throws.
                     return new WaveFormat(22050,1);
-                case AudioCaptureQuality.Normal:
+                case AudioCaptureQuality.Medium:
                     return new WaveFormat(22050,1);
                 case AudioCaptureQuality.Low:
                     return new WaveFormat(22050,1);

@@ -1,7 +1,7 @@
 using System;
 using System.Native.Audio;
 using System.Native.DeviceManagement;
-using System.Native.DeviceManagement.SystemDeviceInterfaces.KernelStreamingMediaDevices;
+using static System.Native.DeviceManagement.SystemDeviceInterfaces.KernelStreamingMediaDevices;
 using Vellalor.digiTICKET.Utilities.Threading;
 
 namespace Vellalor.digiTICKET.Controls.Hardware.OS.Audio
