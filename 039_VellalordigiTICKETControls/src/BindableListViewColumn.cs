@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Configuration.Filters;
 using Vellalor.digiTICKET.Utilities;
 
 namespace Vellalor.digiTICKET.Controls

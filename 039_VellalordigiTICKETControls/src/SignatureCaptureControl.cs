@@ -17,7 +17,6 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Drawing;
 using Vellalor.digiTICKET.Utilities.Drawing.Imaging;
-using Vellalor.digiTICKET.Utilities.Windows.Forms;
 
 namespace Vellalor.digiTICKET.Controls {
     using Point = System.Drawing.Point;

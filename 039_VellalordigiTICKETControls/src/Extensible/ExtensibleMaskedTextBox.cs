@@ -2,7 +2,6 @@ using System.Native;
 using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Utilities.Diagnostics;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Vellalor.digiTICKET.Utilities.Synchronization;
 

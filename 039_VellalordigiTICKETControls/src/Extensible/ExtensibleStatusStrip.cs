@@ -1,7 +1,6 @@
 using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Utilities.Diagnostics;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Vellalor.digiTICKET.Utilities.Synchronization;
 

@@ -2,7 +2,6 @@ namespace Vellalor.digiTICKET.Controls.Providers
 {
 	using System.Collections.Generic;
 	using System.Linq;
-	using Configuration;
 	using Extensible.Adapters;
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using Vellalor.digiTICKET.Utilities.Binding;
+using Vellalor.digiTICKET.Utilities.Commanding;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,6 +1,4 @@
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Extensions;
-using Vellalor.digiTICKET.Utilities.Logging;
 using System;
 using System.Windows.Forms;
 using System.Windows.Input;

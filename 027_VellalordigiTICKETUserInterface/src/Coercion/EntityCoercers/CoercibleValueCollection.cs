@@ -6,7 +6,6 @@ using Vellalor.digiTICKET.UserInterface.Coercion.CoercibleValues;
 using System.ServiceModel;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.UserInterface.Coercion.ValueCoercion;
-using Vellalor.digiTICKET.Utilities.Paths;
 using System.Globalization;
 
 namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers

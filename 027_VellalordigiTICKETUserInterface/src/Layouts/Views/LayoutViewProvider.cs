@@ -17,9 +17,11 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views
     {
         protected abstract TView CreateLayoutView(ILayoutComponent value);
 
+        // Layouts are named after the plain control (TextBoxLayout is "TextBox"), the views are its
+        // Extensible* subclass.
         protected virtual String Name
         {
-            get { return typeof(TView).Name; }
+            get { return typeof(TView).Name.Replace("Extensible", String.Empty); }
         }
 
         /// <summary>

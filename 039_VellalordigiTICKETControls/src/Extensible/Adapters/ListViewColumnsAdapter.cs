@@ -6,8 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Extensible.Behaviors;
 using Vellalor.digiTICKET.Utilities.Extensibility.Proxy;
-using Vellalor.digiTICKET.Utilities.Extensibility.Proxy.Adapters;
-using Vellalor.digiTICKET.Utilities.Linq;
 
 namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 {

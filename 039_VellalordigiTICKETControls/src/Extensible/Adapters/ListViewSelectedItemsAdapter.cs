@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Collections.Generic;
 
 #endregion
 

@@ -34,9 +34,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
 
         /// <summary>
         /// Form's non-public restoredWindowBounds field, looked up by name through reflection.
-        /// restoredWindowBounds below depends on this internal field existing.
+        /// restoredWindowBounds below depends on this internal field existing (Mono's Form names it
+        /// restore_bounds).
         /// </summary>
-        private static readonly FieldInfo _RestoredWindowBoundsField = typeof(Form).GetField("restoredWindowBounds", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly FieldInfo _RestoredWindowBoundsField = typeof(Form).GetField("restoredWindowBounds", BindingFlags.NonPublic | BindingFlags.Instance)
+            ?? typeof(Form).GetField("restore_bounds", BindingFlags.NonPublic | BindingFlags.Instance);
         private static readonly Size _DefaultGripSize = new Size(20, 20);
         /// <summary>
         /// Read once when the type is initialized; later changes to the system resize border are

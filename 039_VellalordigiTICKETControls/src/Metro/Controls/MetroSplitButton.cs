@@ -7,7 +7,6 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
   using System.Diagnostics;
   using System.Drawing;
   using System.Native;
-  using System.Native.Extensions;
   using System.Threading;
   using System.Windows.Forms;
   using System.Windows.Forms.VisualStyles;

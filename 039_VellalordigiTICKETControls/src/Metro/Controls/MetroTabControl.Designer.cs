@@ -477,7 +477,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
         }
         protected override void OnVisibleChanged(EventArgs e) {
             if (!this.IsDesignMode()) {
-                Win32.ShowScrollBar(this.Handle, SB.Both, false);
+                Win32.ShowScrollBar(this.Handle, SB.BOTH, false);
             }
             base.OnVisibleChanged(e);
         }

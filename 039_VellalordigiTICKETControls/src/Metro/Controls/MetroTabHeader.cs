@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Native;
-using System.Native.Controls;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -39,6 +38,14 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         const int TCM_GETITEMW = 0x133C;
         const int TCM_SETITEMW = 0x133D;
         const int TCM_INSERTITEMW = 0x133E;
+        /// <summary>
+        /// The other tab messages the header handles, by their commctrl.h numbers (the Win32 layer
+        /// keeps its copies private).
+        /// </summary>
+        const int TCM_SETIMAGELIST = 0x1303, TCM_DELETEITEM = 0x1308, TCM_DELETEALLITEMS = 0x1309, TCM_GETITEMRECT = 0x130A,
+            TCM_SETCURSEL = 0x130C, TCM_HITTEST = 0x130D, TCM_ADJUSTRECT = 0x1328, TCM_SETITEMSIZE = 0x1329, TCM_REMOVEIMAGE = 0x132A,
+            TCM_SETPADDING = 0x132B, TCM_SETCURFOCUS = 0x1330, TCM_SETMINTABWIDTH = 0x1331, TCM_DESELECTALL = 0x1332,
+            TCM_HIGHLIGHTITEM = 0x1333, TCM_SETEXTENDEDSTYLE = 0x1334;
 
         private NativeUpDownControl _NativeUpDownControl;
 
@@ -578,15 +585,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             var invalidate = false;
             switch (wParam)
             {
-                case WINDOW_SIZE.SIZE_RESTORED:
+                case WINDOW_SIZE.RESTORED:
                     windowState = FormWindowState.Normal;
                     break;
 
-                case WINDOW_SIZE.SIZE_MINIMIZED:
+                case WINDOW_SIZE.MINIMIZED:
                     windowState = FormWindowState.Minimized;
                     break;
 
-                case WINDOW_SIZE.SIZE_MAXIMIZED:
+                case WINDOW_SIZE.MAXIMIZED:
                     windowState = FormWindowState.Maximized;
                     break;
 
@@ -978,7 +985,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         {
             // A point outside every tab returns -1 with TCHT_NOWHERE, as the native hit test does.
             var result = -1;
-            hitTestInfo.flags = TCHT.TCHT_NOWHERE;
+            hitTestInfo.flags = (uint)TCHT.NOWHERE;
 
             var location = hitTestInfo.pt;
             MetroTabHeaderItem hitTestItem = _Items.FirstOrDefault(x => x.Bounds.Contains(location));
@@ -994,11 +1001,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                     // example, with a content height of 24 and an image height of 16, it starts 4
                     // pixels below the top.
                     var imageRectangle = new Rectangle(labelRectangle.X, labelRectangle.Y + (labelRectangle.Height - ImageListImageSize.Height) / 2, ImageListImageSize.Width, ImageListImageSize.Height);
-                    hitTestInfo.flags = imageRectangle.Contains(location) ? TCHT.TCHT_ONITEMICON : TCHT.TCHT_ONITEMLABEL;
+                    hitTestInfo.flags = (uint)(imageRectangle.Contains(location) ? TCHT.ONITEMICON : TCHT.ONITEMLABEL);
                 }
                 else
                 {
-                    hitTestInfo.flags = TCHT.TCHT_ONITEMLABEL;
+                    hitTestInfo.flags = (uint)TCHT.ONITEMLABEL;
                 }
             }
             return result;

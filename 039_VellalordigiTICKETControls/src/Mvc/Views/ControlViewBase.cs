@@ -6,7 +6,6 @@ using Vellalor.digiTICKET.Controls.Metro.Controls;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.ViewProviders;
-using Vellalor.digiTICKET.Utilities.Mvc;
 using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.digiTICKET.Controls.Mvc.Views

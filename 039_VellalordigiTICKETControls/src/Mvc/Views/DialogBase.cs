@@ -9,7 +9,6 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Controls.Extensible.Adapters;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems;
 using Vellalor.digiTICKET.Utilities.Adapters;
-using Vellalor.digiTICKET.Utilities.Configuration;
 using Vellalor.digiTICKET.Utilities.Providers;
 
 using Vellalor.digiTICKET.Utilities.Synchronization;

@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using Vellalor.digiTICKET.Controls.Behaviors;
 using Vellalor.digiTICKET.Utilities;
 
 namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils

@@ -173,22 +173,22 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         /// </summary>
         public static void LineDecrease(IntPtr hWnd, SB scrollbar)
         {
-            SendCommandMessage(hWnd, scrollbar, SBCommand.SB_LINELEFT);
+            SendCommandMessage(hWnd, scrollbar, SBCommand.LINELEFT);
         }
 
         public static void LineIncrease(IntPtr hWnd, SB scrollbar)
         {
-            SendCommandMessage(hWnd, scrollbar, SBCommand.SB_LINERIGHT);
+            SendCommandMessage(hWnd, scrollbar, SBCommand.LINERIGHT);
         }
 
         public static void PageDecrease(IntPtr hWnd, SB scrollbar)
         {
-            SendCommandMessage(hWnd, scrollbar, SBCommand.SB_PAGELEFT);
+            SendCommandMessage(hWnd, scrollbar, SBCommand.PAGELEFT);
         }
 
         public static void PageIncrease(IntPtr hWnd, SB scrollbar)
         {
-            SendCommandMessage(hWnd, scrollbar, SBCommand.SB_PAGERIGHT);
+            SendCommandMessage(hWnd, scrollbar, SBCommand.PAGERIGHT);
         }
 
         private static void SendCommandMessage(IntPtr hWnd, WM msg, SBCommand command, ushort value)
@@ -223,7 +223,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                 case SB.VERT:
                     // Only 16 bits fit in the message, so larger positions wrap, e.g. 70000
                     // becomes 4464.
-                    SendCommandMessage(hWnd, scrollBar, SBCommand.SB_THUMBPOSITION, unchecked((ushort) value));
+                    SendCommandMessage(hWnd, scrollBar, SBCommand.THUMBPOSITION, unchecked((ushort) value));
                     break;
 
                 case SB.CTL:
@@ -248,8 +248,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             {
                 case SB.HORZ:
                 case SB.VERT:
-                    SendCommandMessage(hWnd, scrollBar, SBCommand.SB_THUMBPOSITION, unchecked((ushort) value));
-                    SendCommandMessage(hWnd, scrollBar, SBCommand.SB_THUMBTRACK, unchecked((ushort) value));
+                    SendCommandMessage(hWnd, scrollBar, SBCommand.THUMBPOSITION, unchecked((ushort) value));
+                    SendCommandMessage(hWnd, scrollBar, SBCommand.THUMBTRACK, unchecked((ushort) value));
                     break;
 
                 case SB.CTL:

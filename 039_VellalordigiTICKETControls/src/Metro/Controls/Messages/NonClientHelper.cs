@@ -44,7 +44,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             {
                 IntPtr hRgn = IntPtr.Zero;
                 Native.RegionType regionType = default(Native.RegionType);
-                if (Native.Win32.TryCombineRgn(outer, inner, Native.RGN.DIFF, ref regionType, ref hRgn))
+                if (Native.Win32.TryCombineRgn(outer, inner, Native.RGN.DIFF, out regionType, out hRgn))
                 {
                     try
                     {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Extensions;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 {

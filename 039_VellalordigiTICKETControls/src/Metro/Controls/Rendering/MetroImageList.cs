@@ -104,7 +104,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             bm.RotateFlip(RotateFlipType.RotateNoneFlipY);
             BitmapData bmData = bm.LockBits(new Rectangle(0, 0, bm.Width, bm.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             IntPtr bits0 = IntPtr.Zero;
-            IntPtr hBitmap = Win32.CreateDIBSection(IntPtr.Zero, ref lpBitsInfo, DIB_COLORS.RGB_COLORS, ref bits0, IntPtr.Zero, 0);
+            IntPtr hBitmap = Win32.CreateDIBSection(IntPtr.Zero, ref lpBitsInfo, DIB_COLORS.RGB, out bits0, IntPtr.Zero, 0);
             // Copies Height*Stride bytes. For example, a 16x16 image at 32 bpp is 16*64 = 1024
             // bytes.
             Win32.RtlMoveMemory(bits0, bmData.Scan0, bm.Height * bmData.Stride);

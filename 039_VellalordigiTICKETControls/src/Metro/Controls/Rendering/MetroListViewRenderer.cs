@@ -106,7 +106,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                         IntPtr hrgn = IntPtr.Zero;
                         // XOR of the bounds with the visible items rectangle leaves the bounds
                         // minus the items area.
-                        if (Win32.TryCombineRgn(bounds, listViewItemsVisible, RGN.RGN_XOR, ref regionType, ref hrgn))
+                        if (Win32.TryCombineRgn(bounds, listViewItemsVisible, RGN.XOR, out regionType, out hrgn))
                         {
                             // The region is owned by the caller, which disposes it after drawing.
                             result = Region.FromHrgn(hrgn);

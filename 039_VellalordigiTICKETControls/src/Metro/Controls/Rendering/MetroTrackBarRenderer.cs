@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
-using Vellalor.digiTICKET.Utilities.Resources;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering

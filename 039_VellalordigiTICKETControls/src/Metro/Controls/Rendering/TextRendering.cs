@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
 using Annotations = Vellalor.digiTICKET.Utilities.Annotations;
-using Cache = Vellalor.digiTICKET.Utilities.Cache;
 
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 {

@@ -26,7 +26,6 @@ using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Exceptions;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Vellalor.digiTICKET.Utilities.Net;
-using Vellalor.digiTICKET.Utilities.Runtime.Exceptions;
 using Vellalor.digiTICKET.Utilities.Threading;
 
 #endregion
@@ -708,7 +707,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
         {
             ExceptionHandler.Handle((Exception)e.ExceptionObject, e.IsTerminating
                                                                       ? ErrorImportance.Fatal
-                                                                      : ErrorImportance.Normal);
+                                                                      : ErrorImportance.High);
         }
 
         private IVisualToolItem CreateBusyVisualToolItem(ViewContext context, bool visible, out BusyHandler busyHandler)

@@ -7,7 +7,6 @@ using System.Reflection;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControllers;
 using Vellalor.digiTICKET.Utilities.Providers;
-using Vellalor.digiTICKET.Utilities.Resources;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
 

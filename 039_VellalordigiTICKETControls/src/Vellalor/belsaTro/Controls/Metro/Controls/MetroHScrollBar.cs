@@ -60,7 +60,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
                 // Native scroll bar geometry is only available once a handle exists. Reading
                 // Handle here creates one if needed.
-                if (!Win32.TryGetScrollBarInfo(Handle, (OBJID)OBJID.HORZ, out scrollBarInfo))
+                if (!Win32.TryGetScrollBarInfo(Handle, (OBJID)OBJID.HSCROLL, out scrollBarInfo))
                 {
                     throw new System.InvalidOperationException();
                 }

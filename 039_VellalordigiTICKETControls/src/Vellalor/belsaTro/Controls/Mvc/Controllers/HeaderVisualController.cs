@@ -6,7 +6,6 @@ using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Views;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Collections.Generic;
 using Vellalor.digiTICKET.Utilities.Events;
 
 namespace Vellalor.digiTICKET.Controls.Mvc.Controllers

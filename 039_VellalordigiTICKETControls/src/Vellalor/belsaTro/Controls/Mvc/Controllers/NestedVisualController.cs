@@ -2,7 +2,6 @@ using System;
 using Vellalor.digiTICKET.Controls.Mvc.Views;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Collections.Generic;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Boolean=System.Boolean;
 

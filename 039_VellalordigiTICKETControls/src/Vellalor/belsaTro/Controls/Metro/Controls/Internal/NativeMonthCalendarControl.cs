@@ -668,12 +668,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// True when the hiding bit is absent, which means the feature is shown.
         /// </summary>
         private Boolean IsNoStyleSet(BRANELOR noStyle) {
-            BRANELOR style = Win32.GetWindowStyle(Handle);
+            BRANELOR style = (BRANELOR)Win32.GetWindowStyle(Handle);
             return (style & noStyle) == 0;
         }
 
         private Boolean IsStyleSet(BRANELOR style) {
-            BRANELOR ms = Win32.GetWindowStyle(Handle);
+            BRANELOR ms = (BRANELOR)Win32.GetWindowStyle(Handle);
             return (ms & style) == style;
         }
 
@@ -885,7 +885,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// </summary>
         private Boolean SetNoStyle(BRANELOR noStyle, Boolean value) {
             Boolean result = false;
-            BRANELOR style = Win32.GetWindowStyle(Handle);
+            BRANELOR style = (BRANELOR)Win32.GetWindowStyle(Handle);
             Boolean flag = (style & noStyle) == 0;
             if (flag != value) {
                 if (value) {
@@ -893,7 +893,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                 } else {
                     style |= noStyle;
                 }
-                Win32.SetWindowStyle(Handle, style);
+                Win32.SetWindowStyle(Handle, (WS)style);
                 result = true;
             }
             return result;
@@ -917,7 +917,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             if (range.Start != dateRange.Start || range.End != dateRange.End) {
                 // Both limits are set in one call, and a refusal from the control raises
                 // InvalidOperationException.
-                if (!Win32.MonthCal_SetRange(Handle, Win32.GDTR.MIN | Win32.GDTR.MAX, dateRange.Start, dateRange.End)) {
+                if (!Win32.MonthCal_SetRange(Handle, Win32.GDTR.GDTR_MIN | Win32.GDTR.GDTR_MAX, dateRange.Start, dateRange.End)) {
                     throw new InvalidOperationException();
                 }
                 OnRangeChanged(dateRange);
@@ -934,7 +934,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// </summary>
         private Boolean SetStyle(BRANELOR style, Boolean value) {
             Boolean result = false;
-            BRANELOR style2 = Win32.GetWindowStyle(Handle);
+            BRANELOR style2 = (BRANELOR)Win32.GetWindowStyle(Handle);
             Boolean flag = (style2 & style) == style;
             if (flag != value) {
                 if (value) {
@@ -942,7 +942,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                 } else {
                     style2 &= ~style;
                 }
-                Win32.SetWindowStyle(Handle, style2);
+                Win32.SetWindowStyle(Handle, (WS)style2);
                 result = true;
             }
             return result;

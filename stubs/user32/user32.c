@@ -1,0 +1,39 @@
+/*
+ * Stand-in for the user32 entry points the Metro controls (039) P/Invoke through the System layer's
+ * Win32 class while a themed form opens under Mono on Linux. Mono's WinForms draws and lays out
+ * its windows itself; its window handles are not user32 windows, so window queries answer with an
+ * empty result and redraw requests succeed without drawing. Mono maps "user32.dll" here by a
+ * <dllmap> in Vellalor.System.dll.config.
+ *
+ *   gcc -shared -fPIC -o libuser32.so user32.c
+ */
+#include <stdint.h>
+#include <string.h>
+
+typedef struct { int32_t left, top, right, bottom; } RECT;
+
+/* Registered names get ids from 0xC000 up, the same id for the same name, as on Windows. */
+static uint16_t names[256][64];
+static int count;
+
+int RegisterWindowMessageW(const uint16_t *name)
+{
+    int i, n = 0;
+    while (name[n] && n < 63) n++;
+    for (i = 0; i < count; i++)
+        if (!memcmp(names[i], name, n * 2) && !names[i][n]) return 0xC000 + i;
+    if (count == 256) return 0;
+    memcpy(names[count], name, n * 2);
+    names[count][n] = 0;
+    return 0xC000 + count++;
+}
+
+intptr_t GetClassLongPtrW(void *hWnd, int index) { return 0; }
+
+int GetWindowRect(void *hWnd, RECT *rect) { memset(rect, 0, sizeof *rect); return 1; }
+
+int RedrawWindow(void *hWnd, const RECT *update, void *region, unsigned flags) { return 1; }
+
+intptr_t SetClassLongPtrW(void *hWnd, int index, intptr_t value) { return 0; }
+
+int SetWindowPos(void *hWnd, void *after, int x, int y, int cx, int cy, unsigned flags) { return 1; }
