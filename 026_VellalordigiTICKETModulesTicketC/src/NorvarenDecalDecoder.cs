@@ -11,7 +11,7 @@ using System.Collections.Generic;
 namespace Vellalor.digiTICKET.Modules.Ticket.Customer
 {
     [IsValidForCustomers("PritaNix")]
-    public class NorvarenDecalDecoder : OrderedDecoder<IDecalDecoder, DecalField, IDecodedDecal>
+    public class NorvarenDecalDecoder : OrderedDecoder<IDecalDecoder, DecalField, IDecodedDecal>, IDecalDecoder
     {
         /// <summary>
         /// Gets the <see cref="DecoderPriorities"/> that specifies the decoding order between decoders. <see cref="DecoderPriorities.Default"/> will place the decoder at the end.

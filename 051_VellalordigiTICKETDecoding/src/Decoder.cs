@@ -4,7 +4,6 @@ using System.Threading;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Attributes;
 using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
-using Vellalor.digiTICKET.Utilities.Resources;
 
 namespace Vellalor.digiTICKET.Decoding {
 	[Reusable]

@@ -16,6 +16,11 @@ namespace Vellalor.digiTICKET.Decoding
 		Customer = 25,
 
 		/// <summary>
+		/// e.g. PritaNix parking decal.
+		/// </summary>
+		PritaNixDecal = 30,
+
+		/// <summary>
 		/// e.g. paper form with city citation that is different from the city of the driver license.
 		/// </summary>
 		MultiCustomer = 50,

@@ -6,6 +6,10 @@ using Vellalor.digiTICKET.Decoding;
 using Vellalor.digiTICKET.Decoding.Address;
 using Vellalor.digiTICKET.Decoding.Name;
 using Vellalor.digiTICKET.Decoding.Configuration.Printer;
+using Vellalor.digiTICKET.Decoding.Decal;
+using Vellalor.digiTICKET.Decoding.Decoders;
+using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders;
+using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers;
 using Vellalor.digiTICKET.Decoding.DriversLicense;
 using Vellalor.digiTICKET.Decoding.States;
 using Vellalor.digiTICKET.Decoding.Tag;
@@ -72,6 +76,21 @@ namespace Decoding.Tests
             Assert.Equal("001122334455", config.MacAddress);
             Assert.Equal("1234", config.Pin);
             Assert.Equal(1, config.Channel);
+        }
+
+        [Fact]
+        public void DecalParserTakesRequiredNumberAndRefusesBlankOrOtherLength()
+        {
+            // Set up as the PritaNix decal decoder (026) sets it up.
+            var parser = new FixedLengthParser<DecalField>();
+            parser.Add(DecalField.DecalNumber, 0, 9, ElementType.Required);
+            System.Collections.Generic.IReadOnlyDictionary<DecalField, IParsedValue> record;
+            IDecodedDecal decal;
+            Assert.True(parser.TryGetItem("B12345678", out record));
+            Assert.True(new DecodedDecalProvider().TryGetItem(record, out decal));
+            Assert.Equal("B12345678", decal.DecalNumber);
+            Assert.False(parser.TryGetItem("         ", out record));
+            Assert.False(parser.TryGetItem("B1234", out record));
         }
 
         [Fact]

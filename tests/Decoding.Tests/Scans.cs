@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Vellalor.digiTICKET;
+using Vellalor.digiTICKET.Configuration;
 using Vellalor.digiTICKET.Decoding;
 using Vellalor.digiTICKET.Utilities;
 
@@ -16,6 +16,8 @@ namespace Decoding.Tests
         static Scans()
         {
             Configuration.FromXml(new StringReader("<Configuration><Customer><State>MT</State></Customer></Configuration>"));
+            // Errors the decoders hand to ExceptionHandler (the ID parser's licence start) are taken here, not shown in a message box.
+            ExceptionHandler.ErrorOccurred += (sender, e) => e.Handled = true;
         }
 
         public static T Decode<T>(string scan) where T : class, IDecodedObject

@@ -45,6 +45,13 @@ namespace Vellalor.digiTICKET.Decoding.Decal {
             }
 
             public string DecalNumber { get; set; }
+
+            // Only the decal number is read from a decal record.
+            public Name.IDecodedName Name { get; set; }
+
+            public string StudentId { get; set; }
+
+            public string Tag { get; set; }
         }
     }
 }

@@ -3,7 +3,7 @@ namespace Vellalor.digiTICKET.Decoding.Decal
 	/// <summary>
 	/// Fields read from a decal; Ignore marks columns that are skipped.
 	/// </summary>
-	enum DecalField
+	public enum DecalField
 	{
         Ignore,
         DecalNumber,

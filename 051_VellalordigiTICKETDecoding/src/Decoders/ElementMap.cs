@@ -1,7 +1,7 @@
 namespace Vellalor.digiTICKET.Decoding.Decoders
 {
     // ReSharper disable UnusedMemberInSuper.Global
-    internal abstract class ElementMap
+    internal abstract class ElementMap : IElementMap
     {
         #region Private Data
 

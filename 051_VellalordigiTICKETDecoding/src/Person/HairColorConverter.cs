@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Vellalor.digiTICKET.Decoding.Address;
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Converters.Arguments;
 using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 
 namespace Vellalor.digiTICKET.Decoding.Person

@@ -1,6 +1,5 @@
 using Vellalor.digiTICKET.Decoding.Address;
 using Vellalor.digiTICKET.Utilities;
-using Vellalor.digiTICKET.Utilities.Converters.Arguments;
 using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 
 namespace Vellalor.digiTICKET.Decoding.States

@@ -35,7 +35,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders {
             // The key is converted to its enum name, so a key and its name string address the same
             // entry.
             get { return base[key.ToString(CultureInfo.InvariantCulture)]; }
-            set { base[key.ToString(CultureInfo.InvariantCulture)] = value; }
+            set { base[key.ToString(CultureInfo.InvariantCulture)] = (ParsedValue)value; }
         }
 
         public bool ContainsKey(TParsedValueKey key) {

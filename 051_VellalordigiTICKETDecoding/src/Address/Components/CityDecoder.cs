@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-using Vellalor.digiTICKET.Utilities.Extensions;
 using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.digiTICKET.Decoding.Address.Components

@@ -29,6 +29,9 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
                 throw new ArgumentNullException("context");
             }
 
+            // An optional direction that took no words has no value.
+            if (values == null) { return null; }
+
             // Upper case first, because GetStandardDirection only knows upper-case forms.
             var upperCaseValues = values.Select(x => x.ToUpperInvariant()).ToArray();
             var standardDirections = upperCaseValues.Select(x => GetStandardDirection(x)).ToArray();

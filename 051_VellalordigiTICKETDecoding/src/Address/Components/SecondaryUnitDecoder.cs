@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Patterns;
 
 namespace Vellalor.digiTICKET.Decoding.Address.Components
 {

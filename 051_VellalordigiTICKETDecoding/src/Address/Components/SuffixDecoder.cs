@@ -31,7 +31,7 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
         protected override string NormalizeValuesAndAddWarnings(ComponentContext<AddressComponent> context, string[] values)
         {
             string suffix;
-            return string.Join(" ", values.Select(x => Suffixes.TryGetValue(x, out suffix) ? suffix : x.ToUpperInvariant()));
+            return values == null ? null : string.Join(" ", values.Select(x => Suffixes.TryGetValue(x, out suffix) ? suffix : x.ToUpperInvariant()));
         }
 
         internal static bool ContainsSuffix(string[] values, int startIndex, int length)

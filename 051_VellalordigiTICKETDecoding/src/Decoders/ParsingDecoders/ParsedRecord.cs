@@ -27,7 +27,11 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
 			set { GetValue(key).Value = value.Value; }
 		}
 
-		public ParsedRecord(IEnumerable<ElementMap> recordElements)
+		public ParsedRecord() : this(new IElementMap[0])
+		{
+		}
+
+		public ParsedRecord(IEnumerable<IElementMap> recordElements)
 		{
 			_InternalValues = new Dictionary<string, ParsedValue>(StringComparer.OrdinalIgnoreCase);
 			foreach (var element in recordElements)
@@ -113,6 +117,21 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
 			return _InternalValues.TryGetValue(key.ToString(), out value);
 		}
 
+		public bool TryGetValue(string key, out IParsedValue value)
+		{
+			ParsedValue parsedValue;
+			var result = _InternalValues.TryGetValue(key, out parsedValue);
+			value = parsedValue;
+			return result;
+		}
+
+		/// <summary>
+		/// The values by decoded name, for the typed views (ParsedRecord{TParsedValueKey}).
+		/// </summary>
+		protected IDictionary<string, ParsedValue> BaseDictionary { get { return _InternalValues; } }
+
+		public IEnumerable<IParsedValue> Values { get { return _InternalValues.Values; } }
+
 		public bool ContainsKey(string key)
 		{
 			return _InternalValues.ContainsKey(key);
@@ -123,7 +142,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
 			return _InternalValues.ContainsKey(key.ToString());
 		}
 
-		private void Add(ElementMap element)
+		private void Add(IElementMap element)
 		{
 			// Elements without a decoded name are skipped, since they would have no key.
 			if (!string.IsNullOrEmpty(element.DecodedName))

@@ -1,13 +1,11 @@
 using System;
 using System.Globalization;
-using Vellalor.digiTICKET.Utilities.Parsing.DateTimeParsing;
-using Vellalor.digiTICKET.Utilities.Tracing;
 using Parse = Vellalor.digiTICKET.Utilities.Parsing.Parse;
 
 namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
 {
     // ReSharper disable UnusedMemberInSuper.Global
-    internal class ParsedValue : ElementMap
+    internal class ParsedValue : ElementMap, IParsedValue
     {
         #region Private Data
 
@@ -85,6 +83,37 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
             return Value;
         }
 
+        public void SetValue(string value) { Value = value; }
+
+        public void SetValue(int value) { Value = value.ToString(CultureInfo.InvariantCulture); }
+
+        public void SetValue(byte[] value) { Value = Convert.ToBase64String(value); }
+
+        /// <summary>
+        /// A null format reads the value as ValueAsDate() does.
+        /// </summary>
+        public bool TryGetValue(string format, out DateTime result)
+        {
+            var date = format == null ? ValueAsDate() : ValueAsDate(format);
+            result = date.GetValueOrDefault();
+            return date.HasValue;
+        }
+
+        public bool TryGetValue(out DateTime result) { return TryGetValue(null, out result); }
+
+        public bool TryGetValue(out int result)
+        {
+            var value = ValueAsInt();
+            result = value.GetValueOrDefault();
+            return value.HasValue;
+        }
+
+        public bool TryGetValue(out string result)
+        {
+            result = Value;
+            return result != null;
+        }
+
         #endregion
 
         #region Public Static Methods
@@ -126,7 +155,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders
         /// Copies all four map settings, trimming included, so a parsed value behaves like the map
         /// it came from.
         /// </summary>
-        public ParsedValue(ElementMap elementMap)
+        public ParsedValue(IElementMap elementMap)
                 : base(elementMap.EncodedName, elementMap.DecodedName, elementMap.ElementType, elementMap.TrimValue)
         {
         }

@@ -1,5 +1,4 @@
 using Vellalor.digiTICKET.Decoding.Address;
-using Vellalor.digiTICKET.Utilities.Extensions;
 
 namespace Vellalor.digiTICKET.Decoding.Name.Components
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -47,6 +48,26 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
 		public void Add(TParsedValueKey key, int index, int length, ElementType elementType)
 		{
 			Add(new FixedLengthElementMap(key.ToString(CultureInfo.InvariantCulture), index, length, elementType));
+		}
+
+		/// <summary>
+		/// Reads each capturing element's characters into the record; fails on any other length,
+		/// or when a <see cref="ElementType.Required"/> element is blank.
+		/// </summary>
+		public override bool TryGetItem(string value, out IReadOnlyDictionary<TParsedValueKey, IParsedValue> result)
+		{
+			result = null;
+			if (value == null || !Supports(value)) { return false; }
+
+			var record = new ParsedRecord<TParsedValueKey>(this);
+			foreach (var item in this.Where(x => x.IsCapturing))
+			{
+				var text = value.Substring(item.Index, item.Length);
+				if (item.ElementType == ElementType.Required && string.IsNullOrWhiteSpace(text)) { return false; }
+				record[GetKey(item.DecodedName)].SetValue(text);
+			}
+			result = record;
+			return true;
 		}
 
 		private void EnsureTotalLength()

@@ -4,7 +4,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
 	/// Maps the characters from Index, Length long, to DecodedName; a map without a decoded name
 	/// only takes up its width (FixedLengthParser).
 	/// </summary>
-	internal class FixedLengthElementMap : ElementMap
+	internal class FixedLengthElementMap : ElementMap, IFixedLengthElementMap
 	{
 		public FixedLengthElementMap(string decodedName, int index, int length, ElementType elementType = ElementType.Text)
 			: base(null, decodedName, elementType)

@@ -95,6 +95,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
                         defaultPatterns.Add((ElementType)elementType, RegExPatterns.DelimitedPattern.OrderedDefault);
                         break;
                     case ElementType.Name:
+                    case ElementType.Required:
                         defaultPatterns.Add((ElementType)elementType, RegExPatterns.DelimitedPattern.OrderedDefault);
                         break;
                     default:

@@ -89,6 +89,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
                         delimitedPattern = DelimitedPattern.UnorderedDefault;
                         break;
                     case ElementType.Name:
+                    case ElementType.Required:
                         delimitedPattern = DelimitedPattern.UnorderedDefault;
                         break;
                     default:
