@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Native.DeviceManagement;
 using System.Native.DeviceManagement.Hid;
+using System.Native.DeviceManagement.Hid.Headers;
 using System.Native.DeviceManagement.Hid.HidCollections;
 using static System.Native.DeviceManagement.SystemDeviceInterfaces.Input.Hid;
 using Vellalor.digiTICKET.Controls.Hardware.Scanning;
@@ -77,7 +78,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
 
         #region Constants âŽ¼ static (1)
 
-        private static Usage _ScannedDataReportUsage = new Usage((ushort)HidUsagePages.BarcodeScanner, 18);
+        private static Usage _ScannedDataReportUsage = new Usage((ushort)HID_USAGE_PAGE.BARCODE_SCANNER, 18);
 
         #endregion Constants
 

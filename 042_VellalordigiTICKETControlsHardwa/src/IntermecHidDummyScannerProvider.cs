@@ -5,6 +5,7 @@ using System.Reflection;
 
 using Vellalor.digiTICKET.Controls.Hardware.Scanning;
 using System.Native.DeviceManagement.Hid;
+using System.Native.DeviceManagement.Hid.Headers;
 using System.Native.DeviceManagement.Hid.HidCollections;
 using Vellalor.digiTICKET.Utilities.Attributes;
 using Vellalor.digiTICKET.Controls.Hardware.Providers;
@@ -140,7 +141,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
                 _IsStarting = true;
                 try
                 {
-                    ExecuteCommands(null, new Usage((ushort)HidUsagePages.BarcodeScanner, 20));
+                    ExecuteCommands(null, new Usage((ushort)HID_USAGE_PAGE.BARCODE_SCANNER, 20));
 
                     DeviceState |= HardwareStates.ActiveMonitoring;
 

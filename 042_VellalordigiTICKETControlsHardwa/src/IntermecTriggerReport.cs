@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Native.DeviceManagement.Hid;
+using System.Native.DeviceManagement.Hid.Headers;
 using System.Native.DeviceManagement.Hid.Reports;
 using System.Native.DeviceManagement.Hid.HidCollections;
 
@@ -43,7 +44,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
             }
         }
 
-        internal static Usage ReportUsage { get { return new Usage((ushort)HidUsagePages.BarcodeScanner, 20); } }
+        internal static Usage ReportUsage { get { return new Usage((ushort)HID_USAGE_PAGE.BARCODE_SCANNER, 20); } }
 
         #endregion Properties
 

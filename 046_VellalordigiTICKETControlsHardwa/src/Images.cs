@@ -1,6 +1,5 @@
 using System.Resources;
 using System.Runtime.CompilerServices;
-using Vellalor.digiTICKET.Controls.Diagnostics;
 using Vellalor.digiTICKET.Controls.VectorGraphics;
 
 namespace Vellalor.digiTICKET.Controls.Hardware.PrinterTest.laptop

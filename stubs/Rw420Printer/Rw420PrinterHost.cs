@@ -1,6 +1,7 @@
 // Stand-in for a Zebra RW420 printer on its serial link, reached over a loopback TCP socket in
 // place of the Bluetooth serial port. It answers "~HS" with a host status of three STX...ETX
 // lines (no paper out, no head open, nothing in error) and keeps every other byte it receives.
+// Other printers on a serial link derive from it with their own status request and answer.
 using System;
 using System.IO;
 using System.Net;
@@ -10,16 +11,25 @@ using System.Threading;
 
 namespace Stubs.Rw420Printer
 {
-    public sealed class Rw420PrinterHost : IDisposable
+    public class Rw420PrinterHost : IDisposable
     {
         private const string HOST_STATUS = "\x02" + "030,0,0,1245,000,0,0,0,000,0,0,0\x03\r\n\x02" + "001,0,0,0,1,2,6,0,00000000,1,000\x03\r\n\x02" + "1234,0\x03\r\n";
 
         private readonly TcpListener _Listener = new TcpListener(IPAddress.Loopback, 0);
         private readonly MemoryStream _Received = new MemoryStream();
         private readonly Thread _Thread;
+        private readonly string _Request;
+        private readonly byte[] _Answer;
 
         public Rw420PrinterHost()
+            : this("~HS", Encoding.ASCII.GetBytes(HOST_STATUS))
         {
+        }
+
+        protected Rw420PrinterHost(string request, byte[] answer)
+        {
+            _Request = request;
+            _Answer = answer;
             _Listener.Start();
             _Thread = new Thread(Serve) { IsBackground = true };
             _Thread.Start();
@@ -52,11 +62,10 @@ namespace Stubs.Rw420Printer
                         while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
                         {
                             var text = Encoding.ASCII.GetString(buffer, 0, read);
-                            if (text.Contains("~HS"))
+                            if (text.Contains(_Request))
                             {
-                                var status = Encoding.ASCII.GetBytes(HOST_STATUS);
-                                stream.Write(status, 0, status.Length);
-                                text = text.Replace("~HS", string.Empty);
+                                stream.Write(_Answer, 0, _Answer.Length);
+                                text = text.Replace(_Request, string.Empty);
                             }
                             lock (_Received)
                             {
@@ -68,6 +77,9 @@ namespace Stubs.Rw420Printer
                 }
             }
             catch (SocketException)
+            {
+            }
+            catch (IOException)
             {
             }
             catch (ObjectDisposedException)

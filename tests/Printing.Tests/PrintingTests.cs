@@ -2,15 +2,24 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using System.Net.Bluetooth.Stacks;
+using Stubs.BluetoothLoopback;
+using Stubs.RjPrinter;
 using Stubs.Rw420Printer;
+using System.Native;
+using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer;
+using Vellalor.digiTICKET.Controls.Hardware.Printer;
+using Vellalor.digiTICKET.Controls.Hardware.Providers.Bluetooth;
 using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer.Commands;
 using Vellalor.digiTICKET.Controls.Hardware.eSeek.Scanning.Commands;
 using Vellalor.digiTICKET.Printing;
 using Vellalor.digiTICKET.Printing.PrintJobs;
 using Vellalor.digiTICKET.Printing.SvgCommands;
-using Vellalor.digiTICKET.Transformers.Xsl;
+using Vellalor.digiTICKET.Data.Client;
+using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Utilities.Xml;
 using Xunit;
+using ZebraStatus = Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands.Zpl.PrinterStatus;
 
 public class PrintingTests
 {
@@ -21,6 +30,7 @@ public class PrintingTests
         "<line x1='0' y1='60' x2='800' y2='60' stroke-width='2'/>" +
         "<rect x='5' y='70' width='400' height='100' stroke-width='3'/>" +
         "<symbol x='10' y='200' width='400' height='80' id='Code128'><xsl:value-of select='//Number'/></symbol>" +
+        "<image x='500' y='200' width='16' height='16'>{0}</image>" +
         "</svg></xsl:template></xsl:stylesheet>";
 
     public class Ticket : IXmlConvertiblePrint
@@ -36,14 +46,15 @@ public class PrintingTests
     {
         using (var printer = new Rw420PrinterHost())
         {
-            LoopbackPrinterLinkProvider.Port = printer.Port;
-            Vellalor.digiTICKET.Configuration.Configuration.FromXml(new StringReader("<Configuration />"));
-            var section = new Section("TICKET");
-            using (var xsl = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(LAYOUT)))
-                section.SetStyleSheet(XslTransformer.CreateStyleSheet(xsl));
+            BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
+            PairedPrinterProvider.Paired = PairedPrinterProvider.Rw420;
+            Vellalor.digiTICKET.Configuration.Configuration.FromXml(new StringReader(
+                "<Configuration><Customer><Department>SPD</Department><City>Springfield</City><State>IL</State><DefaultCounty>Sangamon</DefaultCounty></Customer></Configuration>"));
+            // The layout is a setting of the local store, as the server syncs it.
+            LocalDataAccess.Save(new[] { new Setting { SettingId = 9001, Name = XsltHelper.GetSettingName("Ticket", "TICKET"), Value = string.Format(LAYOUT, Badge()) } });
             var page = new Page();
-            page.Add(section);
-            var job = new PrintJob<Ticket>("Ticket");
+            page.Add(new Section("TICKET"));
+            var job = new PrintJob<Ticket> { Module = "Ticket" };
             ((Vellalor.digiTICKET.Utilities.IChildOf<IXmlConvertiblePrint>)job).SetParent(new Ticket { Number = "A1234567" });
             job.Add(page);
 
@@ -51,14 +62,33 @@ public class PrintingTests
             Printer.EndPrint(Printer.BeginPrint((IPrintJob)job, null, null), out error);
 
             Assert.Null(error);
-            for (var i = 0; i < 50 && !printer.Received.EndsWith("^XZ\n"); i++)
+            // The job ends by deleting the stored image.
+            for (var i = 0; i < 50 && !(printer.Received.Contains("^IDR:") && printer.Received.EndsWith("^XZ\n")); i++)
                 System.Threading.Thread.Sleep(100);
             var zpl = printer.Received;
-            Assert.Contains("^XA", zpl);
             Assert.Contains("^FDA1234567^FS", zpl);
-            Assert.Contains("^BC", zpl);
-            Assert.Contains("^GB", zpl);
+            Assert.Contains("^GB820,0,2^FS", zpl);
+            Assert.Contains("^BCN,82,Y,N,N,N\n^FDA1234567^FS", zpl);
+            // 16 rows of 2 bytes, each "HF," (FF then zeros), repeats written as ':'.
+            var image = System.Text.RegularExpressions.Regex.Match(zpl, @"^~DGR:(\w+)\.GRF,32,2,HF,:{15}\n", System.Text.RegularExpressions.RegexOptions.Multiline);
+            Assert.True(image.Success);
+            Assert.Contains("^XGR:" + image.Groups[1].Value + ".GRF^FS", zpl);
             Assert.EndsWith("^XZ\n", zpl);
+        }
+    }
+
+    private static string Badge()
+    {
+        using (var image = new System.Drawing.Bitmap(16, 16))
+        using (var png = new MemoryStream())
+        {
+            using (var graphics = System.Drawing.Graphics.FromImage(image))
+            {
+                graphics.Clear(System.Drawing.Color.White);
+                graphics.FillRectangle(System.Drawing.Brushes.Black, 0, 0, 8, 16);
+            }
+            image.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            return Convert.ToBase64String(png.ToArray());
         }
     }
 
@@ -85,6 +115,35 @@ public class PrintingTests
         Assert.False(PrinterStatus.TryParse(reply, 0, 31, out status));
     }
 
+    [Fact]
+    public void Rw420StatusReadsPaperOutAndHeadUp()
+    {
+        ZebraStatus status;
+        Assert.True(ZebraStatus.TryParse("\x02" + "030,1,0,1245,000,0,0,0,000,0,0,0\x03\r\n\x02" + "001,0,1,0,1,2,6,0,00000000,1,000\x03\r\n\x02" + "1234,0\x03\r\n", out status));
+        Assert.True(status.PaperOut);
+        Assert.True(status.PrintHeadUp);
+        Assert.False(status.RibbonOut);
+        Assert.False(ZebraStatus.TryParse("\x02" + "030,1\x03", out status));
+    }
+
+    private class RjProvider : RjGenericPrinterProvider
+    {
+        public IPrinter Create() => CreateDevice(new CachedBluetoothDeviceInfo(new BT_ADDR_COD { Address = new BT_ADDR(0x0080252A3B4C), COD = 0x140680 }));
+    }
+
+    [Theory]
+    [InlineData(0x33, "Rj3050Printer")]
+    [InlineData(0x43, "Rj4230Printer")]
+    [InlineData(0x32, null)]
+    public void BrotherProviderPicksTheModelThePrinterReports(byte model, string driver)
+    {
+        using (var printer = new RjPrinterHost(model))
+        {
+            BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
+            Assert.Equal(driver, new RjProvider().Create()?.Name);
+        }
+    }
+
     [Theory]
     [InlineData("]LANSI 636", "ANSI 636")]
     [InlineData("]M%B123?", "%B123?")]
@@ -94,5 +153,17 @@ public class PrintingTests
     {
         var ascii = System.Text.Encoding.ASCII;
         Assert.Equal(reported, ascii.GetString(eSeekScannerCommands.RemoveCodeIdentifier(ascii.GetBytes(scanned), ascii)));
+    }
+
+    [Theory]
+    [InlineData("]AANSI 636\r\n", "ANSI 636")]
+    [InlineData("ABCD", null)]
+    public void SplitPortScanIsTrimmedAndReported(string received, string reported)
+    {
+        var scanner = new Vellalor.digiTICKET.Controls.Hardware.eSeek.Scanning.eSeekSplitPortScanner("COM9");
+        string scanned = null;
+        scanner.DataScanned += (sender, e) => scanned = System.Text.Encoding.ASCII.GetString(e.Result);
+        scanner.GetType().GetMethod("OnDataReceived", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(scanner, new object[] { System.Text.Encoding.ASCII.GetBytes(received) });
+        Assert.Equal(reported, scanned);
     }
 }

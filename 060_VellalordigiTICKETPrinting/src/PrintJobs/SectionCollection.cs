@@ -206,6 +206,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
                   autoSectionIndexes.Add(index);
                   break;
                }
+               case VariableLengthType.Stretch:
                case VariableLengthType.Unspecified:
                {
                   unspecifiedSectionIndexes.Add(index);

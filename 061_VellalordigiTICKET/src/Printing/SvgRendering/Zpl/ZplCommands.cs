@@ -123,8 +123,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl
         }
 
         /// <summary>
-        /// Only inch, millimetre and dots can be sent. Document and World both map to dots,
-        /// Display, Pixel and Point throw NotSupportedException, and any other value throws
+        /// Only inch, millimetre and dots can be sent. Display and Pixel both map to dots,
+        /// Document, World and Point throw NotSupportedException, and any other value throws
         /// ArgumentOutOfRangeException.
         /// </summary>
         private static char GetUnitsOfMeasurementOption(GraphicsUnit value)
@@ -138,12 +138,12 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl
                 case GraphicsUnit.Millimeter:
                     result = 'M';
                     break;
-                case GraphicsUnit.Document:
-                case GraphicsUnit.World:
-                    result = 'D';
-                    break;
                 case GraphicsUnit.Display:
                 case GraphicsUnit.Pixel:
+                    result = 'D';
+                    break;
+                case GraphicsUnit.Document:
+                case GraphicsUnit.World:
                 case GraphicsUnit.Point:
                     throw new NotSupportedException();
                 default:
