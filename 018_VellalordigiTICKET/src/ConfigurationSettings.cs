@@ -16,6 +16,7 @@ namespace Vellalor.digiTICKET.Configuration
 		public LaptopSettings Laptop { get; set; } = new LaptopSettings();
 		public MobileSettings Mobile { get; set; } = new MobileSettings();
 		public ServerSettings Server { get; set; } = new ServerSettings();
+		public SilverSettings Silver { get; set; } = new SilverSettings();
 	}
 
 	/// <summary>
@@ -28,6 +29,7 @@ namespace Vellalor.digiTICKET.Configuration
 		public static LaptopSettings Laptop { get { return Configuration.Current.Laptop; } }
 		public static MobileSettings Mobile { get { return Configuration.Current.Mobile; } }
 		public static ServerSettings Server { get { return Configuration.Current.Server; } }
+		public static SilverSettings Silver { get { return Configuration.Current.Silver; } }
 	}
 }
 
@@ -142,6 +144,21 @@ namespace Vellalor.digiTICKET.ConfigurationSettings
 		public string FromValue { get; set; }
 		public string ToValue { get; set; }
 		public bool IsEnabled { get; set; }
+	}
+
+	public class SilverSettings : ConfigSection
+	{
+		public SilverTicketSettings Ticket { get; set; } = new SilverTicketSettings();
+	}
+
+	public class SilverTicketSettings : ConfigSection
+	{
+		public SilverExportingSettings Exporting { get; set; } = new SilverExportingSettings();
+	}
+
+	public class SilverExportingSettings : ConfigSection
+	{
+		public bool CanReExportTickets { get; set; }
 	}
 
 	public class LoginSettings : ConfigSection

@@ -42,8 +42,12 @@ namespace Vellalor.digiTICKET.Controls
         Error8 = 0x800000,
         ErrorMask = Error1 | Error2 | Error3 | Error4 | Error5 | Error6 | Error7 | Error8,
         /// <summary>
-        /// Gives 0x00FFFFFF; the top byte is unused.
+        /// Gives 0x00FFFFFF; the top byte holds the states below, which have no Metro style.
         /// </summary>
         All = HighlightMask | WarningMask | ErrorMask,
+        Warning = Warning1,
+        Required = 0x1000000,
+        Completed = 0x2000000,
+        ReadOnly = 0x4000000,
     }
 }

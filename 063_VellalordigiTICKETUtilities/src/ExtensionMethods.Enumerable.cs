@@ -209,6 +209,11 @@ namespace Vellalor.digiTICKET.Utilities
 			return x => source(x) && other(x);
 		}
 
+		public static Func<T, bool> Not<T>(this Func<T, bool> source)
+		{
+			return x => !source(x);
+		}
+
 		public static Func<T, bool> And<T>(this IEnumerable<Func<T, bool>> source)
 		{
 			var predicates = source.ToArray();

@@ -13,7 +13,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers {
   public enum ControllerStates {
     None = 0,
     ControllerDisposeBegin = 0x01,
-    ControllerDisposeEnd = 0x02
+    ControllerDisposeEnd = 0x02,
+    Initializing = 0x04,
+    NotYetInitialized = 0x08
   }
 
 }

@@ -267,6 +267,15 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 			ModuleState |= ModuleStates.Printed;
 		}
 
+		/// <summary>
+		/// Closes the module: tells whoever shows it through Closed.
+		/// </summary>
+		public virtual void Close()
+		{
+			var eh = Closed;
+			if (eh != null) eh(this, EventArgs.Empty);
+		}
+
 		public void ReloadDataObject()
 		{
 			OnLoadBoundValues();
@@ -416,7 +425,20 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		/// </summary>
 		protected IEnumerable<ValidationResult> Validate()
 		{
-			return Pages.SelectMany(x => x.Validate()).Concat(GetCustomValidations(new[] { ModuleManager.Name }));
+			return Validate(Pages).Concat(GetCustomValidations(new[] { ModuleManager.Name }));
+		}
+
+		protected IEnumerable<ValidationResult> Validate([NotNull] IEnumerable<Page> pages)
+		{
+			return pages.SelectMany(x => x.Validate());
+		}
+
+		/// <summary>
+		/// The checks a move from one page to another must pass; by default none.
+		/// </summary>
+		protected virtual IEnumerable<ValidationResult> ValidatePageChange(Page fromPage, Page toPage)
+		{
+			return Enumerable.Empty<ValidationResult>();
 		}
 
 		#endregion
@@ -599,8 +621,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 
 		void ICloseApprover.Close()
 		{
-			var eh = Closed;
-			if (eh != null) eh(this, EventArgs.Empty);
+			Close();
 		}
 
 		IAssociatedItemProvider<IInputElement, ViewContext, Control> IInputElementsController.ComplexControlProvider

@@ -153,12 +153,12 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
                         {
                             ((IAdditionalContext<Violation>)(inputInfo.Input.TypeConverter)).AdditionalContext = violation;
                             // The predicate points the converter's AdditionalContext at each
-                            // violation in turn, so that DefaultValue is evaluated against that
+                            // violation in turn, so that Value is evaluated against that
                             // violation, and it keeps the result in the captured local. The first
                             // violation that gives a non-null value stops the search, and that
                             // value is what gets returned. The converter must implement
                             // IAdditionalContext<Violation>, or the cast throws.
-                            return !Equals(value = inputInfo.DefaultValue, null);
+                            return !Equals(value = inputInfo.Value, null);
                         }, out vio))
                 {
                     result = value;

@@ -280,9 +280,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
 
                 IEnumerable<IInputInfo> binaryAdditionalContexts =
                     ViolationsController.ViolationSpecificInputs.GetDescendantsAndSelf().
-                        Where(x => x.Input.Binding != null && x.Location == Location.AdditionalTypeConverter);
+                        Where(x => x.Input.Binding != null);
 
-                IAdditionalContext<Violation>[] contexts = binaryAdditionalContexts.Select(x => x.GetTypeConverter()).OfType<IAdditionalContext<Violation>>().ToArray();
+                IAdditionalContext<Violation>[] contexts = binaryAdditionalContexts.Select(x => x.TypeConverter).OfType<IAdditionalContext<Violation>>().ToArray();
 
                 // The first ticket is the template that every per-violation ticket is cloned from,
                 // so common inputs must already be written into it (above) before the collection
@@ -297,10 +297,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
                 // are visited as C,B,A and give the tickets A,B,C.
                 foreach(Violation item in Violations.Reverse())
                 {
-                    // The additional-context type converters read the binary data of the violation
+                    // The additional-context type converters read the violation
                     // being processed, so they are pointed at it before that violation's values
                     // are written to its ticket.
-                    contexts.ForEach(q => q.BinaryData = item.BinaryData);
+                    contexts.ForEach(q => q.AdditionalContext = item);
                     Vellalor.digiTICKET.Data.DataFramework.Ticket newTicket = ticket.Clone();
                     dataObject.Tickets.Insert(0, newTicket);
                     //Updating the source is required to ensure the indexes resolve.
@@ -310,9 +310,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
                     item.Ticket = newTicket;
                 }
 
-                // Detaches the converters from the last violation's binary data once every ticket
+                // Detaches the converters from the last violation once every ticket
                 // has been built.
-                contexts.ForEach(q => q.BinaryData = null);
+                contexts.ForEach(q => q.AdditionalContext = null);
             }
             else
             {

@@ -114,7 +114,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Controllers
                 // not. The view context is fetched only here, so a null grid never asks for one.
                 // Error gets whatever TryInvoke reports.
                 using (var controller = new ScofflawLookupSummaryController(ViewCaption, value))
-                    result = controller.TryInvoke(GetViewContext(), out error, out unused);
+                    result = controller.TryInvoke(GetViewContext(), new object[0], out error, out unused);
             }
 
             return result;

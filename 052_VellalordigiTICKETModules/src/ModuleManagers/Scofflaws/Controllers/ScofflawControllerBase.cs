@@ -469,12 +469,14 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Controllers
                     case MatchType.None:
                         break;
                     case MatchType.Close:
+                    case MatchType.Probable:
                     case MatchType.Match:
+                    case MatchType.Exact:
                         results.Add(scofflawResult);
                         break;
                     default:
-                        // Any MatchType value other than None, Close or Match aborts the whole
-                        // search, so a new enum member must be handled here.
+                        // Any other MatchType value (Possible) aborts the whole search, so a new
+                        // enum member must be handled here.
                         throw new ArgumentOutOfRangeException();
                 }
             }

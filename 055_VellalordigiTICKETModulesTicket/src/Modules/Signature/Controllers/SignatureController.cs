@@ -142,7 +142,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers {
 				// With no chosen violations, a single translated placeholder line is shown instead
 				// of an empty list. The result is copied to an array so later collection changes
 				// do not alter what the view already holds.
-				_ViolationDescriptions = Module.Violations.Count != 0 ? Module.Violations.Select(x => x.Ordinance.LocalizedDescription[Module.OutputLocale]).ToArray() : new[] { Translator.Translate(NO_VIOLATION_TEXT, CultureInfo.CurrentUICulture, Module.OutputLocale) };
+				_ViolationDescriptions = Module.Violations.Count != 0 ? Module.Violations.Select(x => x.Ordinance.LocalizedDescription[Module.OutputLocale]).ToArray() : new[] { Translator.Localize(NO_VIOLATION_TEXT)[Module.OutputLocale] };
 			}
 		}
 		/// <summary>
