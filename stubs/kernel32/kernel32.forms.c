@@ -1,6 +1,7 @@
 /*
  * More kernel32 stand-ins, for the paths a themed form takes under Mono on Linux: the last-error
- * word (Mono keeps it in errno) and the Windows version test, which no Windows version passes here.
+ * word (Mono keeps it in errno), the Windows version test, which no Windows version passes here,
+ * and the memory status the app start logs.
  * Built into the same libkernel32.so as kernel32.c:
  *
  *   gcc -shared -fPIC -o libkernel32.so kernel32.c kernel32.forms.c
@@ -13,3 +14,27 @@ void SetLastError(uint32_t error) { errno = (int)error; }
 uint64_t VerSetConditionMask(uint64_t mask, uint32_t type, uint8_t condition) { return mask; }
 
 int VerifyVersionInfoW(void *info, uint32_t type, uint64_t mask) { errno = 1150; /* ERROR_OLD_WIN_VERSION */ return 0; }
+
+#include <sys/sysinfo.h>
+
+/* MEMORYSTATUSEX, filled from the machine's own memory figures (the app start logs memory use). */
+typedef struct {
+    uint32_t dwLength, dwMemoryLoad;
+    uint64_t ullTotalPhys, ullAvailPhys, ullTotalPageFile, ullAvailPageFile, ullTotalVirtual, ullAvailVirtual, ullAvailExtendedVirtual;
+} MEMORYSTATUSEX;
+
+int GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
+{
+    struct sysinfo info;
+    if (sysinfo(&info) != 0) return 0;
+    uint64_t unit = info.mem_unit ? info.mem_unit : 1;
+    status->ullTotalPhys = info.totalram * unit;
+    status->ullAvailPhys = info.freeram * unit;
+    status->ullTotalPageFile = (info.totalram + info.totalswap) * unit;
+    status->ullAvailPageFile = (info.freeram + info.freeswap) * unit;
+    status->ullTotalVirtual = status->ullTotalPageFile;
+    status->ullAvailVirtual = status->ullAvailPageFile;
+    status->ullAvailExtendedVirtual = 0;
+    status->dwMemoryLoad = status->ullTotalPhys ? (uint32_t)(100 - status->ullAvailPhys * 100 / status->ullTotalPhys) : 0;
+    return 1;
+}
