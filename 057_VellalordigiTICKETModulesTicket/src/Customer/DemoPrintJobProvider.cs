@@ -125,13 +125,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
           {
               HorizontalAlignment = StringAlignment.Center,
               VerticalAlignment = StringAlignment.Near,
-              ScaleMode = ScaleMode.Height
+              ScaleMode = ScaleMode.UniformFill
           }; result.Add( centerColumn );
 
           var firstCenter = new Section( settingName )
           {
               HorizontalAlignment = StringAlignment.Far,
-              ScaleMode = ScaleMode.Height
+              ScaleMode = ScaleMode.UniformFill
           }; centerColumn.Add( firstCenter );
 
           return result;

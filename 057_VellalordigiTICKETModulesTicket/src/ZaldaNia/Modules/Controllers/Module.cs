@@ -24,6 +24,8 @@ using Vellalor.digiTICKET.Utilities.Localization;
 using IInputInfo = Vellalor.digiTICKET.Modules.Modules.InputInfos.IInputInfo;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations;
+using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.AtOrNear;
+using Vellalor.digiTICKET.Modules.Ticket.Modules.Evaluations.EvaluationProviders;
 
 namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
 {
@@ -388,19 +390,19 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
 
             if (string.Equals(usage, "ADD", StringComparison.OrdinalIgnoreCase))
             {
-                collection.Add(IncidentInputs.AtOrNear.NumberRange);
-                collection.Add(IncidentInputs.AtOrNear.PreDirection);
-                collection.Add(IncidentInputs.AtOrNear.Name);
-                collection.Add(IncidentInputs.AtOrNear.Suffix);
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.NumberRange, collection.AtOrNearType, IncidentInputs.AtOrNear.NumberRange));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.PreDirection, collection.AtOrNearType, IncidentInputs.AtOrNear.PreDirection));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.Name, collection.AtOrNearType, IncidentInputs.AtOrNear.Name));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.Suffix, collection.AtOrNearType, IncidentInputs.AtOrNear.Suffix));
             }
             else if (string.Equals(usage, "INT", StringComparison.OrdinalIgnoreCase))
             {
-                collection.Add(IncidentInputs.AtOrNear.PreDirection);
-                collection.Add(IncidentInputs.AtOrNear.Name);
-                collection.Add(IncidentInputs.AtOrNear.Suffix);
-                collection.Add(IncidentInputs.AtOrNear.XPreDirection);
-                collection.Add(IncidentInputs.AtOrNear.XName);
-                collection.Add(IncidentInputs.AtOrNear.XSuffix);
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.PreDirection, collection.AtOrNearType, IncidentInputs.AtOrNear.PreDirection));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.Name, collection.AtOrNearType, IncidentInputs.AtOrNear.Name));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.Suffix, collection.AtOrNearType, IncidentInputs.AtOrNear.Suffix));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.XPreDirection, collection.AtOrNearType, IncidentInputs.AtOrNear.XPreDirection));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.XName, collection.AtOrNearType, IncidentInputs.AtOrNear.XName));
+                collection.Add(new AtOrNearItemProvider(AtOrNearItemType.XSuffix, collection.AtOrNearType, IncidentInputs.AtOrNear.XSuffix));
             }
             else
             {

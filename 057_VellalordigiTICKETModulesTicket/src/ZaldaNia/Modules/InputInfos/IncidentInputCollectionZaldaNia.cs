@@ -21,6 +21,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.InputInfos
         public const String STOP_TYPE_INPUT_NAME = "ddlStopType";
         public const String ABC = "chkDrugTransaction";
         public const String XYZ = "chkPatDownFriskConducted";
+        /// <summary>The element used for the input for <see cref="DefendantNotify"/>.</summary>
+        public const String DEFENDANT_NOTIFY_INPUT_NAME = "chkDefendantNotify";
 
         /// <summary>Gets the racial profile information.</summary>
         /// <value>The racial profile information.</value>
@@ -54,6 +56,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.InputInfos
 
         [NotNull]
         public IInputInfo<Boolean> Xyz { get; private set; }
+
+        /// <summary>Gets the input information for whether or not the defendant is to be notified.</summary>
+        [NotNull]
+        public IInputInfo<Boolean> DefendantNotify { get; private set; }
 
         /// <summary>Gets the stop type.</summary>
         /// <value>The stop type.</value>
@@ -133,6 +139,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.InputInfos
 
             Abc = abc;
             Xyz = xyz;
+            DefendantNotify = new InputInfo<Boolean>(controller, DEFENDANT_NOTIFY_INPUT_NAME);
         }
     }
 }
