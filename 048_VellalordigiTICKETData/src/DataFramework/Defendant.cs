@@ -32,6 +32,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         private const string HAIR_COLOR_PARAMETER_ID = "HairColorParameterId";
         private const string EYE_COLOR_PARAMETER_ID = "EyeColorParameterId";
         private const string PARENT = "Parent";
+        private const string PARENT_ADDITIONAL_INFO = "ParentAdditionalInfo";
 
         private int _DefendantId;
         private int _IncidentId;
@@ -47,6 +48,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         private int? _HairColorParameterId;
         private int? _EyeColorParameterId;
         private Person _Parent;
+        private string _ParentAdditionalInfo;
 
         [PrimaryKeyColumn]
         public int DefendantId
@@ -159,6 +161,16 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             set { if (!object.Equals(_Parent, value)) { _Parent = value; OnPropertyChanged<Defendant>(PARENT); } }
         }
 
+        /// <summary>
+        /// The parent or guardian's further data points (race, height, eyes, licence), pipe-separated.
+        /// </summary>
+        [Column]
+        public string ParentAdditionalInfo
+        {
+            get { return _ParentAdditionalInfo; }
+            set { if (_ParentAdditionalInfo != value) { _ParentAdditionalInfo = value; OnPropertyChanged<Defendant>(PARENT_ADDITIONAL_INFO); } }
+        }
+
         protected override object PKeyValue
         {
             // 0 marks a row not saved yet and is reported as no key.
@@ -182,6 +194,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             writer.AddItem(HAIR_COLOR_PARAMETER_ID, _HairColorParameterId);
             writer.AddItem(EYE_COLOR_PARAMETER_ID, _EyeColorParameterId);
             writer.AddItem(PARENT, _Parent);
+            writer.AddItem(PARENT_ADDITIONAL_INFO, _ParentAdditionalInfo);
             base.WriteXml(writer);
         }
 
@@ -231,6 +244,9 @@ namespace Vellalor.digiTICKET.Data.DataFramework
                 case PARENT:
                     _Parent = reader.ReadContentAs<Person>();
                     break;
+                case PARENT_ADDITIONAL_INFO:
+                    _ParentAdditionalInfo = reader.ReadElementContentAsString();
+                    break;
                 default:
                     base.SetValueFromXml(reader);
                     break;
@@ -253,6 +269,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
             writer.AddItem(HAIR_COLOR_PARAMETER_ID, _HairColorParameterId);
             writer.AddItem(EYE_COLOR_PARAMETER_ID, _EyeColorParameterId);
             writer.AddPrintItem(PARENT, _Parent);
+            writer.AddItem(PARENT_ADDITIONAL_INFO, _ParentAdditionalInfo);
             base.WritePrintXml(writer);
         }
 

@@ -21,6 +21,7 @@ using Vellalor.digiTICKET.Modules.Modules.Views;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 using Vellalor.digiTICKET.Utilities.Collections.Trees;
+using Vellalor.digiTICKET.Utilities.Commanding;
 using Vellalor.digiTICKET.Utilities.Converters;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Providers;
@@ -88,6 +89,11 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		{
 			get { return false; }
 		}
+
+		/// <summary>The module's print and delete commands, where its tool bar has made them (else null).</summary>
+		protected ISynchronizedCommandible PrintCommand { get; set; }
+
+		protected ISynchronizedCommandible DeleteCommand { get; set; }
 
 		protected virtual IAssociatedItemProvider<IInputElement, ViewContext, Control> ComplexControlProvider
 		{

@@ -26,7 +26,6 @@ using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Commanding;
 using Vellalor.digiTICKET.Utilities.Localization;
-using Vellalor.digiTICKET.Modules.Modules.Converters;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Utilities.Collections;
 
