@@ -1,4 +1,4 @@
-using System.Native.Win32.GDI32;
+using Win32 = System.Native.Win32;
 
 namespace System.Drawing
 {
@@ -19,5 +19,11 @@ namespace System.Drawing
 		/// The private setter means Style is only ever set inside a constructor.
 		/// </summary>
 		public WindowsHatchStyle Style { get; private set; }
+
+		public override object Clone()
+		{ return new WindowsHatchBrush(DC, Style); }
+
+		protected override void CreateBrush()
+		{ NativeHandle = Win32.CreateHatchBrush((int)Style, (System.Native.COLORREF)Color); }
 	}
 }

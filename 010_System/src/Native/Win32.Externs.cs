@@ -174,6 +174,7 @@ namespace System.Native
         #region gdi32, msimg32
 
         [DllImport(Gdi32)] public static extern bool DeleteObject(IntPtr hObject);
+        [DllImport(Gdi32)] public static extern IntPtr CreateHatchBrush(int iHatch, COLORREF color);
         [DllImport(Gdi32, EntryPoint = "GetObjectW")] static extern int GetObject_(IntPtr hObject, int count, IntPtr buffer);
         [DllImport(Gdi32, EntryPoint = "GetObjectW")] static extern int GetObject_(IntPtr hObject, int count, ref int buffer);
         [DllImport(Gdi32, EntryPoint = "GetObjectType")] static extern OBJ GetObjectType_(IntPtr hObject);
@@ -441,6 +442,8 @@ namespace System.Native
 
         [DllImport(Ole32)] static extern uint CoCreateInstance(ref Guid clsid, IntPtr outer, CLSCTX context, ref Guid iid, [MarshalAs(UnmanagedType.Interface)] out object result);
         [DllImport(Ole32)] static extern int CreateBindCtx(int reserved, out IBindCtx bindCtx);
+        [DllImport(Ole32)] public static extern int CoCreateInstance([MarshalAs(UnmanagedType.LPStruct)] Guid clsid, IntPtr outer, CLSCTX context, [MarshalAs(UnmanagedType.LPStruct)] Guid iid, out IntPtr result);
+        [DllImport(Ole32)] public static extern int MkParseDisplayName(IBindCtx pbc, [MarshalAs(UnmanagedType.LPWStr)] string szUserName, ref int pchEaten, out IMoniker ppmk);
         [DllImport(Ole32)] static extern uint ProgIDFromCLSID(ref Guid clsid, [MarshalAs(UnmanagedType.LPWStr)] out string progId);
         [DllImport(Ole32, EntryPoint = "CoTaskMemFree")] static extern void _CoTaskMemFree(IntPtr pv);
         [DllImport("urlmon.dll", CharSet = CharSet.Unicode)] static extern ERROR FindMimeFromData(int pBC, [MarshalAs(UnmanagedType.LPWStr)] string url, IntPtr buffer, int size, [MarshalAs(UnmanagedType.LPWStr)] string proposedMime, FMFD flags, out IntPtr mimeOut, int reserved);

@@ -10,7 +10,7 @@ namespace System.Native.DirectShow
 	[ComVisible(false)]
 	[SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
 	[SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode = true)]
-	public class VTableInterface_ : IDisposable
+	public class VTableInterface : IDisposable
 	{
 		private delegate int QueryInterfaceProc(IntPtr pUnk, ref Guid riid, out IntPtr ppvObject);
 
@@ -39,15 +39,15 @@ namespace System.Native.DirectShow
 			}
 		}
 
-		protected VTableInterface_() : this(IntPtr.Zero, false)
+		protected VTableInterface() : this(IntPtr.Zero, false)
 		{
 		}
 
-		protected VTableInterface_(IntPtr pUnknown, Type type) : this(pUnknown, type.GUID)
+		protected VTableInterface(IntPtr pUnknown, Type type) : this(pUnknown, type.GUID)
 		{
 		}
 
-		protected VTableInterface_(IntPtr pUnknown, Guid guid) : this(IntPtr.Zero, false)
+		protected VTableInterface(IntPtr pUnknown, Guid guid) : this(IntPtr.Zero, false)
 		{
 			// On success the incoming reference is released. On failure MPUnknown stays zero and
 			// pUnknown keeps its reference.
@@ -58,11 +58,11 @@ namespace System.Native.DirectShow
 			}
 		}
 
-		protected VTableInterface_(IntPtr pUnknown) : this(pUnknown, false)
+		protected VTableInterface(IntPtr pUnknown) : this(pUnknown, false)
 		{
 		}
 
-		protected VTableInterface_(IntPtr pUnknown, bool bAddRef)
+		protected VTableInterface(IntPtr pUnknown, bool bAddRef)
 		{
 			if (pUnknown != IntPtr.Zero)
 			{
@@ -75,7 +75,7 @@ namespace System.Native.DirectShow
 			}
 		}
 
-		protected VTableInterface_(object obj, Guid guid) : this(IntPtr.Zero, false)
+		protected VTableInterface(object obj, Guid guid) : this(IntPtr.Zero, false)
 		{
 			if (obj != null)
 			{
@@ -90,7 +90,7 @@ namespace System.Native.DirectShow
 			}
 		}
 
-		protected VTableInterface_(object obj, Type type) : this(obj, type.GUID)
+		protected VTableInterface(object obj, Type type) : this(obj, type.GUID)
 		{
 		}
 
@@ -159,7 +159,7 @@ namespace System.Native.DirectShow
 			return (proc != null) ? proc(this.MPUnknown) : 0u;
 		}
 
-		public T GetInterfaceImpl<T>(Guid guid) where T : VTableInterface_, new()
+		public T GetInterfaceImpl<T>(Guid guid) where T : VTableInterface, new()
 		{
 			IntPtr ptr;
 			if (0 > (int)this.QueryInterface(ref guid, out ptr))
@@ -172,12 +172,12 @@ namespace System.Native.DirectShow
 			return vtable;
 		}
 
-		public T GetInterfaceImpl<T>(Type type) where T : VTableInterface_, new()
+		public T GetInterfaceImpl<T>(Type type) where T : VTableInterface, new()
 		{
 			return this.GetInterfaceImpl<T>(type.GUID);
 		}
 
-		public T GetInterfaceImpl<T>() where T : VTableInterface_, new()
+		public T GetInterfaceImpl<T>() where T : VTableInterface, new()
 		{
 			T result;
 			try
@@ -232,7 +232,7 @@ namespace System.Native.DirectShow
 			return result;
 		}
 
-		~VTableInterface_()
+		~VTableInterface()
 		{
 			this.Dispose();
 		}

@@ -10,9 +10,9 @@ namespace System.Native.DirectShow;
 /// Lists the filters in the audio input device category.
 /// </summary>
 [ComVisible(false)]
-public class DsAudioCaptureCategory_ : DsCategory_
+public class DsAudioCaptureCategory : DsCategory
 {
-    public DsAudioCaptureCategory_() : base(FilterCategory.AudioInputDevice)
+    public DsAudioCaptureCategory() : base(FilterCategory.AudioInputDevice)
     {
     }
 }

@@ -19,7 +19,7 @@ namespace System.Native.DirectShow
 
             string result;
 
-            return ((fileSourceFilter == null) || (fileSourceFilter.GetCurFile(out result, null) < 0)) ? null : result;
+            return ((fileSourceFilter == null) || (fileSourceFilter.GetCurFile(out result, IntPtr.Zero) < 0)) ? null : result;
          }
          // Silently ignored when the filter lacks IFileSinkFilter; a failing SetFileName only
          // trips an assertion.
@@ -29,7 +29,7 @@ namespace System.Native.DirectShow
 
             if(fileSourceFilter != null)
             {
-               Assert(fileSourceFilter.SetFileName(value, null) >= 0);
+               Assert(fileSourceFilter.SetFileName(value, IntPtr.Zero) >= 0);
             }
          }
       }

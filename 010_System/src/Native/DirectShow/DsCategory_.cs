@@ -11,9 +11,9 @@ namespace System.Native.DirectShow;
 /// itself.
 /// </summary>
 [ComVisible(false)]
-public class DsCategory_ : DsEnumerator<DsDevice>
+public class DsCategory : DsEnumerator<DsDevice>
 {
-    public DsCategory_(Guid category) : base(category)
+    public DsCategory(Guid category) : base(category)
     {
     }
 

@@ -97,7 +97,7 @@ namespace System.Native.DirectShow {
         /// <param name="lParam1">[in] First event parameter returned by GetEvent.</param>
         /// <param name="lParam2">[in] Second event parameter returned by GetEvent.</param>
         /// <returns>E_UNEXPECTED when no interface is attached; otherwise the interface's result.</returns>
-        public HRESULT FreeEventParams(EventCode lEvCode, int lParam1, int lParam2) {
+        public HRESULT FreeEventParams(EventCode lEvCode, IntPtr lParam1, IntPtr lParam2) {
             return Value != null ? (HRESULT)Value.FreeEventParams(lEvCode, lParam1, lParam2) : HRESULT.E_UNEXPECTED;
         }
 
@@ -112,12 +112,12 @@ namespace System.Native.DirectShow {
         /// <remarks>
         /// After a successful call, pass the event code and parameters to FreeEventParams.
         /// </remarks>
-        public HRESULT GetEvent(TimeSpan timeout, out EventCode lEventCode, out int lParam1, out int lParam2) {
+        public HRESULT GetEvent(TimeSpan timeout, out EventCode lEventCode, out IntPtr lParam1, out IntPtr lParam2) {
             // Out values are set first so callers get defined results even when no interface is
             // attached.
             lEventCode = EventCode.SYSTEMBASE;
-            lParam1 = 0;
-            lParam2 = 0;
+            lParam1 = IntPtr.Zero;
+            lParam2 = IntPtr.Zero;
             // The timeout is truncated to whole milliseconds and cast to int; a span longer than
             // int range overflows.
             return Value != null ? (HRESULT)Value.GetEvent(out lEventCode, out lParam1, out lParam2, (int)timeout.TotalMilliseconds) : HRESULT.E_UNEXPECTED;
@@ -163,8 +163,8 @@ namespace System.Native.DirectShow {
 
         protected virtual void ProcessGraphMessage() {
             if (Value != null) {
-                int param1;
-                int param2;
+                IntPtr param1;
+                IntPtr param2;
                 EventCode evCode;
                 // Drains every queued event in one message; the loop ends when GetEvent fails,
                 // such as on a 20 ms timeout with an empty queue.

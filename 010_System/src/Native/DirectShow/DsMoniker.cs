@@ -160,8 +160,8 @@ namespace System.Native.DirectShow
                     var = (IPropertyBag)retobj;
 
                     // Get the name property from the bag
-                    object pVal;
-                    int hr = var.Read(sPropName, out pVal, null);
+                    object pVal = null;
+                    int hr = var.Read(sPropName, ref pVal, null);
                     // The assert fires only on a non-S_OK result. The value is still read for any
                     // non-negative HRESULT.
                     Assert(hr == (int)HRESULT.S_OK);

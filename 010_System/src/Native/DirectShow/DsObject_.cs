@@ -10,7 +10,7 @@ namespace System.Native.DirectShow
     [SecurityPermission(SecurityAction.InheritanceDemand, UnmanagedCode=true)]
     [SecurityPermission(SecurityAction.Demand, UnmanagedCode = true)]
     [ComVisible(false)]
-    public class DsObject_<T> : IDisposable
+    public class DsObject<T> : IDisposable
         where T : class
     {
         /// <summary>Determines whether this instance should release its interface during finalization.</summary>
@@ -44,7 +44,7 @@ namespace System.Native.DirectShow
 
         /// <summary>Initializes an instance of the interface.</summary>
         /// <remarks>Uses the GUID of this type to instantiate the backing COM object.</remarks>
-        public DsObject_()
+        public DsObject()
         {
             // The CLSID comes from the GUID attribute of the concrete runtime type. An empty GUID
             // creates nothing and leaves the wrapper released.
@@ -55,16 +55,16 @@ namespace System.Native.DirectShow
         }
         /// <summary>Initializes an instance of the interface with the specified GUID.</summary>
         /// <remarks>Uses the specified GUID to instantiate the backing COM object.</remarks>
-        public DsObject_(Guid guid)
+        public DsObject(Guid guid)
             : this(CreateObjectFromGuid(guid)) { }
         /// <summary>Initializes an instance of the interface with the specified IUnknown.</summary>
-        protected DsObject_(IntPtr ptr)
+        protected DsObject(IntPtr ptr)
             : this(CreateObjectFromPtr(ptr)) { }
         /// <summary>Initializes an instance of the interface with the specified COM object.</summary>
-        protected DsObject_(T unknown)
+        protected DsObject(T unknown)
             : this(unknown, unknown != null) { }
         /// <summary>Initializes an instance of the interface with the specified COM object and with the specified bReleaseOnDestroy.</summary>
-        protected DsObject_(T unknown, Boolean releaseOnDestroy)
+        protected DsObject(T unknown, Boolean releaseOnDestroy)
         {
             this.MPUnknown = unknown;
             this.MBReleaseOnDestroy = releaseOnDestroy;
@@ -145,8 +145,8 @@ namespace System.Native.DirectShow
         }
 
 
-        /// <summary>Releases all resourcess used by DsObject_. This invokes the virtual <see cref="Dispose"/>.<remarks>This handles releasing the interface if ReleaseOnDestroy is true.</remarks>.</summary>
-        ~DsObject_()
+        /// <summary>Releases all resourcess used by DsObject. This invokes the virtual <see cref="Dispose"/>.<remarks>This handles releasing the interface if ReleaseOnDestroy is true.</remarks>.</summary>
+        ~DsObject()
         {
             // Finalization runs Dispose on the finalizer thread, so an object still owned when
             // collected is released there, and only if ReleaseOnDestroy is set.

@@ -102,24 +102,22 @@ namespace System.Native.DirectShow
          }
       }
       /// <summary>
-      /// Returns a fresh media type that the caller owns and must free; null when no grabber exists
+      /// Returns a fresh media type that the caller owns and must free; an empty one when no grabber exists
       /// or no connection is made.
       /// </summary>
-      public AMMediaType MediaType
+      public AM_MEDIA_TYPE MediaType
       {
          get
          {
-            AMMediaType result = null;
+            AM_MEDIA_TYPE result = default(AM_MEDIA_TYPE);
 
             if(_SampleGrabber != null)
             {
-               result = new AMMediaType();
-
-               if(_SampleGrabber.GetConnectedMediaType(result) < 0)
+               if(_SampleGrabber.GetConnectedMediaType(out result) < 0)
                {
                   result.Free();
 
-                  result = null;
+                  result = default(AM_MEDIA_TYPE);
                }
             }
 
@@ -129,7 +127,7 @@ namespace System.Native.DirectShow
          {
             if(_SampleGrabber != null)
             {
-               ((HRESULT)_SampleGrabber.SetMediaType(value)).Assert();
+               ((HRESULT)_SampleGrabber.SetMediaType(ref value)).Assert();
             }
          }
       }

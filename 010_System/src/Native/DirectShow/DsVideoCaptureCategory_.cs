@@ -10,9 +10,9 @@ namespace System.Native.DirectShow;
 /// Lists the filters in the video input device category.
 /// </summary>
 [ComVisible(false)]
-public class DsVideoCaptureCategory_ : DsCategory_
+public class DsVideoCaptureCategory : DsCategory
 {
-    public DsVideoCaptureCategory_() : base(FilterCategory.VideoInputDevice)
+    public DsVideoCaptureCategory() : base(FilterCategory.VideoInputDevice)
     {
     }
 }

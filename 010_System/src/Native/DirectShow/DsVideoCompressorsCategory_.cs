@@ -10,9 +10,9 @@ namespace System.Native.DirectShow;
 /// Lists the filters in the video compressor category.
 /// </summary>
 [ComVisible(false)]
-public class DsVideoCompressorsCategory_ : DsCategory_
+public class DsVideoCompressorsCategory : DsCategory
 {
-    public DsVideoCompressorsCategory_() : base(FilterCategory.VideoCompressorCategory)
+    public DsVideoCompressorsCategory() : base(FilterCategory.VideoCompressorCategory)
     {
     }
 }

@@ -574,6 +574,9 @@ namespace System.Native.DirectShow
         /// FormatMessage()
         /// http://msdn.microsoft.com/en-us/library/windows/desktop/ms679351(v=vs.85).aspx
         /// </remarks>
+        [DllImport("quartz.dll", CharSet = CharSet.Auto)]
+        private static extern uint AMGetErrorText(int hr, IntPtr pBuffer, uint maxLen);
+
         protected virtual string GetErrorText()
         {
             // Get Error Description

@@ -11,7 +11,7 @@ namespace System.Native.DirectShow
 	[ComImport, Guid("e46a9787-2b71-444d-a4b5-1fab7b708d6a"),
 	SuppressUnmanagedCodeSecurity,
 	InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-	public interface IVideoFrameStep_
+	public interface IVideoFrameStep
 	{
 		/// <summary>
 		/// PreserveSig returns the HRESULT as the int result, so a failure code comes back to the

@@ -162,8 +162,7 @@ namespace System.Native.DirectShow
 	}  
 
 	/// <summary>
-	/// Same layout as PIN_INFO but holds an IBaseFilter_ reference. Both structs must keep
-	/// identical field order and sizes.
+	/// Same layout as PIN_INFO. Both structs must keep identical field order and sizes.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode), ComVisible(false)]
 	public struct PIN_INFO_
@@ -173,7 +172,7 @@ namespace System.Native.DirectShow
 		/// release it when done.
 		/// </summary>
 		[MarshalAs(UnmanagedType.Interface)]
-		public IBaseFilter_ filter;				// Pointer to the filter's IBaseFilter interface.
+		public IBaseFilter filter;				// Pointer to the filter's IBaseFilter interface.
 		
 		public PIN_DIRECTION dir;				// Direction of the pin.
 		

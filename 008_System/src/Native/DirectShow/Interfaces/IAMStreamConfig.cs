@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace System.Native.DirectShow.Interfaces
+namespace System.Native.DirectShow
 {
     /// <summary>
     /// The IAMStreamConfig interface configures the video or audio output stream on a capture 
@@ -11,7 +11,7 @@ namespace System.Native.DirectShow.Interfaces
     [ComImport, ComVisible(true),
     Guid("C6E13340-30AC-11d0-A18C-00A0C9118956"),
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    internal interface IAMStreamConfig
+    public interface IAMStreamConfig
     {
         /// <summary>
         /// Sets the data format of the output pin.
@@ -24,7 +24,7 @@ namespace System.Native.DirectShow.Interfaces
         /// <returns>Returns a COM error code.</returns>
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int SetFormat(
-            [In] AM_MEDIA_TYPE mediaType);
+            [In] ref AM_MEDIA_TYPE mediaType);
 
         /// <summary>
         /// Retrieves the current media format on the pin.
@@ -36,7 +36,7 @@ namespace System.Native.DirectShow.Interfaces
         /// <returns>Returns a COM error code.</returns>
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int GetFormat(
-            out AM_MEDIA_TYPE mediaType);
+            out IntPtr mediaType);
 
         /// <summary>
         /// Gets the capabilities of the video stream capture device. 
@@ -73,7 +73,7 @@ namespace System.Native.DirectShow.Interfaces
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int GetStreamCaps(
             [In] int index,
-            out AM_MEDIA_TYPE mediaType,
-            [Out] VideoStreamConfigCaps streamConfigCaps);
+            out IntPtr mediaType,
+            [In] IntPtr streamConfigCaps);
     }
 }

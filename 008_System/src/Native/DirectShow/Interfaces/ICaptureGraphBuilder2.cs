@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 
-namespace System.Native.DirectShow.Interfaces
+namespace System.Native.DirectShow
 {
     /// <summary>
     /// The ICaptureGraphBuilder2 interface implements methods for building and controlling 
@@ -13,7 +13,7 @@ namespace System.Native.DirectShow.Interfaces
     [ComImport, ComVisible(true),
     Guid("93E5A4E0-2D50-11d2-ABFA-00A0C9C6E38D"),
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    internal interface ICaptureGraphBuilder2
+    public interface ICaptureGraphBuilder2
     {
         /// <summary>
         /// Specifies a filter graph via an IGraphBuilder interface. 
@@ -59,7 +59,7 @@ namespace System.Native.DirectShow.Interfaces
         /// <returns>Returns a COM error code.</returns>
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int SetOutputFileName(
-            [In] CGuid type,
+            [In] DsGuid type,
             [In, MarshalAs(UnmanagedType.LPWStr)]string fileName,
             out IBaseFilter baseFilter,
             out IFileSinkFilter fileSinkFilter);
@@ -86,8 +86,8 @@ namespace System.Native.DirectShow.Interfaces
         /// <returns>Returns a COM error code.</returns>
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int FindInterface(
-            [In] ref CGuid category,
-            [In] ref CGuid type,
+            [In] DsGuid category,
+            [In] DsGuid type,
             [In] IBaseFilter baseFilter,
             [In] ref Guid interfaceID,
             [MarshalAs(UnmanagedType.IUnknown)] out object retInterface);
@@ -112,8 +112,8 @@ namespace System.Native.DirectShow.Interfaces
         /// <returns>Returns a COM error code.</returns>
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int RenderStream(
-            [In] CGuid category,
-            [In] CGuid mediaType,
+            [In] DsGuid category,
+            [In] DsGuid mediaType,
             [In, MarshalAs(UnmanagedType.IUnknown)] object source,
             [In] IBaseFilter compressor,
             [In] IBaseFilter renderer);
@@ -139,8 +139,8 @@ namespace System.Native.DirectShow.Interfaces
         /// <returns>Returns a COM error code.</returns>
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int ControlStream(
-            [In] CGuid category,
-            [In] CGuid mediaType,
+            [In] DsGuid category,
+            [In] DsGuid mediaType,
             [In] IBaseFilter filter,
             [In] long start,
             [In] long stop,
@@ -191,8 +191,8 @@ namespace System.Native.DirectShow.Interfaces
         int FindPin(
             [In, MarshalAs(UnmanagedType.IUnknown)] object source,
             [In] PIN_DIRECTION pinDirection,
-            [In] CGuid category,
-            [In] CGuid mediaType,
+            [In] DsGuid category,
+            [In] DsGuid mediaType,
             [In, MarshalAs(UnmanagedType.Bool)]bool unconnected,
             [In] int index,
             out IPin pin);

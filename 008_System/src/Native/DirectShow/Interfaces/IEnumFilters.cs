@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace System.Native.DirectShow.Interfaces
+namespace System.Native.DirectShow
 {
     /// <summary>
     /// Enumerates the filters in a filter graph. To receive this interface, 
@@ -11,7 +11,7 @@ namespace System.Native.DirectShow.Interfaces
     [ComImport, ComVisible(true),
     Guid("56A86893-0AD4-11CE-B03A-0020AF0BA770"),
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    internal interface IEnumFilters
+    public interface IEnumFilters
     {
         /// <summary>
         /// Retrieves the next cFilters filters in the enumeration sequence. It also retrieves 
@@ -31,8 +31,8 @@ namespace System.Native.DirectShow.Interfaces
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int Next(
             [In] int cFilters,
-            out IBaseFilter ppFilter,
-            out int pcFetched);
+            [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] IBaseFilter[] ppFilter,
+            [In] IntPtr pcFetched);
 
         /// <summary>
         /// Skips over a specified number of filters in the enumeration sequence. 

@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace System.Native.DirectShow.Interfaces
+namespace System.Native.DirectShow
 {
     /// <summary>
     /// Enumerates pins on a filter. To receive this interface, call the IBaseFilter::EnumPins method.
@@ -9,7 +9,7 @@ namespace System.Native.DirectShow.Interfaces
     [ComImport, ComVisible(true),
     Guid("56A86892-0AD4-11CE-B03A-0020AF0BA770"),
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    internal interface IEnumPins
+    public interface IEnumPins
     {
         /// <summary>
         /// Retrieves the next cPins pins in the enumeration sequence.
@@ -27,8 +27,8 @@ namespace System.Native.DirectShow.Interfaces
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int Next(
             [In] int cPins,
-            out IPin ppPins,
-            out int pcFetched);
+            [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] IPin[] ppPins,
+            [In] IntPtr pcFetched);
 
         /// <summary>
         /// Skips over one or more pins in the enumeration sequence.

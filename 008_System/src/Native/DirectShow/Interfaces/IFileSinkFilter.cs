@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace System.Native.DirectShow.Interfaces
+namespace System.Native.DirectShow
 {
     /// <summary>
     /// Specifies the file name that the filter writes to. This interface is implemented by a number of 
@@ -11,7 +11,7 @@ namespace System.Native.DirectShow.Interfaces
     [ComImport, ComVisible(true),
     Guid("A2104830-7C70-11CF-8BCE-00AA00A3F1A6"),
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    internal interface IFileSinkFilter
+    public interface IFileSinkFilter
     {
         /// <summary>
         /// Sets the file name and media type for the output file. Most recorders do this automatically.
@@ -28,7 +28,7 @@ namespace System.Native.DirectShow.Interfaces
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int SetFileName(
             [In, MarshalAs(UnmanagedType.LPWStr)]string pszFileName,
-            [In] AM_MEDIA_TYPE pmt);
+            [In] IntPtr pmt);
 
         /// <summary>
         /// Gets the file name and media type for the output file.
@@ -45,6 +45,6 @@ namespace System.Native.DirectShow.Interfaces
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int GetCurFile(
             [MarshalAs(UnmanagedType.LPWStr)]out string pszFileName,
-            [Out] AM_MEDIA_TYPE pmt);
+            [In] IntPtr pmt);
     }
 }
