@@ -44,8 +44,9 @@ namespace System.Windows
 			{
 				_Source = source;
 				_Event = source.GetType().GetEvent(eventName);
-				_Target = new WeakReference(handler.Target);
-				_Method = handler.Method;
+				var inner = Unwrap(handler);
+				_Target = new WeakReference(inner.Target);
+				_Method = inner.Method;
 				var invoke = GetType().GetMethod("OnEvent", BindingFlags.NonPublic | BindingFlags.Instance);
 				_Handler = Delegate.CreateDelegate(_Event.EventHandlerType, this, invoke);
 				_Event.AddEventHandler(source, _Handler);
@@ -53,7 +54,14 @@ namespace System.Windows
 
 			public bool Matches(object source, string eventName, EventHandler<TEventArgs> handler)
 			{
-				return ReferenceEquals(_Source, source) && _Event.Name == eventName && _Method == handler.Method && ReferenceEquals(_Target.Target, handler.Target);
+				var inner = Unwrap(handler);
+				return ReferenceEquals(_Source, source) && _Event.Name == eventName && _Method == inner.Method && ReferenceEquals(_Target.Target, inner.Target);
+			}
+
+			// A handler rewrapped in another delegate type (new EventHandler<T>(handler)) stands for the handler it wraps.
+			private static Delegate Unwrap(Delegate handler)
+			{
+				return handler.Target is Delegate inner && handler.Method.Name == "Invoke" ? inner : handler;
 			}
 
 			public void Detach()

@@ -8,6 +8,8 @@ using Stubs.RjPrinter;
 using Stubs.Rw420Printer;
 using System.Native;
 using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer;
+using Vellalor.digiTICKET.Controls.Mvc.Controllers;
+using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Controls.Hardware.Printer;
 using Vellalor.digiTICKET.Controls.Hardware.Providers.Bluetooth;
 using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer.Commands;
@@ -46,12 +48,7 @@ public class PrintingTests
     {
         using (var printer = new Rw420PrinterHost())
         {
-            BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
-            PairedPrinterProvider.Paired = PairedPrinterProvider.Rw420;
-            Vellalor.digiTICKET.Configuration.Configuration.FromXml(new StringReader(
-                "<Configuration><Customer><Department>SPD</Department><City>Springfield</City><State>IL</State><DefaultCounty>Sangamon</DefaultCounty></Customer></Configuration>"));
-            // The layout is a setting of the local store, as the server syncs it.
-            LocalDataAccess.Save(new[] { new Setting { SettingId = 9001, Name = XsltHelper.GetSettingName("Ticket", "TICKET"), Value = string.Format(LAYOUT, Badge()) } });
+            UseRw420(printer, 9001, XsltHelper.GetSettingName("Ticket", "TICKET"), string.Format(LAYOUT, Badge()));
             var page = new Page();
             page.Add(new Section("TICKET"));
             var job = new PrintJob<Ticket> { Module = "Ticket" };
@@ -74,6 +71,74 @@ public class PrintingTests
             Assert.True(image.Success);
             Assert.Contains("^XGR:" + image.Groups[1].Value + ".GRF^FS", zpl);
             Assert.EndsWith("^XZ\n", zpl);
+        }
+    }
+
+    private static void UseRw420(Rw420PrinterHost printer, int settingId, string settingName, string layout)
+    {
+        BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
+        PairedPrinterProvider.Paired = PairedPrinterProvider.Rw420;
+        Vellalor.digiTICKET.Configuration.Configuration.FromXml(new StringReader(
+            "<Configuration><Customer><Department>SPD</Department><City>Springfield</City><State>IL</State><DefaultCounty>Sangamon</DefaultCounty></Customer></Configuration>"));
+        // The layout is a setting of the local store, as the server syncs it.
+        LocalDataAccess.Save(new[] { new Setting { SettingId = settingId, Name = settingName, Value = layout } });
+    }
+
+    private static string AwaitJob(Rw420PrinterHost printer)
+    {
+        for (var i = 0; i < 50 && !printer.Received.EndsWith("^XZ\n"); i++)
+            System.Threading.Thread.Sleep(100);
+        return printer.Received;
+    }
+
+    [Fact]
+    public void TicketModulePrintsItsIncidentThroughTheCustomerLayout()
+    {
+        using (var printer = new Rw420PrinterHost())
+        {
+            UseCustomerLayout(printer);
+            var manager = new Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManagers.PritaNixModuleManager();
+            Exception error;
+            manager.EndPrint(manager.BeginPrint(new Incident { IncidentNumber = "T-20817" }, null, null), out error);
+
+            Assert.Null(error);
+            Assert.Contains("^FDNo. T-20817^FS", AwaitJob(printer));
+        }
+    }
+
+    // PritaNix's print job provider lays the incident out in one STANDARD section.
+    private static void UseCustomerLayout(Rw420PrinterHost printer) => UseRw420(printer, 9002, XsltHelper.GetSettingName(null, "STANDARD"),
+        "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'>" +
+        "<svg width='800' height='100'><text x='10' y='40' font-size='24'>No. <xsl:value-of select='//IncidentNumber'/></text></svg></xsl:template></xsl:stylesheet>");
+
+    // A view with the program's tool bar, as the app's view holds the summary's tools.
+    private class ToolBarView : Vellalor.digiTICKET.Controls.Mvc.Views.FormViewBase
+    {
+        public ToolBarView() : base(new ViewContext()) { }
+        public System.Windows.Forms.ToolStrip Bar => ToolBar;
+        protected override bool LayoutControlOnResize => false;
+        protected override void OnCreateControls(ViewContext context) { }
+        protected override void OnLayoutControls(System.Drawing.Rectangle targetBounds) { }
+    }
+
+    [Fact]
+    public void TestPrinterButtonPrintsAnEmptyTicket()
+    {
+        using (var printer = new Rw420PrinterHost())
+        {
+            UseCustomerLayout(printer);
+            // The app's controls are the Metro ones; the summary's extensions hold 046's item.
+            Vellalor.digiTICKET.Controls.ComponentProvider.Default = new Vellalor.digiTICKET.Controls.Metro.MetroComponentProvider();
+            var extension = new Vellalor.digiTICKET.Modules.SummaryItems.Controllers.SummaryItems().Extensions.OfType<IToolBarExtension>().Single();
+            System.Collections.Generic.IEnumerable<IVisualToolItem> items;
+            Assert.True(extension.TryGetOrCreateToolBarExtensionItems(new ViewContext(), out items));
+            var view = new ToolBarView { ToolBarItemsSource = items };
+            // The tool bar's click binding must outlive a collection.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            view.Bar.Items.Cast<System.Windows.Forms.ToolStripItem>().Single(x => x.ToolTipText == "Test Printer").PerformClick();
+
+            Assert.Contains("^FDNo. ^FS", AwaitJob(printer));
         }
     }
 

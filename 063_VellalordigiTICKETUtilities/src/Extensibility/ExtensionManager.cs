@@ -51,7 +51,12 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility
 
 		public static bool TryFindExtension<E>(object extensibleObject, out E result)
 		{
-			return ExtensibilityHelper.TryFind(extensibleObject, out result);
+			// An object that is not extensible itself holds its extensions in its proxy.
+			Proxy.IExtensibleProxy proxy;
+			if (ExtensibilityHelper.TryFind(extensibleObject, out result) || !Proxy.ExtensibleProxyManager.TryGetProxy(extensibleObject, out proxy))
+				return result != null;
+			result = proxy.Extensions.Find<E>();
+			return result != null;
 		}
 
 		/// <summary>The first extension of type E the object (or its proxy) holds, or the default when none.</summary>
