@@ -10,7 +10,7 @@ using System.ComponentModel.DataAnnotations;
 using Vellalor.digiTICKET.AutoUpdater.Utils;
 using Vellalor.digiTICKET.AutoUpdater.Properties;
 using System.Linq;
-using Vellalor.Activity.digiTICKET.Utilities.Threading;
+using Vellalor.digiTICKET.Utilities.Threading;
 
 namespace Vellalor.digiTICKET.AutoUpdater
 {

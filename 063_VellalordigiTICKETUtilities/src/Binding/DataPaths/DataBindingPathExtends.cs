@@ -47,6 +47,18 @@ namespace Vellalor.digiTICKET.Utilities.Binding.DataPaths
 			}
 		}
 
+		public static bool TrySetValueSafe(this IDataBindingPath path, object source, object value)
+		{
+			try
+			{
+				return TrySetValue(path, source, value);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
 		public static void SetValueSafe(this IDataBindingPath path, object source, object value)
 		{
 			try

@@ -1,6 +1,6 @@
 using System;
 
-namespace Vellalor.Activity.belsaTro.Decoding.Vin
+namespace Vellalor.digiTICKET.Decoding.Vin
 {
 	internal static class VinModelYearLookup
 	{

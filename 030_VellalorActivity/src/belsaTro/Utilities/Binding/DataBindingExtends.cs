@@ -1,7 +1,7 @@
 using System;
-using Vellalor.Activity.belsaTro.Utilities.Annotations;
-using Vellalor.Activity.belsaTro.Utilities.Binding.DataPaths;
-namespace Vellalor.Activity.belsaTro.Utilities.Binding
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
+namespace Vellalor.digiTICKET.Utilities.Binding
 {
     
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 
-namespace Vellalor.Activity.belsaTro.Utilities.Exceptions
+namespace Vellalor.digiTICKET.Utilities.Exceptions
 {
    
     /// <summary>

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Vellalor.Activity.digiTICKET.Decoding.States;
+using Vellalor.digiTICKET.Decoding.States;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Address
+namespace Vellalor.digiTICKET.Decoding.Address
 {
     /// <summary>
     /// Maps the component contexts left after decoding onto a DecodedAddress; a component whose

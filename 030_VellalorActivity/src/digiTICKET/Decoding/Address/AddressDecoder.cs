@@ -4,17 +4,17 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Globalization;
-using Vellalor.Activity.digiTICKET.Decoding.Address.Components;
-using Vellalor.Activity.digiTICKET.Decoding.States;
-using Vellalor.Activity.digiTICKET.Utilities.Attributes;
+using Vellalor.digiTICKET.Decoding.Address.Components;
+using Vellalor.digiTICKET.Decoding.States;
+using Vellalor.digiTICKET.Utilities.Attributes;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Address
+namespace Vellalor.digiTICKET.Decoding.Address
 {
     /// <summary>
     /// Marked IsValid(false) and given LastResort priority, so other decoders are preferred.
     /// </summary>
     [IsValid(false)]
-    public class AddressDecoder : IDecoder<IDecodedAddress>
+    public class AddressDecoder : IDecoder
     {
         #region IDecoder Properties
 

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using Vellalor.Activity.digiTICKET.Decoding.States;
+using Vellalor.digiTICKET.Decoding.States;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Address
+namespace Vellalor.digiTICKET.Decoding.Address
 {
     /// <summary>
     /// Plain result object; ComponentWarnings is keyed by component, one entry per component that
     /// raised warnings.
     /// </summary>
-    internal class DecodedAddress : IDecodedAddress
+    public partial class DecodedAddress : IDecodedAddress
     {
         internal Dictionary<AddressComponent, IEnumerable<string>> ComponentWarnings { get; private set; }
 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Vellalor.Activity.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Address
+namespace Vellalor.digiTICKET.Decoding.Address
 {
     /// <summary>
     /// Base for decoders that split an object's scrubbed values among its component contexts in

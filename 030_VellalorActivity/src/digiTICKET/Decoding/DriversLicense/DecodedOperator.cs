@@ -1,8 +1,8 @@
-using Vellalor.Activity.digiTICKET.Decoding.Person;
-using Vellalor.Activity.digiTICKET.Decoding.States;
+using Vellalor.digiTICKET.Decoding.Person;
+using Vellalor.digiTICKET.Decoding.States;
 using System;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.DriversLicense
+namespace Vellalor.digiTICKET.Decoding.DriversLicense
 {
     /// <summary>
     /// Licence holder details on top of the person fields; every field is nullable or a reference,

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.DriversLicense
+namespace Vellalor.digiTICKET.Decoding.DriversLicense
 {
     /// <summary>
     /// Text form is "codes Desc: description" through JurisdictionCodesConverter.

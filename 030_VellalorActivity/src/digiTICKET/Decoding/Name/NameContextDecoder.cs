@@ -1,7 +1,7 @@
 using System.Linq;
-using Vellalor.Activity.digiTICKET.Decoding.Address;
+using Vellalor.digiTICKET.Decoding.Address;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Name
+namespace Vellalor.digiTICKET.Decoding.Name
 {
     /// <summary>
     /// Builds a Name from the decoded component contexts, copying each value that is present

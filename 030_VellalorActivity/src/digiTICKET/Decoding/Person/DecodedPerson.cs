@@ -1,8 +1,8 @@
 using System;
-using Vellalor.Activity.digiTICKET.Decoding.Address;
-using Vellalor.Activity.digiTICKET.Decoding.Name;
+using Vellalor.digiTICKET.Decoding.Address;
+using Vellalor.digiTICKET.Decoding.Name;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Person
+namespace Vellalor.digiTICKET.Decoding.Person
 {
     /// <summary>
     /// Plain holder for one person's decoded fields; every member is optional and stays null when

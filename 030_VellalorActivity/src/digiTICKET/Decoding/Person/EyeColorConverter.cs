@@ -1,10 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using Vellalor.Activity.digiTICKET.Utilities.Annotations;
-using Vellalor.Activity.digiTICKET.Utilities.Converters.TypeConverters;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Converters.TypeConverters;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Person
+namespace Vellalor.digiTICKET.Decoding.Person
 {
     /// <summary>
     /// Maps full eye colour names and three-letter abbreviations to EyeColor, case-insensitively.

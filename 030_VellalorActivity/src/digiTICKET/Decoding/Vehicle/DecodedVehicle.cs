@@ -1,8 +1,8 @@
-using Vellalor.Activity.digiTICKET.Decoding.Decoders.ParsingDecoders;
-using Vellalor.Activity.digiTICKET.Decoding.VehicleRegistration;
-using Vellalor.Activity.digiTICKET.Decoding.Vin;
+using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders;
+using Vellalor.digiTICKET.Decoding.VehicleRegistration;
+using Vellalor.digiTICKET.Decoding.Vin;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Vehicle
+namespace Vellalor.digiTICKET.Decoding.Vehicle
 {
     internal class DecodedVehicle : IDecodedVehicle
     {

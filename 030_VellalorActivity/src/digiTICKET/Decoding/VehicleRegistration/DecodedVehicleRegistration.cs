@@ -1,11 +1,11 @@
 using System;
-using Vellalor.Activity.digiTICKET.Decoding.Address;
-using Vellalor.Activity.digiTICKET.Decoding.Decoders.ParsingDecoders;
-using Vellalor.Activity.digiTICKET.Decoding.Name;
-using Vellalor.Activity.digiTICKET.Decoding.Person;
-using Vellalor.Activity.digiTICKET.Decoding.States;
+using Vellalor.digiTICKET.Decoding.Address;
+using Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders;
+using Vellalor.digiTICKET.Decoding.Name;
+using Vellalor.digiTICKET.Decoding.Person;
+using Vellalor.digiTICKET.Decoding.States;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.VehicleRegistration
+namespace Vellalor.digiTICKET.Decoding.VehicleRegistration
 {
     internal class DecodedVehicleRegistration : Vehicle.DecodedVehicle, IDecodedVehicleRegistration
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Globalization;
 
-namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
+namespace Vellalor.digiTICKET.Utilities.Comparers
 {
 	/// <summary>
 	/// Paths are compared case-insensitively by upper-casing FullName with the invariant culture;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 
-namespace Vellalor.Activity.digiTICKET.Utilities.Threading {
+namespace Vellalor.digiTICKET.Utilities.Threading {
     /// <summary>
     /// A timer implementation wrapping a <see cref="System.Threading.Timer"/>
     /// </summary>
@@ -130,6 +130,18 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Threading {
         /// <param name="period">Amount of milliseconds to left of the <paramref name="callback"/> until each subsequent invocation</param>
         public Boolean Change(UInt32 dueTime, UInt32 period)
             => Change((Int64)dueTime, (Int64)period);
+        /// <summary>
+        /// Fires the callback once, after <paramref name="dueTime"/> (the field app's callers start and stop the timer)
+        /// </summary>
+        public Boolean StartSingle(TimeSpan dueTime) => Change(dueTime, Infinite);
+        /// <summary>
+        /// Fires the callback every <paramref name="period"/>, the first time after one period
+        /// </summary>
+        public Boolean StartRecurring(TimeSpan period) => Change(period, period);
+        /// <summary>
+        /// Stops the timer until it is started or changed again
+        /// </summary>
+        public Boolean Stop() => Change(Infinite, Infinite);
         #endregion Change
 
         #region Event Handling

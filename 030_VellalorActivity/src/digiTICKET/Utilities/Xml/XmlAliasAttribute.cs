@@ -1,6 +1,6 @@
 using System;
 
-namespace Vellalor.Activity.digiTICKET.Utilities.Xml
+namespace Vellalor.digiTICKET.Utilities.Xml
 {
     /// <summary>
     /// Several aliases per class allowed; subclasses do not inherit them.
