@@ -2,8 +2,8 @@
  * Stand-in for the user32 entry points the Metro controls (039) P/Invoke through the System layer's
  * Win32 class while a themed form opens under Mono on Linux. Mono's WinForms draws and lays out
  * its windows itself; its window handles are not user32 windows, so window queries answer with an
- * empty result and redraw requests succeed without drawing. Mono maps "user32.dll" here by a
- * <dllmap> in Vellalor.System.dll.config.
+ * empty result (no device context, parent or focus) and redraw requests succeed without drawing. Mono
+ * maps "user32.dll" here by a <dllmap> in Vellalor.System.dll.config.
  *
  *   gcc -shared -fPIC -o libuser32.so user32.c
  */
@@ -30,6 +30,17 @@ int RegisterWindowMessageW(const uint16_t *name)
 
 intptr_t GetClassLongPtrW(void *hWnd, int index) { return 0; }
 
+/* No window has a user32 device context (the frame painting finds none and leaves the frame to
+   Mono), a user32 parent or the user32 focus. */
+void *GetDCEx(void *hWnd, void *clipRegion, unsigned flags) { return 0; }
+
+void *GetFocus(void) { return 0; }
+
+void *GetParent(void *hWnd) { return 0; }
+
+/* Mono makes a control's window when it shows the control, so a window asked about is shown. */
+int IsWindowVisible(void *hWnd) { return 1; }
+
 int GetWindowRect(void *hWnd, RECT *rect) { memset(rect, 0, sizeof *rect); return 1; }
 
 int RedrawWindow(void *hWnd, const RECT *update, void *region, unsigned flags) { return 1; }
@@ -37,3 +48,16 @@ int RedrawWindow(void *hWnd, const RECT *update, void *region, unsigned flags) {
 intptr_t SetClassLongPtrW(void *hWnd, int index, intptr_t value) { return 0; }
 
 int SetWindowPos(void *hWnd, void *after, int x, int y, int cx, int cy, unsigned flags) { return 1; }
+
+/* Mono's windows carry no user32 styles: a style read is none, a style set is not kept. */
+intptr_t GetWindowLongPtrW(void *hWnd, int index) { return 0; }
+
+intptr_t SetWindowLongPtrW(void *hWnd, int index, intptr_t value) { return 0; }
+
+/* No user32 window receives a message sent to a Mono window, so each answers 0 (e.g. unchecked). */
+intptr_t SendMessageW(void *hWnd, unsigned msg, intptr_t wParam, intptr_t lParam) { return 0; }
+
+/* The screen's device context (asked with no window) is a token the gdi32 stand-in answers for. */
+void *GetDC(void *hWnd) { return (void *)1; }
+
+int ReleaseDC(void *hWnd, void *hdc) { return 1; }

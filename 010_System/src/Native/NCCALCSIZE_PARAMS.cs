@@ -66,8 +66,8 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The size and position of the window.
+        /// A pointer to the size and position of the window (a WINDOWPOS).
         /// </summary>
-        public WINDOWPOS lppos;
+        public IntPtr lppos;
     }
 }

@@ -25,10 +25,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                                                                                           BindingFlags.NonPublic);
 
     /// <summary>
-    /// Resolved once when the class loads. The InvalidOperationException from GetPropToolTip
-    /// surfaces as a type initializer failure.
+    /// Resolved on each use, not when the class loads: Mono's ToolStrip has no PropToolTip, and
+    /// only the tool tip members then throw the InvalidOperationException from GetPropToolTip.
     /// </summary>
-    private static readonly int _PropToolTip = GetPropToolTip();
+    private static int _PropToolTip { get { return GetPropToolTip(); } }
 
     #endregion
 

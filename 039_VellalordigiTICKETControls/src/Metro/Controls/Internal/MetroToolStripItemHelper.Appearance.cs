@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.VectorGraphics;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -10,7 +11,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     /// The colours, font, bounds and image a themed tool strip item shows.
     /// </summary>
     internal static partial class MetroToolStripItemHelper {
-        private const string PROP_IMAGE = "PropImage";
+        /// <summary>
+        /// The images drawn from the items' vector graphics, kept beside the items: Mono's
+        /// WinForms has no private property store to keep them in.
+        /// </summary>
+        private static readonly ConditionalWeakTable<object, Image> _Images = new ConditionalWeakTable<object, Image>();
 
         public static Color GetCurrentBackColor<T>([NotNull] this T owner) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
@@ -65,19 +70,20 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         }
 
         /// <summary>
-        /// The image set on the item; without one, the item's vector graphic drawn at the strip's
-        /// image size and kept as the item's image until ClearImageOverride drops it.
+        /// The item's vector graphic drawn at the strip's image size, kept until ClearImageOverride
+        /// drops it.
         /// </summary>
         public static Image GetImageOverride<T>([NotNull] this T owner) where T : ToolStripItem, IMetroToolStripItem {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
-            var result = PropertyStore.GetObject(owner, PROP_IMAGE) as Image;
+            Image result;
+            _Images.TryGetValue(owner, out result);
             VectorGraphic vectorGraphic;
             if ( result == null && (vectorGraphic = owner.VectorGraphic) != null ) {
                 Size size = owner.Owner != null ? owner.Owner.ImageScalingSize : new Size(16, 16);
                 result = VectorGraphicHelper.GetCurrentImage(null, vectorGraphic, null, -1, null, size);
-                PropertyStore.SetObject(owner, PROP_IMAGE, result);
+                _Images.Add(owner, result);
             }
             return result;
         }

@@ -49,7 +49,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             if ( owner == null ) {
                 throw new ArgumentNullException("owner");
             }
-            PropertyStore.RemoveObject(owner, "PropImage");
+            _Images.Remove(owner);
         }
 
         /// <summary>
@@ -388,8 +388,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             if ( oldParent != null ) {
                 oldParent.VisibleChanged -= onParentVisibleChanged;
                 // A tooltip shown for this hovered item on the old strip is cleared, so it does
-                // not stay behind after the item moves.
-                if ( (owner.Style.ControlStates & MetroControlStates.Hover) == MetroControlStates.Hover ) {
+                // not stay behind after the item moves. An item being disposed has no style left to
+                // read (Mono's WinForms marks it disposed before it leaves its strip).
+                if ( !owner.IsDisposed && (owner.Style.ControlStates & MetroControlStates.Hover) == MetroControlStates.Hover ) {
                     var parent = oldParent as MetroToolStrip;
                     if ( parent != null ) {
                         parent.UpdateToolTip(null);

@@ -87,7 +87,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             // must dispose hdc.
             if (m.WParam != System.IntPtr.Zero && m.WParam != new IntPtr(1))
             {
-                hdc = Native.Win32.GetDCEx(m.HWnd, m.WParam, Native.DCX.WINDOW | Native.DCX.USESTYLE);
+                Native.Win32.TryGetDCEx(m.HWnd, m.WParam, Native.DCX.WINDOW | Native.DCX.USESTYLE, out hdc);
             }
             else
             {

@@ -1,0 +1,19 @@
+/*
+ * Stand-in for the gdi32 entry points the field app's views P/Invoke through the System layer's
+ * Win32 class under Mono on Linux: the screen's device capabilities, for an unscaled 96 dpi screen
+ * of the README's Xvfb size (1024 x 768), where the desktop and logical resolutions are the same.
+ * Mono maps "gdi32.dll" here by a <dllmap> in Vellalor.System.dll.config.
+ *
+ *   gcc -shared -fPIC -o libgdi32.so gdi32.c
+ */
+enum { HORZRES = 8, VERTRES = 10, LOGPIXELSX = 88, LOGPIXELSY = 90, DESKTOPVERTRES = 117, DESKTOPHORZRES = 118 };
+
+int GetDeviceCaps(void *hdc, int index)
+{
+    switch (index) {
+    case HORZRES: case DESKTOPHORZRES: return 1024;
+    case VERTRES: case DESKTOPVERTRES: return 768;
+    case LOGPIXELSX: case LOGPIXELSY: return 96;
+    default: return 0;
+    }
+}
