@@ -298,14 +298,19 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
                 var items = LocalDataAccess.Select<Incident>()
                     .SelectMany(x => Enumerable.Range(0, Math.Max(1, x.Tickets.Count)).Select(i => (ISummaryItem)new TicketSummaryItem(this, x, i)))
                     .ToList();
-                UiThread.Invoke(() =>
+                Action fill = () =>
                 {
                     _Summaries.Clear();
                     foreach (var item in items)
                     {
                         _Summaries.Add(item);
                     }
-                });
+                };
+                // Posted, not sent: the UI thread may be the one waiting for this refresh (login's Ensure).
+                if (UiThread.InvokeRequired)
+                    UiThread.SynchronizationContext.Post(_ => fill(), null);
+                else
+                    fill();
             }
             finally
             {
