@@ -80,31 +80,11 @@ namespace Vellalor.digiTICKET.Utilities
 
 		/// <summary>
 		/// Whether the stream, read from its current position, holds a serialized exception (its root
-		/// element names an Exception type). The position is left where it was.
+		/// element is one of the serialized error names). The position is left where it was.
 		/// </summary>
 		public static bool IsException(this Stream stream)
 		{
-			if (!stream.CanSeek)
-				return false;
-			var position = stream.Position;
-			try
-			{
-				using (var reader = XmlReader.Create(new StreamReader(stream, Encoding.UTF8, true, 1024, true)))
-				{
-					if (reader.MoveToContent() != XmlNodeType.Element)
-						return false;
-					Type type;
-					return Serialization.TryGetType(typeof(Exception), reader.Name, new Type[0], out type);
-				}
-			}
-			catch (XmlException)
-			{
-				return false;
-			}
-			finally
-			{
-				stream.Position = position;
-			}
+			return stream.CanSeek && Serialization.IsException(stream);
 		}
 
 		public static T Deserialize<T>(this Stream stream)

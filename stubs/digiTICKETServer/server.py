@@ -136,6 +136,11 @@ def select(items):
     out = []
     for template in items:
         name = template.findtext('Name')
+        if template.tag == 'LookupGroup':  # a cache's load: every stored row of the type the group names
+            group = ET.fromstring('<LookupGroup><Name>%s</Name><Items/></LookupGroup>' % escape(name or ''))
+            group.find('Items').extend(copy.deepcopy(list(STORE.get(name, {}).values())))
+            out.append(group)
+            continue
         if template.tag == 'Device' and name and not any(r.findtext('Name') == name for r in STORE.get('Device', {}).values()):
             put(ET.fromstring('<Device><Name>%s</Name><Platform>%s</Platform></Device>' % (escape(name), escape(template.findtext('Platform') or ''))))
         for row in list(STORE.get(template.tag, {}).values()):
@@ -164,9 +169,20 @@ def utility(option, header):
         if option == 'ChangePassword':
             found[0].find('Password').text = header.get('NEWPASSWORD')
         return ET.tostring(found[0], encoding='unicode')
-    if option in ('OfficerCheckoutTickets', 'AllocateTicketBook', 'CheckoutTicketBlocks'):
-        return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get('TicketBook', {}).values()
-                       if r.findtext('OfficerId') == header.get('OFFICERID', r.findtext('OfficerId')))
+    if option in ('OfficerCheckoutTickets', 'AllocateTicketBook'):
+        # the officer's books (of the ticket type asked for) go to the device named or asking
+        books = [r for r in STORE.get('TicketBook', {}).values() if r.findtext('OfficerId') == header.get('OfficerId', r.findtext('OfficerId'))
+                 and r.findtext('TicketTypeParameterId') == header.get('TicketTypeParameterId', r.findtext('TicketTypeParameterId'))]
+        device = header.get('DeviceId') or next((r.findtext('DeviceId') for r in STORE.get('Device', {}).values() if r.findtext('Name') == header.get('DeviceName')), None)
+        for r in books[:1] if option == 'OfficerCheckoutTickets' else books:
+            (r.find('DeviceId') if r.find('DeviceId') is not None else ET.SubElement(r, 'DeviceId')).text = device
+        if option == 'AllocateTicketBook':
+            return ''
+        if not books:
+            return exception('No ticket book to check out', 'System.InvalidOperationException')
+        book = copy.deepcopy(books[0])
+        book.tag = 'CheckedOutTicketBook'  # the client reads the checked-out book under this name
+        return ET.tostring(book, encoding='unicode')
     if option == 'CreateExportData':  # the export file of the tickets, as a serialized DataInfo
         ids = set((header.get('ActualExportItemIds') or '').split(','))
         rows = ''.join(ET.tostring(r, encoding='unicode') for k, r in STORE.get('Ticket', {}).items() if k in ids)
@@ -192,6 +208,7 @@ def handle(body):
     kind = request.findtext('RequestType') or 'Select'
     items = list(request.find('RequestList') or [])
     header = {h.tag: (h.text or '') for h in (request.find('Header') or [])}
+    header['DeviceName'] = package.findtext('DeviceName')
     with LOCK:
         if kind == 'Utility':
             return utility(header.get('UtilityOption'), header)

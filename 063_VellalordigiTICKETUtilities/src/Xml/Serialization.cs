@@ -1970,10 +1970,13 @@ namespace Vellalor.digiTICKET.Utilities.Xml
 
             // Returns the requested type itself when its own serialized name already matches
             // typeName, so the named-type table is only built and searched when a subtype or alias
-            // has to be resolved.
+            // has to be resolved; an element named after its property (e.g. Parent holding a
+            // Person) names no type, and is read as the requested type when that can be created.
+            Type found;
             return (_NameProvider.TryGetName(type, out name) && name == typeName)
                 ? type
-                : Serialization.NamedTypes.GetAssignableType(type, typeName, knownTypes);
+                : Serialization.NamedTypes.TryGetAssignableType(type, typeName, knownTypes, out found) ? found
+                : type.IsAbstract || type.IsInterface ? Serialization.NamedTypes.GetAssignableType(type, typeName, knownTypes) : type;
         }
 
         /// <summary>

@@ -148,7 +148,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 
 		private bool CheckoutTicketBooks()
 		{
-			DataAccess.Utilities.TicketBooks.CheckoutTicketBook(Credentials, CurrentUser.OfficerId, null);
+			foreach (var ticketTypeId in GetServerOfficer(Credentials, CurrentUser, TicketBookInclusion.ForAnyDevice).TicketBooks.Select(x => x.TicketTypeParameterId).Distinct().ToArray())
+				DataAccess.Utilities.TicketBooks.CheckoutTicketBook(Credentials, CurrentUser.OfficerId, new Parameter { ParameterId = ticketTypeId });
 			SyncCurrentUser();
 			return true;
 		}
