@@ -18,6 +18,7 @@ using Vellalor.digiTICKET.Modules.ModuleManagers;
 using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.Modules.TypeConverters;
 using Vellalor.digiTICKET.Modules.Modules.Views;
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 using Vellalor.digiTICKET.Utilities.Collections.Trees;
@@ -188,6 +189,15 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 			set
 			{
 				var oldValue = SelectedPage;
+				ValidationResult error;
+				if (!ReferenceEquals(oldValue, value) && ValidatePageChange(oldValue, value).TryGetFirst(out error))
+				{
+					// A refused move shows its first failed check, and the view goes back to the page it left.
+					MessageHandler.ShowValidation(error);
+					ModuleView current;
+					if (TryGetExistingView(out current)) current.SelectedItem = oldValue;
+					return;
+				}
 				if (!ReferenceEquals(oldValue, value))
 				{
 					_SelectedPage = value;
