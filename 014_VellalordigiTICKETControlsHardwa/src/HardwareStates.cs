@@ -23,7 +23,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware
         Closed = 0x4000,
         Missing = 0x8000,
         InvalidOrientation = 0x10000,
-        IsAvailable = Available,
+        IsAvailable = Configured, // what the scanner manager keeps a scanner for: 014's devices hold Configured while they exist
         ReadyToUse = Configured | CanAllocate,
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the InterAct MobileCop "PcmCom" COM component (Windows only), with just the
-// members that 021's InterActScanner calls. No swipe pad stands behind it: the applet takes the
-// subscription and never posts a swipe, and it is not COM-registered, so the provider stays off.
+// members that 021's InterActScanner calls. No swipe pad stands behind it: the class is not
+// COM-registered (stubs/ole32 answers so for every class), so the provider stays off.
 namespace PcmCom
 {
     public interface IPcmAppletEventHandler
@@ -31,35 +31,21 @@ namespace PcmCom
         void Uninitialize();
     }
 
+    // Declared as the interop assembly declares the COM class, so [IsComComponentRegistered] can
+    // ask the (stand-in) COM registry for it; the class id is a placeholder.
+    [System.Runtime.InteropServices.ComImport, System.Runtime.InteropServices.Guid("7D1C4A52-0B36-4E4C-9C43-5043D0C0A001")]
     public class PcmAppletClass : IPcmApplet
     {
-        private IPcmAppletEventHandler _Handler;
+        public virtual extern void Initialize(string appletName);
 
-        public void Initialize(string appletName)
-        {
-        }
+        public virtual extern void RegisterEventHandler(IPcmAppletEventHandler handler, int flags);
 
-        public void RegisterEventHandler(IPcmAppletEventHandler handler, int flags)
-        {
-            _Handler = handler;
-        }
+        public virtual extern void RevokeEventHandler();
 
-        public void RevokeEventHandler()
-        {
-            _Handler = null;
-        }
+        public virtual extern void Post(string url, string data);
 
-        public void Post(string url, string data)
-        {
-        }
+        public virtual extern object ReadData(int type, string id);
 
-        public object ReadData(int type, string id)
-        {
-            return null;
-        }
-
-        public void Uninitialize()
-        {
-        }
+        public virtual extern void Uninitialize();
     }
 }

@@ -61,3 +61,11 @@ intptr_t SendMessageW(void *hWnd, unsigned msg, intptr_t wParam, intptr_t lParam
 void *GetDC(void *hWnd) { return (void *)1; }
 
 int ReleaseDC(void *hWnd, void *hdc) { return 1; }
+
+/* Device arrival notices (WM_DEVICECHANGE) never come on Linux: a registration is a token, kept until freed. */
+void *RegisterDeviceNotificationW(void *hRecipient, void *filter, unsigned flags) { return (void *)1; }
+
+int UnregisterDeviceNotification(void *handle) { return 1; }
+
+/* The active window is Mono's, which no user32 handle names: a token no WinForms control answers to. */
+void *GetActiveWindow(void) { return (void *)1; }

@@ -70,9 +70,12 @@ namespace Modules.Tests
 
         public void Dispose()
         {
-            Session?.Dispose();
-            if (!_Server.HasExited) _Server.Kill();
-            _Server.Dispose();
+            try { Session?.Dispose(); }
+            finally
+            {
+                if (!_Server.HasExited) _Server.Kill();
+                _Server.Dispose();
+            }
         }
     }
 

@@ -13,7 +13,7 @@ namespace Modules.Tests
     [Collection("session")]
     public class TicketTests
     {
-        private const string PAGES = "<Pages><Page><PageDesc>Defendant</PageDesc><InputElements>"
+        internal const string PAGES = "<Pages><Page><PageDesc>Defendant</PageDesc><InputElements>"
             + "<InputElement><Name>txtLastName</Name><ControlType>TextBox</ControlType><DataElement>/Incident/Defendant/LastName</DataElement><IsRequired>true</IsRequired><Validation>^[A-Z]{2,20}$</Validation></InputElement>"
             + "<InputElement><Name>txtIncidentYear</Name><ControlType>TextBox</ControlType><DefaultValue>%IncidentNumberYear%</DefaultValue></InputElement>"
             + "</InputElements></Page><Page><PageDesc>Violations</PageDesc><InputElements><InputElement><Name>ddlViolationMRU</Name><ControlType>DropDownList</ControlType></InputElement><InputElement><Name>cpxViolations</Name><ControlType>Complex</ControlType></InputElement></InputElements></Page>"

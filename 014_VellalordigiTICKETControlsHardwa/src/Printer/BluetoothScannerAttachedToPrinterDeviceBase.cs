@@ -144,8 +144,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Printer
                 // One poll takes at most 4096 bytes; bytes beyond that are left for the next poll.
                 var data = new byte[4096];
                 var read = ((IPrinter)Printer).Read(data, 0, data.Length);
-                // If the read returns zero bytes, result stays as the unnormalized buffer, so the
-                // call still reports success with an empty 4096-byte array.
+                // Only the bytes read are normalized; a read of zero bytes leaves result null.
+                Array.Resize(ref data, read);
                 if (read > 0 && !TryNormalizeScanData(data, out result))
                 {
                     result = null;

@@ -13,12 +13,14 @@ using Vellalor.digiTICKET.Data;
 using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataObjects;
+using Vellalor.digiTICKET.Decoding;
 using Vellalor.digiTICKET.Modules.ModuleManagers;
 using Vellalor.digiTICKET.Modules.Scanning;
 using Vellalor.digiTICKET.Modules.Security;
 using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Vellalor.digiTICKET.Utilities.Threading;
 
@@ -53,7 +55,27 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 
 		public IScannerManager Scanner
 		{
-			get { return _Scanner ?? (_Scanner = new ScannerManager()); }
+			get
+			{
+				if (_Scanner == null)
+				{
+					_Scanner = new ScannerManager();
+					_Scanner.ScanCompleted += OnScanCompleted;
+				}
+				return _Scanner;
+			}
+		}
+
+		/// <summary>
+		/// A decoded scan goes to what the session shows (the open module, else the summary list).
+		/// </summary>
+		private void OnScanCompleted(object sender, ResultEventArgs<IEnumerable<IDecodedObject>> e)
+		{
+			var processor = SelectedController as IScanProcessor;
+			if (e.Error != null)
+				ExceptionHandler.Handle(e.Error);
+			else if (processor != null)
+				UiThread.Invoke(() => processor.TryProcessScan(e.Result));
 		}
 
 		public ILocationProvider LocationProvider

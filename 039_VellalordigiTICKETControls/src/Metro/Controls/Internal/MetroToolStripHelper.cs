@@ -20,9 +20,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                                                                                         BindingFlags.Instance |
                                                                                         BindingFlags.NonPublic);
 
+    // Mono's ToolStrip names it CloseToolTip (the items only ever call it with null, to hide the tip).
     private static readonly MethodInfo _UpdateToolTipMethod = typeof(ToolStrip).GetMethod("UpdateToolTip",
                                                                                           BindingFlags.Instance |
-                                                                                          BindingFlags.NonPublic);
+                                                                                          BindingFlags.NonPublic)
+                                                              ?? typeof(ToolStrip).GetMethod("CloseToolTip", BindingFlags.Instance | BindingFlags.NonPublic);
 
     /// <summary>
     /// Resolved on each use, not when the class loads: Mono's ToolStrip has no PropToolTip, and

@@ -192,6 +192,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Reissue.Controllers
             try
             {
                 var module = ModuleManager.EndCreateModule(ar, out exception);
+                if (exception != null) throw exception;
 
                 var item = (IModuleDataObject)objectBuffer[KEY_MODULE_DATA_OBJECT];
                 var selectedItems = (IReadOnlyCollection<IReissueItem>)objectBuffer[KEY_SELECTED_ITEMS];
