@@ -504,7 +504,28 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
 
         public IAsyncResult BeginEnsure([NotNull] IApplicationCredentials credentials, AsyncCallback callback, object state)
         {
-            return AsyncResult.Begin(callback, state, new Action(RefreshSummaries));
+            return AsyncResult.Begin(callback, state, new Action(() =>
+            {
+                UpdateUiSetting(credentials);
+                RefreshSummaries();
+            }));
+        }
+
+        /// <summary>
+        /// Keeps the server's copy of the module's UI setting (its pages) in the local store; offline,
+        /// the stored copy stays.
+        /// </summary>
+        private static void UpdateUiSetting(IApplicationCredentials credentials)
+        {
+            var name = string.Format(CultureInfo.InvariantCulture, UI_SETTING_NAME_FORMAT, AppConfig.CurrentPlatform, NAME);
+            try
+            {
+                LocalDataAccess.Save(DataAccess.Select(credentials, new[] { new Setting { Name = name } }).ToArray());
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.Handle(ex, ErrorImportance.Low);
+            }
         }
 
         public void EndEnsure(IAsyncResult ar, out Exception error)
