@@ -11,6 +11,7 @@ using Vellalor.digiTICKET.Data;
 using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Decoding;
+using Vellalor.digiTICKET.Modules.App;
 using Vellalor.digiTICKET.Modules.ModuleManagers;
 using Vellalor.digiTICKET.Modules.ModuleManagers.Reissue;
 using Vellalor.digiTICKET.Modules.ModuleManagers.Reissue.Controllers;
@@ -318,10 +319,14 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
             }
         }
 
+        private static string UiSettingName
+        {
+            get { return string.Format(CultureInfo.InvariantCulture, UI_SETTING_NAME_FORMAT, AppConfig.CurrentPlatform, NAME); }
+        }
+
         public bool TryGetUiSetting(out Setting result)
         {
-            var name = string.Format(CultureInfo.InvariantCulture, UI_SETTING_NAME_FORMAT, AppConfig.CurrentPlatform, NAME);
-            result = LocalDataAccess.Select(new[] { new Setting { Name = name } }).FirstOrDefault();
+            result = LocalDataAccess.Select(new[] { new Setting { Name = UiSettingName } }).FirstOrDefault();
             return result != null;
         }
 
@@ -517,15 +522,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
         /// </summary>
         private static void UpdateUiSetting(IApplicationCredentials credentials)
         {
-            var name = string.Format(CultureInfo.InvariantCulture, UI_SETTING_NAME_FORMAT, AppConfig.CurrentPlatform, NAME);
-            try
-            {
-                LocalDataAccess.Save(DataAccess.Select(credentials, new[] { new Setting { Name = name } }).ToArray());
-            }
-            catch (Exception ex)
-            {
-                ExceptionHandler.Handle(ex, ErrorImportance.Low);
-            }
+            Exception error;
+            if (!new ApplicationUpdater().TryUpdateTemplates(credentials, new[] { new Setting { Name = UiSettingName } }, out error))
+                ExceptionHandler.Handle(error, ErrorImportance.Low);
         }
 
         public void EndEnsure(IAsyncResult ar, out Exception error)
