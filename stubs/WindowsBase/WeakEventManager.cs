@@ -19,17 +19,15 @@ namespace System.Windows
 
 		public static void RemoveHandler(TEventSource source, string eventName, EventHandler<TEventArgs> handler)
 		{
+			List<Relay> removed;
 			lock (_Relays)
 			{
-				for (var i = _Relays.Count - 1; i >= 0; i--)
-				{
-					if (_Relays[i].Matches(source, eventName, handler))
-					{
-						_Relays[i].Detach();
-						_Relays.RemoveAt(i);
-					}
-				}
+				removed = _Relays.FindAll(x => x.Matches(source, eventName, handler));
+				_Relays.RemoveAll(removed.Contains);
 			}
+			// Detached outside the loop: a detach may run handlers that add or remove relays.
+			foreach (var relay in removed)
+				relay.Detach();
 		}
 
 		private sealed class Relay

@@ -202,6 +202,18 @@ def utility(option, header):
     return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get(stored, {}).values())
 
 
+def use_number(ticket):
+    """A ticket the server takes uses its citation number: the number leaves its book's remaining ones."""
+    number = int(ticket.findtext('RawCitationNumber') or 0)
+    for book in STORE.get('TicketBook', {}).values():
+        if book.findtext('TicketTypeParameterId') == ticket.findtext('TicketTypeParameterId') and book.find('TicketNumbers') is not None:
+            left = []
+            for r in filter(None, book.findtext('TicketNumbers').split(',')):
+                a, b = int(r.split('-')[0]), int(r.split('-')[-1])
+                left += [(a, number - 1), (number + 1, b)] if a <= number <= b else [(a, b)]
+            book.find('TicketNumbers').text = ','.join('%d-%d' % r for r in left if r[0] <= r[1])
+
+
 def handle(body):
     package = ET.fromstring(body)
     request = package.find('Request')
@@ -215,6 +227,8 @@ def handle(body):
         if kind == 'Select':
             return ''.join(ET.tostring(r, encoding='unicode') for r in select(items))
         saved = [put(copy.deepcopy(i)) for i in items]
+        for ticket in (t for i in items for t in i.iter('Ticket')):
+            use_number(ticket)
         return ''.join('<Transaction><Result>%s</Result></Transaction>' % ET.tostring(r, encoding='unicode') for r in saved)
 
 

@@ -17,3 +17,7 @@ int GetDeviceCaps(void *hdc, int index)
     default: return 0;
     }
 }
+
+/* System.Drawing under Mono is libgdiplus, which holds no GDI regions: a region's creation fails
+   (NULL), and the list view draws its whole background unclipped, as its code does without one. */
+void *CreateRectRgn(int left, int top, int right, int bottom) { return 0; }

@@ -1,7 +1,7 @@
 /*
  * More kernel32 stand-ins, for the paths a themed form takes under Mono on Linux: the last-error
  * word (Mono keeps it in errno), the Windows version test, which no Windows version passes here,
- * and the memory status the app start logs.
+ * the memory status the app start logs, the Bluetooth monitor's event and the clock a sync sets.
  * Built into the same libkernel32.so as kernel32.c:
  *
  *   gcc -shared -fPIC -o libkernel32.so kernel32.c kernel32.forms.c
@@ -14,6 +14,17 @@ void SetLastError(uint32_t error) { errno = (int)error; }
 uint64_t VerSetConditionMask(uint64_t mask, uint32_t type, uint8_t condition) { return mask; }
 
 int VerifyVersionInfoW(void *info, uint32_t type, uint64_t mask) { errno = 1150; /* ERROR_OLD_WIN_VERSION */ return 0; }
+
+/* The field app asks for an event when the Bluetooth event monitor starts, whose thread then waits on
+   the Windows CE Bluetooth message queue, which Linux lacks: creation fails (NULL, ERROR_NOT_SUPPORTED),
+   so the caller finds no paired devices and logs it, as without a Bluetooth stack. */
+void *CreateEventW(void *attributes, int manualReset, int initialState, const uint16_t *name) { errno = 50; return 0; }
+
+/* The machine's clock is not the app's to set (a sync sets it to the server's): the call fails as for a
+   user without the privilege (FALSE, ERROR_PRIVILEGE_NOT_HELD), and the clock stays as it is. */
+typedef struct { uint16_t year, month, dayOfWeek, day, hour, minute, second, milliseconds; } SYSTEMTIME;
+
+int SetLocalTime(const SYSTEMTIME *time) { errno = 1314; return 0; }
 
 #include <sys/sysinfo.h>
 

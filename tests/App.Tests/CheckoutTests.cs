@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using Vellalor.digiTICKET.Data.Client;
+using Vellalor.digiTICKET.Data.DataFramework;
+using Vellalor.digiTICKET.Utilities;
 using Xunit;
 
 namespace App.Tests
@@ -23,6 +26,18 @@ namespace App.Tests
             Assert.Null(error);
             Assert.True(checkedOut);
             Assert.Contains(session.CurrentUser.TicketBooks, x => x.TicketNumbersRemaining > 0);
+        }
+
+        /// <summary>Sync also brings the server's lookups to the device and asks the server's time (the clock stand-in refuses to set it).</summary>
+        [Fact]
+        public void SyncRefreshesTheLookupsAndTheClock()
+        {
+            LocalDataAccess.Delete<Court>();
+            var session = _Fixture.Session;
+            Exception error;
+            session.EndSync(session.BeginSync(null, null), out error);
+            Assert.Null(error);
+            Assert.Single(LocalDataAccess.Select(new Court { Name = "Municipal Court" }.AsEnumerable()));
         }
     }
 }

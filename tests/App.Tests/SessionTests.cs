@@ -1,13 +1,16 @@
 using System;
+using System.Collections.Generic;
 using Vellalor.digiTICKET;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers;
+using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
+using Vellalor.digiTICKET.Utilities;
 using Xunit;
 
 namespace App.Tests
 {
-    /// <summary>The session's Logout (its Close) returns the app to a new login.</summary>
+    /// <summary>The session's Logout (its Close) returns the app to a new login, its tool bar (as the window shows it) torn down without error.</summary>
     [Collection("session")]
     public class SessionTests
     {
@@ -21,9 +24,16 @@ namespace App.Tests
                 login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
                 Assert.Null(error);
                 var session = (IModulesSession)((ISelectableController)app).SelectedController;
+                IEnumerable<IVisualToolItem> items;
+                Assert.True(((IToolBarController)session.SelectedController).TryGetOrCreateToolBarItems(ViewContext.Empty, out items));
+                var errors = new List<Exception>();
+                EventHandler<ExceptionHandlerEventArgs> onError = (s, e) => errors.Add(e.Error);
+                ExceptionHandler.ErrorOccurred += onError;
 
                 Assert.True(session.CanClose);
                 session.Close();
+                ExceptionHandler.ErrorOccurred -= onError;
+                Assert.Empty(errors);
                 Assert.IsAssignableFrom<IAuthenticator>(((ISelectableController)app).SelectedController);
                 Assert.NotSame(login, ((ISelectableController)app).SelectedController);
             }

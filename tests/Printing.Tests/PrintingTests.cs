@@ -107,7 +107,7 @@ public class PrintingTests
     }
 
     // PritaNix's print job provider lays the incident out in one STANDARD section.
-    private static void UseCustomerLayout(Rw420PrinterHost printer) => UseRw420(printer, 9002, XsltHelper.GetSettingName(null, "STANDARD"),
+    private static void UseCustomerLayout(Rw420PrinterHost printer) => UseRw420(printer, 9002, XsltHelper.GetSettingName("Ticket", "STANDARD"),
         "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'>" +
         "<svg width='800' height='100'><text x='10' y='40' font-size='24'>No. <xsl:value-of select='//IncidentNumber'/></text></svg></xsl:template></xsl:stylesheet>");
 

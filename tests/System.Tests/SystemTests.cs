@@ -4,6 +4,9 @@ using System.Text;
 using System.Windows;
 using Xunit;
 
+// One test at a time: Mono crashed (native, in its class loader) with these classes' threads, sockets and tool processes running side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Tests
 {
     public class VersionCFTests

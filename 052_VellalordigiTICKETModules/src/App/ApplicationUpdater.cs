@@ -26,7 +26,9 @@ namespace Vellalor.digiTICKET.Modules.App {
         /// Reads the server's copy of each template's records and keeps them locally.
         /// </summary>
         private static void Update<T>(IApplicationCredentials credentials, IEnumerable<T> templates) where T : IDatabaseObject {
-            LocalDataAccess.Save(DataAccess.Select(credentials, templates).ToArray());
+            var items = DataAccess.Select(credentials, templates).ToArray();
+            if (items.Length > 0)
+                LocalDataAccess.Save(items);
         }
 
         public void EnsureConfiguration(IApplicationCredentials credentials) {
@@ -108,7 +110,7 @@ namespace Vellalor.digiTICKET.Modules.App {
         }
 
         public bool TryUpdateLookups(IApplicationCredentials credentials, out Exception error) {
-            return TryInvoke(() => EnsureLookups(credentials, Enumerable.Empty<Type>()), out error);
+            return TryInvoke(() => EnsureLookups(credentials, DataFrameworkObject.LookupTypes), out error);
         }
 
         public bool TryUpdateTemplates(IApplicationCredentials credentials, IEnumerable<IDataFramework> templates, out Exception error) {

@@ -24,16 +24,17 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2
         private const BindingFlags GET_FIELD_FLAGS = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         /// <summary>
-        /// These names must match private fields of the framework PropertyGrid. GetField returns
-        /// null for a missing name, and the first access to the matching property then throws.
+        /// These names must match private fields of the framework PropertyGrid (the second name is
+        /// Mono's, which has no hot commands pane). GetField returns null for a missing name, and
+        /// the first access to the matching property then throws.
         /// </summary>
-        private static readonly FieldInfo _DocCommentFieldInfo = typeof (PropertyGrid).GetField("doccomment", GET_FIELD_FLAGS);
+        private static readonly FieldInfo _DocCommentFieldInfo = typeof (PropertyGrid).GetField("doccomment", GET_FIELD_FLAGS) ?? typeof (PropertyGrid).GetField("help_panel", GET_FIELD_FLAGS);
 
         private static readonly FieldInfo _HotCommandsFieldInfo = typeof (PropertyGrid).GetField("hotcommands", GET_FIELD_FLAGS);
 
-        private static readonly FieldInfo _PropertyGridViewFieldInfo = typeof (PropertyGrid).GetField("gridView", GET_FIELD_FLAGS);
+        private static readonly FieldInfo _PropertyGridViewFieldInfo = typeof (PropertyGrid).GetField("gridView", GET_FIELD_FLAGS) ?? typeof (PropertyGrid).GetField("property_grid_view", GET_FIELD_FLAGS);
 
-        private static readonly FieldInfo _ToolStripFieldInfo = typeof (PropertyGrid).GetField("toolStrip", GET_FIELD_FLAGS);
+        private static readonly FieldInfo _ToolStripFieldInfo = typeof (PropertyGrid).GetField("toolStrip", GET_FIELD_FLAGS) ?? typeof (PropertyGrid).GetField("toolbar", GET_FIELD_FLAGS);
 
         #endregion Static Fields
 

@@ -39,9 +39,9 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility
 			if (value == null)
 				return;
 			var items = value.ToArray();
-			value.Clear();
 			foreach (var disposable in items.OfType<IDisposable>())
 				disposable.Dispose();
+			value.Clear();
 		}
 
 		public static bool IsExtension(object value)

@@ -15,7 +15,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
     /// list view sets <see cref="ItemState"/> before each draw.
     /// </summary>
     [MetroStyleName("*.ListViewItem")]
-    internal class MetroListViewItem : ListViewItem, IMetroListViewItem, IRelayMouse
+    internal class MetroListViewItem : ListViewItem, IMetroListViewItem, IRelayMouse, IMetroChildStyle
     {
         /// <summary>
         /// Typed view over the row's sub-items.
@@ -252,6 +252,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         MetroStyle IMetroComponent.Style
         {
             get { return Style; }
+        }
+
+        /// <summary>
+        /// The row's style is named under its list view's, as its "*.ListViewItem" style name asks.
+        /// </summary>
+        bool IMetroChildStyle.TryGetParentStyleName(out string result)
+        {
+            result = base.ListView is IMetroComponent parent ? parent.Style.Name : null;
+            return !string.IsNullOrEmpty(result);
         }
 
         bool IMetroComponent.Visible

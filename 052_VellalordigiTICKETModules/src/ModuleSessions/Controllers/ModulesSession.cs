@@ -14,6 +14,7 @@ using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Data.DataObjects;
 using Vellalor.digiTICKET.Decoding;
+using Vellalor.digiTICKET.Modules.App;
 using Vellalor.digiTICKET.Modules.ModuleManagers;
 using Vellalor.digiTICKET.Modules.Scanning;
 using Vellalor.digiTICKET.Modules.Security;
@@ -130,8 +131,17 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 			if (MessageHandler.ShowQuestion("No ticket books are checked out to this device. Check out a ticket book?", "Check Out Tickets?", QuestionType.YesNo) != QuestionResult.Button2)
 				return null;
 
-			DataAccess.Utilities.TicketBooks.CheckoutTicketBook(credentials, officer.OfficerId, null);
+			CheckoutTicketBookPerTicketType(credentials, officer);
 			return GetServerOfficer(credentials, officer, TicketBookInclusion.ForThisDevice);
+		}
+
+		/// <summary>
+		/// Checks out one ticket book of each ticket type that <paramref name="officer"/>'s books hold.
+		/// </summary>
+		private static void CheckoutTicketBookPerTicketType(IApplicationUserDeviceCredentials credentials, IOfficer officer)
+		{
+			foreach (var ticketTypeId in officer.TicketBooks.Select(x => x.TicketTypeParameterId).Distinct().ToArray())
+				DataAccess.Utilities.TicketBooks.CheckoutTicketBook(credentials, officer.OfficerId, new Parameter { ParameterId = ticketTypeId });
 		}
 
 		#endregion
@@ -170,8 +180,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 
 		private bool CheckoutTicketBooks()
 		{
-			foreach (var ticketTypeId in GetServerOfficer(Credentials, CurrentUser, TicketBookInclusion.ForAnyDevice).TicketBooks.Select(x => x.TicketTypeParameterId).Distinct().ToArray())
-				DataAccess.Utilities.TicketBooks.CheckoutTicketBook(Credentials, CurrentUser.OfficerId, new Parameter { ParameterId = ticketTypeId });
+			CheckoutTicketBookPerTicketType(Credentials, GetServerOfficer(Credentials, CurrentUser, TicketBookInclusion.ForAnyDevice));
 			SyncCurrentUser();
 			return true;
 		}
@@ -182,6 +191,19 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 			var errors = new List<Exception>();
 			foreach (var moduleManager in ModuleManagers.ToArray())
 				errors.AddRange(moduleManager.EndSync(moduleManager.BeginSync(Credentials, writer, null, null)) ?? Enumerable.Empty<Exception>());
+			// Then the lookups and the clock from the server.
+			var updater = new ApplicationUpdater();
+			Exception error;
+			if (!updater.TryUpdateLookups(Credentials, out error))
+				errors.Add(error);
+			try
+			{
+				updater.EnsureSystemTime(Credentials);
+			}
+			catch (Exception ex)
+			{
+				errors.Add(ex);
+			}
 			SyncCurrentUser();
 			if (errors.Count == 1)
 				throw errors[0];

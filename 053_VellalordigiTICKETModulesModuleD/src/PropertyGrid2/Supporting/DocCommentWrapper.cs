@@ -42,7 +42,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
                 // Read lazily and then cached; this throws if the field lookup in the constructor
                 // found nothing.
                 if (_Title == null)
-                    _Title = (Label)_DocCommentTitleFieldInfo.GetValue(_DocComment);
+                    _Title = (Label)_DocCommentTitleFieldInfo.GetValue(LabelOwner);
                 return _Title;
             }
         }
@@ -52,9 +52,17 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
             get
             {
                 if (_Description == null)
-                    _Description = (Label)_DocCommentDescriptionFieldInfo.GetValue(_DocComment);
+                    _Description = (Label)_DocCommentDescriptionFieldInfo.GetValue(LabelOwner);
                 return _Description;
             }
+        }
+
+        /// <summary>
+        /// Mono's pane is a plain panel: its labels are fields of the grid that holds it.
+        /// </summary>
+        private Object LabelOwner
+        {
+            get { return _DocCommentTitleFieldInfo.DeclaringType.IsInstanceOfType(_DocComment) ? _DocComment : _DocComment.Parent; }
         }
 
         public Image Image
@@ -83,10 +91,10 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
                 _SetCommentMethodInfo = docComment.GetType().GetMethod("SetComment");
             
             if (_DocCommentTitleFieldInfo == null)
-                _DocCommentTitleFieldInfo = docComment.GetType().GetField("m_labelTitle", GET_FIELD_FLAGS);
+                _DocCommentTitleFieldInfo = docComment.GetType().GetField("m_labelTitle", GET_FIELD_FLAGS) ?? typeof(PropertyGrid).GetField("help_title_label", GET_FIELD_FLAGS);
 
             if (_DocCommentDescriptionFieldInfo == null)
-                _DocCommentDescriptionFieldInfo = docComment.GetType().GetField("m_labelDesc", GET_FIELD_FLAGS);
+                _DocCommentDescriptionFieldInfo = docComment.GetType().GetField("m_labelDesc", GET_FIELD_FLAGS) ?? typeof(PropertyGrid).GetField("help_description_label", GET_FIELD_FLAGS);
         }
 
         #endregion Constructors

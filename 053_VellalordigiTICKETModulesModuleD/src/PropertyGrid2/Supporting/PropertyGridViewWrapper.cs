@@ -5,6 +5,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supporting
 {
@@ -51,7 +52,9 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
         {
             get
             {
-                return this._ObjectReflection.Get<GridItemCollection>("allGridEntries");
+                // Mono's grid view keeps no flat entry list: with none, the splitter stays where
+                // the view puts it.
+                return this._PropertyGridView.GetType().GetField("allGridEntries", BindingFlags.Instance | BindingFlags.NonPublic) == null ? null : this._ObjectReflection.Get<GridItemCollection>("allGridEntries");
             }            
         }
         public Int32 Margin { get => this._Margin; set => this._Margin = value; }
@@ -126,8 +129,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
         
 
         /// <summary>
-        /// The view is expected to contain at least one VScrollBar child; InitializeComponent
-        /// throws otherwise.
+        /// The view's VScrollBar child is measured when the splitter is sized; Mono's view holds its
+        /// scroll bar out of its controls, and keeps no entry list to size the splitter by.
         /// </summary>
         public PropertyGridViewWrapper(PropertyGrid propertyGrid, Control propertyGridView)
         {
@@ -153,7 +156,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
         private void InitializeComponent()
         {
             this._OwnerGrid.SelectedObjectsChanged += new EventHandler(this.OnPropertyGridSelectedItemChanged);
-            this._VScrollBar = this._PropertyGridView.Controls.OfType<VScrollBar>().First();
+            this._VScrollBar = this._PropertyGridView.Controls.OfType<VScrollBar>().FirstOrDefault();
 
             this._SplitterX = this._PropertyGridView.Width / 2;
             

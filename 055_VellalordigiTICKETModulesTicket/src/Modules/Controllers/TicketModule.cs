@@ -25,9 +25,11 @@ using Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations;
 using Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager;
+using Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw;
 using Vellalor.digiTICKET.Modules.Ticket.Utils;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Commanding;
 using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 using Vellalor.digiTICKET.Utilities.Data;
 using Vellalor.digiTICKET.Utilities.Localization;
@@ -213,6 +215,16 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The violations page's Print button calls "PrintTickets".
+        /// </summary>
+        protected override object InvokeFunction(string method, params object[] parameters)
+        {
+            if (method != "PrintTickets") return base.InvokeFunction(method, parameters);
+            Print();
+            return null;
         }
 
         protected virtual void CleanupRacialProfileSearches(Incident incident)
@@ -424,6 +436,28 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
         {
             result = null;
             return false;
+        }
+
+        protected override bool TryCreateToolBarItems(ViewContext context, out IEnumerable<IVisualToolItem> result)
+        {
+            result = new[] { VisualToolItemFactory.CreateButton(context, null, SHOW_SCOFFLAW_LOOKUP_TEXT, new DelegateCommand(ShowScofflawLookup), true) };
+            return true;
+        }
+
+        /// <summary>
+        /// Looks the defendant entered so far up among the device's repeat offenders and shows the matches.
+        /// </summary>
+        private void ShowScofflawLookup()
+        {
+            try
+            {
+                UpdateDataObject(DataObject);
+                new ScofflawDefendantController().TryDisplayMatches(DataObject, null);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.Handle(ex);
+            }
         }
 
         #endregion

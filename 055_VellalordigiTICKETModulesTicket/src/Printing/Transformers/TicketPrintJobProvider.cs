@@ -22,6 +22,8 @@ namespace Vellalor.digiTICKET.Printing.Transformers
 			// The job prints the context's ticket: it becomes the job's data object.
 			IPrintJob<Incident> result = GetPrintJob(value);
 			result.SetParent(value.DataObject);
+			// Its layouts are the ticket module's (PRINT_Ticket_<section>_XSL).
+			result.Module = "Ticket";
 			return result;
 		}
 

@@ -176,10 +176,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         public static void MaxItemSize<T>(T owner, Size value) where T : ToolStrip, IMetroToolStrip { _MaxItemSizeField.SetValue(owner, value); }
         /// <summary>
         /// Reads the bit selected by STATE_MAX_ITEM_SIZE_VALID from the menu state. Clearing it
-        /// through the setter marks the cached maximum item size as out of date.
+        /// through the setter marks the cached maximum item size as out of date. Mono's menu keeps no
+        /// such state field, so there the setter does nothing.
         /// </summary>
         public static bool MaxItemSizeValid<T>(T owner) where T : ToolStripDropDownMenu, IMetroToolStripDropDownMenu { return State(owner)[STATE_MAX_ITEM_SIZE_VALID]; }
-        public static void MaxItemSizeValid<T>(T owner, bool value) where T : ToolStripDropDownMenu, IMetroToolStripDropDownMenu { State(owner, STATE_MAX_ITEM_SIZE_VALID, value); }
+        public static void MaxItemSizeValid<T>(T owner, bool value) where T : ToolStripDropDownMenu, IMetroToolStripDropDownMenu { if (_StateField != null) State(owner, STATE_MAX_ITEM_SIZE_VALID, value); }
         /// <summary>
         /// The field is an instance member of ToolStripDropDownMenu, so the owner must be a
         /// drop-down menu.

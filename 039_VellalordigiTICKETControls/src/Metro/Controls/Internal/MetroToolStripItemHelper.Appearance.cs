@@ -84,6 +84,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                 Size size = owner.Owner != null ? owner.Owner.ImageScalingSize : new Size(16, 16);
                 result = VectorGraphicHelper.GetCurrentImage(null, vectorGraphic, null, -1, null, size);
                 _Images.Add(owner, result);
+                // Stored as the base image too: Mono's tool strip layout sizes an item's image
+                // from that field, not from this override.
+                owner.Image = result;
             }
             return result;
         }

@@ -33,7 +33,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManager
         {
             var saveToThis = false;
 
-            var form = Application.OpenForms[0];
+            var form = Application.OpenForms.Cast<Form>().FirstOrDefault();
             var desktopHwnd = Win32.GetForegroundWindow();
             var formHwnd = IntPtr.Zero;
             // The handle must be read on the UI thread, so a call from a worker thread is
