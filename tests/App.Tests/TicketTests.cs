@@ -75,13 +75,13 @@ namespace App.Tests
         /// </summary>
         private static void WithNewTicket(string lastName, Action<Module<Incident>> test)
         {
-            SavePages();
             using (var app = new digiTICKETApp())
             {
                 var login = (IAuthenticator)((ISelectableController)app).SelectedController;
                 Exception error;
                 login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
                 Assert.Null(error);
+                SavePages(); // after sign-in, which fetches the server's copy
                 var session = (IModulesSession)((ISelectableController)app).SelectedController;
                 var shown = session.SelectedController;
                 session.ModuleManagers.Single().CreateNewCommand.Execute(null);
@@ -121,7 +121,10 @@ namespace App.Tests
 
         private static void SavePages()
         {
-            LocalDataAccess.Save(new[] { new Setting { Name = AppConfig.CurrentPlatform + "_Ticket_UI", Value = PAGES } });
+            var name = AppConfig.CurrentPlatform + "_Ticket_UI";
+            var setting = LocalDataAccess.Select(new[] { new Setting { Name = name } }).FirstOrDefault() ?? new Setting { Name = name };
+            setting.Value = PAGES;
+            LocalDataAccess.Save(new[] { setting });
         }
 
         private static void Save(IModule module)

@@ -44,7 +44,7 @@ namespace Modules.Tests
         [Fact]
         public void ReissueCopiesTheOfferedPartsIntoANewTicket()
         {
-            LocalDataAccess.Save(new[] { new Setting { Name = AppConfig.CurrentPlatform + "_Ticket_UI", Value = Pages } });
+            TicketTests.UsePages(Pages);
             var manager = (TicketModuleManager)_Fixture.Session.ModuleManagers.Single();
             typeof(TicketModuleManager).GetField("_ReissueController", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(manager, new EveryItemReissueController(manager));

@@ -58,7 +58,7 @@ namespace Modules.Tests
             using (var printer = new SwipedRw420())
             {
                 BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
-                LocalDataAccess.Save(new[] { new Setting { Name = AppConfig.CurrentPlatform + "_Ticket_UI", Value = ReissueTests.Pages } });
+                TicketTests.UsePages(ReissueTests.Pages);
                 var session = _Fixture.Session;
                 var manager = (TicketModuleManager)session.ModuleManagers.Single();
                 Exception error;

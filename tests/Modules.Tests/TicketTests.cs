@@ -26,10 +26,19 @@ namespace Modules.Tests
             _Fixture = fixture;
         }
 
+        /// <summary>The module's page setting, in place of the copy sign-in fetched from the server.</summary>
+        internal static void UsePages(string pages)
+        {
+            var name = AppConfig.CurrentPlatform + "_Ticket_UI";
+            var setting = LocalDataAccess.Select(new[] { new Setting { Name = name } }).FirstOrDefault() ?? new Setting { Name = name };
+            setting.Value = pages;
+            LocalDataAccess.Save(new[] { setting });
+        }
+
         [Fact]
         public void NewTicketTakesItsPagesFromTheUiSettingValidatesEvaluatesAndSaves()
         {
-            LocalDataAccess.Save(new[] { new Setting { Name = AppConfig.CurrentPlatform + "_Ticket_UI", Value = PAGES } });
+            UsePages(PAGES);
             var manager = (TicketModuleManager)_Fixture.Session.ModuleManagers.Single();
             Exception error;
             var module = (Module<Incident>)manager.EndCreateModule(manager.BeginCreateModule(null, null), out error);
