@@ -21,3 +21,11 @@ int GetDeviceCaps(void *hdc, int index)
 /* System.Drawing under Mono is libgdiplus, which holds no GDI regions: a region's creation fails
    (NULL), and the list view draws its whole background unclipped, as its code does without one. */
 void *CreateRectRgn(int left, int top, int right, int bottom) { return 0; }
+
+/* Display's scale factors measure the default font through a memory DC: an unscaled screen's
+   6 x 13 reference cell, a fixed-pitch answer so its average width is taken as is. */
+void *CreateCompatibleDC(void *hdc) { return (void *)1; }
+int DeleteDC(void *hdc) { return 1; }
+void *SelectObject(void *hdc, void *h) { return (void *)1; }
+int DeleteObject(void *h) { return 1; }
+int GetTextMetricsW(void *hdc, int *tm) { for (int i = 0; i < 14; i++) tm[i] = 0; tm[0] = 13; tm[5] = 6; return 1; }

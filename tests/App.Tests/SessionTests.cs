@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using Vellalor.digiTICKET;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
+using Vellalor.digiTICKET.Modules.Modules.Controllers;
+using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
 using Vellalor.digiTICKET.Utilities;
 using Xunit;
 
@@ -36,6 +40,29 @@ namespace App.Tests
                 Assert.Empty(errors);
                 Assert.IsAssignableFrom<IAuthenticator>(((ISelectableController)app).SelectedController);
                 Assert.NotSame(login, ((ISelectableController)app).SelectedController);
+            }
+        }
+
+        /// <summary>A ticket opened by New Ticket and closed returns the session to a new, live summary list.</summary>
+        [Fact]
+        public void ClosedTicketReturnsToTheSummaryList()
+        {
+            using (var app = new digiTICKETApp())
+            {
+                var login = (IAuthenticator)((ISelectableController)app).SelectedController;
+                Exception error;
+                login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
+                Assert.Null(error);
+                var session = (IModulesSession)((ISelectableController)app).SelectedController;
+                var list = session.SelectedController;
+                session.ModuleManagers.Single().CreateNewCommand.Execute(null);
+                for (var i = 0; i < 100 && session.SelectedController == list; i++) Thread.Sleep(50);
+                Assert.IsAssignableFrom<IModule>(session.SelectedController).Close();
+                var shown = Assert.IsAssignableFrom<ISummaryItems>(session.SelectedController);
+                Assert.NotSame(list, shown);
+                Assert.Same(session, shown.Owner);
+                IEnumerable<IVisualToolItem> items;
+                Assert.True(shown.TryGetOrCreateToolBarItems(ViewContext.Empty, out items));
             }
         }
     }

@@ -61,6 +61,7 @@ namespace App.Tests
                 for (var i = 0; i < 100 && session.SelectedController.GetType().Name != "ModuleDataProvider"; i++) Thread.Sleep(50);
                 Control view;
                 Assert.True(((IVisualController)session.SelectedController).TryGetOrCreateView(ViewContext.Empty, out view));
+                view.CreateControl();
                 Assert.Empty(errs.Select(x => x.ToString()));
                 Assert.Single(All(view).OfType<PropertyGrid>());
             }

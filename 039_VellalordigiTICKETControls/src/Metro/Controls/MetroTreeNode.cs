@@ -16,7 +16,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
     /// Position setters throw, since the tree view lays its nodes out.
     /// </summary>
     [MetroStyleName("*.TreeNode")]
-    internal class MetroTreeNode : TreeNode, IMetroTreeNode, IRelayMouse
+    internal class MetroTreeNode : TreeNode, IMetroTreeNode, IRelayMouse, IMetroChildStyle
     {
         private BorderColors _BorderColor;
         private Padding? _BorderThickness;
@@ -322,6 +322,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         MetroStyle IMetroComponent.Style
         {
             get { return Style; }
+        }
+
+        /// <summary>
+        /// The node's style is named under its tree view's, as its "*.TreeNode" style name asks.
+        /// </summary>
+        bool IMetroChildStyle.TryGetParentStyleName(out string result)
+        {
+            result = base.TreeView is IMetroComponent parent ? parent.Style.Name : null;
+            return !string.IsNullOrEmpty(result);
         }
 
         bool IMetroComponent.Visible

@@ -16,6 +16,7 @@ using Vellalor.digiTICKET.Data.DataObjects;
 using Vellalor.digiTICKET.Decoding;
 using Vellalor.digiTICKET.Modules.App;
 using Vellalor.digiTICKET.Modules.ModuleManagers;
+using Vellalor.digiTICKET.Modules.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.Scanning;
 using Vellalor.digiTICKET.Modules.Security;
 using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
@@ -237,6 +238,27 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 		protected override INestedController GetInitiallySelectedController()
 		{
 			return Extensions.OfType<ISummaryItems>().FirstOrDefault();
+		}
+
+		/// <summary>
+		/// A closed module returns the session to a new summary list, as a closed session returns
+		/// the app to a new login; the replaced list was disposed when the module was selected.
+		/// </summary>
+		protected override void OnSelectedControllerChanged(INestedController oldValue, INestedController newValue)
+		{
+			var oldModule = oldValue as IModule;
+			if (oldModule != null)
+				oldModule.Closed -= OnModuleClosed;
+			var newModule = newValue as IModule;
+			if (newModule != null)
+				newModule.Closed += OnModuleClosed;
+			base.OnSelectedControllerChanged(oldValue, newValue);
+		}
+
+		private void OnModuleClosed(object sender, EventArgs e)
+		{
+			if (!IsClosing)
+				SelectedController = Extensions.Clone<IModulesSession, ISummaryItems>();
 		}
 
 		protected override void Ensure(IApplicationCredentials credentials)

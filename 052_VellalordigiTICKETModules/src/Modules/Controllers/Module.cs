@@ -558,7 +558,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		}
 
 		/// <summary>
-		/// One tab per page; the selected tab follows SelectedPage.
+		/// One tab per page, titled by the page and holding its back and next buttons; the selected
+		/// tab follows SelectedPage.
 		/// </summary>
 		protected override bool TryCreateView(ViewContext context, out ModuleView value)
 		{
@@ -594,7 +595,17 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 			{
 				result = null;
 				var page = value as Page;
-				return page != null && page.TryGetOrCreateView(_Context, out result);
+				if (page == null || !page.TryGetOrCreateView(_Context, out result)) return false;
+				var tab = result;
+				// A tab made before already has its title and buttons: the title is the page's
+				// description (marked while changed), the buttons run the page's back and next.
+				if (!tab.Controls.OfType<BackNextControl>().Any())
+				{
+					tab.Text = page.DisplayedPageDesc;
+					page.PropertyChanged += (sender, e) => tab.Text = page.DisplayedPageDesc;
+					tab.Controls.Add(new BackNextControl { Dock = DockStyle.Right, BackCommand = page.BackCommand, NextCommand = page.NextCommand });
+				}
+				return true;
 			}
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Vellalor.digiTICKET.Controls;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Events;
 
@@ -20,30 +21,41 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
         private WeakValue<TreeViewController> _TreeView;
 
         /// <summary>
-        /// The node's Tag holds the controller itself, so the tree's nodes map back to their controllers.
+        /// The tree holds <see cref="Node"/>, made by the component provider (a themed node, which
+        /// the themed tree view and the status helpers need); its Tag and this one's hold the
+        /// controller, so the tree's nodes map back to their controllers.
         /// </summary>
         public TreeNodeController(string text, object value)
             : base(text)
         {
-            Value = value;
+            Node = ComponentProvider.Default.CreateComponent<TreeNode>();
+            Node.Text = text;
+            Node.Tag = this;
             Tag = this;
+            Value = value;
         }
 
         public event EventHandler<ValueChangedEventArgs<bool?>> IsCheckedChanged;
 
+        public override ContextMenuStrip ContextMenuStrip
+        {
+            get { return Node.ContextMenuStrip; }
+            set { Node.ContextMenuStrip = value; }
+        }
+
         public Font Font
         {
-            get { return NodeFont; }
-            set { NodeFont = value; }
+            get { return Node.NodeFont; }
+            set { Node.NodeFont = value; }
         }
 
         public new string ImageKey
         {
-            get { return base.ImageKey; }
+            get { return Node.ImageKey; }
             set
             {
-                base.ImageKey = value;
-                SelectedImageKey = value;
+                Node.ImageKey = value;
+                Node.SelectedImageKey = value;
             }
         }
 
@@ -59,7 +71,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
                 if (_IsChecked != value)
                 {
                     _IsChecked = value;
-                    Checked = value == true;
+                    Node.Checked = value == true;
                     var handler = IsCheckedChanged;
                     if (handler != null)
                         handler(this, new ValueChangedEventArgs<bool?>(value));
@@ -73,13 +85,13 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
 
         public new bool IsExpanded
         {
-            get { return base.IsExpanded; }
+            get { return Node.IsExpanded; }
             set
             {
                 if (value)
-                    Expand();
+                    Node.Expand();
                 else
-                    Collapse();
+                    Node.Collapse();
             }
         }
 
@@ -97,10 +109,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
             }
         }
 
-        public TreeNode Node
-        {
-            get { return this; }
-        }
+        public TreeNode Node { get; private set; }
 
         public new TreeNodeControllerCollection Nodes
         {
@@ -169,6 +178,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
             {
                 if (_Nodes != null)
                     _Nodes.Dispose();
+                Node.Tag = null;
                 Tag = null;
             }
         }

@@ -166,6 +166,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
         public static bool PreFilterMessage(ref Message m, bool doubleBuffered)
         {
             bool result = false;
+            // Off Windows (Mono) the messages carry no user32 device context: the control paints itself.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return result;
             switch (m.Msg)
             {
                 case 0xF: // WM_PAINT
