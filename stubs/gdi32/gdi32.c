@@ -1,7 +1,8 @@
 /*
  * Stand-in for the gdi32 entry points the field app's views P/Invoke through the System layer's
  * Win32 class under Mono on Linux: the screen's device capabilities, for an unscaled 96 dpi screen
- * of the README's Xvfb size (1024 x 768), where the desktop and logical resolutions are the same.
+ * of the README's Xvfb size (1024 x 768), where the desktop and logical resolutions are the same;
+ * a region's creation, which fails; and the memory DC whose text metrics the display's scale reads.
  * Mono maps "gdi32.dll" here by a <dllmap> in Vellalor.System.dll.config.
  *
  *   gcc -shared -fPIC -o libgdi32.so gdi32.c

@@ -41,17 +41,23 @@ namespace App.Tests
             {
                 new ApplicationUpdater().EnsureConfiguration(ApplicationCredentialsProvider.Anonymous);
                 App = new digiTICKETApp();
-                var login = (IAuthenticator)((ISelectableController)App).SelectedController;
-                Exception error;
-                login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
-                Assert.Null(error);
-                Session = (IModulesSession)((ISelectableController)App).SelectedController;
+                Session = SignIn(App);
             }
             catch
             {
                 Dispose();
                 throw;
             }
+        }
+
+        /// <summary>Signs the officer in through the app's own login; returns the session it opens.</summary>
+        internal static IModulesSession SignIn(digiTICKETApp app)
+        {
+            var login = (IAuthenticator)((ISelectableController)app).SelectedController;
+            Exception error;
+            login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
+            Assert.Null(error);
+            return (IModulesSession)((ISelectableController)app).SelectedController;
         }
 
         public void Dispose()

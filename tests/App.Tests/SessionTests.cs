@@ -23,11 +23,8 @@ namespace App.Tests
         {
             using (var app = new digiTICKETApp())
             {
-                var login = (IAuthenticator)((ISelectableController)app).SelectedController;
-                Exception error;
-                login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
-                Assert.Null(error);
-                var session = (IModulesSession)((ISelectableController)app).SelectedController;
+                var login = ((ISelectableController)app).SelectedController;
+                var session = SessionFixture.SignIn(app);
                 IEnumerable<IVisualToolItem> items;
                 Assert.True(((IToolBarController)session.SelectedController).TryGetOrCreateToolBarItems(ViewContext.Empty, out items));
                 var errors = new List<Exception>();
@@ -49,11 +46,7 @@ namespace App.Tests
         {
             using (var app = new digiTICKETApp())
             {
-                var login = (IAuthenticator)((ISelectableController)app).SelectedController;
-                Exception error;
-                login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
-                Assert.Null(error);
-                var session = (IModulesSession)((ISelectableController)app).SelectedController;
+                var session = SessionFixture.SignIn(app);
                 var list = session.SelectedController;
                 session.ModuleManagers.Single().CreateNewCommand.Execute(null);
                 for (var i = 0; i < 100 && session.SelectedController == list; i++) Thread.Sleep(50);

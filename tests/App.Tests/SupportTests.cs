@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Vellalor.digiTICKET;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
-using Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Support.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Views;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviderManagers.Controllers;
@@ -50,10 +49,7 @@ namespace App.Tests
             // a session of its own: the shared one's summary list may have moved on
             using (var app = new digiTICKETApp())
             {
-                var login = (IAuthenticator)((ISelectableController)app).SelectedController;
-                Exception error;
-                login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
-                var session = (IModulesSession)((ISelectableController)app).SelectedController;
+                var session = SessionFixture.SignIn(app);
                 var errs = new List<Exception>();
                 ExceptionHandler.ErrorOccurred += (s, e) => errs.Add(e.Error);
                 var item = session.Extensions.OfType<SummaryItems>().Single().Extensions.OfType<ViewResultsExtensionToolBarItem>().Single();

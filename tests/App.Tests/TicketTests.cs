@@ -77,12 +77,8 @@ namespace App.Tests
         {
             using (var app = new digiTICKETApp())
             {
-                var login = (IAuthenticator)((ISelectableController)app).SelectedController;
-                Exception error;
-                login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
-                Assert.Null(error);
+                var session = SessionFixture.SignIn(app);
                 SavePages(); // after sign-in, which fetches the server's copy
-                var session = (IModulesSession)((ISelectableController)app).SelectedController;
                 var shown = session.SelectedController;
                 session.ModuleManagers.Single().CreateNewCommand.Execute(null);
                 for (var i = 0; i < 100 && session.SelectedController == shown; i++) Thread.Sleep(50);

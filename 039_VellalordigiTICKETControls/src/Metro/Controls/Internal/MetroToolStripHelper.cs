@@ -27,10 +27,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                                                               ?? typeof(ToolStrip).GetMethod("CloseToolTip", BindingFlags.Instance | BindingFlags.NonPublic);
 
     /// <summary>
-    /// Resolved on each use, not when the class loads: Mono's ToolStrip has no PropToolTip, and
+    /// Resolved on first use, not when the class loads: Mono's ToolStrip has no PropToolTip, and
     /// only the tool tip members then throw the InvalidOperationException from GetPropToolTip.
     /// </summary>
-    private static int _PropToolTip { get { return GetPropToolTip(); } }
+    private static readonly Lazy<int> _PropToolTip = new Lazy<int>(GetPropToolTip);
 
     #endregion
 
@@ -80,7 +80,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
 
     private static bool GetToolStripState<T>(T owner, int flag) where T : ToolStrip, IMetroToolStrip { return (ToolStripState(owner) & flag) != 0; }
 
-    public static ToolTip GetToolTip<T>(T owner) where T : ToolStrip, IMetroToolStrip { return (ToolTip) PropertyStore.GetObject(owner, _PropToolTip); }
+    public static ToolTip GetToolTip<T>(T owner) where T : ToolStrip, IMetroToolStrip { return (ToolTip) PropertyStore.GetObject(owner, _PropToolTip.Value); }
 
     public static void OnGetPreferredSize<T>(T owner) where T : ToolStrip, IMetroToolStrip {
       owner.Style.Ensure();
@@ -138,7 +138,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     public static void SetMaxItemSizeValid<T>(T owner, bool value)
                 where T : ToolStripDropDownMenu, IMetroToolStripDropDownMenu { MetroToolStripDropDownMenuHelper.MaxItemSizeValid(owner, value); }
 
-    public static void SetToolTip<T>(T owner, ToolTip value) where T : ToolStrip, IMetroToolStrip { PropertyStore.SetObject(owner, _PropToolTip, value); }
+    public static void SetToolTip<T>(T owner, ToolTip value) where T : ToolStrip, IMetroToolStrip { PropertyStore.SetObject(owner, _PropToolTip.Value, value); }
 
     /// <summary>
     /// Sets or clears the given bits through a read-modify-write of the whole state field. This is
