@@ -20,13 +20,24 @@ namespace Vellalor.digiTICKET.Data
         }
 
         public DataAccessEventArgs([CanBeNull] TextReader reader, [CanBeNull] Exception error)
-            : base(reader != null && error == null ? Serialization.DeserializeEnumerableContent<T>(reader) : null, error)
+            : this(Read(reader, ref error), error)
         {
         }
 
         public DataAccessEventArgs([CanBeNull] IEnumerable<T> result, [CanBeNull] Exception error)
             : base(result, error)
         {
+        }
+
+        /// <summary>
+        /// A reply that can't be read becomes the event's error: the event is raised on the reply's
+        /// thread, so a throw here would be lost there and the handlers (and their waiters) never run.
+        /// </summary>
+        private static IEnumerable<T> Read([CanBeNull] TextReader reader, ref Exception error)
+        {
+            if (reader == null || error != null) return null;
+            try { return Serialization.DeserializeEnumerableContent<T>(reader); }
+            catch (Exception ex) { error = ex; return null; }
         }
 
         private static TextReader GetReader([NotNull] ResultEventArgs<TextReader> value)

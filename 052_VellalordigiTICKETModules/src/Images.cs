@@ -15,6 +15,8 @@ namespace Vellalor.digiTICKET.Modules
 
         public static VectorGraphic Checkout => _VectorResourceHelper[nameof( Checkout )];
 
+        public static VectorGraphic Complete => _VectorResourceHelper[nameof( Complete )];
+
         public static VectorGraphic Copy => _VectorResourceHelper[nameof( Copy )];
 
         public static VectorGraphic Edit => _VectorResourceHelper[nameof( Edit )];

@@ -98,8 +98,13 @@ def condition_holds(cond, row):
     if type(a) != type(b): a, b = str(value or ''), target
     return {'Equal': a == b, 'NotEqual': a != b, 'GreaterThan': a > b, 'GreaterThanEqual': a >= b,
             'LessThan': a < b, 'LessThanEqual': a <= b,
-            'Like': str(target).lower() in str(value or '').lower(),
-            'NotLike': str(target).lower() not in str(value or '').lower()}.get(kind, True)
+            'Like': like(target, value), 'NotLike': not like(target, value)}.get(kind, True)
+
+
+def like(pattern, value):
+    """SQL LIKE, as the database compares: % any text, _ one character, no case."""
+    regex = ''.join('.*' if c == '%' else '.' if c == '_' else re.escape(c) for c in str(pattern))
+    return re.fullmatch(regex, str(value or ''), re.I | re.S) is not None
 
 
 def matches(template, row):
@@ -137,8 +142,10 @@ def select(items):
     for template in items:
         name = template.findtext('Name')
         if template.tag == 'LookupGroup':  # a cache's load: every stored row of the type the group names
-            group = ET.fromstring('<LookupGroup><Name>%s</Name><Items/></LookupGroup>' % escape(name or ''))
-            group.find('Items').extend(copy.deepcopy(list(STORE.get(name, {}).values())))
+            group = ET.fromstring('<LookupGroup><Name>%s</Name></LookupGroup>' % escape(name or ''))
+            rows = list(STORE.get(name, {}).values())
+            if rows:  # as the client writes a group: no Items element when it holds none
+                ET.SubElement(group, 'Items').extend(copy.deepcopy(rows))
             out.append(group)
             continue
         if template.tag == 'Device' and name and not any(r.findtext('Name') == name for r in STORE.get('Device', {}).values()):
@@ -197,6 +204,9 @@ def utility(option, header):
                 ET.SubElement(item, tag).text = text
             put(item)
         return 'true'
+    if option == 'GetScofflaw':  # the offenders of the type named, in one collection, as Id and c0.. columns only
+        rows = list(STORE.get(header.get('TYPENAME'), {}).values())[int(header.get('OFFSETINDEX') or 0):][:int(header.get('COUNT') or 0)]
+        return '<Scofflaws>%s</Scofflaws>' % ''.join('<%s>%s</%s>' % (r.tag, ''.join(ET.tostring(c, encoding='unicode') for c in r if re.fullmatch(r'Id|c\d+', c.tag)), r.tag) for r in rows)
     stored = {'NotificationGetPendingNotifications': 'Notification', 'GetChangeSets': 'ChangeSet',
               'GetTicketCheckoutBlockInfo': 'TicketCheckoutBlockInfo', 'SyncFiles': 'SyncedFile'}.get(option)
     return ''.join(ET.tostring(r, encoding='unicode') for r in STORE.get(stored, {}).values())

@@ -2,7 +2,7 @@
  * Stand-in for the user32 entry points the Metro controls (039) P/Invoke through the System layer's
  * Win32 class while a themed form opens under Mono on Linux. Mono's WinForms draws and lays out
  * its windows itself; its window handles are not user32 windows, so window queries answer with an
- * empty result (no device context, parent or focus), except a window's rectangle, read from the X
+ * empty result (no device context, parent or focus), except a window's rectangles, read from the X
  * server, and redraw requests succeed without drawing. Mono maps "user32.dll" here by a <dllmap> in
  * Vellalor.System.dll.config.
  *
@@ -107,6 +107,21 @@ int GetWindowRect(void *hWnd, RECT *rect)
     }
     free(tree); free(geometry); free(origin); free(error[0]); free(error[1]); free(error[2]);
     return geometry && origin;
+}
+
+/* A window's client rectangle is its client window's size, at 0,0. */
+int GetClientRect(void *hWnd, RECT *rect)
+{
+    void *error = 0;
+    GEOMETRY *geometry = 0;
+    memset(rect, 0, sizeof *rect);
+    pthread_once(&xcb_once, xcb_open);
+    if (xcb && (geometry = get_geometry_reply(xcb, get_geometry(xcb, (uint32_t)(uintptr_t)hWnd), &error))) {
+        rect->right = geometry->width;
+        rect->bottom = geometry->height;
+    }
+    free(geometry); free(error);
+    return geometry != 0;
 }
 
 int RedrawWindow(void *hWnd, const RECT *update, void *region, unsigned flags) { return 1; }

@@ -6,6 +6,9 @@ using Vellalor.digiTICKET;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
+using Vellalor.digiTICKET.Data.Client;
+using Vellalor.digiTICKET.Data.DataFramework;
+using Vellalor.digiTICKET.Modules.Modules;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.Modules.Controllers;
 using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
@@ -40,23 +43,30 @@ namespace App.Tests
             }
         }
 
-        /// <summary>A ticket opened by New Ticket and closed returns the session to a new, live summary list.</summary>
+        /// <summary>The module's Complete tool, offered on the comments page, writes the ticket with the Complete state and returns the session to a new, live summary list that lists it.</summary>
         [Fact]
-        public void ClosedTicketReturnsToTheSummaryList()
+        public void CompletedTicketIsWrittenCompleteAndReturnsToTheSummaryList()
         {
-            using (var app = new digiTICKETApp())
+            TicketTests.WithNewTicket("DONE", module =>
             {
-                var session = SessionFixture.SignIn(app);
-                var list = session.SelectedController;
-                session.ModuleManagers.Single().CreateNewCommand.Execute(null);
-                for (var i = 0; i < 100 && session.SelectedController == list; i++) Thread.Sleep(50);
-                Assert.IsAssignableFrom<IModule>(session.SelectedController).Close();
-                var shown = Assert.IsAssignableFrom<ISummaryItems>(session.SelectedController);
-                Assert.NotSame(list, shown);
-                Assert.Same(session, shown.Owner);
+                var session = (IModulesSession)module.Owner;
                 IEnumerable<IVisualToolItem> items;
+                Assert.True(((IToolBarController)module).TryGetOrCreateToolBarItems(ViewContext.Empty, out items));
+                var complete = items.OfType<CommandingVisualToolItem>().Single(x => x.ToolTipText == "Complete").Command;
+                Assert.True(complete.CanExecute(null));
+                module.SelectedPage = module.Pages.First();
+                Assert.False(complete.CanExecute(null));
+                module.SelectedPage = module.Pages.Last();
+                var key = module.DataObject.IncidentKey;
+                complete.Execute(null);
+
+                var shown = Assert.IsAssignableFrom<ISummaryItems>(session.SelectedController);
+                Assert.Same(session, shown.Owner);
                 Assert.True(shown.TryGetOrCreateToolBarItems(ViewContext.Empty, out items));
-            }
+                var stored = LocalDataAccess.Select(new[] { new Incident { IncidentKey = key } }).Single();
+                Assert.True(((ModuleStates)stored.ModuleState.GetValueOrDefault()).HasFlag(ModuleStates.Complete));
+                Assert.Contains(session.ModuleManagers.Single().Summaries, x => Equals(x.PrimaryKeyValue, key) && x.ModuleStates.HasFlag(ModuleStates.Complete));
+            });
         }
     }
 }

@@ -25,7 +25,6 @@ using Vellalor.digiTICKET.Modules.Modules.InputElements;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.SummaryItems;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw;
-using Vellalor.digiTICKET.Printing.PrintJobs;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Providers;
 using Vellalor.digiTICKET.Utilities.Threading;
@@ -73,7 +72,7 @@ namespace App.Tests
         /// The summary list's New Ticket command, run as its button runs it, in a session of its own
         /// (the session hands the summary list's controller over to the module it opens).
         /// </summary>
-        private static void WithNewTicket(string lastName, Action<Module<Incident>> test)
+        internal static void WithNewTicket(string lastName, Action<Module<Incident>> test)
         {
             using (var app = new digiTICKETApp())
             {
@@ -81,7 +80,7 @@ namespace App.Tests
                 SavePages(); // after sign-in, which fetches the server's copy
                 var shown = session.SelectedController;
                 session.ModuleManagers.Single().CreateNewCommand.Execute(null);
-                for (var i = 0; i < 100 && session.SelectedController == shown; i++) Thread.Sleep(50);
+                for (var i = 0; i < 100 && (session.SelectedController == shown || session.SelectedController?.Owner == null); i++) Thread.Sleep(50);
                 var module = Assert.IsAssignableFrom<Module<Incident>>(session.SelectedController);
                 Assert.Same(session, module.Owner);
                 IInputElement name;
@@ -198,12 +197,7 @@ namespace App.Tests
             {
                 BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
                 PairedPrinterProvider.Paired = PairedPrinterProvider.Rw420;
-                LocalDataAccess.Save(new[] { new Setting { SettingId = 9101, Name = XsltHelper.GetSettingName("Ticket", "STANDARD"), Value =
-                    "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'>"
-                    + "<svg width='800' height='100'><text x='10' y='40' font-size='24'><xsl:value-of select='//Defendant/LastName'/></text></svg></xsl:template></xsl:stylesheet>" } });
-                // The officer's role as the lookup sync leaves it (the cache's own load from the server doesn't return).
-                RoleCache.Default.Load(new IRole[] { new Role { RoleId = 1 } });
-                // The violations page's Print button runs the module's PrintTickets.
+                // The violations page's Print button runs the module's PrintTickets, with the layout sign-in fetched.
                 WithNewTicket("PRINTED", module => ((IInputElementsController)module).InvokeFunction("PrintTickets"));
 
                 for (var i = 0; i < 50 && !printer.Received.Contains("^FDPRINTED^FS"); i++) Thread.Sleep(100);

@@ -56,5 +56,23 @@ namespace Modules.Tests
             Assert.Null(error);
             Assert.Equal("DOE", LocalDataAccess.Select(new[] { new Incident { IncidentKey = module.DataObject.IncidentKey } }).Single().Defendant.LastName);
         }
+
+        /// <summary>Closing a module (its Pause) writes its changed pages, then raises Closed.</summary>
+        [Fact]
+        public void CloseWritesChangedPagesThenRaisesClosed()
+        {
+            UsePages(PAGES);
+            var manager = (TicketModuleManager)_Fixture.Session.ModuleManagers.Single();
+            Exception error;
+            var module = (Module<Incident>)manager.EndCreateModule(manager.BeginCreateModule(null, null), out error);
+            IInputElement name;
+            Assert.True(module.TryGetInputElement("txtLastName", out name));
+            name.Value = "PAUSED";
+            var closed = false;
+            module.Closed += (s, e) => closed = true;
+            module.Close();
+            Assert.True(closed);
+            Assert.Equal("PAUSED", LocalDataAccess.Select(new[] { new Incident { IncidentKey = module.DataObject.IncidentKey } }).Single().Defendant.LastName);
+        }
     }
 }

@@ -79,7 +79,7 @@ namespace Vellalor.digiTICKET.Modules.App {
             if (credentials == null) throw new ArgumentNullException("credentials");
             if (scofflawTypes == null) throw new ArgumentNullException("scofflawTypes");
             foreach (var type in scofflawTypes)
-                LocalDataAccess.Save(DataAccess.Utilities.Scofflaw.SelectNewer(credentials, type, DateTime.MinValue, new Range<int>(0, int.MaxValue)));
+                LocalDataAccess.Save(DataAccess.Utilities.Scofflaw.SelectNewer(credentials, type, System.Data.SqlTypes.SqlDateTime.MinValue.Value, new Range<int>(0, int.MaxValue)));
         }
 
         public bool TryRunAutoUpdater(out Exception error) {

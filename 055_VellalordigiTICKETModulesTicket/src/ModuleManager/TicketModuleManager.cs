@@ -20,6 +20,7 @@ using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.SummaryItems;
 using Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Reissue;
 using Vellalor.digiTICKET.Printing;
+using Vellalor.digiTICKET.Printing.Transformers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Commanding;
@@ -457,7 +458,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
 
         /// <summary>
         /// Sends every stored incident to the server; an incident the server took is removed from
-        /// the device. Each failure is returned, and the others still go.
+        /// the device. Then the module's settings, layouts and custom lookups and the offenders the
+        /// Scofflaw tool looks up are read again. Each failure is returned, and the others still go.
         /// </summary>
         public IAsyncResult BeginSync([NotNull] IApplicationUserDeviceCredentials credentials, TextWriter writer, AsyncCallback callback, object state)
         {
@@ -482,6 +484,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
                         }
                     }
                     RefreshSummaries();
+                    Exception error;
+                    if (!new ApplicationUpdater().TryUpdateTemplates(credentials, GetRequiredTemplates(), out error))
+                        errors.Add(error);
+                    if (!new ApplicationUpdater().TryUpdateScofflaws(credentials, new[] { typeof(Scofflaw.ScofflawDefendant) }, out error))
+                        errors.Add(error);
                 }
                 finally
                 {
@@ -517,14 +524,22 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
         }
 
         /// <summary>
-        /// Keeps the server's copy of the module's UI setting (its pages) in the local store; offline,
-        /// the stored copy stays.
+        /// Keeps the server's copy of the module's UI setting (its pages), print layouts and custom
+        /// lookups in the local store; offline, the stored copies stay.
         /// </summary>
-        private static void UpdateUiSetting(IApplicationCredentials credentials)
+        private void UpdateUiSetting(IApplicationCredentials credentials)
         {
             Exception error;
-            if (!new ApplicationUpdater().TryUpdateTemplates(credentials, new[] { new Setting { Name = UiSettingName } }, out error))
+            if (!new ApplicationUpdater().TryUpdateTemplates(credentials, GetRequiredTemplates(), out error))
                 ExceptionHandler.Handle(error, ErrorImportance.Low);
+        }
+
+        private IEnumerable<IDataFramework> GetRequiredTemplates()
+        {
+            yield return new Setting { Name = UiSettingName };
+            yield return TicketPrintJobProvider.SettingsTemplate;
+            foreach (var type in RequiredCustomLookupTypes)
+                yield return new CustomLookup { Type = type };
         }
 
         public void EndEnsure(IAsyncResult ar, out Exception error)

@@ -980,6 +980,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             protected override bool PreFilterMessage(ref Message m)
             {
                 bool handled = false;
+                // Off Windows (Mono) the messages carry no user32 device context: the control paints itself.
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    return handled;
 
                 switch (m.Msg)
                 {

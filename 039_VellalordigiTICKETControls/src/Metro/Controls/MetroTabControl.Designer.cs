@@ -355,7 +355,27 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
         protected override void OnControlAdded(ControlEventArgs e) {
             e.Control.Dock = DockStyle.Fill;
             base.OnControlAdded(e);
+            e.Control.TextChanged += OnTabPageTextChanged;
+            _TabHeader?.ReadTabPages();
         }
+
+        protected override void OnControlRemoved(ControlEventArgs e) {
+            base.OnControlRemoved(e);
+            e.Control.TextChanged -= OnTabPageTextChanged;
+            _TabHeader?.ReadTabPages();
+        }
+
+        protected override void OnHandleCreated(EventArgs e) {
+            base.OnHandleCreated(e);
+            _TabHeader?.ReadTabPages();
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e) {
+            base.OnSelectedIndexChanged(e);
+            _TabHeader?.ReadTabPages();
+        }
+
+        private void OnTabPageTextChanged(object sender, EventArgs e) => _TabHeader?.ReadTabPages();
 
         /// <summary>
         /// Raises the <see cref="CustomPaint" /> event.

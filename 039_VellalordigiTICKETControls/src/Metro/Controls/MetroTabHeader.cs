@@ -1221,6 +1221,38 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             MinTabWidth = value;
         }
 
+        /// <summary>
+        /// Mono's TabControl sends none of the TCM_* messages, so off Windows the tab control calls
+        /// this when its handle, pages, page texts or selection change, and the items follow its
+        /// pages.
+        /// </summary>
+        internal void ReadTabPages()
+        {
+            var tabControl = TabControl;
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT || !tabControl.IsHandleCreated)
+            {
+                return;
+            }
+            var pages = tabControl.TabPages;
+            while (Count > pages.Count)
+            {
+                OnRemoveAt(Count - 1);
+            }
+            for (var i = 0; i < pages.Count; i++)
+            {
+                if (i == Count)
+                {
+                    OnInsertItem(i, pages[i].Text, pages[i].ImageIndex);
+                }
+                else
+                {
+                    _Items[i].Text = pages[i].Text;
+                }
+            }
+            OnClientSizeChanged();
+            SelectedIndex = Min(tabControl.SelectedIndex, Count - 1);
+        }
+
 
         private void OnSetPadding(Point value)
         {

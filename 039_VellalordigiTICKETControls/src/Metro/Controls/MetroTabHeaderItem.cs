@@ -178,6 +178,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 			{
 				Header.SelectedIndex = idx;
 				Win32.TabCtrl_SetCurFocus(TabControl.Handle, idx);
+				// Off Windows nothing answers that message (see MetroTabHeader.ReadTabPages), so
+				// the page is selected here.
+				if (System.Environment.OSVersion.Platform != System.PlatformID.Win32NT)
+					TabControl.SelectedIndex = idx;
 			}
 		}
 

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Windows.Input;
 using Vellalor.digiTICKET.Controls.Hardware.Location;
 using Vellalor.digiTICKET.Controls.Mvc;
 using Vellalor.digiTICKET.Controls.Mvc.App.Controllers;
@@ -39,6 +40,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 	public abstract class Module<T> : HeaderVisualController<ModuleView>, IModule<T>
 		where T : class, IModuleDataObject
 	{
+		private const string COMPLETE_TEXT = "Complete";
+		private const string PAUSE_TEXT = "Pause";
+
 		private T _DataObject;
 		private CultureInfo _OutputLocale = CultureInfo.CurrentCulture;
 		private ModuleStates _ModuleState;
@@ -46,6 +50,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		private PageCollection _Pages;
 		private Page _SelectedPage;
 		private ILocationProvider _LocationProvider;
+		private ICommand _CompleteCommand;
+		private ICommand _PauseCommand;
 
 		public event EventHandler Closed;
 		public event EventHandler<ValueChangedFromEventArgs<CultureInfo>> OutputLocaleChanged;
@@ -147,6 +153,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 				{
 					element.IsLocked = locked.Contains(element);
 				}
+				UpdateCommands();
 			}
 		}
 
@@ -207,6 +214,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 						view.SelectedItem = value;
 					}
 					OnSelectedPageChanged(oldValue, value);
+					UpdateCommands();
 				}
 			}
 		}
@@ -221,11 +229,13 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		#region Data object
 
 		/// <summary>
-		/// Writes the inputs into the data object, then hands it to the module manager to save.
+		/// Writes the inputs and the module state into the data object, then hands it to the module
+		/// manager to save.
 		/// </summary>
 		protected virtual IAsyncResult BeginWrite([NotNull] T dataObject, AsyncCallback callback, object state)
 		{
 			UpdateDataObject(dataObject);
+			dataObject.ModuleState = (int)ModuleState;
 			return ModuleManager.BeginWrite(dataObject, callback, state);
 		}
 
@@ -254,7 +264,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 
 		/// <summary>
 		/// Binds the pages to the data object and loads its values; a new one also takes the
-		/// default values.
+		/// default values. A stored one keeps the states it was written with.
 		/// </summary>
 		protected virtual void Open([NotNull] T value, bool isNew)
 		{
@@ -265,7 +275,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 				OnApplyDefaultValues();
 			}
 			EndLoad();
-			ModuleState = isNew ? ModuleStates.Add : ModuleStates.IncidentSet;
+			ModuleState = isNew ? ModuleStates.Add : ((ModuleStates)value.ModuleState.GetValueOrDefault() & ~ModuleStates.Add) | ModuleStates.IncidentSet;
 		}
 
 		/// <summary>
@@ -284,12 +294,53 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		}
 
 		/// <summary>
-		/// Closes the module: tells whoever shows it through Closed.
+		/// Closes the module: writes changed pages, then tells whoever shows it through Closed. A
+		/// failed write keeps the module open.
 		/// </summary>
 		public virtual void Close()
 		{
+			if (Pages.IsChanged && !TryWrite())
+			{
+				return;
+			}
 			var eh = Closed;
 			if (eh != null) eh(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Marks the data object complete, writes it and closes the module.
+		/// </summary>
+		protected virtual void Complete()
+		{
+			var oldValue = ModuleState;
+			ModuleState |= ModuleStates.Complete;
+			if (TryWrite())
+			{
+				Close();
+			}
+			else
+			{
+				ModuleState = oldValue;
+			}
+		}
+
+		private bool TryWrite()
+		{
+			try
+			{
+				Exception error;
+				EndWrite(BeginWrite(DataObject, null, null), out error);
+				if (error != null)
+				{
+					throw error;
+				}
+				return true;
+			}
+			catch (Exception ex)
+			{
+				ExceptionHandler.Handle(ex);
+				return false;
+			}
 		}
 
 		public void ReloadDataObject()
@@ -551,10 +602,29 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 			return false;
 		}
 
+		/// <summary>
+		/// Complete and Pause, enabled as CanComplete and CanPause tell.
+		/// </summary>
 		protected override bool TryCreateToolBarItems(ViewContext context, out IEnumerable<IVisualToolItem> result)
 		{
-			result = null;
-			return false;
+			_CompleteCommand = new DelegateCommand(Complete, x => CanComplete);
+			_PauseCommand = new DelegateCommand(Close, x => CanPause);
+			result = new[]
+			{
+				VisualToolItemFactory.CreateButton(context, Images.Complete, COMPLETE_TEXT, _CompleteCommand, true),
+				VisualToolItemFactory.CreateButton(context, null, PAUSE_TEXT, _PauseCommand, true)
+			};
+			return true;
+		}
+
+		/// <summary>
+		/// The tool bar's buttons follow a command only when it raises CanExecuteChanged, which
+		/// a command does when queried again.
+		/// </summary>
+		private void UpdateCommands()
+		{
+			if (_CompleteCommand != null) _CompleteCommand.CanExecute(null);
+			if (_PauseCommand != null) _PauseCommand.CanExecute(null);
 		}
 
 		/// <summary>

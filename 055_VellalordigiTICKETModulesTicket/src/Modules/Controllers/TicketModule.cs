@@ -440,7 +440,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
 
         protected override bool TryCreateToolBarItems(ViewContext context, out IEnumerable<IVisualToolItem> result)
         {
-            result = new[] { VisualToolItemFactory.CreateButton(context, null, SHOW_SCOFFLAW_LOOKUP_TEXT, new DelegateCommand(ShowScofflawLookup), true) };
+            IEnumerable<IVisualToolItem> items;
+            result = (base.TryCreateToolBarItems(context, out items) ? items : Enumerable.Empty<IVisualToolItem>())
+                .Concat(new[] { VisualToolItemFactory.CreateButton(context, null, SHOW_SCOFFLAW_LOOKUP_TEXT, new DelegateCommand(ShowScofflawLookup), true) }).ToList();
             return true;
         }
 

@@ -15,6 +15,21 @@ namespace Vellalor.digiTICKET.Printing.Transformers
 	public abstract class TicketPrintJobProvider : ExtendedItemProvider<ITransformer<PrintContext<Incident>, IPrintJob<Incident>>>,
 		ITransformer<PrintContext<Incident>, IPrintJob<Incident>>
 	{
+		private const string MODULE = "Ticket";
+
+		/// <summary>
+		/// Reads every print layout of the ticket module, whichever sections the customer's job names.
+		/// </summary>
+		public static Setting SettingsTemplate
+		{
+			get
+			{
+				var result = new Setting();
+				result.SelectFilter.And(Setting.Where.Name.IsLike(XsltHelper.GetSettingName(MODULE, "%")));
+				return result;
+			}
+		}
+
 		public abstract IPrintJob<Incident> GetPrintJob(PrintContext<Incident> value);
 
 		IPrintJob<Incident> ITransformer<PrintContext<Incident>, IPrintJob<Incident>>.Transform(PrintContext<Incident> value)
@@ -23,7 +38,7 @@ namespace Vellalor.digiTICKET.Printing.Transformers
 			IPrintJob<Incident> result = GetPrintJob(value);
 			result.SetParent(value.DataObject);
 			// Its layouts are the ticket module's (PRINT_Ticket_<section>_XSL).
-			result.Module = "Ticket";
+			result.Module = MODULE;
 			return result;
 		}
 

@@ -34,8 +34,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         private static IEnumerable<IMetroTreeNode> GetVisisbleNodes(IMetroTreeView owner)
         {
             // Reads the native handle, so the control's window must already exist.
-            var hwnd = Win32.TreeView_GetFirstVisible(owner.Handle);
-            var node = (IMetroTreeNode)TreeNode.FromHandle((MetroTreeView)owner, hwnd);
+            // Off Windows the tree is no native tree view, so the first visible node is asked of
+            // Mono's TreeView instead of the message the user32 stand-in answers empty.
+            var node = (IMetroTreeNode)(Environment.OSVersion.Platform == PlatformID.Win32NT
+                ? TreeNode.FromHandle((MetroTreeView)owner, Win32.TreeView_GetFirstVisible(owner.Handle))
+                : ((MetroTreeView)owner).TopNode);
 
             while (node != null)
             {
