@@ -57,6 +57,7 @@ namespace App.Tests
             Exception error;
             login.EndAuthenticate(login.BeginAuthenticate("officer", "password", null, null), out error);
             Assert.Null(error);
+            Assert.False(BusyHandler.Default.IsBusy); // the sign-in's busy handle is given back
             return (IModulesSession)((ISelectableController)app).SelectedController;
         }
 

@@ -4,7 +4,9 @@ using System.Linq;
 using System.Text;
 using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
+using Vellalor.digiTICKET.Data.DataObjects;
 using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Xml;
 using Xunit;
 
 namespace Data.Tests
@@ -43,6 +45,21 @@ namespace Data.Tests
             var warnings = LocalDataAccess.Select(new[] { new Ticket { IsWarning = true } });
 
             Assert.Equal(new[] { "A1", "A3" }, warnings.Select(x => x.CitationNumber).OrderBy(x => x).ToArray());
+        }
+
+        public class Offender : Scofflaw
+        {
+            public override MatchType IsMatch(IDataFramework value) { return MatchType.None; }
+            public string State { get { return GetValueOrNull(4); } }
+        }
+
+        [Fact]
+        public void OffenderWithEmptyColumnsIsReadAndKeptLocally()
+        {
+            // c1..c3 empty: the server and WriteXml leave empty columns out
+            var row = Serialization.Deserialize<Offender>(new StringReader("<Offender><Id>9</Id><c0>JO</c0><c4>TX</c4></Offender>"));
+            LocalDataAccess.Save(new[] { row });
+            Assert.Equal("TX", LocalDataAccess.Select(new[] { new Offender() }).Single(x => x.Id == "9").State);
         }
 
         [Fact]

@@ -79,12 +79,11 @@ namespace Vellalor.digiTICKET.Data.DataObjects
 
                             if (index > columnHighIndex)
                             {
-                                // Doubling once covers only the next size. For example, the first
-                                // c5 at size 2 grows the array to 4, and assigning index 5 then
-                                // throws.
+                                // Doubles, or grows to the index where a skipped (empty) column
+                                // leaves a bigger gap, e.g. the first c5 at size 2 grows it to 6.
                                 if (index > arraySize - 1)
                                 {
-                                    var newArraySize = arraySize*2;
+                                    var newArraySize = Math.Max(arraySize*2, index + 1);
                                     Array.Resize(ref _Values, newArraySize);
                                     arraySize = newArraySize;
                                 }

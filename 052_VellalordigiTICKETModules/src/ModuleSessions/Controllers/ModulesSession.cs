@@ -241,15 +241,16 @@ namespace Vellalor.digiTICKET.Modules.ModuleSessions.Controllers
 		}
 
 		/// <summary>
-		/// A closed module returns the session to a new summary list, as a closed session returns
-		/// the app to a new login; the replaced list was disposed when the module was selected.
+		/// A closed module (or other closable page) returns the session to a new summary list, as a
+		/// closed session returns the app to a new login; the replaced list was disposed when the
+		/// module was selected.
 		/// </summary>
 		protected override void OnSelectedControllerChanged(INestedController oldValue, INestedController newValue)
 		{
-			var oldModule = oldValue as IModule;
+			var oldModule = oldValue as ICloseApprover;
 			if (oldModule != null)
 				oldModule.Closed -= OnModuleClosed;
-			var newModule = newValue as IModule;
+			var newModule = newValue as ICloseApprover;
 			if (newModule != null)
 				newModule.Closed += OnModuleClosed;
 			base.OnSelectedControllerChanged(oldValue, newValue);

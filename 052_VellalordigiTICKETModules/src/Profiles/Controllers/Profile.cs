@@ -13,7 +13,10 @@ using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.Profiles.Views;
+using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
 using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Commanding;
+using Vellalor.digiTICKET.Utilities.Extensibility;
 
 namespace Vellalor.digiTICKET.Modules.Profiles.Controllers
 {
@@ -57,8 +60,10 @@ namespace Vellalor.digiTICKET.Modules.Profiles.Controllers
 
 		protected override bool TryCreateToolBarItems(ViewContext context, out IEnumerable<IVisualToolItem> result)
 		{
-			result = null;
-			return false;
+			// The page's one tool returns the session to a new summary list, as a closed module does.
+			result = new[] { VisualToolItemFactory.CreateButton(context, null, "Back", new DelegateCommand(() =>
+				Session.SelectedController = Session.Extensions.Clone<IModulesSession, ISummaryItems>()), true) };
+			return true;
 		}
 
 		protected override bool TryCreateView(ViewContext context, out ProfileView result)

@@ -9,6 +9,7 @@ using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exporti
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.ImportedItems;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importing.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Views;
+using Vellalor.digiTICKET.Utilities.Commanding;
 
 namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Controllers
 {
@@ -79,8 +80,9 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Con
 
 		protected override bool TryCreateToolBarItems(ViewContext context, out IEnumerable<IVisualToolItem> result)
 		{
-			result = null;
-			return false;
+			// The page's one tool closes it; the session then returns to a new summary list.
+			result = new[] { VisualToolItemFactory.CreateButton(context, null, "Back", new DelegateCommand(Close), true) };
+			return true;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -125,6 +125,30 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
             return ValidOrdinances.Where(IsOrdinanceCommon).OrderBy(new CommonOrdinancesComparer());
         }
 
+        // The common violations drop-down names "%GetCommonViolations%" as its possible values.
+        protected override System.Collections.IEnumerable GetPossibleValues(string method)
+        {
+            return method == "GetCommonViolations" ? CommonOrdinances : base.GetPossibleValues(method);
+        }
+
+        // The drop-down shows each ordinance's description (its display member "Value") and takes
+        // its id (the value member "Key"), which the common list's OrdinanceConverter reads back.
+        bool IInputElementsController.TryGetPossibleValueItemProvider(IInputElement element, out IAssociatedItemProvider result)
+        {
+            result = element.Name == ViolationInputCollection.COMMON_LIST_INPUT_NAME ? new CommonOrdinanceItemProvider() : null;
+            return result != null;
+        }
+
+        private sealed class CommonOrdinanceItemProvider : AssociatedItemProviderBase<KeyValuePair<string, string>>
+        {
+            protected override bool TryGetValue(object value, out KeyValuePair<string, string> result)
+            {
+                var ordinance = (IOrdinance)value;
+                result = new KeyValuePair<string, string>(ordinance.OrdinanceId, ordinance.Description);
+                return true;
+            }
+        }
+
         protected virtual bool IsOrdinanceCommon([NotNull] IOrdinance value)
         {
             if(value == null)

@@ -115,13 +115,13 @@ namespace System.Net.Ipc.Channels
                         while (!cancelToken.IsCancellationRequested && socket.Poll(pollDelay, SelectMode.SelectRead))
                         {
                             // A socket reported readable with nothing available means the peer
-                            // closed the connection, so the channel disconnects and leaves the
-                            // poll loop.
+                            // closed the connection, so the channel disconnects and stops
+                            // listening; polling on would disconnect a closed channel again.
                             if (socket.Available == 0)
                             {
                                 // The client is no longer connected
                                 Disconnect();
-                                break;
+                                return;
                             }
                             // New bytes are appended after any partial message left over from the
                             // previous pass.

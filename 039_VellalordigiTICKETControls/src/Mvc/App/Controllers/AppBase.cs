@@ -1078,6 +1078,10 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
                 {
                     commands.Clear();
                 }
+                // BusyHandler.Default outlives this object; a view not destroyed through
+                // DestroyView left this handler on it.
+                var viewBusyHandler = Interlocked.Exchange(ref _ViewBusyHandler, null);
+                if (viewBusyHandler != null) viewBusyHandler.IsBusyChanged -= OnViewBusyHandlerIsBusyChanged;
                 var extensions = Interlocked.Exchange(ref _Extensions, null);
                 if (extensions != null)
                 {

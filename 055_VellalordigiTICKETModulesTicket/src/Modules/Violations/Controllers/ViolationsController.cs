@@ -446,7 +446,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers
                 _Violations = (_Comparer == null) ? (IList<Violation>)new ObservableList<Violation>() : new OrderedObservableList<Violation>(_Comparer);
                 // Callers get a read-only view of the same list, so they see changes without being
                 // able to modify it.
-                _ReadOnlyViolations = _Violations.AsReadOnlyList();
+                _ReadOnlyViolations = new Utilities.Collections.ReadOnly.ReadOnlyObservableList<Violation>((ObservableList<Violation>)_Violations);
             }
         }
 

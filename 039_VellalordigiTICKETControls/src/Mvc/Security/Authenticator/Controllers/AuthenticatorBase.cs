@@ -110,8 +110,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers
 
         public System.IAsyncResult BeginAuthenticate(string userName, string password, AsyncCallback callback, object state)
         {
-            // Kept until the callback disposes it; a second call before then overwrites the handle
-            // without disposing it.
+            // Kept until EndAuthenticate disposes it; a second call before then overwrites the
+            // handle without disposing it.
             _Handler = BusyHandler.Default.CreateHandler("AuthenticationHandler");
 
             return AsyncResult.Begin(callback, state, new Func<string, string, object>(Authenticate), new object[] { userName, password });
@@ -126,6 +126,11 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers
         public void EndAuthenticate(System.IAsyncResult ar, out Exception error)
         {
             End(ar, out error);
+
+            // Disposed before the error is handled, so the busy state ends even when log-on
+            // fails, whichever callback ends the authentication.
+            if (_Handler != null)
+                _Handler.Dispose();
         }
 
         public void EndChangePassword(System.IAsyncResult ar, out Exception error)
@@ -230,11 +235,6 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Security.Authenticator.Controllers
             {
                 Exception error;
                 EndAuthenticate(ar, out error);
-
-                // Disposed before the error is handled, so the busy state ends even when log-on
-                // fails.
-                if (_Handler != null)
-                    _Handler.Dispose();
 
                 if (error != null)
                 {
