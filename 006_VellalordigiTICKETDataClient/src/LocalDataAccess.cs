@@ -322,9 +322,9 @@ namespace Vellalor.digiTICKET.Data.Client {
                 throw new ArgumentNullException( "databaseObject" );
             }
 
-            // The file name is the primary key value formatted invariantly, followed by ".DTR".
+            // The file name is the local primary key value formatted invariantly, followed by ".DTR".
             // For example, key 42 gives "42.DTR".
-            return string.Format( CultureInfo.InvariantCulture, "{0}{1}", databaseObject.GetPrimaryKeyValue(), RecordExtension );
+            return string.Format( CultureInfo.InvariantCulture, "{0}{1}", databaseObject.GetLocalPrimaryKeyValue(), RecordExtension );
         }
 
         /// <summary>

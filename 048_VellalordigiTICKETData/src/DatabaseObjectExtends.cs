@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes;
+using Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties;
 using Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -28,6 +30,27 @@ namespace Vellalor.digiTICKET.Data
         public static object GetPrimaryKeyValue([NotNull] this IDatabaseObject source, Platform platform)
         {
             return source.GetPrimaryKeyValue();
+        }
+
+        /// <summary>
+        /// The column that keys the type's records in the local store: the alternate key of an
+        /// object that has one (an incident's IncidentKey, as its IncidentId is 0 until the server
+        /// gives it one; a setting's Name), else the primary key.
+        /// </summary>
+        internal static IColumnProperty GetLocalPrimaryKeyColumnProperty([NotNull] Type objectType)
+        {
+            if (objectType == null) throw new ArgumentNullException("objectType");
+
+            return typeof(IAltPrimaryKeyDatabaseObject).IsAssignableFrom(objectType)
+                ? ColumnPropertyProvider.Default.GetItem(objectType).Single(x => x.ColumnAttribute is AltPrimaryKeyColumnAttribute)
+                : Table.GetPrimaryKeyColumnProperty(objectType);
+        }
+
+        internal static object GetLocalPrimaryKeyValue([NotNull] this IDatabaseObject source)
+        {
+            if (source == null) throw new ArgumentNullException("source");
+
+            return GetLocalPrimaryKeyColumnProperty(source.GetType()).GetValue(source);
         }
 
         public static bool PrimaryKeyValueIsNullOrEmpty([NotNull] this IDatabaseObject source)

@@ -1,13 +1,16 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
+using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
 using Vellalor.digiTICKET.Data.Client;
 using Vellalor.digiTICKET.Data.DataFramework;
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.Profiles.Controllers;
 using Vellalor.digiTICKET.Modules.Profiles.Views;
+using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Xunit;
 
@@ -43,6 +46,12 @@ namespace App.Tests
             var saved = LocalDataAccess.Select(new[] { new Officer { OfficerId = session.CurrentUser.OfficerId } }).Single();
             Assert.NotEmpty(saved.Signature.Value);
             view.Dispose();
+
+            // the page's one tool, Back, returns the session to a summary list
+            IEnumerable<IVisualToolItem> items;
+            Assert.True(profile.TryGetOrCreateToolBarItems(ViewContext.Empty, out items));
+            ((CommandingVisualToolItem)items.Single()).Command.Execute(null);
+            Assert.IsAssignableFrom<ISummaryItems>(session.SelectedController);
         }
     }
 }

@@ -16,4 +16,15 @@ public class MetroListViewTests
             Assert.Equal("ListView.ListViewItem", ((IMetroComponent)row).Style.Name);
         }
     }
+
+    // A cell finds its column in its row without adding to the row's cells (Mono's collection adds one when made).
+    [Fact]
+    public void CellColumnIndexLeavesTheRowsCellsAlone()
+    {
+        var row = new MetroListViewItem("BV1001A");
+        var cell = new MetroListViewSubItem(row, "SMITH");
+        ((ListViewItem)row).SubItems.Add(cell);
+        Assert.Equal(1, cell.ColumnIndex);
+        Assert.Equal(2, ((ListViewItem)row).SubItems.Count);
+    }
 }

@@ -63,6 +63,17 @@ namespace Data.Tests
         }
 
         [Fact]
+        public void UnsyncedIncidentsAreKeptUnderTheirOwnKeys()
+        {
+            LocalDataAccess.Delete<Incident>();
+            LocalDataAccess.Save(new[] { new Incident { IncidentKey = "K1" }, new Incident { IncidentKey = "K2" } });
+
+            Assert.Equal(new[] { "K1", "K2" }, LocalDataAccess.Select<Incident>().Select(x => x.IncidentKey).OrderBy(x => x).ToArray());
+            Assert.Equal(1, LocalDataAccess.Delete(new[] { new Incident { IncidentKey = "K1" } }));
+            Assert.Equal("K2", LocalDataAccess.Select(new[] { new Incident { IncidentKey = "K2" } }).Single().IncidentKey);
+        }
+
+        [Fact]
         public void SavingNothingIsRefused()
         {
             Assert.ThrowsAny<ArgumentException>(() => LocalDataAccess.Save(new Device[0]));

@@ -223,7 +223,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
 
             public CachedPrimaryKeysFile(Type objectType)
                 : base(objectType, CacheType.PrimaryKeys) {
-                _ColumnProperty = Table.GetPrimaryKeyColumnProperty(objectType);
+                _ColumnProperty = DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(objectType);
             }
             /// <summary>
             /// A null predicate is reported as a miss. Every stored value is converted with the

@@ -571,7 +571,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
             // to a full select.
             if (CachedResultsHelper.CanCachePrimaryKeyValues(predicate) && CachedResultsHelper.TryGetPrimaryKeyValues(predicate, out cachedPrimaryKeys) && cachedPrimaryKeys.Count > 0)
             {
-                Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties.IColumnProperty primaryKey = DataFramework.Supporting.Xsql.Table.GetPrimaryKeyColumnProperty(predicate.ObjectType);
+                Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnProperties.IColumnProperty primaryKey = DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(predicate.ObjectType);
                 predicate = RecordPredicateWithDescriptionProvider.Create(predicate.ObjectType, primaryKey, cachedPrimaryKeys, predicate.KnownTypes);
                 usedCachedPrimaryKeys = true;
             }
@@ -623,7 +623,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
                 // The record is matched by primary key, so saving an existing key overwrites it.
                 // Duplicates in the list are written in order and the last one wins, but each
                 // still counts toward the result.
-                using (IRecord record = table.GetOrCreateRecord(this, value.GetPrimaryKeyValue()))
+                using (IRecord record = table.GetOrCreateRecord(this, value.GetLocalPrimaryKeyValue()))
                 {
                     record.Value = value;
                 }

@@ -19,7 +19,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 {
 	/// <summary>
 	/// Table backed by one directory; each record is a ".DTR" file in it whose name is the
-	/// invariant-string form of the primary key.
+	/// invariant-string form of the local primary key (DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty).
 	/// </summary>
 	internal class Table : Disposable, ITable, INamed
 	{
@@ -128,7 +128,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 		{
 			if (_ColumnProperty == null)
 			{
-				_ColumnProperty = DataFramework.Supporting.Xsql.Table.GetPrimaryKeyColumnProperty(ObjectType);
+				_ColumnProperty = DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(ObjectType);
 			}
 		}
 		/// <summary>

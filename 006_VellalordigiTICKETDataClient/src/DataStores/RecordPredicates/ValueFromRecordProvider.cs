@@ -44,7 +44,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
             ValueFromRecord result;
             // The primary key is read from the record itself, which is why it is checked before
             // the index.
-            if (columnProperty.Equals(Table.GetPrimaryKeyColumnProperty(columnProperty.DeclaringType)))
+            if (columnProperty.Equals(DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(columnProperty.DeclaringType)))
             {
                 result = _PrimaryKeyValueFromRecord;
             }
@@ -70,7 +70,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
             if (property == null) { throw new ArgumentException(String.Format("Type '{0}' does not contain property '{1}'", ownerType.FriendlyName(), columnName), "columnName"); }
 
             ValueFromRecord result;
-            var primaryKeyName = Table.GetPrimaryKeyName(ownerType);
+            var primaryKeyName = DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(ownerType).Name;
             // Compared ignoring case, the same way the property lookup matched.
             if (String.Equals(primaryKeyName, columnName, StringComparison.OrdinalIgnoreCase))
             {

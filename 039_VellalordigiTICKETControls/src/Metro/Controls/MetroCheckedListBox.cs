@@ -453,6 +453,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         protected sealed override void OnPaint(PaintEventArgs e)
         {
+            // Windows raises OnPaint only for a UserPaint list; Mono raises it after drawing the items.
+            if (!GetStyle(ControlStyles.UserPaint)) return;
             using (MetroPaintEventArgs ee = new MetroPaintEventArgs(e))
             {
                 // CustomPaint goes first; if a handler sets Handled, background and content

@@ -224,6 +224,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         /// </summary>
         protected sealed override void OnPaint( PaintEventArgs e )
         {
+            // Windows raises OnPaint only for a UserPaint list; Mono raises it after drawing the items.
+            if( !GetStyle( ControlStyles.UserPaint ) ) return;
             using( var ea = new MetroPaintEventArgs( e ) )
             {
                 OnCustomPaint( ea );

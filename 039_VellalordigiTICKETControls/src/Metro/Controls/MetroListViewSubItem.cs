@@ -523,7 +523,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 			{
 				// IndexOf returns -1 when this sub-item is not in its owner's collection, so the
 				// lookup repeats on every access until it is found.
-				_ColumnIndex = ListViewItem.SubItems.IndexOf(this);
+				_ColumnIndex = ((System.Windows.Forms.ListViewItem)ListViewItem).SubItems.IndexOf(this);
 			}
 		}
 

@@ -204,7 +204,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 		{
 			RecordPredicateType result;
 			// The primary key takes precedence over a LocalIndex attribute on the same property.
-			if (column.Equals(Table.GetPrimaryKeyColumnProperty(column.DeclaringType, AppConfig.CurrentPlatform))) {
+			if (column.Equals(DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(column.DeclaringType))) {
 				result = RecordPredicateType.PrimaryKey;
 			}
 			else if (PropertyCustomAttributeCache.Default.GetPropertiesWithAttributes<DataFramework.Supporting.Attributes.LocalIndexAttribute>(column.DeclaringType, true).ContainsKey(column.Property)) {
@@ -234,8 +234,8 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
 				// A record that is not an IDataFramework can only be matched by its primary key,
 				// and only when that key is not empty.
 				if (dataFramework == null) {
-					var primaryKeyValue = template.GetPrimaryKeyValue();
-					var column = Table.GetPrimaryKeyColumnProperty(declaringType, AppConfig.CurrentPlatform);
+					var primaryKeyValue = template.GetLocalPrimaryKeyValue();
+					var column = DatabaseObjectExtends.GetLocalPrimaryKeyColumnProperty(declaringType);
 					if (!column.IsNullOrEmpty(primaryKeyValue)) {
 						recordPredicates.Add(Create(declaringType, column, new[] { primaryKeyValue }, knownTypes));
 					}
