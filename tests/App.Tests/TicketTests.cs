@@ -43,7 +43,7 @@ namespace App.Tests
         private const string PAGES = "<Pages><Page><PageDesc>Defendant</PageDesc><InputElements>"
             + "<InputElement><Name>txtLastName</Name><ControlType>TextBox</ControlType><DataElement>/Incident/Defendant/LastName</DataElement></InputElement>"
             + "<InputElement><Name>txtFirstName</Name><ControlType>TextBox</ControlType><DataElement>/Incident/Defendant/FirstName</DataElement></InputElement><InputElement><Name>txtDOB</Name><ControlType>TextBox</ControlType><DataElement>/Incident/Defendant/DateOfBirth</DataElement></InputElement>"
-            + "</InputElements></Page><Page><PageDesc>Violations</PageDesc><InputElements><InputElement><Name>ddlViolationMRU</Name><ControlType>DropDownList</ControlType></InputElement><InputElement><Name>cpxViolations</Name><ControlType>Complex</ControlType></InputElement></InputElements></Page>"
+            + "</InputElements></Page><Page><PageDesc>Violations</PageDesc><InputElements><InputElement><Name>ddlViolationMRU</Name><ControlType>DropDownList</ControlType><PossibleValues>%GetCommonViolations%</PossibleValues></InputElement><InputElement><Name>cpxViolations</Name><ControlType>Complex</ControlType></InputElement></InputElements></Page>"
             + "<Page><PageDesc>Comments</PageDesc><InputElements><InputElement><Name>txtComments</Name><ControlType>MultiLineTextBox</ControlType><DataElement>/Incident/Comments</DataElement></InputElement></InputElements></Page></Pages>";
 
         private readonly SessionFixture _Fixture;
@@ -58,11 +58,11 @@ namespace App.Tests
             get { return _Fixture.Session.ModuleManagers.Single(); }
         }
 
-        private Incident Write(IModuleManager manager, string defendant)
+        private Incident Write(IModuleManager manager, string defendant, string ordinanceId = null)
         {
             Exception error;
             var incident = new Incident { IncidentKey = Guid.NewGuid().ToString("N"), Defendant = new Defendant { LastName = defendant } };
-            incident.Tickets.Add(new Ticket());
+            incident.Tickets.Add(new Ticket { OrdinanceId = ordinanceId });
             manager.EndWrite(manager.BeginWrite(incident, null, null), out error);
             Assert.Null(error);
             return incident;
@@ -152,7 +152,7 @@ namespace App.Tests
         public void PreviousTicketEditsAndReissuesFromTheSummaryList()
         {
             SavePages();
-            var incident = Write(Manager, "EDITED");
+            var incident = Write(Manager, "EDITED", "545.151");
             var item = Manager.Summaries.Single(x => Equals(x.PrimaryKeyValue, incident.IncidentKey));
             WithUiThread(() =>
             {
@@ -166,6 +166,7 @@ namespace App.Tests
                 name.Value = "CHANGED";
                 Save(module);
                 Assert.Equal(incident.Tickets[0].CitationNumber, module.DataObject.Tickets.Single().CitationNumber);
+                Assert.Equal("545.151", module.DataObject.Tickets.Single().OrdinanceId); // its violation came back and stays
 
                 // Reissue: the dialog offers the parts of the read ticket; the officer ticks them all and presses OK.
                 var read = item.EndRead(item.BeginRead(null, null), out error);

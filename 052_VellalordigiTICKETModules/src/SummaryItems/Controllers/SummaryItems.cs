@@ -219,7 +219,12 @@ namespace Vellalor.digiTICKET.Modules.SummaryItems.Controllers
 					if( ItemsAreLoaded )
 					{
 						CheckModuleManagersListenerStop();
-						ShowSummaryItemsValidation();
+						// Mono's message box, shown off the UI thread, lays out the main form
+						// from that thread; the warnings are shown on the UI thread there.
+						if( Environment.OSVersion.Platform != PlatformID.Win32NT && UiThread.InvokeRequired )
+							UiThread.SynchronizationContext.Post( _ => ShowSummaryItemsValidation(), null );
+						else
+							ShowSummaryItemsValidation();
 					}
 					else
 						CheckModuleManagersListenerStart();

@@ -284,6 +284,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
             }
         }
 
+        protected override void Open(Incident value, bool isNew)
+        {
+            base.Open(value, isNew);
+            // A stored incident's tickets come back as its violations.
+            if (!isNew) ViolationsController.Load(value);
+        }
+
         protected override void OnLoadBoundValues()
         {
             // Must run before base.OnLoadBoundValues so that values merged onto the first ticket
