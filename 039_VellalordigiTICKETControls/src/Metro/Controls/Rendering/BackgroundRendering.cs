@@ -295,6 +295,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                         if(parentNonClient == null || !parentNonClient.ChildNcRenderers.Contains(owner)) { result = new NonVisualStylesComponentRenderer(owner.Location, parent); }
                     }
                 }
+                // Off Windows user32's GetParent answers nothing: the control's own parent is painted behind it.
+                else if(Environment.OSVersion.Platform != PlatformID.Win32NT && owner is Control control && control.Parent != null) { result = new NonVisualStylesControlRenderer(owner.Location, control.Parent); }
                 else if(MetroComponentHelper.TryGetHandle(owner, out ownerHandle) && Win32.TryGetParent(ownerHandle, out parentHandle))
                 {
                     var parentControl = Control.FromHandle(parentHandle);
