@@ -485,9 +485,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
                     }
                     RefreshSummaries();
                     Exception error;
-                    if (!new ApplicationUpdater().TryUpdateTemplates(credentials, GetRequiredTemplates(), out error))
+                    var updater = new ApplicationUpdater();
+                    if (!updater.TryUpdateTemplates(credentials, GetRequiredTemplates(), out error))
                         errors.Add(error);
-                    if (!new ApplicationUpdater().TryUpdateScofflaws(credentials, new[] { typeof(Scofflaw.ScofflawDefendant) }, out error))
+                    if (!updater.TryUpdateScofflaws(credentials, new[] { typeof(Scofflaw.ScofflawDefendant) }, out error))
                         errors.Add(error);
                 }
                 finally

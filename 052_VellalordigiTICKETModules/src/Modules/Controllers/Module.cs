@@ -466,6 +466,16 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		/// <summary>
 		/// The value of an input that is not bound to the data object; by default it keeps its value.
 		/// </summary>
+		/// <summary>
+		/// The provider that shows an element's possible values in its list; a module answers the
+		/// elements it knows.
+		/// </summary>
+		protected virtual bool TryGetPossibleValueItemProvider([NotNull] IInputElement element, out IAssociatedItemProvider result)
+		{
+			result = null;
+			return false;
+		}
+
 		protected virtual string GetUnboundValue([NotNull] string elementName)
 		{
 			IInputElement element;
@@ -773,8 +783,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 
 		bool IInputElementsController.TryGetPossibleValueItemProvider(IInputElement element, out IAssociatedItemProvider result)
 		{
-			result = null;
-			return false;
+			return TryGetPossibleValueItemProvider(element, out result);
 		}
 
 		#endregion

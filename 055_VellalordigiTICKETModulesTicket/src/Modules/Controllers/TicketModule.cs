@@ -133,7 +133,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
 
         // The drop-down shows each ordinance's description (its display member "Value") and takes
         // its id (the value member "Key"), which the common list's OrdinanceConverter reads back.
-        bool IInputElementsController.TryGetPossibleValueItemProvider(IInputElement element, out IAssociatedItemProvider result)
+        protected override bool TryGetPossibleValueItemProvider(IInputElement element, out IAssociatedItemProvider result)
         {
             result = element.Name == ViolationInputCollection.COMMON_LIST_INPUT_NAME ? new CommonOrdinanceItemProvider() : null;
             return result != null;
