@@ -15,19 +15,21 @@ namespace Stubs.Rw420Printer
     {
         private const string HOST_STATUS = "\x02" + "030,0,0,1245,000,0,0,0,000,0,0,0\x03\r\n\x02" + "001,0,0,0,1,2,6,0,00000000,1,000\x03\r\n\x02" + "1234,0\x03\r\n";
 
-        private readonly TcpListener _Listener = new TcpListener(IPAddress.Loopback, 0);
+        private readonly TcpListener _Listener;
         private readonly MemoryStream _Received = new MemoryStream();
         private readonly Thread _Thread;
         private readonly string _Request;
         private readonly byte[] _Answer;
 
-        public Rw420PrinterHost()
-            : this("~HS", Encoding.ASCII.GetBytes(HOST_STATUS))
+        /// <param name="port">The port on 127.0.0.1; 0 takes a free one.</param>
+        public Rw420PrinterHost(int port = 0)
+            : this("~HS", Encoding.ASCII.GetBytes(HOST_STATUS), port)
         {
         }
 
-        protected Rw420PrinterHost(string request, byte[] answer)
+        protected Rw420PrinterHost(string request, byte[] answer, int port = 0)
         {
+            _Listener = new TcpListener(IPAddress.Loopback, port);
             _Request = request;
             _Answer = answer;
             _Listener.Start();
@@ -61,12 +63,7 @@ namespace Stubs.Rw420Printer
                         int read;
                         while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            var text = Encoding.ASCII.GetString(buffer, 0, read);
-                            if (text.Contains(_Request))
-                            {
-                                stream.Write(_Answer, 0, _Answer.Length);
-                                text = text.Replace(_Request, string.Empty);
-                            }
+                            var text = Answer(Encoding.ASCII.GetString(buffer, 0, read), stream);
                             lock (_Received)
                             {
                                 var bytes = Encoding.ASCII.GetBytes(text);
@@ -85,6 +82,17 @@ namespace Stubs.Rw420Printer
             catch (ObjectDisposedException)
             {
             }
+        }
+
+        /// <summary>
+        /// Answers the request in the text received, if any, and gives back the rest of the text.
+        /// </summary>
+        protected virtual string Answer(string text, Stream stream)
+        {
+            if (!text.Contains(_Request))
+                return text;
+            stream.Write(_Answer, 0, _Answer.Length);
+            return text.Replace(_Request, string.Empty);
         }
 
         public void Dispose()

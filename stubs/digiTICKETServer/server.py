@@ -177,12 +177,15 @@ def utility(option, header):
             found[0].find('Password').text = header.get('NEWPASSWORD')
         return ET.tostring(found[0], encoding='unicode')
     if option in ('OfficerCheckoutTickets', 'AllocateTicketBook'):
-        # the officer's books (of the ticket type asked for) go to the device named or asking
-        books = [r for r in STORE.get('TicketBook', {}).values() if r.findtext('OfficerId') == header.get('OfficerId', r.findtext('OfficerId'))
+        # allocating: the officer's books (of the ticket type asked for) go to the device named or asking;
+        # checking out: a book of no officer yet (of the type) becomes the officer's, on that device
+        checkout = option == 'OfficerCheckoutTickets'
+        books = [r for r in STORE.get('TicketBook', {}).values() if r.findtext('OfficerId') == (None if checkout else header.get('OfficerId', r.findtext('OfficerId')))
                  and r.findtext('TicketTypeParameterId') == header.get('TicketTypeParameterId', r.findtext('TicketTypeParameterId'))]
         device = header.get('DeviceId') or next((r.findtext('DeviceId') for r in STORE.get('Device', {}).values() if r.findtext('Name') == header.get('DeviceName')), None)
-        for r in books[:1] if option == 'OfficerCheckoutTickets' else books:
-            (r.find('DeviceId') if r.find('DeviceId') is not None else ET.SubElement(r, 'DeviceId')).text = device
+        for r in books[:1] if checkout else books:
+            for tag, text in (('DeviceId', device), ('OfficerId', header.get('OfficerId')))[:2 if checkout else 1]:
+                (r.find(tag) if r.find(tag) is not None else ET.SubElement(r, tag)).text = text
         if option == 'AllocateTicketBook':
             return ''
         if not books:

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
@@ -26,5 +27,33 @@ public class MetroListViewTests
         ((ListViewItem)row).SubItems.Add(cell);
         Assert.Equal(1, cell.ColumnIndex);
         Assert.Equal(2, ((ListViewItem)row).SubItems.Count);
+    }
+
+    class List : MetroListView { public void Draw(DrawListViewItemEventArgs e) => OnDrawItem(e); }
+
+    // Off Windows no LVM_INSERTITEMW comes: drawing a row makes its first cell a metro cell, whose
+    // content lies in the cell's own coordinates, as the other cells' does (the second row's too).
+    [Fact]
+    public void FirstCellIsMetroAndDrawsInItsOwnCoordinates()
+    {
+        using (var list = new List { View = View.Details, Size = new Size(300, 200) })
+        using (var bitmap = new Bitmap(300, 40))
+        using (var graphics = Graphics.FromImage(bitmap))
+        {
+            ((ListView)list).Columns.Add("Citation", 100);
+            ((ListView)list).Columns.Add("Defendant", 100);
+            foreach (var text in new[] { "BV1000A", "BV1001A" })
+            {
+                var row = new MetroListViewItem(text);
+                ((ListView)list).Items.Add(row);
+                ((ListViewItem)row).SubItems.Add(new MetroListViewSubItem(row, "SMITH"));
+            }
+            var handle = list.Handle;
+            var second = ((ListView)list).Items[1];
+            list.Draw(new DrawListViewItemEventArgs(graphics, second, second.Bounds, 1, 0));
+            var cell = Assert.IsType<MetroListViewSubItem>(second.SubItems[0]);
+            var content = ((IMetroComponent)cell).GetBounds(MetroBoundsPortion.Content);
+            Assert.InRange(content.Y, 0, ((IMetroPosition)cell).Height - 1);
+        }
     }
 }

@@ -39,25 +39,13 @@ namespace Modules.Tests
             public SwipedRw420() : base("! U1 MCR", Encoding.ASCII.GetBytes("T1:" + VIN + "\r\n")) { }
         }
 
-        /// <summary>The RW420 paired with this machine, as Windows' paired list would give it to the project's provider.</summary>
-        public sealed class PairedRw420Provider : Rw420PrinterProvider
-        {
-            protected override IEnumerable<IPrinter> CreateItems() => new IPrinter[] { new Paired() };
-
-            private sealed class Paired : Rw420Printer
-            {
-                public Paired() : base(new CachedBluetoothDeviceInfo(new BT_ADDR_COD { Address = new BT_ADDR(0x0080251A2B3C), COD = 0x040680 })) { }
-
-                protected override bool DeviceExists => true;
-            }
-        }
-
         [Fact]
         public void VinReadByTheRw420CardReaderFillsTheOpenTicket()
         {
             using (var printer = new SwipedRw420())
             {
                 BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
+                PairedPrinterProvider.Paired = PairedPrinterProvider.Rw420;
                 TicketTests.UsePages(ReissueTests.Pages);
                 var session = _Fixture.Session;
                 var manager = (TicketModuleManager)session.ModuleManagers.Single();
@@ -76,6 +64,11 @@ namespace Modules.Tests
                     Assert.True(((Module<Incident>)module).TryGetInputElement("txtVIN", out vin));
                     for (var i = 0; i < 150 && vin.Value != VIN; i++) Thread.Sleep(100);
                     Assert.Equal(VIN, vin.Value);
+                    // Written with no vehicle involved: the ticket drops its vehicle, and the VIN is left.
+                    var ticket = (Module<Incident>)module;
+                    ticket.EndWrite(((IModule)ticket).BeginWrite(null, null), out error);
+                    Assert.Null(error);
+                    Assert.Null(ticket.DataObject.Vehicle);
                 }
                 finally
                 {

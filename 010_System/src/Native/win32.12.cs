@@ -600,6 +600,13 @@ namespace System.Native
 
         public static IntPtr GetForegroundWindow()
         {
+            // Off Windows no user32 knows the windows: the foreground one is this program's active form
+            // (with no window manager to activate one, its first form).
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                var form = System.Windows.Forms.Form.ActiveForm ?? System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault();
+                return MustNotEqual(form == null ? IntPtr.Zero : form.Handle, IntPtr.Zero);
+            }
             return MustNotEqual(GetForegroundWindow_(), IntPtr.Zero);
         }
 

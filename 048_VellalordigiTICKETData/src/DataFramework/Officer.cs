@@ -200,7 +200,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework
         /// </summary>
         public static bool CanManuallyCheckoutFromDevice
         {
-            get { return Vellalor.digiTICKET.Configuration.Configuration.Current.ClientShared.TicketBooks.CanPromptCheckoutFromDevice; }
+            get { return Vellalor.digiTICKET.Configuration.Configuration.Current.ClientShared.TicketBooks.CanOfficerCheckoutTicketBooks; }
         }
 
         public static OfficerCache OfficerCache

@@ -23,6 +23,11 @@ namespace Vellalor.digiTICKET.Modules.App {
         private const string CONFIGURATION_SETTING_NAME = "Configuration";
 
         /// <summary>
+        /// The updater's settings file beside it, the first argument the AutoUpdater reads.
+        /// </summary>
+        private const string UPDATER_SETTINGS_FILE_NAME = "updater.ini";
+
+        /// <summary>
         /// Reads the server's copy of each template's records and keeps them locally.
         /// </summary>
         private static void Update<T>(IApplicationCredentials credentials, IEnumerable<T> templates) where T : IDatabaseObject {
@@ -34,7 +39,9 @@ namespace Vellalor.digiTICKET.Modules.App {
         public void EnsureConfiguration(IApplicationCredentials credentials) {
             if (credentials == null) throw new ArgumentNullException("credentials");
             var template = new Setting { Name = CONFIGURATION_SETTING_NAME };
-            Update(credentials, template.AsEnumerable());
+            // Offline the stored configuration is read, as the older UpdateFromServer did.
+            if (NetworkMonitor.Default.IsConnected())
+                Update(credentials, template.AsEnumerable());
             var setting = LocalDataAccess.Select(new Setting { Name = CONFIGURATION_SETTING_NAME }.AsEnumerable()).SingleOrDefault();
             if (setting != null)
                 Configuration.Configuration.FromXml(setting.ValueAsTextReader);
@@ -87,7 +94,7 @@ namespace Vellalor.digiTICKET.Modules.App {
             try {
                 var folder = IO.Path.GetDirectoryName(typeof(ApplicationUpdater).Assembly.Location);
                 var file = IO.Path.Combine(folder, AUTO_UPDATER_FILE_NAME);
-                var arguments = "\"" + folder + "\"";
+                var arguments = "\"" + UPDATER_SETTINGS_FILE_NAME + "\"";
                 // Under Mono an .exe is started through the mono runtime.
                 var startInfo = Type.GetType("Mono.Runtime") != null
                     ? new ProcessStartInfo("mono", "\"" + file + "\" " + arguments)

@@ -86,7 +86,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                 }
             }
 
-            private static MetroListViewSubItem ToMetroListViewSubItem(ListViewItem owner, ListViewItem.ListViewSubItem value)
+            internal static MetroListViewSubItem ToMetroListViewSubItem(ListViewItem owner, ListViewItem.ListViewSubItem value)
             {
                 // Copies text, font, name and tag. Colours and any other properties of the
                 // original sub-item are not carried over.

@@ -383,6 +383,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             e.DrawDefault = metroListViewItem == null || metroListViewItem.ListView == null;
             if (metroListViewItem != null && metroListViewItem.ListView != null)
             {
+                // Mono sends no LVM_INSERTITEMW, so sub-item zero is made a metro sub-item here.
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT && View == View.Details && !(e.Item.SubItems[0] is MetroListViewSubItem))
+                {
+                    e.Item.SubItems[0] = VerifyMetroSubItemZeroNotifier.ToMetroListViewSubItem(e.Item, e.Item.SubItems[0]);
+                }
                 metroListViewItem.ItemState = e.State;
                 RenderingHelper.RenderComponent(e.Graphics, metroListViewItem, e.Bounds, true);
                 e.DrawDefault = false;

@@ -48,9 +48,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 			{
 				// For column 0 the base bounds span the whole row, so the width is cut back to the
 				// right edge of the item's label rect; other columns use the base bounds
-				// unchanged.
+				// unchanged. Mono's column 0 base bounds are already the column's own.
 				Rectangle bounds = base.Bounds;
-				if (ColumnIndex == 0)
+				if (ColumnIndex == 0 && Environment.OSVersion.Platform == PlatformID.Win32NT)
 				{
 					bounds.Width = ListView.GetSubItemRect(ListViewItem.Index, 0, ItemBoundsPortion.Label).Right - bounds.X;
 				}
@@ -593,6 +593,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 				// Example: with Right = 200, result.X = 30, a right border of 1 and right padding
 				// of 4, the Content width is 200 - 5 - 30 = 165.
 				result.Width = Right - offset - result.X;
+				// The item's bounds are the list view's; drawing is in the cell's own coordinates.
+				result.Offset(-Left, -Top);
 			}
 			else
 			{

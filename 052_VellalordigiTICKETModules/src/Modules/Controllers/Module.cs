@@ -361,7 +361,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 
 		/// <summary>
 		/// Copies the value of every bound input into the data object; an empty input clears a
-		/// member that can hold null.
+		/// member that can hold null. A member of an object the data object doesn't hold (the
+		/// vehicle a ticket dropped) is left.
 		/// </summary>
 		protected virtual void UpdateDataObject([NotNull] T dataObject)
 		{
@@ -375,6 +376,10 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 				if (binding != null)
 				{
 					binding.Source = dataObject;
+					if (binding.Path.GetElementSource(dataObject, binding.Path.Count - 1) == null)
+					{
+						continue;
+					}
 					if (string.IsNullOrEmpty(element.Value) && !binding.TargetType.IsValueType)
 					{
 						binding.Path.SetValue(dataObject, null);

@@ -90,7 +90,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
             GC.SuppressFinalize(this);
         }
         private void Dispose(Boolean disposing) {
-            if (_Timer != null) {
+            if (disposing && _Timer != null) {
                 _Timer.Dispose();
                 _Timer = null;
             }
