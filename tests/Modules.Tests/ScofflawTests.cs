@@ -40,6 +40,10 @@ namespace Modules.Tests
             var match = found.Single();
             Assert.Equal(MatchType.Probable, match.Type);
             Assert.Equal("DOE", match.Value.LastName);
+
+            // no offender stored (before the first sync): nothing found
+            LocalDataAccess.Delete<ScofflawDefendant>();
+            Assert.False(new ScofflawDefendantController().TryGetMatches(incident, null, out found));
         }
     }
 }

@@ -369,9 +369,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Controllers
                         selectTemplate.AsEnumerable(),
                         out selectResults);
 
-                    // This line runs even when TrySelect fails; it relies on selectResults being
-                    // non-null in that case, otherwise ToArray throws.
-                    var scofflaws = selectResults as TScofflaw[] ?? selectResults.ToArray();
+                    // When TrySelect fails (no offender stored) there is nothing to read.
+                    var scofflaws = selectResults as TScofflaw[] ?? selectResults?.ToArray();
                     if (success && scofflaws.Any())
                     {
                         // The steps run in order: condense duplicates, then filter and rank, then
