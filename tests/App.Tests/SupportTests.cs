@@ -11,6 +11,7 @@ using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviderManagers.
 using Vellalor.digiTICKET.Modules.ModuleSessions.Controllers;
 using Vellalor.digiTICKET.Modules.SummaryItems.Controllers;
 using Vellalor.digiTICKET.Utilities;
+using Stubs.Rw420Printer;
 using Xunit;
 
 namespace App.Tests
@@ -35,11 +36,18 @@ namespace App.Tests
         [Fact]
         public void SupportShowsEachStoreOnTheDevicesPage()
         {
+            PairedPrinterProvider.Paired = PairedPrinterProvider.Rw420;
             FormViewBase view;
             Assert.True(_Fixture.App.Extensions.Find<SupportController>().TryGetOrCreateView(ViewContext.Empty, out view));
             var page = view.Controls.OfType<TabControl>().Single().TabPages.Cast<TabPage>().Single();
             Assert.Equal("Devices", page.Text);
             Assert.Contains("PrinterStore", All(page).OfType<GroupBox>().Select(x => x.Text));
+            // the support window has a fixed size: every store fits on the page, the paired devices listed by type name
+            var stores = page.Controls[0];
+            Assert.All(stores.Controls.Cast<Control>(), x => Assert.InRange(x.Bottom, 1, stores.ClientSize.Height));
+            var lists = All(page).OfType<GroupBox>().ToDictionary(x => x.Text, x => x.Controls.OfType<ListBox>().Single().Items.Cast<object>());
+            Assert.Equal(new object[] { "PairedRw420" }, lists["PrinterStore"]);
+            Assert.Equal(new object[] { "Rw420Scanner" }, lists["ScannerStore"]);
             view.Dispose();
         }
 

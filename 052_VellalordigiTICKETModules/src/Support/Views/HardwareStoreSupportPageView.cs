@@ -52,8 +52,8 @@ namespace Vellalor.digiTICKET.Modules.Support.Views
                 var view = new HardwareStoreView(context)
                 {
                     Title = store.GetType().Name,
-                    ItemsSource = store as IEnumerable,
-                    ItemProvider = new HardwareDeviceItemProvider()
+                    ItemProvider = new HardwareDeviceItemProvider(),
+                    ItemsSource = store as IEnumerable
                 };
                 _StoreViews.Add(view);
                 Controls.Add(view);
@@ -75,7 +75,8 @@ namespace Vellalor.digiTICKET.Modules.Support.Views
             var top = targetBounds.Top;
             foreach (var view in _StoreViews)
             {
-                view.Bounds = new Rectangle(targetBounds.Left, top, targetBounds.Width, view.Height);
+                // the support window has a fixed size: the stores share the page's height
+                view.Bounds = new Rectangle(targetBounds.Left, top, targetBounds.Width, targetBounds.Height / _StoreViews.Count);
                 top += view.Height;
             }
         }

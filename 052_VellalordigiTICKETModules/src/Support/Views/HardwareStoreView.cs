@@ -116,6 +116,9 @@ namespace Vellalor.digiTICKET.Modules.Support.Views
             _DeviceListBox = ComponentProvider.Default.CreateComponent<ListBox>();
             _DeviceListBox.Anchor = AnchorStyles.None;
             _DeviceListBox.BorderStyle = BorderStyle.FixedSingle;
+            // Windows gives a list box the window colour; Mono would take the group box's
+            // transparent one, under which it paints none of its items.
+            _DeviceListBox.BackColor = SystemColors.Window;
             _DeviceListBox.FormattingEnabled = true;
             _DeviceListBox.IntegralHeight = false;
             // SelectionMode.None makes the list display-only; the user cannot select a device.
