@@ -69,6 +69,8 @@ namespace Modules.Tests
                     ticket.EndWrite(((IModule)ticket).BeginWrite(null, null), out error);
                     Assert.Null(error);
                     Assert.Null(ticket.DataObject.Vehicle);
+                    ticket.Load(ticket.DataObject);
+                    Assert.Null(vin.Value);
                 }
                 finally
                 {

@@ -15,6 +15,7 @@ using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Modules.Modules.InputElements.Providers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Binding;
+using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 using Vellalor.digiTICKET.Utilities.Collections.Trees;
 using Vellalor.digiTICKET.Utilities.Collections.Trees.Notify;
 using Vellalor.digiTICKET.Utilities.Events;
@@ -509,15 +510,16 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 		}
 
 		/// <summary>
-		/// A bound element takes the value of its data path; an unbound one asks the module
-		/// (GetUnboundValue).
+		/// A bound element takes the value of its data path (none for a member of an object the
+		/// data object doesn't hold, like the vehicle a ticket dropped); an unbound one asks the
+		/// module (GetUnboundValue).
 		/// </summary>
 		public void LoadBoundValue()
 		{
 			var utilization = Utilization;
 			if ((utilization & InputElementUtilization.BoundValue) != 0 && Binding != null && Binding.Source != null)
 			{
-				Value = (string)Binding.Value;
+				Value = Binding.Path.GetElementSource(Binding.Source, Binding.Path.Count - 1) == null ? null : (string)Binding.Value;
 			}
 			else if ((utilization & InputElementUtilization.UnboundValue) != 0 && Controller != null && !string.IsNullOrEmpty(Name))
 			{
