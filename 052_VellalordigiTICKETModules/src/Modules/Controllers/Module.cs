@@ -469,9 +469,6 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 		}
 
 		/// <summary>
-		/// The value of an input that is not bound to the data object; by default it keeps its value.
-		/// </summary>
-		/// <summary>
 		/// The provider that shows an element's possible values in its list; a module answers the
 		/// elements it knows.
 		/// </summary>
@@ -481,6 +478,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 			return false;
 		}
 
+		/// <summary>
+		/// The value of an input that is not bound to the data object; by default it keeps its value.
+		/// </summary>
 		protected virtual string GetUnboundValue([NotNull] string elementName)
 		{
 			IInputElement element;
