@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -49,7 +50,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 				catch (Exception e) { error = e; }
 			}, null);
 			if (error != null)
-				throw error;
+				ExceptionDispatchInfo.Capture(error).Throw(); // the UI thread's stack stays in the log
 			return result;
 		}
 
@@ -103,7 +104,8 @@ namespace Vellalor.digiTICKET.Utilities.Threading
 			}
 			catch (TargetInvocationException e)
 			{
-				throw e.InnerException ?? e;
+				ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw();
+				throw;
 			}
 		}
 	}
