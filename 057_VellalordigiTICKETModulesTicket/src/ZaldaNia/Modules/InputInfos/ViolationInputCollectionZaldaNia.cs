@@ -36,7 +36,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.InputInfos
     {
       // Base inputs come first, then these in the listed order. Code that walks AllInputs sees
       // them in this sequence.
-      get { return base.AllInputs.Concat( new IInputInfo[] { AttachedBondAmount, AttachedBondCardNumber, AttachedBondIssuer, AttachedDuiBondAmount, IsVerbalWarning, IsWrittenWarning, OrdinanceType } ); }
+      get { return base.AllInputs.Concat( new IInputInfo[] { AttachedBondAmount, AttachedBondCardNumber, AttachedBondIssuer, AttachedDuiBondAmount, OrdinanceType } ); }
     }
 
     public IInputInfo<string> AttachedBondAmount
