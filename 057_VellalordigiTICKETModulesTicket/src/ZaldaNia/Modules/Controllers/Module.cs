@@ -591,12 +591,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
 
         /// <summary>
         /// Closing a pedestrian stop that has no violations adds the fixed "PEDESTRIAN STOP"
-        /// ordinance, so the ticket is never saved without a violation.
+        /// ordinance, so the ticket is never saved without a violation. A ticket without a stop
+        /// type (its form has no Stop Type) is not a pedestrian stop.
         /// </summary>
         public override void Close()
         {
             // NOTE:  Add the legacy pedestrian stop violation.
-            if (IncidentInputs.StopType.Value.Key.Equals(PEDESTRIAN_STOP_STOP_TYPE_KEY) && !Violations.Any())
+            if (IncidentInputs.StopType.Value != null && IncidentInputs.StopType.Value.Key.Equals(PEDESTRIAN_STOP_STOP_TYPE_KEY) && !Violations.Any())
             {
                 // The ordinance cache must hold an ordinance with exactly this name (matched by
                 // case-sensitive Equals). First throws when there is none.
