@@ -310,8 +310,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
             {
                 case "chkVehicleInvolved":
                     // The vehicle counts as involved only when it holds more filled fields than
-                    // the blank template, e.g. 5 against 3.
-                    var notEmptyCount = DataObject.Vehicle.GetNonEmptyFieldsWithValues().Count();
+                    // the blank template, e.g. 5 against 3; a stored ticket that dropped its
+                    // vehicle holds none.
+                    var notEmptyCount = DataObject.Vehicle != null ? DataObject.Vehicle.GetNonEmptyFieldsWithValues().Count() : 0;
                     var emptyCount = Vehicle.GetTemplate(DataFrameworkObject.ClientTemplateParts).GetNonEmptyFieldsWithValues().Count();
                     var isNotEmpty = notEmptyCount > emptyCount;
                     if (!isNotEmpty)
