@@ -33,7 +33,9 @@ namespace App.Tests
         [Theory]
         [InlineData("BelraVio", true)]
         [InlineData("DorveTra", true)]
+        [InlineData("PritaNix", true)]
         [InlineData("SelsaVex", true)]
+        [InlineData("TorriRen", true)]
         [InlineData("ZaldaNia", false)] // its violations page offers no Print (ShowPrintButton)
         public void CustomerWritesPrintsAndSyncsATicketInItsOwnModule(string customer, bool prints)
         {
@@ -48,10 +50,16 @@ namespace App.Tests
         }
     }
 
-    /// <summary>The officer's ticket in the customer's app: New Ticket, a violation, Print, Complete, Sync.</summary>
+    /// <summary>The officer's ticket in the customer's app: New Ticket, a violation, Print, Complete, Edit Ticket, Sync.</summary>
     public class CustomerRun : MarshalByRefObject
     {
         public void Run(string customer, bool prints)
+        {
+            try { RunInDomain(customer, prints); }
+            catch (Exception e) { throw new Exception(e.ToString()); } // xunit's own exceptions don't cross domains
+        }
+
+        private void RunInDomain(string customer, bool prints)
         {
             ExceptionHandler.ErrorOccurred += (s, e) => e.Handled = true;
             var name = customer.ToUpperInvariant();
@@ -93,9 +101,14 @@ namespace App.Tests
                 Assert.True(module.TryGetOrCreateToolBarItems(ViewContext.Empty, out tools));
                 tools.OfType<ButtonVisualToolItem>().First(x => x.Text == "Complete" || x.ToolTipText == "Complete").Command.Execute(null);
                 var citation = module.DataObject.Tickets.Single().CitationNumber;
-                Assert.Contains(manager.Summaries, x => x.CitationNumber == citation && x.DefendantName.Contains(name));
+                var listed = manager.Summaries.Single(x => x.CitationNumber == citation && x.DefendantName.Contains(name));
 
+                // Edit Ticket opens the listed ticket (stored without a vehicle) again.
                 Exception error;
+                var edited = (TicketModule)manager.EndCreateModule(manager.BeginCreateModule(listed, null, null), out error);
+                Assert.Null(error);
+                Assert.Equal("545.151", edited.DataObject.Tickets.Single().OrdinanceId);
+
                 var report = session.EndSync(session.BeginSync(null, null), out error);
                 Assert.Null(error);
                 Assert.Contains(citation, report);
