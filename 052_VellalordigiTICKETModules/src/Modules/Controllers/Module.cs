@@ -27,6 +27,7 @@ using Vellalor.digiTICKET.Utilities.Commanding;
 using Vellalor.digiTICKET.Utilities.Converters;
 using Vellalor.digiTICKET.Utilities.Events;
 using Vellalor.digiTICKET.Utilities.Providers;
+using Vellalor.digiTICKET.Utilities.Threading;
 using Vellalor.digiTICKET.Utilities.Xml;
 
 namespace Vellalor.digiTICKET.Modules.Modules.Controllers
@@ -687,7 +688,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Controllers
 				if (!tab.Controls.OfType<BackNextControl>().Any())
 				{
 					tab.Text = page.DisplayedPageDesc;
-					page.PropertyChanged += (sender, e) => tab.Text = page.DisplayedPageDesc;
+					page.PropertyChanged += (sender, e) => UiThread.Invoke(() => tab.Text = page.DisplayedPageDesc);
 					tab.Controls.Add(new BackNextControl { Dock = DockStyle.Right, BackCommand = page.BackCommand, NextCommand = page.NextCommand });
 				}
 				return true;
