@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Bluetooth.Stacks;
@@ -32,6 +33,7 @@ namespace App.Tests
     {
         [Theory]
         [InlineData("BelraVio", true)]
+        [InlineData("CaldaNor", true)]
         [InlineData("DorveTra", true)]
         [InlineData("PritaNix", true)]
         [InlineData("SelsaVex", true)]
@@ -62,6 +64,9 @@ namespace App.Tests
         private void RunInDomain(string customer, bool prints)
         {
             ExceptionHandler.ErrorOccurred += (s, e) => e.Handled = true;
+            // An English culture, as the README starts the app: the lookups' texts are stored per language.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture;
             var name = customer.ToUpperInvariant();
             new ApplicationUpdater().EnsureConfiguration(ApplicationCredentialsProvider.Anonymous);
             using (var printer = new Rw420PrinterHost())
