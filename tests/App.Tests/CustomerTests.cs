@@ -78,10 +78,7 @@ namespace App.Tests
                 var manager = session.ModuleManagers.Single();
                 Assert.EndsWith(customer, manager.GetType().Assembly.GetName().Name);
 
-                var shown = session.SelectedController;
-                manager.CreateNewCommand.Execute(null);
-                for (var i = 0; i < 100 && (session.SelectedController == shown || session.SelectedController?.Owner == null); i++) Thread.Sleep(50);
-                var module = Assert.IsAssignableFrom<TicketModule>(session.SelectedController);
+                var module = Assert.IsAssignableFrom<TicketModule>(TicketTests.NewTicket(session));
                 Assert.Equal(new[] { "Defendant", "Violations", "Comments" }, module.Pages.Select(x => x.PageDesc));
                 IInputElement input;
                 Assert.True(module.TryGetInputElement("txtLastName", out input));

@@ -78,10 +78,7 @@ namespace App.Tests
             {
                 var session = SessionFixture.SignIn(app);
                 SavePages(); // after sign-in, which fetches the server's copy
-                var shown = session.SelectedController;
-                session.ModuleManagers.Single().CreateNewCommand.Execute(null);
-                for (var i = 0; i < 100 && (session.SelectedController == shown || session.SelectedController?.Owner == null); i++) Thread.Sleep(50);
-                var module = Assert.IsAssignableFrom<Module<Incident>>(session.SelectedController);
+                var module = Assert.IsAssignableFrom<Module<Incident>>(NewTicket(session));
                 Assert.Same(session, module.Owner);
                 IInputElement name;
                 Assert.True(module.TryGetInputElement("txtLastName", out name));
@@ -89,6 +86,15 @@ namespace App.Tests
                 module.SelectedPage = module.Pages.Last();
                 test(module);
             }
+        }
+
+        /// <summary>Runs the session's New Ticket command; returns the module it opens.</summary>
+        internal static IController NewTicket(IModulesSession session)
+        {
+            var shown = session.SelectedController;
+            session.ModuleManagers.Single().CreateNewCommand.Execute(null);
+            for (var i = 0; i < 100 && (session.SelectedController == shown || session.SelectedController?.Owner == null); i++) Thread.Sleep(50);
+            return session.SelectedController;
         }
 
         private static SynchronizationContext _Ui;
