@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Vellalor.digiTICKET.Utilities.Collections.Iterator;
 
 
 namespace Vellalor.digiTICKET.Utilities.Collections
