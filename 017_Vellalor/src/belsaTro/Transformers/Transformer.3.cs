@@ -1,5 +1,6 @@
 using System;
-using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+using Vellalor.digiTICKET.Transformers;
+using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
 
 namespace Vellalor.belsaTro.Transformers {
   /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Vellalor.digiTICKET.Transformers;
 
 namespace Vellalor.belsaTro.Transformers {
   /// <summary>
