@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using Vellalor.digiTICKET.Printing.Localization;
+using Vellalor.digiTICKET.Utilities.Attributes;
 using Vellalor.digiTICKET.Printing.PrintJobs;
 using Vellalor.digiTICKET.Printing.Transformers;
 using Vellalor.digiTICKET.Utilities;
@@ -8,6 +8,7 @@ using Vellalor.digiTICKET.Data.DataFramework;
 
 namespace Vellalor.digiTICKET.Printing.PrintJobProviders
 {
+    [IsValidForCustomers("ZenleRen")]
     public class ZenleRenPrintJobProvider : TicketPrintJobProvider
     {
         #region Customer name
@@ -15,7 +16,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobProviders
         /// <summary>
         /// Customer name reported to the base ticket print job provider.
         /// </summary>
-        protected override string CustomerName { get { return "ZenleRen"; } }
+        protected string CustomerName { get { return "ZenleRen"; } }
 
         #endregion
 
@@ -25,7 +26,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobProviders
         /// The first page is always added. A second page is added only when the category calls for
         /// one.
         /// </summary>
-        public override PrintJob<Incident> GetPrintJob(PrintContext<Incident> value)
+        public override IPrintJob<Incident> GetPrintJob(PrintContext<Incident> value)
         {
             var printJob = new PrintJob<Incident>();
 
