@@ -1,6 +1,7 @@
 using System;
-using Vellalor.Activity.belsaTro.System.Windows.Data;
-using Vellalor.Activity.belsaTro.Utilities.Binding.DataPaths;
+using System.Windows.Data;
+using Vellalor.digiTICKET.Utilities.Binding;
+using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 
 namespace Vellalor.Activity.belsaTro.Utilities.Binding
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
-using Vellalor.Activity.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.Activity.digiTICKET.Utilities.Providers
 {

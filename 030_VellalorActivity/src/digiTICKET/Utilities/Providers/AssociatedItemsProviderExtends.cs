@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Vellalor.Activity.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities;
+using Vellalor.digiTICKET.Utilities.Annotations;
+using Vellalor.digiTICKET.Utilities.Providers;
 
 namespace Vellalor.Activity.digiTICKET.Utilities.Providers
 {
