@@ -1,9 +1,8 @@
 using System;
 using System.Windows.Data;
-using Vellalor.digiTICKET.Utilities.Binding;
 using Vellalor.digiTICKET.Utilities.Binding.DataPaths;
 
-namespace Vellalor.Activity.belsaTro.Utilities.Binding
+namespace Vellalor.digiTICKET.Utilities.Binding
 {
     
     /// <summary>

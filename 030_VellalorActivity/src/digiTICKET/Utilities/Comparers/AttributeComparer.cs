@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
+namespace Vellalor.digiTICKET.Utilities.Comparers
 {
 	/// <summary>
 	/// Equality compares only hash codes, so two distinct attributes with the same hash count as

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
-using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Providers;
+using Vellalor.Activity.digiTICKET.Utilities.Annotations;
 
 namespace Vellalor.Activity.digiTICKET.Utilities.Providers
 {

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
-using Vellalor.digiTICKET.Utilities.Providers;
 
-namespace Vellalor.Activity.digiTICKET.Utilities.Providers
+namespace Vellalor.digiTICKET.Utilities.Providers
 {
     /// <summary>
     /// Extension methods for <seealso cref="IAssociatedItemsProvider{TOut}"/>.
