@@ -1,6 +1,6 @@
 // Stand-in for the Activity Web API host the engine calls ({webApiUri}api/...), for running jobs
 // on this machine. Serves api/JobDefinition from <jobs>/<jobName>.xml ("{Work}" in the XML becomes
-// the work folder, "{Api}" this address), api/AutoExport from <jobs>/Exports/<exporterName>/<key>.xml, api/Ticket from
+// the work folder, "{Api}" this address), api/AutoExport from <jobs>/Exports/<exporterName>/<key>.xml (none left: an empty batch, Base64Content ""), api/Ticket from
 // <jobs>/Tickets/<citationNumber>.xml, and stores api/Upload files under <work>/Uploads.
 // Credentials are not checked.
 using System;
@@ -71,7 +71,7 @@ public static class ActivityWebApi
                 var all = string.Equals(q["includePreviouslyExported"], "True", StringComparison.OrdinalIgnoreCase);
                 string file;
                 lock (Exported) file = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.xml").OrderBy(f => f).FirstOrDefault(f => all || !Exported.Contains(Path.GetFileNameWithoutExtension(f))) : null;
-                body = file == null ? "null" : Json.Serialize(new { Base64Content = Convert.ToBase64String(File.ReadAllBytes(file)), Name = Path.GetFileName(file), XmlKey = Path.GetFileNameWithoutExtension(file) });
+                body = file == null ? Json.Serialize(new { Base64Content = "" }) : Json.Serialize(new { Base64Content = Convert.ToBase64String(File.ReadAllBytes(file)), Name = Path.GetFileName(file), XmlKey = Path.GetFileNameWithoutExtension(file) });
             }
             else if (path.EndsWith("api/Ticket", StringComparison.OrdinalIgnoreCase))
             {
