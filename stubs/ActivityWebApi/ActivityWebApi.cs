@@ -1,5 +1,6 @@
 // Stand-in for the Activity Web API host the engine calls ({webApiUri}api/...), for running jobs
-// on this machine. Serves api/JobDefinition from <jobs>/<jobName>.xml ("{Work}" in the XML becomes
+// on this machine. Serves api/JobDefinition from <jobs>/<jobName>.xml to the customerName and environmentName
+// its CustomerEnvironment names, else 404 ("{Work}" in the XML becomes
 // the work folder, "{Api}" this address), api/AutoExport from <jobs>/Exports/<exporterName>/<key>.xml (none left: an empty batch, Base64Content ""), api/Ticket from
 // <jobs>/Tickets/<citationNumber>.xml, and stores api/Upload files under <work>/Uploads.
 // Credentials are not checked.
@@ -10,6 +11,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Web.Script.Serialization;
+using System.Xml.Linq;
 
 public static class ActivityWebApi
 {
@@ -49,7 +51,8 @@ public static class ActivityWebApi
             if (path.EndsWith("api/JobDefinition", StringComparison.OrdinalIgnoreCase))
             {
                 var file = Path.Combine(jobs, Path.GetFileName(q["jobName"] ?? "") + ".xml");
-                if (File.Exists(file))
+                var customer = File.Exists(file) ? XElement.Load(file).Element("CustomerEnvironment") : null;
+                if (customer != null && (string)customer.Element("Name") == q["customerName"] && (string)customer.Element("Environment") == q["environmentName"])
                     body = Json.Serialize(new { CustomerName = q["customerName"], EnvironmentName = q["environmentName"], JobName = q["jobName"], Value = File.ReadAllText(file).Replace("{Work}", work).Replace("{Api}", state.Item4), Active = true });
                 else status = 404;
             }
