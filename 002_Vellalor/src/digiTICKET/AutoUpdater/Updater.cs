@@ -107,8 +107,8 @@ namespace Vellalor.digiTICKET.AutoUpdater
     }
 
     /// <summary>
-    /// Copies the updater (and the System layer it loads) into the downloads folder under its '_'
-    /// name and starts it with the settings file name and the installed folder.
+    /// Copies the updater (and the System layer and Utilities it loads) into the downloads folder
+    /// under its '_' name and starts it with the settings file name and the installed folder.
     /// </summary>
     private static void StartDownloadsUpdater()
     {
@@ -116,6 +116,8 @@ namespace Vellalor.digiTICKET.AutoUpdater
       Win32.GetExecutingAssemblyFile().CopyTo(downloadsUpdater.FullName, true);
       FileInfo systemLayer = new FileInfo(typeof(VersionCF).Assembly.Location);
       systemLayer.CopyTo(Path.Combine(downloadsUpdater.DirectoryName, systemLayer.Name), true);
+      FileInfo utilities = new FileInfo(typeof(Utilities.Threading.SafeTimer).Assembly.Location);
+      utilities.CopyTo(Path.Combine(downloadsUpdater.DirectoryName, utilities.Name), true);
       string arguments = string.Format("\"{0}\" \"{1}\"", Common.GetInstalledFile(UpdaterFileType.UpdaterSettings).FullName, Common.GetInstalledDirectory(UpdaterFileType.AutoUpdater).FullName);
       Process.Start(new ProcessStartInfo(downloadsUpdater.FullName, arguments) { UseShellExecute = false });
     }
