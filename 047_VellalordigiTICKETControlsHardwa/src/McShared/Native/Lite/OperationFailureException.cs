@@ -1,5 +1,6 @@
 using System;
 using Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native;
+using Results = Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Result; // the SCNAPI32 result codes, named Result in this part
 
 namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite {
 
