@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Management;
-using Vellalor.digiTICKET.Controls.Hardware.OS.Imaging;
 using Vellalor.digiTICKET.Utilities.Annotations;
 
 namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi {
