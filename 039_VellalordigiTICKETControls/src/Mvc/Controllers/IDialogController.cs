@@ -6,7 +6,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
     public interface IDialogController
         : IVisualController<DialogBase>,
             Vellalor.digiTICKET.Controls.Mvc.IHeadered,
-            Controllers.ICloseApprover
+            Mvc.ICloseApprover
     {
         /// <summary>
         /// Returns false when the call cannot be made, leaving result at its default.

@@ -1,5 +1,4 @@
 using Vellalor.digiTICKET.Controls.Mvc.App.Controllers;
-using Vellalor.digiTICKET.Controls.Mvc.Extensions.Controllers;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
