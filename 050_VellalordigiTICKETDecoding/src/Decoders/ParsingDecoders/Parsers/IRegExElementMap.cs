@@ -7,7 +7,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
     /// An interface that represents an element within the context of a RegEx parsed string.
     /// </para>
     /// </summary>
-    public interface IRegExElementMap
+    internal interface IRegExElementMap
         : IElementMap
     {
         /// <summary>

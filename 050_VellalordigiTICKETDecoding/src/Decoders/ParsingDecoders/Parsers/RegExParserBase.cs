@@ -11,7 +11,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
 	/// <summary>
 	/// Represents a strongly typed collections of elements used to parse a delimited string input and generate a collection of <see cref="IParsedValue"/> keyed by the type <typeparamref name="TParsedValueKey"/>.
 	/// </summary>
-	public abstract class RegExParserBase<TParsedValueKey> : ParserBase<IRegExElementMap, TParsedValueKey>
+	internal abstract class RegExParserBase<TParsedValueKey> : ParserBase<IRegExElementMap, TParsedValueKey>
 		where TParsedValueKey : struct, IConvertible
 	{
 
