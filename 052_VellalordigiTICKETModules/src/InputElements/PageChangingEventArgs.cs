@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Vellalor.digiTICKET.Modules.Modules.InputElements;
 
 namespace Vellalor.digiTICKET.Modules.InputElements
 {
