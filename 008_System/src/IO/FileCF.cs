@@ -36,7 +36,7 @@ namespace System.IO
             using (var handle = OpenForAppend(path)) {
                 int numberOfBytesWritten;
                 if (!Win32.TryWriteFile(handle, contents, 0, contents.Length, out numberOfBytesWritten))
-                    throw new Win32ExceptionCF();
+                    throw new System.ComponentModel.Win32Exception();
             }
         }
 
@@ -316,7 +316,7 @@ namespace System.IO
             if (path == null) throw new ArgumentNullException("path");
             
             // Set through the Win32 wrapper, matching GetAttributes.
-            Win32.SetFileAttributes(path, fileAttributes);
+            File.SetAttributes(path, fileAttributes);
         }
 
         public static void SetCreationTime(string path, DateTime creationTime)
@@ -330,8 +330,8 @@ namespace System.IO
                     // other native call can overwrite it. Not-found errors map to
                     // FileNotFoundException and everything else to Win32ExceptionCF.
                     var error = Runtime.InteropServices.Marshal.GetLastWin32Error();
-                    if (error != Win32.ERROR_FILE_NOT_FOUND && error != Win32.ERROR_PATH_NOT_FOUND)
-                        throw new Win32ExceptionCF();
+                    if (error != (int)ERROR.FILE_NOT_FOUND && error != (int)ERROR.PATH_NOT_FOUND)
+                        throw new System.ComponentModel.Win32Exception();
                     else
                         throw new FileNotFoundException();
                 }
@@ -354,8 +354,8 @@ namespace System.IO
             using (var handle = Win32.CreateFile(path, FileMode.Open, FileAccess.Write, FileShare.Read | FileShare.ReadWrite)) {
                 if (handle.IsInvalid) {
                     var error = Runtime.InteropServices.Marshal.GetLastWin32Error();
-                    if (error != Win32.ERROR_FILE_NOT_FOUND && error != Win32.ERROR_PATH_NOT_FOUND)
-                        throw new Win32ExceptionCF();
+                    if (error != (int)ERROR.FILE_NOT_FOUND && error != (int)ERROR.PATH_NOT_FOUND)
+                        throw new System.ComponentModel.Win32Exception();
                     else
                         throw new FileNotFoundException();
                 }
@@ -377,8 +377,8 @@ namespace System.IO
             using (var handle = Win32.CreateFile(path, FileMode.Open, FileAccess.Write, FileShare.Read | FileShare.ReadWrite)) {
                 if (handle.IsInvalid) {
                     var error = Runtime.InteropServices.Marshal.GetLastWin32Error();
-                    if (error != Win32.ERROR_FILE_NOT_FOUND && error != Win32.ERROR_PATH_NOT_FOUND)
-                        throw new Win32ExceptionCF();
+                    if (error != (int)ERROR.FILE_NOT_FOUND && error != (int)ERROR.PATH_NOT_FOUND)
+                        throw new System.ComponentModel.Win32Exception();
                     else
                         throw new FileNotFoundException();
                 }
@@ -406,7 +406,7 @@ namespace System.IO
                 bytes = new byte[count];
                 var read = default(int);
                 if (!Win32.TryReadFile(handle, bytes, 0, count, out read))
-                    throw new Win32ExceptionCF();
+                    throw new System.ComponentModel.Win32Exception();
             }
             return bytes;
         }
@@ -454,7 +454,7 @@ namespace System.IO
             using (var handle = OpenForWrite(path)) {
                 var written = default(int);
                 if (!Win32.TryWriteFile(handle, bytes, 0, bytes.Length, out written))
-                    throw new Win32ExceptionCF();
+                    throw new System.ComponentModel.Win32Exception();
             }
         }
 
@@ -482,7 +482,7 @@ namespace System.IO
                     var contentBytes = encoding.GetBytes(content + Environment.NewLine);
                     var written = default(int);
                     if (!Win32.TryWriteFile(handle, contentBytes, 0, contentBytes.Length, out written))
-                        throw new Win32ExceptionCF();
+                        throw new System.ComponentModel.Win32Exception();
                 }
             }
         }

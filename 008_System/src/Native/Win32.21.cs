@@ -61,14 +61,5 @@ namespace System.Native
             SVR16
             }
 
-        /// <summary>
-        /// Codes passed to the native event call; their numbers must stay as written.
-        /// </summary>
-        private enum EVENT : uint
-            {
-            PULSE = 1,
-            RESET = 2,
-            SET = 3
-            }
         }
 }

@@ -26,8 +26,8 @@ namespace System.Windows.Forms
 
 		public bool TabStop
 		{
-			get { return IsSet(WS.MAXIMIZEBOX); }
-			set { Update(WS.MAXIMIZEBOX, value); }
+			get { return IsSet(WS.TABSTOP); }
+			set { Update(WS.TABSTOP, value); }
 		}
 
 		public bool Visible
