@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Vellalor.Activity.digiTICKET.Decoding.Decoders
+namespace Vellalor.digiTICKET.Decoding.Decoders
 {
     /// <summary>
     /// Element located by index and length, not by name, so EncodedName is always null.
