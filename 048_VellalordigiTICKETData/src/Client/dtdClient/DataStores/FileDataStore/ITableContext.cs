@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore;
 using Vellalor.digiTICKET.Data.Client.dtdClient.Connections;
 using Vellalor.digiTICKET.Data.Client.dtdClient.QueryPredicates;
 using Vellalor.digiTICKET.Data.DataFramework;

@@ -1,3 +1,4 @@
+using Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore;
 using Vellalor.digiTICKET.Utilities;
 
 namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
