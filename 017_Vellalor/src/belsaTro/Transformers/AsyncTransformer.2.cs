@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
-using Vellalor.belsaTro.Utilities.Events;
+using Vellalor.digiTICKET.Transformers;
+using Vellalor.digiTICKET.Utilities.Events;
 
 namespace Vellalor.belsaTro.Transformers {
   /// <summary>
@@ -13,7 +14,7 @@ namespace Vellalor.belsaTro.Transformers {
   /// transformed.</typeparam>
   /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
   public abstract class AsyncTransformer<TIn1, TIn2, TIn3, TOut> :
-    IAsyncTransformer<TIn1, TIn2, TIn3, TOut> {
+    IAsyncTransformer<TIn1, TIn2, TIn3, TOut>, IAsyncTransformer {
     #region Fields
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
-using Vellalor.belsaTro.Utilities.Events;
+using Vellalor.digiTICKET.Transformers;
+using Vellalor.digiTICKET.Utilities.Events;
 
 namespace Vellalor.belsaTro.Transformers {
   /// <summary>
@@ -10,7 +11,7 @@ namespace Vellalor.belsaTro.Transformers {
   /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
   /// <typeparam name="TIn2">Type of the auxiliary value which will be input to the transformer to be transformed.</typeparam>
   /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
-  public abstract class AsyncTransformer<TIn1, TIn2, TOut> : IAsyncTransformer<TIn1, TIn2, TOut> {
+  public abstract class AsyncTransformer<TIn1, TIn2, TOut> : IAsyncTransformer<TIn1, TIn2, TOut>, IAsyncTransformer {
     #region Fields
 
     /// <summary>
