@@ -1,5 +1,6 @@
 using System;
-using Vellalor.belsaTro.Utilities.Extensibility.Providers;
+using Vellalor.digiTICKET.Transformers;
+using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
 
 namespace Vellalor.belsaTro.Transformers {
   /// <summary>
@@ -7,7 +8,7 @@ namespace Vellalor.belsaTro.Transformers {
   /// </summary>
   /// <typeparam name="TIn1">Type of the value which will be input to the transformer to be transformed.</typeparam>
   /// <typeparam name="TOut">Type of the value which will be output from the transformer after the transformation.</typeparam>
-  public abstract class Transformer<TIn1, TOut> : SelfProvider<ITransformer<TIn1, TOut>>, ITransformer<TIn1, TOut> {
+  public abstract class Transformer<TIn1, TOut> : SelfProvider<ITransformer<TIn1, TOut>>, ITransformer<TIn1, TOut>, ITransformer {
     #region " Properties "
 
     #region " Public Instance Read/Write "
