@@ -315,7 +315,7 @@ namespace System.IO
         {
             if (path == null) throw new ArgumentNullException("path");
             
-            // Set through the Win32 wrapper, matching GetAttributes.
+            // Set through File, as the desktop holds no Win32 wrapper for it.
             File.SetAttributes(path, fileAttributes);
         }
 
@@ -328,7 +328,7 @@ namespace System.IO
                 if (handle.IsInvalid) {
                     // The last Win32 error is read straight after the failed open, before any
                     // other native call can overwrite it. Not-found errors map to
-                    // FileNotFoundException and everything else to Win32ExceptionCF.
+                    // FileNotFoundException and everything else to Win32Exception.
                     var error = Runtime.InteropServices.Marshal.GetLastWin32Error();
                     if (error != (int)ERROR.FILE_NOT_FOUND && error != (int)ERROR.PATH_NOT_FOUND)
                         throw new System.ComponentModel.Win32Exception();

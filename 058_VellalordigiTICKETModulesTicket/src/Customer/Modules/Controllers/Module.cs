@@ -174,7 +174,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		{
 			Boolean rtnVal = false;
 			result = default(DateTime);
-			if (value != null && court != null && value.IsWarning != true && !(IncidentInputs.Resolution.Value != null && IncidentInputs.Resolution.Value.Key.Equals(@"ARRESTED")) && !(court.Equals(JuvenileSummonsCourt)))
+			Boolean arrested = IncidentInputs.Resolution.Value != null && IncidentInputs.Resolution.Value.Key.Equals(@"ARRESTED");
+			if (value != null && court != null && value.IsWarning != true && !arrested && !(court.Equals(JuvenileSummonsCourt)))
 			{
 				Ticket ticket = value.Ticket;
 				// A ticket's saved date is reused only once _CourtDateIsDirty is false. It starts
@@ -193,7 +194,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 				{
 					rtnVal = IncidentInputs.CourtDate.TryGetValue((ITypeDescriptorContext)null, out result);
 				}
-				else if ((IncidentInputs.Resolution.Value != null && IncidentInputs.Resolution.Value.Key.Equals(@"ARRESTED")) || court.Equals(JuvenileSummonsCourt))
+				else if (arrested || court.Equals(JuvenileSummonsCourt))
 				{
 					rtnVal = true;
 				}
