@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Vellalor.Activity.Application.Internal;
@@ -61,12 +62,13 @@ namespace Vellalor.Activity.Application
             }
         }
 
-        private void RunJob()
+        private async void RunJob()
         {
             try
             {
                 var jobInformation = new JobInformation(_UserName.Text, _Password.Text, _CustomerName.Text, _EnvironmentName.Text, _JobName.Text);
-                var response = jobInformation.InokeAsync().Await();
+                // The job runs off this window's thread, so its awaits don't wait on the window.
+                var response = await Task.Run(() => jobInformation.InokeAsync());
                 _Output.AppendText("Job Output: " + (response == null ? string.Empty : response.Deserialize()) + Environment.NewLine);
             }
             catch (Exception ex)

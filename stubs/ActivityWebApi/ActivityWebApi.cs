@@ -3,7 +3,8 @@
 // its CustomerEnvironment names, else 404 ("{Work}" in the XML becomes
 // the work folder, "{Api}" this address), api/AutoExport from <jobs>/Exports/<exporterName>/<key>.xml (none left: an empty batch, Base64Content ""), api/Ticket from
 // <jobs>/Tickets/<citationNumber>.xml, and stores api/Upload files under <work>/Uploads.
-// Credentials are not checked.
+// api/JobDefinition answers 401 unless <jobs>/Users.xml names the user with that password (the engine
+// sends it encrypted by its EncryptionHelper); the other routes don't check credentials.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +13,7 @@ using System.Net;
 using System.Text;
 using System.Web.Script.Serialization;
 using System.Xml.Linq;
+using Vellalor.Activity.Security.Encryption;
 
 public static class ActivityWebApi
 {
@@ -52,7 +54,9 @@ public static class ActivityWebApi
             {
                 var file = Path.Combine(jobs, Path.GetFileName(q["jobName"] ?? "") + ".xml");
                 var customer = File.Exists(file) ? XElement.Load(file).Element("CustomerEnvironment") : null;
-                if (customer != null && (string)customer.Element("Name") == q["customerName"] && (string)customer.Element("Environment") == q["environmentName"])
+                var user = XElement.Load(Path.Combine(jobs, "Users.xml")).Elements("User").FirstOrDefault(u => (string)u.Attribute("Name") == q["username"]);
+                if (user == null || (string)user.Attribute("Password") != EncryptionHelper.Decrypt(q["password"])) status = 401;
+                else if (customer != null && (string)customer.Element("Name") == q["customerName"] && (string)customer.Element("Environment") == q["environmentName"])
                     body = Json.Serialize(new { CustomerName = q["customerName"], EnvironmentName = q["environmentName"], JobName = q["jobName"], Value = File.ReadAllText(file).Replace("{Work}", work).Replace("{Api}", state.Item4), Active = true });
                 else status = 404;
             }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Vellalor.Activity.Application;
@@ -124,6 +127,37 @@ namespace Activity.Tests
             Assert.True(File.Exists(WorkFile("pdf/C1_L9_Citation.pdf")));
             Assert.True(File.Exists(WorkFile("pdf/C1_L9_Notice.pdf")));
             Assert.False(File.Exists(pdf));
+        }
+
+        [Fact]
+        public void DeveloperWindowRunsAJobWhileStayingResponsiveAndShowsWhatItWrites()
+        {
+            _ = Api.Value;
+            var console = Console.Out;
+            string shown = null;
+            // The window on a thread of its own, run as TryDeveloperMode runs it; the timer ticks only while the window's thread is free.
+            var thread = new Thread(() =>
+            {
+                var form = new ActivityEngineForm();
+                var fields = form.Controls.OfType<FlowLayoutPanel>().Single().Controls;
+                var output = form.Controls.OfType<RichTextBox>().Single(x => x.Dock == DockStyle.Bottom);
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) => { if (output.Text.Contains("Job Output")) { shown = output.Text; form.Close(); } };
+                form.Shown += (s, e) =>
+                {
+                    foreach (var (box, text) in fields.OfType<TextBox>().Zip(new[] { "demo", "demo", "Demo", "TEST", "FailBranch" }, (b, t) => (b, t))) box.Text = text;
+                    fields.OfType<Button>().Single(x => x.Text == "Run Job").PerformClick();
+                    timer.Start();
+                };
+                System.Windows.Forms.Application.Run(form);
+            });
+            thread.Start();
+            var ended = thread.Join(60000);
+            Console.SetOut(console);
+
+            Assert.True(ended);
+            Assert.Contains("ThrowAnException - ContinueOnFail:True", shown);
+            Assert.Contains("Job Output: ", shown);
         }
 
         [Fact]

@@ -23,12 +23,20 @@ namespace Vellalor.Activity.Application.Internal
 
         public override void Write(char value)
         {
-
+            Write(new[] { value }, 0, 1);
         }
 
         public override void Write(char[] buffer, int index, int count)
         {
-
+            var text = new string(buffer, index, count);
+            if (_Output.InvokeRequired)
+            {
+                _Output.BeginInvoke((MethodInvoker)(() => _Output.AppendText(text)));
+            }
+            else
+            {
+                _Output.AppendText(text);
+            }
         }
     }
 }

@@ -49,6 +49,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
         private Incident _PreviousIncident;
         private ReissueController _ReissueController;
         private IModulesSession _Session;
+        private readonly object _WriteSync = new object();
 
         public event EventHandler<ValueChangedFromEventArgs<ModuleManagerStates>> ModuleStateChanged;
 
@@ -223,19 +224,23 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
         }
 
         /// <summary>
-        /// Numbers the tickets and stores the incident on the device.
+        /// Numbers the tickets and stores the incident on the device, one write at a time: a
+        /// violation's save and Complete's save of the same incident must not index it twice.
         /// </summary>
         public IAsyncResult BeginWrite([NotNull] IModuleDataObject value, AsyncCallback callback, object state)
         {
             if (value == null) throw new ArgumentNullException("value");
             return AsyncResult.Begin(callback, state, new Func<IModuleDataObject>(() =>
             {
-                var incident = (Incident)value;
-                CitationNumbersAssign(incident);
-                LocalDataAccess.Save(new[] { incident });
-                _PreviousIncident = incident;
-                RefreshSummaries();
-                return incident;
+                lock (_WriteSync)
+                {
+                    var incident = (Incident)value;
+                    CitationNumbersAssign(incident);
+                    LocalDataAccess.Save(new[] { incident });
+                    _PreviousIncident = incident;
+                    RefreshSummaries();
+                    return incident;
+                }
             }));
         }
 
