@@ -129,6 +129,7 @@ namespace Vellalor.Activity.Application
                 catch (Exception ex)
                 {
                     exception = ex;
+                    throw;
                 }
             }
             else
