@@ -300,7 +300,7 @@ namespace System
 
     public static bool operator == (Version v1, VersionCF v2)
     {
-      return ReferenceEquals (v1, null) ? ReferenceEquals (v2, null) : v1.Equals (v2);
+      return ReferenceEquals (v2, null) ? ReferenceEquals (v1, null) : v2.Equals (v1);
     } 
 
     public static bool operator > (VersionCF v1, VersionCF v2)
@@ -370,7 +370,7 @@ namespace System
       if (ReferenceEquals (v1,null))
         throw new ArgumentNullException ("v1");
 
-      return v1.CompareTo (v2) < 0;
+      return !ReferenceEquals (v2, null) && v2.CompareTo (v1) > 0;
     }
     public static bool operator <= (VersionCF v1, VersionCF v2)
     {
@@ -393,7 +393,7 @@ namespace System
       if (ReferenceEquals (v1, null))
         throw new ArgumentNullException ("v1");
 
-      return v1.CompareTo (v2) <= 0;
+      return !ReferenceEquals (v2, null) && v2.CompareTo (v1) >= 0;
     }
 
     public static explicit operator VersionCF (Version version)
