@@ -65,6 +65,9 @@ namespace Vellalor.digiTICKET.AutoUpdater
       using (Download download = new Download(new Uri(update.Url), stream))
       {
         download.ShowDialog();
+        // A failed or interrupted download closes the dialog too; its package is not installed.
+        if (download.Error != null)
+          throw download.Error;
       }
       updates.SaveAs(Common.GetDownloadsFile(UpdaterFileType.UpdatesConfiguration));
       StartDownloadsUpdater();

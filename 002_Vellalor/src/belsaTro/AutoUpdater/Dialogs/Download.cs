@@ -12,7 +12,8 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 
     /// <summary>
     /// Modal progress dialog. It downloads MobileCab into TargetStream on a pool thread and closes
-    /// itself when the reported position reaches the total size.
+    /// itself when the reported position reaches the total size, or when the download ends
+    /// otherwise (see Error).
     /// </summary>
     public class Download : NonFullscreenForm, IProgressTracking
     {
@@ -86,8 +87,15 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
         public Uri MobileCab { get; private set; }
         public System.IO.Stream TargetStream { get; private set; }
 
+        /// <summary>
+        /// Set by the worker when the download failed or ended short of TotalSize; null once the
+        /// whole resource was copied.
+        /// </summary>
+        public Exception Error { get; private set; }
+
         private long _TotalSize;
         private long _CurrentPosition;
+        private volatile bool _Closed;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Download"/> class.
@@ -178,10 +186,13 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
                 // zero size shows as ".0".
                 ProgressCaption.Text = string.Format(" Downloading Mobile.CAB {0:#.0}KB of {1:#.0}KB", GetSizeInKB(_CurrentPosition), GetSizeInKB(_TotalSize));
 
-                // Closing depends on exact equality, so a stream whose final position never equals
-                // TotalSize leaves the dialog open.
+                // Closing here depends on exact equality; otherwise the worker closes the dialog
+                // once the download ends.
                 if (_CurrentPosition == _TotalSize)
+                {
+                    _Closed = true;
                     this.Close();
+                }
             }
         }
 
@@ -193,7 +204,21 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
         {
             Log.Add("Download Mobile.Cab.", LogMessageType.Debug);
             var download = (Download)value;
-            WebHelper.DownloadToStream(download.MobileCab, download.TargetStream, download);
+            try
+            {
+                WebHelper.DownloadToStream(download.MobileCab, download.TargetStream, download);
+                if (download._CurrentPosition != download._TotalSize)
+                    throw ExceptionHandler.GetNotConnectedError();
+            }
+            catch (Exception exception)
+            {
+                download.Error = exception;
+            }
+            finally
+            {
+                if (!download._Closed)
+                    download.Invoke(new Action(download.Close));
+            }
         }
 
         private static float GetSizeInKB(long size)
