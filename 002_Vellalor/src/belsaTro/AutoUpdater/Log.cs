@@ -48,6 +48,7 @@ namespace Vellalor.digiTICKET.AutoUpdater
         /// </summary>
         private static Queue<String> _NonLazyMessageQueue = new Queue<String>();
         private static Int32 _NonLazyMessageQueueCount = 0;
+        private static readonly Object _ExceptionLogLock = new Object();
 
         private static FileInfo _ExceptionLogFile = new FileInfo(Path.Combine(AppConfig.LogPath, String.Format(EXCEPTION_LOG_FILE_NAME_SHORT_FORMAT, DateTime.Now)));
         private static DateTime _LastLogDate = DateTime.Now;
@@ -222,19 +223,32 @@ namespace Vellalor.digiTICKET.AutoUpdater
                 {
                     // Each error opens the exception log, writes the thread header, then the line,
                     // and closes the file again.
-                    using (TextWriter exceptionWriter = CreateErrorWriter(threadId, threadName))
-                        exceptionWriter.Write(logMessage);
+                    lock (_ExceptionLogLock)
+                    {
+                        using (TextWriter exceptionWriter = CreateErrorWriter(threadId, threadName))
+                            exceptionWriter.Write(logMessage);
+                    }
                 }
 
-                _NonLazyMessageQueue.Enqueue(logMessage);
+                lock (_NonLazyMessageQueue)
+                    _NonLazyMessageQueue.Enqueue(logMessage);
                 // Only the caller that raises the count from 0 to 1 drains the queue. Others just
                 // enqueue, and the drainer keeps going until the count falls back to zero.
                 if (Interlocked.Increment(ref _NonLazyMessageQueueCount) == 1)
                 {
                     do
                     {
-                        using (TextWriter logWriter = CreateLogWriter())
-                            logWriter.Write(_NonLazyMessageQueue.Dequeue());
+                        String nextMessage;
+                        lock (_NonLazyMessageQueue)
+                            nextMessage = _NonLazyMessageQueue.Dequeue();
+                        try
+                        {
+                            using (TextWriter logWriter = CreateLogWriter())
+                                logWriter.Write(nextMessage);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                     while (Interlocked.Decrement(ref _NonLazyMessageQueueCount) > 0);
                 }
