@@ -994,12 +994,14 @@ namespace Vellalor.digiTICKET.Controls
       }
 
       /// <summary>
-      /// The target type is taken from the current value of the property being edited, not the
-      /// declared property type, so conversion accepts the runtime type of that value.
+      /// The target type is taken from the current value of the property being edited, falling back
+      /// to the declared property type when that value is null, so conversion accepts the runtime
+      /// type of that value.
       /// </summary>
       private static Type GetTargetType(ITypeDescriptorContext context)
       {
-        return GetValue(context).GetType();
+        var value = GetValue(context);
+        return (value != null) ? value.GetType() : context.PropertyDescriptor.PropertyType;
       }
 
       /// <summary>
@@ -1035,9 +1037,9 @@ namespace Vellalor.digiTICKET.Controls
         // "[2]" for three items; the setter ignores assignments.
         foreach (var itemValue in instance)
         {
-          // A null element would throw here, since its runtime type is read to pick its
-          // attributes.
-          var itemType = itemValue.GetType();
+          // A null element has no runtime type, so it is described as Object when its attributes
+          // are picked.
+          var itemType = (itemValue != null) ? itemValue.GetType() : typeof(Object);
           var itemAttributes = ExtensibilityViewer.GetAttributes(itemType);
           descriptors.Add(new InstancePropertyDescriptor(itemValue, String.Format("[{0}]", i++), itemType,
                                                          x => itemValue,
