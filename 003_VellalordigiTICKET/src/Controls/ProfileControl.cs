@@ -49,7 +49,7 @@ namespace Vellalor.digiTICKET.Controls
                     // The Save button is found by its text, so this text must stay equal to
                     // SAVE_BUTTON_TEXT. First throws if no such button is in MenuItems. Save is
                     // enabled only while the signature holds unsaved changes.
-                    this.MenuItems.OfType<digiToolStripButton>().First(x => x.Text == SAVE_BUTTON_TEXT).Enabled = this.SignatureControl.IsChanged;
+                    this.MenuItems.OfType<digiToolStripButton>().First(x => x.Text == SAVE_BUTTON_TEXT).Enabled = this.SignatureControl.IsChanged && Configuration.Current.Laptop.Profile.CanEditOfficerProfile;
                     break;
             }
         }
