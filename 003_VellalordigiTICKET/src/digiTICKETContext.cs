@@ -151,6 +151,7 @@ namespace Vellalor.digiTICKET
                 {
                     ExceptionHandler.Handle(ex, ErrorImportance.Critical);
                     Close();
+                    UiThread.Invoke(form.Close);
                     return;
                 }
             }
