@@ -301,11 +301,10 @@ namespace MelmeVel.DLIDLib.UnitNormalization
 		LastName = 1,
 		FirstName = 2,
 		/// <summary>
-		/// MiddleName has the same value as All, so as a flag it tests true for both last and first
-		/// name.
+		/// MiddleName is a bit of its own, and All is the union of last, first and middle name.
 		/// </summary>
-		MiddleName = 3,
-		All = 3
+		MiddleName = 4,
+		All = 7
 	}
 	public enum NameTruncation
 	{
