@@ -56,7 +56,7 @@ namespace MelmeVel.DLIDLib.AAMVA
         {
             get
             {
-                DateTime? retVal = FindElementDate(DLID_Constants.DDK);
+                DateTime? retVal = FindElementDate(DLID_Constants.DDC);
                 return retVal;
             }
         }
