@@ -12,6 +12,8 @@ namespace MelmeVel.DLIDLib.Immigration
         private Byte _DOBCheckDigit;
         private Byte _ExpirationCheckDigit;
         private Byte _FinalCheckDigit;
+        private String _Line1;
+        private String _Line2;
 
         internal EAD_MRZ(String Data)
         {
@@ -28,6 +30,7 @@ namespace MelmeVel.DLIDLib.Immigration
                 if (lines[0].Length != 30)
                     throw new InvalidFormatException("Line 1 should be 30 characters, but was " + lines[0].Length + ".");
                 //Line1;
+                _Line1 = lines[0];
                 l = new FieldParser(lines[0]);
                 // Binary compare, so the format code is case-sensitive.
                 if (0 != Strings.StrComp(l.EatChars(2), "I<", Constants.vbBinaryCompare))
@@ -44,6 +47,7 @@ namespace MelmeVel.DLIDLib.Immigration
                 if (lines[1].Length != 30)
                     throw new InvalidFormatException("Line 2 should be 30 characters, but was " + lines[1].Length + ".");
                 //Line2;
+                _Line2 = lines[1];
                 l = new FieldParser(lines[1]);
                 // Widths on this line total 6+1+1+6+1+14+1 = 30.
                 _DOB = l.EatNextValue(6, FieldParser.TrimStyles.TrimBoth);
@@ -73,8 +77,8 @@ namespace MelmeVel.DLIDLib.Immigration
             { throw new ParseException("Unable to parse MRZ data.  Details: " + X.Message, X); }
         }
         /// <summary>
-        /// Reads true on the first mismatch, but ValidateCheckDigit throws instead of returning
-        /// false, so a mismatch surfaces as a ParseException.
+        /// Reads true on the first mismatch; a character that cannot be checked surfaces as a
+        /// ParseException.
         /// </summary>
         public bool ChecksumInvalid
         {
@@ -86,9 +90,9 @@ namespace MelmeVel.DLIDLib.Immigration
                     return true;
                 if (!ValidateCheckDigit(_Expiration, _ExpirationCheckDigit))
                     return true;
-                // Byte digits concatenate as their decimal text, so the composite is the same
-                // sequence of characters as on the card, without the issuer or card number.
-                if (!ValidateCheckDigit(_IdNumber + _IdNumberCheckDigit + _DOB + _DOBCheckDigit + _Expiration + _ExpirationCheckDigit, _FinalCheckDigit))
+                // The composite is taken from the raw lines: line 1 after the issuer, and line 2
+                // without gender, nationality or the final digit, optional data included.
+                if (!ValidateCheckDigit(_Line1.Substring(5, 25) + _Line2.Substring(0, 7) + _Line2.Substring(8, 7) + _Line2.Substring(18, 11), _FinalCheckDigit))
                     return true;
                 return false;
             }
@@ -97,7 +101,7 @@ namespace MelmeVel.DLIDLib.Immigration
 
 
         /// <summary>
-        /// Returns true only on a match; any mismatch or bad character throws ParseException.
+        /// Returns true only on a match; a bad character throws ParseException.
         /// </summary>
         protected static bool ValidateCheckDigit(String Data, Byte Expected)
         {
@@ -107,7 +111,7 @@ namespace MelmeVel.DLIDLib.Immigration
                 if (actual == Expected)
                     return true;
                 else
-                    throw new ParseException("The check does not match the data.");
+                    return false;
             }
             catch (ArgumentException X)
             {
