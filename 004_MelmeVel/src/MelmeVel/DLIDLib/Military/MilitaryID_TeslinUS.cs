@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using App;
 using MelmeVel.DLIDLib.UnitNormalization;
@@ -221,18 +222,17 @@ namespace MelmeVel.DLIDLib.Military
                 var text = parser.EatChars(9);
                 // A date equal to DlSubfile.MISSING, after trimming trailing spaces, leaves the
                 // value null. Any other text must match FILE_DATE_FORMAT exactly or ParseExact
-                // throws FormatException. Because the provider is null, the current culture
-                // applies.
+                // throws FormatException. The invariant culture is used as the provider.
                 if (!String.Equals(text.TrimEnd(), DlSubfile.MISSING, StringComparison.Ordinal))
                 {
-                    champusEffectiveValue = DateTime.ParseExact(text, DlSubfile.FILE_DATE_FORMAT, null);
+                    champusEffectiveValue = DateTime.ParseExact(text, DlSubfile.FILE_DATE_FORMAT, CultureInfo.InvariantCulture);
                 }
             }
             {
                 var text = parser.EatChars(9);
                 if (!String.Equals(text.TrimEnd(), DlSubfile.MISSING, StringComparison.Ordinal))
                 {
-                    champusExpirationValue = DateTime.ParseExact(text, DlSubfile.FILE_DATE_FORMAT, null);
+                    champusExpirationValue = DateTime.ParseExact(text, DlSubfile.FILE_DATE_FORMAT, CultureInfo.InvariantCulture);
                 }
             }
         }
