@@ -65,7 +65,7 @@ namespace MelmeVel.DLIDLib.Reporting
             {
                 return MaskRawData(RawData, ((DLID_PDF)pdf).Name, new Address[] { pdf.MailingAddress, pdf.ResidenceAddress }, pdf.IdNumber, pdf.SSN, AdditionalData);
             }
-            return MaskRawData(RawData, id.Name, new Address[] { id.Address }, id.IdNumber, null, new string[0]);
+            return MaskRawData(RawData, id.Name, new Address[] { id.Address }, id.IdNumber, null, AdditionalData);
         }
 
         public static string MaskRawData(string RawData, Name Name, Address[] Addresses, string IdNumber, string SSN, params string[] AdditionalData)
