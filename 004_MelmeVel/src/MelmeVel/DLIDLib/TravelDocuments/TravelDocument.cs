@@ -114,17 +114,24 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 		{
 			get
 			{
-				if (!ValidateCheckDigit(IdNumberValue, IdNumberCheckDigit)) {
-					return true;
-				}
-				if (!ValidateCheckDigit(BirthdateText, BirthdateCheckDigit)) {
-					return true;
-				}
-				if (!ValidateCheckDigit(ExpirationText, ExpirationCheckDigit)) {
-					return true;
-				}
+				try
+				{
+					if (!ValidateCheckDigit(IdNumberValue, IdNumberCheckDigit)) {
+						return true;
+					}
+					if (!ValidateCheckDigit(BirthdateText, BirthdateCheckDigit)) {
+						return true;
+					}
+					if (!ValidateCheckDigit(ExpirationText, ExpirationCheckDigit)) {
+						return true;
+					}
 
-				return false;
+					return false;
+				}
+				catch (ParseException)
+				{
+					return true;
+				}
 			}
 		}
 
@@ -242,8 +249,8 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 		}
 		
 		/// <summary>
-		/// Never returns false: a mismatch or an unsupported character throws ParseException, so
-		/// callers of ChecksumInvalid see an exception rather than true.
+		/// Never returns false: a mismatch or an unsupported character throws ParseException, which
+		/// ChecksumInvalid reads as a failed check.
 		/// </summary>
 		protected static bool ValidateCheckDigit(string Data, byte Expected)
 		{

@@ -98,18 +98,25 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 		{
 			get
 			{
-				if (base.ChecksumInvalid)
+				try
+				{
+					if (base.ChecksumInvalid)
+					{
+						return true;
+					}
+                    // The composite covers number, birth date and expiry with their digits, then the
+                    // state code and optional data; concatenating the byte fields appends their
+                    // decimal text.
+                    if (!ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + StateCode + OptionalData[0], CompositeCheckDigit))
+					{
+						return true;
+					}
+					return false;
+				}
+				catch (ParseException)
 				{
 					return true;
 				}
-                // The composite covers number, birth date and expiry with their digits, then the
-                // state code and optional data; concatenating the byte fields appends their
-                // decimal text.
-                if (!ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + StateCode + OptionalData[0], CompositeCheckDigit))
-				{
-					return true;
-				}
-				return false;
 			}
 		}
 	}

@@ -94,21 +94,28 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 		{
 			get
 			{
-				if (base.ChecksumInvalid)
+				try
+				{
+					if (base.ChecksumInvalid)
+					{
+						return true;
+					}
+					if (!ValidateCheckDigit(PersonalNumber, PersonalNumberCheckDigit))
+					{
+						return true;
+					}
+                    // Composite spans the second line's number, dates and personal number with their
+                    // digits, but not nationality or sex.
+                    if (!ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + PersonalNumber + PersonalNumberCheckDigit, CompositeCheckDigit))
+					{
+						return true;
+					}
+					return false;
+				}
+				catch (ParseException)
 				{
 					return true;
 				}
-				if (!ValidateCheckDigit(PersonalNumber, PersonalNumberCheckDigit))
-				{
-					return true;
-				}
-                // Composite spans the second line's number, dates and personal number with their
-                // digits, but not nationality or sex.
-                if (!ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + PersonalNumber + PersonalNumberCheckDigit, CompositeCheckDigit))
-				{
-					return true;
-				}
-				return false;
 			}
 		}
 	}

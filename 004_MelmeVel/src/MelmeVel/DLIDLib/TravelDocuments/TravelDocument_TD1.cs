@@ -137,17 +137,24 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 		{
 			get
 			{
-				if (base.ChecksumInvalid)
+				try
+				{
+					if (base.ChecksumInvalid)
+					{
+						return true;
+					}
+                    // The composite runs across the first line's number, digit and optional data, then
+                    // the second line's dates and optional data, skipping sex and nationality.
+                    if (!ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + OptionalData[0] + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + OptionalData[1], CompositeCheckDigit))
+					{
+						return true;
+					}
+					return false;
+				}
+				catch (ParseException)
 				{
 					return true;
 				}
-                // The composite runs across the first line's number, digit and optional data, then
-                // the second line's dates and optional data, skipping sex and nationality.
-                if (!ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + OptionalData[0] + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + OptionalData[1], CompositeCheckDigit))
-				{
-					return true;
-				}
-				return false;
 			}
 		}
 	}

@@ -139,23 +139,30 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 		/// <summary>Returns true if the check digits are not valid.</summary>
 		public override bool ChecksumInvalid {
 			get {
-				if ((base.ChecksumInvalid)) {
-					return true;
+				try
+				{
+					if ((base.ChecksumInvalid)) {
+						return true;
+					}
+
+                    // optional2Check1 is never assigned during parsing, so it is always 0 here.
+                    if (!TravelDocument.ValidateCheckDigit(optional2Record1, optional2Check1))
+                    {
+                        return true;
+                    }
+
+					// Now check "Check Digit 2", which is the check of the entire shebang
+                    if (!(TravelDocument.ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + optional2Record1 + optional2Check1, masterCheck1)))
+					{
+						return true;
+					}
+
+					return false;
 				}
-
-                // optional2Check1 is never assigned during parsing, so it is always 0 here.
-                if (!TravelDocument.ValidateCheckDigit(optional2Record1, optional2Check1))
-                {
-                    return true;
-                }
-
-				// Now check "Check Digit 2", which is the check of the entire shebang
-                if (!(TravelDocument.ValidateCheckDigit(IdNumberValue + IdNumberCheckDigit + BirthdateText + BirthdateCheckDigit + ExpirationText + ExpirationCheckDigit + optional2Record1 + optional2Check1, masterCheck1)))
+				catch (ParseException)
 				{
 					return true;
 				}
-
-				return false;
 			}
 		}
 	}
