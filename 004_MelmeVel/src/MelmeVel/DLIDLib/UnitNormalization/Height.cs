@@ -22,7 +22,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
 		public static readonly Height Empty;
 
 		/// <summary>Invalid height</summary>
-		public static readonly Height Invalid;
+		public static readonly Height Invalid = new Height(double.NaN);
 
 		/// <summary>Constructor for class, takes a string value and parses it, expected formats are like that on Texas license of 5-08 or 05-08</summary>
 		/// <param name="heightStr">String representation of a height</param>
@@ -32,11 +32,12 @@ namespace MelmeVel.DLIDLib.UnitNormalization
 		{
             // Try US/UK Version like 5-04, 5-03 (5 Feet, 4 Inches)
 			if (LikeOperator.LikeString(heightStr, StringTable.iv(13766), CompareMethod.Binary) || LikeOperator.LikeString(heightStr, StringTable.iv(13781), CompareMethod.Binary)) {
-				// Only the first character is read as feet, so this branch handles single-digit
-				// feet, e.g. "5-08" gives (60 + 8) × 2.54 = 172.72 cm.
-				double pFeet = double.Parse(Conversions.ToString(heightStr[0]), SharedState.Culture) * 12;
-				// Substring(2) skips the feet digit and the separator, leaving the inches text.
-				double pInches = double.Parse(heightStr.Substring(2), SharedState.Culture);
+				// The leading digits are read as feet, so this branch handles single- or two-digit
+				// feet, e.g. "5-08" or "05-08" gives (60 + 8) × 2.54 = 172.72 cm.
+				int sepIndex = Array.FindIndex(heightStr.ToCharArray(), c => !char.IsDigit(c));
+				double pFeet = double.Parse(heightStr.Substring(0, sepIndex), SharedState.Culture) * 12;
+				// Skipping the feet digits and the separator leaves the inches text.
+				double pInches = double.Parse(heightStr.Substring(sepIndex + 1), SharedState.Culture);
 
 				height = ((double)(pFeet + pInches)) * CmConversion;
 			}
