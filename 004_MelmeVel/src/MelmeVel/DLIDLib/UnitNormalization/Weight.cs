@@ -114,9 +114,9 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         case ChannelKind.IL:
                         case ChannelKind.Pounds:
                             // Only the first three characters are parsed, so "180 LB" reads as
-                            // 180; a two-digit value such as "95LB" gives "95L" and fails to
-                            // parse.
-                            double NumericWeight = double.Parse(Microsoft.VisualBasic.Strings.Left(RawWeight, 3).TrimEnd(), SharedState.Culture);
+                            // 180; a two-digit value such as "95LB" gives "95L", whose trailing
+                            // unit letter is trimmed before parsing.
+                            double NumericWeight = double.Parse(Microsoft.VisualBasic.Strings.Left(RawWeight, 3).TrimEnd(' ', 'L', 'B'), SharedState.Culture);
                             m_Value = NumericWeight * LB2KG;
                             break;
                         default:
@@ -129,7 +129,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                     {
                         case ChannelKind.IL:
                         case ChannelKind.Kilograms:
-                            double NumericWeight = double.Parse(Microsoft.VisualBasic.Strings.Left(RawWeight, 3).TrimEnd(), SharedState.Culture);
+                            double NumericWeight = double.Parse(Microsoft.VisualBasic.Strings.Left(RawWeight, 3).TrimEnd(' ', 'K', 'G'), SharedState.Culture);
                             m_Value = NumericWeight;
                             break;
                         default:
