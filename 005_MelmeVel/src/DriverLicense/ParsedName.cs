@@ -65,11 +65,11 @@ namespace DriverLicense
                         // A suffix or prefix placed right after the first name is taken before the
                         // last name, so for "JOHN JR SMITH" the last name becomes SMITH rather
                         // than JR.
-                        if (SuffixRules.eo(components[0], false))
+                        if (components.Count > 1 && SuffixRules.eo(components[0], false))
                         {
                             this.Suffix = components[0]; components.RemoveAt(0);
                         }
-                        else if (SuffixRules.eo(components[0]))
+                        else if (components.Count > 1 && SuffixRules.eo(components[0]))
                         {
                             this.Prefix = components[0]; components.RemoveAt(0);
                         }
@@ -134,20 +134,20 @@ namespace DriverLicense
                         // The second argument to eo is true only when more than two tokens remain,
                         // so with exactly two left the check is made with false and only the
                         // prefix test can differ.
-                        if (SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], (components.Count > 2)))
+                        if (components.Count > 1 && SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], (components.Count > 2)))
                         {
                             this.Suffix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                             components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
                         }
-                        else if (SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
+                        else if (components.Count > 1 && SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
                         {
                             this.Prefix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                             components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
                         }
 
                         // The first name is taken from the end after any suffix or prefix is
-                        // removed, so with LastName first the given name is expected last. This
-                        // throws if the suffix step left the list empty.
+                        // removed, so with LastName first the given name is expected last. A
+                        // lone remaining token is kept as the first name.
                         this.FirstName = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]; components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
 
                         if (components.Count > 0)
