@@ -70,7 +70,7 @@ namespace DriverLicense
             CodeValue = int.Parse(code.Substring(1));
             Length = code.Length;
             byte[] digits = new byte[Length - 2 + 1];
-            for (int i = 1, loopTo = code.Length - 2; i <= loopTo; i++)
+            for (int i = 1, loopTo = code.Length - 1; i <= loopTo; i++)
                 digits[i - 1] = byte.Parse(Convert.ToString(code[i]));
             Digits = digits;
         }
