@@ -788,9 +788,10 @@ namespace MelmeVel.DLIDLib.AAMVA
                     // forced to start right after the offset table.
                     if (i == 0)
                     {
-                        if (subfile.NumericPartOne != Header.PayloadLength + entryCount * 10)
+                        int entryWidth = this.Issuer == Issuer.Yukon ? 12 : 10;
+                        if (subfile.NumericPartOne != Header.PayloadLength + entryCount * entryWidth)
                         {
-                            subfile.NumericPartOne = Convert.ToUInt16(Header.PayloadLength + entryCount * 10);
+                            subfile.NumericPartOne = Convert.ToUInt16(Header.PayloadLength + entryCount * entryWidth);
                         }
                     }
                     else
