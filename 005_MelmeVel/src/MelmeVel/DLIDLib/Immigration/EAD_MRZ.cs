@@ -80,8 +80,8 @@ namespace MelmeVel.DLIDLib.Immigration
 		/// Returns true if the checksum of any of the segments is incorrect.
 		/// </summary>
 		public bool ChecksumInvalid {
-			// Despite the bool result, a mismatch throws ParseException from ValidateCheckDigit,
-			// so callers only ever see false or an exception.
+			// A mismatch returns true; characters outside the MRZ set throw ParseException from
+			// ValidateCheckDigit.
 			get {
 				if (!ValidateCheckDigit(_IdNumber, idChecksum)) {
 					return true;
@@ -92,9 +92,9 @@ namespace MelmeVel.DLIDLib.Immigration
 				if (!ValidateCheckDigit(_Expiration, expChecksum)) {
 					return true;
 				}
-				// The composite digit covers the id, date of birth and expiry with their own
-				// digits appended as text, e.g. byte 5 appends "5".
-				if (!ValidateCheckDigit(_IdNumber + idChecksum + _DOB + dobChecksum + _Expiration + expChecksum, overallChecksum)) {
+				// The composite digit covers the id, line 1 optional data, date of birth, expiry and
+				// line 2 optional data with their own digits appended as text, e.g. byte 5 appends "5".
+				if (!ValidateCheckDigit(_IdNumber + idChecksum + _CardNumber.PadRight(15, '<') + _DOB + dobChecksum + _Expiration + expChecksum + _Nationality.PadRight(14, '<').Substring(3), overallChecksum)) {
 					return true;
 				}
 				return false;
@@ -114,8 +114,7 @@ namespace MelmeVel.DLIDLib.Immigration
 				if (actual == Expected) {
 					return true;
 				} else {
-					// A mismatch throws rather than returning false.
-					throw new ParseException("Encountered Invalid MRZ Data");
+					return false;
 				}
 			} catch (ArgumentException ex) {
 				throw new ParseException("Encountered Invalid MRZ Data: " + ex.Message);
