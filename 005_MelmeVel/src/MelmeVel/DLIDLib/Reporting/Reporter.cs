@@ -89,7 +89,7 @@ namespace MelmeVel.DLIDLib.Reporting
             }
             else
             {
-                d = MaskRawData(RawData, ID.Name, new Address[]{ID.Address}, ID.IdNumber, null);
+                d = MaskRawData(RawData, ID.Name, new Address[]{ID.Address}, ID.IdNumber, null, AdditionalData);
             }
 
             return d;
