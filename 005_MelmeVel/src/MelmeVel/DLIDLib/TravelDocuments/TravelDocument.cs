@@ -51,9 +51,9 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         public DateTime ExpirationDate { get { DateTime output = DateTime.ParseExact(ExpirationDateText, EmbeddedResources.GetString(5770), null); return output; } }
         /// <summary>
         /// Any one failed check digit marks the document invalid. ValidateCheckDigit throws
-        /// ParseException on a mismatch, so this getter can throw instead of returning true.
+        /// ParseException on a mismatch, and this getter treats that as a failed check.
         /// </summary>
-        public virtual bool ChecksumInvalid { get { if (!ValidateCheckDigit(DocumentNumber, DocumentNumberCheckDigit)) return true; if (!ValidateCheckDigit(BirthdateText, BirthdateCheckDigit)) return true; if (!ValidateCheckDigit(ExpirationDateText, ExpirationDateCheckDigit)) return true; return false;} }
+        public virtual bool ChecksumInvalid { get { try { if (!ValidateCheckDigit(DocumentNumber, DocumentNumberCheckDigit)) return true; if (!ValidateCheckDigit(BirthdateText, BirthdateCheckDigit)) return true; if (!ValidateCheckDigit(ExpirationDateText, ExpirationDateCheckDigit)) return true; return false; } catch (ParseException) { return true; } } }
         public IdType IdType { get { IdType output = IdType.TravelDocument; return output; } }
         public int Age { get { int output = AgeCalculator.Calculate(Birthdate); return output; } }
 
