@@ -27,14 +27,24 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                 this.codes = this.codes.Replace(EmbeddedResources.hz(0x2818), "").Trim();
                 // When the codes are wrapped in the matching delimiters, only the text up to the
                 // next opening delimiter after position 1 is kept. Without a second opening
-                // delimiter IndexOf returns -1 and Substring throws.
+                // delimiter the text up to the closing delimiter is kept.
                 if (this.codes.StartsWith(EmbeddedResources.hz(0x37b4)) && this.codes.EndsWith(EmbeddedResources.hz(0x37b7)))
                 {
-                    this.codes = this.codes.Substring(1, this.codes.IndexOf(EmbeddedResources.hz(0x37b4), 1) - 1);
+                    int end = this.codes.IndexOf(EmbeddedResources.hz(0x37b4), 1);
+                    if (end < 0)
+                    {
+                        end = Math.Max(this.codes.Length - EmbeddedResources.hz(0x37b7).Length, 1);
+                    }
+                    this.codes = this.codes.Substring(1, end - 1);
                 }
                 else if (this.codes.StartsWith(EmbeddedResources.hz(0x37b4)) && this.codes.EndsWith(EmbeddedResources.hz(0x37ce)))
                 {
-                    this.codes = this.codes.Substring(1, this.codes.IndexOf(EmbeddedResources.hz(0x37b4), 1) - 1);
+                    int end = this.codes.IndexOf(EmbeddedResources.hz(0x37b4), 1);
+                    if (end < 0)
+                    {
+                        end = Math.Max(this.codes.Length - EmbeddedResources.hz(0x37ce).Length, 1);
+                    }
+                    this.codes = this.codes.Substring(1, end - 1);
                 }
             }
             // Description is stored as given, null included; ToString then shows the codes alone.
