@@ -167,8 +167,10 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             get
             {
                 int min;
-                // Rounds to whole kilograms before the range is picked. A NaN weight makes the
-                // checked cast throw instead of returning Invalid.
+                // Rounds to whole kilograms before the range is picked. A NaN weight returns
+                // Invalid before the cast is reached.
+                if (double.IsNaN(_weight))
+                    return WeightRange.Invalid;
                 min = Kg;
                 // The range edges follow the whole-kilogram bounds, so 31.4 kg rounds to 31 and
                 // falls in the first range. Results below 0 or above 999 give Invalid.
