@@ -149,7 +149,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
                             string line = textReader.ReadLine();
                             if (line == description) {
                                 List<object> list = new List<object>();
-                                // A single value longer than 256 characters overruns this buffer.
+                                // The buffer grows when a single value exceeds its length.
                                 char[] buffer = new char[256];
                                 int parseIndex = 0;
                                 int bufferIndex = 0;
@@ -157,14 +157,15 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
                                 int c;
                                 while (((c = textReader.Read()) > EOF) && (c != CARRAGE_RETURN) && (c != NEWLINE)) {
                                     if (c == UNIT_SEPARATOR) {
-                                        // Empty fields between separators are skipped and do not
-                                        // advance the converter index.
-                                        if (bufferIndex > 0) {
-                                            var typeConverter = getTypeConverterMethod(parseIndex++);
-                                            list.Add(typeConverter.ConvertFromInvariantString(new string(buffer, 0, bufferIndex)));
-                                            bufferIndex = 0;
-                                        }
+                                        // Empty fields between separators are read as null and
+                                        // still advance the converter index.
+                                        var typeConverter = getTypeConverterMethod(parseIndex++);
+                                        list.Add(bufferIndex > 0 ? typeConverter.ConvertFromInvariantString(new string(buffer, 0, bufferIndex)) : null);
+                                        bufferIndex = 0;
                                     } else {
+                                        if (bufferIndex == buffer.Length) {
+                                            Array.Resize(ref buffer, buffer.Length * 2);
+                                        }
                                         buffer[bufferIndex++] = (char)c;
                                     }
                                 }
@@ -385,7 +386,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
         private const string CACHED_AGGREGATES_PREFIX = ".AGG";
 
         /// <summary>
-        /// Plain dictionaries with no locking. Each type maps to one file object, so all access to
+        /// Plain dictionaries, locked on themselves when accessed. Each type maps to one file object, so all access to
         /// a file shares one lock.
         /// </summary>
         static IDictionary<Type, CachedPrimaryKeysFile> _CachedPrimaryKeyFiles = new Dictionary<Type, CachedPrimaryKeysFile>();
@@ -398,10 +399,14 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
             return result;
         }
         static CachedAggregateResultsFile GetOrCreateCachedAggregatesFile(Type objectType) {
-            return _CachedAggregatesFiles.GetOrAdd(objectType, type => new CachedAggregateResultsFile(type));
+            lock (_CachedAggregatesFiles) {
+                return _CachedAggregatesFiles.GetOrAdd(objectType, type => new CachedAggregateResultsFile(type));
+            }
         }
         static CachedPrimaryKeysFile GetOrCreateCachedPrimaryKeysFile(Type objectType) {
-            return _CachedPrimaryKeyFiles.GetOrAdd(objectType, type => new CachedPrimaryKeysFile(type));
+            lock (_CachedPrimaryKeyFiles) {
+                return _CachedPrimaryKeyFiles.GetOrAdd(objectType, type => new CachedPrimaryKeysFile(type));
+            }
         }
         public static IEnumerable<IRecord> SetPrimaryKeyValues(IRecordPredicateWithDescription predicate, IEnumerable<IRecord> values) {
             return GetOrCreateCachedPrimaryKeysFile(predicate.ObjectType).SetValues(predicate, values);
