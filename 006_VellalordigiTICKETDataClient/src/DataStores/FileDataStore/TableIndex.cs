@@ -288,6 +288,13 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                 CloseStream();
             }
 
+            if (_Connections != null)
+            {
+                foreach (IClientDataStoreConnection connection in _Connections)
+                {
+                    connection.Closed -= OnConnectionClosed;
+                }
+            }
             _Connections = null;
             base.Dispose(disposing);
         }
