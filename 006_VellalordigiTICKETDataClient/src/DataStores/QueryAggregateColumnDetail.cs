@@ -43,14 +43,14 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
 		/// Keeps whichever value compares lower, so it serves the Min aggregate; on a tie the
 		/// current value is kept.
 		/// </summary>
-		private static readonly Func<IComparable, IComparable, IComparable> UseNonNull = (current, value) => current.CompareTo(value) <= 0
+		private static readonly Func<IComparable, IComparable, IComparable> UseNonNull = (current, value) => current == null ? value : value == null ? current : current.CompareTo(value) <= 0
 																												? current
 																												: value;
 		/// <summary>
 		/// Keeps whichever value compares higher, so it serves the Max aggregate; on a tie the
 		/// current value is kept.
 		/// </summary>
-		private static readonly Func<IComparable, IComparable, IComparable> UseNotNull = (current, value) => current.CompareTo(value) >= 0
+		private static readonly Func<IComparable, IComparable, IComparable> UseNotNull = (current, value) => current == null ? value : value == null ? current : current.CompareTo(value) >= 0
 																									? current
 																									: value;
 
@@ -139,7 +139,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
 			{
 				// The first value is stored as is; later values go through the comparison
 				// delegate. A null first value stays null until a later value replaces it, and
-				// comparing against a stored null would throw.
+				// the delegates pass over null values rather than compare them.
 				var comparable = (IComparable)value;
 				_Value = _ValueSet
 							? _Aggregate(_Value, comparable)
