@@ -79,7 +79,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.RecordPredicates
             else
             {
                 result = PropertyCustomAttributeCache.Default.GetPropertiesWithAttributes<LocalIndexAttribute>(ownerType, true).ContainsKey(property) ?
-                    GetIndexedValueFromRecord(columnName) :
+                    GetIndexedValueFromRecord(property.Name) :
                     GetNonIndexedValueFromRecord(property);
             }
             return result;
