@@ -721,9 +721,9 @@ namespace Vellalor.digiTICKET.Data.Client {
             int id = 0;
             try
             {
-                // The knownTypes parameter is not forwarded here. This delete runs with no known
-                // types, whatever the caller passed.
-                id = Delete<T>();
+                // The knownTypes parameter is forwarded here, so this delete runs with the known
+                // types the caller passed.
+                id = Delete<T>( knownTypes );
             }
             catch ( Exception e )
             {
