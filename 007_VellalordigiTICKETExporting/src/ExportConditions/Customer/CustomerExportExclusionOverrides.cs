@@ -53,8 +53,8 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
 
         private static ICondition IncidentsWithNoDefendant()
         {
-            // The condition is true for incidents whose id appears in the defendant subquery.
-            return Incident.Where.IncidentId.IsIn(DefendantSubQuery);
+            // The condition is true for incidents whose id does not appear in the defendant subquery.
+            return Incident.Where.IncidentId.IsNotIn(DefendantSubQuery);
         }
        
 
