@@ -136,7 +136,13 @@ namespace Vellalor.digiTICKET.Exporting
 
 		private static KeyValuePair<IExporter, Func<Ticket, bool>> GetCanExportItem(IExporter exporter)
 		{
-			return new KeyValuePair<IExporter, Func<Ticket, bool>>(exporter, ExporterCannotExportDictionary[exporter].Not());
+			Func<Ticket, bool> cannotExport;
+			if (!ExporterCannotExportDictionary.TryGetValue(exporter, out cannotExport))
+			{
+				Func<Ticket, bool> excluded = GetIsExcludedPredicateInternal(exporter);
+				cannotExport = x => CannotExportBase(exporter, x) || (excluded != null && excluded(x));
+			}
+			return new KeyValuePair<IExporter, Func<Ticket, bool>>(exporter, cannotExport.Not());
 		}
 
 		#endregion CannotExport
@@ -434,10 +440,9 @@ namespace Vellalor.digiTICKET.Exporting
 		{
 			IEnumerable<IExporter> exporters = ticket.ExportItems.Select(x => x.Exporter);
 			IEnumerable<IExporter> applicableExporters = mustExportToAny.Where(pair => pair.Value == null || pair.Value(ticket)).Select(pair => pair.Key);
-			// Returns true only when none of the applicable exporters in the group have an export
-			// item. This is the opposite of "at least one exported", so a group is satisfied while
-			// none of its members hold the ticket.
-			return !applicableExporters.Intersect(exporters).Any();
+			// Returns true when no exporter in the group can take the ticket, or when at least one
+			// member of the group holds an export item for it.
+			return !applicableExporters.Any() || mustExportToAny.Select(pair => pair.Key).Intersect(exporters).Any();
 		}
 
 		public static Func<Ticket, bool> GetIsExportedPredicate(IExporter exporter)
