@@ -58,7 +58,7 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
                     EventHandler<ResultEventArgs<TResult>> handler = ProcessCompleted;
                     if (handler != null)
                     {
-                        handler(this, new ResultEventArgs<TResult>(Result, error));
+                        handler(this, new ResultEventArgs<TResult>(result, error));
                     }
                 }
             }
