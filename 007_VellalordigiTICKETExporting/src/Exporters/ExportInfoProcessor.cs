@@ -64,11 +64,11 @@ namespace Vellalor.digiTICKET.Exporting.Exporters
                 catch (Exception ex)
                 {
                     error = ex;
-                    // Only a thrown exception is reported from inside this block. Errors set by
-                    // the switch, with no exception thrown, raise no ExportCompleted.
-                    OnExportCompleted(success, error);
+                    // A thrown exception and an error set by the switch are both reported below.
                 }
 
+                if (error != null)
+                    OnExportCompleted(success, error);
             }, error => OnExportCompleted(false, error));
         }
 
