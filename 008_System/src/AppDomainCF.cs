@@ -10,8 +10,8 @@ namespace System {
 		private AppDomain _AppDomain;
 
 		public event UnhandledExceptionEventHandler UnhandledException {
-			add { CurrentDomain.UnhandledException += value; }
-			remove { CurrentDomain.UnhandledException -= value; }
+			add { _AppDomain.UnhandledException += value; }
+			remove { _AppDomain.UnhandledException -= value; }
 		}
 
 		public int Id {
