@@ -20,7 +20,8 @@ public static class CompactFrameworkAdaptationExtends {
     /// </summary>
     internal static long ToBinaryRaw(this DateTime source) {
         // http://forums.xamarin.com/discussion/19379/circumventing-datetime-tobinary
-        return (long)_dateDataField.GetValue(source);
+        var value = _dateDataField.GetValue(source);
+        return value is ulong ? unchecked((long)(ulong)value) : (long)value;
     }
 
     /// <summary>
