@@ -58,7 +58,7 @@ namespace System.ComponentModel {
         protected override Attribute[] AttributeArray {
             get {
                 // Only the second constructor assigns this field.
-                return _AttributeArray;
+                return _AttributeArray ?? base.AttributeArray;
             }
         }
         
