@@ -49,7 +49,7 @@ namespace System.Diagnostics {
 					_FileName = Win32.GetModuleFileName();
 				}
 				else {
-					_FileName = Win32.GetModuleFileName(Win32.GetModuleHandle(ModuleName));
+					_FileName = ModuleInfo.ExePath;
 				}
 			}
 		}
