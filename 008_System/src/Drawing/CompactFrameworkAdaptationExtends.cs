@@ -483,6 +483,10 @@ namespace System.Drawing {
 				// layout starts scanning at index 20.
 				var quickRoughIndex = (int)(layoutWidth / remainWidth * remainText.Length);
 				var initFrom = Math.Max(quickRoughIndex,0);
+				if (remainWidth <= layoutWidth) {
+					segmentEndsIndex = remainText.Length - 1;
+					segmentWidth = remainWidth;
+				}
 				// The forward scan keeps extending to later whitespace while the prefix up to and
 				// including it still fits. It stops at the first prefix that is too wide.
 				for (var i=initFrom; i<remainText.Length; i++) {
