@@ -58,16 +58,17 @@ namespace System.Drawing
             private static GenericFontFamilies[] GetGenericFontFamilies(FF pitchAndFamily)
             {
                 var result = new List<GenericFontFamilies>();
+                FF family = pitchAndFamily & (FF)0xF0;
 
-                if ((pitchAndFamily & FF.ROMAN) == FF.ROMAN)
+                if (family == FF.ROMAN)
                 {
                     result.Add(GenericFontFamilies.Serif);
                 }
-                if ((pitchAndFamily & FF.SWISS) == FF.SWISS)
+                if (family == FF.SWISS)
                 {
                     result.Add(GenericFontFamilies.SansSerif);
                 }
-                if ((pitchAndFamily & FF.MODERN) == FF.MODERN ||
+                if (family == FF.MODERN ||
                     (pitchAndFamily & FF.FIXEDPITCH) == FF.FIXEDPITCH)
                 {
                     result.Add(GenericFontFamilies.Monospace);
@@ -141,7 +142,10 @@ namespace System.Drawing
                 foreach (LOGFONT_FAMILY_ITEM logfontFamilyItem in logfontFamilyItems)
                 {
                     FontFamilyInfo ffi = new FontFamilyInfo(logfontFamilyItem);
-                    FontFamilyInfoDictionary.Add(ffi.Style, ffi);
+                    if (!FontFamilyInfoDictionary.ContainsKey(ffi.Style))
+                    {
+                        FontFamilyInfoDictionary.Add(ffi.Style, ffi);
+                    }
                 }
             }
         }
