@@ -46,14 +46,12 @@ namespace System.IO
 			foreach (var fileSystemInfo in directoryInfo.GetFileSystemInfos(searchPattern))
 			{
 				childrenFileSystemInfos.Add(fileSystemInfo);
-				// The same pattern filters sub-folders too, so a folder that does not match the
-				// pattern is never descended into, and matching files below it are skipped.
-				var subDirectoryInfo = fileSystemInfo as DirectoryInfo;
-				if (subDirectoryInfo != null)
-				{
-					childrenFileSystemInfos.AddRange(
-						GetFileSystemInfosRecursive(subDirectoryInfo, searchPattern));
-				}
+			}
+			// Every sub-folder is descended into, whether or not its name matches the pattern.
+			foreach (var subDirectoryInfo in directoryInfo.GetDirectories())
+			{
+				childrenFileSystemInfos.AddRange(
+					GetFileSystemInfosRecursive(subDirectoryInfo, searchPattern));
 			}
 			return childrenFileSystemInfos;
 		}
@@ -210,8 +208,11 @@ namespace System.IO
 					foreach (DirectoryInfo directoryInfo in source.GetDirectories(searchPattern))
 					{
 						yield return directoryInfo;
-						// Recursing with AllDirectories keeps the walk going at every depth, but
-						// only through folders that match the pattern.
+					}
+					foreach (DirectoryInfo directoryInfo in source.GetDirectories())
+					{
+						// Recursing with AllDirectories keeps the walk going at every depth,
+						// through every folder.
 						foreach (DirectoryInfo each in directoryInfo.EnumerateDirectories(searchPattern, searchOption))
 						{
 							yield return each;
@@ -307,14 +308,13 @@ namespace System.IO
 					foreach (FileSystemInfo fileSystemInfo in source.GetFileSystemInfos(searchPattern))
 					{
 						yield return fileSystemInfo;
-						DirectoryInfo directoryInfo = fileSystemInfo as DirectoryInfo;
-						if (null != directoryInfo)
+					}
+					foreach (DirectoryInfo directoryInfo in source.GetDirectories())
+					{
+						// Descends into every folder, whether or not it matched the pattern.
+						foreach (FileSystemInfo each in directoryInfo.EnumerateFileSystemInfos(searchPattern, searchOption))
 						{
-							// Descends only into folders that themselves matched the pattern.
-							foreach (FileSystemInfo each in directoryInfo.EnumerateFileSystemInfos(searchPattern, searchOption))
-							{
-								yield return each;
-							}
+							yield return each;
 						}
 					}
 					break;
