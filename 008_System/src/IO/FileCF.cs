@@ -248,8 +248,8 @@ namespace System.IO
             if (!Exists(fullDest))
                 throw new FileNotFoundException(string.Format("{0} does not exist", destinationFileName));
             // Compared after GetFullPath so relative and absolute spellings of one file are
-            // caught. The comparison is ordinal, so only exact string matches count.
-            if (fullSource == fullDest)
+            // caught. The comparison ignores case, so spellings differing only in case also count.
+            if (string.Equals(fullSource, fullDest, StringComparison.OrdinalIgnoreCase))
                 throw new IOException("Source and destination arguments are the same file.");
 
             var fullBackup = default(string);
