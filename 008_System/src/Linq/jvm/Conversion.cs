@@ -15,20 +15,24 @@ namespace System.Linq.jvm
             TypeCode toTypeCode = Type.GetTypeCode(to);
 
             #region ↑
-            // For these sources the value is unboxed as UInt16 and then converted to char, so the
-            // boxed object must be a UInt16 here.
+            // For these sources the value is unboxed as its source type and then converted to char,
+            // so the boxed object must be of the source type here.
             if (fromTypeCode == TypeCode.SByte && toTypeCode == TypeCode.Char ||
                 fromTypeCode == TypeCode.Int16 && toTypeCode == TypeCode.Char ||
                 fromTypeCode == TypeCode.Int64 && toTypeCode == TypeCode.Char ||
                 fromTypeCode == TypeCode.Single && toTypeCode == TypeCode.Char ||
                 fromTypeCode == TypeCode.Double && toTypeCode == TypeCode.Char)
-                return (char)(UInt16)value;
+                return unchecked(fromTypeCode == TypeCode.SByte ? (char)(SByte)value :
+                                 fromTypeCode == TypeCode.Int16 ? (char)(Int16)value :
+                                 fromTypeCode == TypeCode.Int64 ? (char)(Int64)value :
+                                 fromTypeCode == TypeCode.Single ? (char)(Single)value :
+                                 (char)(Double)value);
             #endregion
             #region ↓
-            // A Decimal source bound for char is unboxed as Int16, so the boxed object must be an
-            // Int16.
+            // A Decimal source bound for char is unboxed as Decimal, so the boxed object must be a
+            // Decimal.
             if (fromTypeCode == TypeCode.Decimal && toTypeCode == TypeCode.Char)
-                return (char)(Int16)value;
+                return (char)(Decimal)value;
             #endregion
             #region ±
             switch (toTypeCode)
