@@ -48,6 +48,7 @@ namespace System.Native.Audio
             }
 
             _Stream = Win32.AcmStreamOpen(_Driver, ref formatIn, ref formatOut, IntPtr.Zero, 0, ACM_STREAMOPENF.NONREALTIME);
+            OutFormat = formatOut;
             InitializeBuffers(ref formatIn, ACM_STREAMSIZEF.DESTINATION);
         }
 
@@ -61,8 +62,20 @@ namespace System.Native.Audio
 
         public override void Flush()
         {
-            // A zero count returns at once in Write, so this call writes nothing.
-            Write(new byte[0], 0, 0);
+            // Converts the pending partial input buffer and ends the conversion stream.
+            if (_Headers != null && PtrBuffers[0] > 0)
+            {
+                int nBufferSize = _Headers[0].SrcLength;
+                _Headers[0].SrcLength = PtrBuffers[0];
+                ACM_STREAMCONVERTF flag = _SetConvertFlags ?
+                    ACM_STREAMCONVERTF.END :
+                    ACM_STREAMCONVERTF.START | ACM_STREAMCONVERTF.END;
+                Win32.AcmStreamConvert(_Stream, ref _Headers[0], flag);
+                PtrBuffers[0] = 0;
+                _Headers[0].SrcLength = nBufferSize;
+                _SetConvertFlags = false;
+                base.Write(_OutBuffers[0].Buffer, 0, _Headers[0].DstLengthUsed);
+            }
             base.Flush();
         }
 
@@ -224,6 +237,8 @@ namespace System.Native.Audio
             foreach (IntPtr driverId in Win32.AcmDriverIdEnum(0, 0))
             {
                 SafeHandle lhAcmDriver = Win32.AcmDriverOpen(driverId);
+                hasValidDriverIdentifier = false;
+                hasValidFormat = false;
                 try
                 {
                     // Go through all formats supported by the driver
@@ -287,7 +302,7 @@ namespace System.Native.Audio
                     break;
                 }
 
-                // Only drivers that are not returned are disposed; the flags carry over into the
+                // Only drivers that are not returned are disposed; the flags are reset for the
                 // next driver.
                 lhAcmDriver.Dispose();
             }
