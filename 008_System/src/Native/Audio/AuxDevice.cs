@@ -126,7 +126,7 @@ namespace System.Native.Audio
 
         internal static uint SendMessage(PRODUCT_ID deviceId, uint msg, IntPtr param1, IntPtr param2)
         {
-            return Win32.WaveInMessage(deviceId, msg, param1, param2);
+            return Win32.AuxOutMessage((UInt32)deviceId, msg, param1, param2);
         }
     }
 }
