@@ -293,8 +293,8 @@ namespace System.Native.Audio
         /// <returns>The mixer details</returns>
         private TDetails[] GetDetails()
         {
-            // The buffer holds one detail element per channel. For example, 2 channels of a 4-byte
-            // detail need an 8-byte buffer. Owner carries MultipleItems only when the MULTIPLE
+            // The buffer holds one detail element per channel for each item. For example, 2 channels
+            // of a 4-byte detail need an 8-byte buffer. Owner carries MultipleItems only when the MULTIPLE
             // flag is set, and is zero otherwise.
             int size = Marshal.SizeOf(typeof(TDetails));
             MIXERCONTROLDETAILS details = new MIXERCONTROLDETAILS
@@ -309,14 +309,23 @@ namespace System.Native.Audio
             TDetails[] result;
             // The pointer from DangerousGetHandle is valid only inside this using block. The
             // details are copied out to a managed array before the buffer is freed.
-            using (SafeHandle buffer = Win32.Alloc(details.DetailsSize * _Channels, MemoryAllocationType.CoMemTask))
+            using (SafeHandle buffer = Win32.Alloc(details.DetailsSize * GetItemCount(), MemoryAllocationType.CoMemTask))
             {
                 details.Details = buffer.DangerousGetHandle();
                 Win32.MixerGetControlDetails(_MixerIndex, ref details, _MixerType);
-                result = MarshalSafe.ToArray<TDetails>(buffer, _Channels);
+                result = MarshalSafe.ToArray<TDetails>(buffer, GetItemCount());
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Returns the number of detail elements, channels times items for MULTIPLE controls
+        /// </summary>
+        /// <returns>The number of detail elements</returns>
+        private int GetItemCount()
+        {
+            return (Control.Control & MIXERCONTROL_CONTROLF.MULTIPLE) != 0 ? _Channels * (int)Control.MultipleItems : _Channels;
         }
 
         /// <summary>
@@ -325,9 +334,9 @@ namespace System.Native.Audio
         /// <param name="value">The new mixer details</param>
         private void SetDetails(TDetails[] value)
         {
-            // The array must have exactly one element per channel, or this throws
+            // The array must have exactly one element per channel and item, or this throws
             // ArgumentOutOfRangeException. A null array throws NullReferenceException on .Length.
-            if (value.Length != _Channels) throw new ArgumentOutOfRangeException("value");
+            if (value.Length != GetItemCount()) throw new ArgumentOutOfRangeException("value");
             int size = Marshal.SizeOf(typeof(TDetails));
             MIXERCONTROLDETAILS details = new MIXERCONTROLDETAILS
             {
@@ -338,10 +347,11 @@ namespace System.Native.Audio
                 DetailsSize = size
             };
 
-            using (SafeHandle buffer = Win32.Alloc(details.DetailsSize * details.Channels, MemoryAllocationType.CoMemTask))
+            using (SafeHandle buffer = Win32.Alloc(details.DetailsSize * GetItemCount(), MemoryAllocationType.CoMemTask))
             {
-                MarshalSafe.ArrayToPtr((Array)value);
                 details.Details = buffer.DangerousGetHandle();
+                for (int i = 0; i < value.Length; i++)
+                    Marshal.StructureToPtr(value[i], new IntPtr(details.Details.ToInt64() + (long)i * size), false);
                 Win32.MixerSetControlDetails(_MixerIndex, ref details, _MixerType);
             }
         }
@@ -365,8 +375,13 @@ namespace System.Native.Audio
             {
                 // Reads the current state first, so setting the value it already has makes no
                 // native set call.
-                if ((Details[0].Value == 1) != value)
-                    Details = new MIXERCONTROLDETAILS_BOOLEAN[] { new MIXERCONTROLDETAILS_BOOLEAN { Value = value ? 1 : 0 } };
+                MIXERCONTROLDETAILS_BOOLEAN[] details = Details;
+                if ((details[0].Value == 1) != value)
+                {
+                    int channels = (Control.Control & MIXERCONTROL_CONTROLF.MULTIPLE) != 0 ? details.Length / (int)Control.MultipleItems : details.Length;
+                    for (int i = 0; i < channels; i++) details[i].Value = value ? 1 : 0;
+                    Details = details;
+                }
             }
         }
 
@@ -440,7 +455,12 @@ namespace System.Native.Audio
         {
             // Reads channel 0 only. Other channels of a non-uniform control are not reflected.
             get { return Details[0].Value; }
-            set { Details = new MIXERCONTROLDETAILS_SIGNED[] { new MIXERCONTROLDETAILS_SIGNED { Value = value } }; }
+            set
+            {
+                MIXERCONTROLDETAILS_SIGNED[] details = Details;
+                for (int i = 0; i < details.Length; i++) details[i].Value = value;
+                Details = details;
+            }
         }
 
         /// <summary>
