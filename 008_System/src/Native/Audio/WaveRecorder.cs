@@ -30,30 +30,30 @@ namespace System.Native.Audio {
 			public byte[] Data { get; private set; }
 			public IntPtr HeaderPtr { get; private set; }
 			public int BytesRecorded {
-				// Header fields are read and written at fixed byte offsets (8 through 28), which
-				// assumes 32-bit pointers; the offsets must match the WAVEHDR layout.
-				get { return MarshalIntPtr.ReadInt32(HeaderPtr, 8); }
-				set { MarshalIntPtr.WriteInt32(HeaderPtr, 8, value); }
+				// Header fields are read and written at byte offsets computed from the pointer
+				// size; the offsets must match the WAVEHDR layout.
+				get { return MarshalIntPtr.ReadInt32(HeaderPtr, IntPtr.Size + 4); }
+				set { MarshalIntPtr.WriteInt32(HeaderPtr, IntPtr.Size + 4, value); }
 			}
 			public IntPtr User {
-				get { return MarshalIntPtr.ReadIntPtr(HeaderPtr, 12); }
-				set { MarshalIntPtr.WriteIntPtr(HeaderPtr, 12, value); }
+				get { return MarshalIntPtr.ReadIntPtr(HeaderPtr, IntPtr.Size + 8); }
+				set { MarshalIntPtr.WriteIntPtr(HeaderPtr, IntPtr.Size + 8, value); }
 			}
 			public WHDR Flags {
-				get { return (WHDR)MarshalIntPtr.ReadInt32(HeaderPtr, 16); }
-				set { MarshalIntPtr.WriteInt32(HeaderPtr, 16, (int)value); }
+				get { return (WHDR)MarshalIntPtr.ReadInt32(HeaderPtr, 2 * IntPtr.Size + 8); }
+				set { MarshalIntPtr.WriteInt32(HeaderPtr, 2 * IntPtr.Size + 8, (int)value); }
 			}
 			public uint Loops {
-				get { return MarshalIntPtr.ReadUInt32(HeaderPtr, 20); }
-				set { MarshalIntPtr.WriteUInt32(HeaderPtr, 20, value); }
+				get { return MarshalIntPtr.ReadUInt32(HeaderPtr, 2 * IntPtr.Size + 12); }
+				set { MarshalIntPtr.WriteUInt32(HeaderPtr, 2 * IntPtr.Size + 12, value); }
 			}
 			public IntPtr Next {
-				get { return MarshalIntPtr.ReadIntPtr(HeaderPtr, 24); }
-				set { MarshalIntPtr.WriteIntPtr(HeaderPtr, 24, value); }
+				get { return MarshalIntPtr.ReadIntPtr(HeaderPtr, 2 * IntPtr.Size + 16); }
+				set { MarshalIntPtr.WriteIntPtr(HeaderPtr, 2 * IntPtr.Size + 16, value); }
 			}
 			public IntPtr Reserved {
-				get { return MarshalIntPtr.ReadIntPtr(HeaderPtr, 28); }
-				set { MarshalIntPtr.WriteIntPtr(HeaderPtr, 28, value); }
+				get { return MarshalIntPtr.ReadIntPtr(HeaderPtr, 3 * IntPtr.Size + 16); }
+				set { MarshalIntPtr.WriteIntPtr(HeaderPtr, 3 * IntPtr.Size + 16, value); }
 			}
 			#endregion
 
