@@ -407,9 +407,9 @@ namespace System.Native
 
             MustEqual(BthReadPageTimeout(out result), ERROR.SUCCESS);
 
-            // The raw value is divided by 0.625 to get milliseconds. For example, a reading of
-            // 8192 gives 13107.2 ms.
-            return TimeSpan.FromMilliseconds(result / 0.625f);
+            // The raw value is multiplied by 0.625 to get milliseconds. For example, a reading of
+            // 8192 gives 5120 ms.
+            return TimeSpan.FromMilliseconds(result * 0.625f);
         }
 
         public static byte BthReadRSSI(ref BT_ADDR bluetoothAddress)
@@ -585,9 +585,9 @@ namespace System.Native
 
         public static void BthWritePageTimeout(TimeSpan timeout)
         {
-            // Milliseconds are multiplied by 0.625 and truncated to ushort. For example, 10000 ms
-            // gives 6250. The factor is not the inverse of the one used in BthReadPageTimeout.
-            MustEqual(BthWritePageTimeout((ushort)(timeout.TotalMilliseconds * 0.625f)), ERROR.SUCCESS);
+            // Milliseconds are divided by 0.625 and truncated to ushort. For example, 10000 ms
+            // gives 16000. The factor is the inverse of the one used in BthReadPageTimeout.
+            MustEqual(BthWritePageTimeout((ushort)(timeout.TotalMilliseconds / 0.625f)), ERROR.SUCCESS);
         }
 
         public static void BthWriteScanEnableMask(BTH_SCAN_MODE mask)
