@@ -38,25 +38,24 @@ namespace System.Native
             CheckParity = 0x00000002,
             OutxCtsFlow = 0x00000004,
             OutxDsrFlow = 0x00000008,
-            DtrDisable = 0x00000010,
-            DtrEnable = 0x00000020,
+            DtrDisable = 0x00000000,
+            DtrEnable = 0x00000010,
             /// <summary>
-            /// Both DTR bits set; this is not a separate bit, so testing for it also needs both
-            /// bits present.
+            /// High DTR bit set with the low bit clear, giving the two-bit field value 2.
             /// </summary>
-            DtrHandShake = 0x00000030,
+            DtrHandShake = 0x00000020,
             DsrSensitivity = 0x00000040,
             TxContinueOnXoff = 0x00000080,
             OutX = 0x00000100,
             InX = 0x00000200,
             ReplaceErrorChar = 0x00000400,
             Null = 0x00000800,
-            RtsDisable = 0x00001000,
-            RtsEnable = 0x00002000,
+            RtsDisable = 0x00000000,
+            RtsEnable = 0x00001000,
             /// <summary>
-            /// Both RTS bits set, the same pattern as the DTR handshake value.
+            /// High RTS bit set with the low bit clear, the same pattern as the DTR handshake value.
             /// </summary>
-            RtsHandShake = 0x00003000,
+            RtsHandShake = 0x00002000,
             AbortOnError = 0x00004000,
         }
 
@@ -86,8 +85,7 @@ namespace System.Native
 
         public DTR_CONTROL DtrControl
         {
-            // Handshake is tested first because its mask contains the Enable bit; testing Enable
-            // first would report 1 for a handshake setting.
+            // Handshake is tested first so that it takes precedence over Enable.
             get { return (DTR_CONTROL)IsSet(DCB_FLAGS.DtrEnable, DCB_FLAGS.DtrHandShake); }
             set { Set(DCB_FLAGS.DtrDisable, DCB_FLAGS.DtrEnable, DCB_FLAGS.DtrHandShake, (int)value); }
         }
@@ -144,14 +142,13 @@ namespace System.Native
 
         private bool IsSet(DCB_FLAGS flags)
         {
-            // Requires every bit of the mask, so a two-bit mask only matches when both bits are
-            // set.
+            // Requires every bit of the mask.
             return (Flags & flags) == flags;
         }
 
         private int IsSet(DCB_FLAGS flags1, DCB_FLAGS flags2)
         {
-            // Returns 2 when both bits are set, 1 when only the first mask matches, otherwise 0.
+            // Returns 2 when the second mask matches, 1 when only the first mask matches, otherwise 0.
             return IsSet(flags2) ? 2 : IsSet(flags1) ? 1 : 0;
         }
 
@@ -161,9 +158,9 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Applied in order 0, 1, 2: a later step clears bits that an earlier step set. For value
-        /// 2, step one clears and step three sets both bits; for value 1, step three clears the
-        /// high bit again.
+        /// Applied in order 0, 1, 2: each step clears its mask and sets it only for its own value.
+        /// For value 1, step three clears the high bit; for value 2, step two clears the low bit
+        /// and step three sets the high bit.
         /// </summary>
         private void Set(DCB_FLAGS flags0, DCB_FLAGS flags1, DCB_FLAGS flags2, int value)
         {
