@@ -157,7 +157,7 @@ namespace System.Native.DirectShow.Interfaces
                     // The driver receives two ints in this order: the fixed 15, then the requested
                     // mode.
                     var data = new[] { 15, value };
-                    var size = Marshal.SizeOf(data);
+                    var size = sizeof(int) * data.Length;
 
                     using (var rgpvInBuffer = Win32.Alloc(size))
                     {
