@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -53,6 +54,7 @@ namespace System.Native
         private static List<Keys> _MonitoredKeys = new List<Keys>();
         private static IntPtr _MessageWindowHandle = IntPtr.Zero;
         private static List<KeyValuePair<int, Keys>> _Pending = new List<KeyValuePair<int, Keys>>();
+        private static readonly ConditionalWeakTable<HotKeyHandler, EventHandler> _HandlerDelegates = new ConditionalWeakTable<HotKeyHandler, EventHandler>();
 
         private static int _HasMessageWindow;
 
@@ -82,7 +84,8 @@ namespace System.Native
                 throw new InvalidOperationException("HotKey already montiored");
 
             var hotKeyId = GetNextHotKeyId();
-            _HandlerCallbacks.Add(hotKeyId, new KeyValuePair<Keys, WeakReference<EventHandler>>(monitoredKey, new WeakReference<EventHandler>(handler.OnHotKeyPressed)));
+            var callbackDelegate = _HandlerDelegates.GetValue(handler, h => new EventHandler(h.OnHotKeyPressed));
+            _HandlerCallbacks.Add(hotKeyId, new KeyValuePair<Keys, WeakReference<EventHandler>>(monitoredKey, new WeakReference<EventHandler>(callbackDelegate)));
 
             Register(hotKeyId, monitoredKey);
             return hotKeyId;
@@ -177,6 +180,7 @@ namespace System.Native
                     // can be monitored again.
                     _HandlerCallbacks.Remove(hotKeyId);
                     _MonitoredKeys.Remove(key);
+                    UnregisterChecked(hotKeyId);
                 }
             }
         }
