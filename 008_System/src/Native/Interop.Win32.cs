@@ -194,7 +194,7 @@ namespace System.Native
       }
       private static bool GetTextExtentPoint32_(IntPtr hDC, String text, int length, out SIZE size)
       {
-         return GetTextExtentExPoint(hDC, text, text.Length, 0, null, null, out size);
+         return GetTextExtentExPoint(hDC, text, length, 0, null, null, out size);
       }
 		//---------------------------------------------------------------------
 
