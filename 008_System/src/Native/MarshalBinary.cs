@@ -39,10 +39,9 @@ namespace System.Native
 		private static byte[] ArrayToBinaryImpl(Array source, int sourceOffset, int count)
 		{
 			Type type = source.GetType().GetElementType();
-			int typeSize = Marshal.SizeOf(type);
-			// This rounds the element size up to whole eighths. For example, a 12-byte element
-			// gives (12 + 7) / 8 = 2, so five elements give a size of 10.
-			int structSize = (typeSize + 7) / 8;
+			// Each element occupies the padded slot that ArrayToPtr gives it. For example, four
+			// int elements give a size of 16.
+			int structSize = MarshalIntPtr.AlignedSizeOf(type);
 			int size = structSize * count;
 
 			using (var handle = MarshalSafe.ArrayToPtr(source, sourceOffset, count))
