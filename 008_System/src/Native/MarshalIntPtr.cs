@@ -334,7 +334,12 @@ namespace System.Native
             // succeeds. Both steps use the marshalled layout of T, so fields without a marshalled
             // form do not carry over.
             using (SafeHandle handle = Win32.Alloc(source))
-                MarshalSafe.ToStruct(handle, target);
+            {
+                if (typeof(T).IsValueType)
+                    target = ToStruct<T>(handle.DangerousGetHandle());
+                else
+                    MarshalSafe.ToStruct(handle, target);
+            }
         }
 
         /// <summary>
