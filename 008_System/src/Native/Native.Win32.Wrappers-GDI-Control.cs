@@ -275,15 +275,11 @@ namespace System.Native
             // calls.
             if (windowStyle != newWindowStyle) { SetWindowStyle(hwndCtl, newWindowStyle); }
 
-            // When the border is removed, CLIENTEDGE is left untouched, because Get reports None
-            // from WS.BORDER alone.
-            if (value != BorderStyle.None)
-            {
-                var windowStyleEx = GetWindowStyleEx(hwndCtl);
-                var newWindowStyleEx = (value == BorderStyle.Fixed3D) ? (windowStyleEx | WS_EX.CLIENTEDGE) : (windowStyleEx & ~WS_EX.CLIENTEDGE);
+            // CLIENTEDGE is set only for Fixed3D and cleared for every other value, None included.
+            var windowStyleEx = GetWindowStyleEx(hwndCtl);
+            var newWindowStyleEx = (value == BorderStyle.Fixed3D) ? (windowStyleEx | WS_EX.CLIENTEDGE) : (windowStyleEx & ~WS_EX.CLIENTEDGE);
 
-                if (windowStyleEx != newWindowStyleEx) { SetWindowStyleEx(hwndCtl, newWindowStyleEx); }
-            }
+            if (windowStyleEx != newWindowStyleEx) { SetWindowStyleEx(hwndCtl, newWindowStyleEx); }
         }
 
         public static bool Control_GetEnabled(IntPtr hwndCtl)
@@ -313,11 +309,13 @@ namespace System.Native
         {
             if (font == null) { throw new ArgumentNullException("font"); }
 
-            using (var hFont = Win32.GetFontHandle(font))
-            {
-                // The low word of lParam holds the redraw flag, 1 or 0.
-                SendMessage(hwndCtl, WM.SETFONT, hFont, MAKEDWORD((ushort)(redraw ? 1 : 0), 0));
-            }
+            var hFont = Win32.GetFontHandle(font);
+
+            // The low word of lParam holds the redraw flag, 1 or 0.
+            SendMessage(hwndCtl, WM.SETFONT, hFont, MAKEDWORD((ushort)(redraw ? 1 : 0), 0));
+
+            // The control keeps using the font after WM.SETFONT, so the handle is not released.
+            hFont.SetHandleAsInvalid();
         }
 
         public static bool Control_GetTabStop(IntPtr hwndCtl)
