@@ -95,9 +95,10 @@ namespace System.Native
         {
             if (value == null) { throw new ArgumentNullException("value"); }
 
-            // The size query uses -1, so it counts the input up to its first zero byte, while the
-            // conversion below uses the full array length.
-            int resultSize = MustNotEqual<int>(MultiByteToWideChar(codePage, flags, value, -1, null, 0), 0);
+            if (valueLength == 0) { return string.Empty; }
+
+            // The size query and the conversion below both use the given input length.
+            int resultSize = MustNotEqual<int>(MultiByteToWideChar(codePage, flags, value, valueLength, null, 0), 0);
 
             var retVal = new StringBuilder(resultSize);
 
