@@ -267,31 +267,55 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The handle is passed by value into waveOutOpen, so the value returned here is whatever
-        /// IntPtr the method started with.
+        /// waveOutOpen writes the handle into a block of unmanaged memory, and the value read back
+        /// from that block is returned.
         /// </summary>
         internal static IntPtr WaveOutOpen(PRODUCT_ID deviceId, ref WAVEFORMATEX waveFormat, WaveOutProc callback, IntPtr hInstance, WAVE_OPEN_FLAGS openFlags)
         {
-            IntPtr waveOut = new IntPtr();
-            HandleWaveOutResult(waveOutOpen(waveOut, deviceId, ref waveFormat, callback, hInstance, openFlags));
-            return waveOut;
+            IntPtr waveOut = Marshal.AllocHGlobal(IntPtr.Size);
+            try
+            {
+                Marshal.WriteIntPtr(waveOut, IntPtr.Zero);
+                HandleWaveOutResult(waveOutOpen(waveOut, deviceId, ref waveFormat, callback, hInstance, openFlags));
+                return Marshal.ReadIntPtr(waveOut);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(waveOut);
+            }
         }
 
         internal static SafeHandle WaveOutOpen(PRODUCT_ID deviceId, ref WAVEFORMATEX format, IntPtr hCallbackInstance, IntPtr hInstance, WAVE_OPEN_FLAGS openFlags)
         {
-            IntPtr handle = new IntPtr();
-            // This opens a wave-out device but reports errors through the wave-in result handler.
-            HandleWaveInResult(waveOutOpen(handle, deviceId, ref format, hCallbackInstance, hInstance, openFlags));
-            return new SafeWaveOutHandle(handle, true);
+            IntPtr handle = Marshal.AllocHGlobal(IntPtr.Size);
+            try
+            {
+                Marshal.WriteIntPtr(handle, IntPtr.Zero);
+                // This opens a wave-out device but reports errors through the wave-in result handler.
+                HandleWaveInResult(waveOutOpen(handle, deviceId, ref format, hCallbackInstance, hInstance, openFlags));
+                return new SafeWaveOutHandle(Marshal.ReadIntPtr(handle), true);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(handle);
+            }
         }
 
         internal static IntPtr WaveOutOpen(PRODUCT_ID deviceId, ref WAVEFORMATEX waveFormat, IntPtr hInstance, WAVE_OPEN_FLAGS openFlags)
         {
-            IntPtr waveOut = new IntPtr();
-            // The null cast picks the delegate overload of waveOutOpen, so no callback is
-            // registered.
-            HandleWaveOutResult(waveOutOpen(waveOut, deviceId, ref waveFormat, (WaveOutProc)null, hInstance, openFlags));
-            return waveOut;
+            IntPtr waveOut = Marshal.AllocHGlobal(IntPtr.Size);
+            try
+            {
+                Marshal.WriteIntPtr(waveOut, IntPtr.Zero);
+                // The null cast picks the delegate overload of waveOutOpen, so no callback is
+                // registered.
+                HandleWaveOutResult(waveOutOpen(waveOut, deviceId, ref waveFormat, (WaveOutProc)null, hInstance, openFlags));
+                return Marshal.ReadIntPtr(waveOut);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(waveOut);
+            }
         }
 
         internal static void WaveOutPause(IntPtr hWaveOut)
