@@ -148,7 +148,8 @@ namespace System.Native
         {
             // As with GetGroupInfoByIndex, the caller receives and must dispose the buffer, and no
             // failure is reported.
-            var result = Alloc(0);
+            var result = Alloc(Marshal.SizeOf(typeof(LVGROUPMETRICS)));
+            Marshal.WriteInt32(result.DangerousGetHandle(), Marshal.SizeOf(typeof(LVGROUPMETRICS)));
             SNDMSG(hwnd, LVM.GETGROUPMETRICS, null, result);
             return result;
         }
@@ -536,10 +537,9 @@ namespace System.Native
         public static Rectangle ListView_GetWorkAreas(IntPtr hwnd, int nWorkAreas)
         {
             RECT result;
-            using (var rc = Alloc<RECT>())
+            using (var rc = Alloc(Marshal.SizeOf(typeof(RECT)) * Math.Max(nWorkAreas, 1)))
             {
-                // Only a single RECT is allocated, so the buffer holds one rectangle whatever
-                // nWorkAreas says.
+                // The buffer holds nWorkAreas rectangles, and only the first one is returned.
                 if (SNDMSG(hwnd, LVM.GETWORKAREAS, nWorkAreas, rc.DangerousGetHandle()) == 0)
                 {
                     throw new Win32Exception();
