@@ -116,6 +116,7 @@ namespace System.Native
 
                         switch ( waitResult )
                         {
+                            case WAIT.OBJECT_0 + 1:
                             case WAIT.ABANDONED_0:
                                 waiting = true;
                                 continue;
