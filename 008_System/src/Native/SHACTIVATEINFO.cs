@@ -11,11 +11,32 @@ namespace System.Native
         {
         public uint Size;
         public IntPtr LastFocus;
-        public uint SipUp;
-        public uint SipOnDeactivation;
-        [MarshalAs(UnmanagedType.Bool)]
-        public bool Active;
-        private uint Reserved;
+        // Native bit-fields: SipUp (bit 0), SipOnDeactivation (bit 1), Active (bit 2), Reserved (bits 3-31).
+        private uint Flags;
+
+        public uint SipUp
+            {
+            get { return Flags & 1u; }
+            set { Flags = (Flags & ~1u) | (value & 1u); }
+            }
+
+        public uint SipOnDeactivation
+            {
+            get { return (Flags >> 1) & 1u; }
+            set { Flags = (Flags & ~2u) | ((value & 1u) << 1); }
+            }
+
+        public bool Active
+            {
+            get { return (Flags & 4u) != 0; }
+            set { Flags = value ? (Flags | 4u) : (Flags & ~4u); }
+            }
+
+        private uint Reserved
+            {
+            get { return Flags >> 3; }
+            set { Flags = (Flags & 7u) | (value << 3); }
+            }
 
         public static SHACTIVATEINFO Create()
             {
