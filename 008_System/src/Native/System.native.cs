@@ -384,6 +384,7 @@ namespace System.Native.Audio {
           this.Handle.Dispose();
           this.Handle = (SafeHandle) null;
         }
+        throw;
       }
     }
     public void Pause() {
@@ -476,7 +477,8 @@ namespace System.Windows.Forms {
         // On the UI thread itself the callback runs inline. Queuing it instead would deadlock,
         // because the drain could never run while this thread waits.
         if (this.ControlToSendTo.InvokeRequired) {
-          this._PendingTasks.Enqueue(task);
+          lock (this._PendingTasks)
+            this._PendingTasks.Enqueue(task);
           // Only the increment from 0 to 1 schedules a drain. Later callers rely on the already
           // scheduled InvokeAll reaching their item.
           if (Interlocked.Increment(ref this._Count) == 1)
@@ -503,8 +505,18 @@ namespace System.Windows.Forms {
         // decrement could see a count above 1, skip scheduling, and be left in the queue with no
         // drain pending.
         flag = Interlocked.Decrement(ref this._Count) == 0;
-        WindowsFormsSynchronizationContext.Task task = this._PendingTasks.Dequeue();
-        task.Invoke();
+        WindowsFormsSynchronizationContext.Task task;
+        lock (this._PendingTasks)
+          task = this._PendingTasks.Dequeue();
+        try {
+          task.Invoke();
+        }
+        catch {
+          // Items still counted belong to this drain, so another drain is scheduled for them.
+          if (!flag)
+            this.ControlToSendTo.BeginInvoke((Delegate) new Action(this.InvokeAll));
+          throw;
+        }
         // Synchronous tasks are disposed by the Send call that waits on them. Disposing them here
         // would close the wait handle before the waiter sees it set.
         if (!task.Synchronous)
@@ -517,7 +529,9 @@ namespace System.Windows.Forms {
     public override void Post(SendOrPostCallback d, object state) {
       if (!this._DestinationThreadRef.IsAlive)
         throw new InvalidAsynchronousStateException("ThreadNoLongerValid");
-      this._PendingTasks.Enqueue(new WindowsFormsSynchronizationContext.Task(d, state, false, this.ControlToSendTo.InvokeRequired));
+      WindowsFormsSynchronizationContext.Task posted = new WindowsFormsSynchronizationContext.Task(d, state, false, this.ControlToSendTo.InvokeRequired);
+      lock (this._PendingTasks)
+        this._PendingTasks.Enqueue(posted);
       // Same rule as in Send: only the first item in an empty batch schedules InvokeAll.
       if (Interlocked.Increment(ref this._Count) != 1)
         return;
@@ -555,11 +569,14 @@ namespace System.Windows.Forms {
       /// true.
       /// </summary>
       public void Invoke() {
-        this._Callback(this._State);
-        this.Invoked = true;
-        if (!this.Synchronous)
-          return;
-        ((EventWaitHandle) this._WaitHandle).Set();
+        try {
+          this._Callback(this._State);
+        }
+        finally {
+          this.Invoked = true;
+          if (this.Synchronous)
+            ((EventWaitHandle) this._WaitHandle).Set();
+        }
       }
       public void Wait() {
         if (!this.Synchronous)
