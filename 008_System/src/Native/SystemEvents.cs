@@ -545,8 +545,9 @@ namespace System.Native
             private SafeHandle _RefreshEventWaitHandle;
 
             /// <summary>
-            /// 1 while a listen loop is running or queued, 0 otherwise; changed only through
-            /// Interlocked so that at most one loop is started.
+            /// 1 while a listen loop is running or queued, 2 while it has been asked to stop but
+            /// has not yet left, 0 otherwise; changed only through Interlocked so that at most one
+            /// loop is started.
             /// </summary>
             private int _IsListening;
 
@@ -593,11 +594,14 @@ namespace System.Native
 
                 Win32.CeRunAppAtEvent(string.Concat(NAMED_EVENTS_ROOT, _SystemNotificationEventNames[(int)item]), item);
 
-                _InternalCollection[item] = safeWaitHandle;
+                lock (_InternalCollection)
+                {
+                    _InternalCollection[item] = safeWaitHandle;
 
-                // Either starts the listen loop or wakes it so it rebuilds its wait list including
-                // the new handle.
-                Refresh();
+                    // Either starts the listen loop or wakes it so it rebuilds its wait list including
+                    // the new handle.
+                    Refresh();
+                }
             }
 
             /// <summary>
@@ -614,6 +618,9 @@ namespace System.Native
 
                 SafeHandle safeWaitHandle;
 
+                // Held until the handle is disposed, so the listen loop cannot rebuild its wait
+                // array and wait again before the removed handle is released.
+                lock (_InternalCollection)
                 if (_InternalCollection.TryGetValue(item, out safeWaitHandle))
                 {
                     // Passing NONE clears the system registration for this named event.
@@ -657,20 +664,24 @@ namespace System.Native
 
             private void Cancel()
             {
-                // Signals cancel only when a loop is marked as running, and clears the flag in the
-                // same step, so a later Refresh starts a new loop.
-                if (Interlocked.CompareExchange(ref _IsListening, 0, 1) == 1)
+                // Signals cancel only when a loop is marked as running, and marks it as stopping in
+                // the same step; the loop clears the flag when it leaves, so a later Refresh starts
+                // a new loop only once the old one is gone.
+                if (Interlocked.CompareExchange(ref _IsListening, 2, 1) == 1)
                     Win32.SetEvent(_CancelEventWaitHandle);
             }
 
             private void Refresh()
             {
                 // The first caller to switch the flag from 0 to 1 queues the loop; everyone else
-                // only signals refresh.
+                // keeps the running loop from stopping and signals refresh.
                 if (Interlocked.CompareExchange(ref _IsListening, 1, 0) == 0)
                     ThreadPool.QueueUserWorkItem(x => ListenThread());
                 else
+                {
+                    Interlocked.Exchange(ref _IsListening, 1);
                     Win32.SetEvent(_RefreshEventWaitHandle);
+                }
             }
 
             /// <summary>
@@ -683,14 +694,24 @@ namespace System.Native
 
                 while (!returnValue)
                 {
-                    if (_InternalCollection.Count == 0)
-                        return;
+                    KeyValuePair<NOTIFICATION_EVENT, SafeHandle>[] items;
 
-                    NOTIFICATION_EVENT[] notificationEvents = new NOTIFICATION_EVENT[_InternalCollection.Count];
+                    lock (_InternalCollection)
+                    {
+                        items = _InternalCollection.ToArray();
+
+                        if (items.Length == 0)
+                        {
+                            Interlocked.Exchange(ref _IsListening, 0);
+                            return;
+                        }
+                    }
+
+                    NOTIFICATION_EVENT[] notificationEvents = new NOTIFICATION_EVENT[items.Length];
                     // Two extra slots for the cancel and refresh handles. Example: three
                     // registered notifications give a 5-handle array, where index 4 maps to
                     // notificationEvents[2].
-                    SafeHandle[] safeWaitHandles = new SafeHandle[_InternalCollection.Count + 2];
+                    SafeHandle[] safeWaitHandles = new SafeHandle[items.Length + 2];
 
                     int indexSafeHandle = 0;
                     int indexNotificationEvent = 0;
@@ -698,7 +719,7 @@ namespace System.Native
                     safeWaitHandles[indexSafeHandle++] = _CancelEventWaitHandle;
                     safeWaitHandles[indexSafeHandle++] = _RefreshEventWaitHandle;
 
-                    foreach (KeyValuePair<NOTIFICATION_EVENT, SafeHandle> item in _InternalCollection)
+                    foreach (KeyValuePair<NOTIFICATION_EVENT, SafeHandle> item in items)
                     {
                         notificationEvents[indexNotificationEvent++] = item.Key;
                         safeWaitHandles[indexSafeHandle++] = item.Value;
@@ -712,7 +733,9 @@ namespace System.Native
                     switch (waitResult)
                     {
                         case WAIT.OBJECT_0:
-                            returnValue = true;
+                            // Leaves only if no Refresh has kept the loop running since the cancel.
+                            lock (_InternalCollection)
+                                returnValue = Interlocked.CompareExchange(ref _IsListening, 0, 2) == 2;
                             break;
 
                         case WAIT.OBJECT_1:
@@ -788,10 +811,19 @@ namespace System.Native
             {
                 EventHandler eventHandler = GetEventHandler(notificationEvent);
 
-                // Called without a null check; if the handler was removed between the wait and
-                // this call, the null delegate raises NullReferenceException on the listener
+                // The handler may have been removed between the wait and this call, so a null
+                // delegate is skipped, and an exception from a handler does not end the listener
                 // thread. Handlers always receive a null sender.
-                eventHandler(null, EventArgs.Empty);
+                if (eventHandler != null)
+                {
+                    try
+                    {
+                        eventHandler(null, EventArgs.Empty);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
             }
         }
 
