@@ -230,7 +230,7 @@ namespace System.Native
 				Array.Resize(ref buffer, 18 + extra);
 				stream.Read(buffer, 18, extra);
 			}
-			return MarshalBinary.ToStruct<WAVEFORMATEX>(buffer);
+			return Create(buffer);
 		}
 
 		#endregion
