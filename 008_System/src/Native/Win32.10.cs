@@ -45,7 +45,7 @@ namespace System.Native {
 			// num goes in as the number of ciphertext bytes and comes back as the plaintext
 			// length, which can be shorter after padding is removed.
 			var num = dataLength;
-			CryptDecrypt(hKey.DangerousGetHandle(), hHash.DangerousGetHandle(), final, flags, data, ref num);
+			MustEqual(CryptDecrypt(hKey.DangerousGetHandle(), hHash.DangerousGetHandle(), final, flags, data, ref num), true);
 			return num;
 		}
 		/// <summary>
