@@ -764,7 +764,7 @@ namespace System.Native
             // size, so every step lands on the next region reported by VirtualQueryEx.
             for (var p = (IntPtr)(SECURE_VM_BASE - 1);
                 /* Set a break at the address of the last byte in memory to avoid an exception on the VirtualQueryEx wrapper */
-                p.ToInt64() != 0xffffffff - 1;
+                p.ToInt64() < 0xffffffff - 1;
                 p = new IntPtr(p.ToInt64() + (long)buf.RegionSize.ToUInt64()))
             {
                 // buf is assigned before yielding so the for-increment can read the size of the
@@ -1060,9 +1060,19 @@ namespace System.Native
         internal static SafeHandle MixerOpen(uint mixerId, uint callback, uint instance, uint open)
         {
             var mixerHandle = IntPtr.Zero;
-            // mixerHandle is passed by value and stays zero here, so the returned handle wraps
-            // IntPtr.Zero whatever the native call opens.
-            MustEqual(mixerOpen(mixerHandle, mixerId, callback, instance, open), MMSYSERR.NOERROR);
+            // The native call writes the opened handle into the unmanaged slot passed to it, and
+            // the handle is read back from there.
+            var phmx = Marshal.AllocHGlobal(IntPtr.Size);
+            try
+            {
+                Marshal.WriteIntPtr(phmx, IntPtr.Zero);
+                MustEqual(mixerOpen(phmx, mixerId, callback, instance, open), MMSYSERR.NOERROR);
+                mixerHandle = Marshal.ReadIntPtr(phmx);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(phmx);
+            }
             return new SafeMixerHandle(mixerHandle, true);
         }
 
@@ -1086,6 +1096,9 @@ namespace System.Native
             MixerSetControlDetails(hMixer.DangerousGetHandle(), ref pmxcd, flags);
         }
 
+        private static readonly object soundDataLock = new object();
+        private static GCHandle soundDataHandle;
+
         public static void PlaySound(byte[] soundData)
         {
             if (soundData == null)
@@ -1093,8 +1106,18 @@ namespace System.Native
                 throw new ArgumentNullException("soundData");
             }
             // ASYNC returns before playback ends; the byte array must stay unchanged while it
-            // plays because MEMORY plays from the caller's buffer.
-            PlaySound(soundData, IntPtr.Zero, SND.ASYNC | SND.MEMORY);
+            // plays because MEMORY plays from the caller's buffer. The array stays pinned until
+            // the next call replaces the playing sound.
+            lock (soundDataLock)
+            {
+                var previous = soundDataHandle;
+                soundDataHandle = GCHandle.Alloc(soundData, GCHandleType.Pinned);
+                PlaySound(soundData, IntPtr.Zero, SND.ASYNC | SND.MEMORY);
+                if (previous.IsAllocated)
+                {
+                    previous.Free();
+                }
+            }
         }
 
         internal static void WaveInAddBuffer(IntPtr hWaveIn, ref WAVEHDR waveHeader)
