@@ -39,11 +39,13 @@ namespace System.Native
 
         public static string Edit_GetLine(IntPtr hwndCtl, int line)
         {
-            // The buffer is created with default capacity and no line length is passed with it, so
-            // the text returned depends on how the message fills this builder.
-            StringBuilder buffer = new StringBuilder();
-            Edit_SNDMSG(hwndCtl, EM.GETLINE, line, buffer);
-            return buffer.ToString();
+            // The buffer is sized to the line length, which is passed in its first word, and the
+            // result is cut to the number of characters the message copied.
+            int length = Edit_LineLength(hwndCtl, Edit_LineIndex(hwndCtl, line));
+            StringBuilder buffer = new StringBuilder(length + 1);
+            buffer.Append((char)length);
+            int copied = Edit_SNDMSG(hwndCtl, EM.GETLINE, line, buffer);
+            return buffer.ToString(0, Math.Min(copied, buffer.Length));
         }
 
         public static int Edit_GetLineCount(IntPtr hwndCtl)
@@ -272,9 +274,9 @@ namespace System.Native
                 }
 
                 // Only the flags for supplied margins are set, so the zero filled in for a missing
-                // margin by GetValueOrDefault is ignored by the control. Left is the low byte and
-                // right the high byte: left 4 and right 8 give 0x0804.
-                Edit_SNDMSG(hwndCtl, EM.SETMARGINS, (uint)lamFlags, MAKEWORD(left.GetValueOrDefault(), right.GetValueOrDefault()));
+                // margin by GetValueOrDefault is ignored by the control. Left is the low word and
+                // right the high word: left 4 and right 8 give 0x00080004.
+                Edit_SNDMSG(hwndCtl, EM.SETMARGINS, (uint)lamFlags, MAKELPARAM(left.GetValueOrDefault(), right.GetValueOrDefault()));
             }
         }
 
@@ -741,11 +743,16 @@ namespace System.Native
                 Ttl = MAX_KEY_LENGTH
             };
 
-            ICMP_ECHO_REPLY result;
+            ICMP_ECHO_REPLY result = default(ICMP_ECHO_REPLY);
             using (SafeHandle icmpHandle = IcmpCreateFile())
             {
                 // A single-character payload is enough for a reachability check.
-                result = IcmpSendEcho(icmpHandle, ipAddress, "x", ref requestOptions, timeout);
+                string requestData = "x";
+                var replies = IcmpSendEcho(icmpHandle.DangerousGetHandle(), (IPAddr)ipAddress, requestData, requestData.Length, ref requestOptions, ref result, Marshal.SizeOf(typeof(ICMP_ECHO_REPLY)), (int)timeout.TotalMilliseconds);
+                if (replies == 0)
+                {
+                    return false;
+                }
             }
 
             // Any status other than success, including timeout, counts as unreachable.
