@@ -274,7 +274,7 @@ namespace System.Native
         {
             // The buffer is sized from size and not from the value, so callers must pass a size at
             // least as large as the marshalled value.
-            SafeHandle handle = AllocImpl(size);
+            SafeHandle handle = AllocImpl(size, true);
 
             MarshalSafe.StructToPtr(value, handle, deleteOld);
 
