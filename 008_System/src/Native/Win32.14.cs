@@ -729,7 +729,7 @@ namespace System.Native {
       var buffer = new byte[source.Stride];
       for (int y = 0; y < source.Height; y++) {
         Marshal.Copy (Add (source.Scan0, y * source.Stride), buffer, 0, buffer.Length);
-        Marshal.Copy (buffer, 0, Add (target.Scan0, y * source.Stride), buffer.Length);
+        Marshal.Copy (buffer, 0, Add (target.Scan0, y * target.Stride), Math.Min (buffer.Length, target.Stride));
       }
     }
 
