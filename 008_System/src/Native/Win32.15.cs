@@ -47,7 +47,7 @@ namespace System.Native
       int stride = GetStride(bitDepth, size.Width);
       BITMAPINFO info = new BITMAPINFO();
 
-      info.Size         = Marshal.SizeOf(typeof(BITMAPINFO));
+      info.Size         = Marshal.SizeOf(typeof(BITMAPINFOHEADER));
       info.SizeImage    = (uint) (stride*size.Height);
       info.Width        = size.Width;
       info.Height       = size.Height;
@@ -218,10 +218,9 @@ namespace System.Native
 
     public static byte[] GetDIBits(IntPtr hDC, IntPtr hBmp, int uStartScan, int cScanLines, ref BITMAPINFOHEADER lpbmi, DIB_COLORS uUsage)
     {
-      // The buffer holds whole 32-bit-aligned rows for scan lines uStartScan up to cScanLines, so
-      // cScanLines is used as an end line, not a count. Example: width 10 at 24 bpp gives 32 bytes
-      // per row, and 4 lines give 128 bytes.
-      ulong cbBufferSize = (ulong)((lpbmi.Width * lpbmi.BitCount + 31) / 32 * 4 * (cScanLines - uStartScan));
+      // The buffer holds whole 32-bit-aligned rows for cScanLines scan lines starting at
+      // uStartScan. Example: width 10 at 24 bpp gives 32 bytes per row, and 4 lines give 128 bytes.
+      ulong cbBufferSize = (ulong)((lpbmi.Width * lpbmi.BitCount + 31) / 32 * 4 * cScanLines);
 
       byte[] buffer = new byte[cbBufferSize];
 
@@ -1041,6 +1040,11 @@ namespace System.Native
       // disposed.
       using (var hKey = Registry.LocalMachine.OpenSubKey(BluetoothDevicesPath))
       {
+        if (hKey == null)
+        {
+          yield break;
+        }
+
         using (var subKey = hKey.OpenSubKey(BluetoothDevicesKey))
         {
           // If no device key exists, the sequence is empty.
