@@ -67,9 +67,8 @@ namespace System.Native
                 // from this buffer and writes each result back into it.
                 using (var bufferSafe = Alloc(querySet, 1024))
                 {
-                    // This size is passed by reference and may be changed by the call, but it is
-                    // never reset inside the loop. Later calls see whatever value the previous
-                    // call left.
+                    // This size is passed by reference and may be changed by the call, so it is
+                    // reset inside the loop before each following call.
                     var bufferSize = 1024;
 
                     using (var searchHandle = WSALookupServiceBegin(bufferSafe, LUP.CONTAINERS))
@@ -112,6 +111,8 @@ namespace System.Native
 
                             // serialize output protocol to buffer
                             MarshalSafe.StructToPtr(querySet, bufferSafe, false);
+
+                            bufferSize = 1024;
                         }
                     }
                 }
