@@ -32,6 +32,7 @@ namespace System.Native
             T tempResult;
             bool retVal = false;
             IntPtr origWndProc = IntPtr.Zero;
+            bool forwarding = false;
             using (MessageWindow source = new MessageWindow((wnd, msg, wParam, lParam) =>
             {
                 // Message 0 is the marker posted below. Any other message goes to the window's
@@ -43,9 +44,17 @@ namespace System.Native
                     retVal = true;
                     return new IntPtr(1);
                 }
-                else if (origWndProc != IntPtr.Zero)
+                else if (origWndProc != IntPtr.Zero && !forwarding)
                 {
-                    return CallWindowProc(origWndProc, wnd, msg, wParam, lParam);
+                    forwarding = true;
+                    try
+                    {
+                        return CallWindowProc(origWndProc, wnd, msg, wParam, lParam);
+                    }
+                    finally
+                    {
+                        forwarding = false;
+                    }
                 }
                 return DefWindowProc(wnd, msg, wParam, lParam);
             }))
@@ -228,9 +237,8 @@ namespace System.Native
                 throw new ArgumentException("folder");
             }
 
-            // This checks the parent of folder, not folder itself. A missing folder that has an
-            // existing parent passes this check.
-            if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(folder)))
+            // This checks that folder itself exists.
+            if (!System.IO.Directory.Exists(folder))
             {
                 throw new DirectoryNotFoundException();
             }
@@ -245,7 +253,7 @@ namespace System.Native
             }
 
             // Recursion happens depth-first after the current folder's files. Each subfolder goes
-            // through the same parent-existence check.
+            // through the same existence check.
             if (searchOption == SearchOption.AllDirectories)
             {
                 foreach (string str in FindSubFolderNames(folder))
@@ -280,7 +288,7 @@ namespace System.Native
                 throw new ArgumentException("folder");
             }
 
-            // Unlike FindFileNames, this requires folder itself to exist.
+            // Like FindFileNames, this requires folder itself to exist.
             if (!System.IO.Directory.Exists(folder))
             {
                 throw new DirectoryNotFoundException();
