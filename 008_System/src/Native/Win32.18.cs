@@ -25,7 +25,7 @@ namespace System.Native
             {
                 throw new ArgumentException("folder");
             }
-            if (!Directory.Exists(Path.GetDirectoryName(folder)))
+            if (!Directory.Exists(folder))
             {
                 throw new DirectoryNotFoundException();
             }
