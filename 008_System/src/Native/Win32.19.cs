@@ -94,8 +94,10 @@ namespace System.Native {
 				while( heapEntryEnum.MoveNext() )
 				{
 					var heapEntry = heapEntryEnum.Current;
-					// Every heap in the snapshot is walked, using the ids each list entry reports;
-					// the heapId argument does not filter which heaps are walked.
+					// Only the heap matching the heapId argument is walked, using the ids its list
+					// entry reports.
+					if( heapEntry.HeapId != heapId )
+						continue;
 					using( var entryEnum = EnumerateHeapEntries( snapshot, heapEntry.ProcessId, heapEntry.HeapId ).GetEnumerator() )
 					{
 
