@@ -71,6 +71,8 @@ namespace System.Native
             WIN32_FIND_DATA wIN32_FIND_DATA;
             using (var handle = Win32.FindFirstFlashCard(out wIN32_FIND_DATA))
             {
+                if (handle.IsInvalid)
+                    yield break;
                 do
                 {
                     yield return wIN32_FIND_DATA;
