@@ -69,7 +69,11 @@ namespace System.Native
 
 			RILTransactionClass TransactionObj = null;
 			// Check for and handle callback type
-			TransactionObj = (RILTransactionClass) TransactionTable[hrCmdID];
+			lock (sync)
+			{
+				TransactionObj = (RILTransactionClass) TransactionTable[hrCmdID];
+				TransactionTable.Remove(hrCmdID);
+			}
 			if (TransactionObj != null)
 			{
 				TransactionObj.DemarshalAndCb(this, dwCode, hrCmdID, lpData, cbData, dwParam);
@@ -124,7 +128,9 @@ namespace System.Native
 				return -1;
 			}
 
-			return Win32.RIL_Deinitialize(m_hRil);
+			int hr = Win32.RIL_Deinitialize(m_hRil);
+			m_hRil = IntPtr.Zero;
+			return hr;
 		}
 
 		internal int Dial(string sAddress, uint dwType, uint dwOptions)
@@ -135,9 +141,12 @@ namespace System.Native
 		internal int GetCallList(GetCallListCbType gclCbType)
 		{
 			int hrCmdID = Win32.RIL_GetCallList(m_hRil);
-			// The key is the id returned by the native request. Hashtable.Add throws if that id is
-			// already registered.
-			TransactionTable.Add(hrCmdID, new GetCallListCbClass(gclCbType));
+			// The key is the id returned by the native request. A reused id replaces the earlier
+			// entry.
+			lock (sync)
+			{
+				TransactionTable[hrCmdID] = new GetCallListCbClass(gclCbType);
+			}
 			return hrCmdID;
 		}
 
