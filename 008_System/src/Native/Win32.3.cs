@@ -47,9 +47,9 @@ namespace System.Native
         {
             switch (value)
             {
-                // Append maps to OPEN_EXISTING, so the file must already exist. The handle is not
+                // Append maps to OPEN_ALWAYS, so the file is created if it does not exist. The handle is not
                 // positioned at the end here.
-                case FileMode.Append: return FILE_CREATE_DISPOSITION.OPEN_EXISTING;
+                case FileMode.Append: return FILE_CREATE_DISPOSITION.OPEN_ALWAYS;
                 case FileMode.Create: return FILE_CREATE_DISPOSITION.CREATE_ALWAYS;
                 case FileMode.CreateNew: return FILE_CREATE_DISPOSITION.CREATE_NEW;
                 case FileMode.Open: return FILE_CREATE_DISPOSITION.OPEN_EXISTING;
