@@ -52,13 +52,30 @@ namespace System.Native
             return FindFileNames(folder, searchPattern, searchOption);
         }
 
+        /// <summary>
+        /// Returns null when no entry matches the pattern, so the folder can be skipped.
+        /// </summary>
+        private static SafeHandle TryFindFirstFile(String fileName, ref WIN32_FIND_DATA data)
+        {
+            try
+            {
+                return FindFirstFile(fileName, ref data);
+            }
+            catch (Win32Exception e)
+            {
+                if (e.NativeErrorCode == 2) // ERROR_FILE_NOT_FOUND
+                    return null;
+                throw;
+            }
+        }
+
         private static IEnumerable<String> FindFileNames(String folder, String searchPattern, SearchOption searchOption)
         {
             var data = new WIN32_FIND_DATA();
             // http://msdn.microsoft.com/en-us/library/ms236650.aspx
-            using (var handle = FindFirstFile(Path.Combine(folder, searchPattern), ref data))
+            using (var handle = TryFindFirstFile(Path.Combine(folder, searchPattern), ref data))
             {
-                while (true)
+                while (handle != null)
                 {
                     string fold = null;
                     // "." and ".." are skipped, so callers never receive the folder itself or its
@@ -101,9 +118,9 @@ namespace System.Native
         {
             var data = new WIN32_FIND_DATA();
             // http://msdn.microsoft.com/en-us/library/ms236650.aspx
-            using (var handle = FindFirstFile(Path.Combine(folder, searchPattern), ref data))
+            using (var handle = TryFindFirstFile(Path.Combine(folder, searchPattern), ref data))
             {
-                while (true)
+                while (handle != null)
                 {
                     if (string.Equals(data.cFileName, Win32.CurrentFolderName) == false
                         && string.Equals(data.cFileName, Win32.ParentFolderName) == false)
