@@ -33,7 +33,9 @@ namespace System.Native
                         {
                             // Copies structSize bytes from the native pointer into the buffer that
                             // the Alloc handle wraps.
-                            Marshal.Copy(cbDriverDetails, MarshalSafe.ReadBytes(data, structSize), 0, structSize);
+                            var bytes = new byte[structSize];
+                            Marshal.Copy(cbDriverDetails, bytes, 0, structSize);
+                            Marshal.Copy(bytes, 0, data.DangerousGetHandle(), structSize);
                             var driverDetails = MarshalSafe.ToStruct<ACMDRIVERDETAILS>(data);
                             retVal.Add(driverDetails);
                             // Returning true tells acmDriverEnum to continue; returning false
