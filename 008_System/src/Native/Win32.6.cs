@@ -394,7 +394,7 @@ shareMode, IntPtr.Zero, creationDisposition, fileFlags, out result);
 			{
 				throw new ArgumentNullException("buffer");
 			}
-            return TryWriteFile(hFile.DangerousGetHandle(), buffer, offset, count, out numberOfBytesWritten, IntPtr.Zero);
+            return TryWriteFile(hFile.DangerousGetHandle(), buffer, offset, count, out numberOfBytesWritten, GetHandleOrZero(overlapped));
 		}
 
 		/// <exception cref="ArgumentException"> <paramref name="hFile"/> is invalid</exception>
