@@ -488,9 +488,9 @@ namespace System.Native {
         //
         public static SafeHandle FindFirstFlashCard(out WIN32_FIND_DATA findData) {
             findData = new WIN32_FIND_DATA();
-            // A zero handle means no item was found, and MustNotEqual turns that into an exception
-            // instead of an empty result.
-            IntPtr hFind = MustNotEqual(_FindFirstFlashCard(ref findData), IntPtr.Zero);
+            // An invalid handle value means no item was found, and MustNotEqual turns that into an
+            // exception instead of an empty result.
+            IntPtr hFind = MustNotEqual(_FindFirstFlashCard(ref findData), new IntPtr(-1));
             return new SafeFindHandle(hFind, true);
         }
 
@@ -706,8 +706,8 @@ namespace System.Native {
         //
         public static void ShowCursor(bool show) {
             // The native call returns the new display counter. A hide that takes it below zero is
-            // treated here as a failure and throws.
-            if (ShowCursor_(show) < 0) throw new Win32Exception();
+            // normal, so the counter is not treated as a failure.
+            ShowCursor_(show);
         }
 
         internal static BLUETOOTH_RADIO_INFO BluetoothPrimaryRadio {
@@ -850,19 +850,9 @@ namespace System.Native {
         //
 
         private static IntPtr GetTopWindow_(IntPtr hWnd) {
-            // A zero handle starts from the first top-level window, taken as the child of the null
-            // window.
-            if (hWnd == IntPtr.Zero) {
-                hWnd = GetWindow_(IntPtr.Zero, GW.CHILD);
-            }
-            IntPtr hCurrent = hWnd;
-            IntPtr hNext;
-            // Walks HWNDNEXT to the last window in that sibling chain and returns it. If the
-            // starting handle is zero, it is returned unchanged.
-            while (TryGetWindow(hCurrent, GW.HWNDNEXT, out hNext)) {
-                hCurrent = hNext;
-            }
-            return hCurrent;
+            // The first child of hWnd is the top of its Z order. A zero handle gives the first
+            // top-level window, taken as the child of the null window.
+            return GetWindow_(hWnd, GW.CHILD);
         }
 
         public static Rectangle AdjustWindowRectEx(Rectangle bounds, WS style, bool hasMenu, WS_EX exStyle) {
