@@ -129,7 +129,7 @@ namespace System.Native
         /// <param name="cmdShow">Show state to set.</param>
         public static void ShowWindow(nint hWnd, SW cmdShow)
         {
-            ShowWindow_(hWnd, cmdShow).MustEqual<bool>(true);
+            ShowWindow_(hWnd, cmdShow);
         }
 
         /// <summary>
