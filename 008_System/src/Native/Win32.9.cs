@@ -156,7 +156,7 @@ namespace System.Native
 
 		public static KeyValuePair<ushort, ushort> Progress_SetRange32(IntPtr hwnd, ushort minimum, ushort maximum)
 		{
-			var val = SNDMSG(hwnd, PBM.SETRANGE32, 0, MAKEDWORD(minimum, maximum));
+			var val = SNDMSG(hwnd, PBM.SETRANGE32, (int)minimum, (int)maximum);
 			return new KeyValuePair<ushort, ushort>(LOWORD(val), HIWORD(val));
 		}
 
@@ -322,7 +322,7 @@ namespace System.Native
 		{
 			if (unknown == null) throw new ArgumentNullException("unknown");
 			if (!typeof(T).IsInterface) throw new InvalidOperationException("Target type is not an interface");
-			if (!typeof(T).IsCOMObject) throw new InvalidOperationException("Target interface is not a COM interface");
+			if (typeof(T).GetCustomAttributes(typeof(Runtime.InteropServices.ComImportAttribute), false).Length == 0) throw new InvalidOperationException("Target interface is not a COM interface");
 			Guid iid;
 			// The interface id comes from the GuidAttribute on T. Without that attribute the query
 			// cannot be made.
@@ -633,12 +633,12 @@ namespace System.Native
 			using (System.Drawing.Bitmap newBitmap = new System.Drawing.Bitmap(bitmap.Height, bitmap.Width, bitmapData.PixelFormat))
 			{
 				var rect = new System.Drawing.Rectangle(0, 0, newBitmap.Width, newBitmap.Height);
-				var newBitmapData = bitmap.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmapData.PixelFormat);
+				var newBitmapData = newBitmap.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmapData.PixelFormat);
 				try
 				{
 					byte[] bufferLine = new byte[bitmapData.Stride];
 
-					byte[] dstBuffer = new byte[bitmapData.Stride * bitmapData.Height];
+					byte[] dstBuffer = new byte[newBitmapData.Stride * newBitmapData.Height];
 
 					// this is not really necessary because we are filling the entire dst buffer
 					MarshalIntPtr.Write(newBitmapData.Scan0, dstBuffer, 0, dstBuffer.Length);
@@ -662,6 +662,8 @@ namespace System.Native
 							}
 						}
 					}
+
+					MarshalIntPtr.Copy(dstBuffer, 0, newBitmapData.Scan0, dstBuffer.Length);
 
 					// After the swap, the bitmap passed in owns the rotated pixels and size, and
 					// newBitmap holds the old ones, which the using block then disposes.
@@ -751,6 +753,14 @@ namespace System.Native
 							Buffer.BlockCopy(bufferLine2, indexSrc, tempBuffer, 0, BytesPerPixel);
 							Buffer.BlockCopy(bufferLine1, indexDst, bufferLine2, indexSrc, BytesPerPixel);
 							Buffer.BlockCopy(tempBuffer, 0, bufferLine1, indexDst, BytesPerPixel);
+						}
+
+						if (bitmapData.Width % 2 != 0)
+						{
+							int indexMid = (bitmapData.Width / 2) * BytesPerPixel;
+							Buffer.BlockCopy(bufferLine1, indexMid, tempBuffer, 0, BytesPerPixel);
+							Buffer.BlockCopy(bufferLine2, indexMid, bufferLine1, indexMid, BytesPerPixel);
+							Buffer.BlockCopy(tempBuffer, 0, bufferLine2, indexMid, BytesPerPixel);
 						}
 
 						// write buffer to each line from top and bottom (swap)
@@ -893,9 +903,9 @@ namespace System.Native
 			MustEqual<bool>(
 				CryptAcquireContext(out hProv, container, provider, providerType, flags),
 				true);
-			// The provider handle is marked as owned only when a provider other than the default
-			// was named. An empty or null name falls back to the default provider.
-			return new SafeProviderHandle(hProv, provider != dp);
+			// The provider handle is always marked as owned. An empty or null name falls back to
+			// the default provider.
+			return new SafeProviderHandle(hProv, true);
 		}
 
 		internal static Runtime.InteropServices.SafeHandle CryptAcquireContext(Security.Cryptography.CspParameters param, CRYPT flags)
