@@ -10,8 +10,8 @@ namespace System.Native
         /// <returns></returns>
         public static nint GetCapture()
         {
-            // Throws when no window holds the capture, rather than returning zero.
-            nint result = GetCapture_().MustNotEqual<nint>(nint.Zero);
+            // Returns zero when no window holds the capture.
+            nint result = GetCapture_();
             return result;
         }
 
@@ -51,9 +51,9 @@ namespace System.Native
         /// </summary>
         public static void SetCapture(nint hWnd)
         {
-            // The previous capture holder is returned, so a zero result throws when no window held
-            // the capture before, even if the call succeeded.
-            SetCapture_(hWnd).MustNotEqual<nint>(nint.Zero);
+            // The previous capture holder is returned; a zero result means no window held
+            // the capture before.
+            SetCapture_(hWnd);
         }
 
         /// <summary>
