@@ -121,8 +121,8 @@ namespace System.Native
                     int i = ip.IndexOf(' ');
                     if (i != -1)
                         ip = ip.Substring(0, i);
-                    // A trailing dot is rejected, which also leaves success as true and value
-                    // null; callers treat a null result as not found.
+                    // A trailing dot is rejected, which leaves value null, so the parse reports
+                    // failure.
                     if (ip.Length > 0 && ip[ip.Length - 1] != '.')
                     {
                         string[] subnets = ip.Split('.');
@@ -180,7 +180,7 @@ namespace System.Native
                     success = false;
                 }
             }
-            return success;
+            return success && value != null;
         }
 
         private static bool TryParseSubnet(string subnet, out long value)
