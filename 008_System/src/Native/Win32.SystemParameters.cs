@@ -277,11 +277,11 @@ namespace System.Native
             }
 
             /// <summary>
-            /// Reads one byte from a one-byte buffer, passing zero as the parameter.
+            /// Reads one byte from a handle-sized buffer, passing zero as the parameter.
             /// </summary>
             private static bool TryGetByte(SPI action, out byte result)
             {
-                return TryGet(action, 0, 1, x => MarshalSafe.ReadByte(x), out result);
+                return TryGet(action, 0, IntPtr.Size, x => MarshalSafe.ReadByte(x), out result);
             }
 
 
