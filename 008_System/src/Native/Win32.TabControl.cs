@@ -58,10 +58,12 @@ namespace System.Native
 
         internal static Rectangle TabCtrl_GetItemRect(nint hwnd, int i)
         {
-            RECT rc = new RECT();
-            // The rectangle comes back only if SendMessage copies the RECT back out.
-            Win32.SNDMSG(hwnd, Win32.TCM.GETITEMRECT, i, rc);
-            return (Rectangle)rc;
+            // The control writes the rectangle into the buffer, which is read back after the call.
+            using (var buffer = Alloc(Runtime.InteropServices.Marshal.SizeOf(typeof(RECT))))
+            {
+                Win32.SNDMSG(hwnd, Win32.TCM.GETITEMRECT, i, buffer);
+                return (Rectangle)MarshalIntPtr.ToStruct<RECT>(buffer.DangerousGetHandle());
+            }
         }
 
         internal static int TabCtrl_GetRowCount(nint hwnd)
