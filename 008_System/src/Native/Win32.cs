@@ -780,15 +780,28 @@ namespace System.Native
         }
         
         /// <summary>
-        /// The parameter handles are disposed as soon as PostMessage returns, yet the message is
-        /// handled later. A string or array parameter's memory can therefore be freed before the
-        /// receiver reads it.
+        /// The message is handled after PostMessage returns, so once it is posted a string or
+        /// array parameter's memory is left allocated for the receiver and is not freed here.
         /// </summary>
         public static IntPtr PostMessage(IntPtr hWnd, uint msg, object wParam, object lParam)
         {
             using(SafeHandle wParamHndl = GetParam(wParam),
                              lParamHndl = GetParam(lParam))
-                return PostMessage(hWnd, msg, GetHandleOrZero(wParamHndl), GetHandleOrZero(lParamHndl));
+            {
+                IntPtr hRslt = PostMessage(hWnd, msg, GetHandleOrZero(wParamHndl), GetHandleOrZero(lParamHndl));
+                if (hRslt != IntPtr.Zero)
+                {
+                    KeepParam(wParamHndl);
+                    KeepParam(lParamHndl);
+                }
+                return hRslt;
+            }
+        }
+
+        private static void KeepParam(SafeHandle handle)
+        {
+            if (handle != null)
+                handle.SetHandleAsInvalid();
         }
 
         public static IntPtr PostMessage(IntPtr hWnd, WM msg, object wParam, object lParam)
@@ -807,14 +820,18 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Same lifetime rule as PostMessage: the marshalled parameter memory is freed before the
-        /// target thread handles the message.
+        /// Same lifetime rule as PostMessage: once posted, the marshalled parameter memory is left
+        /// allocated for the target thread and is not freed here.
         /// </summary>
         public static void PostThreadMessage(uint threadId, uint msg, object wParam, object lParam)
         {
             using (SafeHandle wParamHndl = GetParam(wParam),
                               lParamHndl = GetParam(lParam))
+            {
                 MustEqual(PostThreadMessage(threadId, msg, GetHandleOrZero(wParamHndl), GetHandleOrZero(lParamHndl)), true);
+                KeepParam(wParamHndl);
+                KeepParam(lParamHndl);
+            }
         }
 
         public static int RegisterWindowMessage(string msg)
@@ -831,7 +848,7 @@ namespace System.Native
 
         public static void SendBroadcastMessage(WM msg)
         {
-            SendMessage_(HWND_BROADCAST, (uint)msg, IntPtr.Zero, IntPtr.Zero);
+            SendNotifyMessage_(HWND_BROADCAST, (uint)msg, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>
