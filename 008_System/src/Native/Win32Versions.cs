@@ -32,10 +32,10 @@ namespace System.Native
             // before the comparisons.
             byte major = (byte)version.Major;
             byte minor = (byte)version.Minor;
-            // Version.Revision is used for the comparisons that look like build numbers, and Build
+            // Version.Build is used for the comparisons that look like build numbers, and Revision
             // for the finer steps within them.
-            ushort revision = (ushort)version.Revision;
-            ushort build = (ushort)version.Build;
+            ushort revision = (ushort)version.Build;
+            ushort build = (ushort)version.Revision;
             switch (major)
             {
                 case 4:
