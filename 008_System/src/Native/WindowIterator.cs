@@ -18,6 +18,7 @@ namespace System.Native
         private volatile bool _EnumWindowsComplete;
         private volatile bool _Dispose;
         private IntPtr _Current;
+        private readonly object _SyncRoot = new object();
 
 
         // Constructors
@@ -43,11 +44,13 @@ namespace System.Native
                     // only signal the thread that is already running.
                     ThreadPool.QueueUserWorkItem(EnumerateThread);
                 }
+                _Current = IntPtr.Zero;
                 _RequestWaitHandle.Set();
                 // Woken by the callback with a new handle, by EnumerateThread when enumeration
-                // ends, or by Dispose.
+                // ends, or by Dispose. No window handle is zero, so a zero one means no new
+                // window came.
                 _ResponseWaitHandle.WaitOne();
-                moveNext = !_Dispose;
+                moveNext = ((!_Dispose) && (_Current != IntPtr.Zero));
             }
             return moveNext;
         }
@@ -62,25 +65,34 @@ namespace System.Native
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            // Set before the events are signalled, so a blocked callback sees it, returns 0 and
-            // ends EnumWindows.
-            _Dispose = true;
             bool dispose = false;
-            if (_ResponseWaitHandle != null)
+            lock (_SyncRoot)
             {
-                _ResponseWaitHandle.Set();
-                dispose = true;
-            }
-            if (_RequestWaitHandle != null)
-            {
-                _RequestWaitHandle.Set();
-                dispose = true;
+                // Set before the events are signalled, so a blocked callback sees it, returns 0 and
+                // ends EnumWindows.
+                _Dispose = true;
+                if (_ResponseWaitHandle != null)
+                {
+                    _ResponseWaitHandle.Set();
+                    dispose = true;
+                }
+                if (_RequestWaitHandle != null)
+                {
+                    _RequestWaitHandle.Set();
+                    dispose = true;
+                }
             }
             if (dispose && disposing)
             {
                 Application.DoEvents();
             }
-            DisposeOfWaitHandles();
+            lock (_SyncRoot)
+            {
+                if (_EnumWindowsComplete)
+                {
+                    DisposeOfWaitHandles();
+                }
+            }
         }
 
 
@@ -102,9 +114,16 @@ namespace System.Native
         {
             Win32.EnumWindows(_EnumWindowsProc, IntPtr.Zero);
             _EnumWindowsComplete = true;
-            if (!_Dispose)
+            lock (_SyncRoot)
             {
-                _ResponseWaitHandle.Set();
+                if (!_Dispose)
+                {
+                    _ResponseWaitHandle.Set();
+                }
+                else
+                {
+                    DisposeOfWaitHandles();
+                }
             }
         }
 
