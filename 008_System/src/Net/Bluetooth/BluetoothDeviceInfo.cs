@@ -384,7 +384,7 @@ namespace System.Net.Bluetooth
             return result != null;
         }
         /// <summary>
-        /// The service argument is not used to select a key.
+        /// The service argument selects the service subkey whose name matches it.
         /// </summary>
         internal static Boolean TryGetServiceRecordRegistryKey(ref BT_ADDR deviceAddress, BluetoothService service, out RegistryKey result)
         {
@@ -398,15 +398,19 @@ namespace System.Net.Bluetooth
                     if (serviceBucket != null)
                     {
                         String serviceName;
+                        Guid serviceId;
                         var serviceNames = serviceBucket.GetSubKeyNames();
-                        // Each pass overwrites result without disposing the previous key, so only
-                        // the last subkey's key is returned and earlier ones stay open.
+                        // Only the first subkey whose name matches the requested service is opened.
                         for (var i = 0; i < serviceNames.Length; i++)
                         {
                             serviceName = serviceNames[i];
-                            // With no service subkeys, result stays null and the method returns
-                            // false.
-                            result = serviceBucket.OpenSubKey(serviceName);
+                            // With no matching service subkey, result stays null and the method
+                            // returns false.
+                            if (Guid.TryParse(serviceName, out serviceId) && new BluetoothService(serviceId).Equals(service))
+                            {
+                                result = serviceBucket.OpenSubKey(serviceName);
+                                break;
+                            }
                         }
                     }
                 }
@@ -527,8 +531,8 @@ namespace System.Net.Bluetooth
         /// </summary>
         public Int32 Rssi
         {
-            // Reads the base field, not this instance's address.
-            get { return _DeviceInfo.Value.Rssi; }
+            // Queries this instance's address.
+            get { return Win32.BthReadRSSI(ref _DeviceAddress); }
         }
         #endregion
     }
