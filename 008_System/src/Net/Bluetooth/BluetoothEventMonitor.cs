@@ -286,6 +286,7 @@ namespace System.Net.Bluetooth
         /// sets it back to null when it exits.
         /// </summary>
         private SafeHandle _StopMonitoringEventHandle;
+        private bool _Disposed;
 
         /// <summary>
         /// Monitoring counts as active from the moment StartMonitoring creates the handle until
@@ -677,6 +678,9 @@ namespace System.Net.Bluetooth
         /// </summary>
         private void MonitorThread()
         {
+            bool stopRequested = false;
+            try
+            {
             // Taking ownership here means the handle is closed when this thread exits, whatever
             // path it takes out.
             using ( SafeHandle stopMonitoringEvent = _StopMonitoringEventHandle )
@@ -701,9 +705,9 @@ namespace System.Net.Bluetooth
                     {
                         if ( messageQueue.IsInvalid )
                         {
-                            // The thread-pool thread throws with no catch here. The using blocks
-                            // still dispose the stop event, but the line that clears
-                            // _StopMonitoringEventHandle never runs.
+                            // The throw is caught at the end of MonitorThread. The using blocks
+                            // dispose the stop event, and _StopMonitoringEventHandle is then
+                            // cleared.
                             throw new Exception("Create MsgQueue failed");
                         }
                         // Request notifications on the MessageQueue
@@ -812,14 +816,25 @@ namespace System.Net.Bluetooth
                                 // Surface the notifications until the monitor thread is asked to stop
                                 wait = Win32.WaitForMultipleObjects(new SafeHandle[]{messageQueue, _StopMonitoringEventHandle}, false, TimeSpan.FromMilliseconds(-1));
                             }
+                            stopRequested = true;
 
                         }
                     }
                 }
             }
-            // Clearing this last lets a later subscriber start a new thread. Before this point
-            // StartMonitoring sees the old handle and skips the start.
+            }
+            catch ( Exception ex )
+            {
+                Debug.WriteLine(String.Format("{0} FAILED, {1}", GetType().Name, ex.Message));
+            }
+            // Clearing this lets a later subscriber start a new thread. Before this point
+            // StartMonitoring sees the old handle and skips the start, so a handler added while
+            // this thread was stopping restarts monitoring here, unless the monitor was disposed.
             _StopMonitoringEventHandle = null;
+            if ( stopRequested && HasEventListener && !_Disposed )
+            {
+                StartMonitoring();
+            }
         }
         /// <summary>
         /// Only a signal is sent. The thread clears the handle itself, so Dispose may return while
@@ -829,6 +844,7 @@ namespace System.Net.Bluetooth
         {
             if ( disposing )
             {
+                _Disposed = true;
                 // Tell the monitor thread to stop and cleanup native handles
                 // This method does not coordinate with the monitor thread to get a guarantee that the
                 // thread has exited.  This means we are limiting the complexity of the cleanup code,
