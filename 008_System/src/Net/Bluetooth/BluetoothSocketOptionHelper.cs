@@ -381,9 +381,9 @@ namespace System.Net.Bluetooth
             if (!TryGetSocketOption(socket, SO_BTH.GET_PAGE_TO, out slots))
                 slots = 0;
 
-            // Divides instead of multiplying by 0.625, so this is not the inverse of
-            // SetPageTimeout: 8192 slots reads back as 13107.2 ms, not 5120 ms.
-            return TimeSpan.FromMilliseconds(slots / 0.625F);
+            // Multiplies by 0.625, so this is the inverse of
+            // SetPageTimeout: 8192 slots reads back as 5120 ms.
+            return TimeSpan.FromMilliseconds(slots * 0.625);
         }
         
         public static bool SetScanMode(Socket socket, BTH_SCAN_MODE value)
