@@ -257,6 +257,7 @@ namespace System.Native
             switch (node.SpecificType)
             {
                 case SDP_SPECIFICTYPE.NONE:
+                    reader.ReadBytes(node.ContentSize);
                     node.Value = null;
                     break;
                 case SDP_SPECIFICTYPE.UINT8:
@@ -310,12 +311,9 @@ namespace System.Native
                                     reader.ReadByte());
                     break;
                 case SDP_SPECIFICTYPE.STRING:
-                    if (node.ContentSize < 1)
-                    {
-                        throw new ProtocolViolationException("String element has no terminating byte.");
-                    }
-                    node.Value = reader.ReadBytes(node.ContentSize - 1);
-                    reader.ReadByte(); // read the null terminating byte
+                    byte[] text = reader.ReadBytes(node.ContentSize);
+                    // drop the null terminating byte, when present
+                    node.Value = text.Length > 0 && text[text.Length - 1] == 0 ? text.Take(text.Length - 1).ToArray() : text;
                     break;
                 case SDP_SPECIFICTYPE.BOOLEAN:
                     node.Value = reader.ReadBoolean();
