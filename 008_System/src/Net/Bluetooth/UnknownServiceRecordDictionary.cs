@@ -51,6 +51,7 @@ namespace System.Net.Bluetooth
                 {
                     if (!this._AllKeysLoaded)
                     {
+                        this._Keys = this.GetAllKeys();
                         this._AllKeysLoaded = true;
                     }
                 }
@@ -114,6 +115,7 @@ namespace System.Net.Bluetooth
         {
             get
             {
+                this.EnsureAllKeysLoaded();
                 return this._Keys.Count;
             }
         }
