@@ -79,7 +79,7 @@ namespace System.Net.Ipc.Protocols {
 			private int _Wrapped;
 
 			//** indicates if this object should be discarded when read operation is complete
-			public bool KeepAlive { get { return _FoundStart || _Wrapped > 0 || _TempStream != null; } }
+			public bool KeepAlive { get { return _FoundStart || _Wrapped > 0 || _TempStream != null || _Current < _BytesRead; } }
 			//** temp stream object
 			private Stream TempStream {
 				get {
