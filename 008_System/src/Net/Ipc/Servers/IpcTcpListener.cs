@@ -94,12 +94,12 @@ namespace System.Net.Ipc.Servers {
                 this._CancellationTokenSource = null;
                 if(cancellationTokenSource != null) {
                     cancellationTokenSource.Cancel(true);
-                    // Blocks until the listening thread signals the wait handle in its finally
-                    // block, which is after the socket has been stopped.
-                    cancellationTokenSource.Token.WaitHandle.WaitOne();
+                    // Blocks until the listening thread sets None in its finally block, which is
+                    // after the socket has been stopped and before the source is disposed.
+                    this.WaitForState(IpcListenState.None);
                 }
             }
-            // The thread sets None after signalling, so this waits out that last step.
+            // The thread has normally set None by now, so this returns at once.
             this.WaitForState(IpcListenState.None);
         }
 
@@ -181,6 +181,9 @@ namespace System.Net.Ipc.Servers {
                         Thread.Sleep(500);
                     }
                 }
+            }
+            catch(TimeoutException ex) {
+                Debug.WriteLine(ex.Message);
             }
             finally {
                 // Runs on every exit, including a start timeout, so the wait handle is always
