@@ -48,7 +48,7 @@ namespace System.Net
 						if (!BitConverter.IsLittleEndian)
 							Array.Reverse(data, 4, 4);
 
-						address = new IPAddress((long)BitConverter.ToInt32(data, 4));
+						address = new IPAddress((long)BitConverter.ToUInt32(data, 4));
 						break;
 					}
 				case IPV6_SIZE:
