@@ -78,18 +78,19 @@ namespace System.Net.Sockets
 			if (source == null) throw new ArgumentNullException("source");
 			if (asyncResult == null) throw new ArgumentNullException("asyncResult");
 
-			if (source.Handle == IntPtr.Zero) throw new ObjectDisposedException(source.GetType().FullName);
+			if (source.Handle == IntPtr.Zero && !(asyncResult is DisconnectAsyncResult)) throw new ObjectDisposedException(source.GetType().FullName);
 
 			var disconnectAsyncResult = asyncResult as DisconnectAsyncResult;
 			if (disconnectAsyncResult == null) throw new SocketException();
 
 			if (disconnectAsyncResult.EndCalled) throw new SocketException();
 
-			// Blocks only if a caller asked for AsyncWaitHandle before completion. Otherwise the
-			// operation is treated as done.
-			if (disconnectAsyncResult.HasAsyncWaitHandle) disconnectAsyncResult.AsyncWaitHandle.WaitOne();
+			// Blocks until the operation completes. AsyncWaitHandle is null once it has completed.
+			var waitHandle = disconnectAsyncResult.AsyncWaitHandle;
+			if (waitHandle != null) waitHandle.WaitOne();
 
 			disconnectAsyncResult.EndCalled = true;
+			if (disconnectAsyncResult.Error != null) throw disconnectAsyncResult.Error;
 		}
 
 		private sealed class DisconnectAsyncResult : IAsyncResult
@@ -102,6 +103,7 @@ namespace System.Net.Sockets
 			private WaitHandle _AsyncWaitHandle;
 
 			public Boolean EndCalled { get; set; }
+			public Exception Error { get; private set; }
 			public Boolean HasAsyncWaitHandle { get { return _AsyncWaitHandle != null; } }
 
 			public DisconnectAsyncResult(Socket socket, Boolean reuseSocket, Object asyncState, AsyncCallback callback)
@@ -136,12 +138,15 @@ namespace System.Net.Sockets
 				{
 					// The event is created lazily and only while the operation is incomplete.
 					// After completion, this returns null.
-					if (_AsyncWaitHandle == null && IsCompleted == false)
+					lock (this)
 					{
-						_AsyncWaitHandle = new ManualResetEvent(false);
-					}
+						if (_AsyncWaitHandle == null && IsCompleted == false)
+						{
+							_AsyncWaitHandle = new ManualResetEvent(false);
+						}
 
-					return _AsyncWaitHandle;
+						return _AsyncWaitHandle;
+					}
 				}
 			}
 
@@ -154,10 +159,14 @@ namespace System.Net.Sockets
 			{
 				// Completion is marked before the event is signalled and the callback runs, so
 				// both see IsCompleted as true.
-				IsCompleted = true;
-				CompletedSynchronously = completedSynchronously;
+				WaitHandle asyncWaitHandle;
+				lock (this)
+				{
+					IsCompleted = true;
+					CompletedSynchronously = completedSynchronously;
 
-				var asyncWaitHandle = _AsyncWaitHandle;
+					asyncWaitHandle = _AsyncWaitHandle;
+				}
 				if (asyncWaitHandle != null)
 				{
 					Win32.SetEvent(asyncWaitHandle);
@@ -172,7 +181,14 @@ namespace System.Net.Sockets
 
 			private void DisconnectThread()
 			{
-				CompactFrameworkAdaptationExtends.Disconnect(_Socket, _ReuseSocket);
+				try
+				{
+					CompactFrameworkAdaptationExtends.Disconnect(_Socket, _ReuseSocket);
+				}
+				catch (Exception ex)
+				{
+					Error = ex;
+				}
 				OnSocketDisconnected(false);
 			}
 		}
