@@ -4,7 +4,8 @@ using System.Globalization;
 
 namespace System {
 	/// <summary>
-	/// Parses by hand into a NumberInfo, then checks the digit count against the target type.
+	/// Parses by hand into a NumberInfo, then checks the digit count, and for integers the range,
+	/// against the target type.
 	/// Symbols are fixed characters ('.', ',', '$', '+', '-', parentheses), whatever the culture.
 	/// </summary>
 	internal class NumberParser {
@@ -93,7 +94,7 @@ namespace System {
 			private decimal UnsignedDecimalValue {
 				// Integer part plus fraction over ten to the Scale; 12 with fraction 34 and Scale
 				// 2 gives 12 + 34/100 = 12.34.
-				get { return ((decimal)UnsignedIntegerValue + (PostDecimalValue == null ? 0 : (decimal)PostDecimalValue.Value / (decimal)(long)Math.Pow(10d, Scale))); }
+				get { return ((decimal)UnsignedIntegerValue + (PostDecimalValue == null ? 0 : (decimal)PostDecimalValue.Value / (decimal)Math.Pow(10d, Scale))); }
 			}
 			#endregion
 			#region NumberDecimalValue
@@ -124,11 +125,12 @@ namespace System {
 				}
 				if (value != null && PostPrecision > 0) {
 					ulong intValue = 0;
-					for (int i = 0; i < PostPrecision; i++) {
+					int i = 0;
+					for (; i < PostPrecision && i < (int)NumberPrecision.Decimal && intValue <= (ulong.MaxValue - value[i]) / 10; i++) {
 						intValue = (intValue * 10) + value[i];
 					}
 					PostDecimalValue = intValue;
-					Scale = PostPrecision;
+					Scale = i;
 				} else {
 					Scale = 0;
 				}
@@ -190,7 +192,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int16, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int16, out numberInfo)
+				&& numberInfo.SignedIntegerValue >= short.MinValue && numberInfo.SignedIntegerValue <= short.MaxValue) {
 				result = (short)numberInfo.SignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -228,7 +231,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int32, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int32, out numberInfo)
+				&& numberInfo.SignedIntegerValue >= int.MinValue && numberInfo.SignedIntegerValue <= int.MaxValue) {
 				result = (int)numberInfo.SignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -266,7 +270,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int64, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int64, out numberInfo)
+				&& numberInfo.UnsignedIntegerValue <= (numberInfo.Sign == false ? (ulong)long.MaxValue + 1 : (ulong)long.MaxValue)) {
 				result = numberInfo.SignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -304,7 +309,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.UInt8, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.UInt8, out numberInfo)
+				&& (numberInfo.Sign != false || numberInfo.UnsignedIntegerValue == 0) && numberInfo.UnsignedIntegerValue <= byte.MaxValue) {
 				result = (byte)numberInfo.UnsignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -342,7 +348,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int16, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int16, out numberInfo)
+				&& (numberInfo.Sign != false || numberInfo.UnsignedIntegerValue == 0) && numberInfo.UnsignedIntegerValue <= ushort.MaxValue) {
 				result = (ushort)numberInfo.UnsignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -380,7 +387,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int32, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.Int32, out numberInfo)
+				&& (numberInfo.Sign != false || numberInfo.UnsignedIntegerValue == 0) && numberInfo.UnsignedIntegerValue <= uint.MaxValue) {
 				result = (uint)numberInfo.UnsignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -418,7 +426,8 @@ namespace System {
 			NumberFormatInfo formatInfo = null;
 			NumberInfo numberInfo;
 			bool returnValue;
-			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.UInt64, out numberInfo)) {
+			if (TryParseInteger(value, numberStyles, formatInfo, NumberPrecision.UInt64, out numberInfo)
+				&& (numberInfo.Sign != false || numberInfo.UnsignedIntegerValue == 0)) {
 				result = numberInfo.UnsignedIntegerValue;
 				returnValue = true;
 			} else {
@@ -657,11 +666,13 @@ namespace System {
 		/// TryParseInteger/TryParseDecimal, so the caller's string is not changed.
 		/// </summary>
 		private static void AllowThousands(NumberFormatInfo formatInfo, char[] value, ref int startIndex, ref int endIndex) {
-			while (startIndex <= endIndex - 3 && value[endIndex - 3] == ',') {
-				for (int i = endIndex - 3; i < endIndex; i++) {
+			int groupIndex = endIndex - 3;
+			while (startIndex <= groupIndex && value[groupIndex] == ',') {
+				for (int i = groupIndex; i < endIndex; i++) {
 					value[i] = value[i + 1];
 				}
-				endIndex -= 3;
+				endIndex--;
+				groupIndex -= 4;
 			}
 		}
 
