@@ -448,15 +448,15 @@ namespace System
         }
 
         /// <summary>
-        /// The hash is the XOR of each type's hash times 397, for example h(int)*397 ^
-        /// h(string)*397. XOR makes the order of the types irrelevant to the value.
+        /// The hash multiplies the running value by 397 and XORs in each type's hash, for example
+        /// (h(int)*397) ^ h(string). The order of the types therefore affects the value.
         /// </summary>
         private static int GetHashCode(Type[] types)
         {
             int hash = 0;
             foreach (Type type in types)
             {
-                hash ^= (type.GetHashCode() * 397);
+                hash = unchecked((hash * 397) ^ type.GetHashCode());
             }
             return hash;
         }
