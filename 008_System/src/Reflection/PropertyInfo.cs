@@ -60,13 +60,13 @@ namespace System.Reflection
         #region Constructors
 
         /// <summary>
-        /// Rejects a property whose declaring type is not assignable to TOwner or whose type is not
+        /// Rejects a property whose declaring type TOwner is not assignable to or whose type is not
         /// assignable to TValue, so the typed accessors can cast without surprise; a null property
         /// fails here with a null reference.
         /// </summary>
         internal PropertyInfo(System.Reflection.PropertyInfo property)
         {
-            if (!typeof(TOwner).IsAssignableFrom(property.DeclaringType))
+            if (!property.DeclaringType.IsAssignableFrom(typeof(TOwner)))
                 throw new ArgumentException("property");
             if (!typeof(TValue).IsAssignableFrom(property.PropertyType))
                 throw new ArgumentException("property");
