@@ -86,9 +86,8 @@ namespace System
 
         StringBuilder sb = new StringBuilder();
 
-        // Elements equal to default(T) are written as empty, so for int a 0 element vanishes: 1,
-        // 0, 2 gives "1,,2".
-        if (!object.Equals(en.Current, default(T)))
+        // Null elements are written as empty.
+        if (en.Current != null)
         {
           string str = en.Current.ToString();
           if (str != null)
@@ -100,7 +99,7 @@ namespace System
         while (en.MoveNext())
         {
           sb.Append(separator);
-          if (!object.Equals(en.Current, default(T)))
+          if (en.Current != null)
           {
             string str2 = en.Current.ToString();
             if (str2 != null)
