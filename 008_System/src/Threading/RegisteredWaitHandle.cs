@@ -72,14 +72,12 @@ namespace System.Threading
                 // If something goes wrong(like the wait handle is closed), finish quietly.
             }
 
-            // Ending the loop also marks the handle unregistered; only the first one to set the
-            // flag, here or in Unregister, goes on to signal the final event here.
-            if (Interlocked.CompareExchange(ref _Unregistered, 1, 0) == 0)
+            // Ending the loop also marks the handle unregistered; the final event is signalled
+            // here when one was given and no callback is still running.
+            Interlocked.CompareExchange(ref _Unregistered, 1, 0);
+            if (_CallsInProcess == 0 && _FinalEvent != null)
             {
-                if (_CallsInProcess == 0 && _FinalEvent != null)
-                {
-                  Win32.SetEvent(_FinalEvent.Handle);
-                }
+              Win32.SetEvent(_FinalEvent.Handle);
             }
         }
 
