@@ -381,12 +381,11 @@ namespace System.Threading
 		}
 
 		/// <summary>
-		/// Pumps the Windows Forms message queue instead of yielding the processor, and always
-		/// reports false.
+		/// Gives up the rest of the time slice through Sleep(0), and always reports false.
 		/// </summary>
 		public static bool Yield()
 		{
-			Application.DoEvents();
+			Thread.Sleep(0);
 			return false;
 		}
 		#endregion End Static Methods
@@ -445,12 +444,11 @@ namespace System.Threading
 		}
 
 		/// <summary>
-		/// True once started and stays true after the thread ends, as it reads only the started
-		/// flag.
+		/// True once started and until the thread ends.
 		/// </summary>
 		public bool IsAlive
 		{
-			get { return GetStarted(_Thread) != 0; }
+			get { return GetStarted(_Thread) != 0 && !_Thread.Join(0); }
 		}
 
 		[Obsolete("Not supported", true)]
