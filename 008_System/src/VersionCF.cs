@@ -476,7 +476,7 @@ namespace System
         /// <returns><b>true</b> if the <i>v1</i> and <i>v2</i> are equal; otherwise, <b>false</b>.</returns>
         public static bool operator ==(Version v1, VersionCF v2)
         {
-            return ReferenceEquals(v1, null) ? ReferenceEquals(v2, null) : v1.Equals(v2);
+            return ReferenceEquals(v2, null) ? ReferenceEquals(v1, null) : v2.Equals(v1);
         }
 
         /// <summary>
@@ -628,7 +628,7 @@ namespace System
                 throw new ArgumentNullException("v1");
             }
 
-            return v1.CompareTo(v2) < 0;
+            return !ReferenceEquals(v2, null) && v2.CompareTo(v1) > 0;
         }
 
         /// <summary>
@@ -679,7 +679,7 @@ namespace System
                 throw new ArgumentNullException("v1");
             }
 
-            return v1.CompareTo(v2) <= 0;
+            return !ReferenceEquals(v2, null) && v2.CompareTo(v1) >= 0;
         }
 
         /// <summary>
