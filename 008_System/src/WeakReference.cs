@@ -20,8 +20,9 @@ namespace System
         }
 
         public bool TryGetTarget(out T target) { 
-            if (_InternalWeakReference.IsAlive) {
-                target = (T) _InternalWeakReference.Target;
+            object strongTarget = _InternalWeakReference.Target;
+            if (strongTarget != null) {
+                target = (T) strongTarget;
                 return true; 
             }
             else {
