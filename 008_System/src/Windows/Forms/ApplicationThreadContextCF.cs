@@ -36,9 +36,17 @@ namespace System.Windows.Forms
         private static readonly EventInfo m_wnprocEvent = _ContextType.GetEvent("m_wnproc", BindingFlags.NonPublic | BindingFlags.Instance);
 
 
-        internal event EventHandler m_evtHibernate;
+        internal event EventHandler m_evtHibernate
+        {
+            add { m_evtHibernateEvent.GetAddMethod(true).Invoke(_Context, new object[] { value }); }
+            remove { m_evtHibernateEvent.GetRemoveMethod(true).Invoke(_Context, new object[] { value }); }
+        }
 
-        internal event WndProc m_wnproc;
+        internal event WndProc m_wnproc
+        {
+            add { m_wnprocEvent.GetAddMethod(true).Invoke(_Context, new object[] { value }); }
+            remove { m_wnprocEvent.GetRemoveMethod(true).Invoke(_Context, new object[] { value }); }
+        }
 
         internal int m_cSuspendValidation
         {
