@@ -257,6 +257,7 @@ namespace System.Windows.Forms
 
         public static void Clear(this TextBoxBase source)
         {
+            source.SelectAll();
             source.SendMessage(WM.CLEAR, null, null);
         }
         public static void ClearUndo(this TextBoxBase source)
@@ -350,6 +351,10 @@ namespace System.Windows.Forms
                         // loop is not kept unless it ended the loop with break.
                         result = null;
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
             }
 
@@ -421,8 +426,8 @@ namespace System.Windows.Forms
             }
 
             // AutoResizeColumn sends a raw list-view message number with the column index and
-            // style as its two arguments.
-            listView.SendMessage(4126, index, (int)headerAutoResize);
+            // the width code for the style as its two arguments.
+            listView.SendMessage(4126, index, headerAutoResize == ColumnHeaderAutoResizeStyle.HeaderSize ? -2 : headerAutoResize == ColumnHeaderAutoResizeStyle.ColumnContent ? -1 : (int)headerAutoResize);
         }
         #endregion
 
@@ -618,9 +623,9 @@ namespace System.Windows.Forms
                 }
             }
 
-            if (previousSibling != null)
+            if (previousSibling != null || containerControl == source)
             {
-                containerControl = previousSibling;
+                containerControl = previousSibling ?? containerControl;
 
                 Control.ControlCollection controlCol2 = containerControl.Controls;
                 // Going backward lands on the deepest last child, descending while each level has
