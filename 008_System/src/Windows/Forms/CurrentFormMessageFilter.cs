@@ -25,7 +25,7 @@ namespace System.Windows.Forms
                 return false;
             }
             
-            return true;
+            return false;
         }
 
         public void ActivateCurrentForm()
