@@ -138,7 +138,7 @@ namespace System.Windows.Forms
 						if (AcceptButton != null)
 							SendClick(this, AcceptButton);
 						else
-							base.DialogResult = DialogResult.OK;
+							DialogResult = DialogResult.OK;
 						break;
 
 					case Keys.Escape:
@@ -184,7 +184,7 @@ namespace System.Windows.Forms
 
 			// The counter is above zero only while this class's DialogResult setter runs. A close
 			// that happens while it is zero, with the result still OK, is turned into Cancel. So
-			// only an explicit assignment, or the Enter key through base.DialogResult, can end a
+			// only an explicit assignment, including the one the Enter key makes, can end a
 			// close with OK.
 			if (_SettingDialogResult == 0 && DialogResult == DialogResult.OK)
 				SetDialogResultSilent(DialogResult.Cancel);
@@ -713,7 +713,7 @@ namespace System.Windows.Forms
 
 		public void Show(IWin32Window owner)
 		{
-			Control ownerControl = (Control) owner;
+			Control ownerControl = owner as Control;
 			if (owner == this)
 				throw new InvalidOperationException("Show");
 
@@ -725,7 +725,7 @@ namespace System.Windows.Forms
 
 			// A non-topmost owner is replaced by its top-level control, so the ownership check and
 			// the owner window both refer to a top-level window.
-			if (owner != null && (Win32.GetWindowStyleEx(owner.Handle) & WS_EX.TOPMOST) == 0)
+			if (ownerControl != null && (Win32.GetWindowStyleEx(owner.Handle) & WS_EX.TOPMOST) == 0)
 				ownerControl = ownerControl.TopLevelControl;
 
 			// Save the current active window.
@@ -746,7 +746,7 @@ namespace System.Windows.Forms
 				// Setting the owner would create a circular ownership if the
 				// owner window is itself owned by this window, so reject it.
 
-				if ((IntPtr) Win32.GetWindowLongPtr(ownerControl.Handle, GWL.HWNDPARENT) ==
+				if ((IntPtr) Win32.GetWindowLongPtr(ownerControl != null ? ownerControl.Handle : owningWindow, GWL.HWNDPARENT) ==
 				    Handle)
 					throw new ArgumentException("owner");
 
@@ -1007,9 +1007,10 @@ namespace System.Windows.Forms
 
         private static void SendClick(FormCF form, Control control)
         {
-            // Sends a button-down then button-up pair at the control's centre, packed as 16-bit x
-            // and y. The order is needed for the control to see a complete click.
-            Point p = form.PointToClient(new Point((control.Left + control.Width) / 2, (control.Top + control.Height) / 2));
+            // Sends a button-down then button-up pair at the centre of the control's client area,
+            // packed as 16-bit x and y in the control's own client coordinates. The order is
+            // needed for the control to see a complete click.
+            Point p = new Point(control.ClientSize.Width / 2, control.ClientSize.Height / 2);
             uint msgInput = Win32.MAKEDWORD((ushort)p.X, (ushort)p.Y);
             Win32.SendMessage(control.Handle, WM.LBUTTONDOWN, null, msgInput);
             Win32.SendMessage(control.Handle, WM.LBUTTONUP, null, msgInput);
