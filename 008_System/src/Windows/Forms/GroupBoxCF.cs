@@ -107,13 +107,13 @@ namespace System.Windows.Forms
         /// </remarks>
         public new bool Visible
         {
-            get { return _Visible; }
+            get { return base.Visible; }
             set
             {
 
                 // The base is assigned on every call, even when the value is unchanged, so the
                 // control is shown or hidden every time. Only this class's VisibleChanged event is
-                // gated on the cached flag, and the getter returns that cached flag.
+                // gated on the cached flag, and the getter reads the base control's visibility.
                 base.Visible = value;
 
                 if (_Visible != value)
