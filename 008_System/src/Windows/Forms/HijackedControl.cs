@@ -15,6 +15,7 @@ namespace System.Windows.Forms
     {
         private nint _OriginalWndProc;
         private nint _WndProc;
+        private WndProc _WndProcDelegate;
 
         /// <summary>
         /// True when the focused window is this control or one of its descendants. False when
@@ -57,7 +58,8 @@ namespace System.Windows.Forms
                 // Read only after the new window exists, so WndProc forwards to that class's own
                 // procedure.
                 _OriginalWndProc = Win32.GetWndProc(ControlExtends.Get_m_hwn(this));
-                _WndProc = Marshal.GetFunctionPointerForDelegate(new WndProc(InternalWndProc));
+                _WndProcDelegate = new WndProc(InternalWndProc);
+                _WndProc = Marshal.GetFunctionPointerForDelegate(_WndProcDelegate);
 
                 // From here on, every message to the window goes through InternalWndProc.
                 Win32.SetWndProc(ControlExtends.Get_m_hwn(this), _WndProc);
