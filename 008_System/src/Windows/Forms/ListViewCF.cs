@@ -454,7 +454,7 @@ namespace System.Windows.Forms
                 }
             }
         }
-        private bool _HideSelection;
+        private bool _HideSelection = true;
 
         #region Win32
 
