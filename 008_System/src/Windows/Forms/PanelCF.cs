@@ -97,11 +97,11 @@ namespace System.Windows.Forms
        
 
         /// <summary>
-        /// Always reports true, even before a window handle exists.
+        /// Reports whether the window handle exists.
         /// </summary>
         public new bool IsHandleCreated
         {
-            get { return true; }
+            get { return base.IsHandleCreated; }
         }
 
         public new bool Visible
@@ -227,16 +227,10 @@ namespace System.Windows.Forms
 
             public override void Clear()
             {
-                // Snapshot taken before clearing, because the collection is empty afterward. It is
-                // reversed, so with children A, B, C the events fire for C, B, then A. Clearing an
+                // The base removes each child through Remove, which raises ControlRemoved, from last
+                // to first, so with children A, B, C the events fire for C, B, then A. Clearing an
                 // empty panel raises nothing.
-                Control[] removedControls = this.Cast<Control>().Reverse().ToArray();
                 base.Clear();
-
-                foreach (Control value in removedControls)
-                {
-                    Owner.OnControlRemoved(new ControlEventArgs(value));
-                }
             }
 
             public override void Remove(Control value)
