@@ -310,7 +310,12 @@ namespace System.Windows.Forms
 			// takes effect at the next StartMarquee.
 			if (this._MarqueeTimer != null)
 			{
-				this._MarqueeTimer.Interval = value;
+				if (value > 0)
+				{
+					this._MarqueeTimer.Interval = value;
+				}
+
+				this._MarqueeTimer.Enabled = value > 0;
 			}
 		}
 
@@ -425,8 +430,8 @@ namespace System.Windows.Forms
 			if (this._MarqueeTimer == null)
 			{
 				this._MarqueeTimer = new Timer() {
-					Interval = this._MarqueeAnimationSpeed,
-					Enabled = true
+					Interval = Math.Max(this._MarqueeAnimationSpeed, 1),
+					Enabled = this._MarqueeAnimationSpeed > 0
 				};
 
 				this._MarqueeTimer.Tick += OnMarqueeIncrement;
@@ -835,6 +840,11 @@ namespace System.Windows.Forms
 							}
 						}
 						
+						if (cachedBrushes.Count == 0)
+						{
+							cachedBrushes.Add(new SolidBrush(foreColor));
+						}
+
 						// This is the solid centre between the two fades, also wrapped by
 						// areaModulo.
 						Int32 areaXBeginning = (bounds.Width + areaBeginning - areaWidth + barSpacing) % areaModulo;
@@ -1061,6 +1071,7 @@ namespace System.Windows.Forms
 					ProgressBarStyle oldValue = this._Style;
 					this._Style = value;
 					this.OnStyleChanged(oldValue, value);					
+					this.OnStyleChanged(EventArgs.Empty);
 				}
 			}
 		}
@@ -1148,7 +1159,7 @@ namespace System.Windows.Forms
 			}
 			set
 			{
-				// A speed of zero is accepted and passed directly as the timer interval. Only
+				// A speed of zero is accepted and holds the marquee still. Only
 				// negative values are rejected.
 				if (value < 0)
 				{
