@@ -113,9 +113,9 @@ namespace System.Windows.Forms
             // proposedSize and flags are ignored here; the result is one unconstrained
             // measurement.
             var size = dc.MeasureString(text, font);
-            // The cast truncates, so 12.7 x 15.9 becomes 12 x 15, which may clip the last pixel
+            // The size is rounded up, so 12.7 x 15.9 becomes 13 x 16, which keeps the last pixel
             // when used as draw bounds.
-            return new Size((int)size.Width, (int)size.Height);
+            return new Size((int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height));
         }
 
         private static StringFormat GetStringFormat(TextFormatFlags textFormatFlags)
