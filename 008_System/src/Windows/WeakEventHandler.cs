@@ -83,8 +83,8 @@ namespace System.Windows
 			bool invoked = false;
 
 			object target;
-			// A target that is collected between the alive check and the invoke can come back as
-			// null here.
+			// The target is read once, so a target that has been collected is reported as not
+			// alive here.
 			if (TryGetTarget(out target))
 			{
 				this._Method.Invoke(target, new[] { sender, (object)e });
@@ -106,9 +106,9 @@ namespace System.Windows
 				result = null;
 				return true;
 			}
-			if (_WeakTarget.IsAlive)
+			result = _WeakTarget.Target;
+			if (result != null)
 			{
-				result = _WeakTarget.Target;
 				return true;
 			}
 
