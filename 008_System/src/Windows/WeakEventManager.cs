@@ -137,7 +137,7 @@ namespace System.Windows
 		static bool TryGetWeakEventHandlerCollection(Type sourceType, object source, string eventName, out WeakEventHandlerCollection result)
 		{
 			result = null;
-			if (sourceType != null && source != null && !string.IsNullOrEmpty(eventName))
+			if (sourceType != null && !string.IsNullOrEmpty(eventName))
 			{
 				// Iterates over a copy so that dead entries can be removed from the list during
 				// the loop.
@@ -146,7 +146,7 @@ namespace System.Windows
 					// Every lookup also prunes entries whose source has died.
 					if (!weakEventHandler.IsAlive)
 						_WeakEventHandlerCollections.Remove(weakEventHandler);
-					else if (weakEventHandler.SourceType == sourceType && string.Equals(weakEventHandler.EventName, eventName, StringComparison.Ordinal))
+					else if (weakEventHandler.SourceType != null && weakEventHandler.SourceType.IsAssignableFrom(sourceType) && string.Equals(weakEventHandler.EventName, eventName, StringComparison.Ordinal))
 					{
 						object valueOfSource;
 						// If the source can no longer be obtained, the entry is dropped.
