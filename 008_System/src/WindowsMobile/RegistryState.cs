@@ -165,8 +165,7 @@ namespace System.WindowsMobile
 
         protected override void OnFirstChangedAdded()
         {
-            this._NotificationWindow = NotificationWindow.Create(this._UseCustomMessagePump);
-            this._NotificationWindow.Changed += new EventHandler<ChangeEventArgs>(this.OnNotificationWindowChanged);
+            this.EnsureNotificationWindow(null);
             if (this._Persistent)
             {
                 // The window takes the launch id as its name, which is the window name the
