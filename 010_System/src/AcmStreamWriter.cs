@@ -110,6 +110,7 @@ internal class AcmStreamWriter : RiffStreamWriter
 		// The driver search may have rewritten formatIn, so the stream opens with the adjusted
 		// input format.
 		_Stream = Win32.AcmStreamOpen(_Driver, ref formatIn, ref formatOut, IntPtr.Zero, 0, ACM_STREAMOPENF.NONREALTIME);
+		OutFormat = formatOut;
 
 		// Buffer sizes depend on the adjusted formatIn and on the opened stream, so this call must
 		// come last.
@@ -215,8 +216,8 @@ internal class AcmStreamWriter : RiffStreamWriter
 	///
 	public override void Write(byte[] buffer, int offset, int count)
 	{
-		// A zero or negative count returns at once without converting any pending input.
-		if (count > 0)
+		// A negative count returns at once; a zero count converts any pending input.
+		if (count >= 0)
 		{
 			int written = 0;
 			do
@@ -366,6 +367,7 @@ internal class AcmStreamWriter : RiffStreamWriter
 		for (int i = 0; i < driverIdArray.Length; i++)
 		{
 			IntPtr driverId = driverIdArray[i];
+			hasInFormat = hasOutFormat = false;
 			SafeHandle driver = Win32.AcmDriverOpen(driverId);
 			try
 			{
