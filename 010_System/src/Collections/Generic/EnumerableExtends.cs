@@ -137,8 +137,8 @@ namespace System.Collections.Generic
                         return true;
                     }
 
-                    // Uses IEquatable<T>.Equals on the source item.
-                    if (!items.Current.Equals(toItems.Current))
+                    // Uses IEquatable<T>.Equals on the source item when it is not null.
+                    if (items.Current == null ? toItems.Current != null : !items.Current.Equals(toItems.Current))
                     {
                         // Items don't match.
                         return false;
