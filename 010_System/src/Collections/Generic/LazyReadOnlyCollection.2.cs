@@ -93,7 +93,7 @@ namespace System.Collections.Generic
 
         protected virtual ValueContainerBase<object> CreateValueContainer( int index )
         {
-            return new LazyValueContainer<int, object>( index, TryGetItem );
+            return new LazyValueContainer<int, object>( index, TryGetItemAt );
         }
 
         /// <summary>
