@@ -33,12 +33,12 @@ namespace System.Collections.Generic
         }
 
         /// <summary>
-        /// Pads the cache with lazy containers up to index; index must be at most KnownCount, or
-        /// the indexer throws.
+        /// Pads the cache with lazy containers up to and including index, then stores the value
+        /// there.
         /// </summary>
         protected void SetValueAt(int index, T value)
         {
-            while (this._InternalCollection.Count < index)
+            while (this._InternalCollection.Count <= index)
             {
                 this._InternalCollection.Add(this.CreateValueContainer(this._InternalCollection.Count));
             }
