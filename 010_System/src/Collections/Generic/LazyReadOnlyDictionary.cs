@@ -79,9 +79,8 @@ namespace System.Collections.Generic
 
         public virtual bool ContainsKey(TKey key)
         {
-            // A cached miss makes the first test true, so this returns true for any key that was
-            // looked up before, even if it has no value.
-            TValue value; return (_InternalDictionary.ContainsKey(key) || TryGetValue(key, out value));
+            // A cached miss is reported as absent, since only a key with a value counts as present.
+            TValue value; return (TryGetValue(key, out value));
         }
 
         public virtual bool TryGetValue(TKey key, out TValue value)
