@@ -96,7 +96,10 @@ namespace System.Collections.Generic
 
         private void Dispose(bool disposing)
         {
-            _AccessItemsWaitHandle.Dispose();
+            if (_AccessItemsWaitHandle != null)
+            {
+                _AccessItemsWaitHandle.Dispose();
+            }
         }
     }
 
