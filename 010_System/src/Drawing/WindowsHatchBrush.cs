@@ -13,6 +13,7 @@ namespace System.Drawing
 		public WindowsHatchBrush(DeviceContext dc, WindowsHatchStyle style, Color foreColor, Color backColor)
 			: base(dc, foreColor)
 		{
+			Style = style;
 		}
 
 		/// <summary>
