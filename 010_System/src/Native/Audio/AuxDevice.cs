@@ -102,8 +102,8 @@ namespace System.Native.Audio
 
         internal static uint SendMessage(PRODUCT_ID deviceId, uint msg, IntPtr param1, IntPtr param2)
         {
-            // Messages are sent through the wave-in message call using the aux device id.
-            return Win32.WaveInMessage(deviceId, msg, param1, param2);
+            // Messages are sent through the auxiliary output message call using the aux device id.
+            return Win32.AuxOutMessage((uint)deviceId, msg, param1, param2);
         }
 
         /// <summary>
