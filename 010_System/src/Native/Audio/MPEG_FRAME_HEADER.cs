@@ -181,10 +181,11 @@ namespace System.Native.Audio
                 Byte slotSize = Mp3Helper.MpegSlotSize[ layer ];
 
                 // The result is the number of samples divided by 8, times bits per second, divided
-                // by the sample rate, plus a padding slot, times the slot size, plus 2 CRC bytes.
+                // by the sample rate, plus a padding slot, times the slot size; any CRC bytes are
+                // already part of that length.
                 // Example: 1152 samples, 128 kbit/s, 44100 Hz, slot size 1, no padding, no CRC
                 // gives 1152/8*128000/44100 ≈ 417.96, truncated to 417.
-                return (UInt16)( ( ( frameSamples / 8f * bitrate ) / sampleRate + ( FrameIsPadded ? 1 : 0 ) ) * slotSize + ( IsCrcProtected ? 2 : 0 ) );
+                return (UInt16)( ( ( frameSamples / 8f * bitrate ) / sampleRate + ( FrameIsPadded ? 1 : 0 ) ) * slotSize );
             }
         }
 
@@ -555,7 +556,7 @@ namespace System.Native.Audio
             Byte slotSize = Mp3Helper.MpegSlotSize[ layerIndex ];
 
             // The arithmetic is the same as in the FrameLength property; keep the two in step.
-            return (UInt16)( ( ( frameSamples / 8f * bitrate ) / sampleRate + ( isPadded ? 1 : 0 ) ) * slotSize + ( isCrcProtected ? 2 : 0 ) );
+            return (UInt16)( ( ( frameSamples / 8f * bitrate ) / sampleRate + ( isPadded ? 1 : 0 ) ) * slotSize );
         }
 
         /// <summary>
@@ -589,7 +590,7 @@ namespace System.Native.Audio
             UInt16 frameSamples = Mp3Helper.MpegFrameSamples[ versionIndex, layerIndex ];
             Byte slotSize = Mp3Helper.MpegSlotSize[ layerIndex ];
 
-            length = (UInt16)( ( ( frameSamples / 8f * bitrate ) / sampleRate + ( isPadded ? 1 : 0 ) ) * slotSize + ( isCrcProtected ? 2 : 0 ) );
+            length = (UInt16)( ( ( frameSamples / 8f * bitrate ) / sampleRate + ( isPadded ? 1 : 0 ) ) * slotSize );
             durationMs = (UInt16)( frameSamples * 1000F / sampleRate );
         }
 
