@@ -134,10 +134,10 @@ namespace System.Native.Audio
                 DetailsSize = detailSize
             };
 
-            // The buffer holds one TDetails for each channel, for example 2 × 4 bytes for a stereo
-            // signed control. The using block frees it after the call, so the result is copied out
-            // first.
-            using (var detailsPtr = Win32.Alloc(mixerDetails.DetailsSize * this._Channels, MemoryAllocationType.CoMemTask))
+            // The buffer holds one TDetails for each channel, times the item count for a MULTIPLE
+            // control, for example 2 × 4 bytes for a stereo signed control. The using block frees
+            // it after the call, so the result is copied out first.
+            using (var detailsPtr = Win32.Alloc(mixerDetails.DetailsSize * this._Channels * Math.Max(1, mixerDetails.Owner.ToInt32()), MemoryAllocationType.CoMemTask))
             {
                 mixerDetails.Details = detailsPtr.DangerousGetHandle();
                 Win32.MixerGetControlDetails(this._MixerIndex, ref mixerDetails, this._MixerType);
@@ -170,8 +170,11 @@ namespace System.Native.Audio
 
             using (var detailsPtr = Win32.Alloc(mixerDetails.DetailsSize * mixerDetails.Channels, MemoryAllocationType.CoMemTask))
             {
-                MarshalSafe.ArrayToPtr(value);
                 mixerDetails.Details = detailsPtr.DangerousGetHandle();
+                for (int index = 0; index < value.Length; index++)
+                {
+                    Marshal.StructureToPtr(value[index], new IntPtr(detailsPtr.DangerousGetHandle().ToInt64() + (Int64)index * detailSize), false);
+                }
                 Win32.MixerSetControlDetails(this._MixerIndex, ref mixerDetails, this._MixerType);
             }
 
@@ -185,7 +188,7 @@ namespace System.Native.Audio
         /// The setter writes only when the value actually changes, which avoids a winmm call that
         /// does nothing.
         /// </summary>
-        public Boolean Value { get { return this.Details[0].Value == 1; } set { if (this.Details[0].Value == 1 != value) { this.Details = new MIXERCONTROLDETAILS_BOOLEAN[] { new MIXERCONTROLDETAILS_BOOLEAN { Value = value ? 1 : 0 } }; } } }
+        public Boolean Value { get { return this.Details[0].Value == 1; } set { var details = this.Details; if (details[0].Value == 1 != value) { for (int index = 0; index < details.Length; index++) { details[index].Value = value ? 1 : 0; } this.Details = details; } } }
 
         internal BooleanMixerControl(Int32 mixerIndex, MIXER_OBJECTF mixerType, MIXERCONTROL control, Int32 channels)
             : base(mixerIndex, mixerType, control, channels)
@@ -228,7 +231,7 @@ namespace System.Native.Audio
         /// empty, or the division has no meaningful result.
         /// </summary>
         public Double Percent { get { return (100.0 * (this.Value - this.MinValue) / (this.MaxValue - this.MinValue)); } set { this.Value = this.MinValue + (Int32)(value / 100.0 * (this.MaxValue - this.MinValue)); } }
-        public Int32 Value { get { return this.Details[0].Value; } set { this.Details = new MIXERCONTROLDETAILS_SIGNED[] { new MIXERCONTROLDETAILS_SIGNED { Value = value } }; } }
+        public Int32 Value { get { return this.Details[0].Value; } set { var details = this.Details; for (int index = 0; index < details.Length; index++) { details[index].Value = value; } this.Details = details; } }
 
         internal SignedMixerControl(Int32 mixerIndex, MIXER_OBJECTF mixerType, MIXERCONTROL control, Int32 channels)
             : base(mixerIndex, mixerType, control, channels)
