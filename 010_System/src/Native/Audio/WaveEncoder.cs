@@ -31,7 +31,7 @@ namespace System.Native.Audio
             // First check the RIFF header - this is the most common file type
             // but we can extend support later if we wish.
 
-            var headerBytes = new byte[4 + 4 + 4 + 4 + 4 + 2 + 2]; // 36
+            var headerBytes = new byte[4 + 4 + 4 + 4 + 4 + 2 + 2 + 4 + 4 + 2 + 2]; // 36
 
             // A short read means the stream ended inside the fixed part of the header.
             if (stream.Read(headerBytes, 0, headerBytes.Length) != headerBytes.Length)
