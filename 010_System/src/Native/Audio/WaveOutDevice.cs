@@ -284,13 +284,15 @@ namespace System.Native.Audio
             }
             catch
             {
-                // Any exception from opening is caught and not rethrown, so Open can return with
-                // the device still closed; check IsOpen afterward.
+                // Any exception from opening releases the handle and is then rethrown to the
+                // caller, leaving the device closed.
                 if ( Handle != null )
                 {
                     Handle.Dispose();
                     Handle = null;
                 }
+
+                throw;
             }
         }
 
