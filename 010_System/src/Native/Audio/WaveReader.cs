@@ -162,13 +162,22 @@ namespace System.Native.Audio
 				attachment = ReadBytes(attachmentSize);
 			}
 
-			if (ReadUInt32() != 0x61746164) //"data"
+			var chunkId = ReadUInt32();
+			while (chunkId != 0x61746164) //"data"
 			{
-				throw new FormatException("Invalid file format - no DATA header");
+				var chunkSize = ReadUInt32();
+				var next = BaseStream.Position + chunkSize + (chunkSize & 1);
+				if (next + 8 > BaseStream.Length)
+				{
+					throw new FormatException("Invalid file format - no DATA header");
+				}
+				BaseStream.Position = next;
+				chunkId = ReadUInt32();
 			}
 
 			// Reading this field moves the stream past the sample byte count.
 			var samplesSize = ReadInt32();
+			var dataStart = BaseStream.Position;
 
 			// The buffer holds two consecutive blocks. The first block goes into the first half.
 			var compareData = new byte[blockAlign * 2];
@@ -181,14 +190,14 @@ namespace System.Native.Audio
 			int pos = 0;
 			// Each pass reads the next block into the other half, because pos flips between
 			// blockAlign and 0, then compares the two halves. The loop stops after the first block
-			// that differs from the one before it. If the stream ends while the blocks are still
-			// equal, a FormatException is thrown.
+			// that differs from the one before it, or when the stream ends. The stream is then
+			// returned to the start of the sample data.
 			do
 			{
 				pos = blockAlign - pos;
 				if (Read(compareData, pos, blockAlign) != blockAlign)
 				{
-					throw new FormatException("Invalid file format");
+					break;
 				}
 				isMono = true;
 				for (int i = 0; i < blockAlign; i++)
@@ -200,6 +209,7 @@ namespace System.Native.Audio
 					}
 				}
 			} while (isMono);
+			BaseStream.Position = dataStart;
 
 			return new WAVEFORMATEX
 			{
@@ -215,8 +225,7 @@ namespace System.Native.Audio
 		}
 
 		/// <summary>
-		/// The returned reader is positioned after the header and the block comparison done while
-		/// parsing.
+		/// The returned reader is positioned after the header, at the start of the sample data.
 		/// </summary>
 		public static BinaryReader Create(Stream waveStream, bool leaveOpen, out WAVEFORMATEX format)
 		{
