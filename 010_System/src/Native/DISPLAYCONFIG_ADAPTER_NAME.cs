@@ -8,6 +8,7 @@ namespace System.Native
     /// header.type should be GET_ADAPTER_NAME and header.size this struct's size; adapterDevicePath
     /// is a fixed 128-char, null-padded block.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct DISPLAYCONFIG_ADAPTER_NAME
     {
         public DISPLAYCONFIG_DEVICE_INFO_HEADER header;
