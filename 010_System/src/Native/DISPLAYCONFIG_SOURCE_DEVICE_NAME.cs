@@ -11,7 +11,7 @@ namespace System.Native
     {
         public DISPLAYCONFIG_DEVICE_INFO_HEADER header;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32, ArraySubType = UnmanagedType.U2)]
         public char[] viewGdiDeviceName;
     }
 }
