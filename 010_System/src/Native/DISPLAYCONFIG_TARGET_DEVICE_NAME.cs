@@ -9,6 +9,7 @@ namespace System.Native
     /// report. Changing either length moves monitorDevicePath and breaks that size. Trim both names
     /// at the first '\0'.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct DISPLAYCONFIG_TARGET_DEVICE_NAME
     {
         public DISPLAYCONFIG_DEVICE_INFO_HEADER header;
