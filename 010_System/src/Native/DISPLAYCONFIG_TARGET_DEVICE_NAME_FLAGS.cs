@@ -1,17 +1,19 @@
 using System.Native;
 using System.Security.Permissions;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 namespace System.Native
 {
     /// <summary>
-    /// Each uint here is a separate field; header.size must account for all five.
+    /// All five uints here share one 4-byte field; header.size must count it once.
     /// </summary>
+    [StructLayout(LayoutKind.Explicit)]
     public struct DISPLAYCONFIG_TARGET_DEVICE_NAME_FLAGS
     {
-        public uint friendlyNameFromEdid;
-        public uint friendlyNameForced;
-        public uint edidIdsValid;
-        public uint reserved;
-        public uint value;
+        [FieldOffset(0)] public uint friendlyNameFromEdid;
+        [FieldOffset(0)] public uint friendlyNameForced;
+        [FieldOffset(0)] public uint edidIdsValid;
+        [FieldOffset(0)] public uint reserved;
+        [FieldOffset(0)] public uint value;
     }
 }
