@@ -9,7 +9,7 @@ namespace System.Native
 		FORMAT				= (0-743),
 		WMKEYDOWN			= (0-744),
 		USERSTRING			= (0-745),
-		DATETIMECHANGE		= (0-746),
+		DATETIMECHANGE		= (0-759),
 		CLOSEUP				= (0-753),
 		DROPDOWN			= (0-754),
 	}
