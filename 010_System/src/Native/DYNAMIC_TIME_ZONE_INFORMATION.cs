@@ -2,24 +2,25 @@ using System.Security;
 using System.Runtime.InteropServices;
 namespace System.Native
 {
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 	public struct DYNAMIC_TIME_ZONE_INFORMATION
 	{
 		public int Bias;
 
 	    /// <summary>
-	    /// LPWStr marshals each name as a pointer to a separate wide string, not inline characters.
+	    /// ByValTStr marshals each name as inline wide characters within the struct.
 	    /// </summary>
-	    [MarshalAs(UnmanagedType.LPWStr)]
+	    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
 		public string StandardName;
 		public SYSTEMTIME StandardDate;
 		public int StandardBias;
 
-	    [MarshalAs(UnmanagedType.LPWStr)]
+	    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
 		public string DaylightName;
 		public SYSTEMTIME DaylightDate;
 		public int DaylightBias;
 
-	    [MarshalAs(UnmanagedType.LPWStr)]
+	    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
 		public string TimeZoneKeyName;
 		[MarshalAs(UnmanagedType.Bool)]
 		public bool DynamicDaylightTimeDisabled;
