@@ -118,6 +118,7 @@ namespace System.Native
     }
 
     //747
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     internal struct BLUETOOTH_LOCAL_SERVICE_INFO
     {
         /// <summary>
@@ -127,9 +128,9 @@ namespace System.Native
         [MarshalAs(UnmanagedType.Bool)]
         public bool Enabled;
         public BT_ADDR Addr;
-        [MarshalAs(UnmanagedType.LPWStr)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
         public string Name;  
-        [MarshalAs(UnmanagedType.LPWStr)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
         public string DeviceString;
     }
 
