@@ -152,14 +152,14 @@ namespace System.Native.DeviceManagement
 
         public static void SetIsEnabled(this DEVINST devInst, bool value)
         {
-            // Acts only when the state must change. The bool from the enable or disable call is
-            // discarded, so a failure goes unreported.
+            // Acts only when the state must change. The result of the enable or disable call is
+            // passed to cfgmgr32.Handle, so a failure is reported to the caller.
             if (devInst.GetIsEnabled() != value)
             {
                 if (value)
-                    devInst.TryEnableDevice();
+                    cfgmgr32.Handle(cfgmgr32.CM_Enable_DevNode(devInst));
                 else
-                    devInst.TryDisableDevice(CM_DISABLE.UI_NOT_OK);
+                    cfgmgr32.Handle(cfgmgr32.CM_Disable_DevNode(devInst, CM_DISABLE.UI_NOT_OK));
             }
         }
 
