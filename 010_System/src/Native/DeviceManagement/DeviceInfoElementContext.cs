@@ -102,16 +102,15 @@ namespace System.Native.DeviceManagement
             DisposingWrapper<SafeHandle> retval;
             lock (this._SyncRoot)
             {
-                if (!this._WeakDeviceInfoSet.IsAlive)
+                // Target is read once so a collection cannot clear it between a check and the read.
+                retval = (DisposingWrapper<SafeHandle>)this._WeakDeviceInfoSet.Target;
+                if (retval == null)
                 {
                     retval = CreateDeviceInfoSetHandleWrapper(this.Filter);
                     this._WeakDeviceInfoSet.Target = retval;
                 }
                 else
                 {
-                    // Target can still become null after IsAlive returned true if a collection
-                    // runs in between, which would make retval null here.
-                    retval = (DisposingWrapper<SafeHandle>)this._WeakDeviceInfoSet.Target;
                     // An invalid handle (for example one already disposed) is replaced with a
                     // freshly created set rather than handed out.
                     if (retval.Value.IsInvalid)
