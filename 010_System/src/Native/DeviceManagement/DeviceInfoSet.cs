@@ -522,9 +522,8 @@ namespace System.Native.DeviceManagement
         SP_DEVICE_INTERFACE_DETAIL_DATA deviceInterfaceDetailData;
 
         // Only interface index 0 is looked at, so a device with several interfaces of this class
-        // is represented by its first one. A filter with an empty class GUID throws
-        // ArgumentOutOfRangeException inside TryGetDeviceInterface instead of taking the
-        // setup-element branch.
+        // is represented by its first one. A filter with an empty class GUID finds no interface
+        // in TryGetDeviceInterface and takes the setup-element branch.
         if (deviceInfoSet.TryGetDeviceInterfaceAndDetail(deviceInfoSet.Filter.ClassGuid, ref deviceInfoData, out deviceInterfaceData, out deviceInterfaceDetailData))
         {
           var interfaceContext = new DeviceInterfaceElementContext(deviceInfoSet)
@@ -644,7 +643,8 @@ namespace System.Native.DeviceManagement
 
       if (interfaceClassGuid == Guid.Empty)
       {
-        throw new ArgumentOutOfRangeException("interfaceClassGuid");
+        deviceInterfaceData = default(SP_DEVICE_INTERFACE_DATA);
+        return false;
       }
 
       deviceInterfaceData = new SP_DEVICE_INTERFACE_DATA()
