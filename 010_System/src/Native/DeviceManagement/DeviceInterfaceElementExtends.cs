@@ -44,9 +44,11 @@ namespace System.Native.DeviceManagement
                 throw new ArgumentNullException(nameof(tryRead));
             }
 
-            // When the inner try-read returns false, the lambda produces default(TOut). Whether
-            // the outer result counts as success depends on the element's own TryRead.
-            return source.TryRead(x => tryRead(x, out var r) ? r : default(TOut), out result);
+            // When the inner try-read returns false, the lambda produces default(TOut) and the
+            // call reports failure.
+            bool read = true;
+            var success = source.TryRead(x => (read = tryRead(x, out var r)) ? r : default(TOut), out result);
+            return success && read;
         }
 
         public static bool TryRead<TIn, TOut>(
@@ -67,7 +69,9 @@ namespace System.Native.DeviceManagement
 
             // This works the same way as the overload above, with one extra bound argument passed
             // before the out parameter.
-            return source.TryRead(x => tryRead(x, value, out var r) ? r : default(TOut), out result);
+            bool read = true;
+            var success = source.TryRead(x => (read = tryRead(x, value, out var r)) ? r : default(TOut), out result);
+            return success && read;
         }
 
         public static bool TryRead<TIn1, TIn2, TOut>(
@@ -89,7 +93,9 @@ namespace System.Native.DeviceManagement
 
             // This works the same way as the overload above, with two bound arguments passed in
             // order.
-            return source.TryRead(x => tryRead(x, value1, value2, out var r) ? r : default(TOut), out result);
+            bool read = true;
+            var success = source.TryRead(x => (read = tryRead(x, value1, value2, out var r)) ? r : default(TOut), out result);
+            return success && read;
         }
     }
 }
