@@ -178,7 +178,7 @@ namespace System.Native.DeviceManagement
         /// <summary>
         /// Lower-level filter drivers for the device.
         /// </summary>
-        public string LowerFilters => GetRegistryProperty<string>(DRP.LowerFilters);
+        public string LowerFilters => GetRegistryProperty<string[]>(DRP.LowerFilters) is string[] filters ? string.Join(",", filters) : null;
 
         /// <summary>
         /// Device manufacturer's name.
@@ -214,7 +214,7 @@ namespace System.Native.DeviceManagement
         /// <summary>
         /// Device's security descriptor
         /// </summary>
-        public string Security => GetRegistryProperty<string>(DRP.Security);
+        public string Security => GetRegistryProperty<byte[]>(DRP.Security) is byte[] descriptor ? Convert.ToBase64String(descriptor) : null;
 
         /// <summary>
         /// Used in conjunction with SPDRP_SECURITY. It provides a string form of the device's
