@@ -93,14 +93,14 @@ namespace System.Native.DeviceManagement.Headers
         /// sized by CM_Get_Device_Interface_List_Size.
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Device_Interface_List(Guid interfaceClassGuid,
-            [MarshalAs(UnmanagedType.LPWStr)] string? deviceInstanceId,
+        public static extern CONFIGRET CM_Get_Device_Interface_List([MarshalAs(UnmanagedType.LPStruct)] Guid interfaceClassGuid,
+            string? deviceInstanceId,
             byte[] buffer, int bufferLen,
             CM_GET_DEVICE_INTERFACE_LIST flags);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Device_Interface_List_Size(out int length, Guid interfaceClassGuid,
-            [MarshalAs(UnmanagedType.LPWStr)] string? deviceInstanceId,
+        public static extern CONFIGRET CM_Get_Device_Interface_List_Size(out int length, [MarshalAs(UnmanagedType.LPStruct)] Guid interfaceClassGuid,
+            string? deviceInstanceId,
             CM_GET_DEVICE_INTERFACE_LIST flags);
 
         /// <summary>
