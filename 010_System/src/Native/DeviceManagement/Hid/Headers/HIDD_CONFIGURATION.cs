@@ -7,7 +7,7 @@ namespace System.Native.DeviceManagement.Hid.Headers
     /// </summary>
     internal struct HIDD_CONFIGURATION
     {
-        public SafeHandle cookie;           // For this driver's use only
+        public IntPtr     cookie;           // For this driver's use only
         public int        size;             // Size of structure
         public uint       RingBufferSize;   // Size of internal ring buffer.
     }
