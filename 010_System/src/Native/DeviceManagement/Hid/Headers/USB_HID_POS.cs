@@ -59,9 +59,9 @@ namespace System.Native.DeviceManagement.Hid.Headers
             {
                 error = new FormatException("DecodedData is null");
             }
-            else if (DecodedData.Length != DecodedLength)
+            else if (DecodedData.Length < DecodedLength)
             {
-                error = new FormatException("DecodedData length is not DecodedLength");
+                error = new FormatException("DecodedData is shorter than DecodedLength");
             }
             else if (!AimSymbologyIdValidator.IsValid((char)AimSymbologyId0, (char)AimSymbologyId1, (char)AimSymbologyId2))
             {
