@@ -527,10 +527,11 @@ namespace MelmeVel.DLIDLib.AAMVA
                     // 51.
                     if (j == 0)
                     {
-                        if (subfileDefinition.MajorVersion != this.Header.DataEnd + count * 10)
+                        var width = this.Header.IssuerId == Issuer.Yukon ? 12 : 10;
+                        if (subfileDefinition.MajorVersion != this.Header.DataEnd + count * width)
                         {
                             subfileDefinition.MajorVersion =
-                                checked((ushort)(this.Header.DataEnd + count * 10));
+                                checked((ushort)(this.Header.DataEnd + count * width));
                         }
                     }
                     else
