@@ -122,8 +122,8 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         case HeightUnit.Version2003GeneralSpecificationSection10:
                             // Only the first three characters are parsed, so the number must be
                             // three digits or fewer. For example "150 LB" gives "150", and "95LB"
-                            // gives "95L", which fails to parse.
-                            _weight = double.Parse(Strings.Left(value, 3).TrimEnd(), LicensingModule.Culture) * 0.45359237;
+                            // gives "95L", whose unit letter is trimmed before parsing.
+                            _weight = double.Parse(Strings.Left(value, 3).TrimEnd(' ', 'L', 'B'), LicensingModule.Culture) * 0.45359237;
                             break;
                         case HeightUnit.Version2009:
                         default:
@@ -138,7 +138,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         case HeightUnit.Version2009:
                             // The same three-character rule applies here. For example "68 KG"
                             // gives "68".
-                            _weight = double.Parse(Strings.Left(value, 3).TrimEnd(), LicensingModule.Culture);
+                            _weight = double.Parse(Strings.Left(value, 3).TrimEnd(' ', 'K', 'G'), LicensingModule.Culture);
                             break;
                         default:
                             throw new ArgumentException("The version " + version.ToString() + " is not recognized for parsing.");
