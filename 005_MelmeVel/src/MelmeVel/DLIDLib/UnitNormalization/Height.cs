@@ -15,7 +15,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         private const double CentimetersPerInch = 2.54;
         private double centimeters;
         public static readonly Height Empty;
-        public static readonly Height Invalid;
+        public static readonly Height Invalid = new Height(double.NaN);
 
         /// <summary>
         /// Parses text in several layouts. Format tells how to read a bare number; text with a unit
