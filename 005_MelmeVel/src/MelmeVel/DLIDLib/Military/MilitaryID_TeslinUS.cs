@@ -83,10 +83,10 @@ namespace MelmeVel.DLIDLib.Military
             string utDtStr = bag.EatChars(9);
             // A date field made up entirely of 0x1F fill, after trimming trailing whitespace,
             // means no date and leaves the value null. Otherwise the first eight characters must
-            // parse as yyyyMMdd or a FormatException is thrown.
+            // parse as yyyyMMdd in the invariant culture or a FormatException is thrown.
             if (!(string.Compare(utDtStr.TrimEnd(), new string(unchecked((char)0x1F), 9)) == 0))
             {
-                champusEffectiveDate = DateTime.ParseExact(utDtStr.Substring(0, 8), "yyyyMMdd", null);
+                champusEffectiveDate = DateTime.ParseExact(utDtStr.Substring(0, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // This read must follow the effective date, because the fields are consumed
@@ -94,7 +94,7 @@ namespace MelmeVel.DLIDLib.Military
             utDtStr = bag.EatChars(9);
             if (!(string.Compare(utDtStr.TrimEnd(), new string(unchecked((char)0x1F), 9)) == 0))
             {
-                champusExpirationDate = DateTime.ParseExact(utDtStr.Substring(0, 8), "yyyyMMdd", null);
+                champusExpirationDate = DateTime.ParseExact(utDtStr.Substring(0, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }
