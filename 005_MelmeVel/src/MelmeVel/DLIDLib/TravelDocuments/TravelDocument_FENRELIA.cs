@@ -113,6 +113,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// The composite check runs only after the base checks pass. Its input concatenates the
         /// fields in this exact order, and reordering them changes the expected digit.
         /// </summary>
-        public override bool ChecksumInvalid { get { if (base.ChecksumInvalid) return true; string CompositeValue = DocumentNumber.PadRight(9, '<') + Conversions.ToString(DocumentNumberCheckDigit) + BirthdateText + Conversions.ToString(BirthdateCheckDigit) + ExpirationDateText + Conversions.ToString(ExpirationDateCheckDigit) + RawUnknown[0].PadRight(8, '<') + RawStateOrProvince.PadRight(2, '<'); if (!ValidateCheckDigit(CompositeValue, RawStateOrProvinceCheckDigit)) return true; return false;} }
+        public override bool ChecksumInvalid { get { try { if (base.ChecksumInvalid) return true; string CompositeValue = DocumentNumber.PadRight(9, '<') + Conversions.ToString(DocumentNumberCheckDigit) + BirthdateText + Conversions.ToString(BirthdateCheckDigit) + ExpirationDateText + Conversions.ToString(ExpirationDateCheckDigit) + RawUnknown[0].PadRight(8, '<') + RawStateOrProvince.PadRight(2, '<'); if (!ValidateCheckDigit(CompositeValue, RawStateOrProvinceCheckDigit)) return true; return false; } catch (ParseException) { return true; } } }
     }
 }

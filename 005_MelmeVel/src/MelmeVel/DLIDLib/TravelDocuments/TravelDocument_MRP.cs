@@ -103,6 +103,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// The personal number is checked on its own first. The final digit then covers the number,
         /// dates, personal number and their check digits, concatenated in this order.
         /// </summary>
-        public override bool ChecksumInvalid { get { if (base.ChecksumInvalid) return true; if (!ValidateCheckDigit(RawPersonal, RawPersonalCheckDigit)) return true; string CompositeValue = DocumentNumber + Conversions.ToString(DocumentNumberCheckDigit) + BirthdateText + Conversions.ToString(BirthdateCheckDigit) + ExpirationDateText + Conversions.ToString(ExpirationDateCheckDigit) + RawPersonal + Conversions.ToString(RawPersonalCheckDigit); if (!ValidateCheckDigit(CompositeValue, FinalCheckDigit)) return true; return false;} }
+        public override bool ChecksumInvalid { get { try { if (base.ChecksumInvalid) return true; if (!ValidateCheckDigit(RawPersonal, RawPersonalCheckDigit)) return true; string CompositeValue = DocumentNumber + Conversions.ToString(DocumentNumberCheckDigit) + BirthdateText + Conversions.ToString(BirthdateCheckDigit) + ExpirationDateText + Conversions.ToString(ExpirationDateCheckDigit) + RawPersonal + Conversions.ToString(RawPersonalCheckDigit); if (!ValidateCheckDigit(CompositeValue, FinalCheckDigit)) return true; return false; } catch (ParseException) { return true; } } }
     }
 }

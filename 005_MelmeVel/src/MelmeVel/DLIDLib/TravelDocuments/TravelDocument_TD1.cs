@@ -153,6 +153,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// The composite value spans both optional fields and the core fields in this fixed order.
         /// It runs only after the base checks pass.
         /// </summary>
-        public override bool ChecksumInvalid { get { if (base.ChecksumInvalid) return true; string CompositeValue = DocumentNumber + Conversions.ToString(DocumentNumberCheckDigit) + RawOptional[0] + BirthdateText + Conversions.ToString(BirthdateCheckDigit) + ExpirationDateText + Conversions.ToString(ExpirationDateCheckDigit) + RawOptional[1]; if (!ValidateCheckDigit(CompositeValue, OptionalCheckDigit)) return true; return false;} }
+        public override bool ChecksumInvalid { get { try { if (base.ChecksumInvalid) return true; string CompositeValue = DocumentNumber + Conversions.ToString(DocumentNumberCheckDigit) + RawOptional[0] + BirthdateText + Conversions.ToString(BirthdateCheckDigit) + ExpirationDateText + Conversions.ToString(ExpirationDateCheckDigit) + RawOptional[1]; if (!ValidateCheckDigit(CompositeValue, OptionalCheckDigit)) return true; return false; } catch (ParseException) { return true; } } }
     }
 }

@@ -120,28 +120,35 @@ namespace MelmeVel.DLIDLib.TravelDocuments
             get
             {
                 bool flag;
-                if (base.ChecksumInvalid)
+                try
+                {
+                    if (base.ChecksumInvalid)
+                    {
+                        return true;
+                    }
+                    // optionalCheckDigit is never assigned in the constructor, so it always holds 0
+                    // here.
+                    if (!TravelDocument.ValidateCheckDigit(this.optionalData, this.optionalCheckDigit))
+                    {
+                        return true;
+                    }
+                    // The composite digit covers the document number, birth date and expiry fields
+                    // with their digits, then the optional data and its digit, all in this fixed
+                    // order.
+                    if (!TravelDocument.ValidateCheckDigit(string.Concat(new string[] { this.DocumentNumber, Conversions.ToString(this.DocumentNumberCheckDigit), this.BirthdateText, Conversions.ToString(this.BirthdateCheckDigit), this.ExpirationDateText, Conversions.ToString(this.ExpirationDateCheckDigit), this.optionalData }) + Conversions.ToString(this.optionalCheckDigit), this.compositeCheckDigit))
+                    {
+                        flag = true;
+                    }
+                    else
+                    {
+                        flag = false;
+                    }
+                    return flag;
+                }
+                catch (ParseException)
                 {
                     return true;
                 }
-                // optionalCheckDigit is never assigned in the constructor, so it always holds 0
-                // here.
-                if (!TravelDocument.ValidateCheckDigit(this.optionalData, this.optionalCheckDigit))
-                {
-                    return true;
-                }
-                // The composite digit covers the document number, birth date and expiry fields
-                // with their digits, then the optional data and its digit, all in this fixed
-                // order.
-                if (!TravelDocument.ValidateCheckDigit(string.Concat(new string[] { this.DocumentNumber, Conversions.ToString(this.DocumentNumberCheckDigit), this.BirthdateText, Conversions.ToString(this.BirthdateCheckDigit), this.ExpirationDateText, Conversions.ToString(this.ExpirationDateCheckDigit), this.optionalData }) + Conversions.ToString(this.optionalCheckDigit), this.compositeCheckDigit))
-                {
-                    flag = true;
-                }
-                else
-                {
-                    flag = false;
-                }
-                return flag;
             }
         }
     }
