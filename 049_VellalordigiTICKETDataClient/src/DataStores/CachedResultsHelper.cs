@@ -35,8 +35,8 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
         #region Static Fields
 
         /// <summary>
-        /// These dictionaries are not locked, so concurrent first use of a type may race on
-        /// creating its file object.
+        /// These dictionaries are locked on themselves when accessed, so each type gets one file
+        /// object.
         /// </summary>
         private static IDictionary<Type, CachedPrimaryKeysFile> _CachedPrimaryKeyFiles = new Dictionary<Type, CachedPrimaryKeysFile>();
         private static IDictionary<Type, CachedAggregateResultsFile> _CachedAggregatesFiles = new Dictionary<Type, CachedAggregateResultsFile>();
@@ -65,11 +65,17 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
         }
         private static CachedAggregateResultsFile GetOrCreateCachedAggregatesFile(Type objectType)
         {
-            return _CachedAggregatesFiles.GetOrAdd(objectType, (Type type) => new CachedAggregateResultsFile(type));
+            lock (_CachedAggregatesFiles)
+            {
+                return _CachedAggregatesFiles.GetOrAdd(objectType, (Type type) => new CachedAggregateResultsFile(type));
+            }
         }
         private static CachedPrimaryKeysFile GetOrCreateCachedPrimaryKeysFile(Type objectType)
         {
-            return _CachedPrimaryKeyFiles.GetOrAdd(objectType, (Type type) => new CachedPrimaryKeysFile(type));
+            lock (_CachedPrimaryKeyFiles)
+            {
+                return _CachedPrimaryKeyFiles.GetOrAdd(objectType, (Type type) => new CachedPrimaryKeysFile(type));
+            }
         }
         /// <summary>
         /// The returned sequence is lazy: nothing is written to the cache until the caller
@@ -450,8 +456,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
                             if (descriptionData == description)
                             {
                                 var recordValues = new List<object>();
-                                // A single field may hold at most 256 characters; a longer one
-                                // overruns this buffer.
+                                // The buffer grows when a single field exceeds its length.
                                 var fieldData = new char[256];
                                 var index1 = 0;
                                 var index2 = 0;
@@ -461,17 +466,18 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
                                 {
                                     if (c == UNIT_SEPARATOR)
                                     {
-                                        // An empty field is skipped and takes no converter index,
-                                        // so an empty value cannot be read back.
-                                        if (index2 > 0)
-                                        {
-                                            recordValues.Add(getTypeConverterMethod(index1++).ConvertFromInvariantString(new string(fieldData, 0, index2)));
+                                        // An empty field is read as null and still takes a
+                                        // converter index.
+                                        var typeConverter = getTypeConverterMethod(index1++);
+                                        recordValues.Add(index2 > 0 ? typeConverter.ConvertFromInvariantString(new string(fieldData, 0, index2)) : null);
 
-                                            index2 = 0;
-                                        }
+                                        index2 = 0;
                                     }
                                     else
                                     {
+                                        if (index2 == fieldData.Length)
+                                            Array.Resize(ref fieldData, fieldData.Length * 2);
+
                                         fieldData[index2++] = (char)c;
                                     }
                                 }
