@@ -106,10 +106,10 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
 					case ColumnAggregate.Min:
 						// On a tie (CompareTo returns 0), the current value is kept, so the
 						// earliest of equal values wins.
-						return new Func<IComparable, IComparable, IComparable>((current, value) => { return (current.CompareTo(value) < 1) ? current : value; });
+						return new Func<IComparable, IComparable, IComparable>((current, value) => { return current == null ? value : value == null ? current : (current.CompareTo(value) < 1) ? current : value; });
 					case ColumnAggregate.Max:
 						// On a tie, the current value is kept, as with Min.
-						return new Func<IComparable, IComparable, IComparable>((current, value) => { return (current.CompareTo(value) > -1) ? current : value; });
+						return new Func<IComparable, IComparable, IComparable>((current, value) => { return current == null ? value : value == null ? current : (current.CompareTo(value) > -1) ? current : value; });
 					default:
 						throw new ArgumentOutOfRangeException("aggregate");
 				}
