@@ -90,8 +90,8 @@ namespace System.IO
 					directoryInfos = directoryInfo.GetDirectories(searchPattern);
 					break;
 				case SearchOption.AllDirectories:
-					// A sub-folder that does not match the pattern is neither returned nor
-					// searched.
+					// A sub-folder that does not match the pattern is not returned, but it is
+					// still searched.
 					directoryInfos = EnumerateDirectoriesInternal(directoryInfo, searchPattern).ToArray();
 					break;
 				default:
@@ -133,6 +133,9 @@ namespace System.IO
 			foreach (DirectoryInfo current in directoryInfo.GetDirectories(searchPattern))
 			{
 				yield return current;
+			}
+			foreach (DirectoryInfo current in directoryInfo.GetDirectories())
+			{
 				foreach (DirectoryInfo second in EnumerateDirectoriesInternal(current, searchPattern))
 				{
 					yield return second;
