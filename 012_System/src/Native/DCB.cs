@@ -162,8 +162,7 @@ namespace System.Native
         #region Utility methods
 
         /// <summary>
-        /// True only when every bit of flags is set, so a two-bit value such as DtrHandShake needs
-        /// both bits present.
+        /// True only when every bit of flags is set.
         /// </summary>
         private Boolean IsSet(DCB_FLAGS flags)
         {
@@ -225,9 +224,9 @@ namespace System.Native
             OutxCtsFlow        = 0x004,
             OutxDsrFlow        = 0x008,
 
-            DtrDisable         = 0x010,
-            DtrEnable          = 0x020,
-            DtrHandShake       = 0x030, // DtrEnable | DtrDisable
+            DtrDisable         = 0x000,
+            DtrEnable          = 0x010,
+            DtrHandShake       = 0x020,
 
             DsrSensitivity     = 0x040,
             TxContinueOnXoff   = 0x080,
@@ -237,9 +236,9 @@ namespace System.Native
             ReplaceErrorChar   = 0x400,
             Null               = 0x800,
 
-            RtsDisable         = 0x1000,
-            RtsEnable          = 0x2000,
-            RtsHandShake       = 0x3000, // RtsEnable | RtsDisable
+            RtsDisable         = 0x0000,
+            RtsEnable          = 0x1000,
+            RtsHandShake       = 0x2000,
 
             AbortOnError       = 0x4000,
         }
