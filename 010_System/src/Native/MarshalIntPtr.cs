@@ -305,9 +305,12 @@ namespace System.Native
             // ToStruct throws.
             using (var handle = Win32.Alloc(source))
             {
-                // The data reaches target through MarshalSafe.ToStruct, read from the handle that
-                // holds a copy of source.
-                MarshalSafe.ToStruct(handle, target);
+                // The data reaches target from the handle that holds a copy of source; a value type
+                // is read back into the caller's variable, a class is filled in place.
+                if (typeof(T).IsValueType)
+                    target = ToStruct<T>(handle.DangerousGetHandle());
+                else
+                    MarshalSafe.ToStruct(handle, target);
             }
         }
 
