@@ -684,16 +684,13 @@ namespace System.Native
             if (window_styles != new_window_styles)
                 SetWindowStyle(hwndCtl, new_window_styles);
 
-            // For BorderStyle.None the client edge is left as it was; only the plain border bit is
-            // cleared.
-            if (value != BorderStyle.None)
-            {
-                WS_EX window_stylesEx = GetWindowStyleEx(hwndCtl);
-                WS_EX new_window_stylesEx = value == BorderStyle.Fixed3D ?
-                                                   window_stylesEx | WS_EX.CLIENTEDGE : window_stylesEx & ~WS_EX.CLIENTEDGE;
-                if (window_stylesEx != new_window_stylesEx)
-                    SetWindowStyleEx(hwndCtl, new_window_stylesEx);
-            }
+            // The client edge is set only for Fixed3D and cleared for every other value, None
+            // included.
+            WS_EX window_stylesEx = GetWindowStyleEx(hwndCtl);
+            WS_EX new_window_stylesEx = value == BorderStyle.Fixed3D ?
+                                               window_stylesEx | WS_EX.CLIENTEDGE : window_stylesEx & ~WS_EX.CLIENTEDGE;
+            if (window_stylesEx != new_window_stylesEx)
+                SetWindowStyleEx(hwndCtl, new_window_stylesEx);
         }
 
         public static void Control_SetEnabled(IntPtr hwndCtl, Boolean value)
@@ -715,14 +712,12 @@ namespace System.Native
             if (font == null)
                 throw new System.ArgumentNullException("font");
 
-            // The font handle is disposed when the using block ends, right after WM.SETFONT; the
-            // control then holds a handle that this code has already released.
-            using (SafeHandle h = Win32.GetFontHandle(font))
-            {
-                // The low word of lParam is the redraw flag: 1 redraws now, 0 defers drawing until
-                // the control is invalidated.
-                Win32.SendMessage(hwndCtl, WM.SETFONT, h.DangerousGetHandle(), Win32.MAKELPARAM(redraw ? 1 : 0, 0));
-            }
+            SafeHandle h = Win32.GetFontHandle(font);
+            // The low word of lParam is the redraw flag: 1 redraws now, 0 defers drawing until
+            // the control is invalidated.
+            Win32.SendMessage(hwndCtl, WM.SETFONT, h.DangerousGetHandle(), Win32.MAKELPARAM(redraw ? 1 : 0, 0));
+            // The control keeps using the font after WM.SETFONT, so the handle is not released.
+            h.SetHandleAsInvalid();
         }
 
         public static void Control_SetTabStop(IntPtr hwndCtl, Boolean value)
