@@ -288,10 +288,13 @@ namespace System.Native
             if (value == null)
                 throw new ArgumentNullException("value");
 
-            // With a length of -1 and a null buffer, the call only reports the size the output
+            if (valueLength == 0)
+                return string.Empty;
+
+            // With a null buffer, the call only reports the size the output of valueLength bytes
             // needs. MustNotEqual throws when that size is 0.
-            int requiredStringLength = MustNotEqual<int>(MultiByteToWideChar(codePage, flags, value, -1, null, 0), 0);
-            StringBuilder result = new StringBuilder((int)(requiredStringLength / 2));
+            int requiredStringLength = MustNotEqual<int>(MultiByteToWideChar(codePage, flags, value, valueLength, null, 0), 0);
+            StringBuilder result = new StringBuilder(requiredStringLength);
             MustNotEqual<int>(MultiByteToWideChar(codePage, flags, value, valueLength, result, requiredStringLength), 0);
             return result.ToString();
         }
