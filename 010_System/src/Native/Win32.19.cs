@@ -45,9 +45,8 @@ namespace System.Native
 			{
 				throw new ArgumentException("folder");
 			}
-			// This checks the parent of folder, for example "C:\a" for "C:\a\b". The folder itself
-			// is checked by the two-argument overload once enumeration reaches it.
-			if(!Directory.Exists(System.IO.Path.GetDirectoryName(folder)))
+			// This checks that folder itself exists.
+			if(!Directory.Exists(folder))
 			{
 				throw new DirectoryNotFoundException();
 			}
