@@ -403,6 +403,9 @@ namespace System.Native
 
         #region PlaySound
 
+        private static readonly object soundDataLock = new object();
+        private static GCHandle soundDataHandle;
+
         /// <summary>
         ///     Plays a sound asynchronously
         /// </summary>
@@ -413,10 +416,18 @@ namespace System.Native
                 throw new ArgumentNullException(nameof(soundData));
 
             // SND.MEMORY makes the array itself the sound source, and SND.ASYNC returns at once
-            // while the sound plays.
-            PlaySound(soundData,
-                      IntPtr.Zero,
-                      SND.ASYNC | SND.MEMORY);
+            // while the sound plays, so the array stays pinned until the next call replaces the
+            // playing sound.
+            lock (soundDataLock)
+            {
+                var previous = soundDataHandle;
+                soundDataHandle = GCHandle.Alloc(soundData, GCHandleType.Pinned);
+                PlaySound(soundData,
+                          IntPtr.Zero,
+                          SND.ASYNC | SND.MEMORY);
+                if (previous.IsAllocated)
+                    previous.Free();
+            }
         }
 
         #endregion
