@@ -48,7 +48,7 @@ namespace System.Native
 			
 			var bmi = new BITMAPINFO
 			{
-				Size = Marshal.SizeOf(typeof(BITMAPINFO)),
+				Size = Marshal.SizeOf(typeof(BITMAPINFOHEADER)),
 				SizeImage = (uint)(stride * size.Height),
 				Width = size.Width,
 				Height = size.Height,

@@ -46,8 +46,8 @@ namespace System.Native
 		public static byte[] GetDIBits(IntPtr hDC, IntPtr hBmp, int uStartScan, int cScanLines, ref BITMAPINFOHEADER lpbmi, DIB_COLORS uUsage)
 		{
 			// Each row is padded to a 4-byte boundary, e.g. width 10 at 24 bits gives
-			// (240+31)/32*4 = 32 bytes.
-			uint sz = (uint)(((lpbmi.biWidth * lpbmi.biBitCount + 31) / 32 * 4) * (cScanLines - uStartScan));
+			// (240+31)/32*4 = 32 bytes; cScanLines rows are copied.
+			uint sz = (uint)(((lpbmi.biWidth * lpbmi.biBitCount + 31) / 32 * 4) * cScanLines);
 			var bytes = new byte[sz];
 
 			MustBeGreaterThan(GetDIBits_ (hDC, hBmp, uStartScan, cScanLines, bytes, ref lpbmi, uUsage), 0);
