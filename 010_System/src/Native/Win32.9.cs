@@ -516,9 +516,13 @@ namespace System.Native
 
         public static string Edit_GetLine(IntPtr hwndCtl, int line)
         {
-            var s = new StringBuilder();
-            SendMessage(hwndCtl, EM.GETLINE, line, s);
-            return s.ToString();
+            // The buffer is sized to the line length, which is passed in its first word, and the
+            // result is cut to the number of characters the message copied.
+            int length = Edit_LineLength(hwndCtl, Edit_LineIndex(hwndCtl, line));
+            var s = new StringBuilder(length + 1);
+            s.Append((char)length);
+            int copied = IntPtrToInt32(SendMessage(hwndCtl, EM.GETLINE, line, s));
+            return s.ToString(0, Math.Min(copied, s.Length));
         }
 
         public static int Edit_GetLineCount(IntPtr hwndCtl) => IntPtrToInt32(SendMessage(hwndCtl, EM.GETLINECOUNT, IntPtr.Zero, IntPtr.Zero));
@@ -649,7 +653,7 @@ namespace System.Native
 
         /// <summary>
         /// When both are null, nothing is sent. Only the sides that have a value get their EC flag.
-        /// The other side still goes out as 0 in its byte of the low word.
+        /// The other side still goes out as 0 in its word of lParam.
         /// </summary>
         public static void Edit_SetMargins(IntPtr hwndCtl, byte? left, byte? right)
         {
@@ -661,8 +665,8 @@ namespace System.Native
                 wParam |= EC.LEFTMARGIN;
             if (right != null)
                 wParam |= EC.RIGHTMARGIN;
-            // MAKEWORD puts left in the low byte and right in the high byte.
-            SendMessage(hwndCtl, EM.SETMARGINS, (IntPtr)(uint)wParam, (int)MAKEWORD((left ?? 0), (right ?? 0)));
+            // MAKELPARAM puts left in the low word and right in the high word.
+            SendMessage(hwndCtl, EM.SETMARGINS, (IntPtr)(uint)wParam, MAKELPARAM((left ?? 0), (right ?? 0)));
         }
 
         public static void Edit_SetModify(IntPtr hwndCtl, bool fModified) => SendMessage(hwndCtl, EM.SETMODIFY, fModified.To(), IntPtr.Zero);
