@@ -7,6 +7,7 @@ namespace System.Native.DeviceManagement.Hid.Headers
     /// Sequential layout read from device descriptor bytes. DescriptorList holds one entry inline,
     /// and NumDescriptors gives how many the device declares.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct HID_DESCRIPTOR
     {
         public byte Length;
