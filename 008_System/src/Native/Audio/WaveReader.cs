@@ -102,12 +102,20 @@ namespace System.Native.Audio {
             if(extraLength > 0) {
                 extra = this.ReadBytes(extraLength);
             }
-            // Verify DATA header...
-            if(this.ReadUInt32() != 0x61746164u) {
-                throw new FormatException("Invalid file format - no DATA header");
+            // Verify DATA header, skipping other chunks such as LIST...
+            var chunkId = this.ReadUInt32();
+            while(chunkId != 0x61746164u) {
+                var chunkSize = this.ReadUInt32();
+                var next = this.BaseStream.Position + chunkSize + (chunkSize & 1);
+                if(next + 8 > this.BaseStream.Length) {
+                    throw new FormatException("Invalid file format - no DATA header");
+                }
+                this.BaseStream.Position = next;
+                chunkId = this.ReadUInt32();
             }
             // Get length of data chunk...
             var dataLength = this.ReadInt32();
+            var dataStart = this.BaseStream.Position;
 
             // Init buffers for searching repeating blocks...
             var data = new Byte[blockAlign * 2];
@@ -116,14 +124,13 @@ namespace System.Native.Audio {
             }
             var atHead = false;
             Boolean allIdentical;
-            // Reads blocks into the two halves in turn until two in a row differ, skipping a run
-            // of identical blocks at the start of the data. The stream is left just past the first
-            // differing block.
+            // Reads blocks into the two halves in turn until two in a row differ or the data ends.
+            // The stream is then returned to the start of the sample data.
             do {
                 int dataOffset = atHead ? 0 : blockAlign;
                 atHead = !atHead;
                 if(this.Read(data, dataOffset, blockAlign) != blockAlign) {
-                    throw new FormatException("Invalid file format");
+                    break;
                 }
                 // Check if all bytes are identical...
                 allIdentical = true;
@@ -135,6 +142,7 @@ namespace System.Native.Audio {
                 }
             }
             while(allIdentical);
+            this.BaseStream.Position = dataStart;
             // Create format from data...
             format = new WAVEFORMATEX {
                 FormatTag = compression,
