@@ -160,9 +160,18 @@ namespace System.Native.Audio
 
             var dataHeader = BitConverter.ToUInt32(dataHeaderBytes, 0);
 
-            if (dataHeader != 1635017060u) // "data"
+            // Other chunks before the data chunk, such as LIST, are skipped.
+            while (dataHeader != 1635017060u) // "data"
             {
-                throw new FormatException("Invalid file format - no DATA header");
+                var chunkSize = BitConverter.ToUInt32(dataHeaderBytes, 4);
+                var next = stream.Position + chunkSize + (chunkSize & 1);
+                if (next + 8 > stream.Length)
+                {
+                    throw new FormatException("Invalid file format - no DATA header");
+                }
+                stream.Position = next;
+                stream.Read(dataHeaderBytes, 0, dataHeaderBytes.Length);
+                dataHeader = BitConverter.ToUInt32(dataHeaderBytes, 0);
             }
 
             var dataSize = BitConverter.ToInt32(dataHeaderBytes, 4);
