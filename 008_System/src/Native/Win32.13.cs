@@ -285,7 +285,8 @@ namespace System.Native
         {
             SafeHandle handle = AllocImpl(size, type);
 
-            MarshalSafe.StructToPtr(value, handle, deleteOld);
+            // A new block holds no old structure, so nothing in it is deleted.
+            MarshalSafe.StructToPtr(value, handle, false);
 
             return handle;
         }

@@ -29,8 +29,7 @@ namespace System.Native
             if (value == null)
                 throw new System.ArgumentNullException("value");
 
-            // The size is taken from the marshaled layout of the value's runtime type, and the old
-            // contents are always deleted after the copy.
+            // The size is taken from the marshaled layout of the value's runtime type.
             return Win32.AllocImpl(value, Marshal.SizeOf(value), true);
         }
 
@@ -202,7 +201,8 @@ namespace System.Native
         private static SafeHandle AllocImpl(object value, int size, bool deleteOld)
         {
             SafeHandle ptr = AllocImpl(size);
-            MarshalSafe.StructToPtr(value, ptr, deleteOld);
+            // A new block holds no old structure, so nothing in it is deleted.
+            MarshalSafe.StructToPtr(value, ptr, false);
             return ptr;
         }
 
@@ -211,7 +211,8 @@ namespace System.Native
         private static SafeHandle AllocImpl(object value, int size, bool deleteOld, MemoryAllocationType type)
         {
             SafeHandle ptr = AllocImpl(size, type);
-            MarshalSafe.StructToPtr(value, ptr, deleteOld);
+            // A new block holds no old structure, so nothing in it is deleted.
+            MarshalSafe.StructToPtr(value, ptr, false);
             return ptr;
         }
 
