@@ -90,10 +90,10 @@ namespace System.Native {
         private static FILE_CREATE_DISPOSITION Cast(System.IO.FileMode value) {
             FILE_CREATE_DISPOSITION result;
             switch(value) {
-                // Append is mapped to opening an existing file; nothing here seeks to the end, so
-                // callers must do it.
-                case System.IO.FileMode.Append:// CreateFile on Windows doesn't support Append, but it can be emulated by specifying Open and then seeking to the end
-                    result = FILE_CREATE_DISPOSITION.OPEN_EXISTING;
+                // Append is mapped to opening the file, created if it does not exist; nothing here
+                // seeks to the end, so callers must do it.
+                case System.IO.FileMode.Append:// CreateFile on Windows doesn't support Append, but it can be emulated by specifying OpenOrCreate and then seeking to the end
+                    result = FILE_CREATE_DISPOSITION.OPEN_ALWAYS;
                     break;
                 case System.IO.FileMode.Create:
                     result = FILE_CREATE_DISPOSITION.CREATE_ALWAYS;

@@ -180,9 +180,9 @@ namespace System.Native
 		{
 			switch (value)
 			{
-				// Append maps to OPEN_EXISTING. The file is not created, and the position is not
-				// moved to the end here.
-				case FileMode.Append: return FILE_CREATE_DISPOSITION.OPEN_EXISTING;
+				// Append maps to OPEN_ALWAYS, so the file is created if it does not exist. The
+				// position is not moved to the end here.
+				case FileMode.Append: return FILE_CREATE_DISPOSITION.OPEN_ALWAYS;
 				case FileMode.Create: return FILE_CREATE_DISPOSITION.CREATE_ALWAYS;
 				case FileMode.CreateNew: return FILE_CREATE_DISPOSITION.CREATE_NEW;
 				case FileMode.Open: return FILE_CREATE_DISPOSITION.OPEN_EXISTING;
