@@ -196,10 +196,20 @@ namespace System.Native
 		private static IEnumerable<WIN32_FIND_DATA> FindFiles(string folder, string searchPattern)
 		{
 			string path = Path.Combine(folder, searchPattern);
-			WIN32_FIND_DATA data;
+			WIN32_FIND_DATA data = new WIN32_FIND_DATA();
+			SafeHandle hFindFile;
+			// A folder with no match for the pattern (ERROR_FILE_NOT_FOUND) yields nothing, so a
+			// search through subfolders skips it; any other failure is thrown.
+			if (!TryFindFirstFile(path, ref data, out hFindFile))
+			{
+				const int ERROR_FILE_NOT_FOUND = 0x0002;
+				if (Marshal.GetLastWin32Error() == ERROR_FILE_NOT_FOUND)
+					yield break;
+				throw new Win32Exception();
+			}
 			// The find handle is released when enumeration finishes or the caller disposes the
 			// enumerator early.
-			using (SafeHandle hFindFile = FindFirstFile(path, out data))
+			using (hFindFile)
 			{
 				// The first entry comes from FindFirstFile and has to be checked apart from the
 				// loop. "." and ".." entries are skipped.
