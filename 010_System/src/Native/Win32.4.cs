@@ -917,7 +917,7 @@ namespace System.Native
 				throw new ArgumentException("Handle is invalid", "hFile");
 			if (buffer == null)
 				throw new ArgumentNullException("buffer");
-			return TryWriteFile(hFile.DangerousGetHandle(), buffer, offset, count, out numberOfBytesWritten, IntPtr.Zero);
+			return TryWriteFile(hFile.DangerousGetHandle(), buffer, offset, count, out numberOfBytesWritten, GetHandleOrZero(overlapped));
 		}
 
 		public static bool TryWriteFile(SafeHandle hFile, byte[] buffer, int offset, int count, out Int32 numberOfBytesWritten)
