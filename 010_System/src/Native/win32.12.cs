@@ -234,14 +234,12 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The native call returns the display counter after it is raised or lowered. Any result
-        /// below zero throws, even though the counter has already changed.
+        /// The native call returns the display counter after it is raised or lowered. A hide
+        /// that takes it below zero is normal, so the counter is not treated as a failure.
         /// </summary>
         public static void ShowCursor(bool show)
         {
-            var showCount = ShowCursor_(show);
-            if (showCount < 0)
-                throw new Win32Exception();
+            ShowCursor_(show);
         }
 
         #endregion

@@ -222,11 +222,9 @@ namespace System.Native
 
         public static void ShowCursor(bool show)
         {
-            // A negative display counter is treated as failure.
-            if (ShowCursor_(show) < 0)
-            {
-                throw new Win32Exception();
-            }
+            // The native call returns the new display counter; a hide that takes it below zero
+            // is normal, so the counter is not treated as a failure.
+            ShowCursor_(show);
         }
 
         #endregion
