@@ -921,7 +921,8 @@ namespace System.Native
 
         public static void ShowWindow(IntPtr hWnd, SW cmdShow)
         {
-            MustEqual(ShowWindow_(hWnd, cmdShow), true);
+            // The native result tells whether the window was visible before, not success.
+            ShowWindow_(hWnd, cmdShow);
         }
 
         public static bool TryFindWindow(string className, string windowName, out IntPtr result)

@@ -706,7 +706,8 @@ namespace System.Native
 
         public static void ShowWindow(nint hWnd, SW cmdShow)
         {
-            MustEqual(ShowWindow_(hWnd, cmdShow), true);
+            // The native result tells whether the window was visible before, not success.
+            ShowWindow_(hWnd, cmdShow);
         }
         public static nint WindowFromPoint(Point point)
         {
