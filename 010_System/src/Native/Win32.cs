@@ -124,10 +124,8 @@ namespace System.Native
 
         public static KeyValuePair<ushort, ushort> Progress_SetRange32(IntPtr hwnd, ushort minimum, ushort maximum)
         {
-            IntPtr lParam = MAKELPARAM(minimum, maximum);
-            // The same word packing as Progress_SetRange is used here, so limits above 65535
-            // cannot be sent through this wrapper.
-            IntPtr retVal = SendMessage(hwnd, (uint)PBM.SETRANGE32, wParam: IntPtr.Zero, lParam: lParam);
+            // The 32-bit message takes the minimum in wParam and the maximum in lParam.
+            IntPtr retVal = SendMessage(hwnd, (uint)PBM.SETRANGE32, wParam: new IntPtr(minimum), lParam: new IntPtr(maximum));
             return new KeyValuePair<ushort, ushort>(LOWORD(retVal), HIWORD(retVal));
         }
 
