@@ -389,7 +389,7 @@ namespace System.Native
             {
                 throw new InvalidOperationException("Target type is not an interface");
             }
-            if (!typeof(T).IsCOMObject)
+            if (typeof(T).GetCustomAttributes(typeof(System.Runtime.InteropServices.ComImportAttribute), false).Length == 0)
             {
                 throw new InvalidOperationException("Target interface is not a COM interface");
             }
