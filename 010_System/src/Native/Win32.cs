@@ -45,9 +45,8 @@ namespace System.Native
 
         public static IntPtr GetCapture()
         {
-            // No window holding the capture gives zero, and that result is checked by MustNotEqual
-            // rather than returned as is.
-            IntPtr result = MustNotEqual(GetCapture_(), IntPtr.Zero);
+            // Returns zero when no window holds the capture.
+            IntPtr result = GetCapture_();
             return result;
         }
 
@@ -70,7 +69,9 @@ namespace System.Native
 
         public static void SetCapture(IntPtr hWnd)
         {
-            MustNotEqual(SetCapture_(hWnd), IntPtr.Zero);
+            // The previous capture holder is returned; a zero result means no window held the
+            // capture before.
+            SetCapture_(hWnd);
         }
 
         public static void SetDoubleClickTime(TimeSpan interval)

@@ -11,9 +11,8 @@ namespace System.Native
 		/// <para>An application calls the SetCapture function to capture the mouse.</para></remarks>
 		public static IntPtr GetCapture()
 		{
-			// Zero, meaning no window of this thread has capture, is treated as failure and
-			// throws.
-			IntPtr result = MustNotEqual(GetCapture_(), IntPtr.Zero);
+			// Zero means no window of this thread has capture.
+			IntPtr result = GetCapture_();
 			return result;
 		}
 
@@ -45,9 +44,8 @@ namespace System.Native
 		/// <para>To release the mouse capture, call the ReleaseCapture function.</para></remarks>
 		public static void SetCapture(IntPtr hWnd)
 		{
-			// SetCapture returns the previous capture window, which is zero when none existed, so
-			// this throws when no window held capture before.
-			MustNotEqual(SetCapture_(hWnd), IntPtr.Zero);
+			// SetCapture returns the previous capture window, which is zero when none existed.
+			SetCapture_(hWnd);
 		}
 
 		/// <summary>Sets the current double-click time for the mouse.</summary>
