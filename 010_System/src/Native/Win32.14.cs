@@ -613,8 +613,7 @@ namespace System.Native
                     }
 
                     // A trailing dot, or an input that began with a space and is now empty, is
-                    // never parsed, but isValid was already set to true, so true is returned with
-                    // a null value.
+                    // never parsed and leaves value null, so the parse reports failure.
                     if (ip.Length > 0 && ip[ip.Length - 1] != '.')
                     {
                         var octets = ip.Split('.');
@@ -703,7 +702,7 @@ namespace System.Native
                 }
             }
 
-            return isValid;
+            return isValid && value != null;
         }
 
         private static bool TryParseSubnet(string subnet, out long value)

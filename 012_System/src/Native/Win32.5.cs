@@ -439,8 +439,8 @@ namespace System.Native
                 {
                     ip = ip.Substring(0, port);
                 }
-                // Empty input and a trailing dot are rejected here. They leave ret true but value
-                // null, so the caller falls back to DNS.
+                // Empty input and a trailing dot are rejected here. They leave value null, so the
+                // parse reports failure and the caller falls back to DNS.
                 if (ip.Length > 0 && ip[ip.Length - 1] != '.')
                 {
                     var components = ip.Split('.');
@@ -505,7 +505,7 @@ namespace System.Native
             {
                 ret = false;
             }
-            return ret;
+            return ret && value != null;
         }
 
         public static SafeHandle CreateFontIndirect(LOGFONT logFont)
