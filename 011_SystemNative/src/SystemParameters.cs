@@ -2088,12 +2088,12 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Only one byte is allocated and read. The value is limited to 0–255, and any wider value
-        /// written by the system would not fit this buffer.
+        /// A handle-sized buffer is allocated, as the system writes a handle-sized value, and only
+        /// its first byte is read. The value is limited to 0–255.
         /// </summary>
         private static bool TryGetByte(SPI action, out byte result)
         {
-            return TryGet(action, 0, 1, x => MarshalIntPtr.ReadByte(x), out result);
+            return TryGet(action, 0, IntPtr.Size, x => MarshalIntPtr.ReadByte(x), out result);
         }
 
         public static bool TryGetCaretWidth(out int result)

@@ -2244,12 +2244,12 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Only a single byte is allocated and read, so higher bytes of a wider OS value are never
-        /// seen.
+        /// A handle-sized buffer is allocated, as the system writes a handle-sized value, and only
+        /// its first byte is read, so higher bytes of a wider OS value are never seen.
         /// </summary>
         private static bool TryByteGet(SPI action, out byte result)
         {
-            return TryGet(action, 0, 1, x => MarshalIntPtr.ReadByte(x), out result);
+            return TryGet(action, 0, IntPtr.Size, x => MarshalIntPtr.ReadByte(x), out result);
         }
 
         /// <summary>
