@@ -64,14 +64,21 @@ namespace System.Native
         public static IntPtr SendMessage(IntPtr hWnd, ACM msg, IntPtr wParam, IntPtr lParam) => SendMessage_(hWnd, (uint)msg, wParam, lParam);
 
         /// <summary>
-        /// The parameter handles are disposed as soon as PostMessage returns, yet the message is
-        /// handled later. A string or array parameter's memory can therefore be freed before the
-        /// receiver reads it.
+        /// The message is handled after PostMessage returns, so once it is posted a string or
+        /// array parameter's memory is left allocated for the receiver and is not freed here.
         /// </summary>
         public static IntPtr PostMessage(IntPtr hWnd, uint msg, object wParam, object lParam)
         {
             using (SafeHandle wParamHndl = GetParam(wParam), lParamHndl = GetParam(lParam))
-                return PostMessage(hWnd, msg, GetHandleOrZero(wParamHndl), GetHandleOrZero(lParamHndl));
+            {
+                IntPtr hRslt = PostMessage(hWnd, msg, GetHandleOrZero(wParamHndl), GetHandleOrZero(lParamHndl));
+                if (hRslt != IntPtr.Zero)
+                {
+                    wParamHndl?.SetHandleAsInvalid();
+                    lParamHndl?.SetHandleAsInvalid();
+                }
+                return hRslt;
+            }
         }
 
         public static IntPtr PostMessage(IntPtr hWnd, WM msg, object wParam, object lParam) => PostMessage(hWnd, (uint)msg, wParam, lParam);
@@ -95,7 +102,7 @@ namespace System.Native
 
         public static void SendBroadcastMessage(WM msg)
         {
-            SendMessage_(HWND_BROADCAST, (uint)msg, IntPtr.Zero, IntPtr.Zero);
+            SendNotifyMessage_(HWND_BROADCAST, (uint)msg, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>

@@ -24,15 +24,17 @@ namespace System.Native
 		/// <para>To post a message to a thread's message queue, use the PostThreadMessage function.</para></remarks>
 		public static void PostMessage(IntPtr hWnd, uint msg, object wParam, object lParam)
 		{
-			// Each parameter is turned into a handle for the duration of the call; the using
-			// blocks release any memory allocated for strings, arrays or boxed structures once the
-			// post returns, so the receiver must not keep that pointer after handling the message.
+			// Each parameter is turned into a handle; once the message is posted, any memory
+			// allocated for strings, arrays or boxed structures is left allocated for the receiver,
+			// which handles the message after the post returns.
 			using (var hWParam = GetParam(wParam))
 			using (var hLParam = GetParam(lParam))
 			{
 				// A null argument becomes zero through GetHandleOrZero, so omitted parameters are
 				// passed as zero.
 				MustEqual(PostMessage(hWnd, msg, GetHandleOrZero(hWParam), GetHandleOrZero(hLParam)), true);
+				if (hWParam != null) hWParam.SetHandleAsInvalid();
+				if (hLParam != null) hLParam.SetHandleAsInvalid();
 			}
 		}
 
@@ -64,12 +66,14 @@ namespace System.Native
 		/// <remarks>The thread to which the message is posted must have created a message queue, or else the call fails.</remarks>
 		public static void PostThreadMessage(uint threadId, uint msg, object wParam, object lParam)
 		{
-			// Parameter memory is freed as soon as the thread message is queued, so a string or
-			// array pointer posted here may already be released when the target thread reads it.
+			// Once the thread message is queued, parameter memory is left allocated for the target
+			// thread, which reads a string or array pointer posted here later.
 			using (var hWParam = GetParam(wParam))
 			using (var hLParam = GetParam(lParam))
 			{
 				MustEqual(PostThreadMessage(threadId, msg, GetHandleOrZero(hWParam), GetHandleOrZero(hLParam)), true);
+				if (hWParam != null) hWParam.SetHandleAsInvalid();
+				if (hLParam != null) hLParam.SetHandleAsInvalid();
 			}
 		}
 
@@ -91,14 +95,14 @@ namespace System.Native
 			return val;
 		}
 
-		/// <summary>Sends a message to all top-level windows and waits for it to be processed.</summary>
+		/// <summary>Sends a message to all top-level windows without waiting for it to be processed.</summary>
 		/// <remarks><para>Applications should use the <b>SendNotifyMessage</b> and SendMessageTimeout functions to broadcast to other applications.</para>
 		/// <para><b>ERROR_FILE_NOT_FOUND</b> is returned if no other process is running.</para></remarks>
 		public static void SendBroadcastMessage(WM msg)
 		{
-			// The native return value is discarded, so this overload reports neither failure nor
-			// any reply.
-			SendMessage_((IntPtr)HWND_BROADCAST, (uint)msg, IntPtr.Zero, IntPtr.Zero);
+			// The message is sent without waiting, so a window that does not respond cannot hang
+			// the caller; the native return value is discarded.
+			SendNotifyMessage_((IntPtr)HWND_BROADCAST, (uint)msg, IntPtr.Zero, IntPtr.Zero);
 		}
 
 		/// <summary>Sends the specified message to all top-level windows in the system, including disabled or invisible unowned windows, overlapped windows, and pop-up windows. The function does not return until one of the following conditions is met.</summary>
