@@ -212,8 +212,10 @@ namespace System.Native
             OS_VERSION osVersion;
             var major = (byte)version.Major;
             var minor = (byte)version.Minor;
-            var revision = (ushort)version.Revision;
-            var build = (ushort)version.Build;
+            // Version.Build holds the build number that the thresholds below compare, and
+            // Revision the finer steps within it.
+            var revision = (ushort)version.Build;
+            var build = (ushort)version.Revision;
             switch (major)
             {
                 case 4:
