@@ -35,11 +35,13 @@ namespace System.Native
                     ThreadPool.QueueUserWorkItem(new WaitCallback(EnumerateThread));
                 }
 
+                m_Current = IntPtr.Zero;
                 m_RequestWaitHandle.Set();
                 m_ResponseWaitHandle.WaitOne();
 
-                // Returns false once the iterator has been disposed.
-                return !m_Dispose;
+                // Returns false once the iterator has been disposed, or when enumeration ended
+                // without a new window (no window handle is zero).
+                return !m_Dispose && m_Current != IntPtr.Zero;
             }
 
             return false;
@@ -83,7 +85,12 @@ namespace System.Native
             // Later MoveNext calls return false once this is set.
             m_EnumWindowsComplete = true;
 
-            if (!m_Dispose) m_ResponseWaitHandle.Set();
+            // After Dispose the events are released here, as no callback can run any more.
+            lock (m_SyncRoot)
+            {
+                if (!m_Dispose) m_ResponseWaitHandle.Set();
+                else DisposeOfWaitHandles();
+            }
         }
         #endregion
 
@@ -110,22 +117,26 @@ namespace System.Native
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            m_Dispose = true; // We must set this before we set-event, otherwise others threads will continue.
 
             bool invokableThreadNotified = false;
 
-            // Both events are signalled so neither the consumer nor the enumeration thread stays
-            // blocked on a handle that is about to be disposed.
-            if (m_ResponseWaitHandle != null)
+            lock (m_SyncRoot)
             {
-                m_ResponseWaitHandle.Set();
-                invokableThreadNotified = true;
-            }
+                m_Dispose = true; // We must set this before we set-event, otherwise others threads will continue.
 
-            if (m_RequestWaitHandle != null)
-            {
-                m_RequestWaitHandle.Set();
-                invokableThreadNotified = true;
+                // Both events are signalled so neither the consumer nor the enumeration thread
+                // stays blocked.
+                if (m_ResponseWaitHandle != null)
+                {
+                    m_ResponseWaitHandle.Set();
+                    invokableThreadNotified = true;
+                }
+
+                if (m_RequestWaitHandle != null)
+                {
+                    m_RequestWaitHandle.Set();
+                    invokableThreadNotified = true;
+                }
             }
 
             if (invokableThreadNotified && disposing)
@@ -133,7 +144,12 @@ namespace System.Native
                 Application.DoEvents();
             }
 
-            DisposeOfWaitHandles();
+            // While the enumeration thread still runs it uses the events, and it releases them
+            // itself when EnumWindows returns.
+            lock (m_SyncRoot)
+            {
+                if (m_EnumWindowsComplete) DisposeOfWaitHandles();
+            }
         }
         #endregion
 
@@ -145,6 +161,8 @@ namespace System.Native
         private volatile bool m_EnumWindowsComplete;
 
         private volatile bool m_Dispose;
+
+        private readonly object m_SyncRoot = new object();
 
         #endregion
 
