@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 namespace System.Native
 {
@@ -253,6 +254,8 @@ namespace System.Native
       switch (node.SpecificType)
       {
         case SDP_SPECIFICTYPE.NONE:
+          // The content of an unknown element is skipped, so the next element starts after it.
+          reader.ReadBytes(node.ContentSize);
           node.Value = null;
           break;
         case SDP_SPECIFICTYPE.UINT8:
@@ -292,16 +295,10 @@ namespace System.Native
           node.Value = new Guid(reader.ReadInt32(), reader.ReadInt16(), reader.ReadInt16(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte());
           break;
         case SDP_SPECIFICTYPE.STRING:
-          // This guards against ReadBytes(-1), which would throw for a zero-length string.
-          if (node.ContentSize == 0)
-          {
-            node.Value = new byte[0];
-            break;
-          }
-          // Value keeps ContentSize - 1 raw bytes, undecoded. For example, content of 6 yields 5
-          // bytes.
-          node.Value = reader.ReadBytes(node.ContentSize - 1);
-          reader.ReadByte(); // null terminated
+          // Value keeps the raw bytes, undecoded, without a terminating null byte when there is
+          // one. For example, content "abc\0" yields 3 bytes, and "abc" yields 3 as well.
+          var text = reader.ReadBytes(node.ContentSize);
+          node.Value = text.Length > 0 && text[text.Length - 1] == 0 ? text.Take(text.Length - 1).ToArray() : text;
           break;
         case SDP_SPECIFICTYPE.BOOLEAN:
           node.Value = reader.ReadBoolean();
