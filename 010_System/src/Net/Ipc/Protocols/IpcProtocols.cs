@@ -55,8 +55,8 @@ namespace System.Net.Ipc.Protocols
                 message = null;
             }
 
-            // The context is dropped only when no start marker, carried-over bytes or partial body
-            // are pending.
+            // The context is dropped only when no start marker, carried-over or unread buffered
+            // bytes, or partial body are pending.
             if (!context.KeepAlive)
             {
                 _ReadContexts.Remove(stream);
@@ -113,7 +113,7 @@ namespace System.Net.Ipc.Protocols
 
             public bool KeepAlive
             {
-                get { return _FoundStart || _Wrapped > 0 || _TempStream != null; }
+                get { return _FoundStart || _Wrapped > 0 || _TempStream != null || _Current < _BytesRead; }
             }
             #endregion
 
