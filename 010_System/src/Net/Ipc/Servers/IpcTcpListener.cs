@@ -212,6 +212,12 @@ namespace System.Net.Ipc.Servers
 					}
 				}
 			}
+			catch (TimeoutException ex)
+			{
+				// A port still in use after the start timeout ends the loop here; an exception
+				// left to the pool thread would end the process.
+				System.Diagnostics.Debug.WriteLine(ex.Message);
+			}
 			finally
 			{
 				// The listener is stopped first. Then the wait handle is signalled, and the state
