@@ -57,7 +57,7 @@ namespace System.Net
                             {
                                 Array.Reverse(buffer, 4, 4);
                             }
-                        return new IPAddress(BitConverter.ToInt32(buffer, 4));
+                        return new IPAddress(BitConverter.ToUInt32(buffer, 4));
                     }
                 // In the 28-byte layout, the 16 address bytes start at offset 8 and the scope id
                 // is in bytes 24-27.
