@@ -27,9 +27,12 @@ namespace System
         public bool TryGetTarget(out T target)
         {
             // Once the target has been collected, this returns false together with default(T).
-            if (this._InternalWeakReference.IsAlive)
+            // The target is read once, so a collection between a liveness check and the read
+            // cannot hand back null as alive.
+            object strongTarget = this._InternalWeakReference.Target;
+            if (strongTarget != null)
             {
-                target = (T)this._InternalWeakReference.Target;
+                target = (T)strongTarget;
                 return true;
             }
             target = default(T);
