@@ -73,8 +73,10 @@ namespace System.Windows
                 result = null;
                 return true;
             }
-            if (this._WeakTarget.IsAlive) {
-                result = this._WeakTarget.Target;
+            // The target is read once, so one collected after a liveness check is not handed
+            // back as alive.
+            result = this._WeakTarget.Target;
+            if (result != null) {
                 return true;
             }
             result = null;
