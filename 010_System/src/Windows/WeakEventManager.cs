@@ -250,7 +250,9 @@ namespace System.Windows
                     continue;
                 }
 
-                if (weakEventHandlerCollection.SourceType == sourceType && string.Equals(weakEventHandlerCollection.EventName, eventName, StringComparison.Ordinal))
+                // SourceType is the event's declaring type, which may be a base class or base
+                // interface of sourceType.
+                if (weakEventHandlerCollection.SourceType != null && weakEventHandlerCollection.SourceType.IsAssignableFrom(sourceType) && string.Equals(weakEventHandlerCollection.EventName, eventName, StringComparison.Ordinal))
                 {
                     object weakColSource;
                     if (weakEventHandlerCollection.TryGetSource(out weakColSource) == true)
