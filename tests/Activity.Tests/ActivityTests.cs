@@ -75,6 +75,15 @@ namespace Activity.Tests
         }
 
         [Fact]
+        public void AnArgumentThatFailsRunsNoOtherJob()
+        {
+            // No jobName: the argument can't be read, and the job the config names must not run instead.
+            var output = RunMain("{\"userName\":\"demo\",\"password\":\"demo\",\"customerName\":\"Demo\",\"environmentName\":\"TEST\"}");
+
+            Assert.DoesNotContain("Job Output", output);
+        }
+
+        [Fact]
         public void DigiTicketExportRequestsDataUpdatesStatusThenFindsNoneLeft()
         {
             var output = RunMain(Json("DigiTicketExport"));

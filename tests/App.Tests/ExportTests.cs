@@ -21,6 +21,7 @@ namespace App.Tests
         private sealed class DownloadToFolder : ICommand
         {
             public string Folder;
+            public bool CallCompleted;
             public event EventHandler CanExecuteChanged { add { } remove { } }
             public bool CanExecute(object parameter) { return true; }
 
@@ -28,7 +29,10 @@ namespace App.Tests
             {
                 var args = (object[])parameter;
                 new FileEndPoint().Send(Folder, (IDataInfo)args[1]);
-                ((AsyncStatusMonitor<bool>)args[2]).Result = true;
+                if (CallCompleted)
+                    ((AsyncStatusMonitor<bool>)args[2]).Completed(true, null);
+                else
+                    ((AsyncStatusMonitor<bool>)args[2]).Result = true;
             }
         }
 
@@ -48,6 +52,23 @@ namespace App.Tests
             Assert.True(export.Transform(credentials, exporter, new[] { ticket }, null));
 
             Assert.Contains("EXP-1", File.ReadAllText(Directory.GetFiles(folder).Single()));
+            var template = Ticket.GetTemplate(TemplateParts.TicketExportItems);
+            template.TicketId = ticket.TicketId;
+            Assert.Equal(exporter.ExporterId, DataAccess.Select(credentials, new[] { template }).Single().ExportItems.Single().ExporterId);
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void TicketExportWhoseDownloadCallsCompletedMarksTheTicketExported()
+        {
+            var credentials = new ApplicationCredentialsProvider().GetItem(1, Device.CurrentDevice);
+            var ticket = (Ticket)DataAccess.Save(credentials, new Ticket { CitationNumber = "EXP-2" }).Result;
+            var exporter = ExportManager.VisibleExporters.Single(x => x.Name == "Court");
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+            ITransformer<IApplicationCredentials, IExporter, IEnumerable<Ticket>, TemplateParts?, bool> export = new TicketExporter { DownloadExportFileCommand = new DownloadToFolder { Folder = folder, CallCompleted = true } };
+            Assert.True(export.Transform(credentials, exporter, new[] { ticket }, null));
+
             var template = Ticket.GetTemplate(TemplateParts.TicketExportItems);
             template.TicketId = ticket.TicketId;
             Assert.Equal(exporter.ExporterId, DataAccess.Select(credentials, new[] { template }).Single().ExportItems.Single().ExporterId);

@@ -131,6 +131,30 @@ namespace AutoUpdater.Tests
         }
 
         [Fact]
+        public void FailedDownloadClosesItsDialogAndInstallsNothing()
+        {
+            File.Delete(PathOf("site/digiTICKET.txt"));
+            bool hung = false;
+            var started = Stopwatch.StartNew();
+            RunInstalledUpdater("1.0", _Port, form =>
+            {
+                if (form.Name == "UpdateDialog") Click(form, "UpdateNowButton");
+                if (form.Name == "UpdateSummary") Click(form, "NextButton");
+                if (form.Name == "Download" && started.Elapsed > TimeSpan.FromSeconds(20))
+                {
+                    hung = true;
+                    form.Close();
+                }
+            });
+
+            Assert.False(hung);
+            // The install step (the '_' copy, started once the updates file is saved there) is not started.
+            Assert.False(File.Exists(PathOf("dl/updates.txt")));
+            Assert.False(File.Exists(PathOf("inst/digiTICKET.txt")));
+            Assert.Contains("APPLICATIONVERSION=1.0", File.ReadAllText(PathOf("inst/updater.ini")));
+        }
+
+        [Fact]
         public void PostponeHidesDialogForFirstDuration()
         {
             bool postponed = false;
@@ -156,6 +180,21 @@ namespace AutoUpdater.Tests
 
             string log = File.ReadAllText(LogFile());
             Assert.Contains("Not connected to network.", log);
+        }
+
+        [Fact]
+        public void LogGoesOnAfterItsFileWasHeldOnce()
+        {
+            var logFile = (FileInfo)typeof(Log).GetProperty("LogFile", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            // Held as the other updater copy holds it while it writes.
+            using (new FileStream(logFile.FullName, FileMode.Append, FileAccess.Write, FileShare.None))
+            {
+                Log.Add("written while the log is held", LogMessageType.Normal);
+            }
+            string message = "written after " + Guid.NewGuid().ToString("N");
+            Log.Add(message, LogMessageType.Normal);
+
+            Assert.Contains(message, File.ReadAllText(LogFile()));
         }
 
         private static string LogFile()

@@ -47,6 +47,19 @@ namespace Data.Tests
             Assert.Equal(new[] { "A1", "A3" }, warnings.Select(x => x.CitationNumber).OrderBy(x => x).ToArray());
         }
 
+        [Fact]
+        public void RepeatedAggregateQueryReadsTheSameValuesFromTheCache()
+        {
+            LocalDataAccess.Delete<Ticket>();
+            LocalDataAccess.Save(new[] { new Ticket { TicketId = 1, Comments = new string('c', 300) } });
+
+            var first = LocalDataAccess.Select(new[] { new Ticket() }, Aggregate.Min("CitationNumber"), Aggregate.Max("Comments"), Aggregate.Count("TicketId")).Single();
+            var second = LocalDataAccess.Select(new[] { new Ticket() }, Aggregate.Min("CitationNumber"), Aggregate.Max("Comments"), Aggregate.Count("TicketId")).Single();
+
+            Assert.Equal(new object[] { null, new string('c', 300), 1 }, first);
+            Assert.Equal(first, second);
+        }
+
         public class Offender : Scofflaw
         {
             public override MatchType IsMatch(IDataFramework value) { return MatchType.None; }
@@ -77,6 +90,22 @@ namespace Data.Tests
         public void SavingNothingIsRefused()
         {
             Assert.ThrowsAny<ArgumentException>(() => LocalDataAccess.Save(new Device[0]));
+        }
+
+        [Fact]
+        public void MinAndMaxPassOverATicketWithoutTheValue()
+        {
+            LocalDataAccess.Delete<Ticket>();
+            LocalDataAccess.Save(new[]
+            {
+                new Ticket { TicketId = 1, CitationNumber = "A1" },
+                new Ticket { TicketId = 2 },
+                new Ticket { TicketId = 3, CitationNumber = "A3" },
+            });
+
+            var row = LocalDataAccess.Select(new[] { new Ticket() }, Aggregate.Min("CitationNumber"), Aggregate.Max("CitationNumber")).Single();
+
+            Assert.Equal(new object[] { "A1", "A3" }, row);
         }
     }
 }

@@ -63,5 +63,16 @@ namespace System.Tests
 
             Assert.Empty(new ServiceRecordCollection(raw.Take(raw.Length - 4).ToArray()));
         }
+
+        [Fact]
+        public void AServiceNameWithoutATerminatingNullKeepsItsLastCharacter()
+        {
+            var name = Encoding.ASCII.GetBytes("Serial Printer");
+            var record = new byte[] { 0x09, 0x01, 0x00, 0x25, (byte)name.Length }.Concat(name).ToArray();
+            var raw = new byte[] { 0x35, (byte)(record.Length + 2), 0x35, (byte)record.Length }.Concat(record).ToArray();
+
+            var records = new ServiceRecordCollection(raw);
+            Assert.Equal("Serial Printer", Encoding.ASCII.GetString((byte[])records[0].GetAttributeById(ServiceAttributeId.ServiceName).Value));
+        }
     }
 }

@@ -59,4 +59,26 @@ namespace System.Tests
             Assert.Throws<ArgumentException>(() => clash.Count);
         }
     }
+
+    // 010's LazyReadOnlyDictionary<TKey, TValue>, the base of the HID reports (HidReportBase).
+    public class LazyReadOnlyDictionaryTests
+    {
+        class Squares : LazyReadOnlyDictionary<int, int>
+        {
+            protected override bool TryGetValueInternal(int key, out int value)
+            {
+                value = key * key;
+                return key >= 0;
+            }
+        }
+
+        [Fact]
+        public void AKeyLookedUpWithoutAValueIsNotContained()
+        {
+            var squares = new Squares();
+            Assert.False(squares.TryGetValue(-2, out var square));
+            Assert.False(squares.ContainsKey(-2));
+            Assert.True(squares.ContainsKey(3));
+        }
+    }
 }

@@ -1,10 +1,13 @@
 using System.Net;
 using System.Net.Ipc;
 using System.Net.Ipc.Clients;
+using System.IO;
 using System.Net.Ipc.Messages;
+using System.Net.Ipc.Protocols;
 using System.Net.Ipc.Servers;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml.Serialization;
 using Xunit;
 
 namespace System.Tests
@@ -47,6 +50,37 @@ namespace System.Tests
                 Assert.True(received.WaitOne(TimeSpan.FromSeconds(10)));
                 Assert.IsType<IpcAcknowledgement>(reply);
                 Assert.Equal(sent.MessageId, reply.RepliedMessageId);
+            }
+        }
+
+        /// <summary>Frames each message between the start and end markers as XML.</summary>
+        private class XmlStreamingProtocol : StreamingProtocol
+        {
+            private readonly XmlSerializer _Serializer = new XmlSerializer(typeof(IpcMessage), new[] { typeof(IpcPingMessage) });
+
+            protected override IIpcMessage DeserializeMessage(Stream stream) => (IIpcMessage)_Serializer.Deserialize(stream);
+
+            protected override void SerializeMessage(IIpcMessage message, Stream outputStream) => _Serializer.Serialize(outputStream, message);
+        }
+
+        [Fact]
+        public void TwoFramesReadInOneGoAreBothReceived()
+        {
+            var protocol = new XmlStreamingProtocol();
+            var first = new IpcPingMessage();
+            var second = new IpcPingMessage();
+            using (var stream = new MemoryStream())
+            {
+                protocol.Write(first, stream);
+                protocol.Write(second, stream);
+                stream.Position = 0;
+
+                var reader = new XmlStreamingProtocol();
+                IIpcMessage message;
+                Assert.True(reader.TryRead(stream, out message));
+                Assert.Equal(first.MessageId, message.MessageId);
+                Assert.True(reader.TryRead(stream, out message));
+                Assert.Equal(second.MessageId, message.MessageId);
             }
         }
     }

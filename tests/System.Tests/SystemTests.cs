@@ -32,6 +32,19 @@ namespace System.Tests
         }
     }
 
+    public class NumberParserTests
+    {
+        [Fact]
+        public void ThousandsSeparatorsAndTheTypeRangeAreHonoured()
+        {
+            int parsed;
+            Assert.True(Int32CF.TryParse("1,234,567", Globalization.NumberStyles.Number, null, out parsed));
+            Assert.Equal(1234567, parsed);
+            short small;
+            Assert.False(Int16CF.TryParse("32768", out small));
+        }
+    }
+
     public class ToolLauncherTests
     {
         [Fact]
@@ -120,11 +133,96 @@ namespace System.Tests
             source.Raise();
         }
 
+        public class DerivedSource : Source { }
+
+        [Fact]
+        public void HandlerOfAnInheritedEventIsRemoved()
+        {
+            var source = new DerivedSource();
+            var listener = new Listener();
+            WeakEventManager.AddHandler(source, "Changed", new EventHandler(listener.OnChanged));
+            WeakEventManager.RemoveHandler(source, "Changed", new EventHandler(listener.OnChanged));
+            source.Raise();
+            Assert.Equal(0, listener.Calls);
+        }
+
         private static WeakReference AddCollectableListener(Source source)
         {
             var listener = new Listener();
             WeakEventManager.AddHandler(source, "Changed", new EventHandler(listener.OnChanged));
             return new WeakReference(listener);
+        }
+    }
+
+    public class DcbTests
+    {
+        [Fact]
+        public void DtrAndRtsControlsReadBackTheValueSet()
+        {
+            var dcb = new System.Native.DCB();
+            dcb.DtrControl = System.Native.DTR_CONTROL.ENABLE;
+            dcb.RtsControl = System.Native.RTS_CONTROL.HANDSHAKE;
+            Assert.Equal(System.Native.DTR_CONTROL.ENABLE, dcb.DtrControl);
+            Assert.Equal(System.Native.RTS_CONTROL.HANDSHAKE, dcb.RtsControl);
+        }
+    }
+
+    // 010's wave file readers (System.Native.Audio).
+    public class WaveFileTests
+    {
+        // A 16-bit mono PCM file at 8000 Hz; a LIST chunk between fmt and data when asked.
+        internal static byte[] Wave(bool withList, params short[] samples)
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(Encoding.ASCII.GetBytes("RIFF"));
+            writer.Write(0);
+            writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(8000);
+            writer.Write(16000);
+            writer.Write((short)2);
+            writer.Write((short)16);
+            if (withList)
+            {
+                writer.Write(Encoding.ASCII.GetBytes("LIST"));
+                writer.Write(4);
+                writer.Write(Encoding.ASCII.GetBytes("INFO"));
+            }
+            writer.Write(Encoding.ASCII.GetBytes("data"));
+            writer.Write(samples.Length * 2);
+            foreach (var sample in samples)
+            {
+                writer.Write(sample);
+            }
+            writer.Flush();
+            stream.Position = 4;
+            writer.Write((int)stream.Length - 8);
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        [Fact]
+        public void EncoderReadsThePcmHeader()
+        {
+            var format = System.Native.Audio.WaveEncoder.ReadHeader(new MemoryStream(Wave(false, 5, 5, 7, 9, 11, 13, 15, 17, 19, 21)));
+            Assert.Equal(8000, format.SamplesPerSec);
+            Assert.Equal(16000, format.AvgBytesPerSec);
+            Assert.Equal(2, format.BlockAlign);
+            Assert.Equal(16, format.BitsPerSample);
+        }
+
+        [Fact]
+        public void ReaderSkipsOtherChunksAndKeepsTheFirstSamples()
+        {
+            System.Native.WAVEFORMATEX format;
+            using (var reader = System.Native.Audio.WaveEncoder.CreateReader(new MemoryStream(Wave(true, 5, 5, 7, 9, 11, 13, 15, 17, 19, 21)), false, out format))
+            {
+                Assert.Equal(8000, format.SamplesPerSec);
+                Assert.Equal(new short[] { 5, 5, 7, 9 }, new[] { reader.ReadInt16(), reader.ReadInt16(), reader.ReadInt16(), reader.ReadInt16() });
+            }
         }
     }
 }
