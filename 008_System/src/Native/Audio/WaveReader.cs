@@ -117,31 +117,12 @@ namespace System.Native.Audio {
             var dataLength = this.ReadInt32();
             var dataStart = this.BaseStream.Position;
 
-            // Init buffers for searching repeating blocks...
-            var data = new Byte[blockAlign * 2];
-            if(this.Read(data, 0, blockAlign) != blockAlign) {
+            // The data must hold at least one whole block; the stream is then returned to the start
+            // of the sample data.
+            var firstBlock = new Byte[blockAlign];
+            if(this.Read(firstBlock, 0, blockAlign) != blockAlign) {
                 throw new FormatException("Invalid file format");
             }
-            var atHead = false;
-            Boolean allIdentical;
-            // Reads blocks into the two halves in turn until two in a row differ or the data ends.
-            // The stream is then returned to the start of the sample data.
-            do {
-                int dataOffset = atHead ? 0 : blockAlign;
-                atHead = !atHead;
-                if(this.Read(data, dataOffset, blockAlign) != blockAlign) {
-                    break;
-                }
-                // Check if all bytes are identical...
-                allIdentical = true;
-                for(var i = 0; i < blockAlign; i++) {
-                    if(data[i] != data[i + blockAlign]) {
-                        allIdentical = false;
-                        break;
-                    }
-                }
-            }
-            while(allIdentical);
             this.BaseStream.Position = dataStart;
             // Create format from data...
             format = new WAVEFORMATEX {

@@ -179,36 +179,13 @@ namespace System.Native.Audio
 			var samplesSize = ReadInt32();
 			var dataStart = BaseStream.Position;
 
-			// The buffer holds two consecutive blocks. The first block goes into the first half.
-			var compareData = new byte[blockAlign * 2];
-			if (Read(compareData, 0, blockAlign) != blockAlign)
+			// The data must hold at least one whole block; the stream is then returned to the start
+			// of the sample data.
+			var firstBlock = new byte[blockAlign];
+			if (Read(firstBlock, 0, blockAlign) != blockAlign)
 			{
 				throw new FormatException("Invalid file format");
 			}
-
-			bool isMono;
-			int pos = 0;
-			// Each pass reads the next block into the other half, because pos flips between
-			// blockAlign and 0, then compares the two halves. The loop stops after the first block
-			// that differs from the one before it, or when the stream ends. The stream is then
-			// returned to the start of the sample data.
-			do
-			{
-				pos = blockAlign - pos;
-				if (Read(compareData, pos, blockAlign) != blockAlign)
-				{
-					break;
-				}
-				isMono = true;
-				for (int i = 0; i < blockAlign; i++)
-				{
-					if (compareData[i] != compareData[blockAlign + i])
-					{
-						isMono = false;
-						break;
-					}
-				}
-			} while (isMono);
 			BaseStream.Position = dataStart;
 
 			return new WAVEFORMATEX
