@@ -202,8 +202,7 @@ namespace System.Native
 			// search through subfolders skips it; any other failure is thrown.
 			if (!TryFindFirstFile(path, ref data, out hFindFile))
 			{
-				const int ERROR_FILE_NOT_FOUND = 0x0002;
-				if (Marshal.GetLastWin32Error() == ERROR_FILE_NOT_FOUND)
+				if ((ERROR)Marshal.GetLastWin32Error() == ERROR.FILE_NOT_FOUND)
 					yield break;
 				throw new Win32Exception();
 			}
