@@ -22,11 +22,11 @@ internal class ValueCapsRangeFields(HIDP_VALUE_CAPS caps, int index, int offset)
     public override bool IsStringRange => _Caps.IsStringRange;
 
     /// <summary>
-    /// Size counts whole bytes per value, rounded up, times the report count. The product is then
-    /// truncated. With ReportCount 3 and BitSize 12, that gives 3 * (19 / 8.0) = 3 * 2.375 = 7.125,
-    /// stored as 7. A count above 65535 wraps in the ushort cast.
+    /// Size counts whole bytes per value, rounded up, times the report count.
+    /// With ReportCount 3 and BitSize 12, that gives 3 * (19 / 8) = 3 * 2 = 6.
+    /// A count above 65535 wraps in the ushort cast.
     /// </summary>
-    public override ushort Size => (ushort)(_Caps.ReportCount * ((_Caps.BitSize + 7) / 8.0));
+    public override ushort Size => (ushort)(_Caps.ReportCount * ((_Caps.BitSize + 7) / 8));
     public ushort BitSize => _Caps.BitSize;
 
     public bool HasNull => _Caps.HasNull;
