@@ -111,9 +111,8 @@ namespace System.Native.DeviceManagement.Hid
     {
       byte[] report;
       var count = caps.GetNumberDataIndices(reportType);
-      // The report length comes from the output report length in caps, whatever reportType is
-      // passed.
-      return TryGetDataIndices(preparsedData, reportType, ref count, (int)caps.OutputReportByteLength, out result, out report);
+      // The report length comes from the length in caps for the reportType passed.
+      return TryGetDataIndices(preparsedData, reportType, ref count, GetReportLength(caps, reportType), out result, out report);
     }
 
     internal static bool TryGetDataIndices(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, ref uint count, int reportLength, out HEADERS.HIDP_DATA[] dataList, out byte[] report)
@@ -183,11 +182,13 @@ namespace System.Native.DeviceManagement.Hid
     internal static bool TryGetRawReportDescriptor(SafeHandle hHid, out HEADERS.HID_RAW_REPORT_DESCRIPTOR result)
     {
       result = new HEADERS.HID_RAW_REPORT_DESCRIPTOR();
+      var read = false;
       // A fixed 4096-byte buffer; a longer descriptor is treated as invalid below.
       using (var handle = Win32.Alloc(4096))
       {
         int bytesReturned;
-        if (Win32.TryDeviceIoControl(hHid, IOCTL.HID_GET_REPORT_DESCRIPTOR, handle, 4096, out bytesReturned))
+        read = Win32.TryDeviceIoControl(hHid, IOCTL.HID_GET_REPORT_DESCRIPTOR, handle, 4096, out bytesReturned);
+        if (read)
         {
           // Guards the resize below so the descriptor never claims more than the buffer can hold.
           if (result.Length > 4096)
@@ -197,9 +198,9 @@ namespace System.Native.DeviceManagement.Hid
           Array.Resize(ref result.Value, result.Length);
         }
       }
-      // Returns true even when the device call fails, so the result alone does not show whether a
-      // descriptor was read.
-      return true;
+      // Returns false when the device call fails, so the result shows whether a descriptor was
+      // read.
+      return read;
     }
           
     internal static bool TryGetSpecificButtonCaps(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, HEADERS.HIDP_CAPS caps, ushort linkCollectionIndex, out HEADERS.HIDP_BUTTON_CAPS[] result)
@@ -251,7 +252,7 @@ namespace System.Native.DeviceManagement.Hid
       // The list is sized to the most usages the page can report, so the API has room for all of
       // them.
       var length = GetMaxUsageListLength(preparsedData, reportType, page);
-      return TryGetUsages(preparsedData, reportType, page, ref length, (int)caps.OutputReportByteLength, out result, out report);
+      return TryGetUsages(preparsedData, reportType, page, ref length, GetReportLength(caps, reportType), out result, out report);
     }
 
     internal static bool TryGetUsages(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, HEADERS.HID_USAGE_PAGE page, ref int usageLength, int reportLength, out HEADERS.HIDP_DATA[] usageList, out byte[] report)
@@ -267,7 +268,7 @@ namespace System.Native.DeviceManagement.Hid
     internal static bool TryGetUsageValue(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, HEADERS.HIDP_CAPS caps, HEADERS.HID_USAGE_PAGE page, ushort usage, out uint usageValue)
     {
       byte[] report;
-      return TryGetUsageValue(preparsedData, reportType, page, usage, (int)caps.OutputReportByteLength, out usageValue, out report);
+      return TryGetUsageValue(preparsedData, reportType, page, usage, GetReportLength(caps, reportType), out usageValue, out report);
     }
 
     internal static bool TryGetUsageValue(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, HEADERS.HID_USAGE_PAGE page, ushort usage, int reportLength, out uint usageValue, out byte[] report)
@@ -300,7 +301,7 @@ namespace System.Native.DeviceManagement.Hid
 
     internal static bool TryInitializeReportForId(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, byte reportId, HEADERS.HIDP_CAPS caps, out byte[] report)
     {
-      return TryInitializeReportForId(preparsedData, reportType, reportId, (int)caps.OutputReportByteLength, out report);
+      return TryInitializeReportForId(preparsedData, reportType, reportId, GetReportLength(caps, reportType), out report);
     }
 
     internal static bool TryInitializeReportForId(SafeHandle preparsedData, HEADERS.HIDP_REPORT_TYPE reportType, byte reportId, int reportLength, out byte[] report)
@@ -319,6 +320,14 @@ namespace System.Native.DeviceManagement.Hid
 
 
 
+
+    private static int GetReportLength(HEADERS.HIDP_CAPS caps, HEADERS.HIDP_REPORT_TYPE reportType)
+    {
+      // Input and feature reports have their own lengths; any other type uses the output length.
+      if (reportType == HEADERS.HIDP_REPORT_TYPE.Input) { return (int)caps.InputReportByteLength; }
+      if (reportType == HEADERS.HIDP_REPORT_TYPE.Feature) { return (int)caps.FeatureReportByteLength; }
+      return (int)caps.OutputReportByteLength;
+    }
 
     private const uint FILE_ANY_ACCESS = 0;
     private const uint FILE_DEVICE_KEYBOARD = 0x0000000b;
