@@ -56,11 +56,10 @@ namespace System.Native.DeviceManagement.Hid
         {
             get
             {
-                // If MaxId is 0xFFFF, id wraps around to 0 after the last increment, so this loop
-                // never ends.
-                for (var id = this.MinId; id <= this.MaxId; id++)
+                // The counter is an int, so a MaxId of 0xFFFF still ends the loop.
+                for (int id = this.MinId; id <= this.MaxId; id++)
                 {
-                    yield return new Usage(this._Page, id);
+                    yield return new Usage(this._Page, (ushort)id);
                 }
             }
         }
