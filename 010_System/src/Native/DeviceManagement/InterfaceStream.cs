@@ -341,16 +341,22 @@ namespace System.Native.DeviceManagement
                 this._State = IoState.Reading;
             }
 
-            var bytesRead = this.Read(target);
+            int bytesRead;
 
-            // The state is reset only if it is still Reading, so a state that was changed
-            // meanwhile is not overwritten. If the read throws, the state stays at Reading on this
-            // path.
-            lock (this._SyncRoot)
+            try
             {
-                if (this._State == IoState.Reading)
+                bytesRead = this.Read(target);
+            }
+            finally
+            {
+                // The state is reset only if it is still Reading, so a state that was changed
+                // meanwhile is not overwritten. This also happens when the read throws.
+                lock (this._SyncRoot)
                 {
-                    this._State = IoState.None;
+                    if (this._State == IoState.Reading)
+                    {
+                        this._State = IoState.None;
+                    }
                 }
             }
 
@@ -371,13 +377,20 @@ namespace System.Native.DeviceManagement
                 this._State = IoState.Writing;
             }
 
-            var bytesWritten = this.Write(source);
+            int bytesWritten;
 
-            lock (this._SyncRoot)
+            try
             {
-                if (this._State == IoState.Writing)
+                bytesWritten = this.Write(source);
+            }
+            finally
+            {
+                lock (this._SyncRoot)
                 {
-                    this._State = IoState.None;
+                    if (this._State == IoState.Writing)
+                    {
+                        this._State = IoState.None;
+                    }
                 }
             }
 
@@ -454,7 +467,7 @@ namespace System.Native.DeviceManagement
         /// Reads a sequence of bytes from the current device in chunks of the read buffer size.
         /// </summary>
         /// <param name="target">The array segment where to store the data read from the current device.</param>
-        /// <returns>The total number of bytes read into the buffer, or 0 if a read failed.</returns>
+        /// <returns>The total number of bytes read into the buffer before any failed read.</returns>
         protected virtual int Read(ArraySegment<byte> target)
         {
             // Counts bytes delivered into the target, which may differ from the raw bytes read
@@ -478,9 +491,8 @@ namespace System.Native.DeviceManagement
                 // with a 64-byte buffer asks for 64, 64 and then 22 bytes.
                 if (!Win32.TryReadFileOverlapped(this._Handle, null, readBuffer.Array, Math.Min(this.ReadBufferSize, chunk.Count), TimeSpan.FromMilliseconds(this.ReadTimeout), out read, out ex))
                 {
-                    // Any failed chunk discards the bytes already received and reports 0, not a
-                    // partial count.
-                    result = 0;
+                    // A failed chunk, e.g. a time-out, ends the read with the bytes already
+                    // received, so a time-out before any data still returns 0.
                     break;
                 }
 
@@ -578,7 +590,7 @@ namespace System.Native.DeviceManagement
         /// Writes a sequence of bytes to the current device in chunks of the write buffer size.
         /// </summary>
         /// <param name="source">The array segment to write the data from.</param>
-        /// <returns>The total number of bytes written, or 0 if a write failed.</returns>
+        /// <returns>The total number of bytes written.</returns>
         protected virtual int Write(ArraySegment<byte> source)
         {
             var result = 0;
@@ -590,11 +602,11 @@ namespace System.Native.DeviceManagement
 
             var continueOperation = true;
 
-            while ((result < source.Count) && continueOperation)
+            while ((written < source.Count) && continueOperation)
             {
-                // The source position advances by the bytes that WriteTo consumed, while the loop
-                // test uses the bytes the device reports as written, so an overridden WriteTo that
-                // pads or frames data changes both counts.
+                // The source position and the loop test advance by the bytes that WriteTo
+                // consumed, while the result counts the bytes the device reports as written, so an
+                // overridden WriteTo that pads or frames data changes both counts.
                 var chunk = new ArraySegment<byte>(source.Array, source.Offset + written, source.Count - written);
 
                 // Adapt the given chunk to the actual amount of bytes to write.
@@ -606,9 +618,8 @@ namespace System.Native.DeviceManagement
                 Exception ex;
                 if (!Win32.TryWriteFileOverlapped(this._Handle, null, writeBuffer.Array, 0, numberOfBytesToWrite, TimeSpan.FromMilliseconds(this.WriteTimeout), out write, out ex))
                 {
-                    // A failed chunk reports 0 total, even if earlier chunks reached the device.
-                    result = 0;
-                    break;
+                    // A failed chunk is reported to the caller as an I/O error.
+                    throw new IO.IOException("Unable to write to device stream", ex);
                 }
 
                 result += write;
