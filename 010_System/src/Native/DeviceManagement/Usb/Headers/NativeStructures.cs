@@ -251,7 +251,7 @@ namespace System.Native.DeviceManagement.Usb.Headers
     unsafe struct URB_HCD_AREA
     {
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
-        public byte[] Reserved8;
+        public IntPtr[] Reserved8;
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = Constants.PackingSize)]
@@ -316,9 +316,9 @@ namespace System.Native.DeviceManagement.Usb.Headers
     {
         public URB_HEADER Hdr;
         /// <summary>
-        /// Configuration to select, placed inline ahead of the interface list.
+        /// Pointer to the configuration descriptor to select.
         /// </summary>
-        public USB_CONFIGURATION_DESCRIPTOR ConfigurationDescriptor;
+        public System.IntPtr ConfigurationDescriptor;
         public System.IntPtr ConfigurationHandle; // *WARN This field is reserved for USBD use. Do not attempt to change its value.
         /// <summary>
         /// First interface entry; more follow in native memory when there are several interfaces.
