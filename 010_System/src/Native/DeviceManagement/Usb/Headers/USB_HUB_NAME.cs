@@ -6,6 +6,7 @@ namespace System.Native.DeviceManagement.Usb.Headers
     /// The name buffer is a fixed 0x800 characters inline; ActualLength comes first so the native
     /// side can report the required size.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Unicode)]
     internal struct USB_HUB_NAME
     {
         public int ActualLength;
