@@ -195,6 +195,21 @@ namespace System.Native.DeviceManagement.Usb
         }
 
         /// <summary>
+        /// Maps a descriptor type code to its struct, giving null for an unlisted code as well.
+        /// </summary>
+        private static Type GetDescriptorTypeOrNull(USB_DESCRIPTOR_TYPE type)
+        {
+            try
+            {
+                return GetDescriptorType(type);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// The reverse map from a struct type to its descriptor code. Types with no struct have no
         /// entry here and throw.
         /// </summary>
@@ -496,10 +511,15 @@ namespace System.Native.DeviceManagement.Usb
 
                                 var descriptorType = (USB_DESCRIPTOR_TYPE)Marshal.ReadByte(pointer, 1);
                                 // A type with no mapped struct (PHYSICAL, SUPERSPEED_HUB,
-                                // DEVICE_CAPABILITY) yields null here, and an unlisted type
-                                // throws, so the walk cannot step over descriptors it does not
-                                // know.
-                                var type = GetDescriptorType(descriptorType);
+                                // DEVICE_CAPABILITY) or an unlisted type yields null here, and
+                                // such a descriptor is stepped over by its length byte at offset 0.
+                                var type = GetDescriptorTypeOrNull(descriptorType);
+
+                                if (type == null)
+                                {
+                                    i += Marshal.ReadByte(pointer, 0);
+                                    continue;
+                                }
 
                                 var instance = Marshal.PtrToStructure(pointer, type);
                                 var lengthField = type.GetField("Length");
