@@ -855,7 +855,7 @@ namespace System.Native.DirectShow
                             {
                                 // Also removes the Settings values written by
                                 // SetFilterRegistryValue.
-                                key.DeleteSubKeyTree(REGISTRY_PATH);
+                                key.DeleteSubKeyTree(REGISTRY_PATH, false);
                             }
                         }
                     }
