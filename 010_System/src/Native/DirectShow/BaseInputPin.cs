@@ -245,8 +245,8 @@ namespace System.Native.DirectShow
 								HRESULT.S_FALSE );
 		}
 		/// <summary>
-		/// Samples are taken from the end of the array backwards. With 3 samples the order is index
-		/// 2, 1, 0. The first result other than S_OK stops the loop, and nSamplesProcessed counts
+		/// Samples are taken from the start of the array forwards. With 3 samples the order is index
+		/// 0, 1, 2. The first result other than S_OK stops the loop, and nSamplesProcessed counts
 		/// only the ones taken.
 		/// </summary>
 		public virtual int					ReceiveMultiple(
@@ -266,12 +266,12 @@ namespace System.Native.DirectShow
 			{
 				result					= ( int )HRESULT.S_OK;
 				
-				while( nSamples -- > 0 )
+				while( nSamplesProcessed < nSamples )
 				{
 					IntPtr					pSample
 						= Marshal.ReadIntPtr(
 							pSamples,
-							nSamples * IntPtr.Size );
+							nSamplesProcessed * IntPtr.Size );
 					
 					result				= Receive(
 						pSample );
@@ -472,12 +472,16 @@ namespace System.Native.DirectShow
 					if( sample.GetMediaType(
 						out AMMediaType mediaType ) == ( int )HRESULT.S_OK )
 					{
-						// pMediaType in the built properties must already point to writable
-						// memory, because the media type is copied into it rather than allocated.
+						// pMediaType in the built properties gets fresh memory, and the media
+						// type is copied into it.
+						_SampleProps.pMediaType
+							= Marshal.AllocCoTaskMem(
+								Marshal.SizeOf( mediaType ) );
+						
 						Marshal.StructureToPtr(
 							mediaType,
 							_SampleProps.pMediaType,
-							true );
+							false );
 						
 						_SampleProps.dwSampleFlags
 							|= AMSamplePropertyFlags.TypeChanged;
