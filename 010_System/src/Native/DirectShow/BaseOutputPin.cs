@@ -361,14 +361,20 @@ namespace System.Native.DirectShow
 						// Enumeration ends at the first result other than S_OK. When this happens
 						// before any attempt, the fallback is taken only if that result is
 						// negative.
-						result				= ( int )GetMediaType(
+						int					enumResult
+							= ( int )GetMediaType(
 							i ++,
 							out AMMediaType mediaType );
 						
-						if( result
+						if( enumResult
 							!=
 							( int )HRESULT.S_OK )
 						{
+							if( i == 1 )
+							{
+								result		= enumResult;
+							}
+							
 							break;
 						}
 						
