@@ -197,6 +197,9 @@ namespace System.Native.DirectShow
     private void OnMuteChanged(bool value)
     {
       HRESULT hResult;
+      int current;
+      if (value && !_VolumeKnown && TryGetVolume(out current, out hResult))
+        _Volume = current;
       // Mute sets -10000, the lowest volume, and unmute restores the remembered volume.
       _VolumeKnown = value ? TrySetVolume(-10000, out hResult) : TrySetVolume(_Volume, out hResult);
     }
