@@ -76,7 +76,8 @@ namespace System.Native.DirectShow
             get
             {
                 Guid basicAudioTypeGuid = typeof(IBasicAudio).GUID;
-                return Filters.FirstOrDefault(x => x.IsSupported(basicAudioTypeGuid));
+                List<DsFilter> filters = Filters;
+                return filters == null ? null : filters.FirstOrDefault(x => x.IsSupported(basicAudioTypeGuid));
             }
         }
 
