@@ -233,7 +233,8 @@ namespace System.Native.DirectShow
         // The first filter exposing the basic audio interface is taken; if none does, the result
         // is null.
         var basicAudioTypeGuid = typeof(IBasicAudio_).GUID;
-        return Filters.FirstOrDefault(x => x.IsSupported(basicAudioTypeGuid));
+        var filters = Filters;
+        return filters == null ? null : filters.FirstOrDefault(x => x.IsSupported(basicAudioTypeGuid));
       }
     }
 
