@@ -52,10 +52,10 @@ namespace System.Native.DirectShow
           bool retry;
           do
           {
-            // Waits up to 200 ms per call and repeats while the graph is in transition or cannot
-            // cue, so this getter can block indefinitely.
+            // Waits up to 200 ms per call and repeats while the graph is in transition, so this
+            // getter can block indefinitely.
             hresult = Value.GetState(200, out filterState);
-            retry = hresult == (int)HRESULT.VFW_S_STATE_INTERMEDIATE || hresult == (int)HRESULT.VFW_S_CANT_CUE;
+            retry = hresult == (int)HRESULT.VFW_S_STATE_INTERMEDIATE;
           }
           while (retry);
         }
