@@ -72,9 +72,11 @@ namespace System.Native.DirectShow
             if (_NotifyWindow != null)
             {
                 // Touching Handle creates the window here if it does not exist yet. The IUnknown
-                // of this wrapper comes back as lParam of each notification, and that pointer is
-                // not released here.
-                HRESULT hr = SetNotifyWindow(_NotifyWindow.Handle, Marshal.GetIUnknownForObject(this));
+                // of this wrapper comes back as lParam of each notification; the reference taken
+                // to obtain it is released at once so the wrapper is not kept alive by it.
+                IntPtr unknown = Marshal.GetIUnknownForObject(this);
+                HRESULT hr = SetNotifyWindow(_NotifyWindow.Handle, unknown);
+                Marshal.Release(unknown);
                 System.Diagnostics.Debug.Assert(hr.Succeeded);
             }
         }
