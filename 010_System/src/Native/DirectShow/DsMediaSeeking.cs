@@ -174,17 +174,17 @@ namespace System.Native.DirectShow {
         }
 
         public bool IsCapable(AMSeekingSeekingCapabilities value) {
-            // Passed by ref, so the interface may narrow the flags; this only reports success and
-            // discards that result.
-            return ((Value != null) && ((HRESULT)Value.CheckCapabilities(ref value)).Succeeded);
+            // Passed by ref, so the interface may narrow the flags; this only reports whether all
+            // requested flags are supported and discards that result.
+            return ((Value != null) && (Value.CheckCapabilities(ref value) == 0));
         }
 
         public bool IsFormatSupported(Guid value) {
-            return ((Value != null) && ((HRESULT)Value.IsFormatSupported(value)).Succeeded);
+            return ((Value != null) && (Value.IsFormatSupported(value) == 0));
         }
 
         public bool IsUsingTimeFormat(Guid value) {
-            return ((Value != null) && ((HRESULT)Value.IsUsingTimeFormat(value)).Succeeded);
+            return ((Value != null) && (Value.IsUsingTimeFormat(value) == 0));
         }
 
         /// <summary>Sets the current position and the stop position.</summary>
