@@ -70,7 +70,7 @@ namespace System.Native.DirectShow
         {
             // True only if every requested capability is supported. The interface may narrow value
             // to the supported subset, but that result is dropped here.
-            return this.Value != null && Value.CheckCapabilities(ref value) >= 0;
+            return this.Value != null && Value.CheckCapabilities(ref value) == 0;
         }
         public Boolean IsFormatSupported(Guid value)
         {
