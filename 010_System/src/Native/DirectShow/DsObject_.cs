@@ -181,7 +181,10 @@ namespace System.Native.DirectShow
                 {
                     // A failed creation returns null rather than throwing, so callers must check
                     // for null.
-                    unknown = (T)Marshal.GetObjectForIUnknown(ptrComObject);
+                    try
+                    { unknown = (T)Marshal.GetObjectForIUnknown(ptrComObject); }
+                    finally
+                    { Marshal.Release(ptrComObject); }
                 }
             }
             return unknown;
