@@ -278,13 +278,14 @@ namespace System.Native.DirectShow {
 
         // Static Methods
         private static int FromColor(Color value) {
-            // Packs alpha with red, green and blue into one int, and ToColor unpacks it the same
-            // way, so a color survives a round trip.
-            return value.ToArgb();
+            // Packs red, green and blue into the Win32 color value the interface takes, and ToColor
+            // unpacks it the same way; alpha is not carried, so an opaque color survives a round
+            // trip.
+            return ColorTranslator.ToWin32(value);
         }
 
         private static Color ToColor(int value) {
-            return Color.FromArgb(value);
+            return ColorTranslator.FromWin32(value);
         }
     }
 }
