@@ -29,7 +29,7 @@ namespace System.Native.DirectShow
         public Color BorderColor
         {
             // Color.Empty stands for "unavailable". A real color is round-tripped through its
-            // 32-bit ARGB value.
+            // Win32 BGR color value.
             get { Int32 result; return this.Value != null && Value.get_BorderColor(out result) >= 0 ? ToColor(result) : Color.Empty; }
             set { if (this.Value != null) Value.put_BorderColor(FromColor(value)); }
         }
@@ -115,12 +115,12 @@ namespace System.Native.DirectShow
 
         private static Int32 FromColor(Color value)
         {
-            // Alpha is kept in the packed value; ToColor restores it unchanged.
-            return value.ToArgb();
+            // The interface takes a Win32 BGR color value; alpha is not carried.
+            return ColorTranslator.ToWin32(value);
         }
         private static Color ToColor(Int32 value)
         {
-            return Color.FromArgb(value);
+            return ColorTranslator.FromWin32(value);
         }
     }
 }
