@@ -412,7 +412,7 @@ namespace System.Native.DirectShow
                     do
                     {
                         hr = Value.GetState(200, out filterState);
-                    } while (hr == (int)HRESULT.VFW_S_STATE_INTERMEDIATE || hr == (int)HRESULT.VFW_S_CANT_CUE);
+                    } while (hr == (int)HRESULT.VFW_S_STATE_INTERMEDIATE);
                 }
                 return (((HRESULT)hr).Succeeded ? filterState : FilterState.Stopped);
             }
