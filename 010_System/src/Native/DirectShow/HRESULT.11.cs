@@ -586,7 +586,7 @@ namespace System.Native.DirectShow
             const uint _length = 160;
             // The buffer is allocated before the try block and freed after the catch, so it is
             // released whether or not the lookup throws.
-            var pErrorDescription = Marshal.AllocCoTaskMem((int)_length);
+            var pErrorDescription = Marshal.AllocCoTaskMem((int)_length * sizeof(char));
             try
             {
                 // A zero return means no text was written, so the description stays empty.
