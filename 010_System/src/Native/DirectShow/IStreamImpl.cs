@@ -187,10 +187,18 @@ namespace System.Native.DirectShow
             }
             else
             {
-                // GetIUnknownForObject adds a reference to the target stream, and this method
-                // never releases it.
-                HRESULT hr = (HRESULT)copyToProc(UnknownPtr, Marshal.GetIUnknownForObject(pstm), cb, pcbRead, pcbWritten);
-                hr.Throw();
+                // GetIUnknownForObject adds a reference to the target stream, which is released
+                // after the call.
+                IntPtr pTarget = Marshal.GetIUnknownForObject(pstm);
+                try
+                {
+                    HRESULT hr = (HRESULT)copyToProc(UnknownPtr, pTarget, cb, pcbRead, pcbWritten);
+                    hr.Throw();
+                }
+                finally
+                {
+                    Marshal.Release(pTarget);
+                }
             }
         }
         public void Commit(int grfCommitFlags)
@@ -304,8 +312,15 @@ namespace System.Native.DirectShow
                 HRESULT hr = (HRESULT)cloneProc(UnknownPtr, out pTmp);
                 hr.Throw();
                 // The clone is wrapped as a runtime callable wrapper. The raw pointer from the
-                // native call is not released here.
-                ppstm = (IStream)Marshal.GetObjectForIUnknown(pTmp);
+                // native call is released once the wrapper holds its own reference.
+                try
+                {
+                    ppstm = (IStream)Marshal.GetObjectForIUnknown(pTmp);
+                }
+                finally
+                {
+                    Marshal.Release(pTmp);
+                }
             }
         }
     }
