@@ -203,6 +203,7 @@ namespace System.Native.DirectShow
 								AMSample2Properties outputProps = (AMSample2Properties)Marshal.PtrToStructure(pProps, typeof(AMSample2Properties));
 								outputProps.tStart = inputProps.tStart;
 								outputProps.tStop = inputProps.tStop;
+								outputProps.dwTypeSpecificFlags = inputProps.dwTypeSpecificFlags;
 								// Keeps only the type-changed bit from the output sample and
 								// copies every input flag except the 8 bit (mask -9 clears bit 3).
 								outputProps.dwSampleFlags = (outputProps.dwSampleFlags & AMSamplePropertyFlags.TypeChanged | inputProps.dwSampleFlags & (AMSamplePropertyFlags)(-9));
