@@ -177,6 +177,7 @@ namespace System.Native.DirectShow
                         {
                             AMSample2Properties sp = (AMSample2Properties)Marshal.PtrToStructure(data, typeof(AMSample2Properties));
 
+                            sp.dwTypeSpecificFlags = sampleProps.dwTypeSpecificFlags;
                             sp.tStart = sampleProps.tStart;
                             sp.tStop = sampleProps.tStop;
                             // The output keeps its own TypeChanged bit; every other flag comes
