@@ -188,9 +188,9 @@ namespace System.Native.DirectShow
 					outHeader.BmiHeader.Height = outHeader.BmiHeader.Height < 0
 						? -outHeader.BmiHeader.Width : outHeader.BmiHeader.Width;
 					outHeader.BmiHeader.Width = width;
-					// Rows are not padded here; example: width 480 at 24 bits gives 1440 bytes per
-					// row, and 640 rows give 921600 bytes.
-					int stride = width * ((outHeader.BmiHeader.BitCount + 7) / 8);
+					// Rows are padded to a multiple of 4 bytes; example: width 480 at 24 bits gives
+					// 1440 bytes per row, and 640 rows give 921600 bytes.
+					int stride = ((width * outHeader.BmiHeader.BitCount + 31) / 32) * 4;
 					outHeader.BmiHeader.ImageSize = Math.Abs(outHeader.BmiHeader.Height) * stride;
 					// copy out the new format
 					Marshal.StructureToPtr(outHeader, pMediaType.formatPtr, true);
@@ -254,9 +254,9 @@ namespace System.Native.DirectShow
 			{
 				BitmapInfoHeader inBitmap = (BitmapInfoHeader)InputMediaType;
 
-				int inStride = inBitmap.Width * ((inBitmap.BitCount + 7) / 8);
+				int inStride = ((inBitmap.Width * inBitmap.BitCount + 31) / 32) * 4;
 
-				using (Bitmap inputBitmap = new Bitmap(inBitmap.Width, inBitmap.Height, inStride, GetPixelFormat(inBitmap.BitCount), ptrInData))
+				using (Bitmap inputBitmap = new Bitmap(inBitmap.Width, Math.Abs(inBitmap.Height), inStride, GetPixelFormat(inBitmap.BitCount), ptrInData))
 				{
 					// Rotates the bitmap in place before it is drawn unscaled into the output
 					// buffer.
@@ -264,14 +264,14 @@ namespace System.Native.DirectShow
 
 					BitmapInfoHeader outBitmap = (BitmapInfoHeader)OutputMediaType;
 
-					int outStride = outBitmap.Width * ((outBitmap.BitCount + 7) / 8);
+					int outStride = ((outBitmap.Width * outBitmap.BitCount + 31) / 32) * 4;
 
 					if (HRESULT.Succeeded(value = sample.SetActualDataLength(outStride * Math.Abs(outBitmap.Height))))
 					{
 						IntPtr ptrOutData;
 						if (HRESULT.Succeeded(value = sample.GetPointer(out ptrOutData)))
 						{
-							using (Bitmap outputBitmap = new Bitmap(outBitmap.Width, outBitmap.Height, outStride, GetPixelFormat(outBitmap.BitCount), ptrOutData))
+							using (Bitmap outputBitmap = new Bitmap(outBitmap.Width, Math.Abs(outBitmap.Height), outStride, GetPixelFormat(outBitmap.BitCount), ptrOutData))
 							{
 								using (Graphics graph = Graphics.FromImage(outputBitmap))
 								{
