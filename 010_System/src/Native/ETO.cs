@@ -3,15 +3,15 @@ namespace System.Native
 	public enum ETO
 	{
 		/// <summary>
-		/// Several names share value 1, so converting a value back to a name is ambiguous.
+		/// Each name has its own platform bit value.
 		/// </summary>
-		CLIPPED = 0,
-		GLYPH_INDEX = 1,
-		IGNORELANGUAGE = 1,
-		NUMERICSLATIN = 1,
-		NUMERICSLOCAL = 1,
-		OPAQUE = 1,
-		PDY = 1,
-		RTLREADING = 1,
+		CLIPPED = 0x0004,
+		GLYPH_INDEX = 0x0010,
+		IGNORELANGUAGE = 0x1000,
+		NUMERICSLATIN = 0x0800,
+		NUMERICSLOCAL = 0x0400,
+		OPAQUE = 0x0002,
+		PDY = 0x2000,
+		RTLREADING = 0x0080,
 	}
 }
