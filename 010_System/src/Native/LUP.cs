@@ -21,8 +21,8 @@ namespace System.Native;
   /// 0x0FF0 sets every RETURN_ bit, from NAME through QUERY_STRING.
   /// </summary>
   RETURN_ALL        = 0x0FF0,
-  FLUSHPREVIOUS     = 0x1000,
-  FLUSHCACHE        = 0x2000,
+  FLUSHPREVIOUS     = 0x2000,
+  FLUSHCACHE        = 0x1000,
   /// <summary>
   /// 0x4000 is unassigned; RES_SERVICE skips to bit 15.
   /// </summary>
