@@ -7,6 +7,7 @@ namespace System.Native
 	internal struct MMVERSION
 	{
 		private ushort _Data;
+		private ushort _Reserved;
 		/// <summary>
 		/// The high byte is Major and the low byte Minor, so 0x0105 reads as 1.5.
 		/// </summary>
