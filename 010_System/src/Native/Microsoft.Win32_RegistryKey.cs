@@ -28,7 +28,7 @@ namespace System.Native {
 
             // A value that does not exist reports false instead of throwing; only a present value
             // of a non-string kind throws.
-            if(RegTryQueryValueEx(hKey, valueName, out type, out buffer)) {
+            if(RegTryQueryValueExImpl(hKey, valueName, out type, out buffer)) {
                 switch(type) {
                     case RegistryValueKind.Unknown:
                     case RegistryValueKind.Binary:
