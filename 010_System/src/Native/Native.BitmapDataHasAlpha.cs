@@ -13,7 +13,7 @@ namespace System.Native
 			bool hasAlpha = false;
 			// The value is used as a step between alpha bytes, so it must be a per-pixel byte
 			// count.
-			int bytesPerPixel = GetPixelFormatSize(bmpData.PixelFormat);
+			int bytesPerPixel = GetPixelFormatSize(bmpData.PixelFormat) / 8;
 			var data = new byte[bmpData.Stride];
 			long scan0 = bmpData.Scan0.ToInt64();
 			for (int i = 0; i < bmpData.Height && !hasAlpha; i++)
