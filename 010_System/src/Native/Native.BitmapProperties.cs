@@ -41,9 +41,9 @@ namespace System.Native
 			for (int i = 0; i < n; i++)
 				tmpColors[i] = colors[i];
 			
-			// Bit depth is the square root of the color count, so 256 colors give 16 bits and 16
+			// Bit depth is the base-2 logarithm of the color count, so 256 colors give 8 bits and 16
 			// colors give 4.
-			ushort bitsPerPixel = (ushort)Math.Sqrt(colors.Length);
+			ushort bitsPerPixel = (ushort)Math.Round(Math.Log(colors.Length, 2));
 			int stride = GetStride((int)bitsPerPixel, size.Width);
 			
 			var bmi = new BITMAPINFO
