@@ -124,12 +124,13 @@ namespace System.Native
 			if (source.PixelFormat != target.PixelFormat)
 				throw new ArgumentOutOfRangeException("target", "Invalid pixel format");
 			
-			// The buffer is one source row; both bitmaps are indexed with the source stride.
-			var data = new byte[source.Stride];
-			for (int i = 0; i < source.Height; i++)
+			// The buffer holds the pixel bytes of one row common to both; each bitmap is indexed with its own stride.
+			var data = new byte[GetBytesPerRow(source.PixelFormat, Math.Min(source.Width, target.Width))];
+			int rows = Math.Min(source.Height, target.Height);
+			for (int i = 0; i < rows; i++)
 			{
 				Marshal.Copy(Add(source.Scan0, i * source.Stride), data, 0, data.Length);
-				Marshal.Copy(data, 0, Add(target.Scan0, i * source.Stride), data.Length);
+				Marshal.Copy(data, 0, Add(target.Scan0, i * target.Stride), data.Length);
 			}
 		}
 	}
