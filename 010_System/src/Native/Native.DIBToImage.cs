@@ -49,8 +49,8 @@ namespace System.Native
 					break;
 				case 24:
 				case 32:
-					// Both 24- and 32-bit data go into a 32bpp ARGB bitmap.
-					bmp = new Bitmap(bmiHeader.biWidth, bmiHeader.biHeight, PixelFormat.Format32bppArgb);
+					// 24-bit data goes into a 24bpp RGB bitmap, 32-bit data into a 32bpp ARGB bitmap.
+					bmp = new Bitmap(bmiHeader.biWidth, bmiHeader.biHeight, bmiHeader.biBitCount == 24 ? PixelFormat.Format24bppRgb : PixelFormat.Format32bppArgb);
 					colors = new int[0];
 					break;
 				default:
@@ -85,7 +85,7 @@ namespace System.Native
 			try
 			{
 				// Pixel data follows the header and the palette, which is 4 bytes per entry.
-				IntPtr pixel = dibData + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + colors.Length * 4;
+				IntPtr pixel = dibData + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + numberOfColors * 4;
 				IntPtr scan0 = bmpData.Scan0;
 				// Only positive bottom-up heights copy rows, since the count comes from biHeight.
 				int rows = Math.Min(bmiHeader.biHeight, bmpData.Height);
@@ -93,8 +93,8 @@ namespace System.Native
 				int rowBytes = Math.Min(stride, Math.Abs(bmpData.Stride));
 				// DIB rows run bottom-up, so source row n goes to destination row rows-1-n.
 				for (int height = 0; height < rows; height++)
-					memcpy(pixel + stride * height,
-					       scan0 + bmpData.Stride * (rows - 1 - height),
+					memcpy(scan0 + bmpData.Stride * (rows - 1 - height),
+					       pixel + stride * height,
 					       rowBytes);
 			}
 			finally
