@@ -59,9 +59,9 @@ namespace System.Native
 		}
 		public static bool TryShowDefaultPrintDialog(PD_RETURN value, out PRINTDLG result)
 		{
-			// Which struct layout is passed depends on the operating system's bitness, not the
-			// process's.
-			if (Environment.Is64BitOperatingSystem)
+			// Which struct layout is passed depends on the process's bitness, not the
+			// operating system's.
+			if (Environment.Is64BitProcess)
 			{
 				result = GetPrintDialog64(value);
 				return PrintDlg(ref result);
