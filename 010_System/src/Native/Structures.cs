@@ -81,7 +81,7 @@ namespace System.Native
         public IntPtr BaseAddress;
         public IntPtr AllocationBase;
         public uint AllocationProtect;
-        public uint RegionSize;
+        public UIntPtr RegionSize;
         public MEM State;
         public PAGE Protect;
         public uint Type;
@@ -109,7 +109,7 @@ namespace System.Native
         public int cyMax;
         public IntPtr hbrBack;
         public int dwContextHelpID;
-        public int dwMenuData;
+        public IntPtr dwMenuData;
     }
 
     public struct METAFILEPICT
@@ -120,6 +120,7 @@ namespace System.Native
         public IntPtr hMF;
     }
 
+    [StructLayout(LayoutKind.Sequential, Pack = 2)]
     public struct METAHEADER
     {
         public ushort mtType;
@@ -166,12 +167,18 @@ namespace System.Native
         public POINT MaxTrackSize;
     }
 
+    [StructLayout(LayoutKind.Explicit, Size = 12)]
     struct MMTIME
     {
+        [FieldOffset(0)]
         public TIME Type;
+        [FieldOffset(4)]
         public uint Milliseconds;
+        [FieldOffset(4)]
         public uint Samples;
+        [FieldOffset(4)]
         public int Size;
+        [FieldOffset(4)]
         public uint Ticks;
     }
 }
