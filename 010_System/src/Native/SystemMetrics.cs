@@ -36,13 +36,14 @@ namespace System.Native {
 
         public static Size BorderSize {
             get {
-                return new Size(BorderWidth, BorderHeight);
+                return new Size(Win32.GetSystemMetrics(SM.CXBORDER), BorderHeight);
             }
         }
 
         public static int BorderWidth {
             get {
-                return Win32.GetSystemMetrics(SM.CXBORDER);
+                NONCLIENTMETRICS nonClientMetrics = NonClientMetrics;
+                return nonClientMetrics.iBorderWidth;
             }
             set {
                 // This is a read-modify-write of the full NONCLIENTMETRICS, so every setter of
@@ -1015,12 +1016,13 @@ namespace System.Native {
             HIGHCONTRAST value = new HIGHCONTRAST();
             value.cbSize = Marshal.SizeOf(typeof(HIGHCONTRAST));
             value.dwFlags = flags;
-            var valueHandle = GCHandle.Alloc(value, GCHandleType.Pinned);
+            var valueHandle = Marshal.AllocHGlobal(value.cbSize);
             try {
-                Win32.SystemParametersInfo(SPI.GETHIGHCONTRAST, value.cbSize, valueHandle.AddrOfPinnedObject(), SPIF.NONE);
-                value = (HIGHCONTRAST)valueHandle.Target;
+                Marshal.StructureToPtr(value, valueHandle, false);
+                Win32.SystemParametersInfo(SPI.GETHIGHCONTRAST, value.cbSize, valueHandle, SPIF.NONE);
+                value = (HIGHCONTRAST)Marshal.PtrToStructure(valueHandle, typeof(HIGHCONTRAST));
             } finally {
-                valueHandle.Free();
+                Marshal.FreeHGlobal(valueHandle);
             }
             // The string is marshaled back from the struct that the system filled.
             return value.lpszDefaultScheme;
@@ -1082,11 +1084,16 @@ namespace System.Native {
             value.cbSize = Marshal.SizeOf(typeof(HIGHCONTRAST));
             value.dwFlags = flags;
             value.lpszDefaultScheme = colorScheme;
-            var valueHandle = GCHandle.Alloc(value, GCHandleType.Pinned);
+            var valueHandle = Marshal.AllocHGlobal(value.cbSize);
             try {
-                Win32.SystemParametersInfo(SPI.SETHIGHCONTRAST, value.cbSize, valueHandle.AddrOfPinnedObject(), SPIF.SENDCHANGE);
+                Marshal.StructureToPtr(value, valueHandle, false);
+                try {
+                    Win32.SystemParametersInfo(SPI.SETHIGHCONTRAST, value.cbSize, valueHandle, SPIF.SENDCHANGE);
+                } finally {
+                    Marshal.DestroyStructure(valueHandle, typeof(HIGHCONTRAST));
+                }
             } finally {
-                valueHandle.Free();
+                Marshal.FreeHGlobal(valueHandle);
             }
         }
 
