@@ -2162,14 +2162,14 @@ namespace System.Native
 
         public static bool TryActiveWindowTrackingZOrderGet(out bool result)
         {
-            // This uses the same action as TryActiveWindowTrackingGet.
-            return TryBooleanGet(SPI.GETACTIVEWINDOWTRACKING, out result);
+            // Reads the Z-order behavior of active window tracking.
+            return TryBooleanGet(SPI.GETACTIVEWNDTRKZORDER, out result);
         }
 
         public static bool TryActiveWindowTrackingZOrderSet(SPIF winIni, bool value)
         {
-            // This uses the same action as TryActiveWindowTrackingSet.
-            return TryBooleanSet(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
+            // Writes the Z-order behavior of active window tracking.
+            return TryBooleanSet(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
         }
 
         internal static bool TryAnimationGet(out ANIMATIONINFO result)
