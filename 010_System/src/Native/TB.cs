@@ -38,7 +38,7 @@ namespace System.Native {
     SETBITMAPSIZE, 
     AUTOSIZE,
     GETTOOLTIPS = WindowMessages.WM_USER + 35, 
-    SETTOOLTIPS = 1105,
+    SETTOOLTIPS = WindowMessages.WM_USER + 36,
     SETPARENT = WindowMessages.WM_USER + 37,
     SETROWS = WindowMessages.WM_USER + 39, 
     GETROWS,
