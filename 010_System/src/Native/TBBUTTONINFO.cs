@@ -13,7 +13,7 @@ namespace System.Native {
     public byte fsState;
     public byte fsStyle;
     public short cx;
-    public int lParam;
+    public IntPtr lParam;
     public IntPtr Text;
     public int TextLength;
   }
