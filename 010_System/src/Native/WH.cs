@@ -18,10 +18,9 @@ namespace System.Native
 		/// </summary>
 		MSGFILTER        = (-1),
 		/// <summary>
-		/// SHELL1 and JOURNALRECORD both equal 0, so a value of 0 converts to a single name, and a
-		/// switch cannot list both.
+		/// SHELL1 equals 10, the shell hook; JOURNALRECORD equals 0.
 		/// </summary>
-		SHELL1           = 0,
+		SHELL1           = 10,
 		JOURNALRECORD    = 0,
 		JOURNALPLAYBACK  = 1,
 		KEYBOARD         = 2,
@@ -34,7 +33,7 @@ namespace System.Native
 		FOREGROUNDIDLE   = 11,
 		CALLWNDPROCRET   = 12,
 		/// <summary>
-		/// The value 8 and the value 10 have no members.
+		/// The value 8 has no member.
 		/// </summary>
 		KEYBOARD_LL      = 13,
 		MOUSE_LL         = 14
