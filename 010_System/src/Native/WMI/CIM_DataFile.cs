@@ -208,7 +208,7 @@ namespace System.Native.WMI
         {
             get
             {
-                return ManagementObject.GetValue<uint>("FileSize");
+                return ManagementObject.GetValue<ulong>("FileSize");
             }
         }
 
