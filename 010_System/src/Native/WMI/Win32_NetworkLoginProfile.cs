@@ -165,10 +165,10 @@ namespace System.Native.WMI
         /// </summary>
         public ulong MaximumStorage
         {
-            // The value is read as a uint and widened to ulong. So the "no limit" marker
+            // The value is read as the 64-bit unsigned type the class reports. The "no limit" marker
             // 0xffffffff arrives as 4294967295, not as ulong.MaxValue, and comparisons must use
             // the 32-bit value.
-            get { return ManagementBaseObjectExtends.GetValue<uint>(ManagementObject, "MaximumStorage"); }
+            get { return ManagementBaseObjectExtends.GetValue<ulong>(ManagementObject, "MaximumStorage"); }
         }
         /// <summary>
         /// Name of the user account.
