@@ -10,16 +10,16 @@ namespace System.Native.WMI
     System.Runtime.InteropServices.Guid("8502C4F7-5FBB-11D2-AAC1-006008C78BC7"),
     DynamicAttribute, ProviderAttribute("CIMWin32")]
     // [requires: Windows XP or later]
-    class Win32_SystemNetworkConnections : WMI.CIM_SystemComponent<Win32_ComputerSystem, Win32_NetworkConnection>
+    class Win32_SystemNetworkConnections : WMI.CIM_SystemComponent<Win32_NetworkConnection, Win32_ComputerSystem>
     {
         /// <summary>
         /// See base class
         /// </summary>
-        public override Win32_NetworkConnection GroupComponent { get { return ManagementObject.GetValue<Win32_NetworkConnection>("GroupComponent"); } }
+        public override Win32_ComputerSystem GroupComponent { get { return ManagementObject.GetValue<Win32_ComputerSystem>("GroupComponent"); } }
         /// <summary>
         /// See base class
         /// </summary>
-        public override Win32_ComputerSystem PartComponent { get { return ManagementObject.GetValue<Win32_ComputerSystem>("PartComponent"); } }
+        public override Win32_NetworkConnection PartComponent { get { return ManagementObject.GetValue<Win32_NetworkConnection>("PartComponent"); } }
         /// <summary>
         /// The wrapped object is passed to the base class, which holds it; properties read its
         /// fields on each access.
