@@ -1012,7 +1012,8 @@ namespace System.Native
             var font = Control_GetFont(hToolTip);
             // The text is measured with the font the tooltip window itself uses, so the size
             // matches what it will draw.
-            var result = TextRenderer.MeasureText(text, font, clientSize);
+            var result = TextRenderer.MeasureText(text, font, clientSize,
+                clientSize.Width > 0 ? TextFormatFlags.WordBreak : TextFormatFlags.Default);
 
             // The margins are added back so the result is the outer size; for a 292x40 text block
             // and 4-pixel margins on every side this gives 300x48.
