@@ -23,7 +23,8 @@ namespace System.Native
             return GetThreadPriority(Win32.GetThreadHandle(thread));
         }
         /// <summary>
-        /// All four FILETIME values are converted to local DateTime. Kernel and user time are
+        /// Creation and exit times are converted to local DateTime, kernel and user time as UTC so no
+        /// time-zone offset is applied. Kernel and user time are
         /// durations stored as FILETIME, so as DateTime they only carry meaning as offsets from the
         /// FILETIME epoch.
         /// </summary>
@@ -36,8 +37,8 @@ namespace System.Native
             MustEqual(GetThreadTimes_(hThread, out ftCreationTimeP, out ftExitTimeP, out ftKernelTimeP, out ftUserTimeP), true);
             creationTime = System.Runtime.InteropServices.ComTypes.FILETIMEExtends.ToDateTimeLocal(ftCreationTimeP);
             exitTime = System.Runtime.InteropServices.ComTypes.FILETIMEExtends.ToDateTimeLocal(ftExitTimeP);
-            kernelTime = System.Runtime.InteropServices.ComTypes.FILETIMEExtends.ToDateTimeLocal(ftKernelTimeP);
-            userTime = System.Runtime.InteropServices.ComTypes.FILETIMEExtends.ToDateTimeLocal(ftUserTimeP);
+            kernelTime = System.Runtime.InteropServices.ComTypes.FILETIMEExtends.ToDateTimeUtc(ftKernelTimeP);
+            userTime = System.Runtime.InteropServices.ComTypes.FILETIMEExtends.ToDateTimeUtc(ftUserTimeP);
         }
         public static void GetThreadTimes(System.Threading.Thread thread, out DateTime creationTime, out DateTime exitTime, out DateTime kernelTime, out DateTime userTime)
         {
@@ -365,11 +366,10 @@ namespace System.Native
         }
         internal static void AdjustLogFont(ref LOGFONT logFont, float dpiY)
         {
-            // The scale factor is cast to int before multiplying, so it rounds down to whole
-            // steps. At 96 to 191 DPI the size is unchanged, at 192 it doubles, and at 144 DPI it
-            // stays at 1.
-            logFont.lfHeight *= (int)(dpiY / 96F);
-            logFont.lfWidth *= (int)(dpiY / 96F);
+            // The size is scaled by dpiY / 96 and the result is truncated to int. For example,
+            // at 144 DPI the size grows by half.
+            logFont.lfHeight = (int)(logFont.lfHeight * dpiY / 96F);
+            logFont.lfWidth = (int)(logFont.lfWidth * dpiY / 96F);
         }
         public static System.Drawing.Font CreateFont(ref LOGFONT logFont)
         {
