@@ -27,9 +27,9 @@ namespace System.Native
 
             var bytes = 0;
             var returned = 0;
-            // The first call passes no buffer, only to learn the size needed in bytes. It is
-            // checked with MustEqual(..., true) like the second call.
-            MustEqual(EnumForms(hPrinter.DangerousGetHandle(), formType, IntPtr.Zero, 0, ref bytes, ref returned), true);
+            // The first call passes no buffer, only to learn the size needed in bytes. Its
+            // return value is ignored, because it fails by design when forms exist.
+            EnumForms(hPrinter.DangerousGetHandle(), formType, IntPtr.Zero, 0, ref bytes, ref returned);
             using (var pFormInfo = Alloc(bytes))
             {
                 // The second call fills a buffer of exactly the size reported, and returned gives
@@ -67,7 +67,7 @@ namespace System.Native
 
             // The first call with no buffer reports the bytes needed for the jobs in the
             // firstJob..numJobs range.
-            MustEqual(EnumJobs(hPrinter.DangerousGetHandle(), firstJob, numJobs, jobType, IntPtr.Zero, 0, out int bytes, out int returned), true);
+            EnumJobs(hPrinter.DangerousGetHandle(), firstJob, numJobs, jobType, IntPtr.Zero, 0, out int bytes, out int returned);
             using (var pJob = Alloc(bytes))
             {
                 MustEqual(EnumJobs(hPrinter.DangerousGetHandle(), firstJob, numJobs, jobType, pJob.DangerousGetHandle(), bytes, out bytes, out returned), true);
@@ -239,7 +239,7 @@ namespace System.Native
         private static T GetPrinterInfo<T>(Runtime.InteropServices.SafeHandle hPrinter, PRINTER_INFO_LEVEL level)
             where T : struct
         {
-            MustEqual(GetPrinter(hPrinter, level, null, 0, out int bytes), true);
+            GetPrinter(hPrinter, level, null, 0, out int bytes);
             // This buffer comes from the CoTaskMem allocator, unlike the Alloc buffers used in the
             // other query methods.
             using (var pPrinterEnum = AllocImpl(bytes, MemoryAllocationType.CoMemTask))
@@ -412,9 +412,8 @@ namespace System.Native
         /// </summary>
         public static void SetPrinterStatus(Runtime.InteropServices.SafeHandle hPrinter, PRINTER_STATUS value)
         {
-            // The buffer holds only the low byte of the status value, because (byte) drops any
-            // higher bits.
-            using (var pBuffer = Alloc<byte>((byte)value))
+            // The buffer holds the full 32-bit status value.
+            using (var pBuffer = Alloc<int>((int)value))
             {
                 SetPrinter(hPrinter, 0, pBuffer, PRINTER_CONTROL.SET_STATUS);
             }
