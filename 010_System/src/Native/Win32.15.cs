@@ -511,9 +511,9 @@ namespace System.Native
             MustEqual(IsValidLocale(localeId, LCIDF.LCID_INSTALLED), true);
             var inUse = GetLocaleInfo(localeId, type);
 
-            // The value is written only when the current value is non-empty and differs. An empty
-            // current value is left unchanged, and an equal one causes no write and no broadcast.
-            if (!String.IsNullOrEmpty(inUse) && inUse != value)
+            // The value is written only when the current value differs, including when it is
+            // empty. An equal one causes no write and no broadcast.
+            if (inUse != value)
             {
                 SetLocaleInfo(localeId, type, value);
             }
