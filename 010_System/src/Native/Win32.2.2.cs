@@ -28,9 +28,9 @@ namespace System.Native {
             var length = time.Length;
             switch (length)
             {
-                // Only a 4-byte input is accepted; every other length throws
+                // Only an 8-byte input is accepted; every other length throws
                 // NotSupportedException.
-                case 4:
+                case 8:
                     return MarshalBinary.ToStruct<FILETIME>(time).ToDateTimeLocal();
             }
             throw new NotSupportedException();
@@ -49,7 +49,7 @@ namespace System.Native {
             var length = time.Length;
             switch (length)
             {
-                case 4:
+                case 8:
                     var filetime = MarshalBinary.ToStruct<FILETIME>(time);
                     return filetime.ToDateTimeUtc();
             }
