@@ -68,8 +68,8 @@ namespace System.Native
         [Flags]
         public enum GDTR : int
         {
-            GDTR_MAX = 0x1,
-            GDTR_MIN = 0x2
+            GDTR_MAX = 0x2,
+            GDTR_MIN = 0x1
         }
 
         public enum LORRATEC : int
