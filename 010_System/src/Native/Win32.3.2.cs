@@ -15,9 +15,9 @@ namespace System.Native {
         public static void CheckMenuItemByPosition(IntPtr hmenu, uint index, bool check)
         {
             // The index is a zero-based position, not a command id. The native result is taken as
-            // the previous check state, so a previously unchecked item, or a missing item, throws
-            // through MustEqual.
-            MustEqual(CheckMenuItem(hmenu, index, check ? MF.BYPOSITION | MF.CHECKED : MF.BYPOSITION | MF.UNCHECKED), true);
+            // the previous check state, not a success flag, so it is not compared against a
+            // value.
+            CheckMenuItem(hmenu, index, check ? MF.BYPOSITION | MF.CHECKED : MF.BYPOSITION | MF.UNCHECKED);
         }
 
         public static void CheckMenuRadioItem(IntPtr hmenu, uint firstIndex, uint lastIndex, uint checkIndex, bool check)
@@ -41,7 +41,7 @@ namespace System.Native {
 
         public static void EnableMenuItem(IntPtr hMenu, uint index, bool enable)
         {
-            MustEqual(EnableMenuItem(hMenu, index, enable ? MF.BYPOSITION | MF.ENABLED : MF.BYPOSITION | MF.DISABLED), true);
+            EnableMenuItem(hMenu, index, enable ? MF.BYPOSITION | MF.ENABLED : MF.BYPOSITION | MF.DISABLED);
         }
 
         public static MENUBARINFO GetMenuBarInfo(IntPtr hwnd, OBJID idObject, long idItem)
