@@ -78,6 +78,7 @@ namespace System.Native
             try
             {
                 result = ((IntPtr)SendMessage(hwndTC, TCM_HITTEST, IntPtr.Zero, pinfoGC.AddrOfPinnedObject())).ToInt32();
+                pinfo = (TCHITTESTINFO)pinfoGC.Target;
             }
             finally
             {
