@@ -150,9 +150,9 @@ namespace System.Native
             SYSTEMTIME sysStart, sysEnd;
             GDTR result = MonthCal_GetRange(hmc, out sysStart, out sysEnd);
             // An entry whose GDTR flag is not set may still hold zeros, and converting it throws,
-            // as described at SysTimeToDateTime.
-            start = SysTimeToDateTime(ref sysStart);
-            end = SysTimeToDateTime(ref sysEnd);
+            // as described at SysTimeToDateTime, so such an entry is left as default(DateTime).
+            start = (result & GDTR.GDTR_MIN) != 0 ? SysTimeToDateTime(ref sysStart) : default(DateTime);
+            end = (result & GDTR.GDTR_MAX) != 0 ? SysTimeToDateTime(ref sysEnd) : default(DateTime);
             return result;
         }
 
@@ -179,8 +179,8 @@ namespace System.Native
         {
             SYSTEMTIME sysStart, sysEnd;
             bool result = MonthCal_GetSelRange(hmc, out sysStart, out sysEnd);
-            start = SysTimeToDateTime(ref sysStart);
-            end = SysTimeToDateTime(ref sysEnd);
+            start = result ? SysTimeToDateTime(ref sysStart) : default(DateTime);
+            end = result ? SysTimeToDateTime(ref sysEnd) : default(DateTime);
             return result;
         }
 
