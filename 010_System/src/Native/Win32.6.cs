@@ -274,7 +274,7 @@ namespace System.Native
                     // names, 64 for paper, media and dependency names, and 32 for personalities.
                     return DeviceCapabilitiesStringArrayImpl(device, port, capability, count, 24, devMode);
                 case DC.ENUMRESOLUTIONS:
-                    return DeviceCapabilitiesArrayImpl<uint>(device, port, capability, count, devMode);
+                    return DeviceCapabilitiesArrayImpl<POINT>(device, port, capability, count, devMode);
                 case DC.FILEDEPENDENCIES:
                     return DeviceCapabilitiesStringArrayImpl(device, port, capability, count, 64, devMode);
                 case DC.TRUETYPE:
@@ -447,8 +447,9 @@ namespace System.Native
             //System.Windows.Forms.PrintDialog.PaperSize
             var uiDevMode = GetDevMode(source.PrinterSettings);
             // The settings are round-tripped through the DEVMODE so that native dialogs reading
-            // the hDevMode see the change too. PaperLength is stored in tenths of a millimetre.
-            uiDevMode.PaperLength = (short)PrinterUnitConvert.Convert(uiDevMode.PaperWidth, PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
+            // the hDevMode see the change too. PaperWidth and PaperLength are stored in tenths of a millimetre.
+            uiDevMode.PaperWidth = (short)PrinterUnitConvert.Convert(value.Width, PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
+            uiDevMode.PaperLength = (short)PrinterUnitConvert.Convert(value.Height, PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
             SetDevMode(source.PrinterSettings, uiDevMode);
         }
 
