@@ -395,11 +395,11 @@ namespace System.Native
         {
             result = null;
             // The first call, with a null buffer, returns the length in characters. The second
-            // call fills a buffer of two bytes per character.
+            // call fills a buffer of two bytes per character, plus one character for the null.
             int wchar = IntPtrToInt32(SendMessage(hwndTV, 4416 /*TVM_GETISEARCHSTRINGW*/, IntPtr.Zero, IntPtr.Zero));
             if (wchar > 0)
             {
-                IntPtr ptr = Marshal.AllocHGlobal(wchar*2);
+                IntPtr ptr = Marshal.AllocHGlobal((wchar + 1)*2);
                 try
                 {
                     SendMessage(hwndTV, 4416 /*TVM_GETISEARCHSTRINGW*/, IntPtr.Zero, ptr);
