@@ -404,10 +404,9 @@ namespace System.Native {
 
         public static string Window_GetText(IntPtr hWnd)
         {
-            var cch = Window_GetTextLength(hWnd);
-            // The buffer holds exactly cch characters, and the text length is passed as the buffer
-            // size. Because GETTEXT fits its terminator into that size, the copied text can be one
-            // character shorter than GETTEXTLENGTH reported.
+            var cch = Window_GetTextLength(hWnd) + 1;
+            // The buffer holds cch characters, the text length plus one for the terminator, and
+            // cch is passed as the buffer size, so GETTEXT can copy the whole text.
             using (var ptr = Alloc(cch * Marshal.SystemDefaultCharSize))
             {
                 // The message returns the number of characters copied, and only that many are read
