@@ -625,7 +625,7 @@ namespace System.Native
             // The last error is read straight after CreateMutex, because only that error tells
             // whether the named mutex already existed. Any other code is turned into an exception
             // by MustEqual.
-            var error = MustEqual((ERROR)Marshal.GetLastWin32Error(), ERROR.SUCCESS, ERROR.ACCESS_DENIED);
+            var error = MustEqual((ERROR)Marshal.GetLastWin32Error(), ERROR.SUCCESS, ERROR.ALREADY_EXISTS, ERROR.ACCESS_DENIED);
 
             if (error == ERROR.SUCCESS)
             {
@@ -682,7 +682,6 @@ namespace System.Native
         public static bool TryGetOverlappedResult(SafeHandle hFile, ref NativeOverlapped overlapped, out int bytesTransferred, bool wait)
         {
             bytesTransferred = 0;
-            wait = false;
 
             return (hFile != null && !hFile.IsInvalid) ?
                  TryGetOverlappedResult(hFile.DangerousGetHandle(), ref overlapped, out bytesTransferred, wait) :
