@@ -552,9 +552,8 @@ namespace System.Native
             using (SafeHandle hPrinter = new SafePrinterHandle(ptrPrinter, true))
             {
                 // Any existing form with the same name is deleted first, so AddForm does not meet
-                // a duplicate. DeleteForm throws through MustEqual when the call fails, so a form
-                // that does not exist yet may throw here before AddForm runs.
-                DeleteForm(hPrinter, paperName);
+                // a duplicate. The result is ignored, because the form may not exist yet.
+                DeleteForm(hPrinter.DangerousGetHandle(), paperName);
                 var printForm = CreatePrintForm(paperName, size, unit, FORM.USER);
                 AddForm(hPrinter, ref printForm);
 
@@ -581,11 +580,11 @@ namespace System.Native
 
                     int bytesNeeded;
                     // The first GetPrinter call is passed a size of zero so that it reports the
-                    // size it needs in bytesNeeded. MustEqual(..., true) makes that call required
-                    // to succeed.
+                    // size it needs in bytesNeeded. Its result is ignored because it is expected
+                    // to fail.
                     using (var printerInfo = AllocImpl(5600, MemoryAllocationType.CoMemTask))
                     {
-                        MustEqual(GetPrinter(hPrinter, PRINTER_INFO_LEVEL.PRINTER_INFO_9, printerInfo, 0, out bytesNeeded), true);
+                        GetPrinter(hPrinter, PRINTER_INFO_LEVEL.PRINTER_INFO_9, printerInfo, 0, out bytesNeeded);
                     }
 
                     // The second call allocates the reported size plus slack and reads
@@ -807,6 +806,7 @@ namespace System.Native
             // are cut off by the int casts.
             return new FORM_INFO_1
             {
+                Name = formName,
                 Flags = flags,
                 Size = new SIZE((int)value_1.Width, (int)value_1.Height),
                 ImageableArea =
