@@ -576,7 +576,7 @@ namespace System.Native
         DISABLE = 0x00,
         ENABLE = 0x01,
         HANDSHAKE = 0x02,
-        TOGGLE = 0x00
+        TOGGLE = 0x03
     }
     #endregion
     #region Ported Enums
@@ -697,23 +697,23 @@ namespace System.Native
     }
 
     /// <summary>
-    /// Negative notification codes, as with PSN. -1510 and -1513 to -1521 are not listed.
+    /// Negative notification codes, as with PSN. -840 and -843 to -851 are not listed.
     /// </summary>
     public enum RBN
     {
-        HEIGHTCHANGE = (0 - 1501),
-        GETOBJECT = (0 - 1502),
-        LAYOUTCHANGED = (0 - 1503),
-        AUTOSIZE = (0 - 1504),
-        BEGINDRAG = (0 - 1505),
-        ENDDRAG = (0 - 1506),
-        DELETINGBAND = (0 - 1507),
-        DELETEDBAND = (0 - 1508),
-        CHILDSIZE = (0 - 1509),
-        CHEVRONPUSHED = (0 - 1511),
-        SPLITTERDRAG = (0 - 1512),
-        MINMAX = (0 - 1522),
-        AUTOBREAK = (0 - 1523)
+        HEIGHTCHANGE = (0 - 831),
+        GETOBJECT = (0 - 832),
+        LAYOUTCHANGED = (0 - 833),
+        AUTOSIZE = (0 - 834),
+        BEGINDRAG = (0 - 835),
+        ENDDRAG = (0 - 836),
+        DELETINGBAND = (0 - 837),
+        DELETEDBAND = (0 - 838),
+        CHILDSIZE = (0 - 839),
+        CHEVRONPUSHED = (0 - 841),
+        SPLITTERDRAG = (0 - 842),
+        MINMAX = (0 - 852),
+        AUTOBREAK = (0 - 853)
     }
 
     public enum RBNM
