@@ -339,6 +339,7 @@ namespace System.Native
         public SLE dwType;
     }
 
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct RTL_OSVERSIONINFOEX
     {
         /// <summary>
