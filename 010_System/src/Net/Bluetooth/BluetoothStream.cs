@@ -117,7 +117,7 @@ namespace System.Net.Bluetooth
 
 		public override void Close()
 		{
-			this._Stream.Close();
+			base.Close();
 		}
 
 		public override int EndRead(IAsyncResult asyncResult)
@@ -181,6 +181,12 @@ namespace System.Net.Bluetooth
 			{
 				this._Stream.Dispose();
 				this._Stream = null;
+			}
+
+			if (this._Client != null)
+			{
+				this._Client.Dispose();
+				this._Client = null;
 			}
 		}
 		#region Private Helpers
