@@ -121,6 +121,11 @@ namespace System.Net.Bluetooth.Protocols.Obex
 					{
 						address = ((BluetoothEndPoint)LocalEndPoint).Address.ToString();
 					}
+					else if (LocalEndPoint is IPEndPoint)
+					{
+						var ipep = (IPEndPoint)LocalEndPoint;
+						address = ipep.AddressFamily == AddressFamily.InterNetworkV6 ? "[" + ipep.Address + "]" : ipep.Address.ToString();
+					}
 					else//IrDA
 					{
 						address = ((IrDAEndPoint)LocalEndPoint).Address.ToString();
