@@ -375,6 +375,8 @@ namespace System.Net.Ipc.Clients
                     catch
                     { }
                 }
+
+                this.StartPingTimer();
             }
         }
 
