@@ -351,7 +351,7 @@ namespace System.Net.Ipc.Messengers
 		protected virtual void Dispose(bool disposing)
 		{
 			// Stop listening if currently listening
-			if (ListenState == IpcListenState.Listening)
+			if (disposing && ListenState == IpcListenState.Listening)
 			{
 				StopListening();
 			}
