@@ -201,11 +201,11 @@ namespace System.Net.Ipc.Servers
 			var client = (IIpcClient)sender;
 			switch (e.State)
 			{
-			// Adding a client already in the list adds it again and runs OnClientAdded once more,
-			// subscribing its handlers a second time.
+			// A client already in the list is not added again, so its handlers are subscribed
+			// only once.
 			case IpcConnectionState.Open:
 				// Add the connected client
-				Clients.Add(client);
+				if (!Clients.Contains(client)) { Clients.Add(client); }
 				break;
 			case IpcConnectionState.Closed:
 				// Remove the disconnected client
@@ -282,7 +282,7 @@ namespace System.Net.Ipc.Servers
 				// with foreach would throw on modification.
 				while ((client = Clients.FirstOrDefault()) != null)
 				{
-					((IIpcChannel)client).Disconnect(TimeSpan.FromSeconds(10));
+					client.Disconnect();
 					Clients.Remove(client);
 				}
 				break;
@@ -328,8 +328,8 @@ namespace System.Net.Ipc.Servers
 			if (Listener != null)
 			{
 				Listener.ChannelConnected -= OnChannelConnected;
-				Listener.ListenStateChanged -= OnListenStateChanged;
 				Listener.Dispose();
+				Listener.ListenStateChanged -= OnListenStateChanged;
 				// Cleared so later calls to ListenState, LocalEndpoint or StartListening fail with
 				// a null reference instead of using a disposed listener.
 				Listener = null;
