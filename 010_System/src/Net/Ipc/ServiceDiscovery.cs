@@ -288,15 +288,15 @@ namespace System.Net.Ipc
 
 			var process = Process.Start(serviceDescriptor.File.FullName);
 
-			// Polls every 500 ms until the process shows a parseable main window title or exits;
-			// there is no time limit.
+			// Polls every 500 ms until the process shows a main window title with an address or
+			// exits; there is no time limit.
 			while (process != null && !process.HasExited)
 			{
 				process.Refresh();
 
 				ServiceDescriptor active;
 
-				if (TryParseWindowTitle(Win32.GetWindowText(process.MainWindowHandle), out active))
+				if (TryParseWindowTitle(Win32.GetWindowText(process.MainWindowHandle), out active) && active.EndPoint != null)
 				{
 					result = active.EndPoint;
 					
