@@ -158,7 +158,7 @@ namespace System.Runtime.InteropServices.ComTypes
                 throw new ArgumentNullException("source");
             }
 
-            return source.IsDirty() != 0;
+            return source.IsDirty() == 0;
         }
 
         /// <summary>
