@@ -56,7 +56,10 @@ namespace System.Windows
         /// </summary>
         public int GetHashCode(MethodInfo obj)
         {
-            return obj == null ? 0 : string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", obj.MemberType, obj.Name, obj.ReturnType).GetHashCode();
+            if (obj == null)
+                return 0;
+            var type = obj.ReturnType.IsGenericType ? obj.ReturnType.GetGenericTypeDefinition() : obj.ReturnType;
+            return string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", obj.MemberType, obj.Name, type).GetHashCode();
         }
 
         public static MethodInfoComparer Default { get { return _Default; } }
