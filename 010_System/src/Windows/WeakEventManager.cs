@@ -130,11 +130,13 @@ namespace System.Windows
                     throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Unable to locate event '{0}'", eventName));
                 }
 
-                weakEventHandlerCollection = new WeakEventHandlerCollection(source, eventInfo);
-
                 lock (_WeakEventHandlerCollections)
                 {
-                    _WeakEventHandlerCollections.Add(weakEventHandlerCollection);
+                    if (TryGetWeakEventHandlerCollection(sourceType, source, eventName, out weakEventHandlerCollection) == false)
+                    {
+                        weakEventHandlerCollection = new WeakEventHandlerCollection(source, eventInfo);
+                        _WeakEventHandlerCollections.Add(weakEventHandlerCollection);
+                    }
                 }
             }
 
