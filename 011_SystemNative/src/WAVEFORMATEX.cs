@@ -102,16 +102,39 @@ namespace System.Native {
 			// Reads the fixed 18-byte header first; the 16-bit value at offset 16 is taken as the
 			// length of the extra data that follows.
 			var data = new byte[18];
-			stream.Read(data, 0, data.Length);
+			if (ReadFully(stream, data, 0, data.Length) < data.Length)
+			{
+				throw new System.IO.EndOfStreamException();
+			}
 			var extraLength = BitConverter.ToInt16(data, 16);
 			// A zero or negative length reads nothing further and keeps the 18-byte buffer.
 			if (extraLength > 0)
 			{
 				Array.Resize(ref data, 18 + extraLength);
-				stream.Read(data, 18, extraLength);
+				// Extra bytes the stream no longer holds stay zero, as after a 16-byte PCM format
+				// chunk, where the next chunk's id is read as the extra length.
+				ReadFully(stream, data, 18, extraLength);
 			}
 
 			return MarshalBinary.ToStruct<WAVEFORMATEX>(data);
+		}
+
+		/// <summary>
+		/// Reads until count bytes have arrived or the stream ends, and returns the number read.
+		/// </summary>
+		private static int ReadFully(System.IO.Stream stream, byte[] buffer, int offset, int count)
+		{
+			var total = 0;
+			while (total < count)
+			{
+				var read = stream.Read(buffer, offset + total, count - total);
+				if (read <= 0)
+				{
+					break;
+				}
+				total += read;
+			}
+			return total;
 		}
 
 		private static short GetBitsPerSample(AUDIO_FORMAT audioFormat)
