@@ -160,7 +160,7 @@ namespace System.IO
                         newPosition = Position + offset;
                         break;
                     case SeekOrigin.End:
-                        newPosition = Length - offset;
+                        newPosition = Length + offset;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("origin");
