@@ -149,6 +149,9 @@ namespace System.Native.Audio
                        
             // With leaveOpen the base stream is flushed but not closed. OutStream is cleared in
             // both cases.
+            if (OutStream == null)
+                return;
+
             if (!_LeaveOpen)
                 base.Dispose(disposing);
             else
