@@ -73,7 +73,6 @@ namespace System.Native
             // Rewrites the chunk header at Start from the FourCC and the current Length.
             Stream.Seek(Start, SeekOrigin.Begin);
             Stream.Write(BitConverter.GetBytes((uint)this.FourCC), 0, 4);
-            Current = Stream.Position;
             Stream.Write(BitConverter.GetBytes((int)this.Length), 0, 4);
             Stream.Position = Current;
         }
