@@ -22,11 +22,11 @@ namespace System.Native.DeviceManagement
         public IReadOnlyDictionary<DEVPKEY, object> InterfaceProperties { get { EnsureNotDisposed(); return _InterfaceProperties; } }
         public Guid InterfaceClassGuid { get { EnsureNotDisposed(); return DeviceInterfaceData.InterfaceClassGuid; } }
         /// <summary>
-        /// The flags are masked with ACTIVE before the comparison, so only the ACTIVE bit takes
+        /// The flags are masked with the tested bit before the comparison, so only that bit takes
         /// part in it.
         /// </summary>
-        public bool IsDefault { get { EnsureNotDisposed(); return (DeviceInterfaceData.Flags & SPINT.ACTIVE) == Headers.SPINT.DEFAULT; } }
-        public bool IsRemoved { get { EnsureNotDisposed(); return (DeviceInterfaceData.Flags & SPINT.ACTIVE) == Headers.SPINT.REMOVED; } }
+        public bool IsDefault { get { EnsureNotDisposed(); return (DeviceInterfaceData.Flags & SPINT.DEFAULT) == Headers.SPINT.DEFAULT; } }
+        public bool IsRemoved { get { EnsureNotDisposed(); return (DeviceInterfaceData.Flags & SPINT.REMOVED) == Headers.SPINT.REMOVED; } }
 
         internal readonly object SyncRoot = new object();
         #region Constructors
