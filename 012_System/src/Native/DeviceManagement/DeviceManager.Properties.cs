@@ -373,19 +373,18 @@ namespace System.Native.DeviceManagement
                         if (length != (sizeof(double))) throw new FormatException();
                         return BitConverter.ToDouble(buffer, 0);
                     }
-                // Reads the 16-byte native DECIMAL layout. The first three ints are passed as lo,
-                // mid and hi. The sign is taken from the top byte of the fourth int, where 0x80
-                // means negative, and the scale from the byte below it.
+                // Reads the 16-byte native DECIMAL layout: a reserved 16-bit word, the scale byte,
+                // the sign byte (0x80 means negative), the high 32 bits, then the low 64 bits
+                // as lo and mid.
                 case DEVPROP_TYPE.DECIMAL:
                     {
                         if (length != 16) throw new FormatException();
-                        int last = BitConverter.ToInt32(buffer, 12);
                         return new decimal(
-                            BitConverter.ToInt32(buffer, 0),
-                            BitConverter.ToInt32(buffer, 4),
                             BitConverter.ToInt32(buffer, 8),
-                            (((byte)(last >> 24)) == 0x80),
-                            (byte)(last >> 16));
+                            BitConverter.ToInt32(buffer, 12),
+                            BitConverter.ToInt32(buffer, 4),
+                            (buffer[3] == 0x80),
+                            buffer[2]);
                     }
                 // Currency is a 64-bit integer scaled by 10,000, so a raw value of 123450 becomes
                 // 12.345.
@@ -449,26 +448,26 @@ namespace System.Native.DeviceManagement
                     {
                         return Encoding.Unicode.GetString(buffer, 0, length).TrimEnd('\0');
                     }
-                // Expects 18 bytes: a 16-byte GUID followed by a 16-bit id read from offset 16.
+                // Expects 20 bytes: a 16-byte GUID followed by a 32-bit id read from offset 16.
                 case DEVPROP_TYPE.DEVPROPKEY:
                     {
-                        if (length != 18) throw new FormatException();
+                        if (length != 20) throw new FormatException();
                         byte[] newGuid = new byte[16];
                         Buffer.BlockCopy(buffer, 0, newGuid, 0, 16);
                         return new DEVPROPKEY
                         {
                             FormatId = new Guid(newGuid),
-                            PropertyId = BitConverter.ToUInt16(buffer, 16)
+                            PropertyId = BitConverter.ToUInt32(buffer, 16)
                         };
                     }
-                // Only a 16-bit value is read. It is stored in PropertyId of an otherwise empty
+                // A 32-bit value is read. It is stored in PropertyId of an otherwise empty
                 // DEVPROPKEY.
                 case DEVPROP_TYPE.DEVPROPTYPE:
                     {
-                        if (length != (sizeof(ushort))) throw new FormatException();
+                        if (length != (sizeof(uint))) throw new FormatException();
                         return new DEVPROPKEY
                         {
-                            PropertyId = BitConverter.ToUInt16(buffer, 0)
+                            PropertyId = BitConverter.ToUInt32(buffer, 0)
                         };
                     }
                 case DEVPROP_TYPE.ERROR:
