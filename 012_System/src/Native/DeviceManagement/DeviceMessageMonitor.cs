@@ -241,8 +241,23 @@ namespace System.Native.DeviceManagement
                 }
             }
 
+            // Events that carry no broadcast data in LParam reach their listeners without a
+            // device struct.
+            if ((!handled) && (m.Msg == (Int32)WindowMessageType.WM_DEVICECHANGE) && (m.LParam == IntPtr.Zero))
+            {
+                DBT eventType = (DBT)((UInt32)m.WParam.ToInt32());
+                if ((eventType == DBT.DEVNODES_CHANGED) || (eventType == DBT.CONFIGCHANGED) || (eventType == DBT.CONFIGCHANGECANCELED) || (eventType == DBT.QUERYCHANGECONFIG))
+                {
+                    Object eventHandler = GetEventHandler(eventType);
+                    if (eventHandler != null)
+                    {
+                        handled = OnEvent(eventType, null, eventHandler);
+                    }
+                }
+            }
+
             // Messages already handled by an earlier monitor, other message types, and
-            // notifications with no broadcast data in LParam are ignored.
+            // notifications with no broadcast data in LParam are skipped by this block.
             if ((!handled) && (m.Msg == (Int32)WindowMessageType.WM_DEVICECHANGE) && (m.LParam != IntPtr.Zero))
             {
                 // WParam carries the DBT_* event code; it is read as a 32-bit value and
