@@ -224,6 +224,7 @@ namespace System.Native.DeviceManagement.Headers
         /// </summary>
         [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
         public static extern CONFIGRET CM_Get_Device_Interface_List (
+            [ MarshalAs(UnmanagedType.LPStruct) ]
             Guid                    interfaceClassGuid,
             [ MarshalAs(UnmanagedType.LPWStr) ]
             string                  deviceInstanceId,
@@ -239,6 +240,7 @@ namespace System.Native.DeviceManagement.Headers
         [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
         public static extern CONFIGRET CM_Get_Device_Interface_List_Size (
             out int                 length,
+            [ MarshalAs(UnmanagedType.LPStruct) ]
             Guid                    interfaceClassGuid,
             [ MarshalAs(UnmanagedType.LPWStr) ]
             string                  deviceInstanceId,
