@@ -77,13 +77,13 @@ namespace System.Native.DeviceManagement.Hid.HidCollections.ReportFields
         #endregion
 
         /// <summary>
-        /// The size is fixed at 1, whatever the caps hold.
+        /// The size is the number of buttons the range covers.
         /// </summary>
         internal override ushort Size
         {
             get 
             {
-                return 1;
+                return (ushort)(_Caps.Range.UsageMax - _Caps.Range.UsageMin + 1);
             }
         }
         
