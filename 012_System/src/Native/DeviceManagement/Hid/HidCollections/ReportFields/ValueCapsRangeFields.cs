@@ -89,7 +89,7 @@ namespace System.Native.DeviceManagement.Hid.HidCollections.ReportFields
 
         internal override UInt16 Size
         {
-            get { return (UInt16)(_Caps.ReportCount * ((_Caps.BitSize + 7.0) / 8.0)); }
+            get { return (UInt16)(_Caps.ReportCount * ((_Caps.BitSize + 7) / 8)); }
         }
 
         #endregion
