@@ -21,11 +21,11 @@ namespace System.Native.DeviceManagement.Hid.HidCollections
 		{
 			get
 			{
-				// If MaxId is 65535 the ushort counter wraps to zero after the last step and this
-				// loop never ends.
-				for (ushort i = MinId; i <= MaxId; i++)
+				// The counter is an int so that a MaxId of 65535 does not wrap it to zero and the
+				// loop ends after the last step.
+				for (int i = MinId; i <= MaxId; i++)
 				{
-					yield return new Usage(_Page, i);
+					yield return new Usage(_Page, (ushort)i);
 				}
 				yield break;
 			}
