@@ -307,22 +307,25 @@ namespace System.Native.DeviceManagement.Hid
 
 		internal static bool TryGetRawReportDescriptor(SafeHandle hHid, out HID_RAW_REPORT_DESCRIPTOR result)
 		{
+			var status = false;
 			result = new HID_RAW_REPORT_DESCRIPTOR();
 			const int bufferLength = 4096; //max len of hid report descriptor
-			using (var reportBuffer = Win32.Alloc(bufferLength))
+			using (var reportBuffer = Win32.Alloc<HID_RAW_REPORT_DESCRIPTOR>())
 			{
 				uint lenRet;
 				if (Win32.TryDeviceIoControl(hHid, IOCTL.HID_GET_REPORT_DESCRIPTOR, reportBuffer, bufferLength, out lenRet))
 				{
+					result = Win32.PtrToStruct<HID_RAW_REPORT_DESCRIPTOR>(reportBuffer);
 					if (result.Length > bufferLength)
 					{
 						throw new InvalidOperationException("Invalid HID_RAW_REPORT_DESCRIPTOR");
 					}
 					//truncate desc array to actual rpt lenth
 					Array.Resize(ref result.Value, (int)result.Length);
+					status = true;
 				}
 			}
-			return (true);
+			return (status);
 		}
 
 
@@ -416,7 +419,9 @@ namespace System.Native.DeviceManagement.Hid
 		{
 			byte[] reportBuffer;
 			var count = GetNumberDataIndices(caps, reportType);
-			return (TryGetDataIndices(preparsedData, reportType, ref count, (uint)caps.OutputReportByteLength, out result, out reportBuffer));
+			var reportLength = (reportType == HIDP_REPORT_TYPE.Input ? caps.InputReportByteLength :
+				(reportType == HIDP_REPORT_TYPE.Feature ? caps.FeatureReportByteLength : caps.OutputReportByteLength));
+			return (TryGetDataIndices(preparsedData, reportType, ref count, (uint)reportLength, out result, out reportBuffer));
 		}
 
 
