@@ -449,9 +449,9 @@ namespace System.Native.DeviceManagement.Usb
                      numberOfBytesToAllocate,
                      out numberOfBytesReturned))
                 {
-                    // ToInt32 keeps the pointer arithmetic 32-bit. The struct is read from just
-                    // past the echoed request header.
-                    IntPtr value = new IntPtr(response.DangerousGetHandle().ToInt32() + sizeOfRequest);
+                    // ToInt64 keeps the pointer arithmetic valid in 64-bit processes. The struct is
+                    // read from just past the echoed request header.
+                    IntPtr value = new IntPtr(response.DangerousGetHandle().ToInt64() + sizeOfRequest);
                     result = (T)Marshal.PtrToStructure(value, typeof(T));
                     _result = true;
                 }
@@ -524,7 +524,7 @@ namespace System.Native.DeviceManagement.Usb
                      numberOfBytesToAllocate,
                      out numberOfBytesReturned))
                 {
-                    IntPtr value = new IntPtr(response.DangerousGetHandle().ToInt32() + sizeOfRequest);
+                    IntPtr value = new IntPtr(response.DangerousGetHandle().ToInt64() + sizeOfRequest);
                     result = (T)Marshal.PtrToStructure(value, typeof(T));
                 }
             }
@@ -566,7 +566,7 @@ namespace System.Native.DeviceManagement.Usb
                     numberOfBytesToAllocate,
                     out numberOfBytesReturned))
                 {
-                    IntPtr value = new IntPtr(response.DangerousGetHandle().ToInt32() + sizeOfRequest);
+                    IntPtr value = new IntPtr(response.DangerousGetHandle().ToInt64() + sizeOfRequest);
                     result = (T)Marshal.PtrToStructure(value, typeof(T));
                     _result = true;
                 }
@@ -760,7 +760,7 @@ namespace System.Native.DeviceManagement.Usb
                     numberOfBytesToAllocate,
                     out numberOfBytesReturned))
                 {
-                    IntPtr value = new IntPtr(requestHandle.DangerousGetHandle().ToInt32() + sizeOfRequest);
+                    IntPtr value = new IntPtr(requestHandle.DangerousGetHandle().ToInt64() + sizeOfRequest);
                     result = (USB_CONFIGURATION_DESCRIPTOR)Marshal.PtrToStructure(value, typeof(USB_CONFIGURATION_DESCRIPTOR));
                 }
             }
@@ -792,7 +792,7 @@ namespace System.Native.DeviceManagement.Usb
                         // the chain fits; the parsed objects are not kept.
                         for (Int32 i = sizeOfRequest, j = 0; i + 1 < numberOfBytesReturned; i = i + j)
                         {
-                            IntPtr value = new IntPtr(requestHandle.DangerousGetHandle().ToInt32() + i);
+                            IntPtr value = new IntPtr(requestHandle.DangerousGetHandle().ToInt64() + i);
                             Byte descriptorLength = Marshal.ReadByte(value, 0);
                             // A length below 2 would never advance the walk, and a length past the
                             // returned data would read beyond it, so either ends the walk.
