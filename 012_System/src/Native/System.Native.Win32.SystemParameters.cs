@@ -320,7 +320,7 @@ namespace System.Native
 
             public static Boolean TrySetMouseSpeed(SPIF winIni, Int32 value)
             {
-                return TrySetInt32(SPI.SETMOUSESPEED, winIni, value);
+                return TrySetPvParam(SPI.SETMOUSESPEED, winIni, new IntPtr(value));
             }
 
             public static Boolean TryGetActiveWindowTracking(out Boolean result)
@@ -330,7 +330,7 @@ namespace System.Native
 
             public static Boolean TrySetActiveWindowTracking(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
+                return TrySetPvParam(SPI.SETACTIVEWINDOWTRACKING, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetMenuAnimation(out Boolean result)
@@ -340,7 +340,7 @@ namespace System.Native
 
             public static Boolean TrySetMenuAnimation(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETMENUANIMATION, winIni, value);
+                return TrySetPvParam(SPI.SETMENUANIMATION, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetComboBoxAnimation(out Boolean result)
@@ -350,7 +350,7 @@ namespace System.Native
 
             public static Boolean TrySetComboBoxAnimation(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETCOMBOBOXANIMATION, winIni, value);
+                return TrySetPvParam(SPI.SETCOMBOBOXANIMATION, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetListBoxSmoothScrolling(out Boolean result)
@@ -360,7 +360,7 @@ namespace System.Native
 
             public static Boolean TrySetListBoxSmoothScrolling(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, value);
+                return TrySetPvParam(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetGradientCaptions(out Boolean result)
@@ -370,7 +370,7 @@ namespace System.Native
 
             public static Boolean TrySetGradientCaptions(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETGRADIENTCAPTIONS, winIni, value);
+                return TrySetPvParam(SPI.SETGRADIENTCAPTIONS, winIni, new IntPtr(value ? 1 : 0));
             }
 
             /// <summary>
@@ -383,24 +383,23 @@ namespace System.Native
 
             public static Boolean TrySetMenuUnderlines(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETKEYBOARDCUES, winIni, value);
+                return TrySetPvParam(SPI.SETKEYBOARDCUES, winIni, new IntPtr(value ? 1 : 0));
             }
 
             /// <summary>
-            /// Uses the same SPI value as TryGetActiveWindowTracking, so both return the same
-            /// setting.
+            /// Reads the z-order setting of active window tracking (SPI_GETACTIVEWNDTRKZORDER).
             /// </summary>
             public static Boolean TryGetActiveWindowTrackingZOrder(out Boolean result)
             {
-                return TryGetBoolean(SPI.GETACTIVEWINDOWTRACKING, out result);
+                return TryGetBoolean(SPI.GETACTIVEWNDTRKZORDER, out result);
             }
 
             /// <summary>
-            /// Writes the same SPI value as TrySetActiveWindowTracking.
+            /// Writes the z-order setting of active window tracking (SPI_SETACTIVEWNDTRKZORDER).
             /// </summary>
             public static Boolean TrySetActiveWindowTrackingZOrder(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
+                return TrySetPvParam(SPI.SETACTIVEWNDTRKZORDER, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetHotTracking(out Boolean result)
@@ -410,7 +409,7 @@ namespace System.Native
 
             public static Boolean TrySetHotTracking(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETHOTTRACKING, winIni, value);
+                return TrySetPvParam(SPI.SETHOTTRACKING, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetMenuFade(out Boolean result)
@@ -420,7 +419,7 @@ namespace System.Native
 
             public static Boolean TrySetMenuFade(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETMENUFADE, winIni, value);
+                return TrySetPvParam(SPI.SETMENUFADE, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetSelectionFade(out Boolean result)
@@ -430,7 +429,7 @@ namespace System.Native
 
             public static Boolean TrySetSelectionFade(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETSELECTIONFADE, winIni, value);
+                return TrySetPvParam(SPI.SETSELECTIONFADE, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetToolTipAnimation(out Boolean result)
@@ -440,7 +439,7 @@ namespace System.Native
 
             public static Boolean TrySetToolTipAnimation(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETTOOLTIPANIMATION, winIni, value);
+                return TrySetPvParam(SPI.SETTOOLTIPANIMATION, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetToolTipFade(out Int32 result)
@@ -460,7 +459,7 @@ namespace System.Native
 
             public static Boolean TrySetCursorShadow(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETCURSORSHADOW, winIni, value);
+                return TrySetPvParam(SPI.SETCURSORSHADOW, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetMouseSonar(out Boolean result)
@@ -470,7 +469,7 @@ namespace System.Native
 
             public static Boolean TrySetMouseSonar(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETMOUSESONAR, winIni, value);
+                return TrySetPvParam(SPI.SETMOUSESONAR, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetMouseClickLock(out Boolean result)
@@ -490,7 +489,7 @@ namespace System.Native
 
             public static Boolean TrySetMouseVanish(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETMOUSEVANISH, winIni, value);
+                return TrySetPvParam(SPI.SETMOUSEVANISH, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetFlatMenu(out Boolean result)
@@ -500,7 +499,7 @@ namespace System.Native
 
             public static Boolean TrySetFlatMenu(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETFLATMENU, winIni, value);
+                return TrySetPvParam(SPI.SETFLATMENU, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetDropShadow(out Boolean result)
@@ -510,7 +509,7 @@ namespace System.Native
 
             public static Boolean TrySetDropShadow(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETDROPSHADOW, winIni, value);
+                return TrySetPvParam(SPI.SETDROPSHADOW, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetBlockSendInputResets(out Boolean result)
@@ -530,7 +529,7 @@ namespace System.Native
 
             public static Boolean TrySetUiEffects(SPIF winIni, Boolean value)
             {
-                return TrySetBoolean(SPI.SETUIEFFECTS, winIni, value);
+                return TrySetPvParam(SPI.SETUIEFFECTS, winIni, new IntPtr(value ? 1 : 0));
             }
 
             public static Boolean TryGetForegroundLockTimeout(out Int32 result)
@@ -540,7 +539,7 @@ namespace System.Native
 
             public static Boolean TrySetForegroundLockTimeout(SPIF winIni, Int32 value)
             {
-                return TrySetInt32(SPI.SETFOREGROUNDLOCKTIMEOUT, winIni, value);
+                return TrySetPvParam(SPI.SETFOREGROUNDLOCKTIMEOUT, winIni, new IntPtr(value));
             }
 
             public static Boolean TryGetActiveWindowTrackingTimeout(out Int32 result)
@@ -618,14 +617,15 @@ namespace System.Native
 
             public static Boolean TryGetDesktopWallpaper(out String result)
             {
-                // The wallpaper path is read as ASCII into a buffer of fixed size.
-                return TryGetString(SPI.GETDESKWALLPAPER, Encoding.ASCII, out result);
+                // The wallpaper path is read as UTF-16, as SystemParametersInfoW writes it, into a
+                // buffer of fixed size.
+                return TryGetString(SPI.GETDESKWALLPAPER, Encoding.Unicode, out result);
             }
 
             public static Boolean TrySetDesktopWallpaper(SPIF winIni, String value)
             {
-                // The path is encoded as ASCII bytes before it is sent.
-                return TrySetString(SPI.SETDESKWALLPAPER, winIni, Encoding.ASCII, value);
+                // The path is encoded as UTF-16, as SystemParametersInfoW reads it, before it is sent.
+                return TrySetString(SPI.SETDESKWALLPAPER, winIni, Encoding.Unicode, value);
             }
 
             public static Boolean TrySetDesktopPattern(SPIF winIni, Int32 value)
@@ -922,11 +922,11 @@ namespace System.Native
             }
 
             /// <summary>
-            /// Reads a single byte from a one-byte buffer. uiParam is 0 for this read.
+            /// Reads the first byte of a pointer-sized buffer. uiParam is 0 for this read.
             /// </summary>
             private static Boolean TryGetByte(SPI action, out Byte result)
             {
-                return TryGet(action, 0, 1, sp => ReadByte(sp), out result);
+                return TryGet(action, 0, IntPtr.Size, sp => ReadByte(sp), out result);
             }
 
             /// <summary>
@@ -967,6 +967,14 @@ namespace System.Native
                 return TrySet(action, winIni, value, null);
             }
 
+            /// <summary>
+            /// The value itself is sent as the pointer parameter, with uiParam 0.
+            /// </summary>
+            private static Boolean TrySetPvParam(SPI action, SPIF winIni, IntPtr value)
+            {
+                return SystemParametersInfo(action, 0, value, winIni);
+            }
+
             #region SPI_{GET|SET}MOUSE
 
             /// <summary>
@@ -1002,14 +1010,14 @@ namespace System.Native
 
             /// <summary>
             /// Reads a string through a fixed-size buffer. Its byte length comes from the
-            /// encoding's maximum byte count for BITS_UINT64 characters. The same length is passed
+            /// encoding's maximum byte count for MAX_PATH (260) characters. The same length is passed
             /// as uiParam, so the system sees the buffer capacity.
             /// </summary>
             private static Boolean TryGetString(SPI action, Encoding encoding, out String result)
             {
-                // For a single-byte encoding such as ASCII, the maximum byte count is the
-                // character count plus one. So the buffer holds BITS_UINT64 + 1 bytes.
-                var state = new z { encoding = encoding, size = encoding.GetMaxByteCount(BITS_UINT64) };
+                // For UTF-16 the maximum byte count is two bytes for each of MAX_PATH + 1
+                // characters, so the buffer holds 522 bytes.
+                var state = new z { encoding = encoding, size = encoding.GetMaxByteCount(/* MAX_PATH */ 260) };
                 return TryGet(action, state.size, state.size, state.sq, out result);
             }
 
