@@ -184,10 +184,9 @@ namespace System.Native
                 }
                 else
                 {
-                    // The cancel event comes first in the array, so WAIT.OBJECT_0 means the cancel
-                    // event and WAIT.OBJECT_1 the I/O event. The case labels below read them the
-                    // other way round.
-                    wait = WaitForMultipleObjects(new nint[] { cancelEventHandle.DangerousGetHandle(), overlapped.EventHandle }, false, timeout);
+                    // The I/O event comes first in the array, so WAIT.OBJECT_0 means the I/O
+                    // event and WAIT.OBJECT_1 the cancel event, as the case labels below read them.
+                    wait = WaitForMultipleObjects(new nint[] { overlapped.EventHandle, cancelEventHandle.DangerousGetHandle() }, false, timeout);
                 }
 
                 switch (wait)
