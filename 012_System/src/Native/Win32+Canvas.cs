@@ -86,7 +86,7 @@ namespace System.Native
 			for (int y = 0; y < bmpData.Height && result == false; y++)
 			{
 				// Copy a row into memory
-				pRow = new IntPtr(bmpData.Scan0.ToInt32() + (y * bmpData.Stride));
+				pRow = new IntPtr(bmpData.Scan0.ToInt64() + ((long)y * bmpData.Stride));
 				// The whole stride is copied, including the padding bytes at the end of each row.
 				Marshal.Copy(pRow, row, 0, row.Length);
 
@@ -118,8 +118,8 @@ namespace System.Native
 			byte[] Buffer = new byte[source.Stride];
 			for (int i = 0; i < source.Height; i++)
 			{
-				Marshal.Copy(new IntPtr(source.Scan0.ToInt32() + (i * (source.Stride))), Buffer, 0, Buffer.Length);
-				Marshal.Copy(Buffer, 0, new IntPtr(target.Scan0.ToInt32() + (i * (source.Stride))), Buffer.Length);
+				Marshal.Copy(new IntPtr(source.Scan0.ToInt64() + ((long)i * (source.Stride))), Buffer, 0, Buffer.Length);
+				Marshal.Copy(Buffer, 0, new IntPtr(target.Scan0.ToInt64() + ((long)i * (source.Stride))), Buffer.Length);
 			}
 		}
 
@@ -210,9 +210,9 @@ namespace System.Native
 			for (int i = 0; i < itr; i++)
 				palette[i] = colors[i];
 
-			// Bits per pixel are taken as the square root of the color count, so 256 colors give
-			// 16 and 4 colors give 2.
-			ushort pixelSize = (ushort)Math.Sqrt(colors.Length);
+			// Bits per pixel are the smallest palette depth (1, 4 or 8) that holds the color count,
+			// so 256 colors give 8 and 4 colors give 4.
+			ushort pixelSize = (ushort)(colors.Length <= 2 ? 1 : colors.Length <= 16 ? 4 : 8);
 			int strideWidth = GetStride(pixelSize, size.Width);
 
 			var info = new BITMAPINFO
