@@ -6,12 +6,12 @@ namespace System.Native
 		{
 			// The low word is reinterpreted as signed so negative coordinates on multi-monitor
 			// setups survive; for example a low word of 0xFFFF gives -1.
-			return (short)LOWORD((uint)(int)lParam);
+			return (short)LOWORD(unchecked((uint)lParam.ToInt64()));
 		}
 
 		public static short GET_Y_LPARAM(IntPtr lParam)
 		{
-			return (short)HIWORD((uint)(int)lParam);
+			return (short)HIWORD(unchecked((uint)lParam.ToInt64()));
 		}
 
 		public static byte HIBYTE(ushort value)
