@@ -644,9 +644,8 @@ namespace System.Native
 		/// <para><b>ERROR_CLASS_ALREADY_EXISTS</b> is returned if already registered.</para></remarks>
 		public static short RegisterClass(ref WNDCLASS wc)
 		{
-			// This reads as requiring the returned atom to equal zero; how MustEqual treats the
-			// result is defined elsewhere.
-			return MustEqual<short>(RegisterClass_(ref wc), 0);
+			// Zero is the failure value for a class atom, so a zero result throws.
+			return MustNotEqual<short>(RegisterClass_(ref wc), 0);
 		}
 
 		/// <summary>Registers a window class for subsequent use in calls to the CreateWindow or CreateWindowEx function.</summary>
@@ -655,7 +654,7 @@ namespace System.Native
 		/// <para><b>ERROR_CLASS_ALREADY_EXISTS</b> is returned if already registered.</para></remarks>
 		public static short RegisterClass(ref WNDCLASS_PTR wc)
 		{
-			return MustEqual<short>(RegisterClass_(ref wc), 0);
+			return MustNotEqual<short>(RegisterClass_(ref wc), 0);
 		}
 
 		public static WS GetWindowStyle(IntPtr hWnd)
