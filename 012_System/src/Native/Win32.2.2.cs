@@ -9,7 +9,7 @@ namespace System.Native
     {
         #region Auxiliary Audio Input and Output
 
-        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = false, CharSet = CharSet.Auto)]
         private static extern MMSYSERR auxGetDevCaps(uint deviceId, ref AUXCAPS caps, int structSize);
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace System.Native
             return result;
         }
 
-        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto, SetLastError = true)]
         private static extern uint auxGetNumDevs();
 
         /// <summary>
@@ -36,7 +36,9 @@ namespace System.Native
         public static uint AuxGetNumDevs()
         {
             // Zero can mean either no devices or a failure, so the last error decides which; zero
-            // with no error is returned as is.
+            // with no error is returned as is. The last error is cleared first, as .NET Framework
+            // does not clear it for the call.
+            ClearLastError();
             uint num = auxGetNumDevs();
             if (num == 0U) MustEqual(Marshal.GetLastWin32Error(), 0);
             return num;
@@ -148,6 +150,10 @@ namespace System.Native
         [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto, SetLastError = true)]
         private static extern bool PlaySound(byte[] soundData, nint hMod, SND flags);
 
+        // Keeps the data of the sound that is playing pinned until the next sound replaces it.
+        private static GCHandle playingSoundHandle;
+        private static readonly object playingSoundLock = new object();
+
         /// <summary>
         /// Plays a sound stored in memory.
         /// </summary>
@@ -157,7 +163,14 @@ namespace System.Native
             if (soundData == null) throw new ArgumentNullException("soundData");
             // The call returns at once because the sound plays asynchronously from memory; the
             // result is not checked.
-            PlaySound(soundData, IntPtr.Zero, SND.ASYNC | SND.MEMORY);
+            lock (playingSoundLock)
+            {
+                GCHandle handle = GCHandle.Alloc(soundData, GCHandleType.Pinned);
+                PlaySound(soundData, IntPtr.Zero, SND.ASYNC | SND.MEMORY);
+                GCHandle previous = playingSoundHandle;
+                playingSoundHandle = handle;
+                if (previous.IsAllocated) previous.Free();
+            }
         }
         #endregion // Sound
     }
