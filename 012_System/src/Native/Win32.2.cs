@@ -24,11 +24,11 @@ namespace System.Native
       // Get size of array in bytes
       int bufferSize, numJobsRead;
       // The first call passes a null buffer and zero size only to learn the byte count; it is
-      // checked with MustEqual, so this method relies on that sizing call returning true.
+      // checked with MustEqual, and it counts as failed only when it returns false with no size.
       MustEqual(Win32.EnumJobs(
         hPrinter.DangerousGetHandle(), firstJob, numJobs,
         JOB_INFO_LEVEL.JOB_INFO_1, IntPtr.Zero, 0, out bufferSize,
-        out numJobsRead), true);
+        out numJobsRead) || bufferSize != 0, true);
 
       // Use a block to guarantee deterministic release of unmanaged buffer
       using (var hJobInfo = Alloc(bufferSize))
@@ -61,7 +61,7 @@ namespace System.Native
       MustEqual(Win32.EnumJobs(
         hPrinter.DangerousGetHandle(), firstJob, numJobs,
         JOB_INFO_LEVEL.JOB_INFO_2, IntPtr.Zero, 0, out bufferSize,
-        out numJobsRead), true);
+        out numJobsRead) || bufferSize != 0, true);
 
       using (var hBuffer = Alloc(bufferSize))
       {
@@ -91,7 +91,7 @@ namespace System.Native
       MustEqual(Win32.EnumJobs(
         hPrinter.DangerousGetHandle(), firstJob, numJobs,
         JOB_INFO_LEVEL.JOB_INFO_3, IntPtr.Zero, 0, out bufferSize,
-        out numJobsRead), true);
+        out numJobsRead) || bufferSize != 0, true);
 
       using (var hBuffer = Alloc(bufferSize))
       {
@@ -281,9 +281,9 @@ namespace System.Native
     {
       // Get buffer size required to store the structure.
       int bufferSize;
-      // Unlike the form and job readers, the sizing call here must return true, so a failing size
-      // query throws before anything is allocated.
-      MustEqual(Win32.GetPrinter(hPrinter, level, null, 0, out bufferSize),
+      // Unlike the form and job readers, the sizing call here is checked, so a size query that
+      // fails without reporting a size throws before anything is allocated.
+      MustEqual(Win32.GetPrinter(hPrinter, level, null, 0, out bufferSize) || bufferSize != 0,
         true);
 
       // Use a block to guarantee deterministic release of unmanaged buffer
@@ -455,7 +455,7 @@ namespace System.Native
     public static void SetPrinterStatus(SafeHandle hPrinter, PRINTER_STATUS value)
     {
       // Use a block to guarantee deterministic release of unmanaged buffer
-      using (var hBuffer = Alloc<byte>((byte)value))
+      using (var hBuffer = Alloc<uint>((uint)value))
       {
         SetPrinter(hPrinter, PRINTER_INFO_LEVEL.Zero, hBuffer, PRINTER_CONTROL.SET_STATUS);
       }
