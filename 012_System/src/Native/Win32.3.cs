@@ -159,11 +159,10 @@ namespace System.Native
             if (value == null)
                 throw new ArgumentNullException("value");
 
-            // Passing -1 as the length and a null buffer asks only for the needed size, which
-            // counts up to and including the terminating null.
-            var i = MustNotEqual(MultiByteToWideChar(codePage, flags, value, -1, null, 0), 0);
+            // Passing a null buffer asks only for the size needed to convert valueLength bytes.
+            var i = MustNotEqual(MultiByteToWideChar(codePage, flags, value, valueLength, null, 0), 0);
 
-            var s = new Text.StringBuilder(i / 2);
+            var s = new Text.StringBuilder(i);
 
             // The second call converts valueLength bytes into the builder, whose capacity is the
             // size from the first call.
@@ -620,9 +619,9 @@ namespace System.Native
 
             switch (time.Length)
             {
-                // Only arrays of exactly four bytes are accepted; any other length throws
+                // Only arrays of exactly eight bytes are accepted; any other length throws
                 // NotSupportedException.
-                case 4:
+                case 8:
                     r = ConvertToDateTimeLocal(BinaryToStruct<Runtime.InteropServices.ComTypes.FILETIME>(time));
                     break;
 
@@ -647,7 +646,7 @@ namespace System.Native
 
             switch (time.Length)
             {
-                case 4:
+                case 8:
                     r = ConvertToDateTimeUtc(BinaryToStruct<Runtime.InteropServices.ComTypes.FILETIME>(time));
                     break;
 
@@ -700,7 +699,7 @@ namespace System.Native
 
             Win32.GetSystemTime(out r);
 
-            return r.ToDateTime(DateTimeKind.Local);
+            return r.ToDateTime(DateTimeKind.Utc);
         }
 
         internal static TIME_ZONE_ID GetCurrentTimeZoneId()
