@@ -602,9 +602,19 @@ namespace System.Native
 			{
 				Debug.Assert(Marshal.SizeOf(typeof(RGBQUAD)) == Marshal.SizeOf(typeof(uint)));
 				bitmapSize += colorTableCount * Marshal.SizeOf(typeof(RGBQUAD));
-				// The palette is read through the bitmap handle passed in, and a zero-entry result
-				// throws Win32Exception rather than writing an empty table.
-				colorTable = GetDIBColorTableInternal(hBmp, 0, (uint)colorTableCount);
+				// The palette is read from a memory DC holding the bitmap handle passed in, and a
+				// zero-entry result throws Win32Exception rather than writing an empty table.
+				using (var hDC = Win32.GetDC())
+				{
+					using (var hdcMem = Win32.CreateCompatibleDC(hDC))
+					{
+						using (var defBmp = Win32.SelectObject(hdcMem, hBmp))
+						{
+							colorTable = GetDIBColorTableInternal(hdcMem, 0, (uint)colorTableCount);
+							Win32.SelectObject(hdcMem, defBmp);
+						}
+					}
+				}
 			}
 
 			var bitmap = new BITMAPFILEHEADER()
