@@ -770,7 +770,7 @@ namespace System.Native
                 // The name fields of _OUTLINETEXTMETRIC hold byte offsets from the buffer start,
                 // not pointers. They are added to the buffer address and read before the buffer is
                 // freed.
-                var ptr = lpOutlineTextmetric.DangerousGetHandle().ToInt32();
+                var ptr = lpOutlineTextmetric.DangerousGetHandle().ToInt64();
                 lpszFamilyName = PtrToStringAnsi(new IntPtr(ptr + metric.FamilyName.ToInt32()));
                 lpszFaceName = PtrToStringAnsi(new IntPtr(ptr + metric.FaceName.ToInt32()));
                 lpszStyleName = PtrToStringAnsi(new IntPtr(ptr + metric.StyleName.ToInt32()));
