@@ -297,7 +297,7 @@ namespace System.Native
             return MustNotEqual(SetBkMode(GetHandleOrZero(hDC), mode), (BkMode)0);
         }
         
-        [SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention=CallingConvention.StdCall, ExactSpelling=true, CharSet=CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention=CallingConvention.StdCall, ExactSpelling=false, CharSet=CharSet.Auto)]
         private static extern nint CallWindowProc(nint prevWndFunc, nint hWnd, int msg, nint wParam, nint lParam);
 
         /// <summary>
@@ -309,7 +309,7 @@ namespace System.Native
             msg.Result = CallWindowProc(prevWndFunc, msg.HWnd, msg.Msg, msg.WParam, msg.LParam);
         }
 
-        [SuppressUnmanagedCodeSecurity, DllImport("User32.dll", CallingConvention=CallingConvention.StdCall, ExactSpelling=true, CharSet=CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("User32.dll", CallingConvention=CallingConvention.StdCall, ExactSpelling=false, CharSet=CharSet.Auto)]
         private static extern nint DefWindowProc(nint hWnd, int msg, nint wParam, nint lParam);
 
         /// <summary>
