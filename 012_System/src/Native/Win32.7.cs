@@ -730,32 +730,49 @@ namespace System.Native
             string[] retVal = new string[valueCount];
             if (valueCount > 0)
             {
+                // The fifth counted out parameter is the longest value name under the key, in
+                // characters and without the terminating NUL.
+                uint lpcClass = 0;
+                uint maxValueNameLen;
+                System.Runtime.InteropServices.ComTypes.FILETIME lastWriteTime;
+                uint temp0;
+                uint temp1;
+                uint temp2;
+                uint temp3;
+                uint temp4;
+                uint temp5;
+
+                MustEqual(
+                    Win32.RegQueryInfoKey(
+                        Win32.GetHandleOrZero(hKey)
+                        , null
+                        , ref lpcClass
+                        , IntPtr.Zero
+                        , out temp0
+                        , out temp1
+                        , out temp2
+                        , out temp3
+                        , out maxValueNameLen
+                        , out temp4
+                        , out temp5
+                        , out lastWriteTime
+                        )
+                    , ERROR.SUCCESS
+                    );
+
                 for (uint i = 0; i < valueCount; i++)
                 {
                     uint lpValueName;
                     uint lpcbData;
                     RegistryValueKind lpType;
 
-                    // Passing a zero length with a null name buffer asks Windows for the name's
-                    // length only. The loop relies on SUCCESS being returned for that probe; any
-                    // other code throws through MustEqual.
-                    lpValueName = 0;
-                    MustEqual(
-                        Win32.RegEnumValue(
-                            Win32.GetHandleOrZero(hKey)
-                            , i
-                            , null
-                            , ref lpValueName
-                            , IntPtr.Zero
-                            , out lpType
-                            , null
-                            , out lpcbData
-                            )
-                        , ERROR.SUCCESS
-                        );
+                    // The length is reset on every pass to the longest value name the key
+                    // reported, because the enumeration call overwrites it.
+                    lpValueName = maxValueNameLen;
 
-                    // The name buffer is sized from the length the first call reported, and the
-                    // same count is passed as the capacity for the second call.
+                    // The name buffer is sized from that length plus one for the terminating NUL,
+                    // and the same count is passed as the capacity for the enumeration call.
+                    lpValueName = lpValueName + 1;
                     var valueName = new StringBuilder((int)lpValueName);
                     MustEqual(
                         Win32.RegEnumValue(
