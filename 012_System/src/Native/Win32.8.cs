@@ -121,7 +121,7 @@ namespace System.Native
             // The block size comes from T, but the bytes written come from the runtime type of
             // value. These two must describe the same layout, or the write may run past the end of
             // the block.
-            return AllocImpl(value, Marshal.SizeOf(typeof(T)), true);
+            return AllocImpl(value, Marshal.SizeOf(typeof(T)), false);
         }
 
         private static SafeHandle AllocImpl(object value, int size, bool deleteOld)
@@ -239,7 +239,7 @@ namespace System.Native
                 throw new ArgumentNullException("value");
             }
 
-            return AllocImpl(value, Marshal.SizeOf(value), true);
+            return AllocImpl(value, Marshal.SizeOf(value), false);
         }
 
         private static SafeHandle AllocGlobalImpl(GMEM flags, int size)
@@ -589,18 +589,18 @@ namespace System.Native
                 throw new ArgumentOutOfRangeException("array", "Array is empty");
             }
             
-            // The whole array is copied, so its length must not exceed the size of T. The
-            // one-argument form gives no way to read only a prefix.
+            // At most the marshaled size of T is copied from the start of the array; any further
+            // bytes are ignored.
             return BinaryToStructImpl<T>(array, 0, array.Length);
         }
 
         private static T BinaryToStructImpl<T>(byte[] array, int startIndex, int count)where T:struct
         {
-            // The buffer is sized from T, not from count. The copy below only fits when count is
-            // no larger than the marshaled size of T.
+            // The buffer is sized from T, not from count. The copy below is limited to the
+            // marshaled size of T.
             using (var ptr = Alloc<T>())
             {
-                Copy(array, startIndex, ptr, count);
+                Copy(array, startIndex, ptr, Math.Min(count, Marshal.SizeOf(typeof(T))));
                 // The struct is read before the using block ends and frees the buffer, so the
                 // result is a copy that does not depend on the freed memory.
                 return PtrToStruct<T>(ptr);
@@ -951,10 +951,10 @@ namespace System.Native
                 // change whenever this one does.
                 int align8Size = (elementSize + 7) / 8 * 8;
 
-                // Reads the base address as a 32-bit integer and adds the slot offsets to it. For
+                // Reads the base address as a 64-bit integer and adds the slot offsets to it. For
                 // example, a base of 0x1000 with an 8-byte slot makes element i start at 0x1000 +
                 // i * 8.
-                int intPtr = destination.ToInt32();
+                long intPtr = destination.ToInt64();
                 // The whole range of count slots is zeroed first, so padding bytes and the slots
                 // of null elements end up as zero and not leftover heap content. For 3 elements of
                 // 12 bytes each, the slot is 16 bytes and 48 bytes are cleared.
@@ -1074,7 +1074,7 @@ namespace System.Native
                 // destinationIndex is a byte offset added to the address, not an element index.
                 // For example, an index of 4 with 16-byte slots starts 4 bytes into the buffer,
                 // not 4 slots in.
-                IntPtr dest = (destinationIndex == 0) ? destination : new IntPtr(destination.ToInt32() + destinationIndex);
+                IntPtr dest = (destinationIndex == 0) ? destination : new IntPtr(destination.ToInt64() + destinationIndex);
                 CopyImpl(array, sourceIndex, dest , count);
             }
         }
@@ -1199,9 +1199,9 @@ namespace System.Native
 
             if (count > 0)
             {
-                // sourceOffset is in bytes and is added to a 32-bit view of the handle's address.
+                // sourceOffset is in bytes and is added to the handle's address.
                 // Nothing checks that offset plus count stays inside the block behind source.
-                Marshal.Copy(new IntPtr(source.DangerousGetHandle().ToInt32() + sourceOffset), array, startIndex, count);
+                Marshal.Copy(new IntPtr(source.DangerousGetHandle().ToInt64() + sourceOffset), array, startIndex, count);
             }
         }
 
