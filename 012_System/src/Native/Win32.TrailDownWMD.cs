@@ -145,8 +145,8 @@ namespace System.Native
 
 			// CreateMutex hands back a handle even when the named mutex already exists; only the
 			// last error tells the two cases apart. SUCCESS means this call created it, and any
-			// error other than SUCCESS or ACCESS_DENIED is raised.
-			ERROR last = MustEqual((ERROR)Marshal.GetLastWin32Error(), ERROR.SUCCESS, ERROR.ACCESS_DENIED);
+			// error other than SUCCESS, ALREADY_EXISTS or ACCESS_DENIED is raised.
+			ERROR last = MustEqual((ERROR)Marshal.GetLastWin32Error(), ERROR.SUCCESS, ERROR.ALREADY_EXISTS, ERROR.ACCESS_DENIED);
 			if (last == ERROR.SUCCESS)
 			{ result = new SafeEventHandle(ptr); }
 			else
@@ -459,9 +459,9 @@ namespace System.Native
 		{
 			bool success;
 			// PRINTDLG is packed differently on 32-bit and 64-bit, so each case uses its own
-			// structure. The choice follows the operating system's bitness, not the process's
+			// structure. The choice follows the process's bitness, not the operating system's
 			// bitness.
-			if (Environment.Is64BitOperatingSystem)
+			if (Environment.Is64BitProcess)
 			{
 				result = GetPrintDialog64(value);
 				success = PrintDlg(ref result);
@@ -622,9 +622,9 @@ namespace System.Native
 			// The result is copied out before the buffer is disposed.
 			using (SafeHandle buffer = Alloc(cbInfo, true))
 			{
-				// 4110 is 0x140E, the combo box message that fills the COMBOBOXINFO at the buffer
+				// 356 is 0x0164, the combo box message that fills the COMBOBOXINFO at the buffer
 				// address. The structure's Size field has to be set before the message is sent.
-				SendMessage(hComboBox, 4110u, (object)null, buffer);
+				SendMessage(hComboBox, 356u, (object)null, buffer);
 				result = PtrToStruct<COMBOBOXINFO>(buffer);
 			}
 			return result;
@@ -685,9 +685,9 @@ namespace System.Native
 			FILE_CREATE_DISPOSITION creationDisposition,
 			FILE_FLAGS_AND_ATTRIBUTES flagsAndAttributes)
 		{
-			IntPtr handleValue = MustNotEqual(CreateFile_(fileName, desiredAccess, shareMode, securityAttributes, creationDisposition, flagsAndAttributes, IntPtr.Zero), IntPtr.Zero);
-			// The raw handle is checked only against zero before it is wrapped, keyed by the flags
-			// and the file name.
+			IntPtr handleValue = MustNotEqual(CreateFile_(fileName, desiredAccess, shareMode, securityAttributes, creationDisposition, flagsAndAttributes, IntPtr.Zero), new IntPtr(-1));
+			// The raw handle is checked only against the invalid handle value before it is
+			// wrapped, keyed by the flags and the file name.
 			return FileHandleToSafeHandle(handleValue, true, fileName, flagsAndAttributes);
 		}
     }
