@@ -21,9 +21,9 @@ namespace System.Native
 		/// <returns></returns>
 		private static SafeHandle CreateFileImp(string fileName, FILE_DESIRED_ACCESS desiredAccess, FILE_SHARE shareMode, ref SECURITY_ATTRIBUTES securityAttributes, FILE_CREATE_DISPOSITION creationDisposition, FILE_FLAGS_AND_ATTRIBUTES flagsAndAttributes)
 		{
-			// A zero handle is treated as failure here.
+			// An all-ones (-1) handle is treated as failure here.
 			var result = MustNotEqual(CreateFile_(fileName, desiredAccess, shareMode, ref securityAttributes, creationDisposition, flagsAndAttributes, IntPtr.Zero)
-				, IntPtr.Zero);
+				, new IntPtr(-1));
 
 			// The returned SafeHandle owns the native handle and closes it when disposed.
 			return FileHandleToSafeHandle(result, true, fileName, flagsAndAttributes);
@@ -741,10 +741,9 @@ namespace System.Native
             using (var hPrinter = new SafePrinterHandle(printerHandle, true))
             {
                 // The form is deleted before it is added, so calling this again with the same
-                // paper name replaces the earlier size. DeleteForm throws when the delete call
-                // fails, so a form of that name must already exist for the method to get past this
-                // step.
-                DeleteForm(hPrinter, paperName);
+                // paper name replaces the earlier size. The result of the delete call is ignored,
+                // so a name that does not exist yet is not an error.
+                DeleteForm(hPrinter.DangerousGetHandle(), paperName);
                 var myPaper = CreatePrintForm(paperName, size, unit, FORM.USER);
                 AddForm(hPrinter, ref myPaper);
         
@@ -773,9 +772,9 @@ namespace System.Native
             
                     int bytesNeeded;
                     // The first GetPrinter call only asks for the size of PRINTER_INFO_9.
-                    // MustEqual requires a true return here, so a driver that reports the size by
-                    // returning false would make this step throw.
-                    MustEqual(GetPrinter(hPrinter, PRINTER_INFO_LEVEL.PRINTER_INFO_9, null, 0, out bytesNeeded), true);
+                    // Its return value is ignored, because the size query answers false with an
+                    // insufficient-buffer error.
+                    GetPrinter(hPrinter, PRINTER_INFO_LEVEL.PRINTER_INFO_9, null, 0, out bytesNeeded);
                     using (var pPrinterInfo = AllocImpl(bytesNeeded + 100, MemoryAllocationType.CoMemTask))
                     {
                         // bytesNeeded is used as both the buffer length and the out value, so
@@ -1216,10 +1215,9 @@ namespace System.Native
 			FORM_INFO_1[] result;
 			int bytesExpected = 0;
 			int count = 0;
-			// The first call only asks for the needed byte count. MustEqual requires it to return
-			// true, so a driver that reports the size by returning false would make this step
-			// throw.
-			MustEqual(EnumForms(hPrinter.DangerousGetHandle(), FORM_INFO_LEVEL.FORM_INFO_1, IntPtr.Zero, 0, ref bytesExpected, ref count), true);
+			// The first call only asks for the needed byte count. Its return value is ignored,
+			// because the size query answers false with an insufficient-buffer error.
+			EnumForms(hPrinter.DangerousGetHandle(), FORM_INFO_LEVEL.FORM_INFO_1, IntPtr.Zero, 0, ref bytesExpected, ref count);
 		    using (var ptr = Alloc(bytesExpected))
 		    {
 		        MustEqual(EnumForms(hPrinter.DangerousGetHandle(), FORM_INFO_LEVEL.FORM_INFO_1, ptr.DangerousGetHandle(), bytesExpected, ref bytesExpected, ref count), true);
@@ -1251,7 +1249,7 @@ namespace System.Native
 			int bytesExpected = 0;
 			int count = 0;
 			// The same two-call sizing pattern as EnumForms1 is used here, at FORM_INFO_2 level.
-			MustEqual(EnumForms(hPrinter.DangerousGetHandle(), FORM_INFO_LEVEL.FORM_INFO_2, IntPtr.Zero, 0, ref bytesExpected, ref count), true);
+			EnumForms(hPrinter.DangerousGetHandle(), FORM_INFO_LEVEL.FORM_INFO_2, IntPtr.Zero, 0, ref bytesExpected, ref count);
             using (var ptr = Alloc(bytesExpected))
             {
 		        MustEqual(EnumForms(hPrinter.DangerousGetHandle(), FORM_INFO_LEVEL.FORM_INFO_2, ptr.DangerousGetHandle(), bytesExpected, ref bytesExpected, ref count), true);
