@@ -56,9 +56,9 @@ namespace System.Native
             if (hWaveIn == null) throw new ArgumentNullException("hWaveIn");
             if (waveHeader == null) throw new ArgumentNullException("waveHeader");
 
-            // This overload ignores the native result, unlike the others, which throw through
+            // Like the others, this overload throws through
             // HandleWaveInResult.
-            waveInAddBuffer(hWaveIn.DangerousGetHandle(), waveHeader.DangerousGetHandle(), size);
+            HandleWaveInResult(waveInAddBuffer(hWaveIn.DangerousGetHandle(), waveHeader.DangerousGetHandle(), size));
         }
 
         /// <summary>
