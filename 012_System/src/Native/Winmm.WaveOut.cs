@@ -35,7 +35,7 @@ namespace System.Native
             HandleWaveOutResult(waveOutClose(hWaveOut));
         }
 
-        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = false, CharSet = CharSet.Auto)]
         private static extern MMSYSERR waveOutGetDevCaps(uint deviceId, out WAVEOUTCAPS caps, int structSize);
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace System.Native
             return result;
         }
 
-        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = false, CharSet = CharSet.Auto)]
         private static extern MMSYSERR waveOutGetErrorText(MMSYSERR error, StringBuilder buffer, int bufferLength);
 
         private static string WaveOutGetErrorText(MMSYSERR error)
