@@ -102,10 +102,12 @@ namespace System.Net.Bluetooth.Protocols.Obex
                 if (_Uri == null)
                 {
                     string addr;
-                    // Any endpoint that is not a BluetoothEndPoint is cast to IrDAEndPoint, so
-                    // LocalEndPoint must be one of those two here.
+                    // Any endpoint that is neither a BluetoothEndPoint nor an IPEndPoint is cast to
+                    // IrDAEndPoint, so LocalEndPoint must be one of those three here.
                     if (LocalEndPoint is BluetoothEndPoint)
                         addr = ((BluetoothEndPoint)LocalEndPoint).Address.ToString();
+                    else if (LocalEndPoint is IPEndPoint)
+                        addr = ((IPEndPoint)LocalEndPoint).ToString();
                     else
                         addr = ((IrDAEndPoint)LocalEndPoint).Address.ToString();
                     _Uri = new Uri(string.Format("obex-push://{0}/{1}", addr, Headers["NAME"]));
