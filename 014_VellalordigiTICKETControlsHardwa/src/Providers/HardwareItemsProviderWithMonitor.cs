@@ -14,17 +14,19 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 	{
 		private bool _HasMonitor = false;
 		private object _SyncRoot = new object();
+		private object _MonitorSyncRoot = new object();
 
 		protected abstract void AddMonitorUiThread();
 		protected abstract void RemoveMonitor();
 
 		protected override IEnumerable<TDevice> GetItems()
 		{
-			// The lock keeps two readers from both adding the monitor.
+			// The monitor is added before the lock is taken, because adding it waits on the UI
+			// thread, which may itself be waiting on the lock.
+			EnsureMonitor();
 			Monitor.Enter(_SyncRoot);
 			try
 			{
-				EnsureMonitor();
 				return base.GetItems();
 			}
 			finally
@@ -35,10 +37,10 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 
 		protected override bool TryGetItems(out IEnumerable<TDevice> result)
 		{
+			EnsureMonitor();
 			Monitor.Enter(_SyncRoot);
 			try
 			{
-				EnsureMonitor();
 				return base.TryGetItems(out result);
 			}
 			finally
@@ -51,10 +53,23 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Providers
 		{
 			if (!_HasMonitor)
 			{
-				UiThread.Invoke(new Action(AddMonitorUiThread));
-				// Set only after the UI-thread call returns, so a failed add is retried on the
-				// next read.
-				_HasMonitor = true;
+				UiThread.Invoke(new Action(AddMonitorOnceUiThread));
+			}
+		}
+
+		private void AddMonitorOnceUiThread()
+		{
+			// The lock keeps two readers from both adding the monitor when there is no UI thread
+			// and each runs this directly.
+			lock (_MonitorSyncRoot)
+			{
+				if (!_HasMonitor)
+				{
+					AddMonitorUiThread();
+					// Set only after the add returns, so a failed add is retried on the
+					// next read.
+					_HasMonitor = true;
+				}
 			}
 		}
 
