@@ -31,6 +31,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Scanning
 
         private bool _Cancel;
 
+        private bool _Restart;
+
         #endregion
 
         #region Abstract Members
@@ -179,12 +181,16 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Scanning
         /// </summary>
         public void Start()
         {
-            // Reset before the listening check so that an earlier Stop does not suppress the
-            // result of this new listen.
-            _Cancel = false;
             DebugX.WriteLine("{0}.Start()", Name);
-            if (!IsListening)
+            if (IsListening && _Cancel)
             {
+                // A stopped listen is still finishing; a new listen is queued once it ends.
+                _Restart = true;
+            }
+            else if (!IsListening)
+            {
+                // Reset so that an earlier Stop does not suppress the result of this new listen.
+                _Cancel = false;
                 if (!DeviceExists)
                 {
                     throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Device '{0}' has lost connection", Name));
@@ -206,6 +212,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Scanning
             DebugX.WriteLine("{0}.Stop()", Name);
             //clear out my private BT stream
             _Cancel = true;
+            _Restart = false;
             if (_BluetoothStream != null)
             {
                 // Closing from the caller's thread is what interrupts the pending read. Listen's
@@ -291,12 +298,23 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Scanning
                 // Cleared before IsListening drops, so a following Start never sees the stream
                 // from this read.
                 _BluetoothStream = null;
-                IsListening = false;
-                // When the listen was cancelled, no event is raised, whether the read succeeded or
-                // failed.
-                if (!_Cancel)
+                if (_Cancel && _Restart)
                 {
-                    OnDataScanned(new DataScannedEventArgs(buffer, ex));
+                    // Start was called after Stop while this listen was finishing; listen again
+                    // without raising an event for the cancelled read.
+                    _Restart = false;
+                    _Cancel = false;
+                    ThreadPool.QueueUserWorkItem((x) => Listen());
+                }
+                else
+                {
+                    IsListening = false;
+                    // When the listen was cancelled, no event is raised, whether the read succeeded or
+                    // failed.
+                    if (!_Cancel)
+                    {
+                        OnDataScanned(new DataScannedEventArgs(buffer, ex));
+                    }
                 }
             }
         }
