@@ -16,6 +16,7 @@ namespace Vellalor.Activity
 	public abstract class Activity : IActivity
 	{
 		private Timer _InvokeTimeout;
+		private readonly object _CompletionLock = new object();
 		/// <summary>
 		/// Only these targets are tried through IConvertible in TryCast; any other target type that
 		/// the value is not already an instance of fails the cast instead of throwing.
@@ -175,20 +176,29 @@ namespace Vellalor.Activity
 		{
 			// A KeepAlive completion leaves the timer running, so the timeout can still fire after
 			// the activity reported progress.
-			this._IsCompleted = !e.KeepAlive;
-			if (this._IsCompleted
-				 && this._InvokeTimeout != null)
+			Timer timer = null;
+			lock (this._CompletionLock)
 			{
-				this._InvokeTimeout.Dispose();
-				this._InvokeTimeout = null;
+				if (this._IsCompleted)
+					return;
+				this._IsCompleted = !e.KeepAlive;
+				if (this._IsCompleted)
+				{
+					timer = this._InvokeTimeout;
+					this._InvokeTimeout = null;
+				}
+			}
+			if (timer != null)
+			{
+				timer.Dispose();
 			}
 
 			if (!this.IsCancelled)
 			{
 				if (e.Error != null)
 				{
-					// SetTargetValue uses Add, so a second completion with an error in the same
-					// repository throws if "Error" is already present.
+					// SetTargetValue overwrites, so a second completion with an error in the same
+					// repository replaces any "Error" already present.
 					this.SetTargetValue("Error", e.Error.Message);
 				}
 				if (this.Completed != null)
@@ -313,9 +323,23 @@ namespace Vellalor.Activity
 
 					var fn = GetConvertibleConversion(source);
 					// A null format provider uses the current culture, and conversion errors such
-					// as overflow ("300" to byte) or a bad format throw instead of returning
-					// false.
-					result = fn(convertible, null);
+					// as overflow ("300" to byte) or a bad format return false.
+					try
+					{
+						result = fn(convertible, null);
+					}
+					catch (FormatException)
+					{
+						success = false;
+					}
+					catch (OverflowException)
+					{
+						success = false;
+					}
+					catch (InvalidCastException)
+					{
+						success = false;
+					}
 				}
 			}
 
@@ -334,7 +358,7 @@ namespace Vellalor.Activity
 			{
 				throw new InvalidOperationException(string.Format(@"Key not found for ""{0}""", key));
 			}
-			((IDictionary<string, object>)this.Repository).Add(target, value);
+			((IDictionary<string, object>)this.Repository)[target] = value;
 		}
 
 		protected bool TryGetTargetValue<T>(string key, out T result)
