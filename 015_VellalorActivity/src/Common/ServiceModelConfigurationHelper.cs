@@ -276,10 +276,10 @@ namespace Vellalor.Activity.Common
 		public static ServiceModelSectionGroup ServiceModel
 		{
 			// This reads whichever configuration SetConfiguration or RestoreConfiguration last
-			// opened for ConfigurationType.Exe. Until one of them runs, the field is null. Every
-			// lookup by name, such as CreateBinding(string) and CreateEndpointAddress(string),
-			// goes through here.
-			get { return ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration); }
+			// opened for ConfigurationType.Exe. Until one of them runs, the application's own
+			// configuration is read. Every lookup by name, such as CreateBinding(string) and
+			// CreateEndpointAddress(string), goes through here.
+			get { return ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration ?? ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)); }
 		}
 
 		#endregion
@@ -1291,7 +1291,7 @@ namespace Vellalor.Activity.Common
 			result.AlgorithmSuite = value.AlgorithmSuite;
 			result.EstablishSecurityContext = value.EstablishSecurityContext;
 			result.IssuedKeyType = value.IssuedKeyType;
-			result.IssuedTokenType = Cast(value.IssuedKeyType);
+			result.IssuedTokenType = value.IssuedTokenType;
 			result.IssuerAddress = Cast(value.Issuer.Address);
 			result.IssuerBinding = Cast(value.Issuer.Binding);
 			result.IssuerMetadataAddress = Cast(value.IssuerMetadata.Address);
