@@ -18,6 +18,7 @@ namespace Vellalor.Activity.Configuration
     private ManualResetEvent _WaitEvent;
 
     private Object _InvokedLock = new Object();
+    private Exception _Failure;
 
     public Startup()
     {
@@ -43,6 +44,7 @@ namespace Vellalor.Activity.Configuration
           // Snapshot of pending tasks; each worker removes its own entry, and the last removal
           // releases the wait.
           _Invoked = new List<IInvokableXmlConvertible>(_InternalCollection);
+          _Failure = null;
         }
         // With no tasks nothing would ever signal the event, so returning here avoids waiting
         // forever.
@@ -53,17 +55,31 @@ namespace Vellalor.Activity.Configuration
             .QueueUserWorkItem((x) => { Invoke(item); });
         // Blocks the caller until the final task signals; the event is disposed only after that.
         _WaitEvent.WaitOne();
+        if (_Failure != null)
+          throw new InvalidOperationException("A startup task failed.", _Failure);
       }
     }
 
     private void Invoke(IInvokableXmlConvertible item)
     {
-      // If a task throws, its entry is never removed, so the event is never set.
-      item.Invoke();
-      lock (_InvokedLock)
-        if (_Invoked.Remove(item))
-          if (_Invoked.Count == 0)
-            _WaitEvent.Set();
+      // If a task throws, the first failure is kept for the caller and its entry is still removed.
+      try
+      {
+        item.Invoke();
+      }
+      catch (Exception ex)
+      {
+        lock (_InvokedLock)
+          if (_Failure == null)
+            _Failure = ex;
+      }
+      finally
+      {
+        lock (_InvokedLock)
+          if (_Invoked.Remove(item))
+            if (_Invoked.Count == 0)
+              _WaitEvent.Set();
+      }
     }
 
     protected override void WriteXml(XmlWriter writer)
