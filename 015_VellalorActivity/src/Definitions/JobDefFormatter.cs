@@ -89,9 +89,9 @@ namespace Vellalor.Activity.Definitions{
                 // and the empty-document error below is only reached in odd cases.
                 if (!reader.IsEmptyElement) {
                     // The first two reads assume a fixed layout: a root element with the JobDef
-                    // element as its first child. A declaration or comment ahead of the root would
-                    // shift every later step by one node.
-                    reader.Read(); //Root start
+                    // element as its first child. A declaration or comment ahead of the root is
+                    // skipped before the root is reached.
+                    reader.MoveToContent(); //Root start
                     reader.Read(); //JobDef start
                     ICustomerEnvironmentDef customerEnvironment = null;
                     IList<ISequenceDef> sequenceDefs = null;
