@@ -33,7 +33,7 @@ namespace Vellalor.Activity.Instantiables
 			{
 				//Do not change this code to a dispose pattern.
 				//We do need it to be controlled and not as a dispose pattern that can be changed.
-				Dispose(false);
+				Dispose(true);
 				GC.SuppressFinalize(this);
 			}
 		}
