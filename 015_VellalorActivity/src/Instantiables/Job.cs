@@ -108,11 +108,15 @@ namespace Vellalor.Activity.Instantiables
             }
             finally
             {
-                // The stream is read for logging here, so the caller receives it positioned at its
-                // end unless the reader rewinds it.
+                // The stream is read for logging here and rewound when seekable, so the caller
+                // receives it positioned at its start.
                 if (retVal != null && retVal.Length > 0)
                 {
                     LogEnd(Utils.Serialization.Deserialize(retVal).ToString());
+                    if (retVal.CanSeek)
+                    {
+                        retVal.Seek(0, SeekOrigin.Begin);
+                    }
                 }
                 else
                 {
@@ -162,14 +166,8 @@ namespace Vellalor.Activity.Instantiables
             {
                 // Start the initial sequences and wait for their completion
                 var tasks = GetInitialSequenceIds(SeqDefs).Select(x => Task.Factory.StartNew(() => InvokeSequence(x, true))).ToArray();
-                // Unlike the async path, the upload sequence runs here before cleanup and again in
-                // the finally block, so it runs twice on success.
+                // As in the async path, the upload sequence runs only in the finally block.
                 Task.WaitAll(tasks);
-
-                if (LogUploadingSequenceId != null)
-                {
-                    InvokeSequence((int)LogUploadingSequenceId, false);
-                }
 
                 // Wait for keep alive sequences to finish
                 SpinWait.SpinUntil(() => !_Sequences.Any(x => x.Value.KeepAlive));
