@@ -146,9 +146,8 @@ namespace Vellalor.Activity.Instantiables
 
 			//Since we are ending an activity, Info needs to be logged so all handlesers get properly signaled.
 			if (ex != null) { logger.Log(CreateLogEventInfo(LogLevel.Info, LoggerName, ex, msg, props)); }
-			// The exception rides only on the Info entry, so with an exception this entry is
-			// logged at Error without it.
-			logger.Log(CreateLogEventInfo(logLevel, LoggerName, null, msg, props));
+			// With an exception this entry is logged at Error and carries the exception too.
+			logger.Log(CreateLogEventInfo(logLevel, LoggerName, ex, msg, props));
 
 			Interlocked.Decrement(ref _StartedCount);
 		}
