@@ -45,6 +45,11 @@ namespace Vellalor.Activity.Utils
 		/// </summary>
 		public void Dispose()
 		{
+			if (IsDisposed || IsDisposing)
+			{
+				return;
+			}
+
 			// IsDisposing stays true during DisposeImpl, so EnsureNotDisposed throws
 			// InvalidOperationException from code reached during teardown.
 			IsDisposing = true;
