@@ -28,15 +28,16 @@ namespace Vellalor.Activity.Utils
     {
         /// <summary>
         /// The section group is fetched again on every access, so a later SetConfiguration or
-        /// RestoreConfiguration is seen at once. It reads _CurrentConfiguration, which stays null
-        /// until SetConfiguration or RestoreConfiguration with Exe assigns it. FindBinding and
+        /// RestoreConfiguration is seen at once. It reads _CurrentConfiguration, which is set to the
+        /// application's own configuration on first access unless SetConfiguration or
+        /// RestoreConfiguration has assigned it already. FindBinding and
         /// FindChannelEndpointElement both read through this property.
         /// </summary>
         public static ServiceModelSectionGroup ServiceModel
         {
             get
             {
-                var result = ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration);
+                var result = ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration ?? (_CurrentConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)));
                 return result;
             }
         }
@@ -274,7 +275,7 @@ namespace Vellalor.Activity.Utils
                 AlgorithmSuite = value.AlgorithmSuite,
                 EstablishSecurityContext = value.EstablishSecurityContext,
                 IssuedKeyType = value.IssuedKeyType,
-                IssuedTokenType = Cast(value.IssuedKeyType),
+                IssuedTokenType = value.IssuedTokenType,
                 IssuerAddress = Cast(value.Issuer.Address),
                 IssuerBinding = Cast(value.Issuer.Binding),
                 IssuerMetadataAddress = Cast(value.IssuerMetadata.Address),
@@ -485,7 +486,13 @@ namespace Vellalor.Activity.Utils
                                                 if (x9 != null)
                                                     result = CreateBinding(x9);
                                                 else
-                                                    throw new InvalidOperationException("Unexpected binding type \"" + value.GetType().Name + "\"");
+                                                {
+                                                    var x10 = value as NetTcpBindingElement;
+                                                    if (x10 != null)
+                                                        result = CreateBinding(x10);
+                                                    else
+                                                        throw new InvalidOperationException("Unexpected binding type \"" + value.GetType().Name + "\"");
+                                                }
                                             }
                                         }
                                     }
@@ -1001,7 +1008,7 @@ namespace Vellalor.Activity.Utils
                         _CurrentConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                         break;
                     case ConfigurationType.Machine:
-                        ConfigurationManager.OpenMachineConfiguration();
+                        _CurrentConfiguration = ConfigurationManager.OpenMachineConfiguration();
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("type");
@@ -1035,7 +1042,7 @@ namespace Vellalor.Activity.Utils
                     _CurrentConfiguration = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = file.FullName }, ConfigurationUserLevel.None);
                     break;
                 case ConfigurationType.Machine:
-                    ConfigurationManager.OpenMappedMachineConfiguration(new ConfigurationFileMap(file.FullName));
+                    _CurrentConfiguration = ConfigurationManager.OpenMappedMachineConfiguration(new ConfigurationFileMap(file.FullName));
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("type");
