@@ -21,7 +21,8 @@ namespace Vellalor.Activity.Utils
 
         /// <summary>
         /// Each element is cast with Cast&lt;T&gt; before ChangeType, so elements must already be
-        /// of the target element type; an int array cannot become a long array this way and throws
+        /// of the target element type, except for long targets whose elements are converted; for
+        /// example an int array cannot become a double array this way and throws
         /// InvalidCastException when the array is built.
         /// </summary>
         private static object ConvertIEnumerable(object value, Type toType)
@@ -63,7 +64,7 @@ namespace Vellalor.Activity.Utils
             }
             else if (toType == typeof(long))
             {
-                myReturn = ((IEnumerable)value).Cast<long>().Select(x => (long)Convert.ChangeType(x, toType)).ToArray();
+                myReturn = ((IEnumerable)value).Cast<object>().Select(x => (long)Convert.ChangeType(x, toType)).ToArray();
             }
             else if (toType == typeof(ulong))
             {
@@ -91,8 +92,8 @@ namespace Vellalor.Activity.Utils
             }
             else
             {
-                // Element types outside the supported list throw, which makes the bool TryCast
-                // throw instead of returning false.
+                // Element types outside the supported list throw, which the bool TryCast turns
+                // into false.
                 throw new InvalidOperationException();
             }
             return myReturn;
@@ -225,8 +226,15 @@ namespace Vellalor.Activity.Utils
                     var sourceElementType = source.GetElementType();
                     if (value is System.Collections.IEnumerable && sourceElementType != null)
                     {
-                        result = ConvertIEnumerable(value, sourceElementType);
-                        myReturn = true;
+                        try
+                        {
+                            result = ConvertIEnumerable(value, sourceElementType);
+                            myReturn = true;
+                        }
+                        catch (InvalidOperationException) { myReturn = false; }
+                        catch (InvalidCastException) { myReturn = false; }
+                        catch (FormatException) { myReturn = false; }
+                        catch (OverflowException) { myReturn = false; }
                     }
                     else
                     {
@@ -235,9 +243,15 @@ namespace Vellalor.Activity.Utils
                 }
                 else if (IsDefaultConvertibleTargetType(source))
                 {
-                    myReturn = true;
-                    var conversion = GetConvertibleConversion(source);
-                    result = conversion(valueAsConvertible, null);
+                    try
+                    {
+                        var conversion = GetConvertibleConversion(source);
+                        result = conversion(valueAsConvertible, null);
+                        myReturn = true;
+                    }
+                    catch (FormatException) { myReturn = false; }
+                    catch (OverflowException) { myReturn = false; }
+                    catch (InvalidCastException) { myReturn = false; }
                 }
                 else
                     myReturn = false;
