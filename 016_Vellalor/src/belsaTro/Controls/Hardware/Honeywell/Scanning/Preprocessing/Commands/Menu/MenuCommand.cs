@@ -92,11 +92,14 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
         public byte[] Command { get; set; }
 
         /// <summary>
-        /// An unknown bracketed name such as "[XYZ]" throws KeyNotFoundException.
+        /// An unknown bracketed name such as "[XYZ]" is kept as its ASCII bytes.
         /// </summary>
         private static IEnumerable<byte> GetByteFromControlCharacter(string part)
         {
-            return new[] { _ControlCharacterDictionary[part] };
+            byte controlByte;
+            if (_ControlCharacterDictionary.TryGetValue(part, out controlByte))
+                return new[] { controlByte };
+            return Encoding.ASCII.GetBytes(part);
         }
 
         private static byte[] GetBytes(string value, bool hasControlCharaters)
