@@ -83,10 +83,12 @@ namespace Vellalor.digiTICKET.Configuration
 		{
 			var newConfig = new ConfigurationSettings();
 
-			var reader = XmlReader.Create(xmlData);
-			// Moves the new reader onto the first node before the settings read it; the reader
+			// Whitespace between elements is skipped, because the settings stop at the first node that
+			// is not an element.
+			var reader = XmlReader.Create(xmlData, new XmlReaderSettings { IgnoreWhitespace = true });
+			// Moves the new reader onto the root element before the settings read it; the reader
 			// itself is never disposed here.
-			reader.Read();
+			reader.MoveToContent();
 			newConfig.ReadXml(reader);
 
 			// Assigned only after a full read, so a failed parse leaves the previous settings
