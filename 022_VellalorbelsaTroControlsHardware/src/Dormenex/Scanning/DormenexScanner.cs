@@ -10,9 +10,10 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
         public const string DEVICE_NAME = "DormenexScanner";
         private string _DeviceName;
         private BarcodeScanner _Scanner;
+        private bool _IsListening;
 
         /// <summary>
-        /// The device name is captured here so DeviceExists can still match this scanner after Stop
+        /// The device name is captured here so DeviceExists can still match this scanner after Dispose
         /// has released _Scanner.
         /// </summary>
         public DormenexScanner([NotNull] BarcodeScanner scanner) : base(HardwareStates.Initialized) {
@@ -32,7 +33,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
         public event EventHandler<DataScannedEventArgs> DataScanned;
 
         public bool IsListening {
-            get { return _Scanner != null; }
+            get { return _IsListening; }
         }
 
         public bool MustPoll {
@@ -50,6 +51,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
                 try {
                     _Scanner.Enable();
                     _Scanner.ScannerReadEvent += OnScannerReadEvent;
+                    _IsListening = true;
                     DeviceState |= HardwareStates.Operating;
                 } catch {
                     if (_Scanner != null) {
@@ -61,15 +63,14 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
         }
 
         /// <summary>
-        /// Unsubscribes before disabling and disposing. Clearing _Scanner makes IsListening false,
+        /// Unsubscribes before disabling. Clearing _IsListening makes IsListening false,
         /// so a second Stop or the Stop in Dispose does nothing.
         /// </summary>
         public void Stop() {
             if (IsListening) {
                 _Scanner.ScannerReadEvent -= OnScannerReadEvent;
                 _Scanner.Disable();
-                _Scanner.Dispose();
-                _Scanner = null;
+                _IsListening = false;
                 DeviceState &= ~HardwareStates.Operating;
             }
         }
@@ -113,6 +114,10 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Lorvolin.Dormenex.Scanning {
         protected override void Dispose(bool disposing) {
             if (IsListening) {
                 Stop();
+            }
+            if (_Scanner != null) {
+                _Scanner.Dispose();
+                _Scanner = null;
             }
             base.Dispose(disposing);
         }
