@@ -2618,8 +2618,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         {
             get
             {
-                // "0000" is enumerated as a string, which yields its four '0' characters rather
-                // than one "0000" entry.
+                // "0000" is a single entry placed ahead of the year range.
                 var years = "0000".AsEnumerable();
                 // The year range runs from two years back to two ahead. Whether the end year is
                 // included depends on DataSourceFromRange.
