@@ -24,9 +24,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos
     {
       get
       {
-        // The cast treats the single IdNumber input as a sequence of inputs, so this relies on the
-        // input object itself being enumerable; base inputs come first, then the ID number.
-        return base.AllInputs.Concat((System.Collections.Generic.IEnumerable<IInputInfo>)IdNumber);
+        // The single IdNumber input is wrapped in a one-element sequence; base inputs come first,
+        // then the ID number.
+        return base.AllInputs.Concat(new IInputInfo[] { IdNumber });
       }
     }
 
