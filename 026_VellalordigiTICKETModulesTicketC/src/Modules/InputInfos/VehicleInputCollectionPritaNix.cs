@@ -50,7 +50,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos
         /// The decal field is appended after the base inputs, so any processing that walks
         /// AllInputs reaches it last and treats it like every other entry field.
         /// </summary>
-        protected override IEnumerable<IInputInfo> AllInputs => base.AllInputs.Concat(DecalNumber);
+        protected override IEnumerable<IInputInfo> AllInputs => base.AllInputs.Concat(new IInputInfo[] { DecalNumber });
 
         #endregion
     }
