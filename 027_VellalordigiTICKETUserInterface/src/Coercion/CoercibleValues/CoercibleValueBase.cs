@@ -49,16 +49,18 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.CoercibleValues
             set
             {
                 // Before any read, a write goes straight to ValueSet and raises no ValueChanged,
-                // and the cache holds nothing until the next read.
+                // and the cache then holds the written value.
                 if (!this._ValueKnown)
                 {
                     this.ValueSet(value);
+                    this._Value = value;
                     this._ValueKnown = true;
                 }
                 else if (this._Value != value)
                 {
-                    // Once the value is known, a write only updates the cache and raises
-                    // ValueChanged; it does not call ValueSet.
+                    // Once the value is known, a write calls ValueSet, updates the cache and raises
+                    // ValueChanged.
+                    this.ValueSet(value);
                     this._Value = value;
                     this.OnValueChanged(value);
                 }

@@ -56,12 +56,13 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers.Controls
         }
 
         /// <summary>
-        /// Raised by the control; the value is read back from the control and routed through the
-        /// Value setter to update the cache and notify listeners.
+        /// Raised by the control; the value is read back from the control and passed to
+        /// OnValueChanged to update the cache and notify listeners. It does not go through the
+        /// Value setter, which would write it back to the control.
         /// </summary>
         private void OnValueChangedEventHandler(object sender, EventArgs e)
         {
-            this.Value = this.ValueGetTyped();
+            this.OnValueChanged(this.ValueGetTyped());
         }
         protected sealed override TValue ValueGetTyped()
         {
