@@ -66,10 +66,13 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers {
 
             Boolean wasRemoved = false;
 
-            // Unlike Add and Clear, this removal does not take the lock.
-            if (_Coercions.Remove(coercion)) {
+            // Like Add and Clear, this removal takes the lock; Dispose runs outside it.
+            lock (_CoercionsLock) {
+                wasRemoved = _Coercions.Remove(coercion);
+            }
+
+            if (wasRemoved) {
                 coercion.Dispose();
-                wasRemoved = true;
             }
 
             return wasRemoved;
