@@ -77,6 +77,11 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers.Controls
         {
             DebugX.WriteLine("SetTargetValue");
             this.EnsureAssociatedObject();
+            if (this.AssociatedObject.InvokeRequired)
+            {
+                this.AssociatedObject.Invoke(new Action<TValue>(this.ValueSetTyped), value);
+                return;
+            }
 
             // The lock serialises writers so one writer cannot clear the suppress flag while
             // another is still writing.
