@@ -50,7 +50,11 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers
 
 		public ICoercibleValue<TOwner> this[string name]
 		{
-			get { return GetCoercibleValue(name); }
+			get
+			{
+				ICoercibleValue<TOwner> result;
+				return TryGetCoercibleValue(name,out result) ? result : null;
+			}
 		}
 
 		public void AddCoercion(string name,IValueCoercion<TOwner> coercion)
