@@ -802,10 +802,14 @@ namespace System.Native.DeviceManagement.Usb
                             }
                             USB_DESCRIPTOR_TYPE descriptorType = (USB_DESCRIPTOR_TYPE)Marshal.ReadByte(value, 1);
 
-                            // A descriptor type that is not in the switch throws
-                            // ArgumentOutOfRangeException. For several known types the switch
-                            // returns null, and Marshal.SizeOf then throws.
+                            // A descriptor type with no struct here, listed or not, gives null
+                            // and is stepped over by its length byte.
                             Type type = GetDescriptorType(descriptorType);
+                            if (type == null)
+                            {
+                                j = descriptorLength;
+                                continue;
+                            }
                             if (i + Marshal.SizeOf(type) > numberOfBytesToAllocate)
                             {
                                 break;
@@ -863,7 +867,7 @@ namespace System.Native.DeviceManagement.Usb
                 case USB_DESCRIPTOR_TYPE.SS_ENDPOINT_COMPANION:
                     return typeof(SS_ENDPOINT_COMPANION_DESCRIPTOR);
                 default:
-                    throw new ArgumentOutOfRangeException();
+                    return null;
             }
         }
 
