@@ -76,8 +76,11 @@ namespace System.Native.DirectShow {
             if (_NotifyWindow != null) {
                 // The registration call sits inside Debug.Assert; the DEBUG define at the top of
                 // this file keeps it compiled in, and removing that define would skip registration
-                // entirely.
-                Debug.Assert(SetNotifyWindow(_NotifyWindow.Handle, Marshal.GetIUnknownForObject(this)).Succeeded);
+                // entirely. The reference taken for the instance data is released at once, so the
+                // wrapper is not kept alive by it.
+                IntPtr unknown = Marshal.GetIUnknownForObject(this);
+                Debug.Assert(SetNotifyWindow(_NotifyWindow.Handle, unknown).Succeeded);
+                Marshal.Release(unknown);
             }
         }
 
