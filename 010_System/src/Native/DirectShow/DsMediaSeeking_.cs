@@ -74,11 +74,11 @@ namespace System.Native.DirectShow
         }
         public Boolean IsFormatSupported(Guid value)
         {
-            return this.Value != null ? Value.IsFormatSupported(ref value) >= 0 : false;
+            return this.Value != null ? Value.IsFormatSupported(ref value) == 0 : false;
         }
         public Boolean IsUsingTimeFormat(Guid value)
         {
-            return this.Value != null ? Value.IsUsingTimeFormat(ref value) >= 0 : false;
+            return this.Value != null ? Value.IsUsingTimeFormat(ref value) == 0 : false;
         }
         public HRESULT SetPositions(ref Int64 pCurrent, AMSeekingSeekingFlags dwCurrentFlags, ref Int64 pStop, AMSeekingSeekingFlags dwStopFlags)
         {
