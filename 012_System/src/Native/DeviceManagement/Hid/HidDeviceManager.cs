@@ -150,6 +150,13 @@ namespace System.Native.DeviceManagement.Hid
 			return (numberOfDataIndices);
 		}
 
+		private static uint GetReportLength(HIDP_CAPS caps, HIDP_REPORT_TYPE reportType)
+		{
+			// Input and feature reports have their own lengths; other types use the output length.
+			return (reportType == HIDP_REPORT_TYPE.Input ? caps.InputReportByteLength :
+				(reportType == HIDP_REPORT_TYPE.Feature ? caps.FeatureReportByteLength : caps.OutputReportByteLength));
+		}
+
 
 
 
@@ -578,7 +585,7 @@ namespace System.Native.DeviceManagement.Hid
 			// The usage list is sized from the largest count hid.dll reports as possible for this
 			// report type and page.
 			var usageListLength = GetMaxUsageListLength(preparsedData, reportType, page);
-			return (TryGetUsages(preparsedData, reportType, page, ref usageListLength, (uint)caps.OutputReportByteLength, out result, out reportBuffer));
+			return (TryGetUsages(preparsedData, reportType, page, ref usageListLength, GetReportLength(caps, reportType), out result, out reportBuffer));
 		}
 
 		internal static bool TryGetUsages(SafeHandle preparsedData, HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE page,
@@ -602,7 +609,7 @@ namespace System.Native.DeviceManagement.Hid
 			HID_USAGE_PAGE page, ushort usage, out uint usageValue)
 		{
 			byte[] reportBuffer;
-			return (TryGetUsageValue(preparsedData: preparsedData, reportType: reportType, page: page, usage: usage, reportLength: (uint)caps.OutputReportByteLength, usageValue: out usageValue, report: out reportBuffer));
+			return (TryGetUsageValue(preparsedData: preparsedData, reportType: reportType, page: page, usage: usage, reportLength: GetReportLength(caps, reportType), usageValue: out usageValue, report: out reportBuffer));
 		}
 		internal static bool TryGetUsageValue(SafeHandle preparsedData, HIDP_REPORT_TYPE reportType,
 			HID_USAGE_PAGE page, ushort usage, uint reportLength, out uint usageValue, out byte[] report)
@@ -622,7 +629,7 @@ namespace System.Native.DeviceManagement.Hid
 
 		internal static bool TryInitializeReportForId(SafeHandle preparsedData, HIDP_REPORT_TYPE reportType, byte reportId, HIDP_CAPS caps, out byte[] report)
 		{
-			return (TryInitializeReportForId(preparsedData, reportType, reportId, (uint)caps.OutputReportByteLength, out report));
+			return (TryInitializeReportForId(preparsedData, reportType, reportId, GetReportLength(caps, reportType), out report));
 		}
 
 		internal static bool TryInitializeReportForId(SafeHandle preparsedData, HIDP_REPORT_TYPE reportType, byte reportId, uint reportLength,
