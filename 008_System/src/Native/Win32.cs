@@ -384,11 +384,12 @@ namespace System.Native
             FILETIME lpUserTime;
             MustEqual(GetThreadTimes_(hThread, out lpCreationTime, out lpExitTime, out lpKernelTime, out lpUserTime), true);
 
-            // Convert FILETIME structures into DateTime local time
+            // Convert FILETIME structures into DateTime local time; kernel and user time are
+            // durations, so they are converted as UTC, with no time-zone offset
             creationTime = lpCreationTime.ToDateTimeLocal();
             exitTime = lpExitTime.ToDateTimeLocal();
-            kernelTime = lpKernelTime.ToDateTimeLocal();
-            userTime = lpUserTime.ToDateTimeLocal();
+            kernelTime = lpKernelTime.ToDateTimeUtc();
+            userTime = lpUserTime.ToDateTimeUtc();
         }
 
         public static void GetThreadTimes(Thread thread, out DateTime creationTime, out DateTime exitTime, out DateTime kernelTime, out DateTime userTime)

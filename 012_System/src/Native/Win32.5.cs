@@ -135,8 +135,8 @@ namespace System.Native
             MustEqual(GetThreadTimes_(hThread, out lpCreationTime, out lpExitTime, out lpKernelTime, out lpUserTime), true);
             creationTime = ConvertToDateTimeLocal(lpCreationTime);
             exitTime = ConvertToDateTimeLocal(lpExitTime);
-            kernelTime = ConvertToDateTimeLocal(lpKernelTime);
-            userTime = ConvertToDateTimeLocal(lpUserTime);
+            kernelTime = ConvertToDateTimeUtc(lpKernelTime);
+            userTime = ConvertToDateTimeUtc(lpUserTime);
         }
 
         public static void GetThreadTimes(Thread thread, out DateTime creationTime, out DateTime exitTime, out DateTime kernelTime, out DateTime userTime)
