@@ -175,7 +175,7 @@ namespace System.Native
             if (value == null)
                 throw new ArgumentNullException("value");
 
-            return AllocGlobalImpl(flags, value, Marshal.SizeOf(value), true);
+            return AllocGlobalImpl(flags, value, Marshal.SizeOf(value), false);
         }
 
         #endregion AllocGlobal

@@ -123,8 +123,8 @@ namespace System.Native
             if (value == null)
                 throw new System.ArgumentNullException("value");
 
-            // This overload always deletes the old object in memory once it has been copied.
-            return Win32.AllocGlobalImpl(flags, value, Marshal.SizeOf(value), true);
+            // The buffer is new, so this overload never deletes an old object in memory.
+            return Win32.AllocGlobalImpl(flags, value, Marshal.SizeOf(value), false);
         }
 
         [SecurityCritical]

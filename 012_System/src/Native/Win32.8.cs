@@ -305,7 +305,7 @@ namespace System.Native
                 throw new ArgumentNullException("value");
             }
 
-            return AllocGlobalImpl(flags, value, Marshal.SizeOf(value), true);
+            return AllocGlobalImpl(flags, value, Marshal.SizeOf(value), false);
         }
 
 
