@@ -300,8 +300,10 @@ namespace System.Native
 
         public static System.Drawing.Font Control_GetFont(IntPtr hwndCtl)
         {
-            // The HFONT returned by WM.GETFONT is turned into a new managed Font.
+            // The HFONT returned by WM.GETFONT is turned into a new managed Font; zero means the
+            // control uses the system font, and the default font is returned.
             var hFont = new IntPtr(SendMessage(hwndCtl, WM.GETFONT, null, null));
+            if (hFont == IntPtr.Zero) { return SystemFonts.DefaultFont; }
             return Font.FromHfont(hFont);
         }
 

@@ -657,9 +657,11 @@ namespace System.Native
         [System.Security.SecurityCritical]
         public static Font Control_GetFont(IntPtr hwndCtl)
         {
-            // Font.FromHfont is given whatever handle WM.GETFONT returns, including zero when the
-            // control has no font set.
+            // WM.GETFONT returns zero when the control uses the system font; the default font is
+            // returned in that case.
             IntPtr font_handle = SendMessage(hwndCtl, WM.GETFONT, IntPtr.Zero, IntPtr.Zero);
+            if (font_handle == IntPtr.Zero)
+                return SystemFonts.DefaultFont;
             return Font.FromHfont(font_handle);
         }
 
