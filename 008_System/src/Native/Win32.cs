@@ -118,8 +118,8 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The value is written only if the locale is installed, has a non-empty current value, and
-        /// that value differs. This skips the broadcast that SetLocaleInfo sends when nothing would
+        /// The value is written only if the locale is installed and its current value, empty or
+        /// not, differs. This skips the broadcast that SetLocaleInfo sends when nothing would
         /// change.
         /// </summary>
         private static void EnsureLocationInfo(int localeId, LOCALE type, string value)
@@ -132,7 +132,7 @@ namespace System.Native
 
             MustEqual(IsValidLocale(localeId, LCIDF.LCID_INSTALLED), true);
             string oldValue = GetLocaleInfo(localeId, type);
-            if (!String.IsNullOrEmpty(oldValue) && oldValue != value)
+            if (oldValue != value)
                 SetLocaleInfo(localeId, type, value);
         }
 

@@ -571,9 +571,9 @@ namespace System.Native
 			// Fails before anything is read or written if the locale is not installed.
 			MustEqual(IsValidLocale(localeId, LCIDF.LCID_INSTALLED), true);
 			string lcidValue = GetLocaleInfo(localeId, type);
-			// Writes only when the current value is non-empty and differs from the new one.
+			// Writes only when the current value, empty or not, differs from the new one.
 			// Skipping unneeded writes avoids the system-wide broadcast that SetLocaleInfo sends.
-			if (string.IsNullOrEmpty(lcidValue) == false && lcidValue != value)
+			if (lcidValue != value)
 			{ SetLocaleInfo(localeId, type, value); }
 		}
 
