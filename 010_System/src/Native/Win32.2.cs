@@ -90,8 +90,8 @@ namespace System.Native {
         private static FILE_CREATE_DISPOSITION Cast(System.IO.FileMode value) {
             FILE_CREATE_DISPOSITION result;
             switch(value) {
-                // Append is mapped to opening the file, created if it does not exist; nothing here
-                // seeks to the end, so callers must do it.
+                // Append is mapped to opening the file, created if it does not exist; the FileMode
+                // overload of CreateFile then seeks to the end.
                 case System.IO.FileMode.Append:// CreateFile on Windows doesn't support Append, but it can be emulated by specifying OpenOrCreate and then seeking to the end
                     result = FILE_CREATE_DISPOSITION.OPEN_ALWAYS;
                     break;
@@ -222,7 +222,7 @@ namespace System.Native {
             var dForm = Cast(mode);
             var dAccess = Cast(access);
             var dShare = Cast(share);
-            return
+            var handle =
                 CreateFileImp(
                     fileName,
                     dAccess,
@@ -230,6 +230,10 @@ namespace System.Native {
                     IntPtr.Zero,
                     dForm,
                     fileFlags);
+            if(mode == System.IO.FileMode.Append) {
+                SetFilePointerEx(handle, 0, System.IO.SeekOrigin.End);
+            }
+            return handle;
         }
     }
 }
