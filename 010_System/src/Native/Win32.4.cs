@@ -136,9 +136,9 @@ namespace System.Native
 			else
 			{
 				// The empty name stands for the start folder itself, so its files come first.
-				// FindSubFolderNames yields bare names of immediate subfolders only, so
-				// AllDirectories here covers the start folder plus one level below it.
-				var folders = new[] { string.Empty }.Concat(FindSubFolderNames(folder));
+				// FindSubFolderPaths yields the paths of all subfolders relative to the start
+				// folder, so AllDirectories here covers the whole tree below it.
+				var folders = new[] { string.Empty }.Concat(FindSubFolderPaths(folder));
 				foreach (var sub in folders)
 				{
 					// Path.Combine with an empty second part returns the folder unchanged, which
@@ -148,6 +148,18 @@ namespace System.Native
 					{
 						yield return x;
 					}
+				}
+			}
+		}
+
+		private static IEnumerable<string> FindSubFolderPaths(string folder)
+		{
+			foreach (var name in FindSubFolderNames(folder))
+			{
+				yield return name;
+				foreach (var x in FindSubFolderPaths(Path.Combine(folder, name)))
+				{
+					yield return Path.Combine(name, x);
 				}
 			}
 		}
@@ -180,9 +192,9 @@ namespace System.Native
 			}
 			else
 			{
-				// The empty entry searches the start folder first. The others are the names of its
-				// immediate subfolders, joined to the folder below.
-				var folders = new[] { string.Empty }.Concat(FindSubFolderNames(folder));
+				// The empty entry searches the start folder first. The others are the paths of all
+				// its subfolders relative to it, joined to the folder below.
+				var folders = new[] { string.Empty }.Concat(FindSubFolderPaths(folder));
 				foreach (var sub in folders)
 				{
 					string temp = Path.Combine(folder, sub);
@@ -253,10 +265,10 @@ namespace System.Native
 			}
 			else
 			{
-				// Same walk as in FindFiles: the start folder, then each immediate subfolder.
+				// Same walk as in FindFiles: the start folder, then every subfolder below it.
 				// Because this is an iterator, the argument checks above run only when enumeration
 				// starts, not at the call.
-				var folders = new[] { string.Empty }.Concat(FindSubFolderNames(folder));
+				var folders = new[] { string.Empty }.Concat(FindSubFolderPaths(folder));
 				foreach (var sub in folders)
 				{
 					string temp = Path.Combine(folder, sub);
@@ -297,9 +309,9 @@ namespace System.Native
 			}
 			else
 			{
-				// The start folder comes first, then its immediate subfolders, as bare names and
-				// not full paths.
-				foreach (var temp in new[] { folder }.Concat(FindSubFolderNames(folder)))
+				// The start folder comes first, then all folders below it, as paths relative to it
+				// and not full paths.
+				foreach (var temp in new[] { folder }.Concat(FindSubFolderPaths(folder)))
 				{
 					yield return temp;
 				}
