@@ -330,9 +330,9 @@ namespace System.Native
 		}
 		private static IEnumerable<string> FindSubFolderNames(string folder)
 		{
-			// The "*." pattern is handed to FindFirstFile as is. Entries are then kept only when
+			// The "*" pattern is handed to FindFirstFile as is. Entries are then kept only when
 			// they are folders and not "." or "..".
-			string path = Path.Combine(folder, "*.");
+			string path = Path.Combine(folder, "*");
 			WIN32_FIND_DATA data;
 			using (SafeHandle hFindFile = FindFirstFile(path, out data))
 			{
