@@ -641,6 +641,8 @@ namespace System.Native
 		{
 			bool toReturn;
 
+			if (offset < 0 || count < 0 || count > buffer.Length - offset)
+				throw new ArgumentOutOfRangeException("count");
 			// With offset zero the native read writes straight into the caller's buffer. Otherwise
 			// it reads into a temporary array of count bytes, which is then copied to buffer at
 			// offset.
