@@ -21,11 +21,11 @@ namespace System.Native {
       // CreateMutex asks for initial ownership, so on success the calling thread already owns the
       // mutex.
       IntPtr handle = MustNotEqual (CreateMutex (IntPtr.Zero, true, name), IntPtr.Zero);
-      // Only a last error of SUCCESS or ACCESS_DENIED is accepted here. Any other code is left to
-      // MustEqual.
-      ERROR win32 = MustEqual ((ERROR) Marshal.GetLastWin32Error (), ERROR.SUCCESS, ERROR.ACCESS_DENIED);
+      // Only a last error of SUCCESS, ALREADY_EXISTS or ACCESS_DENIED is accepted here. Any other
+      // code is left to MustEqual.
+      ERROR win32 = MustEqual ((ERROR) Marshal.GetLastWin32Error (), ERROR.SUCCESS, ERROR.ALREADY_EXISTS, ERROR.ACCESS_DENIED);
       // Only a freshly created mutex (last error SUCCESS) is wrapped and returned. With
-      // ACCESS_DENIED the result is null and the method returns false.
+      // ALREADY_EXISTS or ACCESS_DENIED the result is null and the method returns false.
       result = win32 == ERROR.SUCCESS ? new SafeEventHandle (handle) : null;
       return (result != null);
     }
