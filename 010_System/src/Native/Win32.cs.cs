@@ -691,7 +691,6 @@ namespace System.Native
         public static bool TryGetOverlappedResult(SafeHandle hFile, SafeHandle overlapped, out int bytesTransferred, bool wait)
         {
             bytesTransferred = 0;
-            wait = false;
 
             return (hFile != null && !hFile.IsInvalid) ?
                 TryGetOverlappedResult(hFile.DangerousGetHandle(), GetHandleOrZero(overlapped), out bytesTransferred, wait) :
