@@ -273,9 +273,9 @@ namespace System.Native
 
         public static IntPtr MAKEIPRANGE(short low, short high)
         {
-            // Only the low four bits of each bound are kept. high lands in bits 8 to 11 and low in
-            // bits 0 to 3, so low 1 and high 9 give 0x0901.
-            return (IntPtr)(((high & 0x000F) << 8) + (low & 0x000F));
+            // Only the low eight bits of each bound are kept. high lands in bits 8 to 15 and low in
+            // bits 0 to 7, so low 1 and high 9 give 0x0901.
+            return (IntPtr)(((high & 0x00FF) << 8) + (low & 0x00FF));
         }
 
         public static int SECOND_IPADDRESS(int x)
