@@ -680,7 +680,7 @@ namespace System.Native {
 			bool existingRawValueIsAscii;
 			RegistryValueKind valueKind;
 			byte[] existingValue;
-			if (RegTryQueryValueEx(hKey, valueName, out valueKind, out existingValue)) {
+			if (RegTryQueryValueExImpl(hKey, valueName, out valueKind, out existingValue)) {
 				switch (valueKind) {
 					case RegistryValueKind.Binary:
 					case RegistryValueKind.DWord:
