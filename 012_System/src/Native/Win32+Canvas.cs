@@ -74,7 +74,7 @@ namespace System.Native
 			bool result = false;
 
 			// Each pixel is represented by 32-bits, the alpha value is stored in the last 8-bits.
-			int pixelSize = GetPixelFormatSize(bmpData.PixelFormat);
+			int pixelSize = GetPixelFormatSize(bmpData.PixelFormat) / 8;
 
 			// Create byte array to copy scan row into
 			byte[] row = new byte[bmpData.Stride];	// Width of a row in bytes
