@@ -605,7 +605,7 @@ namespace System.Native {
       // The inner loop steps through the row in bytes, pixelSize at a time. The alpha byte is
       // taken as the last byte of each pixel. With 4-byte pixels the offsets tested are 3, 7, 11
       // and so on.
-      var pixelSize = GetPixelFormatSize (bmpData.PixelFormat);
+      var pixelSize = GetPixelFormatSize (bmpData.PixelFormat) / 8;
       byte[] buffer = new byte[bmpData.Stride];
       var dataPtr = bmpData.Scan0.ToInt32 ();
       // The scan stops at the first non-zero alpha byte. An image whose alpha bytes are all zero
