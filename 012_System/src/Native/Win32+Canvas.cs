@@ -113,13 +113,14 @@ namespace System.Native
 			if (source.PixelFormat != target.PixelFormat)
 				throw new ArgumentOutOfRangeException("target", "Invalid pixel format");
 
-			// Rows are copied using the source stride for both bitmaps, so the target must have
-			// the same stride and at least as many rows.
-			byte[] Buffer = new byte[source.Stride];
-			for (int i = 0; i < source.Height; i++)
+			// The buffer holds the pixel bytes of one row common to both; each bitmap is indexed
+			// with its own stride.
+			byte[] Buffer = new byte[GetBytesPerRow(source.PixelFormat, Math.Min(source.Width, target.Width))];
+			int rows = Math.Min(source.Height, target.Height);
+			for (int i = 0; i < rows; i++)
 			{
 				Marshal.Copy(new IntPtr(source.Scan0.ToInt64() + ((long)i * (source.Stride))), Buffer, 0, Buffer.Length);
-				Marshal.Copy(Buffer, 0, new IntPtr(target.Scan0.ToInt64() + ((long)i * (source.Stride))), Buffer.Length);
+				Marshal.Copy(Buffer, 0, new IntPtr(target.Scan0.ToInt64() + ((long)i * (target.Stride))), Buffer.Length);
 			}
 		}
 
