@@ -142,7 +142,7 @@ namespace Vellalor.digiTICKET.Utilities.Net {
 		}
 
 		public override void Close() {
-			_Stream.Close();
+			base.Close();
 		}
 
 		public override ObjRef CreateObjRef(Type requestedType) {
@@ -150,9 +150,11 @@ namespace Vellalor.digiTICKET.Utilities.Net {
 		}
 
 		protected override void Dispose(Boolean disposing) {
-			// The inner stream is disposed on every call, whatever the value of disposing.
+			// The inner stream and the client are disposed on every call, whatever the value of
+			// disposing.
 			base.Dispose(disposing);
 			_Stream.Dispose();
+			_Client.Dispose();
 		}
 
 		public override Int32 EndRead(IAsyncResult asyncResult) {
