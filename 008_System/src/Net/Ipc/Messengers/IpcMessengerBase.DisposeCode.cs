@@ -49,7 +49,7 @@ namespace System.Net.Ipc.Messengers
             // not GC managed, this can be executed when the whole object cannot.
             // Every method should confirm that the object is still in a valid state 
             // before executing.
-            if (ListenState== IpcListenState.Listening)
+            if (disposing && ListenState== IpcListenState.Listening)
                 StopListening();
         }
     }
