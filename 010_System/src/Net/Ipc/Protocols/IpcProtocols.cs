@@ -197,7 +197,7 @@ namespace System.Net.Ipc.Protocols
                 messageStream = null;
 
                 if (_FoundStart ||
-                    StreamingProtocol.ReadContext.TryFind(stream, _Buffer, ref _Current, ref _BytesRead, ref _Wrapped, _StartOfMessage, false, this.TempStream))
+                    StreamingProtocol.ReadContext.TryFind(stream, _Buffer, ref _Current, ref _BytesRead, ref _Wrapped, _StartOfMessage, false, _TempStream))
                 {
                     // Remembered so a later call resumes looking for the end marker instead of the
                     // start.
