@@ -163,7 +163,7 @@ namespace System.Net.Ipc.Protocols {
 
 				// While looking for the start marker, bytes before it are discarded, not
 				// collected.
-				if(_FoundStart || TryFind(stream, _Buffer, ref _Current, ref _BytesRead, ref _Wrapped, _StartOfMessage, false, this.TempStream)) {
+				if(_FoundStart || TryFind(stream, _Buffer, ref _Current, ref _BytesRead, ref _Wrapped, _StartOfMessage, false, _TempStream)) {
 					_FoundStart = true;
 					if(TryFind(stream, _Buffer, ref _Current, ref _BytesRead, ref _Wrapped, _EndOfMessage, true, this.TempStream)) {
 						// Cleared so the next call looks for a new start marker.
