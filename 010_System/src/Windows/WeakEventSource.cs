@@ -76,10 +76,9 @@ namespace System.Windows
 				retVal = true;
 				result = null;
 			}
-			else if(this._WeakSource.IsAlive)
+			else if((result = this._WeakSource.Target) != null)
 			{
 				retVal = true;
-				result = this._WeakSource.Target;
 			}
 			else
 			{
