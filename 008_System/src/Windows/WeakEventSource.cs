@@ -72,10 +72,9 @@ namespace System.Windows
                 found = true;
                 result = null;
             }
-            else if (this._WeakSource.IsAlive)
+            else if ((result = this._WeakSource.Target) != null)
             {
                 found = true;
-                result = this._WeakSource.Target;
             }
             else
             {
