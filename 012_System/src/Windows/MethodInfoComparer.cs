@@ -64,9 +64,14 @@ namespace System.Windows
 
 		public int GetHashCode(MethodInfo obj)
 		{
-			// The hash uses only member type, name and return type, which every pair Equals
-			// accepts as equal shares.
-			return obj == null ? 0 : string.Format("{0}{1}{2}", obj.MemberType, obj.Name, obj.ReturnType).GetHashCode();
+			// The hash uses only member type, name and return type, a constructed generic return
+			// type counting as its definition, which every pair Equals accepts as equal shares.
+			if (obj == null)
+			{
+				return 0;
+			}
+			var type = obj.ReturnType.IsGenericType ? obj.ReturnType.GetGenericTypeDefinition() : obj.ReturnType;
+			return string.Format("{0}{1}{2}", obj.MemberType, obj.Name, type).GetHashCode();
 		}
 	}
 }
