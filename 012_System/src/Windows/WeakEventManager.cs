@@ -74,9 +74,14 @@ namespace System.Windows
                 // passed in.
                 if (!TryGetEventInfo(sourceType, eventName, out eventInfo)) { throw new InvalidOperationException(String.Format("Unable to locate event \"{0}\"", eventName)); }
 
-                result = new WeakEventHandlerCollection(source, eventInfo);
-
-                lock (_WeakEventHandlerCollections) { _WeakEventHandlerCollections.Add(result); }
+                lock (_WeakEventHandlerCollections)
+                {
+                    if (!TryGetWeakEventHandlerCollection(sourceType, source, eventName, out result))
+                    {
+                        result = new WeakEventHandlerCollection(source, eventInfo);
+                        _WeakEventHandlerCollections.Add(result);
+                    }
+                }
             }
 
             return result;
