@@ -223,14 +223,31 @@ namespace System.Native
 			if (stream == null) throw new ArgumentNullException("stream");
 
 			Byte[] buffer = new Byte[18];
-			stream.Read(buffer, 0, buffer.Length);
+			if (ReadFully(stream, buffer, 0, buffer.Length) < buffer.Length) throw new System.IO.EndOfStreamException();
 			Int16 extra = BitConverter.ToInt16(buffer, 16);
 			if (extra > 0)
 			{
 				Array.Resize(ref buffer, 18 + extra);
-				stream.Read(buffer, 18, extra);
+				// Extra bytes the stream no longer holds stay zero, as after a 16-byte PCM format
+				// chunk, where the next chunk's id is read as the extra length.
+				ReadFully(stream, buffer, 18, extra);
 			}
 			return Create(buffer);
+		}
+
+		/// <summary>
+		/// Reads until count bytes have arrived or the stream ends, and returns the number read.
+		/// </summary>
+		private static Int32 ReadFully(System.IO.Stream stream, Byte[] buffer, Int32 offset, Int32 count)
+		{
+			Int32 total = 0;
+			while (total < count)
+			{
+				Int32 read = stream.Read(buffer, offset + total, count - total);
+				if (read <= 0) break;
+				total += read;
+			}
+			return total;
 		}
 
 		#endregion
