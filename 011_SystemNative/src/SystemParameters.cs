@@ -2047,7 +2047,7 @@ namespace System.Native
 
         public static bool TryGetActiveWindowTrackingZOrder(out bool result)
         {
-            return TryGetBoolean(SPI.GETACTIVEWINDOWTRACKING, out result);
+            return TryGetBoolean(SPI.GETACTIVEWNDTRKZORDER, out result);
         }
 
         internal static bool TryGetAnimation(out ANIMATIONINFO result)
@@ -2762,7 +2762,7 @@ namespace System.Native
 
         public static bool TrySetActiveWindowTrackingZOrder(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
+            return TrySetBoolean(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
         }
 
         internal static bool TrySetAnimation(SPIF winIni, ANIMATIONINFO value)
