@@ -2593,13 +2593,13 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The buffer holds the byte count needed for 64 characters. With ASCII this is 65 bytes
-        /// (64 plus one), and the same value is passed as uiParam as the buffer length. Longer
+        /// The buffer holds the byte count needed for 260 characters. With ASCII this is 261 bytes
+        /// (260 plus one), and the same value is passed as uiParam as the buffer length. Longer
         /// values come back cut off at that length.
         /// </summary>
         private static bool TryGetString(SPI action, System.Text.Encoding encoding, out string result)
         {
-            int maxSize = encoding.GetMaxByteCount(64);
+            int maxSize = encoding.GetMaxByteCount(260);
 
             return TryGet(action, maxSize, maxSize, x => DecodeString(encoding, MarshalIntPtr.ToBinary(x, maxSize)), out result);
         }
