@@ -3317,14 +3317,15 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The encoded bytes are passed by pointer with uiParam 0. No terminating zero byte is
-        /// appended here, so the length is known only from the buffer contents. A null string makes
+        /// The encoded bytes are passed by pointer with uiParam 0. A terminating zero is appended,
+        /// so the length is known from the buffer contents. A null string makes
         /// GetBytes throw ArgumentNullException. Characters outside ASCII are replaced during
         /// encoding.
         /// </summary>
         private static bool TrySetString(SPI action, SPIF winIni, System.Text.Encoding encoding, string value)
         {
             byte[] bytes = encoding.GetBytes(value);
+            Array.Resize(ref bytes, bytes.Length + encoding.GetByteCount("\0"));
             return TrySet(action, winIni, bytes);
         }
 
