@@ -1022,12 +1022,13 @@ namespace System.Native
             }
 
             /// <summary>
-            /// The string is encoded into a byte array and sent as the pointer parameter. A null
-            /// value makes GetBytes throw before any system call is made.
+            /// The string is encoded into a byte array, with a terminating zero, and sent as the
+            /// pointer parameter. A null value makes GetBytes throw before any system call is made.
             /// </summary>
             private static Boolean TrySetString(SPI action, SPIF winIni, Encoding encoding, String value)
             {
                 var bytes = encoding.GetBytes(value);
+                Array.Resize(ref bytes, bytes.Length + encoding.GetByteCount("\0"));
                 return TrySet(action, winIni, bytes);
             }
 
