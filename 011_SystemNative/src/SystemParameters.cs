@@ -2752,7 +2752,7 @@ namespace System.Native
 
         public static bool TrySetActiveWindowTracking(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
+            return TrySetPvParam(SPI.SETACTIVEWINDOWTRACKING, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetActiveWindowTrackingTimeout(SPIF winIni, int value)
@@ -2762,7 +2762,7 @@ namespace System.Native
 
         public static bool TrySetActiveWindowTrackingZOrder(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
+            return TrySetPvParam(SPI.SETACTIVEWNDTRKZORDER, winIni, new IntPtr(value ? 1 : 0));
         }
 
         internal static bool TrySetAnimation(SPIF winIni, ANIMATIONINFO value)
@@ -2825,7 +2825,7 @@ namespace System.Native
 
         public static bool TrySetComboBoxAnimation(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETCOMBOBOXANIMATION, winIni, value);
+            return TrySetPvParam(SPI.SETCOMBOBOXANIMATION, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetContactVisualization(SPIF winIni, CONTACTVISUALIZATION value)
@@ -2844,7 +2844,7 @@ namespace System.Native
 
         public static bool TrySetCursorShadow(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETCURSORSHADOW, winIni, value);
+            return TrySetPvParam(SPI.SETCURSORSHADOW, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetDefaultInputLanguage(SPIF winIni, byte value)
@@ -2909,7 +2909,7 @@ namespace System.Native
 
         public static bool TrySetDropShadow(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETDROPSHADOW, winIni, value);
+            return TrySetPvParam(SPI.SETDROPSHADOW, winIni, new IntPtr(value ? 1 : 0));
         }
 
         /// <summary>
@@ -2930,7 +2930,7 @@ namespace System.Native
 
         public static bool TrySetFlatMenu(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETFLATMENU, winIni, value);
+            return TrySetPvParam(SPI.SETFLATMENU, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetFocusBorderHeight(SPIF winIni, int value)
@@ -2965,7 +2965,7 @@ namespace System.Native
 
         public static bool TrySetForegroundLockTimeout(SPIF winIni, int value)
         {
-            return TrySetInt32(SPI.SETFOREGROUNDLOCKTIMEOUT, winIni, value);
+            return TrySetPvParam(SPI.SETFOREGROUNDLOCKTIMEOUT, winIni, new IntPtr(value));
         }
 
         public static bool TrySetGestureVisualization(SPIF winIni, GESTUREVISUALIZATION value)
@@ -2975,7 +2975,7 @@ namespace System.Native
 
         public static bool TrySetGradientCaptions(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETGRADIENTCAPTIONS, winIni, value);
+            return TrySetPvParam(SPI.SETGRADIENTCAPTIONS, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetGridGranularity(SPIF winIni, int value)
@@ -2995,7 +2995,7 @@ namespace System.Native
 
         public static bool TrySetHotTracking(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETHOTTRACKING, winIni, value);
+            return TrySetPvParam(SPI.SETHOTTRACKING, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetHungAppTimeout(SPIF winIni, int value)
@@ -3054,6 +3054,15 @@ namespace System.Native
             return TrySet(action, winIni, value);
         }
 
+        /// <summary>
+        /// The value itself is sent as the pointer parameter, with uiParam 0, for the actions
+        /// that read their value from pvParam.
+        /// </summary>
+        private static bool TrySetPvParam(SPI action, SPIF winIni, IntPtr value)
+        {
+            return System.Native.Win32.SystemParametersInfo(action, 0, value, winIni);
+        }
+
         public static bool TrySetKeyboardDelay(SPIF winIni, int value)
         {
             return TrySetInt32(SPI.SETKEYBOARDDELAY, winIni, value);
@@ -3076,7 +3085,7 @@ namespace System.Native
 
         public static bool TrySetListBoxSmoothScrolling(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, value);
+            return TrySetPvParam(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetLowPowerActive(SPIF winIni, bool value)
@@ -3091,7 +3100,7 @@ namespace System.Native
 
         public static bool TrySetMenuAnimation(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETMENUANIMATION, winIni, value);
+            return TrySetPvParam(SPI.SETMENUANIMATION, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetMenuDropAlignment(SPIF winIni, bool value)
@@ -3101,7 +3110,7 @@ namespace System.Native
 
         public static bool TrySetMenuFade(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETMENUFADE, winIni, value);
+            return TrySetPvParam(SPI.SETMENUFADE, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetMenuShowDelay(SPIF winIni, int value)
@@ -3111,7 +3120,7 @@ namespace System.Native
 
         public static bool TrySetMenuUnderlines(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETKEYBOARDCUES, winIni, value);
+            return TrySetPvParam(SPI.SETKEYBOARDCUES, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetMessageDuration(SPIF winIni, int value)
@@ -3195,12 +3204,12 @@ namespace System.Native
 
         public static bool TrySetMouseSonar(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETMOUSESONAR, winIni, value);
+            return TrySetPvParam(SPI.SETMOUSESONAR, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetMouseSpeed(SPIF winIni, int value)
         {
-            return TrySetInt32(SPI.SETMOUSESPEED, winIni, value);
+            return TrySetPvParam(SPI.SETMOUSESPEED, winIni, new IntPtr(value));
         }
 
         public static bool TrySetMouseTrails(SPIF winIni, int value)
@@ -3210,7 +3219,7 @@ namespace System.Native
 
         public static bool TrySetMouseVanish(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETMOUSEVANISH, winIni, value);
+            return TrySetPvParam(SPI.SETMOUSEVANISH, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetNonClientMetrics(SPIF winIni, NONCLIENTMETRICS value)
@@ -3283,7 +3292,7 @@ namespace System.Native
 
         public static bool TrySetSelectionFade(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETSELECTIONFADE, winIni, value);
+            return TrySetPvParam(SPI.SETSELECTIONFADE, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetShowImeUi(SPIF winIni, bool value)
@@ -3345,7 +3354,7 @@ namespace System.Native
 
         public static bool TrySetToolTipAnimation(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETTOOLTIPANIMATION, winIni, value);
+            return TrySetPvParam(SPI.SETTOOLTIPANIMATION, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TrySetToolTipFade(SPIF winIni, int value)
@@ -3355,7 +3364,7 @@ namespace System.Native
 
         public static bool TrySetUiEffects(SPIF winIni, bool value)
         {
-            return TrySetBoolean(SPI.SETUIEFFECTS, winIni, value);
+            return TrySetPvParam(SPI.SETUIEFFECTS, winIni, new IntPtr(value ? 1 : 0));
         }
 
         /// <summary>
