@@ -2133,7 +2133,7 @@ namespace System.Native
 
         public static bool TryGetDesktopWallpaper(out string result)
         {
-            return TryGetString(SPI.GETDESKWALLPAPER, System.Text.Encoding.ASCII, out result);
+            return TryGetString(SPI.GETDESKWALLPAPER, System.Text.Encoding.Unicode, out result);
         }
 
         public static bool TryGetDisableOverlappedContent(out bool result)
@@ -2859,7 +2859,7 @@ namespace System.Native
 
         public static bool TrySetDesktopWallpaper(SPIF winIni, string value)
         {
-            return TrySetString(SPI.SETDESKWALLPAPER, winIni, System.Text.Encoding.ASCII, value);
+            return TrySetString(SPI.SETDESKWALLPAPER, winIni, System.Text.Encoding.Unicode, value);
         }
 
         public static bool TrySetDisableOverlappedContent(SPIF winIni, bool value)
@@ -3328,8 +3328,8 @@ namespace System.Native
         /// <summary>
         /// The encoded bytes are passed by pointer with uiParam 0. A terminating zero is appended,
         /// so the length is known from the buffer contents. A null string makes
-        /// GetBytes throw ArgumentNullException. Characters outside ASCII are replaced during
-        /// encoding.
+        /// GetBytes throw ArgumentNullException. Characters the encoding cannot hold are replaced
+        /// during encoding.
         /// </summary>
         private static bool TrySetString(SPI action, SPIF winIni, System.Text.Encoding encoding, string value)
         {
