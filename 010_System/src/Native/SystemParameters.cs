@@ -2147,7 +2147,7 @@ namespace System.Native
 
         public static bool TryActiveWindowTrackingSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
+            return TryPvParamSet(SPI.SETACTIVEWINDOWTRACKING, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryActiveWindowTrackingTimeoutGet(out int result)
@@ -2169,7 +2169,7 @@ namespace System.Native
         public static bool TryActiveWindowTrackingZOrderSet(SPIF winIni, bool value)
         {
             // Writes the Z-order behavior of active window tracking.
-            return TryBooleanSet(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
+            return TryPvParamSet(SPI.SETACTIVEWNDTRKZORDER, winIni, new IntPtr(value ? 1 : 0));
         }
 
         internal static bool TryAnimationGet(out ANIMATIONINFO result)
@@ -2298,7 +2298,7 @@ namespace System.Native
 
         public static bool TryComboBoxAnimationSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETCOMBOBOXANIMATION, winIni, value);
+            return TryPvParamSet(SPI.SETCOMBOBOXANIMATION, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryContactVisualizationGet(out CONTACTVISUALIZATION result)
@@ -2318,7 +2318,7 @@ namespace System.Native
 
         public static bool TryCursorShadowSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETCURSORSHADOW, winIni, value);
+            return TryPvParamSet(SPI.SETCURSORSHADOW, winIni, new IntPtr(value ? 1 : 0));
         }
 
         /// <summary>
@@ -2429,7 +2429,7 @@ namespace System.Native
 
         public static bool TryDropShadowSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETDROPSHADOW, winIni, value);
+            return TryPvParamSet(SPI.SETDROPSHADOW, winIni, new IntPtr(value ? 1 : 0));
         }
 
         /// <summary>
@@ -2473,7 +2473,7 @@ namespace System.Native
 
         public static bool TryFlatMenuSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETFLATMENU, winIni, value);
+            return TryPvParamSet(SPI.SETFLATMENU, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryFocusBorderHeightGet(out int result)
@@ -2543,7 +2543,7 @@ namespace System.Native
 
         public static bool TryForegroundLockTimeoutSet(SPIF winIni, int value)
         {
-            return TryInt32Set(SPI.SETFOREGROUNDLOCKTIMEOUT, winIni, value);
+            return TryPvParamSet(SPI.SETFOREGROUNDLOCKTIMEOUT, winIni, new IntPtr(value));
         }
 
         public static bool TryGestureVisualizationGet(out GESTUREVISUALIZATION result)
@@ -2589,7 +2589,7 @@ namespace System.Native
 
         public static bool TryGradientCaptionsSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETGRADIENTCAPTIONS, winIni, value);
+            return TryPvParamSet(SPI.SETGRADIENTCAPTIONS, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryGridGranularityGet(out int result)
@@ -2675,7 +2675,7 @@ namespace System.Native
 
         public static bool TryHotTrackingSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETHOTTRACKING, winIni, value);
+            return TryPvParamSet(SPI.SETHOTTRACKING, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryHungAppTimeoutGet(out int result)
@@ -2798,6 +2798,15 @@ namespace System.Native
             return TrySet(action, winIni, value, null);
         }
 
+        /// <summary>
+        /// Writes the value itself as pvParam, with uiParam 0, for the actions that read their
+        /// value from pvParam.
+        /// </summary>
+        private static bool TryPvParamSet(SPI action, SPIF winIni, IntPtr value)
+        {
+            return Win32.SystemParametersInfo(action, 0, value, winIni);
+        }
+
         public static bool TryKeyboardDelayGet(out int result)
         {
             return TryInt32Get(SPI.GETKEYBOARDDELAY, out result);
@@ -2840,7 +2849,7 @@ namespace System.Native
 
         public static bool TryListBoxSmoothScrollingSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, value);
+            return TryPvParamSet(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryLowPowerActiveGet(out bool result)
@@ -2870,7 +2879,7 @@ namespace System.Native
 
         public static bool TryMenuAnimationSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETMENUANIMATION, winIni, value);
+            return TryPvParamSet(SPI.SETMENUANIMATION, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryMenuDropAlignmentGet(out bool result)
@@ -2890,7 +2899,7 @@ namespace System.Native
 
         public static bool TryMenuFadeSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETMENUFADE, winIni, value);
+            return TryPvParamSet(SPI.SETMENUFADE, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryMenuShowDelayGet(out int result)
@@ -2911,8 +2920,8 @@ namespace System.Native
 
         public static bool TryMenuUnderlinesSet(SPIF winIni, bool value)
         {
-            // Writes the keyboard-cues action as 1 or 0 in uiParam.
-            return TryBooleanSet(SPI.SETKEYBOARDCUES, winIni, value);
+            // Writes the keyboard-cues action as 1 or 0 in pvParam.
+            return TryPvParamSet(SPI.SETKEYBOARDCUES, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryMessageDurationGet(out int result)
@@ -3104,7 +3113,7 @@ namespace System.Native
 
         public static bool TryMouseSonarSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETMOUSESONAR, winIni, value);
+            return TryPvParamSet(SPI.SETMOUSESONAR, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryMouseSpeedGet(out int result)
@@ -3114,7 +3123,7 @@ namespace System.Native
 
         public static bool TryMouseSpeedSet(SPIF winIni, int value)
         {
-            return TryInt32Set(SPI.SETMOUSESPEED, winIni, value);
+            return TryPvParamSet(SPI.SETMOUSESPEED, winIni, new IntPtr(value));
         }
 
         public static bool TryMouseTrailsGet(out int result)
@@ -3134,7 +3143,7 @@ namespace System.Native
 
         public static bool TryMouseVanishSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETMOUSEVANISH, winIni, value);
+            return TryPvParamSet(SPI.SETMOUSEVANISH, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryNonClientMetricsGet(out NONCLIENTMETRICS result)
@@ -3279,7 +3288,7 @@ namespace System.Native
 
         public static bool TrySelectionFadeSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETSELECTIONFADE, winIni, value);
+            return TryPvParamSet(SPI.SETSELECTIONFADE, winIni, new IntPtr(value ? 1 : 0));
         }
 
         /// <summary>
@@ -3495,7 +3504,7 @@ namespace System.Native
 
         public static bool TryToolTipAnimationSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETTOOLTIPANIMATION, winIni, value);
+            return TryPvParamSet(SPI.SETTOOLTIPANIMATION, winIni, new IntPtr(value ? 1 : 0));
         }
 
         public static bool TryToolTipFadeGet(out int result)
@@ -3518,7 +3527,7 @@ namespace System.Native
 
         public static bool TryUiEffectsSet(SPIF winIni, bool value)
         {
-            return TryBooleanSet(SPI.SETUIEFFECTS, winIni, value);
+            return TryPvParamSet(SPI.SETUIEFFECTS, winIni, new IntPtr(value ? 1 : 0));
         }
 
         /// <summary>
