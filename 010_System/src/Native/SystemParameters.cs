@@ -3433,6 +3433,8 @@ namespace System.Native
             // With Encoding.ASCII, characters outside ASCII are encoded as '?'. A null value makes
             // GetBytes throw ArgumentNullException before any OS call is made.
             var result = encoding.GetBytes(value);
+            // A terminating zero in the encoding's width is appended, so the OS finds the end.
+            Array.Resize(ref result, result.Length + encoding.GetByteCount("\0"));
             // The bytes go through the array overload, so uiParam is 0 and pvParam points at the
             // copied bytes.
             return TrySet(action, winIni, result);
