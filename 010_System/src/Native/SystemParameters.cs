@@ -2347,14 +2347,16 @@ namespace System.Native
 
         public static bool TryDesktopWallpaperGet(out string result)
         {
-            // The path is read as ASCII into a 261-byte buffer and cut at the first NUL.
-            return TryStringGet(SPI.GETDESKWALLPAPER, Encoding.ASCII, out result);
+            // The path is read as UTF-16, as SystemParametersInfoW writes it, into a 522-byte
+            // buffer and cut at the first NUL.
+            return TryStringGet(SPI.GETDESKWALLPAPER, Encoding.Unicode, out result);
         }
 
         public static bool TryDesktopWallpaperSet(SPIF winIni, string value)
         {
-            // The path is encoded as ASCII bytes and passed through pvParam.
-            return TryStringSet(SPI.SETDESKWALLPAPER, winIni, Encoding.ASCII, value);
+            // The path is encoded as UTF-16, as SystemParametersInfoW reads it, and passed through
+            // pvParam.
+            return TryStringSet(SPI.SETDESKWALLPAPER, winIni, Encoding.Unicode, value);
         }
 
         public static bool TryDisableOverlappedContentGet(out bool result)
