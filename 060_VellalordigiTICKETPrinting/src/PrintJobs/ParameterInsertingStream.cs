@@ -302,8 +302,9 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
           newPosition = Position + offset;
           break;
         case SeekOrigin.End:
-          // Here offset counts back from the end: offset 2 on a 10-byte view gives position 8.
-          newPosition = _Length - offset;
+          // The offset is added to the end, so moving back takes a negative offset: -2 on a
+          // 10-byte view gives position 8.
+          newPosition = _Length + offset;
           break;
         default:
           throw new ArgumentOutOfRangeException("origin");
