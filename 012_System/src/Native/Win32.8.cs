@@ -182,7 +182,7 @@ namespace System.Native
                 throw new ArgumentOutOfRangeException("size", "Value must be greater than zero.");
             }
 
-            return AllocImpl(value, size, true, type);
+            return AllocImpl(value, size, false, type);
         }
 
         public static SafeHandle Alloc(object value, int size)
@@ -197,7 +197,7 @@ namespace System.Native
                 throw new ArgumentOutOfRangeException("size", "Value must be greater than zero.");
             }
 
-            return AllocImpl(value, size, true);
+            return AllocImpl(value, size, false);
         }
 
         public static SafeHandle Alloc(object value, bool deleteOld, MemoryAllocationType type)
@@ -229,7 +229,7 @@ namespace System.Native
                 throw new ArgumentNullException("value");
             }
 
-            return AllocImpl(value, Marshal.SizeOf(value), true, type);
+            return AllocImpl(value, Marshal.SizeOf(value), false, type);
         }
 
         public static SafeHandle Alloc(object value)
