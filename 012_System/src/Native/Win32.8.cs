@@ -1113,9 +1113,8 @@ namespace System.Native
 
             if (count > 0)
             {
-                // Same byte-offset rule as the IntPtr overload. The address is narrowed to 32 bits
-                // before adding.
-                IntPtr dest = (destinationIndex == 0) ? destination.DangerousGetHandle() : new IntPtr(destination.DangerousGetHandle().ToInt32() + destinationIndex);
+                // Same byte-offset rule as the IntPtr overload.
+                IntPtr dest = (destinationIndex == 0) ? destination.DangerousGetHandle() : new IntPtr(destination.DangerousGetHandle().ToInt64() + destinationIndex);
                 CopyImpl(array, sourceIndex, dest, count);
             }
         }
