@@ -723,7 +723,15 @@ namespace System.Native
         System.Diagnostics.Debug.Assert(Marshal.SizeOf(typeof(RGBQUAD)) == Marshal.SizeOf(typeof(uint)));
 
         headerSize += colorTableEntries*Marshal.SizeOf(typeof(RGBQUAD));
-        colorTable = GetDIBColorTableInternal(hBmp, 0, (uint) colorTableEntries);
+        // The table is read from a memory DC that holds the bitmap, as GetDIBColorTable takes a
+        // device context and not a bitmap handle.
+        using (var hDC = GetDC())
+        using (var hMemDC = CreateCompatibleDC(hDC))
+        using (var hOld = SelectObject(hMemDC, hBmp))
+        {
+          colorTable = GetDIBColorTableInternal(hMemDC, 0, (uint) colorTableEntries);
+          SelectObject(hMemDC, hOld);
+        }
       }
 
       BITMAPFILEHEADER bitmapFile = new BITMAPFILEHEADER();

@@ -257,7 +257,15 @@ namespace System.Native
                 // The color table sits between the info header and the pixels, so its size must go
                 // into headerSize before OffBits is set.
                 headerSize += colors * Marshal.SizeOf(typeof(RGBQUAD));
-                table = GetDIBColorTableInternal(hBmp, 0, (uint)colors);
+                // The table is read from a memory DC that holds the bitmap, as GetDIBColorTable
+                // takes a device context and not a bitmap handle.
+                using (var hDC = GetDC())
+                using (var hMemDC = CreateCompatibleDC(hDC))
+                using (var hOld = SelectObject(hMemDC, hBmp))
+                {
+                    table = GetDIBColorTableInternal(hMemDC, 0, (uint)colors);
+                    SelectObject(hMemDC, hOld);
+                }
             }
             BITMAPFILEHEADER fileHeader = new BITMAPFILEHEADER();
             // The file signature "BM", stored little-endian so that 'B' is the first byte written.
