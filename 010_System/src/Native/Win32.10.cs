@@ -89,6 +89,8 @@ namespace System.Native
 
         internal static Int32 AuxGetNumDevs()
         {
+            // The last error is cleared first, as .NET Framework does not clear it for the call.
+            ClearLastError();
             Int32 count = auxGetNumDevs();
             // A count of zero can mean either no devices or a failure, so the last Win32 error is
             // checked to tell the two apart.

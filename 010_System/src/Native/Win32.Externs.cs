@@ -496,7 +496,7 @@ namespace System.Native
 
         [DllImport(Winmm)] static extern bool PlaySound(byte[] sound, IntPtr hModule, SND flags);
         [DllImport(Winmm, EntryPoint = "auxGetDevCapsW")] static extern MMSYSERR auxGetDevCaps(uint deviceId, ref AUXCAPS caps, int size);
-        [DllImport(Winmm)] static extern int auxGetNumDevs();
+        [DllImport(Winmm, SetLastError = true)] static extern int auxGetNumDevs();
         [DllImport(Winmm)] static extern MMSYSERR auxGetVolume(uint deviceId, out uint volume);
         [DllImport(Winmm)] static extern MMSYSERR auxSetVolume(uint deviceId, uint volume);
         [DllImport(Winmm)] static extern uint auxOutMessage(uint deviceId, uint msg, IntPtr param1, IntPtr param2);
