@@ -94,7 +94,7 @@ namespace System.Native
             return waveInClose(hDevice) == MMSYSERR.NOERROR;
         }
 
-        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = false, CharSet = CharSet.Auto)]
         private static extern MMSYSERR waveInGetDevCaps(UIntPtr deviceId, out WAVEINCAPS caps, int structSize);
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace System.Native
             return result;
         }
 
-        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = true, CharSet = CharSet.Auto)]
+        [SuppressUnmanagedCodeSecurity, DllImport("Winmm.dll", CallingConvention = CallingConvention.StdCall, ExactSpelling = false, CharSet = CharSet.Auto)]
         private static extern MMSYSERR waveInGetErrorText(MMSYSERR error, StringBuilder buffer, int bufferLength);
 
         private static string WaveInGetErrorText(MMSYSERR error)
