@@ -1141,9 +1141,7 @@ namespace System.Native
                 throw new ArgumentNullException("waveHeader");
             }
 
-            // The result of this call is not passed to HandleWaveInResult, so failures from this
-            // overload do not throw.
-            waveInAddBuffer(hWaveIn.DangerousGetHandle(), waveHeader.DangerousGetHandle(), size);
+            HandleWaveInResult(waveInAddBuffer(hWaveIn.DangerousGetHandle(), waveHeader.DangerousGetHandle(), size));
         }
 
         internal static void WaveInAddBuffer(IntPtr hWaveIn, IntPtr waveHeader)

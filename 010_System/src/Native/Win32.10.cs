@@ -456,9 +456,7 @@ namespace System.Native
             if (waveHeader == null)
                 throw new ArgumentNullException(nameof(waveHeader));
 
-            // This overload does not pass the native result through HandleWaveInResult, so a
-            // failure raises no exception here.
-            waveInAddBuffer(hWaveIn.DangerousGetHandle(), waveHeader.DangerousGetHandle(), size);
+            HandleWaveInResult(waveInAddBuffer(hWaveIn.DangerousGetHandle(), waveHeader.DangerousGetHandle(), size));
         }
 
         internal static void WaveInAddBuffer(IntPtr hWaveIn, IntPtr waveHeader)
