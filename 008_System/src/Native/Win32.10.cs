@@ -327,13 +327,17 @@ namespace System.Native {
 			var cValues = GetValueCount(hKey);
 			var names = new string[cValues];
 			if (cValues > 0) {
+				// The longest value name under the key, in characters without the terminating null,
+				// sizes the name buffer for every value.
+				var classLength = 0u;
+				uint maxNameLength, dummy_0, dummy_1, dummy_2, dummy_3, dummy_4, dummy_5;
+				System.Runtime.InteropServices.ComTypes.FILETIME dummy_6;
+				MustEqual(RegQueryInfoKey(GetHandleOrZero(hKey), null, ref classLength, IntPtr.Zero, out dummy_0, out dummy_1, out dummy_2, out dummy_3, out maxNameLength, out dummy_4, out dummy_5, out dummy_6), ERROR.SUCCESS);
 				for (uint index = 0; index < cValues; index++) {
 					RegistryValueKind type;
-					var length = 0u;
+					// One more character holds the terminating null; the call overwrites length.
+					var length = maxNameLength + 1;
 					uint dummy;
-					// The first call passes no name buffer and is used only to get the name length
-					// for the StringBuilder.
-					MustEqual(RegEnumValue(GetHandleOrZero(hKey), index, null, ref length, IntPtr.Zero, out type, null, out dummy), ERROR.SUCCESS);
 					var sb = new System.Text.StringBuilder((int)length);
 					MustEqual(RegEnumValue(GetHandleOrZero(hKey), index, sb, ref length, IntPtr.Zero, out type, null, out dummy), ERROR.SUCCESS);
 					names[index] = sb.ToString();
