@@ -260,8 +260,8 @@ namespace Vellalor.Activity.Common
 		};
 
 		/// <summary>
-		/// Process-wide and shared by all callers. Only the Exe branches of SetConfiguration and
-		/// RestoreConfiguration assign it, and nothing synchronizes those writes.
+		/// Process-wide and shared by all callers. SetConfiguration and RestoreConfiguration
+		/// assign it, and nothing synchronizes those writes.
 		/// </summary>
 		private static Configuration _CurrentConfiguration;
 
@@ -276,9 +276,9 @@ namespace Vellalor.Activity.Common
 		public static ServiceModelSectionGroup ServiceModel
 		{
 			// This reads whichever configuration SetConfiguration or RestoreConfiguration last
-			// opened for ConfigurationType.Exe. Until one of them runs, the application's own
-			// configuration is read. Every lookup by name, such as CreateBinding(string) and
-			// CreateEndpointAddress(string), goes through here.
+			// opened. Until one of them runs, the application's own configuration is read. Every
+			// lookup by name, such as CreateBinding(string) and CreateEndpointAddress(string),
+			// goes through here.
 			get { return ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration ?? ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)); }
 		}
 
@@ -463,7 +463,7 @@ namespace Vellalor.Activity.Common
 					_CurrentConfiguration = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = file.FullName }, ConfigurationUserLevel.None);
 					break;
 				case ConfigurationType.Machine:
-					ConfigurationManager.OpenMappedMachineConfiguration(new ConfigurationFileMap(file.FullName));
+					_CurrentConfiguration = ConfigurationManager.OpenMappedMachineConfiguration(new ConfigurationFileMap(file.FullName));
 					break;
 				default:
 					throw new ArgumentOutOfRangeException("type");
@@ -494,7 +494,7 @@ namespace Vellalor.Activity.Common
 						_CurrentConfiguration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
 						break;
 					case ConfigurationType.Machine:
-						ConfigurationManager.OpenMachineConfiguration();
+						_CurrentConfiguration = ConfigurationManager.OpenMachineConfiguration();
 						break;
 					default:
 						throw new ArgumentOutOfRangeException("type");
