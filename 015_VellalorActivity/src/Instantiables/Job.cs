@@ -190,6 +190,10 @@ namespace Vellalor.Activity.Instantiables
                 if (retVal != null && retVal.Length > 0)
                 {
                     LogEnd(Utils.Serialization.Deserialize(retVal).ToString());
+                    if (retVal.CanSeek)
+                    {
+                        retVal.Seek(0, SeekOrigin.Begin);
+                    }
                 }
                 else
                 {
