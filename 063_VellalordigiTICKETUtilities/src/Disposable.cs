@@ -8,6 +8,9 @@ namespace Vellalor.digiTICKET.Utilities {
 		#region IDisposable Members
 		///<summary>Clean the resources of this object.</summary>
 		public void Dispose() {
+			if (IsDisposed || IsDisposing) {
+				return;
+			}
 			// The flag is raised before any phase runs so that EnsureNotDisposed rejects
 			// re-entrant calls made from the disposal hooks.
 			IsDisposing = true;
