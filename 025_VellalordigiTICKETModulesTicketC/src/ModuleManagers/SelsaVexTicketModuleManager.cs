@@ -103,8 +103,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManagers
 		protected override bool GetCanProcessDecodedObject(IDecodedObject value)
 		{
 			bool canProcess = false;
-			// Indexing OpenForms throws when no form is open.
-			var form = Application.OpenForms[0];
+			// With no open form, the handle stays IntPtr.Zero.
+			var form = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
 
 			var foreground = Win32.GetForegroundWindow();
 			IntPtr currentFormHandle = IntPtr.Zero;
