@@ -217,5 +217,22 @@ namespace Activity.Tests
             var ex = Assert.Throws<NotSupportedException>(() => new JobDefFormatter().Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml))));
             Assert.Contains("No.Such.Activity", ex.Message);
         }
+
+        [Fact]
+        public void JobDefinitionMayStartWithAnXmlDeclaration()
+        {
+            var xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!-- a job --><Job><ID>7</ID><Name>Declared</Name><CustomerEnvironment><Name>a</Name><Environment>b</Environment></CustomerEnvironment>" +
+                      "<SequenceDefs><SequenceDef><ID>1</ID><StartupOrder>1</StartupOrder><Activity><A type=\"Vellalor.Activity.Common.Activities.Sandbox.ThrowAnException, Vellalor.Activity.Common.Activities\" /></Activity></SequenceDef></SequenceDefs></Job>";
+
+            var def = (IJobDef)new JobDefFormatter().Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)));
+            Assert.Equal("Declared", def.Name);
+        }
+
+        [Fact]
+        public void TryCastReturnsFalseForTextThatIsNoNumber()
+        {
+            Assert.False(Vellalor.Activity.Utils.TypeHelper.TryCast<int>("abc", out var value));
+            Assert.Equal(0, value);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace System.Tests
@@ -79,6 +80,18 @@ namespace System.Tests
             Assert.False(squares.TryGetValue(-2, out var square));
             Assert.False(squares.ContainsKey(-2));
             Assert.True(squares.ContainsKey(3));
+        }
+    }
+
+    // 010's HID UsageRange, whose usages a HID report field (UsageRangeFields) lists.
+    public class UsageRangeTests
+    {
+        [Fact]
+        public void ARangeEndingAtFFFFStopsThere()
+        {
+            var range = new System.Native.DeviceManagement.Hid.UsageRange(
+                System.Native.DeviceManagement.Hid.Headers.HID_USAGE_PAGE.UNDEFINED, 0xFFFE, 0xFFFF);
+            Assert.Equal(new ushort[] { 0xFFFE, 0xFFFF }, range.Take(3).Select(x => x.UsageId));
         }
     }
 }

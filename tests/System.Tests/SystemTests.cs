@@ -167,6 +167,36 @@ namespace System.Tests
         }
     }
 
+    public class ArrayStreamTests
+    {
+        [Fact]
+        public void SeekFromTheEndWithANegativeOffsetMovesBack()
+        {
+            var stream = new ArrayStream(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 }, 0, 10);
+            Assert.Equal(8, stream.Seek(-2, SeekOrigin.End));
+            Assert.Equal(9, stream.ReadByte());
+        }
+    }
+
+    public class WaveFormatTests
+    {
+        // Hands out one byte a call, as a network stream may.
+        private class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] data) : base(data) { }
+            public override int Read(byte[] buffer, int offset, int count) { return base.Read(buffer, offset, Math.Min(count, 1)); }
+        }
+
+        [Fact]
+        public void FromStreamReadsTheWholeHeaderFromAStreamThatReturnsLess()
+        {
+            var header = new byte[] { 1, 0, 1, 0, 0x40, 0x1F, 0, 0, 0x80, 0x3E, 0, 0, 2, 0, 16, 0, 0, 0 };
+            var format = System.Native.WAVEFORMATEX.FromStream(new TrickleStream(header));
+            Assert.Equal(8000, format.SamplesPerSec);
+            Assert.Equal(16, format.BitsPerSample);
+        }
+    }
+
     // 010's wave file readers (System.Native.Audio).
     public class WaveFileTests
     {

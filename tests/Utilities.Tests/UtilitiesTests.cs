@@ -99,6 +99,16 @@ namespace Utilities.Tests
         }
 
         [Fact]
+        public void Configuration_FromXml_ReadsAnIndentedFileWithADeclaration()
+        {
+            Vellalor.digiTICKET.Configuration.Configuration.FromXml(new StringReader(
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<Configuration>\r\n  <Customer>\r\n    <City>Helena</City>\r\n" +
+                "    <State>TX</State>\r\n  </Customer>\r\n</Configuration>\r\n"));
+            Assert.Equal("Helena", Vellalor.digiTICKET.Configuration.Configuration.Current.Customer.City);
+            Assert.Equal("TX", Vellalor.digiTICKET.Configuration.Configuration.Current.Customer.State);
+        }
+
+        [Fact]
         public void ExtensionManager_CreatesValidExtensionsOnly()
         {
             var types = new Host().Extensions.Select(x => x.GetType()).ToList();
