@@ -1380,11 +1380,6 @@ namespace Vellalor.Activity.Common
 			return new ClaimTypeRequirement(value.ClaimType, value.IsOptional);
 		}
 
-		private static string Cast(SecurityKeyType value)
-		{
-			return value.ToString();
-		}
-
 		private static EndpointAddress Cast(Uri value)
 		{
 			// Issuer addresses are built with no headers.

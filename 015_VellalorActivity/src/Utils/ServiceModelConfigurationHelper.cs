@@ -353,10 +353,6 @@ namespace Vellalor.Activity.Utils
         {
             return new ClaimTypeRequirement(value.ClaimType, value.IsOptional);
         }
-        private static string Cast(SecurityKeyType value)
-        {
-            return value.ToString();
-        }
         private static EndpointAddress Cast(Uri value)
         {
             return new EndpointAddress(value);
