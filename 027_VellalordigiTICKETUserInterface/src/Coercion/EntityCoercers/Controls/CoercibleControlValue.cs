@@ -90,14 +90,7 @@ namespace Vellalor.digiTICKET.UserInterface.Coercion.EntityCoercers.Controls
                 try
                 {
                     this._SuppressValueChanged = true;
-                    if (this.AssociatedObject.InvokeRequired)
-                    {
-                        this.AssociatedObject.Invoke(new Action<TValue>(this.ValueSetThreadSafe), value);
-                    }
-                    else
-                    {
-                        this.ValueSetThreadSafe(value);
-                    }
+                    this.ValueSetThreadSafe(value);
                 }
                 finally
                 {
