@@ -122,13 +122,20 @@ namespace Vellalor.digiTICKET.UserInterface.ControlValidation
         {
             ControlValidationItem controlValidationItem;
 
-            // Lookup, create and add run under one lock so two threads cannot add the same control
-            // twice.
+            if (this.TryGetControlItem(control, out controlValidationItem))
+            {
+                return controlValidationItem;
+            }
+
+            // The item is created outside the lock; lookup and add run under one lock so two
+            // threads cannot add the same control twice.
+            ControlValidationItem newItem = new ControlValidationItem(control);
+
             lock (_DictionaryLock)
             {
                 if (!this.TryGetControlItemLocked(control, out controlValidationItem))
                 {
-                    controlValidationItem = new ControlValidationItem(control);
+                    controlValidationItem = newItem;
                     this._ControlDictionary.Add(control, controlValidationItem);
 
                     // Remove is hooked only for newly added items, so each item is subscribed
