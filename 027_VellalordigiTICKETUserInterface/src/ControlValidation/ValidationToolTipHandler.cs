@@ -268,7 +268,7 @@ namespace Vellalor.digiTICKET.UserInterface.ControlValidation
         {
             if (ValidationToolTip.GetToolTip(_Control) != ErrorMessage)
             {
-                ValidationToolTip.SetToolTip(_Control, ErrorMessage);
+                ShowToolTip();
             }
         }
 
