@@ -114,15 +114,16 @@ namespace Vellalor.digiTICKET.UserInterface
 		public static void SetValue(ComboBox control, object value)
 		{
 			int index;
-			if (TryGetIndexOf(control, value, null, out index))
+			if (TryGetIndexOf(control, value, null, out index) || index == -1)
 			{
 				// SelectedIndex is only assigned when it differs, which keeps SelectedIndexChanged
 				// from firing for no change.
 				if (control.SelectedIndex != index)
 					control.SelectedIndex = index;
 
-				// A null or empty value on an editable combo box also clears the typed text. Null
-				// and empty text are treated as equal so no needless Text change is raised.
+				// When no item is selected, an editable combo box takes the value's text, and a null
+				// or empty value clears the typed text. Null and empty text are treated as equal so
+				// no needless Text change is raised.
 				if (index == -1 && control.DropDownStyle != ComboBoxStyle.DropDownList)
 				{
 					var itemText = GetItemText(control, value);
