@@ -136,13 +136,15 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.ViewModels.Table
         #region Xml Serialization
 
         /// <summary>
-        /// Column and row padding are never written here, so a reload of a saved table always
-        /// leaves them at 5 even though SetValueFromXml can read them.
+        /// Column and row padding are written when they differ from their default 5, so
+        /// SetValueFromXml restores them on reload.
         /// </summary>
         protected override void WriteXml(XmlWriter writer)
         {
             writer.AddItem(BORDER_STYLE, BorderStyle);
             writer.AddItem(CELL_BORDER_STYLE, CellBorderStyle);
+            writer.AddItem(COLUMN_PADDING, ColumnPadding, 5);
+            writer.AddItem(ROW_PADDING, RowPadding, 5);
             // Style lists are written only when at least one entry differs from the default, so an
             // all-default or empty list leaves no element.
             if (ColumnStyles.Any(x => x != TableLayoutColumnStyle.Default))
