@@ -127,9 +127,9 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.ViewModels.Table
             // Max throws InvalidOperationException when TableCells is empty.
             var maxCells = layout.TableCells.Max(x => GetBandIndex(orientation, x) + GetBandSpan(orientation, x) - 1);
             var bandStyles = GetBandStyles(orientation, layout);
-            // The style count is compared against a zero-based index, so three styles give 3, one
-            // more than the last styled band 2; the result can exceed the true last index by one.
-            var maxStyles = bandStyles == null ? 0 : bandStyles.Count();
+            // The style count is converted to a zero-based index, so three styles give the last
+            // styled band 2.
+            var maxStyles = bandStyles == null ? 0 : bandStyles.Count() - 1;
 
             // Whichever is larger wins, so styles defined beyond the last occupied band still
             // count toward the grid extent.
