@@ -10,8 +10,7 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views
     public class PasswordBoxProvider : ControlProvider<ExtensibleTextBox>
     {
         /// <summary>
-        /// Bullet glyph for masking entered characters; nothing in this provider applies it to the
-        /// created control.
+        /// Bullet glyph for masking entered characters; applied to the created control.
         /// </summary>
         private const char PASSWORD_CHAR = '●';
         
@@ -35,7 +34,7 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views
 
         protected override ExtensibleTextBox CreateControl()
         {
-            return new ExtensibleTextBox();
+            return new ExtensibleTextBox { PasswordChar = PASSWORD_CHAR };
         }
     }
 }
