@@ -119,8 +119,8 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views
 				if (preHeader != null)
 				{
 					// A pre-header goes directly before its band and a post-header directly after
-					// it. Since offset is already bumped by the pre-header, the same expression
-					// lands after the band.
+					// it. Once offset is bumped by the pre-header, currentIndex + offset points at
+					// the band itself.
 					styles.Insert(currentIndex + offset, preHeader);
 					offset++;
 				}
@@ -128,7 +128,7 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views
 				// Insert post-header (if any).
 				if (postHeader != null)
 				{
-					styles.Insert(currentIndex + offset, postHeader);
+					styles.Insert(currentIndex + offset + 1, postHeader);
 					offset++;
 				}
 				
