@@ -79,6 +79,11 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils
                     throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture,
                         "Invalid datetime format mask '{0}'", new object[] { mask }));
                 }
+                // A name part leaves the whole entry unmasked; only the exact parse checks it.
+                if (actualMaskPart == null)
+                {
+                    return string.Empty;
+                }
                 
                 index += maskCount;
                 actualMask += actualMaskPart;
@@ -103,6 +108,14 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils
                 {
                     maskCount = length;
                     actualMaskPart = possibleActualMaskPart;
+                }
+
+                // A run of one letter longer than any known token (e.g. "MMM") is a name that no
+                // digit mask fits, so no mask part is given for it.
+                if (maskCount > 0 && startIndex + maskCount < mask.Length &&
+                    char.IsLetter(mask[startIndex]) && mask[startIndex + maskCount] == mask[startIndex])
+                {
+                    actualMaskPart = null;
                 }
             }
             // Zero means no token starts here, which ConvertMask reports as an invalid mask.
