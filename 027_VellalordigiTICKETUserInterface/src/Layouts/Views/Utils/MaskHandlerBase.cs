@@ -183,6 +183,7 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils {
                 case '9':
                 case '?':
                 case 'a':
+                case 'A':
                 case 'C':
                 case 'L':
                     return (!IsEscaped(value, index));
