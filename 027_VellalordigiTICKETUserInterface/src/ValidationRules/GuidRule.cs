@@ -8,7 +8,7 @@ namespace Vellalor.digiTICKET.UserInterface.ValidationRules
     /// Accepts 32 hex digits with optional hyphens after the first 8 and each group of 4, and
     /// optional braces, in either case.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
     public class GuidRule : RegExRule
     {
         const string GUID_ONLY = "^\\{?[a-fA-F\\d]{8}-?([a-fA-F\\d]{4}-?){3}[a-fA-F\\d]{12}\\}?$";
