@@ -109,18 +109,18 @@ namespace Vellalor.digiTICKET.UserInterface.ValidationRules
         {
             string errorMessage;
             // Priority is the constructor's format, then the attribute's message, then a fixed
-            // format with name, min and max placeholders.
+            // format with a name placeholder and the min and max filled in.
             if(!string.IsNullOrEmpty(_ErrorMessageOverride))
             {
                 errorMessage = _ErrorMessageOverride;
             }
-            else if(_RangeAttribute != null)
+            else if(_RangeAttribute != null && !string.IsNullOrEmpty(_RangeAttribute.ErrorMessage))
             {
                 errorMessage = _RangeAttribute.ErrorMessage;
             }
             else
             {
-                errorMessage = "The field '{0}' must be between {1} and {2}";
+                errorMessage = string.Format("The field '{{0}}' must be between {0} and {1}", Min, Max);
             }
             return errorMessage;
         }
