@@ -60,6 +60,7 @@ namespace Vellalor.Activity.Common.Activities
             {
                 throw new InvalidOperationException("No Path Defined for Purge");
             }
+            Exception firstError = null;
             if (Directory.Exists(Def.Path))
             {
                 var test = new DirectoryInfo(Def.Path);
@@ -76,9 +77,12 @@ namespace Vellalor.Activity.Common.Activities
                     }
                     catch (Exception ex)
                     {
-                        // A failed delete reports completion with the error and the loop moves on
+                        // A failed delete keeps the first error for completion and the loop moves on
                         // to the next file.
-                        OnCompleted(ex);
+                        if (firstError == null)
+                        {
+                            firstError = ex;
+                        }
                     }
                 }
             }
@@ -87,7 +91,14 @@ namespace Vellalor.Activity.Common.Activities
                 // A missing directory is only logged; the activity still completes normally.
                 Log.Add("Directory does not exist.", LogMessageType.Informational);
             }
-            OnCompleted();
+            if (firstError != null)
+            {
+                OnCompleted(firstError);
+            }
+            else
+            {
+                OnCompleted();
+            }
         }
 	}
 }
