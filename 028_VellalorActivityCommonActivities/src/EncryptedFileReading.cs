@@ -8,6 +8,7 @@ namespace Vellalor.Activity.Common.Activities
     {
         private const string CryptoKey = "<crypto-key>";
         private const string MacKey = "<mac-key>";
+        private bool readFailed;
 
         //--------------------------------------------------------------
         public EncryptedFileReading(EncryptedFileReadingDef activityDef)
@@ -22,8 +23,11 @@ namespace Vellalor.Activity.Common.Activities
             if (TryGetSourceValue("InputData", out filePath))
             {
                 var bytes = ReadFile(filePath);
-                // A null result also comes from a failed read, which was already reported through
-                // OnCompleted(e); this line then throws in addition.
+                // A failed read was already reported through OnCompleted(e); stop here in that case.
+                if (readFailed)
+                {
+                    return;
+                }
                 if (bytes != null &&  bytes.Length > 0 )
                 {
                      AddBytesToRepository(bytes);
@@ -50,6 +54,7 @@ namespace Vellalor.Activity.Common.Activities
         private byte[] ReadFile(string fileName)
         {
             byte[] bytes = null;
+            readFailed = false;
 
             if (String.IsNullOrEmpty(fileName))
             {
@@ -72,8 +77,8 @@ namespace Vellalor.Activity.Common.Activities
             }
             catch (Exception e)
             {
-                // Errors are reported here and null is returned, so the caller sees an empty
-                // result.
+                // Errors are reported here and null is returned; the caller checks readFailed.
+                readFailed = true;
                 OnCompleted(e);
             }
 
