@@ -66,9 +66,10 @@ namespace Vellalor.Activity.Common.Activities
                 catch (Exception e)
                 {
                     Log.Add(e, string.Format("Could not copy file to {0} because an exception occured.", Def.TargetDirectory), LogMessageType.Error);
-                    // On failure OnCompleted(e) is reported here and OnCompleted() still runs
-                    // below, so both are signalled.
+                    // On failure OnCompleted(e) is reported here and the method returns, so only
+                    // the error is signalled.
                     OnCompleted(e);
+                    return;
                 }
             }
             else
