@@ -70,8 +70,9 @@ namespace Vellalor.Activity.Common.Activities
         catch (Exception exc)
         {
           Log.Add(exc, string.Format("Could not move file to {0} because an exception occured.", Def.TargetDirectory), LogMessageType.Warning);
-          // On failure both OnCompleted(exc) and the OnCompleted() below run.
+          // On failure only OnCompleted(exc) runs.
           OnCompleted(exc);
+          return;
         }
       }
       else
