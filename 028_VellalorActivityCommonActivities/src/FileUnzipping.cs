@@ -53,9 +53,9 @@ namespace Vellalor.Activity.Common.Activities
             catch (Exception e)
             {
                 OnCompleted(e);
+                return;
             }
-            // Runs after the catch as well, so a failure signals both OnCompleted(e) and
-            // OnCompleted().
+            // Reached only when no exception was thrown, so completion is signalled once.
             OnCompleted();
         }
 
