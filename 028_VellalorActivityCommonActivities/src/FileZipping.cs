@@ -84,9 +84,14 @@ namespace Vellalor.Activity.Common.Activities
             {
                 foreach (FileInfo file in directory.EnumerateFiles())
                 {
-                    // Files go in at the archive root; only top-level files are enumerated, so
-                    // subfolders are left out of the zip.
+                    // Files go in at the archive root; subfolders are added below with their
+                    // contents.
                     zip.AddFile(file.FullName, "");
+                }
+
+                foreach (DirectoryInfo subDirectory in directory.EnumerateDirectories())
+                {
+                    zip.AddDirectory(subDirectory.FullName, subDirectory.Name);
                 }
 
                 zip.Save();
@@ -94,7 +99,7 @@ namespace Vellalor.Activity.Common.Activities
 
             if (DeleteAfterZipping)
             {
-                // Deleting recursively removes subfolders too, including any not added to the zip.
+                // Deleting recursively removes subfolders too, which have been added to the zip.
                 directory.Delete(true);
             }
         }
