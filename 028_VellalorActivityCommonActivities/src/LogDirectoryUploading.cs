@@ -18,7 +18,7 @@ namespace Vellalor.Activity.Common.Activities
         private const String DEFAULT_EXTENSION = "*";
         private const Boolean DEFAULT_INCLUDE_SUBDIRECTORIES = true;
         /// <summary>
-        /// Files qualify for upload once 144 minutes have passed since creation or last write.
+        /// Files qualify for upload once 144 minutes have passed since both creation and last write.
         /// </summary>
         private const Int32 DEFAULT_THRESHOLD_MINUTES = 144;
 
@@ -55,9 +55,9 @@ namespace Vellalor.Activity.Common.Activities
                 var search = $"*.{extension}";
                 var searchOption = IncludeSubdirectories ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
 
-                // Either timestamp older than the threshold is enough; with 144 minutes, a file
-                // created 3 hours ago but written a minute ago still qualifies.
-                fileInfoCollection.AddRange(directoryInfo.GetFiles(search, searchOption).Where(x => x.CreationTime + thresholdMinutes < DateTime.Now || x.LastWriteTime + thresholdMinutes < DateTime.Now).ToArray());
+                // Both timestamps must be older than the threshold; with 144 minutes, a file
+                // created 3 hours ago but written a minute ago does not qualify.
+                fileInfoCollection.AddRange(directoryInfo.GetFiles(search, searchOption).Where(x => x.CreationTime + thresholdMinutes < DateTime.Now && x.LastWriteTime + thresholdMinutes < DateTime.Now).ToArray());
             }
 
             return fileInfoCollection;
@@ -86,9 +86,8 @@ namespace Vellalor.Activity.Common.Activities
 
                     if (!String.IsNullOrEmpty(TargetDirectory))
                     {
-                        // FullName is absolute, so Path.Combine returns it unchanged and
-                        // TargetDirectory drops out of the result.
-                        relativePathForNode = Path.Combine(TargetDirectory, file.FullName);
+                        // The path below the source directory is placed under TargetDirectory.
+                        relativePathForNode = Path.Combine(TargetDirectory, file.FullName.StartsWith(logsDirectory.FullName, StringComparison.InvariantCultureIgnoreCase) ? file.FullName.Substring(logsDirectory.FullName.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) : file.Name);
                     }
                     else
                     {
