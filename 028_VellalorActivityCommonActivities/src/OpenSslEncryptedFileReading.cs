@@ -224,8 +224,8 @@ namespace Vellalor.Activity.Common.Activities
                        var content = recipientInformation.GetContent(key);
                        if (content.Length != 0)
                        {
-                           // Content that decrypts to anything is converted from ASCII to UTF-8.
-                           var convertedString = Encoding.Convert(ansi, utf8, content);
+                           // Content that decrypts to anything is kept as the raw decrypted bytes.
+                           var convertedString = content;
                            decodedObject.Add(convertedString);
                        }
                    }
