@@ -51,7 +51,8 @@ namespace Vellalor.Activity.Common.Activities.Parsing.CaptureInfos.CapturePatter
             TPE,
             TRQ,
             WHI,
-            YEL
+            YEL,
+            GRY
         }
 
         /// <summary>
@@ -256,6 +257,10 @@ namespace Vellalor.Activity.Common.Activities.Parsing.CaptureInfos.CapturePatter
                         retVal = "GREEN";
                         break;
 
+                    case ColorCode.GRY:
+                        retVal = "GRAY";
+                        break;
+
                     case ColorCode.LAV:
                         retVal = "LAVENDER";
                         break;
@@ -390,8 +395,8 @@ namespace Vellalor.Activity.Common.Activities.Parsing.CaptureInfos.CapturePatter
                         retVal = "GLD";
                         break;
 
-                    // GRY is not a member of ColorCode, so converting it back to a description
-                    // gives an empty string.
+                    // GRY is a member of ColorCode, so converting it back to a description
+                    // gives GRAY.
                     case ColorDescription.GRAY:
                         retVal = "GRY";
                         break;
