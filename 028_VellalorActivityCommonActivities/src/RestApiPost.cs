@@ -180,13 +180,13 @@ namespace Vellalor.Activity.Common.Activities
                     throw;
                 }
 
-                // Only 200 OK counts as success; other 2xx codes such as 201 or 204 are treated as
-                // failures.
+                // Any 2xx code, such as 200, 201 or 204, counts as success; other codes are treated
+                // as failures.
                 if (postTask.Status == TaskStatus.RanToCompletion && postTask.Result != null)
                 {
                     response = postTask.Result;
 
-                    if (response.StatusCode is not HttpStatusCode.OK)
+                    if (!response.IsSuccessStatusCode)
                     {
                         var errorMessage = $"POST Request failed with Status Code: {(Int32)response.StatusCode}: {response.ReasonPhrase}";
                         AllFailureMessages.Add(errorMessage);
