@@ -30,6 +30,11 @@ namespace Vellalor.Activity.Common.ActivityFlows
         public override void Invoke(IRepository repository)
         {
             repository = repository ?? new Repository();
+            if (_xmlFileNames.Count == 0)
+            {
+                base.OnCompleted(false, null);
+                return;
+            }
             // Each call consumes exactly one path, so every file is processed once, in the order
             // returned by the directory listing.
             string filepath = _xmlFileNames.Dequeue();
