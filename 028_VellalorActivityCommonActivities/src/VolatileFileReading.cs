@@ -41,6 +41,12 @@ namespace Vellalor.Activity.Common.Activities
             {
                 var bytes = this.ReadFile(inputData);
 
+                if (bytes == null)
+                {
+                    // The read failure has already been reported through OnCompleted.
+                    return;
+                }
+
                 if (bytes.Length > 0)
                 {
                     int startPosition = 0;
