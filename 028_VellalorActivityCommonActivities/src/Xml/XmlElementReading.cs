@@ -74,6 +74,7 @@ namespace Vellalor.Activity.Common.Activities.Xml
                     catch (Exception ex)
                     {
                         this.OnCompleted(ex);
+                        return;
                     }
                 }
             }
