@@ -64,6 +64,7 @@ namespace Vellalor.Activity.Common.Activities.Xml
                     catch (Exception ex)
                     {
                         OnCompleted(ex);
+                        return;
                     }                    
                 }
             }
