@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Web.Script.Serialization;
 using Vellalor.Activity.Common.digiTICKET.Activities.Exporting.Types;
@@ -175,7 +176,7 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Exporting
       }
       using (var client = WebApiClientFactory.Create(ParentSequence.Credentials))
       {
-        // The base URI goes into the query unescaped. The dates use the current culture's default
+        // The base URI goes into the query unescaped. The dates use the invariant sortable
         // format, and a null date becomes an empty value.
         var requestUri =
           string.Format(API_QUERY_STRING_FORMAT,
@@ -184,8 +185,8 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Exporting
             userId,
             Uri.EscapeDataString(exporterName),
             quantity,
-            becameEligibleFrom,
-            becameEligibleTo,
+            Uri.EscapeDataString(becameEligibleFrom?.ToString("s", CultureInfo.InvariantCulture) ?? string.Empty),
+            Uri.EscapeDataString(becameEligibleTo?.ToString("s", CultureInfo.InvariantCulture) ?? string.Empty),
             Uri.EscapeDataString(citationNumbersToCsv),
             isCitationNumbersToExcludeRaw,
             includePreviouslExported);
