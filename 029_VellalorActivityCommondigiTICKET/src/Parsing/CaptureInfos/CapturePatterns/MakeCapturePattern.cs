@@ -253,9 +253,10 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
                         retValue = "YUGO";
                         break;
                     // Reached when a numeric string names no defined member, for example "500".
-                    // The exception is not caught here.
+                    // Such a value passes through as captured.
                     default:
-                        throw new ArgumentOutOfRangeException();
+                        retValue = value;
+                        break;
                 }
             }
             else
