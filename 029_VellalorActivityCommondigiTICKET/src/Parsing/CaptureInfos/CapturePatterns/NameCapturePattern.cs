@@ -38,6 +38,7 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
         public override string Format(string value)
         {
             string ret = null;
+            string format = _CustomFormat;
             try
             {
                 if (_CustomFormat != null)
@@ -119,10 +120,10 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
                                 // ampersand.
                                 value = value.Split(new string[] { "&amp;" }, StringSplitOptions.None)[0].Trim();
                                 value = String.Join(" ", new string[] { value });
-                                // This changes the configured format for every later call on this
-                                // instance, not just for this value.
+                                // This changes the configured format for the recursive call only;
+                                // it is restored afterwards.
                                 _CustomFormat = LFM_OptSuffix;
-                                Format(value);
+                                value = Format(value);
                                 break;
                             }
 
@@ -206,8 +207,8 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
                                         // assumes format like "Last First &amp; Last First"
 
                                         value = value.Substring(0, value.IndexOf('&'));
-                                        // This switches the instance's format permanently before
-                                        // the recursive call.
+                                        // This switches the instance's format for the recursive
+                                        // call only.
                                         _CustomFormat = LFM_NO_COMMA;
                                         value = Format(value);
                                     }
@@ -223,8 +224,8 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
                                     else
                                     {
                                         // No comma, no ampersand and no repeated last name: only
-                                        // suffix handling is applied. This also changes the format
-                                        // for later calls.
+                                        // suffix handling is applied. The format is switched for
+                                        // this call only.
                                         _CustomFormat = LFM_OptSuffix;
                                         value = Format(value);
                                     }
@@ -247,7 +248,7 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
                                     var part = parts.First(HasSuffix);
                                     // The comma follows the first suffix found anywhere. "DOE JR
                                     // JOHN" becomes "DOE JR, JOHN".
-                                    value = value.Insert(value.IndexOf(part) + part.Length, ", ");
+                                    value = value.Insert(parts.Take(parts.IndexOf(part) + 1).Sum(x => x.Length + 1) - 1, ", ");
                                 }
                                 else
                                 {
@@ -264,6 +265,10 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
             catch (Exception ex)
             {
                 Debug.WriteLine(ex);
+            }
+            finally
+            {
+                _CustomFormat = format;
             }
 
             // Null when the decoder cannot read the value.
