@@ -133,10 +133,14 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
           switch (_OutputFormat)
           {
             case CODE:
-              // An input that is not a description, including an input already turned into MUL by
-              // the multi-colour step, comes out as "".
+              // An input that is not a description comes out as "", except the MUL code from the
+              // multi-colour step, which is kept.
               if (TryGetCode(value, out retVal))
               {
+              }
+              else if (value == ColorCode.MUL.ToString())
+              {
+                retVal = value;
               }
               break;
             case DESCRIPTION:
