@@ -75,10 +75,10 @@ namespace Vellalor.Activity.belsaTro.Decoding.Address.Components
 
 				// Valid if they are a valid street number and the street number supplement
 				case 2:
-					// In reading order the house number comes before the fraction, so the fraction
-					// is at startIndex + 1.
-					return IsPossible(reversedValues[startIndex])
-						&& IsPossibleNextValue(reversedValues[startIndex + 1]);
+					// In reading order the house number comes before the fraction, so in the reversed
+					// values the fraction is at startIndex.
+					return IsPossible(reversedValues[startIndex + 1])
+						&& IsPossibleNextValue(reversedValues[startIndex]);
 
 				default:
 					return false;
