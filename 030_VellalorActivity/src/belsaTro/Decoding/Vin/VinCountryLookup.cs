@@ -327,7 +327,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Hungary";
 				}
-				else if (countryCode[1] >= 'W' && countryCode[1] <= '1')
+				else if ((countryCode[1] >= 'W' && countryCode[1] <= 'Z') || countryCode[1] == '1')
 				{
 					result = "Portugal";
 				}
@@ -381,7 +381,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Spain";
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 				{
 					result = "Yugoslavia";
 				}
@@ -389,7 +389,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Croatia";
 				}
-				else if (countryCode[1] >= '6' && countryCode[1] <= '0')
+				else if ((countryCode[1] >= '6' && countryCode[1] <= '9') || countryCode[1] == '0')
 				{
 					result = "Estonia";
 				}
@@ -418,11 +418,11 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "U.S.S.R.";
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 				{
 					result = "Luxembourg";
 				}
-				else if (countryCode[1] >= '3' && countryCode[1] <= '0')
+				else if ((countryCode[1] >= '3' && countryCode[1] <= '9') || countryCode[1] == '0')
 				{
 					result = "Russia";
 				}
@@ -448,7 +448,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Sweden";
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 				{
 					result = "Norway";
 				}
@@ -456,7 +456,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Belarus";
 				}
-				else if (countryCode[1] >= '6' && countryCode[1] <= '0')
+				else if ((countryCode[1] >= '6' && countryCode[1] <= '9') || countryCode[1] == '0')
 				{
 					result = "Ukraine";
 				}
@@ -474,7 +474,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = null;
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 				{
 					result = "Slovenia";
 				}
@@ -498,7 +498,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Mexico";
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '7')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '7'))
 				{
 					result = "Costa Rica";
 				}
@@ -552,7 +552,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Peru";
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 				{
 					result = "Venezuela";
 				}
@@ -580,7 +580,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					result = "Uruguay";
 				}
-				else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+				else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 				{
 					result = "Trinidad & Tobago";
 				}
