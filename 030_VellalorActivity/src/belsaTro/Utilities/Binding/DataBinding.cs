@@ -278,7 +278,10 @@ namespace Vellalor.Activity.belsaTro.Utilities.Binding
         /// </summary>
         private void OnSourceTypeChanged(Type value)
         {
-            Path.SourceType = value;
+            var path = Path;
+            if (path != null) {
+                path.SourceType = value;
+            }
         }
 
         public void SetValue(object value)
