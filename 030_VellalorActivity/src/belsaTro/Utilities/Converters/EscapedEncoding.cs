@@ -315,6 +315,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
 			private bool TryUnescape(char[] value, int offset, int count, ref int currentIndex, out char result)
 			{
 				result = '\0';
+				bool unescaped = false;
 				int hexDigits = 0;
 				bool foundEndChar = false;
 
@@ -358,11 +359,11 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
 
 					result = (char)hexResult;
 					currentIndex += hexDigits + 1;
+					unescaped = true;
 				}
 
-				// A sequence that decodes to char zero counts as failure and is copied through as
-				// literal text.
-				return result != '\0';
+				// A well-formed sequence succeeds even when it decodes to char zero.
+				return unescaped;
 			}
 		}
 
@@ -397,7 +398,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
 				}
 
 				StringBuilder builder = new StringBuilder();
-				if (chars.Length != 0)
+				if (chars.Length != 0 && count > 0 && offset < chars.Length)
 				{
 					// Count is clamped so a range running past the array end encodes only what is
 					// there.
@@ -463,9 +464,14 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
 				}
 
 				byte[] output = ToBytes(chars, charIndex, charCount);
-				// Bytes beyond the room left in the buffer are dropped; the return value is the
-				// number copied.
-				int count = Math.Min(bytes.Length - byteIndex, output.Length);
+				// The buffer must have room for all the bytes; the return value is the number
+				// copied.
+				if (output.Length > bytes.Length - byteIndex)
+				{
+					throw new ArgumentException("The output buffer is too small.", nameof(bytes));
+				}
+
+				int count = output.Length;
 
 				Array.Copy(output, 0, bytes, byteIndex, count);
 
