@@ -385,7 +385,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
             }
             else
             {
-                success = double.TryParse(value, out result);
+                success = double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
             }
 
             return success;
@@ -967,7 +967,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
             var version = value;
             if (value != null)
             {
-                var format =  (version.Revision >> 8) == 0 ? VERSION_STANDARD_FORMAT : VERSION_EXTENDED_FORMAT;
+                var format =  (version.Revision >> 16) == 0 ? VERSION_STANDARD_FORMAT : VERSION_EXTENDED_FORMAT;
                 // Splits the revision into its upper and lower 16 bits, matching how the five-part
                 // form is read.
                 var hb = (short)((version.Revision >> 16) & 0xffff);
@@ -1949,7 +1949,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
                 string valueType;
                 string valueData;
 
-                if (SystemTypeConverter.TryGetDefault(type, out converter) && SystemTypeConverter.TryConvertFrom<object>(value, TypeTypeConverter.DefaultAssemblyQualified, out valueType) && SystemTypeConverter.TryConvertFrom<object>(context, culture, value, converter, out valueData))
+                if (SystemTypeConverter.TryGetDefault(type, out converter) && SystemTypeConverter.TryConvertFrom<object>(type, TypeTypeConverter.DefaultAssemblyQualified, out valueType) && SystemTypeConverter.TryConvertFrom<object>(context, culture, value, converter, out valueData))
                 {
                     WriteEnumerableItem(valueType, writer);
                     writer.Write(',');
