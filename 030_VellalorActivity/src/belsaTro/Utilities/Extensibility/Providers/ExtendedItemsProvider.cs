@@ -159,7 +159,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Extensibility.Providers
 				IEnumerator<TItem> result;
 				// While the source is still live, enumerators read through TryGetValue; once it is
 				// exhausted and released, the filled list is enumerated directly.
-				if (_Enumerator == null)
+				if (_Enumerator != null)
 				{
 					result = new ReusableItemsEnumerator(TryGetValue);
 				}
