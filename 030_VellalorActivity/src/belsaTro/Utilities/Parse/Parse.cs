@@ -668,6 +668,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Parse
                             int.TryParse(temp[1], out v2) &&
                             int.TryParse(temp[2], out v3) &&
                             ushort.TryParse(temp[3], out v4) &&
+                            v4 <= short.MaxValue &&
                             ushort.TryParse(temp[4], out v5))
                         {
                             // Example: "1.2.3.4.5" becomes Version(1, 2, 3, 4 << 16 | 5), which is
