@@ -1665,9 +1665,8 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                             if (_NameToTypesDictionary.TryGetValue(typeName, out sameNamedTypes))
                             {
                                 // A type that appears in both knownTypes and the registry is added
-                                // twice. This makes the count exceed one, so the Name tie-break
-                                // below decides between them.
-                                candidates.AddRange(sameNamedTypes.Where(type.IsAssignableFrom));
+                                // only once, from knownTypes.
+                                candidates.AddRange(sameNamedTypes.Where(x => type.IsAssignableFrom(x) && !candidates.Contains(x)));
                             }
 
                             // Pick the first precedence match, ie 
@@ -1770,17 +1769,15 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             {
                 public bool Equals(CachedResultKey x, CachedResultKey y)
                 {
-                    // Two keys count as equal when their hash codes match, so two different type,
-                    // name and known-type combinations that collide share one cached result.
-                    // CachedResultKey.Equals is never consulted by this comparer.
-                    return GetHashCode(x) == GetHashCode(y);
+                    // Two keys count as equal when their type, name and known types are equal.
+                    return x == null ? y == null : x.Equals(y);
                 }
 
                 public int GetHashCode(CachedResultKey obj)
                 {
                     if (obj == null) { throw new ArgumentNullException("obj"); }
                     // The known-type hash XORs each element, so it ignores order: [A, B] and [B,
-                    // A] hash alike and are treated as the same key here. A null TypeName throws,
+                    // A] hash alike. A null TypeName throws,
                     // but TryGetAssignableType rejects null or empty names before it builds a key.
                     return obj.Type.GetHashCode() ^ obj.TypeName.GetHashCode() * 397 ^ GetHashCode(obj.KnownTypes) * 397;
                 }
