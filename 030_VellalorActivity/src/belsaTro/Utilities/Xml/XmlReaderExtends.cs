@@ -123,7 +123,7 @@ public static class XmlReaderExtends
    ///   general purpose <see cref="Exception" /> if ReadContentAs is invoked, otherwise <c>false</c>.
    /// </returns>
    private static bool CanReadContentAsRaw(XmlNodeType nodeType) {
-      return nodeType == XmlNodeType.EndElement ;
+      return (nodeType == XmlNodeType.Element) || CanReadContentAs(nodeType) ;
    }
 
    /// <summary>
@@ -1546,9 +1546,10 @@ public static class XmlReaderExtends
       var bytes  = ReadContentAsBase64Imp(reader) ;
       var stream = new TemporaryStreamProvider().GetItem<Stream>() ;
 
-      // Under the Stream contract, Write leaves the position after the written bytes. A reader of
-      // the returned stream may need to seek back to the start first.
+      // Under the Stream contract, Write leaves the position after the written bytes, so the
+      // stream is moved back to the start before it is returned.
       stream.Write(bytes, 0, bytes.Length) ;
+      stream.Position = 0 ;
 
       return stream ;
    }
