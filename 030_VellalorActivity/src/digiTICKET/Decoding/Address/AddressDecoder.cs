@@ -200,9 +200,8 @@ namespace Vellalor.digiTICKET.Decoding.Address
             IDecodedAddress cityStateZipDecoder;
             if (!string.IsNullOrEmpty(city) || !string.IsNullOrEmpty(state) || !string.IsNullOrEmpty(zipCode))
             {
-                // Enum.Parse throws for a state name that is not a State member, unlike the
-                // ConvertOrNull path used by DecodeAddress.
-                var stateEnum = string.IsNullOrEmpty(state) ? (State?)null : (State) Enum.Parse(typeof(State), state, true);
+                // A state string that cannot be converted becomes null, as in DecodeAddress.
+                var stateEnum = string.IsNullOrEmpty(state) ? (State?)null : StateConverter.ConvertOrNull(state);
                 cityStateZipDecoder = new DecodedAddress
                                           {
                                               City = city,
