@@ -18,10 +18,10 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Address
             for (var currentIndex = startIndex; currentIndex < startIndex + length; currentIndex++)
             {
                 var length2 = 1;
-                // The bound is length - currentIndex, not startIndex + length - currentIndex. With
-                // a non-zero startIndex, fewer and shorter spans are tried, e.g. startIndex 2 and
-                // length 3 try only spans of length 1 at index 2.
-                while (length2 <= length - currentIndex)
+                // The bound is startIndex + length - currentIndex, so every span that ends
+                // within the range is tried, e.g. startIndex 2 and length 3 try spans of
+                // length 1 to 3 at index 2.
+                while (length2 <= startIndex + length - currentIndex)
                 {
                     if (isValidPredicate(values, currentIndex, length2))
                     {
