@@ -69,10 +69,11 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Address.Components
             };
             using (var xmlTextReader = XmlReader.Create(stream, readerSettings))
             {
-                // Consumes the first node so that the loop below starts on the first state.
+                // Consumes the first node and moves to the next so that the loop below starts on
+                // the first state.
                 xmlTextReader.Read();
-                while (xmlTextReader.Read() &&
-                    xmlTextReader.NodeType == XmlNodeType.Element &&
+                xmlTextReader.Read();
+                while (xmlTextReader.NodeType == XmlNodeType.Element &&
                     xmlTextReader.Name == STATE_ELEMENT)
                 {
                     State state;
@@ -90,11 +91,11 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Address.Components
                         xmlTextReader.Name == CITY_ELEMENT)
                     {
                         var name = xmlTextReader.GetAttribute(CITY_NAME_ATTRIBUTE) ?? string.Empty;
-                        // ZIPs are split on the current culture's list separator, so the data must
+                        // ZIPs are split on the invariant culture's list separator, so the data must
                         // use that same character. An empty or non-numeric entry makes int.Parse
                         // throw.
                         var zipCodes = (xmlTextReader.GetAttribute(ZIP_CODES_ATTRIBUTE) ?? string.Empty)
-                            .Split(new[] { CultureInfo.CurrentCulture.TextInfo.ListSeparator },
+                            .Split(new[] { CultureInfo.InvariantCulture.TextInfo.ListSeparator },
                                 StringSplitOptions.None)
                             .Select(int.Parse).ToArray();
                         // A duplicate city within a state throws ArgumentException.
