@@ -51,7 +51,7 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Address
         {
             // Each key becomes a named group whose name is the escaped replacement value, so a
             // match's group name recovers the replacement via UnescapeCaptureGroupName.
-            return string.Join("|", values.Select(x => string.Format(CultureInfo.InvariantCulture, @"(?<{1}>{0})", escapeValues ? Regex.Escape(x.Key) : x.Key, escapeValues ? EscapeCaptureGroupName(Regex.Escape(x.Value)) : EscapeCaptureGroupName(x.Value))).ToArray());
+            return string.Join("|", values.Select(x => string.Format(CultureInfo.InvariantCulture, @"(?<{1}>{0})", escapeValues ? Regex.Escape(x.Key) : x.Key, EscapeCaptureGroupName(x.Value))).ToArray());
         }
 
         private static string EscapeCaptureGroupChar(char value)
