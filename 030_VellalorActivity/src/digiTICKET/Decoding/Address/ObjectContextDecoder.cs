@@ -73,7 +73,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
                         if (
                             (hasAdditionalContexts &&
                              TryDecodeComponents(restOfContexts, values, startIndex + length, isForced)) ||
-                            (!hasAdditionalContexts && length == valuesLength))
+                            (!hasAdditionalContexts && length == values.Length - startIndex))
                         {
                             handler.IsDecoded = true;
                             break;
@@ -93,7 +93,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
                     {
                         // An optional last context that takes nothing succeeds only when no values
                         // are left.
-                        handler.IsDecoded = valuesLength == 0;
+                        handler.IsDecoded = values.Length - startIndex == 0;
                     }
                 }
                 if (!isForced || isForcedValid)
