@@ -30,9 +30,9 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Decoders
 
                 default:
                     DateTime today = DateTime.Today;
-                    // With several groups, the parsed date nearest today wins, such as a
-                    // four-digit year or an 8-digit date.
-                    DateDigitGroupItem equal = this.Where(x => x.Result != null).OrderBy(x => Math.Abs(x.Result.GetValueOrDefault(DateTime.MinValue).Subtract(today).Days)).FirstOrDefault();
+                    // With several groups, the parsed date nearest today wins, such as an
+                    // 8-digit date; a lone four-digit year is left to the logic below.
+                    DateDigitGroupItem equal = this.Where(x => x.Result != null && !x.CanBeYear4).OrderBy(x => Math.Abs(x.Result.GetValueOrDefault(DateTime.MinValue).Subtract(today).Days)).FirstOrDefault();
                     if (equal != null)
                     {
                         result = equal.Result;
