@@ -103,9 +103,9 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Decoders
                         if (CheckYear4(value, 0))
                         {
                             CanBeYear4 = true;
-                            // new DateTime(int) takes ticks, not a year, so "2021" gives a moment
-                            // just after 1 January of year 1.
-                            Result = new DateTime(int.Parse(Value));
+                            // The four digits are taken as a year, so "2021" gives
+                            // 1 January 2021.
+                            Result = new DateTime(int.Parse(Value), 1, 1);
                         }
                         break;
 
