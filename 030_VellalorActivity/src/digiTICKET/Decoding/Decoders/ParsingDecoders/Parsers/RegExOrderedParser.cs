@@ -37,6 +37,11 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
                 // This assumes FieldDelimiter is non-null and that the last element pattern ends
                 // with it; with no elements the pattern stays empty and matches any text.
                 captureRegexTextBuilder.Remove(captureRegexTextBuilder.Length - FieldDelimiter.Length, FieldDelimiter.Length);
+                if (!string.IsNullOrEmpty(Footer))
+                {
+                    captureRegexTextBuilder.Append("(?:" + Footer + ")?");
+                }
+                captureRegexTextBuilder.Append("$");
             }
             return new Regex(captureRegexTextBuilder.ToString());
         }
