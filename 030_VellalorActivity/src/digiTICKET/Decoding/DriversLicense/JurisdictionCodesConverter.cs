@@ -72,9 +72,10 @@ namespace Vellalor.Activity.digiTICKET.Decoding.DriversLicense
 
         public static String Convert(IJurisdictionCodes value)
         {
-            // Uses the object's ToString, not the delimiter format, so JurisdictionCodes yields
-            // its type name.
-            return value.ToString();
+            // Uses the delimiter format with the default delimiter.
+            String result;
+            TryConvert(value, out result);
+            return result;
         }
 
         public static bool TryConvert(string value, out IJurisdictionCodes result)
