@@ -16,7 +16,7 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Name.Components
 
             // Every word except the last must be a known prefix, so "van der Berg" is accepted and
             // "Smith Jones" is not.
-            for (var i = startIndex; i < length - 1; i++)
+            for (var i = startIndex; i < startIndex + length - 1; i++)
             {
                 if (!IsPrefix(values[i]))
                 {
