@@ -37,9 +37,8 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Name.Components
             // meant for the suffix, so forcing is refused.
             if (SuffixDecoder.NextIsSuffix(context))
             {
-                // The loop starts at length - 1, not startIndex + length - 1, so it only lines up
-                // with the run when startIndex is 0.
-                for (int index = length - 1; index >= startIndex; index--)
+                // The loop starts at startIndex + length - 1, the last word of the run.
+                for (int index = startIndex + length - 1; index >= startIndex; index--)
                 {
                     if (SuffixDecoder.IsValid(values[index]))
                     {
@@ -56,7 +55,7 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Name.Components
             {
                 // Same backward scan as for suffixes, but watching for a title word left at the
                 // end of the run.
-                for (int index = length - 1; index >= startIndex; index--)
+                for (int index = startIndex + length - 1; index >= startIndex; index--)
                 {
                     if (TitleDecoder.IsValid(values[index]))
                     {
