@@ -41,9 +41,9 @@ namespace Vellalor.Activity.digiTICKET.Decoding.VehicleRegistration
             {
                 case RegistrationField.Ignore:
                     return ElementType.Text;
-                // NameFull is read as a date element, unlike the other name fields.
+                // NameFull is read as a text element, like the other name fields.
                 case RegistrationField.NameFull:
-                    return ElementType.Date;
+                    return ElementType.Text;
                 case RegistrationField.LastName:
                 case RegistrationField.FirstName:
                 case RegistrationField.BusnessName:
