@@ -14,14 +14,14 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Binding {
 	{ 
 		public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture) 
 		{ 
-			return value != null ? GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType) : targetType.GetDefaultValue(); 
+			return value != null ? (value is String && targetType != typeof(String) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType)) : targetType.GetDefaultValue(); 
 		} 
 
 		public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture) 
 		{ 
 			// Identical to Convert: the runtime type of the incoming value is the source type and
 			// targetType is the destination.
-			return value != null ? GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType) : targetType.GetDefaultValue(); 
+			return value != null ? (value is String && targetType != typeof(String) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType)) : targetType.GetDefaultValue(); 
 		} 
 
 		public static SystemTypeValueConverter Default 
