@@ -23,7 +23,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Binding {
  
 		public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture) { 
 			// With a String target, the converter's string methods are used in both directions;
-			// otherwise ConvertTo is used each way.
+			// otherwise ConvertTo is used here and ConvertFrom on the way back.
 			return _ToType == typeof(String) 
 			           ? _Converter.ConvertToString(null, culture, value) 
 			           : _Converter.ConvertTo(null, culture, value, _ToType); 
@@ -32,7 +32,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Binding {
 		public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture) { 
 			return _ToType == typeof(String) 
 			           ? _Converter.ConvertFromString(null, culture, (String)value) 
-			           : _Converter.ConvertTo(null, culture, value, _FromType); 
+			           : _Converter.ConvertFrom(null, culture, value); 
 		} 
 	} 
 }
