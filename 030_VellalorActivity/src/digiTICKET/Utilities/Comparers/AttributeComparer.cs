@@ -4,14 +4,14 @@ using System.Collections.Generic;
 namespace Vellalor.digiTICKET.Utilities.Comparers
 {
 	/// <summary>
-	/// Equality compares only hash codes, so two distinct attributes with the same hash count as
-	/// equal.
+	/// Equality compares hash codes and then the attributes themselves, so two distinct attributes
+	/// with the same hash are not equal.
 	/// </summary>
 	public class AttributeComparer : IEqualityComparer<Attribute>
 	{
 		public bool Equals(Attribute x, Attribute y)
 		{
-			return GetHashCode(x) == GetHashCode(y);
+			return GetHashCode(x) == GetHashCode(y) && x.Equals(y);
 		}
 
 		public int GetHashCode(Attribute obj)
