@@ -147,8 +147,8 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
                 // Row size is width times whole bytes per pixel, rounded up with no padding.
                 // Example: 10 px at 24 bpp gives 10 * 3 = 30 bytes.
                 int stride = bitmap.Width * ((bpp + 7) / 8);
-                // Row padding in the locked buffer is not included, so for most widths the copy
-                // reads padding and stops short of the final pixels.
+                // Row padding in the locked buffer is not included, so rows are copied one at a
+                // time using the locked stride.
                 int length = bitmap.Height * stride;
                 byte[] buffer = new byte[length];
                 // The lock uses the bitmap's own pixel format so the raw bytes are read
@@ -156,7 +156,10 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
                 BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, pixelFormat);
                 try
                 {
-                    Marshal.Copy(bitmapData.Scan0, buffer, 0, length);
+                    for (int y = 0; y < bitmap.Height; y++)
+                    {
+                        Marshal.Copy(new IntPtr(bitmapData.Scan0.ToInt64() + (long)y * bitmapData.Stride), buffer, y * stride, stride);
+                    }
                 }
                 finally
                 {
