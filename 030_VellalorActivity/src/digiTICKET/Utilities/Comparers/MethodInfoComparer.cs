@@ -8,7 +8,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
 	{
 		public bool Equals(MethodInfo x, MethodInfo y)
 		{
-			return GetHashCode(x) == GetHashCode(y);
+			return GetHashCode(x) == GetHashCode(y) && x.MethodHandle == y.MethodHandle && x.ReflectedType == y.ReflectedType;
 		}
 
 		public int GetHashCode(MethodInfo obj)
