@@ -345,7 +345,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Converters.TypeConverters
                 // always a supported type.
                 if (context != null && context.TryGetValue(out var value) && value != null)
                 {
-                    bResult = TryConvertFrom(context, null, value, out _);
+                    bResult = DestinationType.IsAssignableFromInstance(value) && TryConvertFrom(context, null, value, out _);
                 }
                 else
                 {
