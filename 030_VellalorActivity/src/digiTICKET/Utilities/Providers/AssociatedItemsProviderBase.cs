@@ -142,6 +142,23 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Providers
                 && TryGetItems((TInput1)value[0], (TInput2)value[1], out result);
         }
 
+        /// <summary>Gets the items associated with the specified value, which may be a
+        /// collection of values for the multi-input lookup.</summary>
+        /// <param name="value">A value, or a collection of values, used to select the associated items to return.</param>
+        /// <param name="result">The collection of matching items, or null if no items are found.</param>
+        /// <returns>true if any items are found; otherwise, false.</returns>
+        protected override bool TryGetItems(object value, out IEnumerable<TOut> result)
+        {
+            // An object array goes to the multi-input lookup first; otherwise the single-input check applies.
+            object[] values = value as object[];
+            if (values != null && TryGetItems(values, out result))
+            {
+                return true;
+            }
+
+            return base.TryGetItems(value, out result);
+        }
+
         #endregion
     }
 
