@@ -156,7 +156,11 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 #if DEBUG
                 Debug.WriteLine("{0}.OnTimerCallback({1}) {2}", GetType().Name, state, _Callback.Method.Name);
 #endif
-                callback(state);
+                try {
+                    callback(state);
+                } catch (Exception ex) when (HandleExceptions) {
+                    Debug.WriteLine("{0}.OnTimerCallback({1}) {2}", GetType().Name, state, ex);
+                }
             }
         }
 
@@ -192,7 +196,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
                 GC.SuppressFinalize(this);
             }
             public void Invoke(Action action, TimeSpan dueTime) {
-                _Wrappers.Add(this);
+                lock (_Wrappers) _Wrappers.Add(this);
                 _Timer = new SafeTimer(OnAlert, action, dueTime, Infinite);
             }
             private void OnAlert(Object state) {
@@ -209,7 +213,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
                     _Timer.Dispose();
                     _Timer = null;
                 }
-                _Wrappers.Remove(this);
+                lock (_Wrappers) _Wrappers.Remove(this);
             }
         }
         #endregion SafeTimerWrapper
