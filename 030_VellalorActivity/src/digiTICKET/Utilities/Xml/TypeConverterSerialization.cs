@@ -43,9 +43,9 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("typeConverter");
             }
 
-            // ReadOuterXml passes the whole current node, tags included, to the converter, unlike
-            // the Type overload, which passes only the element's text content.
-            return (input.EOF) ? null : typeConverter.ConvertFromInvariantString(input.ReadOuterXml());
+            // ReadElementContentAsString passes only the element's text content to the converter,
+            // as the Type overload does.
+            return (input.EOF) ? null : typeConverter.ConvertFromInvariantString(input.ReadElementContentAsString());
         }
         public static object Deserialize([NotNull] StringBuilder input,
                 [NotNull] TypeConverter typeConverter)
@@ -181,6 +181,8 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
                         // An entry whose first child is an element is handed to the converter as
                         // raw XML, child tag included, not as text content.
                         strValue = input.ReadOuterXml();
+                        // The reader is now on the entry's end tag, so we need to jump over it
+                        input.Read();
                     }
                     else
                     {
@@ -304,6 +306,8 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
                     if (input.NodeType == XmlNodeType.Element)
                     {
                         strValue = input.ReadOuterXml();
+                        // The reader is now on the entry's end tag, so we need to jump over it
+                        input.Read();
                     }
                     else
                     {
