@@ -266,7 +266,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
             if (input == null)
                 throw new ArgumentNullException("input");
 
-            if (input.Position < input.Length) {
+            if (!input.CanSeek || (input.Position < input.Length)) {
 
                 using (var reader = CreateXmlReader(input)) {
                     if (!reader.Read())
