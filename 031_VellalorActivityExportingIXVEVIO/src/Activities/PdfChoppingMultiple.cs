@@ -88,7 +88,7 @@ namespace Vellalor.Activity.Exporting.IXVEVIO.ELBEFEN.Activities
                 {
                     // generate the output filename
                     // if there are any more pages left than provided headers, starting at last page set new citation
-                    string outputFileName = sections.Length < pageCount ? $"{sections.Last()}_{pageCount}.pdf" : string.Format(OutputFormat, inputs[i], locCode[i], sections[pageCount - 1]);
+                    string outputFileName = sections.Length < pageCount ? $"{inputs[i]}_{sections.Last()}_{pageCount}.pdf" : string.Format(OutputFormat, inputs[i], locCode[i], sections[pageCount - 1]);
                     string outputFilePath = ResolveInsideDirectory(InputPath.FixPathSeperators(), outputFileName);
 
                     // set up writing
