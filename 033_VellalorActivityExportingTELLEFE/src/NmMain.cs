@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -343,10 +344,10 @@ new OleDbColumn<NmMainField>(NmMainField.MHPD_JUV, ILeadsDbType.Character, true,
             {
                 case ILeadsDbType.Character:
                     {
-                        // The value is wrapped in double quotes as it is, with no escaping. For
-                        // example, ABC becomes "ABC". A null value becomes "" because
-                        // String.Concat treats null as empty.
-                        objResult = String.Concat("\"", value, "\"");
+                        // The value is wrapped in double quotes; an embedded double quote is
+                        // written as "+CHR(34)+". For example, ABC becomes "ABC". A null value
+                        // becomes "" because String.Concat treats null as empty.
+                        objResult = String.Concat("\"", value == null ? null : value.Replace("\"", "\"+CHR(34)+\""), "\"");
                         break;
                     }
                 case ILeadsDbType.DateTime:
@@ -366,8 +367,8 @@ new OleDbColumn<NmMainField>(NmMainField.MHPD_JUV, ILeadsDbType.Character, true,
                                 throw new InvalidOperationException("Unable to parse DateTime. Value : " + value);
                             }
                             // Date literal in braces. For example, 2020-03-05 14:07 gives
-                            // {03/05/2020 14:07:00 PM}. Date columns also get a time part.
-                            objResult = String.Concat(@"{", parsedDate.ToString("MM/dd/yyyy HH:mm:ss tt"), "}");
+                            // {03/05/2020 02:07:00 PM}. Date columns also get a time part.
+                            objResult = String.Concat(@"{", parsedDate.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), "}");
                         }
                         break;
                     }
