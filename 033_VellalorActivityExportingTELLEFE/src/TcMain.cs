@@ -64,7 +64,7 @@ namespace Vellalor.Activity.Exporting.TELLEFEN
 																					(new OleDbColumn<TcMainField>(TcMainField.COURTLOCA,    ILeadsDbType.Memo      , true , 4)),
 																					(new OleDbColumn<TcMainField>(TcMainField.COURTPCT,     ILeadsDbType.Character , false , 10)),
 																					(new OleDbColumn<TcMainField>(TcMainField.COURTTIME,    ILeadsDbType.DateTime  , true , 8)),
-																					(new OleDbColumn<TcMainField>(TcMainField.COURT_ID,     ILeadsDbType.DateTime  , true , 4)),
+																					(new OleDbColumn<TcMainField>(TcMainField.COURT_ID,     ILeadsDbType.Numeric,   false , 4)),
 
 																					(new OleDbColumn<TcMainField>(TcMainField.CRMVIOLATN,   ILeadsDbType.Character , false , 10)),
 																					(new OleDbColumn<TcMainField>(TcMainField.DBCOPIED,     ILeadsDbType.Numeric,   false , 1)),
