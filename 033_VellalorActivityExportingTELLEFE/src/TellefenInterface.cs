@@ -310,9 +310,12 @@ namespace Vellalor.Activity.Exporting.TELLEFEN
                 result = new InvalidOperationException("Unable to insert data", ex);
             }
             // Runs after success or failure, so temporary folders are always removed; if the
-            // parent folder was never made, this throws from outside the try.
-            DirectoryInfo downloadedMessageInfo = new DirectoryInfo(_ILeadsPath);
-            Empty(downloadedMessageInfo);
+            // parent folder was never made, there is nothing to remove.
+            if (Directory.Exists(_ILeadsPath))
+            {
+                DirectoryInfo downloadedMessageInfo = new DirectoryInfo(_ILeadsPath);
+                Empty(downloadedMessageInfo);
+            }
             return result;
         }
 
