@@ -255,7 +255,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1.Case
 			//</CourtAppearance>
 			if (ci.CourtHearingDate.HasValue)
 			{
-				writer.WriteStartElement("CourtAppearance", NS_MO_CDEX_EXT);
+				writer.WriteStartElement("CourtAppearance", NS_MO_CDEX);
 				// AssignID is called here because this is the first place the court appearance
 				// gets an ID.
 				writer.WriteAttributeString("id", NS_S, xidm.AssignID(this, "CourtAppearance"));
@@ -465,9 +465,9 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1.Case
 						writer.WriteEndElement();
 
 						writer.WriteStartElement("PersonReference", NS_NC);
-						// Always looked up under "Person", even when the defendant is an
-						// organization.
-						writer.WriteAttributeString("ref", NS_S, xidm.LookupID(this.Defendant, "Person"));
+						// Looked up under "Person" or "Organization" to match the key used when
+						// the defendant's ID was assigned.
+						writer.WriteAttributeString("ref", NS_S, xidm.LookupID(this.Defendant, this.Defendant.IsPerson ? "Person" : "Organization"));
 						writer.WriteEndElement();
 
 						if (!string.IsNullOrEmpty(charge.Citation.BACLevel))
