@@ -249,7 +249,9 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
             // Dictionary.Add throws if two citations share the same citation number, and int.Parse
             // throws when TicketId is missing, empty or non-numeric. Either failure aborts the
             // whole collection read, not just this citation.
-            citationNumberToTicketIdLookup.Add(ucn, int.Parse(citationValues[TICKET_ID]));
+            var ticketId = int.Parse(citationValues[TICKET_ID]);
+            if (!string.IsNullOrEmpty(ucn) || !citationNumberToTicketIdLookup.ContainsKey(ucn))
+                citationNumberToTicketIdLookup.Add(ucn, ticketId);
             _Logger.Debug("Ticket Id Added the CitationNumberTicketIdLookup");
 
             caseInformation.CaseType = caseType.CaseTypeSeverityCode;
@@ -901,10 +903,12 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
         private static bool TryReadBinaryDocument(IDictionary<string, string> citationValues, out BinaryDocument result)
         {
             result = null;
-            // The indexer throws when BinaryDocumentBytes is absent. Description and format are
+            // A missing BinaryDocumentBytes reports no document. Description and format are
             // then required whenever bytes are present.
+            string bytes;
             if (citationValues != null
-                && !String.IsNullOrWhiteSpace(citationValues[BINARY_DOCUMENT_BYTES ]))
+                && citationValues.TryGetValue(BINARY_DOCUMENT_BYTES, out bytes)
+                && !String.IsNullOrWhiteSpace(bytes))
             {
                 result = new BinaryDocument
                 {
@@ -981,13 +985,12 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
                     Sex = citationValues[DEFENDANT_SEX]
                 };
 
-                // When the parse fails, the indexer in the log line throws if DefendantHeight is
-                // missing entirely, so the tag must be present even when blank.
+                // When the parse fails, the raw height, if any, is logged and the height is null.
                 if (!TryRead(citationValues,
                         DEFENDANT_HEIGHT,
                         out int height))
                 {
-                    _Logger.Info(citationValues[DEFENDANT_HEIGHT] + " failed to Parse");
+                    _Logger.Info((citationValues.TryGetValue(DEFENDANT_HEIGHT, out string rawHeight) ? rawHeight : null) + " failed to Parse");
                     result.Height = null;
                 }
                 else
@@ -995,13 +998,12 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
                     result.Height = height;
                 }
 
-                // The weight key is spelled "DefendantsWeight", and like height it must exist for
-                // the failure log line.
+                // The weight key is spelled "DefendantsWeight".
                 if (!TryRead(citationValues,
                         DEFENDANTS_WEIGHT,
                         out int weight))
                 {
-                    _Logger.Info(citationValues[DEFENDANTS_WEIGHT] + " failed to Parse");
+                    _Logger.Info((citationValues.TryGetValue(DEFENDANTS_WEIGHT, out string rawWeight) ? rawWeight : null) + " failed to Parse");
                     result.Weight = null;
                 }
                 else
@@ -1156,7 +1158,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
             var success = false;
             result = default(decimal);
             // The presence of a CitationFine tag gates reading CitationFCCFinesAndCosts, not its
-            // own value. Once gated, a missing FCC tag throws from the log line's indexer.
+            // own value. Once gated, a missing FCC tag is logged as a failed parse.
             if (citationValues != null &&
                 citationValues.ContainsKey(CITATION_FINE))
             {
@@ -1167,7 +1169,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
                     out result);
                 if (!success)
                 {
-                    _Logger.Info(citationValues[CITATION_FCC_FINES_AND_COSTS] + " Failed to Parse");
+                    _Logger.Info((citationValues.TryGetValue(CITATION_FCC_FINES_AND_COSTS, out string rawFcc) ? rawFcc : null) + " Failed to Parse");
                 }
             }
             return success;
