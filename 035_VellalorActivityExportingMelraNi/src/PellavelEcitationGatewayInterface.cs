@@ -12,6 +12,7 @@ namespace Vellalor.Activity.Exporting.MelraNia
     using NLog.Targets.Wrappers;
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.ServiceModel;
@@ -192,9 +193,8 @@ namespace Vellalor.Activity.Exporting.MelraNia
 
                     tCitation.EntityID = citation["EntityID"];
                     // The current time is formatted as text and parsed back, which drops
-                    // fractional seconds; the parse uses the current culture, so a culture that
-                    // does not read MM/dd/yyyy can throw here.
-                    tCitation.Entered = Convert.ToDateTime(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"));
+                    // fractional seconds; both the format and the parse use the invariant culture.
+                    tCitation.Entered = Convert.ToDateTime(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                     tCitation.VersionID = citation["VersionID"];
                     tCitation.AppearAtCourtCode = citation["AppearAtCourtCode"];
                     tCitation.CitationNumber = citation["CitationNumber"];
