@@ -15,17 +15,17 @@ namespace Vellalor.digiTICKET.Controls.Behaviors
 		#region overrides
 
 		/// <summary>
-		/// The drop-down is adjusted when the combo box gains focus, before the user opens it.
+		/// The drop-down is adjusted each time the user opens it.
 		/// </summary>
 		protected override void OnAttaching(ComboBox associatedObject)
 		{
-			associatedObject.Enter += OnEnter;
+			associatedObject.DropDown += OnEnter;
 			base.OnAttaching(associatedObject);
 		}
 
 		protected override void OnDetaching(ComboBox associatedObject)
 		{
-			associatedObject.Enter -= OnEnter;
+			associatedObject.DropDown -= OnEnter;
 			base.OnDetaching(associatedObject);
 		}
 
@@ -36,11 +36,12 @@ namespace Vellalor.digiTICKET.Controls.Behaviors
 		private static void OnEnter(object sender, EventArgs e)
 		{
 			ComboBox comboBox = (ComboBox)sender;
-			// A combo box without a list window makes entering the control throw.
+			// A combo box without a list window makes opening the drop-down throw.
 			IntPtr hWndDropDown = GetDropDownHandle(comboBox);
 			if (hWndDropDown == IntPtr.Zero)
 				throw new InvalidOperationException("Unable to locate drop down");
-			AdjustDropDownBounds(comboBox, hWndDropDown);
+			// Adjusted after the combo box has positioned and shown its list window.
+			comboBox.BeginInvoke((MethodInvoker)delegate { AdjustDropDownBounds(comboBox, hWndDropDown); });
 		}
 
 		#endregion callback event handlers
