@@ -16,8 +16,8 @@ namespace Vellalor.digiTICKET.Controls
 		FormControllerBase<BusyIndicatorView>
 	{
 		/// <summary>
-		/// Defaults are cancellable, with a progress bar from 0 to 100 and empty strings for every
-		/// text.
+		/// Defaults are cancellable, with a marquee progress bar from 0 to 100 and empty strings for
+		/// every text.
 		/// </summary>
 		bool _CanCancel = true;
 		ICommand _CancelCommand;
@@ -25,7 +25,7 @@ namespace Vellalor.digiTICKET.Controls
 		bool _HasProgressBar = true;
 		int _ProgressMaximum = 100;
 		int _ProgressMinimum;
-		ProgressBarStyle _ProgressStyle;
+		ProgressBarStyle _ProgressStyle = ProgressBarStyle.Marquee;
 		int _ProgressValue;
 		string _Status1 = string.Empty;
 		string _Status2 = string.Empty;
@@ -406,6 +406,19 @@ namespace Vellalor.digiTICKET.Controls
 			if (context != null)
 			{
 				result = new BusyIndicatorView(context);
+				result.CanCancel = _CanCancel;
+				result.CancelCommand = _CancelCommand;
+				result.Caption = _Caption;
+				result.HasProgressBar = _HasProgressBar;
+				result.ProgressStyle = _ProgressStyle;
+				result.ProgressMinimum = _ProgressMinimum;
+				result.ProgressMaximum = _ProgressMaximum;
+				result.ProgressValue = _ProgressValue;
+				result.Status1 = _Status1;
+				result.Status2 = _Status2;
+				// Title and Caption both set the view's window text; an empty title keeps the caption.
+				if (!string.IsNullOrEmpty(_Title))
+					result.Title = _Title;
 				// Subscribed here and removed in DestroyView, so each view is subscribed exactly
 				// once.
 				result.Shown += OnViewShown;
