@@ -434,6 +434,8 @@ namespace Vellalor.digiTICKET.Controls
         protected virtual void OnValueChanged(DateTime? value)
         {
             Interlocked.CompareExchange(ref _ValueChangingState, STATE_EXTERNAL, STATE_NONE);
+            try
+            {
 
             // The compare with itself only reads the state. Text is rewritten unless the change
             // came from typing.
@@ -461,7 +463,11 @@ namespace Vellalor.digiTICKET.Controls
             }
 
             OnValueChanged();
-            Interlocked.CompareExchange(ref _ValueChangingState, STATE_NONE, STATE_EXTERNAL);
+            }
+            finally
+            {
+                Interlocked.CompareExchange(ref _ValueChangingState, STATE_NONE, STATE_EXTERNAL);
+            }
         }
 
         [SuppressMessage("Microsoft.Design", "CA1030:UseEventsWhereAppropriate",
