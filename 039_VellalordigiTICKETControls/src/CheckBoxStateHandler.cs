@@ -86,6 +86,9 @@ namespace Vellalor.digiTICKET.Controls
             value.MouseLeave += OnMouseLeave;
             value.EnabledChanged += OnEnabledChanged;
 
+            _InteractionState = value.Enabled ? INTERACTION_NORMAL : INTERACTION_DISABLED;
+            CheckBoxState = (CheckBoxState)((int)value.CheckState * 4 + _InteractionState + 1);
+
             base.OnAttached(value);
         }
 
