@@ -62,6 +62,7 @@ namespace Vellalor.digiTICKET.Controls
         _MessageColor = new ThreadSafeControlPropertyAccessor<Color>(ConnectionText, PROPERTY_FORE_COLOR, PropertyAccess.ReadWrite);
 
         this.Loaded += new EventHandler(OnLoaded);
+        this.Disposed += (s, args) => Network.ConnectionStateChanged -= OnConnectionStateChanged;
 			}
     }
     #endregion
@@ -104,8 +105,8 @@ namespace Vellalor.digiTICKET.Controls
 
     #region Destructors
     /// <summary>
-    /// Unsubscribing only in the finalizer means the static event keeps this control reachable, so
-    /// this runs only once the handler has been removed some other way.
+    /// The handler is removed when the control is disposed; while subscribed, the static event keeps
+    /// this control reachable, so this runs only once the handler has been removed.
     /// </summary>
     ~ConnectionStatus()
     {
