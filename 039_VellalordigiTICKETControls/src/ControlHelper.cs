@@ -37,9 +37,9 @@ namespace Vellalor.digiTICKET.Controls
         {
             value = null;
 
-            var hwndFocus = System.Native.Win32.GetActiveWindow();
+            var hwndFocus = System.Native.Win32.GetFocus();
 
-            // A zero handle means this thread has no active window, so value stays null and the
+            // A zero handle means this thread has no focused window, so value stays null and the
             // method returns false.
             if (hwndFocus != System.IntPtr.Zero)
             {
