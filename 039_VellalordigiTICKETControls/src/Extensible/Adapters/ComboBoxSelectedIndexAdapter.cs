@@ -43,9 +43,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 			// Subscribed by event name through a weak reference, so the handler does not keep its
 			// subscriber alive.
 			WeakEventManager
-					.AddHandler<IExtensibleObject<ExtensibleComboBox>,
+					.AddHandler<ISelectedIndexAdapter,
 						EventHandler<ValueChangedEventArgs>>(
-						source, "SelectedIndexChanged", selectedIndexChangedHandler);
+						result, "SelectedIndexChanged", selectedIndexChangedHandler);
 
 			return result;
 		}
