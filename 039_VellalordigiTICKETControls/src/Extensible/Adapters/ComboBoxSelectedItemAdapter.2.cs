@@ -126,8 +126,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 				}
 				else
 				{
-					// For a non-empty value the current selection and text are only cleared; the
-					// value itself is never written here.
+					// For a non-empty value the current selection and text are cleared before the
+					// value itself is written.
 					if (!String.IsNullOrEmpty(component.Text))
 					{
 						//     Work-a-round: Reset twice to insure the
@@ -136,6 +136,10 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 						component.SelectedItem = null;
 						component.Text = null;
 					}
+
+					component.SelectedItem = value;
+					if (component.SelectedItem == null && component.DropDownStyle == ComboBoxStyle.DropDown)
+						component.Text = value.ToString();
 				}
 			}
 			catch (Exception ex)
