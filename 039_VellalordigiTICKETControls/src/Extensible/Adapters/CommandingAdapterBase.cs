@@ -203,6 +203,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         {
           ExtensibleProxyManager.Remove<ItemsAdapterProviderBehaviorBase<TComponent>>(component);
         }
+        if (_Command != null)
+          _Command.CanExecuteChanged -= OnCanExecuteChanged;
         _Command = null;
         _CommandParameter = null;
       }
