@@ -74,7 +74,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 			remove
 			{
 				_ValueChanged -= value;
-				IsListeningToValueChanged = false;
+				IsListeningToValueChanged = (_ValueChanged != null);
 			}
 		}
 
@@ -209,7 +209,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 			remove
 			{
 				_ValueChanged -= value;
-				IsListeningToValueChanged = false;
+				IsListeningToValueChanged = (_ValueChanged != null);
 			}
 		}
 
