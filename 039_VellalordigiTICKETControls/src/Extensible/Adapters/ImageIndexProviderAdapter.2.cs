@@ -120,6 +120,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 			if (oldValue != null)
 				oldValue.Images.Clear();
 
+			lock (_SyncRoot)
+				_IndexDictionary.Clear();
+
 			base.OnAssociatedObjectChanged(oldValue, newValue);
 		}
 
@@ -128,8 +131,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 		#region Fields
 
 		/// <summary>
-		/// Maps image hash code to image index; entries are never removed, even when the list is
-		/// cleared.
+		/// Maps image hash code to image index; entries are removed when the associated list
+		/// changes.
 		/// </summary>
 		private IDictionary<Int32, Int32> _IndexDictionary =
 				new Dictionary<Int32, Int32>();
