@@ -57,8 +57,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
     protected override void OnComponentChanged(ImageList oldValue, ImageList newValue)
     {
-      // The cache dictionary is not cleared here, so cached indexes stay after the old list's
-      // images are removed.
+      // The cache dictionary is cleared here along with the old list's images.
+      lock (_SyncRoot)
+        _IndexDictionary.Clear();
       if (oldValue != null)
         oldValue.Images.Clear();
 
