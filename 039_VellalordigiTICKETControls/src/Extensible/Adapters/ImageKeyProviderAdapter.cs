@@ -69,8 +69,12 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         protected override void OnAssociatedObjectChanged(TComponent oldValue, TComponent newValue)
         {
             // Clearing the old image list drops the images the previously added keys pointed to,
-            // but the key dictionary is kept.
-            if (oldValue != null) { oldValue.Images.Clear(); }
+            // so the key dictionary is cleared as well.
+            lock (_SyncRoot)
+            {
+                if (oldValue != null) { oldValue.Images.Clear(); }
+                _KeyDictionary.Clear();
+            }
 
             // Base Class
             base.OnAssociatedObjectChanged(oldValue, newValue);
