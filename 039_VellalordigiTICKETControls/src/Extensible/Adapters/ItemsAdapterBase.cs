@@ -156,8 +156,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
       // Clearing an already empty list raises no event.
       if (collection.Count > 0)
       {
+        var removedItems = new ArrayList(collection);
         collection.Clear();
-        OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, collection, 0));
+        OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removedItems, 0));
       }
     }
 
