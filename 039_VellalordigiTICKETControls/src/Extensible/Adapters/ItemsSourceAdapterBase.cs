@@ -66,12 +66,20 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 				throw new InvalidOperationException("Items adapter not set");
 			}
 			SuspendLayout(component);
-			// A Reset event carries no item lists, so the adapter is only emptied here.
+			// A Reset event carries no item lists, so the adapter is emptied and refilled from the source.
 			if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
 				if (ItemsAdapter.Count > 0)
 				{
 					ItemsAdapter.Clear();
+				}
+				IEnumerable componentItems = ToComponentItems(component, _ItemsSource);
+				if (componentItems != null)
+				{
+					foreach (object component_item in componentItems)
+					{
+						ItemsAdapter.Add(component_item);
+					}
 				}
 			}
 			else
