@@ -19,13 +19,13 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
             return adapter;
         }
         /// <summary>
-        /// The handler is attached weakly by the event name "SelectedItemChanged", so the list box
+        /// The handler is attached weakly by the event name "SelectedItemChanged", so the adapter
         /// does not keep the handler's owner alive. That name must match the adapter's event.
         /// </summary>
         public static ISelectedItemAdapter AddSelectedItemAdapter(this ListBox source,
                                                                   EventHandler<ValueChangedEventArgs> selectedItemChangedHandler) {
             var result = source.AddSelectedItemAdapter();
-            WeakEventManager.AddHandler<ListBox, EventHandler<ValueChangedEventArgs>>(source, "SelectedItemChanged", selectedItemChangedHandler);
+            WeakEventManager.AddHandler<ISelectedItemAdapter, EventHandler<ValueChangedEventArgs>>(result, "SelectedItemChanged", selectedItemChangedHandler);
 
             return result;
         }
