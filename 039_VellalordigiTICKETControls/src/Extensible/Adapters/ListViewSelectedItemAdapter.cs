@@ -20,9 +20,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 		public static ISelectedItemAdapter AddSelectedItemAdapter(this ListView source, EventHandler<ValueChangedEventArgs> selectedItemChangedHandler)
 		{
 			ISelectedItemAdapter result = source.AddSelectedItemAdapter();
-			// The handler is attached by event name through a weak event manager, so the list view
+			// The handler is attached by event name to the adapter through a weak event manager, so the adapter
 			// does not keep the subscriber alive.
-			WeakEventManager.AddHandler<ListView, EventHandler<ValueChangedEventArgs>>(source, "SelectedItemChanged", selectedItemChangedHandler);
+			WeakEventManager.AddHandler<ISelectedItemAdapter, EventHandler<ValueChangedEventArgs>>(result, "SelectedItemChanged", selectedItemChangedHandler);
 			return result;
 		}
 
