@@ -67,14 +67,16 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 		/// <summary>Detaching event</summary>
 		protected override void OnComponentChanged(TComponent oldValue, TComponent newValue)
 		{
-			if(!Object.Equals(oldValue, default(TComponent)) && this.ItemsAdapterSet) SelectedChangedEventHandlerRemove(oldValue, OnComponentSelectedChanged);
+			if(!Object.Equals(oldValue, default(TComponent))) SelectedChangedEventHandlerRemove(oldValue, OnComponentSelectedChanged);
 
 			base.OnComponentChanged(oldValue, newValue);
 
 			// attaching event
 			if(!Object.Equals(newValue, default(TComponent)))
 			{
-				SelectedObjectSet(newValue, _Selected, false);
+				this.BeginSuppress();
+				try { ((ISynchronizable)newValue.GetOrAddProxy()).InvokeSync(new Action<TComponent, object>(SelectedObjectSet), newValue, _Selected); }
+				finally { this.EndSuppress(); }
 				SelectedChangedEventHandlerAdd(newValue, OnComponentSelectedChanged);
 			}
 		}
