@@ -67,8 +67,21 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             // the same order as the items.
             IList result = new int[items.Count];
 
-            for (int i = 0; i < items.Count; i++)
-                result[i] = ((IEnumerable)ItemsAdapter).GetIndexOf(items[i]);
+            IItemsSourceAdapter itemsSourceAdapter;
+            IEnumerable collection;
+
+            if (((IExtensibleObject<IExtensibleProxy>)ExtensibleProxyManager.GetOrAddProxy(component))
+                     .Extensions.TryFind(out itemsSourceAdapter)
+                     && (collection = itemsSourceAdapter.ItemsSource) != null)
+            {
+                for (int i = 0; i < items.Count; i++)
+                    result[i] = collection.GetIndexOf(items[i]);
+            }
+            else
+            {
+                for (int i = 0; i < items.Count; i++)
+                    result[i] = GetIndexOf(component, items[i]);
+            }
 
             return result;
         }
