@@ -27,7 +27,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             // The adapter is added before the handler is registered.
             var adapter = source.AddSelectedItemAdapter();
 
-            WeakEventManager.AddHandler(source, "SelectedItemChanged", selectedItemChangedHandler);
+            WeakEventManager.AddHandler(adapter, "SelectedItemChanged", selectedItemChangedHandler);
 
             return adapter;
         }
