@@ -57,7 +57,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 
     protected virtual void OnInputPanelShown(TComponent component, Rectangle inputPanelBounds)
     {
-      var controlBounds = component.RectangleToScreen(component.Bounds);
+      var controlBounds = (component.Parent != null) ? component.Parent.RectangleToScreen(component.Bounds) : component.Bounds;
       var subtractionAreaBounds = Rectangle.Intersect(controlBounds, inputPanelBounds);
 
       // Resizes only on partial overlap; no overlap or full cover leaves the control unchanged.
