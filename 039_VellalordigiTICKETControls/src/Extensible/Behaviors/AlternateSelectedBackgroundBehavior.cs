@@ -127,8 +127,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                     if (state != null)
                     {
                         Size imageSize = state.ImageSize;
-                        // The item state value is used directly as the state-image index.
-                        int imageIndex = (int) e.ItemState;
+                        // The item's state-image index selects the image to draw.
+                        int imageIndex = item.StateImageIndex;
                         if (imageIndex > -1)
                         {
                             state.Draw(e.Graphics, bounds.X, bounds.Top + (bounds.Height - imageSize.Height)/2, imageSize.Width, imageSize.Height, imageIndex);
