@@ -20,10 +20,12 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 // Unhooks the old combo box so it is no longer repositioned after the behaviour
                 // moves on.
                 oldValue.Enter -= OnEnter;
+                oldValue.DropDown -= OnDropDown;
             }
             if (newValue != null)
             {
                 newValue.Enter += OnEnter;
+                newValue.DropDown += OnDropDown;
             }
 
             // Base Class
@@ -83,8 +85,16 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
             // A combo box without a native list window is treated as an error, not skipped.
             if (hWndDropDown == IntPtr.Zero) { throw new InvalidOperationException("Unable to locate drop down"); }
 
-            // Adjustment happens once on focus entry, not each time the list opens.
+            // Adjustment happens on focus entry and again each time the list opens.
             AdjustDropDownBounds(comboBox, hWndDropDown);
+        }
+
+        private static void OnDropDown(object sender, EventArgs e)
+        {
+            TComboBox comboBox = (TComboBox) sender;
+
+            // Deferred so it runs after the list has been positioned natively.
+            comboBox.BeginInvoke(new EventHandler(OnEnter), sender, e);
         }
 
         #endregion
