@@ -289,11 +289,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                         break;
 
                     case ScrollBars.Vertical:
-                        if (newValue < oldValue)
-                        {
-                            RefreshHorizontalScrollBar();
-                            RefreshVerticalScrollBar();
-                        }
+                        RefreshHorizontalScrollBar();
+                        RefreshVerticalScrollBar();
 
                         break;
 
