@@ -54,9 +54,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     {
       if (component == null) throw new ArgumentNullException("component");
 
-      // A form counts as shown only when it is parented and its native window is visible. Reading
+      // A form counts as shown only when its native window is visible. Reading
       // Handle can create the window.
-      return component.Parent != null &&  Win32.IsWindowVisible(component.Handle);
+      return Win32.IsWindowVisible(component.Handle);
     }
 
     protected override void InitialShowEventHandlerAdd(TComponent component, EventHandler eventHandler)
