@@ -37,10 +37,11 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
     where TComponent : Control, IExtensibleObject<TComponent>
   {
     /// <summary>
-    /// Remembers whether focus was already present before the click, so a click inside focused text
+    /// Set when focus arrives with a mouse button down: the click then places the caret after the
+    /// focus handler, so everything is selected again on mouse up. A click inside focused text
     /// keeps the caret.
     /// </summary>
-    bool _HadFocusOnMouseDown;
+    bool _SelectAllOnMouseUp;
 
     protected abstract void SelectAll(TComponent control);
 
@@ -51,23 +52,29 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
       base.OnAssociatedObjectChanged(oldValue, newValue);
 
       if (oldValue != null)
+      {
         oldValue.GotFocus -= OnGotFocus;
+        oldValue.MouseUp -= OnMouseUp;
+      }
       if (newValue != null)
+      {
         newValue.GotFocus += OnGotFocus;
+        newValue.MouseUp += OnMouseUp;
+      }
     }
 
-    protected void OnGotFocus(object sender, EventArgs e) => SelectAll((TComponent)sender);
-
-    void OnMouseDown(object sender, MouseEventArgs e)
+    protected void OnGotFocus(object sender, EventArgs e)
     {
-      var control = (TComponent)sender;
-      _HadFocusOnMouseDown = control.Focused;
+      // MouseDown comes after focus is given, so focus by a click is told by the pressed button.
+      _SelectAllOnMouseUp = Control.MouseButtons != MouseButtons.None;
+      SelectAll((TComponent)sender);
     }
 
     protected void OnMouseUp(object sender, MouseEventArgs e)
     {
-      if (!_HadFocusOnMouseDown)
+      if (_SelectAllOnMouseUp)
         SelectAll((TComponent)sender);
+      _SelectAllOnMouseUp = false;
     }
   }
 
