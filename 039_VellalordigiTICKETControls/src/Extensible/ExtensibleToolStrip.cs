@@ -21,6 +21,8 @@ namespace Vellalor.digiTICKET.Controls.Extensible
 
         private const int MA_ACTIVATE = 1;
 
+        private const int MA_ACTIVATEANDEAT = 2;
+
         private const int MA_NOACTIVATEANDEAT = 4;
 
         private IExtensionCollection<ExtensibleToolStrip> _Extensions;
@@ -93,7 +95,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible
             // With ClickThrough on, a result of "activate and discard the click" becomes
             // "activate", so the first click on an inactive window reaches the tool strip item
             // instead of being swallowed.
-            if (ClickThrough && m.Msg == WM_MOUSEACTIVATE && m.Result == (IntPtr) MA_NOACTIVATEANDEAT)
+            if (ClickThrough && m.Msg == WM_MOUSEACTIVATE && m.Result == (IntPtr) MA_ACTIVATEANDEAT)
             {
                 m.Result = (IntPtr) MA_ACTIVATE;
             }
