@@ -81,9 +81,11 @@ namespace Vellalor.digiTICKET.Controls
          if (e == null)
             throw new ArgumentNullException("e");
 
-         // The buffer is created once, at the client size of the first paint.
-         if (_BmpOffscreen == null)
+         // The buffer is created at the client size, and created again when that size changes.
+         if (_BmpOffscreen == null || _BmpOffscreen.Width != ClientSize.Width || _BmpOffscreen.Height != ClientSize.Height)
          {
+            if (_BmpOffscreen != null)
+               _BmpOffscreen.Dispose();
             _BmpOffscreen = new Bitmap(ClientSize.Width, ClientSize.Height);
          }
          Graphics g = Graphics.FromImage(_BmpOffscreen);
