@@ -137,11 +137,12 @@ namespace Vellalor.digiTICKET.Controls.Layout
         Controls.Clear();
       }
 
-      // Collection change notifications are only subscribed when a provider exists, so a source
-      // set before the provider is not observed.
-      if (newValue != null && _ItemProvider != null)
+      // Collection change notifications are subscribed whenever a source is set, so a source set
+      // before the provider is still observed.
+      if (newValue != null)
       {
-        AddAllItems(_ItemProvider, newValue);
+        if (_ItemProvider != null)
+          AddAllItems(_ItemProvider, newValue);
 
         INotifyCollectionChanged observableCollection = newValue as INotifyCollectionChanged;
         if (observableCollection != null)
@@ -151,6 +152,9 @@ namespace Vellalor.digiTICKET.Controls.Layout
 
     private void OnItemsSourceCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
     {
+      if (_ItemProvider == null)
+        return;
+
       PauseApplyLayout();
 
       if (e.Action == NotifyCollectionChangedAction.Reset)
