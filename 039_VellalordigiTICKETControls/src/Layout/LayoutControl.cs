@@ -58,8 +58,8 @@ namespace Vellalor.digiTICKET.Controls.Layout
 			Interlocked.Increment(ref _LayoutCount);
 
 			// Layout runs only when it is not paused, has a handle, a provider, is visible and has
-			// children. Requests that fail the other conditions are retried by the handle, resize
-			// and child events.
+			// children. Requests that fail the other conditions are retried by the handle, visibility,
+			// resize and child events.
 			if (Interlocked.CompareExchange(ref _PauseLayoutCount, 0, 0) == 0 &&
 				IsHandleCreated &&
 				_LayoutProvider != null &&
@@ -149,6 +149,12 @@ namespace Vellalor.digiTICKET.Controls.Layout
 		protected override void OnResize(EventArgs eventargs)
 		{
 			base.OnResize(eventargs);
+			ApplyLayout();
+		}
+
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
 			ApplyLayout();
 		}
 
