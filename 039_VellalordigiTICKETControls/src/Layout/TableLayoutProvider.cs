@@ -34,7 +34,7 @@ namespace Vellalor.digiTICKET.Controls.Layout
       // Integer division, for example a width of 100 with 3 columns gives cells 33 wide and leaves
       // 1 pixel unused.
       var width = targetBounds.Width / Columns;
-      var height = targetBounds.Height / rows;
+      var height = rows == 0 ? 0 : targetBounds.Height / rows;
       var res = new List<Rectangle>();
       for (var i = 0; i < items.Count; i++)
       {
