@@ -454,7 +454,19 @@ base.Dispose(disposing);
     // Each parent gets one indicator that is reused across Show and Hide calls.
     _LoadingIndicators.GetOrAdd(
       parent,
-      x => new LoadingIndicator()).Start(parent);
+      x => {
+        x.Disposed += OnIndicatorParentDisposed;
+        return new LoadingIndicator();
+      }).Start(parent);
+  }
+
+  private static void OnIndicatorParentDisposed(object sender, EventArgs e) {
+    var parent = (Control)sender;
+    parent.Disposed -= OnIndicatorParentDisposed;
+    LoadingIndicator loadingIndicator;
+    if (_LoadingIndicators.TryRemove(parent, out loadingIndicator)) {
+      loadingIndicator.Dispose();
+    }
   }
 
   #endregion
