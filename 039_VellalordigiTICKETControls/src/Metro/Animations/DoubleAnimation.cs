@@ -14,7 +14,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations
 
         protected override double CalculateValue(double from, double to, double progress)
         {
-            return (to - from) * progress;
+            return from + (to - from) * progress;
         }
     }
 }
