@@ -13,8 +13,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations.EasingFunctions
 		internal static double Calculate
 		(double progress)
 		{
-			// Quadratic curve: 0 gives 0, 0.5 gives -0.75 and 1 gives -1.
-			return progress * (progress - 2);
+			// Quadratic curve: 0 gives 0, 0.5 gives 0.25 and 1 gives 1.
+			return progress * progress;
 		}
 
 		#endregion
