@@ -129,6 +129,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations
             foreach (IAnimation animation in this)
                 _RunningAnimations.Add(new AnimationInfo(animation));
             AddStoryboard(this);
+            Interlocked.CompareExchange(ref _State, STATE_RUNNING, STATE_STARTING);
         }
 
         private void OnCurrentChanged(int value)
