@@ -25,7 +25,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            return destinationType == typeof(BorderColors);
+            return destinationType == typeof(string);
         }
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
