@@ -60,7 +60,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         }
 
         /// <summary>
-        /// Tries dates, then numbers, then case-insensitive ordinal text; both cells must parse for
+        /// Tries numbers, then dates, then case-insensitive ordinal text; both cells must parse for
         /// a typed comparison, so mixed cells fall back to text. Example: "10" vs "9" compares as
         /// numbers, giving 10 after 9 when ascending.
         /// </summary>
@@ -73,15 +73,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             string yString = y.SubItems[columnIndex].Text;
             DateTime xDateTime;
             DateTime yDateTime;
-            if (DateTime.TryParse(xString, out xDateTime)
+            double xDouble;
+            double yDouble;
+            if (!(Double.TryParse(xString, out xDouble) && Double.TryParse(yString, out yDouble))
+                && DateTime.TryParse(xString, out xDateTime)
                 && DateTime.TryParse(yString, out yDateTime))
             {
                 result = xDateTime.CompareTo(yDateTime) * diff;
             }
             else
             {
-                double xDouble;
-                double yDouble;
                 if (Double.TryParse(xString, out xDouble)
                     && Double.TryParse(yString, out yDouble))
                 {
