@@ -414,7 +414,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             // built-in bar lives in the non-client frame, which only a frame-changed SetWindowPos
             // redraws.
             if (_ScrollBarFlag == SB.CTL)
-                Win32.InvalidateRect(Handle, RectangleToScreen(r),true);
+                Win32.InvalidateRect(Handle, r,true);
             else
                 Win32.SetWindowPos(Handle, HWND.NULL, 0, 0, 0, 0, SWP.DRAWFRAME | SWP.NOMOVE | SWP.NOACTIVATE | SWP.NOSIZE | SWP.NOZORDER);
         }
@@ -448,9 +448,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 
         private void OnGotScrollBarInfo(ref SCROLLBARINFO scrollBarInfo, ref SCROLLINFO scrollInfo)
         {
-            // The cached value is the track position, not nPos, so Value follows the thumb while
-            // it is dragged.
+            // Both the track position and nPos are cached; Value reads the track position, so it
+            // follows the thumb while it is dragged.
             _TrackPosition = scrollInfo.nTrackPos;
+            _Position = scrollInfo.nPos;
             _Min = scrollInfo.nMin;
             _Max = scrollInfo.nMax;
             _Page = scrollInfo.nPage;
@@ -515,6 +516,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                     // With no measurable parts the bar is hidden and all parts are removed.
                     AddRemoveChildComponents(false, ref scrollBarInfo, ref scrollInfo);
                 }
+            }
+            else
+            {
+                base.Visible = false;
+                base.Enabled = false;
             }
         }
 
