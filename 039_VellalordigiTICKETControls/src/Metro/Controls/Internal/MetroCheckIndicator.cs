@@ -71,11 +71,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             }
             set
             {
-                // The equality check skips redundant assignments; no change notification or
-                // re-layout follows.
+                // The equality check skips redundant assignments; a real change triggers
+                // re-layout.
                 if (!MetroComparerProvider<Size>.Default.Equals(_CheckMarkSize, value))
                 {
                     _CheckMarkSize = value;
+                    this.OnCheckMarkSizeChanged();
                 }
             }
         }
