@@ -1068,7 +1068,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         {
             IMetroComponent theOwner;
 
-            if (!ValidationSuspended && TryGetOwner(out theOwner))
+            if (ValidationSuspended)
+            {
+                Interlocked.Increment(ref _SkippedInvalidateOwnerCount);
+            }
+            else if (TryGetOwner(out theOwner))
             {
                 InvalidateOwner(theOwner);
             }
