@@ -100,14 +100,14 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         public T DefaultValue
         {
             get { return _DefaultValue; }
-            // A new default raises the callback only if a value has already been set, and then
-            // passes the new default even though Value still returns the set value.
+            // A new default raises the callback only while no value has been set, because only
+            // then does Value return the new default.
             set
             {
                 if (!_Comparer.Equals(_DefaultValue, value))
                 {
                     _DefaultValue = value;
-                    if (_ValueSet)
+                    if (!_ValueSet)
                     {
                         OnValueChanged(value);
                     }
