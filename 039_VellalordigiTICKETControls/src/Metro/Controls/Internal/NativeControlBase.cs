@@ -846,6 +846,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             this.SetBoundsCore(x, y, width, height, specified);
         }
 
+        private Point ToParentLocation(Point location)
+        {
+            if (this.Parent != IntPtr.Zero)
+            {
+                return Win32.MapWindowPoints(Win32.NullHandleRef, Win32.GetParent(Handle), location);
+            }
+            return location;
+        }
+
         /// <summary>
         /// Applies only the parts named in specified and reads the rest from the current window
         /// rect once, lazily. Z-order, activation and owner order are never changed. With neither
@@ -860,19 +869,19 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             bool flag4 = (specified & BoundsSpecified.Height) == BoundsSpecified.Height;
             Rectangle? nullable = null;
             SWP swNOZORDER = SWP.NOZORDER | SWP.NOACTIVATE | SWP.NOOWNERZORDER;
-            // With exactly one of X or Y specified, the other coordinate comes from Bounds, so the
-            // window does not jump on the untouched axis.
+            // With exactly one of X or Y specified, the other coordinate comes from Bounds, mapped
+            // to the parent as in UpdateBounds, so the window does not jump on the untouched axis.
             if (flag || flag2)
             {
                 if (!flag)
                 {
                     nullable = new Rectangle?(this.Bounds);
-                    x = nullable.Value.X;
+                    x = this.ToParentLocation(nullable.Value.Location).X;
                 }
                 else if (!flag2)
                 {
                     nullable = new Rectangle?(this.Bounds);
-                    y = nullable.Value.Y;
+                    y = this.ToParentLocation(nullable.Value.Location).Y;
                 }
             }
             else
@@ -1724,7 +1733,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             {
                 IntPtr desktopWindow = Win32.GetDesktopWindow();
                 IntPtr handle = Handle;
-                while (handle != desktopWindow)
+                while ((handle != desktopWindow) && (handle != IntPtr.Zero))
                 {
                     if (!Win32.IsWindowEnabled(handle) || !Win32.IsWindowVisible(handle))
                     {
