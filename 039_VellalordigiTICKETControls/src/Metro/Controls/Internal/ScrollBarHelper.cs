@@ -292,12 +292,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             // SB.CTL starts from the control's current info so unflagged fields keep their values.
             // Window bars start from a zeroed struct whose mask applies only the flagged fields.
             var scrollInfo = (scrollBar == SB.CTL)
-                                 ? Win32.GetScrollInfo(hWnd, scrollBar, SIF.POS | SIF.TRACKPOS)
+                                 ? Win32.GetScrollInfo(hWnd, scrollBar, SIF.RANGE | SIF.PAGE | SIF.POS | SIF.TRACKPOS)
                                  : new SCROLLINFO
                                        {
                                            cbSize = Marshal.SizeOf(typeof (SCROLLINFO)),
                                            fMask = flags
                                        };
+            scrollInfo.fMask |= flags;
             if ((flags & SIF.RANGE) == SIF.RANGE)
             {
                 if (values.Length < 2)
