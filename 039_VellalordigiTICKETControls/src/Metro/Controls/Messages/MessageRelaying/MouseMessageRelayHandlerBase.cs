@@ -213,7 +213,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying
             {
                 result = null;
 
-                // A null context yields no state, and EnsureMouseState then clears the current
+                // A null context yields no state, and EnsureMouseState then keeps the current
                 // state.
                 if (context != null)
                 {
@@ -602,7 +602,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying
 
         private static readonly long _MouseClickTimeout = TimeSpan.FromMilliseconds(300).Ticks;
         /// <summary>
-        /// Null until the first message is handled, and again after a transition returns null.
+        /// Null until the first message is handled.
         /// </summary>
         private MouseState _CurrentMouseState;
         /// <summary>
@@ -749,17 +749,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying
                 }
 
                 // When TryGetNextState fails, nextState is null, so the loop ends and the current
-                // state is cleared.
-                state = nextState;
-
-                if (state == null)
+                // state is kept.
+                if (nextState == null)
                 {
                     break;
                 }
 
+                state = nextState;
+
                 // Stops once the target event type is reached. A transition that returns null also
-                // stops the loop, so the new state can become null and the next call falls back to
-                // a None state.
+                // stops the loop, and the state reached so far is kept.
                 if (state.EventType == context.EventType)
                 {
                     break;
@@ -907,10 +906,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying
         
         protected virtual IEnumerable<TEventData> OnMouseClick(TRelay relay, Point point, MouseButtons button)
         {
-            // A synthetic click first replays Down and Up, so the state machine reaches Up on the
-            // item before Click. Otherwise the Click transition would insert them itself.
-            return OnMouseDownThenUp(relay, point, button)
-                .Concat(EnsureMouseState(MouseStateContext.Create(relay, point, button, 0, RelayedMouseEventType.Click, IsCapturing)));
+            // The Click transition inserts Down and Up itself when the state has not yet reached
+            // Up on the item.
+            return EnsureMouseState(MouseStateContext.Create(relay, point, button, 0, RelayedMouseEventType.Click, IsCapturing));
         }
         
         protected virtual IEnumerable<TEventData> OnMouseDoubleClick(TRelay relay, Point point, MouseButtons button)
