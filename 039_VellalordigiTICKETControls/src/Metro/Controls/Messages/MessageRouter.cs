@@ -594,6 +594,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             {
                 // Items are disposed only on an explicit Dispose. The finalizer path releases
                 // nothing.
+                _NonStaticFilters = null;
+                _NonStaticNotifiers = null;
+                _StaticFilters = null;
+                _StaticNotifiers = null;
                 var value = Interlocked.Exchange(ref _Items, null);
                 if (value != null)
                 {
@@ -605,7 +609,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                     value.Clear();
                 }
 
-                // After this, RouteMessage still runs any indexed handlers but skips the window
+                // After this, RouteMessage runs no handlers and skips the window
                 // procedure.
                 _WndProcDelegate = null;
             }
