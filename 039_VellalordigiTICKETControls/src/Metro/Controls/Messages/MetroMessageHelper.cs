@@ -15,14 +15,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages {
     #region Methods
 
     /// <summary>
-    /// Message 1027 notifies a border color change; the buffer is sized for one Color and is freed
+    /// Message 1027 notifies a border color change; the buffer is sized for one BorderColors and is freed
     /// as soon as the synchronous SendMessage returns.
     /// </summary>
     public static void SendBorderColorChanged(IntPtr hWnd, BorderColors value) {
-      var handle = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Color)));
+      var handle = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(BorderColors)));
 
       try {
         var wParam = IntPtr.Zero;
+
+        Marshal.StructureToPtr(value, handle, false);
 
         var result = Win32.SendMessage(hWnd, 1027u, wParam, handle);
       }
@@ -40,6 +42,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages {
       try {
         var wParam = IntPtr.Zero;
 
+        Marshal.StructureToPtr(value, handle, false);
+
         var result = Win32.SendMessage(hWnd, 1026u, wParam, handle);
       }
       finally {
@@ -56,6 +60,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages {
       try {
         var wParam = IntPtr.Zero;
 
+        Marshal.StructureToPtr(value, handle, false);
+
         var result = Win32.SendMessage(hWnd, 1028u, wParam, handle);
       }
       finally {
@@ -64,13 +70,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages {
     }
 
     /// <summary>
-    /// Message 1030 notifies a selected border color change; the buffer is sized for one Color.
+    /// Message 1030 notifies a selected border color change; the buffer is sized for one BorderColors.
     /// </summary>
     public static void SendSelectedBorderColorChanged(IntPtr hWnd, BorderColors value) {
-      var handle = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Color)));
+      var handle = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(BorderColors)));
 
       try {
         var wParam = IntPtr.Zero;
+
+        Marshal.StructureToPtr(value, handle, false);
 
         var result = Win32.SendMessage(hWnd, 1030u, wParam, handle);
       }
@@ -88,6 +96,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages {
 
       try {
         var wParam = IntPtr.Zero;
+
+        Marshal.StructureToPtr(value, handle, false);
 
         var result = Win32.SendMessage(hWnd, 1029u, wParam, handle);
       }
