@@ -87,6 +87,17 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                 }
             }
 
+            protected override void Dispose(bool disposing)
+            {
+                // The back buffer is released before the device context is handed back.
+                if (disposing && _BufferedGraphics != null)
+                {
+                    _BufferedGraphics.Dispose();
+                    _BufferedGraphics = null;
+                }
+                base.Dispose(disposing);
+            }
+
             public static bool TryGetOrCreate(IntPtr hWnd, IntPtr hDc, bool doubleBuffered, out SafeGetOrCreateDcHandle result)
             {
                 // Ownership is decided by whether the caller supplied a device context: a supplied
