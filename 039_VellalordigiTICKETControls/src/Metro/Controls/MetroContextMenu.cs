@@ -93,9 +93,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         public bool Visible
         {
-            // The getter always returns true, whatever was last assigned; _Visible only decides
-            // whether VisibleChanged is raised.
-            get { return true; }
+            // The getter returns the last assigned value; VisibleChanged is raised only when it
+            // changes.
+            get { return _Visible; }
 
             set
             {
