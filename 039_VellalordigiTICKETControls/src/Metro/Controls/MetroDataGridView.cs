@@ -705,7 +705,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                 {
                     this.FirstDisplayedScrollingRowIndex -= 1;
                 }
-                else if (e.Delta < 0)
+                else if (e.Delta < 0 && this.FirstDisplayedScrollingRowIndex < this.RowCount - 1)
                 {
                     this.FirstDisplayedScrollingRowIndex += 1;
                 }
