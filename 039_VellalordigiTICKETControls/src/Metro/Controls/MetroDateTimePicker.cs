@@ -81,7 +81,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         #region 通用
 
-        [DefaultValue(CharacterCasing.Upper)]
+        [DefaultValue(CharacterCasing.Normal)]
         public CharacterCasing CharacterCasing
         {
             get
