@@ -153,6 +153,19 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
                 }
             }
 
+            protected override void Dispose(bool disposing) {
+                if(disposing && _TargetForm != null) {
+                    _TargetForm.Activated -= OnTargetFormActivated;
+                    _TargetForm.ResizeBegin -= OnTargetFormResizeBegin;
+                    _TargetForm.ResizeEnd -= OnTargetFormResizeEnd;
+                    _TargetForm.VisibleChanged -= OnTargetFormVisibleChanged;
+                    _TargetForm.SizeChanged -= OnTargetFormSizeChanged;
+                    _TargetForm.Move -= OnTargetFormMove;
+                    _TargetForm.Resize -= OnTargetFormResize;
+                }
+                base.Dispose(disposing);
+            }
+
             private Rectangle GetShadowBounds() {
                 Rectangle rect = _TargetForm.Bounds;
                 // Grows each side by ShadowSize. A target at (100, 100) sized 800x600 with
@@ -1172,7 +1185,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
                                 _ShadowForm = new DropShadow(this);
                                 break;
                             case MetroFormShadowType.SystemShadow:
-                                Win32.SetClassStyle(Handle, CS.DROPSHADOW);
+                                Win32.SetClassStyle(Handle, Win32.GetClassStyle(Handle) | CS.DROPSHADOW);
                                 break;
                             case MetroFormShadowType.AeroShadow:
                                 _ShadowForm = new AeroShadow(this);
