@@ -509,8 +509,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             // Hover is looked up only while the cursor is inside the owner's border-deflated area;
             // otherwise -1. LB_ITEMFROMPOINT takes the point packed as low word X and high word Y,
             // so each coordinate is cut to 16 bits.
-            int hotIndex = owner.IsHandleCreated && owner.GetBounds(MetroBoundsPortion.Borders).Contains(owner.PointToClient(cursorPosition))
-                ? Win32.IntPtrToInt32(Win32.SendMessage(owner.Handle, Win32.LB_ITEMFROMPOINT, IntPtr.Zero, Win32.MAKELPARAM((UInt16)cursorPosition.X, (UInt16)cursorPosition.Y)))
+            var clientPosition = owner.IsHandleCreated ? owner.PointToClient(cursorPosition) : Point.Empty;
+            int hotIndex = owner.IsHandleCreated && owner.GetBounds(MetroBoundsPortion.Borders).Contains(clientPosition)
+                ? Win32.IntPtrToInt32(Win32.SendMessage(owner.Handle, Win32.LB_ITEMFROMPOINT, IntPtr.Zero, Win32.MAKELPARAM((UInt16)clientPosition.X, (UInt16)clientPosition.Y)))
                 : -1;
             if (hotIndex == index)
             {
