@@ -45,7 +45,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                         if (_MouseDownTarget != null && Win32.MouseButtons == MouseButtons.None)
                         {
                             var point = Win32.GET_POINT_LPARAM(m.LParam);
-                            _MouseDownTarget.OnRelayMouseUp(new MouseEventArgs(_DownButton, 0, point.X, point.Y, 0));
+                            if (_MouseDownTarget != relayedEventData.Target)
+                            {
+                                _MouseDownTarget.OnRelayMouseUp(new MouseEventArgs(_DownButton, 0, point.X, point.Y, 0));
+                            }
                             _MouseDownTarget = null;
                         }
                         break;
