@@ -1846,13 +1846,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                     {
                         _InternalList[index] = new KeyValuePair<MetroListViewColumnHeader, SortOrder>(listViewColumn, sortOrder);
                     }
-                    if (oldSortOrder != SortOrder.None)
+                    if (oldSortOrder != SortOrder.None && oldIndex > -1 && oldIndex != index)
                     {
-                        var num2 = IndexOf(listViewColumn, oldSortOrder);
-                        if (num2 > -1)
-                        {
-                            _InternalList.RemoveAt(num2);
-                        }
+                        var num2 = sortOrder == SortOrder.None && oldIndex > index ? oldIndex - 1 : oldIndex;
+                        _InternalList.RemoveAt(num2);
                     }
                     Refresh();
                 }
