@@ -459,10 +459,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
 
         public Rectangle RectangleToClient(Rectangle r)
         {
-            // Uses the converted location as an offset, so a rectangle at screen (100, 50) whose
-            // header point is (20, 10) ends up at (80, 40).
+            // Places the rectangle at the converted location, so a rectangle at screen (100, 50)
+            // whose header point is (20, 10) ends up at (20, 10).
             Point p = this.PointToClient(r.Location);
-            r.Offset(-p.X, -p.Y);
+            r.Location = p;
             return r;
         }
 
