@@ -692,7 +692,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 		protected void EnsureNotDisposed()
 		{
 			MetroListViewItem item = ListViewItem;
-			if (item != null && item.ListView.IsDisposed)
+			if (item != null && item.ListView != null && item.ListView.IsDisposed)
 			{
 				throw new ObjectDisposedException(GetType().Name);
 			}
