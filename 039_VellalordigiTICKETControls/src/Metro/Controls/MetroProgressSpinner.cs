@@ -659,6 +659,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                 {
                     
                 }
+                this._Timer.Stop();
+                this._Timer.Dispose();
             }
             base.Dispose(disposing);
         }
