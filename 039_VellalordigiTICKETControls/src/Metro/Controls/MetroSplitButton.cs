@@ -300,6 +300,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
       if (_DropDownButtonState == PushButtonState.Pressed)
         DropDownButtonState = IsMouseOverDropDown ? PushButtonState.Hot : PushButtonState.Normal;
 
+      if (_DropDownButton != null) _DropDownButton.IsSelected = false;
+
       // This clears Press so the main area is not left drawn as pressed.
       SetControlStates(MetroControlStates.Press, false);
     }
