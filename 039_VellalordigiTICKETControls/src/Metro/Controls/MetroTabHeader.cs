@@ -898,6 +898,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             var oldItems = Interlocked.Exchange(ref _Items, new List<MetroTabHeaderItem>());
             foreach (var item in oldItems)
             {
+                TabControl.MessageRouter.Remove(item);
                 item.Dispose();
             }
             if (oldItems.Count > 0)
@@ -1140,7 +1141,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         {
             // The previously focused item loses focus before the new index is stored. An index of
             // -1 leaves no tab focused.
-            if (_FocusedIndex > -1)
+            if (_FocusedIndex > -1 && _FocusedIndex < _Items.Count)
             {
                 _Items[_FocusedIndex].UnsetFocus();
             }
