@@ -155,6 +155,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
 		private void OnIsSelectedChanged()
 		{
+			InvalidateSize(true);
 			Invalidate();
 		}
 
