@@ -899,7 +899,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
       /// <summary>
       /// The notification code sits in the high word of wParam. Known codes fall through unhandled,
-      /// any other code throws, and false lets the message go on to the rest of the chain.
+      /// any other code is ignored, and false lets the message go on to the rest of the chain.
       /// </summary>
       private bool WmReflectWmCommand(ref Message m)
       {
@@ -920,7 +920,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         case EN.ALIGN_RTL_EC:
           break;
         default:
-          throw new ArgumentOutOfRangeException();
+          break;
         }
 
         return false;
