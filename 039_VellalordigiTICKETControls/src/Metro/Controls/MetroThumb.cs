@@ -166,11 +166,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 				{
 					ShapeHelper.Rotate(ref contentMaxBounds);
 				}
-				// Backward flow mirrors the thumb horizontally within the limit bounds after any
+				// Backward flow mirrors the thumb along the track within the limit bounds after any
 				// rotation back.
 				if (FlowDirection == MetroRangeFlowDirection.Backward)
 				{
-					ShapeHelper.RotateIn(limitBounds, RotateFlipType.RotateNoneFlipX, ref contentMaxBounds);
+					ShapeHelper.RotateIn(limitBounds,
+						isHorizontal ? RotateFlipType.RotateNoneFlipX : RotateFlipType.RotateNoneFlipY,
+						ref contentMaxBounds);
 				}
 
 				// Calls the base directly because this class's SetBoundsCore override always
