@@ -675,6 +675,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             base.OnMouseDown(e);
         }
 
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            { SetControlStates(MetroControlStates.Press, false); }
+            base.OnMouseUp(e);
+        }
+
         protected override void OnMouseEnter(EventArgs e)
         {
             SetControlStates(MetroControlStates.Hover, true);
