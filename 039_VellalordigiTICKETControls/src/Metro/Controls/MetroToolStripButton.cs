@@ -245,7 +245,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Point IMetroComponent.PointToScreen(Point p)
         {
-            MetroToolStripItemHelper.PointToClient<MetroToolStripButton>(this, ref p);
+            MetroToolStripItemHelper.PointToScreen<MetroToolStripButton>(this, ref p);
             return p;
         }
 
