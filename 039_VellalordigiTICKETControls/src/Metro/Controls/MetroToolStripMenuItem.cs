@@ -255,7 +255,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         Point IMetroComponent.PointToScreen(Point p)
         {
-            this.PointToClient<MetroToolStripMenuItem>( ref p );
+            this.PointToScreen<MetroToolStripMenuItem>( ref p );
             return p;
         }
 
