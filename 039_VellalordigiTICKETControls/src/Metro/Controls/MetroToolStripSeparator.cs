@@ -273,7 +273,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
     Point IMetroComponent.PointToScreen(Point p)
     {
-      MetroToolStripItemHelper.PointToClient(this, ref p);
+      MetroToolStripItemHelper.PointToScreen(this, ref p);
 
       return p;
     }
