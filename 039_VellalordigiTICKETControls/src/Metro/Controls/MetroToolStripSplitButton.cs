@@ -269,7 +269,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
 		Point IMetroComponent.PointToScreen(Point p)
 		{
-			MetroToolStripItemHelper.PointToClient<MetroToolStripSplitButton>(this, ref p);
+			MetroToolStripItemHelper.PointToScreen<MetroToolStripSplitButton>(this, ref p);
 			return p;
 		}
 
