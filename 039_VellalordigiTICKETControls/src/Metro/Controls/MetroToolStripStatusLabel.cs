@@ -334,19 +334,17 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 		}
 
 		/// <summary>
-		/// Retrieves the coordinates of a specified point in the screen to a client area.
+		/// Retrieves the coordinates of a specified point in client coordinates to screen coordinates.
 		/// </summary>
 		/// <param name="p">
-		/// A <see cref="Point" /> that specifies the screen coordinates to be converted.
+		/// A <see cref="Point" /> that specifies the client coordinates to be converted.
 		/// </param>
 		/// <returns>
-		/// A <see cref="Point" /> that represents the converted <see cref="Point" />, <paramref name="p" />, in client coordinates.
+		/// A <see cref="Point" /> that represents the converted <see cref="Point" />, <paramref name="p" />, in screen coordinates.
 		/// </returns>
 		Point IMetroComponent.PointToScreen(Point p)
 		{
-			// Converts with PointToClient just as IMetroComponent.PointToClient does, so callers
-			// of this member receive client coordinates, not screen coordinates.
-			MetroToolStripItemHelper.PointToClient(this, ref p);
+			MetroToolStripItemHelper.PointToScreen(this, ref p);
 
 			return p;
 		}
