@@ -196,17 +196,21 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                         switch(layout)
                         {
                             case ImageLayout.None:
-                                // For None the image bounds start at the bounds origin, so they
-                                // are shifted by the clip origin and cut to the clip again.
-                                intersectedBounds.Offset(clipRect.Location); // Fixes the origin
-                                intersectedBounds.Intersect(clipRect);
+                                // For None the image is drawn unscaled from the bounds origin, so
+                                // the source offset is the visible part's distance from that origin.
+                                imageOffsetX = intersectedBounds.X - imageBounds.X;
+                                imageOffsetY = intersectedBounds.Y - imageBounds.Y;
                                 width = intersectedBounds.Width;
                                 height = intersectedBounds.Height;
                                 break;
                             case ImageLayout.Zoom:
                             case ImageLayout.Stretch:
-                                width = intersectedBounds.Width;
-                                height = intersectedBounds.Height;
+                                // The image is scaled to the image bounds, so the visible part is
+                                // mapped back to image pixels.
+                                imageOffsetX = (intersectedBounds.X - imageBounds.X) * image.Width / Math.Max(1, imageBounds.Width);
+                                imageOffsetY = (intersectedBounds.Y - imageBounds.Y) * image.Height / Math.Max(1, imageBounds.Height);
+                                width = intersectedBounds.Width * image.Width / Math.Max(1, imageBounds.Width);
+                                height = intersectedBounds.Height * image.Height / Math.Max(1, imageBounds.Height);
                                 break;
                             default:
                                 // For Center and the rest, the source offset skips the image
