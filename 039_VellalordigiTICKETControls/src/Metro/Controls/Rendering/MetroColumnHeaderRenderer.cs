@@ -93,7 +93,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             var result = owner.Padding + owner.CurrentBorderThickness;
 
             var contentMeasurements = MeasureText(owner, contentProposedSize);
-            return ShapeHelper.Inflate(ShapeHelper.Inflate(contentMeasurements, 0, arrowSpace), result);
+            return ShapeHelper.Inflate(ShapeHelper.Inflate(contentMeasurements, arrowSpace, 0), result);
         }
 
         protected override TextFormatFlags GetTextFormatFlags([NotNull] IMetroListViewColumnHeader owner)
