@@ -41,6 +41,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                 using (var temp = new Bitmap(bm, _ImageList.ImageSize.Width, _ImageList.ImageSize.Height)) iconHandle = CopyBitmap(temp);
             }
             Win32.ImageList_Add(_ImageList.Handle, iconHandle, IntPtr.Zero);
+            Win32.DeleteObject(iconHandle);
         }
 
         public void Add(string fileName)
@@ -100,7 +101,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             // Size 40 is the byte size of BITMAPINFOHEADER. A positive Height makes the DIB
             // bottom-up, which is why the rows are flipped first.
             var lpBitsInfo = new BITMAPINFO { Size = 40, BitCount = 32, Planes = 1, Width = bm.Width, Height = bm.Height };
-            // This mutates the bitmap it receives. For Add(Image) that is the caller's own image.
+            // The flip is undone after the copy, so the bitmap it receives is left as it was.
             bm.RotateFlip(RotateFlipType.RotateNoneFlipY);
             BitmapData bmData = bm.LockBits(new Rectangle(0, 0, bm.Width, bm.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             IntPtr bits0 = IntPtr.Zero;
@@ -109,6 +110,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             // bytes.
             Win32.RtlMoveMemory(bits0, bmData.Scan0, bm.Height * bmData.Stride);
             bm.UnlockBits(bmData);
+            bm.RotateFlip(RotateFlipType.RotateNoneFlipY);
             return hBitmap;
         }
         private static Stream GetManifestResourceStream(string value) { return Assembly.GetExecutingAssembly().GetManifestResourceStream(value); }
