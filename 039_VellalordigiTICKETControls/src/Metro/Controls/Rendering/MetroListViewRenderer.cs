@@ -110,6 +110,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                         {
                             // The region is owned by the caller, which disposes it after drawing.
                             result = Region.FromHrgn(hrgn);
+                            result.ReleaseHrgn(hrgn);
                         }
                     }
                 }
