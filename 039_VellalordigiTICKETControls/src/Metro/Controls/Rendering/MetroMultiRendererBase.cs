@@ -132,7 +132,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering {
 
             Rectangle backgroundBounds = GetNcBounds(owner, MetroBoundsPortion.Background);
             if (!backgroundBounds.IsEmpty) {
-                RenderNcBackground(graphics, owner, backgroundContainerBounds);
+                RenderNcBackground(graphics, owner, backgroundBounds);
             }
         }
 
