@@ -27,9 +27,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         }
 
         /// <summary>
-        /// Set by the first successful background draw and never reset here, so once it is set the
-        /// renderer skips the Background portion on later passes. The container portion still draws
-        /// each time.
+        /// Set by the first successful background draw and cleared at the start of each background
+        /// pass, so once it is set the renderer skips the Background portion for the rest of that
+        /// pass. The container portion still draws each time.
         /// </summary>
         private Boolean _BackgroundDrawn;
 
@@ -148,6 +148,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 
         protected virtual void RenderBackground(Graphics graphics, T owner)
         {
+            _BackgroundDrawn = false;
             //
             // Render background container
             //
