@@ -129,8 +129,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             Rectangle imageBounds;
             if (ImageListHelper.TryGetImage(owner.ImageList, owner.ImageIndex, out image))
             {
-                // The fourth argument is half the leftover height, not the image height.
-                imageBounds = new Rectangle(x, bounds.Y, image.Width, (bounds.Height - image.Height)/2);
+                // The image is centred vertically within the bounds.
+                imageBounds = new Rectangle(x, bounds.Y + (bounds.Height - image.Height)/2, image.Width, image.Height);
                 ImageRendering.Render(graphics, owner.Style.Theme, owner.CurrentForeColor, image, imageBounds);
 
                 x += image.Width;
