@@ -52,10 +52,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             Rectangle contentRectangle = GetBounds(owner, MetroBoundsPortion.Content);
             Rectangle contentRectangleWithPadding = contentRectangle.Inflate(owner.Padding);
 
-            // The top edge lies above the content's padded Y by the difference between the padded
-            // background top and that Y, and the bottom is the padded content top; e.g. background
-            // top 10, padded content Y 4 gives a top of 6 and a bottom of 4.
-            return Rectangle.FromLTRB(contentRectangle.X, contentBackgroundAlignment - contentRectangleWithPadding.Y, contentRectangle.Right, contentRectangleWithPadding.Y);
+            // The text gets the strip that GetBounds leaves above the content: the top edge is the
+            // padded background top and the bottom is the padded content top; e.g. a padded
+            // background top of 4 and a padded content Y of 20 give a top of 4 and a bottom of 20.
+            return Rectangle.FromLTRB(contentRectangle.X, contentBackgroundAlignment, contentRectangle.Right, contentRectangleWithPadding.Y);
         }
 
         protected override void RenderContent(Graphics graphics, IMetroTile owner, Rectangle bounds)
