@@ -49,7 +49,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                 case Orientation.Horizontal:
                     // Width is a fixed 50 in the long direction; the cross size adds room for a 4
                     // pixel tick.
-                    result = new Size(DEFAULT_LENGTH, Math.Max(bar.Height, thumb.Width) + DEFAULT_TICK_LENGTH);
+                    result = new Size(DEFAULT_LENGTH, Math.Max(bar.Height, thumb.Height) + DEFAULT_TICK_LENGTH);
                     break;
                 case Orientation.Vertical:
                     // Mirrors the horizontal case with width and height swapped.
@@ -102,9 +102,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             result = null;
             if (owner.TickStyle != TickStyle.None && (owner.TickFrequency > 0))
             {
-                // Integer division: range 0..100 with frequency 30 gives 3 ticks, with the
-                // remainder dropped.
-                int tickDivisor = (owner.Maximum - owner.Minimum) / owner.TickFrequency;
+                // Integer division: range 0..100 with frequency 30 gives 3 intervals and 4 ticks,
+                // with the remainder dropped.
+                int tickDivisor = (owner.Maximum - owner.Minimum) / owner.TickFrequency + 1;
                 // With one tick or none there is nothing to space out, so no ticks are drawn.
                 if (tickDivisor > 1)
                 {
