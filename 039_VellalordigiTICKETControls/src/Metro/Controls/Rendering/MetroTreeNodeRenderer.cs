@@ -279,7 +279,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         private static DrawNavItems GetDrawNavItems(int sourceLevel, IMetroTreeNode node)
         {
             DrawNavItems drawNavItems = DrawNavItems.None;
-            if (GetDrawPlusMinus(node))
+            if (node.Level == sourceLevel && GetDrawPlusMinus(node))
             {
                 drawNavItems |= node.IsExpanded ? DrawNavItems.Minus : DrawNavItems.Plus;
             }
