@@ -18,7 +18,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         throw new ArgumentNullException("owner");
       Size result;
       // With no image size available the content is zero-sized and only padding and border remain.
-      if (!owner.ImageList.TryGetImageSize(out result))
+      if (!(owner.ImageList ?? owner.TreeViewImageListItem.ImageList).TryGetImageSize(out result))
         result = Size.Empty;
       return result.Inflate(owner.Padding + owner.CurrentBorderThickness);
     }
