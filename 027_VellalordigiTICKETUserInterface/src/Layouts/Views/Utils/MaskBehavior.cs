@@ -227,6 +227,7 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils
                     case 'C':
                     case 'L':
                     case 'a':
+                    case 'A':
                         return !IsEscaped(value, index);
                     default:
                         return false;
@@ -376,6 +377,11 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils
                             "Invalid datetime format mask '{0}'",
                             mask));
                     }
+                    // A name part leaves the whole entry unmasked; only the exact parse checks it.
+                    if (maskPart == null)
+                    {
+                        return String.Empty;
+                    }
                     index += count;
                     result += maskPart;
                 }
@@ -404,6 +410,13 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils
                         }
                         maskCount = i;
                         actualMaskPart = maskPart;
+                    }
+                    // A run of one letter longer than any known token (e.g. "MMM") is a name that
+                    // no digit mask fits, so no mask part is given for it.
+                    if (maskCount > 0 && startIndex + maskCount < mask.Length &&
+                        char.IsLetter(mask[startIndex]) && mask[startIndex + maskCount] == mask[startIndex])
+                    {
+                        actualMaskPart = null;
                     }
                 }
                 // Zero means no table entry starts here, which the caller treats as an invalid
