@@ -13,7 +13,7 @@ namespace Vellalor.Activity.Common.Activities.Parsing.CaptureInfos.CapturePatter
         /// them by name and case. Members get numbers in declaration order (ACUR = 0, ALFA = 1,
         /// AMER = 2, ASUN = 3). A numeric input such as "3" parses as ASUN, so reordering or
         /// inserting members changes the result for numeric input. Every new member also needs a
-        /// case below, or Format throws for it.
+        /// case below, or Format passes its code through unchanged.
         /// </summary>
         enum NcicModelCode
         {
@@ -408,10 +408,11 @@ namespace Vellalor.Activity.Common.Activities.Parsing.CaptureInfos.CapturePatter
                         break;
 
                     // Reached when the text parses to a number with no matching member, for
-                    // example "500", or when a member has no case. The exception goes to the
-                    // caller; the input is not returned as it came.
+                    // example "500", or when a member has no case. Such a value passes through as
+                    // captured.
                     default:
-                        throw new ArgumentOutOfRangeException();
+                        parsedValue = value;
+                        break;
                 }
             }
             else
