@@ -152,8 +152,12 @@ namespace Vellalor.Activity.Common.Activities.Parsing.CaptureInfos.CapturePatter
                     switch (_OutputFormat)
                     {
                         case CODE:
-                            // As above, an unrecognised description yields an empty string.
-                            TryGetCode(value, out retVal);
+                            // As above, an unrecognised description yields an empty string, except
+                            // the MUL code from the multi-colour step, which is kept.
+                            if (!TryGetCode(value, out retVal) && value == ColorCode.MUL.ToString())
+                            {
+                                retVal = value;
+                            }
                             break;
                         case DESCRIPTION:
                             retVal = value;
