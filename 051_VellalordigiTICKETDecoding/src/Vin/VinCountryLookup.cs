@@ -326,7 +326,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Hungary";
 					}
-					else if (countryCode[1] >= 'W' && countryCode[1] <= '1')
+					else if ((countryCode[1] >= 'W' && countryCode[1] <= 'Z') || countryCode[1] == '1')
 					{
 						result = "Portugal";
 					}
@@ -380,7 +380,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Spain";
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 					{
 						result = "Yugoslavia";
 					}
@@ -388,7 +388,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Croatia";
 					}
-					else if (countryCode[1] >= '6' && countryCode[1] <= '0')
+					else if ((countryCode[1] >= '6' && countryCode[1] <= '9') || countryCode[1] == '0')
 					{
 						result = "Estonia";
 					}
@@ -417,11 +417,11 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "U.S.S.R.";
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 					{
 						result = "Luxembourg";
 					}
-					else if (countryCode[1] >= '3' && countryCode[1] <= '0')
+					else if ((countryCode[1] >= '3' && countryCode[1] <= '9') || countryCode[1] == '0')
 					{
 						result = "Russia";
 					}
@@ -447,7 +447,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Sweden";
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 					{
 						result = "Norway";
 					}
@@ -455,7 +455,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Belarus";
 					}
-					else if (countryCode[1] >= '6' && countryCode[1] <= '0')
+					else if ((countryCode[1] >= '6' && countryCode[1] <= '9') || countryCode[1] == '0')
 					{
 						result = "Ukraine";
 					}
@@ -473,7 +473,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = null;
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 					{
 						result = "Slovenia";
 					}
@@ -500,7 +500,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Mexico";
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '7')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '7'))
 					{
 						result = "Costa Rica";
 					}
@@ -552,7 +552,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Peru";
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 					{
 						result = "Venezuela";
 					}
@@ -578,7 +578,7 @@ namespace Vellalor.digiTICKET.Decoding.Vin
 					{
 						result = "Uruguay";
 					}
-					else if (countryCode[1] >= 'X' && countryCode[1] <= '2')
+					else if ((countryCode[1] >= 'X' && countryCode[1] <= 'Z') || (countryCode[1] >= '1' && countryCode[1] <= '2'))
 					{
 						result = "Trinidad & Tobago";
 					}
