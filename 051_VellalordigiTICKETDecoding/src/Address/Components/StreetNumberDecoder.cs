@@ -87,9 +87,11 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
 				case 1:
 					return IsPossible(reversedValues[startIndex]);
 				case 2:
+					// In reading order the house number comes before the fraction, so in the reversed
+					// values the fraction is at startIndex.
 					return 
-						IsPossible(reversedValues[startIndex]) 
-						&& IsPossibleNextValue(reversedValues[startIndex + 1]);
+						IsPossible(reversedValues[startIndex + 1]) 
+						&& IsPossibleNextValue(reversedValues[startIndex]);
 				default:
 					return false;
 			}
