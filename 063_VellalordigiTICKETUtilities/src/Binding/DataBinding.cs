@@ -267,7 +267,11 @@ namespace Vellalor.digiTICKET.Utilities.Binding
 
 		private void OnSourceTypeChanged(Type value)
 		{
-			Path.SourceType = value;
+			var path = Path;
+			if (path != null)
+			{
+				path.SourceType = value;
+			}
 		}
 
 		public void SetValue(object value)
