@@ -368,9 +368,13 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 					throw new ArgumentNullException("bytes");
 				}
 				byte[] toBytes = ToBytes(chars, charIndex, charCount);
-				// Copies only as many bytes as fit after byteIndex and returns that count, so a
-				// short destination truncates silently rather than throwing.
-				int writeLength = Math.Min(bytes.Length - byteIndex, toBytes.Length);
+				// The destination must have room for all the bytes after byteIndex; a short one
+				// throws rather than truncating.
+				if (toBytes.Length > bytes.Length - byteIndex)
+				{
+					throw new ArgumentException("The output buffer is too small.", "bytes");
+				}
+				int writeLength = toBytes.Length;
 				Array.Copy(toBytes, 0, bytes, byteIndex, writeLength);
 				return writeLength;
 			}
@@ -421,13 +425,11 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 				StringBuilder builder =
 					new StringBuilder();
 
-				// An empty array returns an empty result without reading chars[offset]; an offset
-				// equal to the length of a non-empty array throws here.
-				if (chars.Length > 0)
+				// An empty array or an empty range returns an empty result without reading
+				// chars[offset].
+				if (chars.Length > 0 && count > 0 && offset < chars.Length)
 				{
-					// Clamps count so the loop never reads past the end of the array; a count of
-					// zero still encodes the char at offset, because that first char is handled
-					// before the loop.
+					// Clamps count so the loop never reads past the end of the array.
 					count =
 						Math.Min(count, (chars.Length - offset));
 
@@ -524,8 +526,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 					throw new ArgumentNullException("chars");
 				}
 				char[] toChars = ToChars(bytes, byteIndex, byteCount);
-				// Truncates to the room left in chars and reports what was written, the same way
-				// GetBytes does.
+				// Truncates to the room left in chars and reports what was written.
 				int writeLength = Math.Min(chars.Length - charIndex, toChars.Length);
 				Array.Copy(toChars, 0, chars, charIndex, writeLength);
 				return writeLength;
