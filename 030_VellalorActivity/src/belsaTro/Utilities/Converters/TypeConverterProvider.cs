@@ -363,7 +363,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
             }
             else
             {
-                success = decimal.TryParse(value, out result);
+                success = decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
             }
 
             return success;
@@ -411,7 +411,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
             }
             else
             {
-                success = float.TryParse(value, out result);
+                success = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
             }
 
             return success;
