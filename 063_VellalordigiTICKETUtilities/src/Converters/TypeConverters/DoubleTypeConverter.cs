@@ -69,8 +69,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
             }
             else
             {
-                // Parsing rules are those of Parsing.Parse.TryParse, not of Double.TryParse.
-                success = Parsing.Parse.TryParse(value, out result);
+                // Read with the invariant culture, the culture the text is written with.
+                success = Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
             }
             return success;
         }
