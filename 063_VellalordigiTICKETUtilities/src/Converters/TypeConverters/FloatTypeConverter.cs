@@ -63,9 +63,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
             }
             else
             {
-                // Fully qualified because the name Parse inside this class refers to its own Parse
-                // methods.
-                flag = Vellalor.digiTICKET.Utilities.Parsing.Parse.TryParse(value, out result);
+                // Read with the invariant culture, the culture the text is written with.
+                flag = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
             }
             return flag;
         }
