@@ -77,7 +77,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 			}
 			else
 			{
-				rv = Parsing.Parse.TryParse(value, out result);
+				// Read with the invariant culture, the culture the text is written with.
+				rv = Decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
 
 			}
 
