@@ -228,7 +228,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 				string encodedType, encodedValue;
 
 				if (SystemTypeConverter.TryGetDefault(type, out converter)
-					&& TypeConverterHelper.TryConvertFrom<object>(value, TypeTypeConverter.DefaultAssemblyQualified, out encodedType)
+					&& TypeConverterHelper.TryConvertFrom<object>(type, TypeTypeConverter.DefaultAssemblyQualified, out encodedType)
 					&& TypeConverterHelper.TryConvertFrom<object>(context, culture, value, converter, out encodedValue))
 				{
 					Write(encodedType, writer);
