@@ -517,7 +517,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters
                 bool rtn;
                 if (!string.IsNullOrEmpty(value))
                 {
-                    rtn = decimal.TryParse(value, out result);
+                    rtn = decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
                 }
                 else
                 {
@@ -547,7 +547,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters
                 bool rtn;
                 if (!string.IsNullOrEmpty(value))
                 {
-                    rtn = double.TryParse(value, out result);
+                    rtn = double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                 }
                 else
                 {
@@ -818,7 +818,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 
             public override bool TryConvertTo(string value, out float result)
             {
-                return (float.TryParse(value, out result));
+                return (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result));
             }
 
             #endregion
