@@ -838,7 +838,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 
             protected override decimal ConvertToImpl(string value)
             {
-                return decimal.Parse(value);
+                return decimal.Parse(value, CultureInfo.InvariantCulture);
             }
 
             #endregion
@@ -855,7 +855,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 
             protected override double ConvertToImpl(string value)
             {
-                return double.Parse(value);
+                return double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             #endregion
@@ -1181,7 +1181,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 
             protected override float ConvertToImpl(string value)
             {
-                return float.Parse(value);
+                return float.Parse(value, CultureInfo.InvariantCulture);
             }
 
             #endregion
