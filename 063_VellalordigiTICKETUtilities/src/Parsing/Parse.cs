@@ -574,14 +574,14 @@ namespace Vellalor.digiTICKET.Utilities.Parsing
                             && int.TryParse(splitDots[1], out minor)
                             && int.TryParse(splitDots[2], out build)
                             && ushort.TryParse(splitDots[3], out major2)
+                            && major2 <= short.MaxValue
                             && ushort.TryParse(splitDots[4], out minor2))
                         {
                             // Packs the last two parts into the 32-bit revision, the fourth in the
                             // high 16 bits and the fifth in the low 16 bits; for 2014.4.29.475.475
                             // the revision is (475 << 16) | 475 = 31130075. Both parts are ushort
-                            // so each fits its half, but a fourth part of 32768 or more sets the
-                            // sign bit, the revision turns negative and the Version constructor
-                            // throws instead of returning false.
+                            // so each fits its half; a fourth part of 32768 or more, which would set
+                            // the sign bit, returns false above.
                             result = new Version(major, minor, build, (major2 << 16) | minor2);
                             returnResult = true;
                         }
