@@ -203,13 +203,11 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 #region IEqualityComparer<CachedResultKey> Members
 
                 /// <summary>
-                /// Equality here compares hash codes only, so two different keys whose hashes
-                /// collide are treated as the same key and return each other's cached type.
-                /// CachedResultKey.Equals is not used by this comparer.
+                /// Two keys are equal when their type, name and known types are equal.
                 /// </summary>
                 public bool Equals(CachedResultKey x, CachedResultKey y)
                 {
-                    return this.GetHashCode(x) == this.GetHashCode(y);
+                    return x == null ? y == null : x.Equals(y);
                 }
 
                 public int GetHashCode(CachedResultKey obj)
