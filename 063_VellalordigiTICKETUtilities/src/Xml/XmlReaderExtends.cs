@@ -84,11 +84,11 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             => (XmlSerialization.Supports(type) && nodeType == XmlNodeType.Element) || CanReadContentAs(nodeType);
 
         /// <summary>
-        /// Dictionary and enumerable reads use this check and require the reader to be on an end
-        /// element.
+        /// Dictionary and enumerable reads use this check: the reader may be on the first child
+        /// element or on any node that can be read as content, such as the end element.
         /// </summary>
         private static Boolean CanReadContentAsRaw(XmlNodeType nodeType)
-            => (nodeType == XmlNodeType.EndElement);
+            => (nodeType == XmlNodeType.Element) || CanReadContentAs(nodeType);
 
         /// <summary>
         /// Builds an InvalidOperationException naming the calling method and the current node type,
@@ -431,7 +431,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
         {
             if (reader == null) { throw new ArgumentNullException("reader"); }
             if (comparer == null) { throw new ArgumentNullException("comparer"); }
-            // Dictionary reads require the reader to already be on an end element.
+            // Dictionary reads start on the first entry element, or on the end element when empty.
             if (!CanReadContentAsRaw(reader.NodeType)) { throw CreateReadContentAsException(reader, String.Format(CultureInfo.InvariantCulture, "ReadContentAsDictionary<{0}, {1}>({2})", typeof(TKey).Name, typeof(TValue).Name, comparer.GetType().Name)); }
 
             // Keys and values are converted with the default converters for TKey and TValue.
@@ -537,7 +537,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             // item.
             if (!typeof(IXmlConvertible).IsAssignableFrom(itemType)) { throw new ArgumentException("Type must be assignable to IXmlConvertible", "itemType"); }
 
-            // Enumerable reads, like dictionary reads, require the reader to be on an end element.
+            // Enumerable reads, like dictionary reads, start on the first child element or on content.
             if (!CanReadContentAsRaw(reader.NodeType)) { throw CreateReadContentAsException(reader, String.Format(CultureInfo.InvariantCulture, "ReadContentAsEnumerable({0})", itemType.Name)); }
 
             return ReadContentAsEnumerableImp(reader, itemType, knownTypes);
@@ -818,6 +818,8 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             var buffer = ReadContentAsBase64Imp(reader);
             var stream = new TemporaryStreamProvider().GetItem();
             stream.Write(buffer, 0, buffer.Length);
+            // Moved back to the start so the returned stream is read from its first byte.
+            stream.Position = 0;
             return stream;
         }
 
