@@ -21,8 +21,8 @@ namespace Vellalor.Activity.Common.Activities
         }
 
 	    /// <summary>
-	    /// Returns every file matching any extension whose creation or last write time is more than
-	    /// ThresholdMinutes ago; either date alone qualifies a file.
+	    /// Returns every file matching any extension whose creation and last write times are both more
+	    /// than ThresholdMinutes ago, so a file still being written to is kept.
 	    /// </summary>
 	    private IEnumerable<FileInfo> GetListOfFilesInDirectory(DirectoryInfo directoryInfo, params string[] extensions)
 	    {
@@ -37,7 +37,7 @@ namespace Vellalor.Activity.Common.Activities
 	                .AddRange(
 	                    directoryInfo
 	                        .GetFiles(mask)
-                            .Where(x => x.CreationTime + thresholdMinutes < DateTime.Now || x.LastWriteTime + thresholdMinutes < DateTime.Now)
+                            .Where(x => x.CreationTime + thresholdMinutes < DateTime.Now && x.LastWriteTime + thresholdMinutes < DateTime.Now)
 	                        .ToArray());
 	        }
 	        return list;
