@@ -19,6 +19,8 @@ namespace Vellalor.Activity.Common.Activities
     /// </summary>
     public class OpenSslEncryptedFileReading : Activity<OpenSslEncryptedFileReadingDef>
     {
+        private bool readFailed;
+
         public OpenSslEncryptedFileReading(OpenSslEncryptedFileReadingDef activityDef)
             : base(activityDef)
         { }
@@ -35,6 +37,11 @@ namespace Vellalor.Activity.Common.Activities
                    // When no key can be obtained, fileBytes stays null and the empty-file
                    // exception below is thrown.
                    fileBytes = ReadFile(fileName, key);
+                   // A failed read was already reported through OnCompleted(e); stop here in that case.
+                   if (readFailed)
+                   {
+                       return;
+                   }
                 }
                                   
                 if (null != fileBytes && fileBytes.Length > 0)
@@ -43,8 +50,7 @@ namespace Vellalor.Activity.Common.Activities
                 }
                 else
                 {
-                    // This also covers a failed read or decryption, because ReadFile returns null
-                    // after reporting the error.
+                    // Also reached when no recipient decrypts to any content.
                     throw new Exception(String.Format("File Is Empty"));
                 }
             }
@@ -65,6 +71,7 @@ namespace Vellalor.Activity.Common.Activities
         {
             Byte[] bFile = null;
             Byte[] b = null;
+            readFailed = false;
             if (String.IsNullOrEmpty(fileName))
             {
                 throw new InvalidOperationException("File Name is blank");
@@ -84,6 +91,7 @@ namespace Vellalor.Activity.Common.Activities
             }
             catch (Exception e)
             {
+                readFailed = true;
                 OnCompleted(e);
             }
 
@@ -114,6 +122,7 @@ namespace Vellalor.Activity.Common.Activities
             }
             catch (Exception e)
             {
+                readFailed = true;
                 OnCompleted(e);
             }
 
