@@ -56,7 +56,8 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
       TPE,
       TRQ,
       WHI,
-      YEL
+      YEL,
+      GRY
     }
     /// <summary>
     /// Several descriptions share a code in TryGetCode, so turning a description into a code and
@@ -262,9 +263,7 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
             retVal = ColorCode.GLD.ToString();
             break;
           case ColorDescription.GRAY:
-            // GRY is a literal because ColorCode has no gray member; TryGetDescription therefore
-            // cannot turn GRY back into GRAY.
-            retVal = "GRY";
+            retVal = ColorCode.GRY.ToString();
             break;
           case ColorDescription.GREEN:
             retVal = ColorCode.GRN.ToString();
@@ -372,6 +371,9 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Parsing.CaptureInfos.Ca
             break;
           case ColorCode.GRN:
             retVal = ColorDescription.GREEN.ToString();
+            break;
+          case ColorCode.GRY:
+            retVal = ColorDescription.GRAY.ToString();
             break;
           case ColorCode.LAV:
             retVal = ColorDescription.LAVENDER.ToString();
