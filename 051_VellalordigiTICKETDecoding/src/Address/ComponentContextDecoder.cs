@@ -33,9 +33,9 @@ namespace Vellalor.digiTICKET.Decoding.Address
             // Tries every span that starts at i and stops at the first match.
             for (var i = startIndex; i < startIndex + length; i++)
             {
-                // The bound is length - i, not startIndex + length - i, so when startIndex is not
-                // 0 the spans cover fewer tokens.
-                for (var j = 1; j <= length - i; j++)
+                // The bound is startIndex + length - i, so every span that ends within the range
+                // is tried.
+                for (var j = 1; j <= startIndex + length - i; j++)
                 {
                     if (isValidPredicate(values, i, j))
                     {
