@@ -59,9 +59,11 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components {
 			};
 
 			using (var xmlReader = XmlReader.Create(stream, xmlReaderSettings)) {
-				// Steps past the first node so the loop starts on the first state element.
+				// Steps past the first node onto the next so the loop starts on the first state
+				// element; the city loop below leaves the reader on the next state.
 				xmlReader.Read();
-				while (xmlReader.Read() && xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == STATE_ELEMENT) {
+				xmlReader.Read();
+				while (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == STATE_ELEMENT) {
 					State state;
 					if (!TryParseState(xmlReader.GetAttribute(STATE_NAME_ATTRIBUTE), out state)) {
 						// An unknown state name aborts the whole load; a duplicate state makes Add
@@ -77,10 +79,10 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components {
 					while (xmlReader.Read() && xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == CITY_ELEMENT) {
 						var city = xmlReader.GetAttribute(CITY_NAME_ATTRIBUTE) ?? string.Empty;
 						var zipsValue = xmlReader.GetAttribute(ZIP_CODES_ATTRIBUTE) ?? string.Empty;
-						// ZIP codes are split on the current culture's list separator, so a file
-						// written with a comma only loads where that separator is a comma. An
-						// empty or missing attribute makes int.Parse throw.
-						var zipsText = zipsValue.Split(new[] { CultureInfo.CurrentCulture.TextInfo.ListSeparator }, StringSplitOptions.None);
+						// ZIP codes are split on the invariant culture's list separator, so the
+						// file loads the same on every machine. An empty or missing attribute
+						// makes int.Parse throw.
+						var zipsText = zipsValue.Split(new[] { CultureInfo.InvariantCulture.TextInfo.ListSeparator }, StringSplitOptions.None);
 						var zipsArray = zipsText.Select(int.Parse).ToArray();
 						cityZips.Add(city, zipsArray);
 					}
