@@ -119,7 +119,7 @@ namespace Vellalor.digiTICKET.Decoding.Address {
 			// EscapeCaptureGroupName throws.
 			return String.Join("|", values.Select(x => String.Format(CultureInfo.InvariantCulture, "(?<{1}>{0})",
 				escapeValues ? Regex.Escape(x.Key) : x.Key,
-				escapeValues ? EscapeCaptureGroupName(Regex.Escape(x.Value)) : EscapeCaptureGroupName(x.Value))).ToArray());
+				EscapeCaptureGroupName(x.Value))).ToArray());
 		}
 
 		#endregion CreateRegexOrReplacePattern
