@@ -104,7 +104,7 @@ namespace Vellalor.digiTICKET.Decoding.Address {
 		/// Creates a RegExp-compatible replacement pattern string.
 		/// </summary>
 		/// <param name="escapeValues">
-		/// A value indicating whether each key/value pair passed in argument <paramref name="values"/> should be escaped with <see cref="Regex.Escape"/>.
+		/// A value indicating whether each key passed in argument <paramref name="values"/> should be escaped with <see cref="Regex.Escape"/>.
 		/// </param>
 		/// <param name="values">
 		/// An <see cref="IEnumerable{T}"/> of type <see cref="KeyValuePair{TKey, TValue}"/> where each key represents the planned value to be replaced, and where each value is the replacement value.
