@@ -48,8 +48,8 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
         }
 
         /// <summary>
-        /// Capture pattern has no header or footer; its groups are read in map order by the base
-        /// parser.
+        /// Capture pattern has no header and ends with the optional footer and the end of the text;
+        /// its groups are read in map order by the base parser.
         /// </summary>
         protected override Regex GetCaptureRegex()
         {
@@ -63,6 +63,12 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
                 }
                 // remove trailing field delimiter
                 patternBuilder = patternBuilder.Remove(patternBuilder.Length - FieldDelimiter.Length, FieldDelimiter.Length);
+                // the last lazy capture runs to the footer or the end of the text
+                if (!string.IsNullOrEmpty(Footer))
+                {
+                    patternBuilder.Append("(?:" + Footer + ")?");
+                }
+                patternBuilder.Append("$");
             }
             string pattern = patternBuilder.ToString();
             return new Regex(pattern);
