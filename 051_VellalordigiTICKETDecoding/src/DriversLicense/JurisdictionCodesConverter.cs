@@ -71,9 +71,10 @@ namespace Vellalor.digiTICKET.Decoding.DriversLicense
 
 		public static string Convert(IJurisdictionCodes value)
 		{
-			// This uses the value's own ToString, not the delimiter format, and would throw on
-			// null.
-			return value.ToString();
+			// Uses the delimiter format with the default delimiter; null gives null.
+			string result;
+			TryConvert(value, out result);
+			return result;
 		}
 		#endregion
 
