@@ -48,7 +48,7 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration
 				case RegistrationField.Ignore:
 					return ElementType.Text;
 				case RegistrationField.NameFull:
-					return ElementType.Date;
+					return ElementType.Text;
 				case RegistrationField.FirstName:
 				case RegistrationField.LastName:
 				case RegistrationField.BusnessName:
