@@ -81,18 +81,18 @@ namespace Vellalor.digiTICKET.Utilities.Binding
 
     /// <summary>
     /// A null input maps to the target type's default value. A non-null input picks a converter
-    /// from its runtime type.
+    /// from its runtime type; a string is parsed with the target type's ConvertFrom.
     /// </summary>
     public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
     {
-      return (value == null) ? targetType.GetDefaultValue() : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType);
+      return (value == null) ? targetType.GetDefaultValue() : (value is String && targetType != typeof(String)) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType);
     }
 
     public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
     {
       // ConvertBack follows the same rule as Convert, with targetType as the back-conversion
       // destination.
-      return (value == null) ? targetType.GetDefaultValue() : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType);
+      return (value == null) ? targetType.GetDefaultValue() : (value is String && targetType != typeof(String)) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType);
     }
 
     public static SystemTypeValueConverter Default
