@@ -35,7 +35,7 @@ namespace Vellalor.digiTICKET.Utilities.Binding
       // In the string case, value must be a String, or the cast throws.
       return (_ToType == typeof(String)) ?
         _Converter.ConvertFromString(null, culture, (String)value) :
-        _Converter.ConvertTo(null, culture, value, _FromType);
+        _Converter.ConvertFrom(null, culture, value);
     }
   }
 }
