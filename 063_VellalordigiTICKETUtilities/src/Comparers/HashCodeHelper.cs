@@ -96,9 +96,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
 
                 try
                 {
-                    // Copies as one block of Height*stride bytes from Scan0. This matches the
-                    // image only if locked rows have no padding and a positive stride.
-                    Marshal.Copy(data.Scan0, scan0, 0, data_length);
+                    // Copies each row's stride bytes from its place in the locked buffer, so row
+                    // padding is skipped and the final pixels are read.
+                    for (Int32 y = 0; y < bitmap.Height; y++)
+                    {
+                        Marshal.Copy(new IntPtr(data.Scan0.ToInt64() + (Int64)y * data.Stride), scan0, y * stride, stride);
+                    }
                 }
                 finally
                 {
