@@ -52,11 +52,12 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
       string resultAsString;
       if (type == typeof (string))
       {
-        // A non-null context value is actually formatted to decide. No context, or no or null
-        // context value, counts as convertible. Both probes pass a null culture.
+        // A non-null context value is actually formatted to decide; one that is not a
+        // DestinationType gives false. No context, or no or null context value, counts as
+        // convertible. Both probes pass a null culture.
         if (context != null && context.TryGetValue(out value) && value != null)
         {
-          canConvert = TryConvertFrom(context, null, value, out resultAsString);
+          canConvert = DestinationType.IsAssignableFromInstance(value) && TryConvertFrom(context, null, value, out resultAsString);
         }
         else canConvert = true;
       }
