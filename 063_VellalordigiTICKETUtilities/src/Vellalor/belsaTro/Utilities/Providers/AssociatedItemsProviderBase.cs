@@ -29,6 +29,10 @@ namespace Vellalor.digiTICKET.Utilities.Providers
 			// null and false is returned.
 			return value != null && value.Length == 2 && value[0] is TInput1 && value[1] is TInput2 && this.TryGetItems((TInput1)value[0], (TInput2)value[1], out result);
 		}
+		/// <summary>
+		/// An object array goes to the multi-input lookup first; otherwise the single-input check applies.
+		/// </summary>
+		protected override Boolean TryGetItems(Object value, out IEnumerable<TOut> result) => (value is Object[] values && this.TryGetItems(values, out result)) || base.TryGetItems(value, out result);
 	}
 	
 	public abstract class AssociatedItemsProviderBase<TInput1, TInput2, TInput3, TOut>: AssociatedItemsProviderBase<TInput1, TInput2, TOut>, IAssociatedItemsProvider<TInput1, TInput2, TInput3, TOut>
