@@ -42,10 +42,9 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             if (input == null) throw new ArgumentNullException("input");
             if (typeConverter == null) throw new ArgumentNullException("typeConverter");
 
-            // ReadOuterXml returns the markup of the current node, tags included, and moves the
-            // reader past it. The converter therefore gets the full element text, not just its
-            // content.
-            return !input.EOF ? typeConverter.ConvertFromInvariantString(input.ReadOuterXml()) : null;
+            // ReadElementContentAsString passes only the element's text content to the converter,
+            // as the Type overload does, and moves the reader past the end tag.
+            return !input.EOF ? typeConverter.ConvertFromInvariantString(input.ReadElementContentAsString()) : null;
         }
 
         /// <summary>
@@ -186,8 +185,10 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                     if (input.NodeType == XmlNodeType.Element)
                     {
                         // A nested element is passed whole, as markup, to the converter.
-                        // ReadOuterXml already moves past it, so no extra Read is needed here.
+                        // ReadOuterXml leaves the reader on the item's end tag, so the extra Read
+                        // moves onto the next sibling.
                         inputValue = input.ReadOuterXml();
+                        input.Read();
                     }
                     else
                     {
@@ -314,6 +315,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                     if (input.NodeType == XmlNodeType.Element)
                     {
                         inputValue = input.ReadOuterXml();
+                        input.Read();
                     }
                     else
                     {
