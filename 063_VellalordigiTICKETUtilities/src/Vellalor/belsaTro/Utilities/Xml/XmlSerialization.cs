@@ -182,7 +182,7 @@ internal static class XmlSerialization
     public static void Deserialize([NotNull]IXmlConvertible value, [NotNull]Stream input, [CanBeNull]params Type[] knownTypes) {
         if (value == null) throw new ArgumentNullException(nameof(value));
         if (input == null) throw new ArgumentNullException(nameof(input));
-        if (input.Position < input.Length) {
+        if (!input.CanSeek || input.Position < input.Length) {
             using (XmlReader reader = XmlSerialization.CreateXmlReader(input)) {
                 if (!reader.Read()) throw new XmlException("Invalid xml");
                 DeserializeImpl(value, reader, knownTypes);
