@@ -663,7 +663,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 XmlSerialization.Deserialize(value, input, knownTypes);
             }
