@@ -22,7 +22,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             ISelectedItemAdapter selectedItemAdapter = AddSelectedItemAdapter(source);
             // The handler is attached through a weak event manager, so the subscription alone does
             // not keep the handler's owner alive.
-            WeakEventManager.AddHandler<IExtensibleObject<ExtensibleComboBox>, EventHandler<ValueChangedEventArgs>>(source, "SelectedItemChanged", selectedItemChangedHandler);
+            WeakEventManager.AddHandler<ISelectedItemAdapter, EventHandler<ValueChangedEventArgs>>(selectedItemAdapter, "SelectedItemChanged", selectedItemChangedHandler);
 
             return selectedItemAdapter;
         }
