@@ -356,11 +356,14 @@ namespace Vellalor.digiTICKET.Controls.Mvc
 
             switch (e.Action)
             {
-                // Reset carries no items, so the control is only emptied; nothing is re-added
-                // here.
+                // Reset carries no items, so the control is emptied and refilled from the source.
                 case NotifyCollectionChangedAction.Reset:
                     {
                         Clear(control);
+                        foreach (Object current in _ItemsSource)
+                        {
+                            Add(control, GetItem(current));
+                        }
                         break;
                     }
 
