@@ -266,11 +266,12 @@ namespace Vellalor.digiTICKET.Controls.TreeView2.TreeViewNodes
 			}
 			else
 			{
-				// A Reset carries no item lists, so everything is removed; nothing is rebuilt from
-				// the source here.
+				// A Reset carries no item lists, so everything is removed and rebuilt from the
+				// source.
 				if (e.Action == NotifyCollectionChangedAction.Reset)
 				{
 					Clear();
+					InsertRange(0, ItemsSource);
 				}
 				else
 				{
