@@ -6,8 +6,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations.EasingFunctions
     {
         public double Ease(double progress)
         {
-            // Mirrors EaseIn by negating its result.
-            return -EaseIn.Calculate(progress);
+            // Mirrors EaseIn about the midpoint: 0 gives 0, 0.5 gives 0.75 and 1 gives 1.
+            return 1 - EaseIn.Calculate(1 - progress);
         }
     }
 }
