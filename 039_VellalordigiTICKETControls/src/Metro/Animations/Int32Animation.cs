@@ -17,11 +17,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Animations
 		#region Methods
 
 		/// <summary>
-		/// Returns only the change from the start value, scaled by progress, truncated toward zero.
+		/// Returns the start value plus the change scaled by progress, truncated toward zero.
 		/// </summary>
 		protected override Int32 CalculateValue(Int32 from, Int32 to, double progress)
 		{
-			return (Int32) ((to - from)*progress);
+			return from + (Int32) ((to - from)*progress);
 		}
 
 		#endregion
