@@ -160,6 +160,7 @@ namespace Vellalor.digiTICKET.Controls.Layout
       if (e.Action == NotifyCollectionChangedAction.Reset)
       {
         Controls.Clear();
+        AddAllItems(_ItemProvider, _ItemsSource);
       }
       else
       {
