@@ -139,6 +139,28 @@ namespace Activity.Tests
         }
 
         [Fact]
+        public void IxvevioJobKeepsTheExtraPagesOfEachCitation()
+        {
+            foreach (var citation in new[] { "C2", "C3" })
+            {
+                var document = new Document();
+                PdfWriter.GetInstance(document, new FileStream(WorkFile("pdf/" + citation + ".pdf"), FileMode.Create));
+                document.Open();
+                for (var page = 1; page <= 3; page++)
+                {
+                    document.NewPage();
+                    document.Add(new Paragraph(citation + " page " + page));
+                }
+                document.Close();
+            }
+
+            RunMain(Json("IxvevioPdf", "{\"CitationNumber\":\"C2,C3\",\"LocationCode\":\"L1,L2\"}"));
+
+            Assert.True(File.Exists(WorkFile("pdf/C2_Notice_3.pdf")));
+            Assert.True(File.Exists(WorkFile("pdf/C3_Notice_3.pdf")));
+        }
+
+        [Fact]
         public void DeveloperWindowRunsAJobWhileStayingResponsiveAndShowsWhatItWrites()
         {
             _ = Api.Value;

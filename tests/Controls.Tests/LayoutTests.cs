@@ -34,4 +34,17 @@ public class LayoutTests
         Serialization.Serialize(layout, written);
         Assert.Equal(Xml, written.ToString());
     }
+
+    [Fact]
+    public void PasswordBoxLayoutBuildsATextBoxThatHidesWhatIsTyped()
+    {
+        var layout = Serialization.Deserialize<ILayout>(new StringReader("<PasswordBox><Name>Pin</Name><Visible>true</Visible></PasswordBox>"));
+
+        var component = LayoutComponentStore.Default.GetItems(layout).First(x => x.Layout == layout);
+        IEnumerable<object> views;
+        Assert.True(((IAssociatedItemsProvider<ILayoutComponent, object>)new PasswordBoxProvider()).TryGetItems(component, out views));
+        var box = Assert.IsType<ExtensibleTextBox>(views.Single());
+        box.Text = "1234";
+        Assert.NotEqual('\0', box.PasswordChar);
+    }
 }

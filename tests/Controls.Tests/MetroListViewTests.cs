@@ -56,4 +56,32 @@ public class MetroListViewTests
             Assert.InRange(content.Y, 0, ((IMetroPosition)cell).Height - 1);
         }
     }
+
+    // A click on a column of decimal fines sorts them as numbers, though "1.5" and "1.25" also read as dates (January 5th and 25th).
+    [Fact]
+    public void DecimalColumnSortsAsNumbers()
+    {
+        using (var list = new MetroListView { View = View.Details })
+        {
+            var column = new MetroListViewColumnHeader("Fine", 100);
+            list.Columns.Add(column);
+            ((ListView)list).Items.Add(new MetroListViewItem("1.5"));
+            ((ListView)list).Items.Add(new MetroListViewItem("1.25"));
+            var handle = list.Handle;
+            column.ToggleSortOrder();
+            Assert.Equal("1.25", ((ListView)list).Items[0].Text);
+            Assert.Equal("1.5", ((ListView)list).Items[1].Text);
+        }
+    }
+
+    // A cell of a row not yet in a list view takes a margin: its style is its row's.
+    [Fact]
+    public void CellOfAnUnlistedRowTakesAMargin()
+    {
+        var row = new MetroListViewItem("BV1001A");
+        var cell = new MetroListViewSubItem(row, "SMITH");
+        ((ListViewItem)row).SubItems.Add(cell);
+        cell.Margin = new Padding(2);
+        Assert.Equal(new Padding(2), cell.Margin);
+    }
 }

@@ -94,6 +94,21 @@ namespace Decoding.Tests
         }
 
         [Fact]
+        public void OrderedRecordKeepsItsLastField()
+        {
+            // Set up as the Montana registration decoder sets up its parser, here with the plate last.
+            var parser = new RegExOrderedParser(null, @"\|", "")
+            {
+                new RegistrationElementMap("VAD", RegistrationField.VIN),
+                new RegistrationElementMap("ZMB", RegistrationField.PlateNumber)
+            };
+            ParsedRecord record;
+            Assert.True(parser.TryParse("VAD" + Vin + "|ZMBMT12345", out record));
+            Assert.Equal(Vin, record[RegistrationField.VIN].ValueAsString());
+            Assert.Equal("MT12345", record[RegistrationField.PlateNumber].ValueAsString());
+        }
+
+        [Fact]
         public void DriverLicenceWithoutLicenceIsRefusedAndKeptAsBadScan()
         {
             int before = AppConfig.DataDirectory.GetFiles("BadScan-*.dat").Length;
@@ -120,6 +135,15 @@ namespace Decoding.Tests
             Assert.Equal("N", address.Direction);
             Assert.Equal("MAIN", address.StreetName);
             Assert.Equal("ST", address.Suffix);
+        }
+
+        [Fact]
+        public void StreetWithAFractionalHouseNumberParses()
+        {
+            IDecodedAddress address;
+            Assert.True(DecodedAddress.TryParseStreet("123 1/2 N MAIN STREET", out address));
+            Assert.Equal("123 1/2", address.StreetNumber);
+            Assert.Equal("MAIN", address.StreetName);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -10,6 +12,7 @@ using Vellalor.digiTICKET.Communications;
 using Vellalor.digiTICKET.Transformers;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Attributes;
+using Vellalor.digiTICKET.Utilities.Binding;
 using Vellalor.digiTICKET.Utilities.Cryptography;
 using Vellalor.digiTICKET.Utilities.Extensibility;
 using Vellalor.digiTICKET.Utilities.Extensibility.Providers;
@@ -86,6 +89,22 @@ namespace Utilities.Tests
         }
 
         [Fact]
+        public void DoubleConverter_ReadsBackWhatItWritesUnderACommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var converter = Vellalor.digiTICKET.Utilities.Converters.SystemTypeConverter.GetDefault(typeof(double));
+                Assert.Equal(1.5, converter.ConvertFromString(converter.ConvertToString(1.5)));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Configuration_FromXml_LoadsSectionsAndKeyedColumns()
         {
             Vellalor.digiTICKET.Configuration.Configuration.FromXml(new StringReader(
@@ -159,6 +178,13 @@ namespace Utilities.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void SystemTypeValueConverter_ReadsTypedTextBackIntoItsType()
+        {
+            // As a bound input field hands its text back to a Color value.
+            Assert.Equal(Color.Red, SystemTypeValueConverter.Default.ConvertBack("Red", typeof(Color), null, CultureInfo.InvariantCulture));
         }
 
         [Fact]
