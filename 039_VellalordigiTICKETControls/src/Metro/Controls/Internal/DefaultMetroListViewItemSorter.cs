@@ -75,23 +75,19 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             DateTime yDateTime;
             double xDouble;
             double yDouble;
-            if (!(Double.TryParse(xString, out xDouble) && Double.TryParse(yString, out yDouble))
-                && DateTime.TryParse(xString, out xDateTime)
+            if (Double.TryParse(xString, out xDouble)
+                && Double.TryParse(yString, out yDouble))
+            {
+                result = xDouble.CompareTo(yDouble) * diff;
+            }
+            else if (DateTime.TryParse(xString, out xDateTime)
                 && DateTime.TryParse(yString, out yDateTime))
             {
                 result = xDateTime.CompareTo(yDateTime) * diff;
             }
             else
             {
-                if (Double.TryParse(xString, out xDouble)
-                    && Double.TryParse(yString, out yDouble))
-                {
-                    result = xDouble.CompareTo(yDouble) * diff;
-                }
-                else
-                {
-                    result = StringComparer.OrdinalIgnoreCase.Compare(xString, yString) * diff;
-                }
+                result = StringComparer.OrdinalIgnoreCase.Compare(xString, yString) * diff;
             }
             return result;
         }
