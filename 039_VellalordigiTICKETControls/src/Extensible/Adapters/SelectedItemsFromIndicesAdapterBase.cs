@@ -67,12 +67,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             // the same order as the items.
             IList result = new int[items.Count];
 
-            IItemsSourceAdapter itemsSourceAdapter;
             IEnumerable collection;
 
-            if (((IExtensibleObject<IExtensibleProxy>)ExtensibleProxyManager.GetOrAddProxy(component))
-                     .Extensions.TryFind(out itemsSourceAdapter)
-                     && (collection = itemsSourceAdapter.ItemsSource) != null)
+            if (TryGetItemsSource(component, out collection))
             {
                 for (int i = 0; i < items.Count; i++)
                     result[i] = collection.GetIndexOf(items[i]);
@@ -86,6 +83,15 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             return result;
         }
 
+        private static bool TryGetItemsSource(TComponent component, out IEnumerable collection)
+        {
+            IItemsSourceAdapter itemsSourceAdapter;
+            collection = null;
+            return ((IExtensibleObject<IExtensibleProxy>)ExtensibleProxyManager.GetOrAddProxy(component))
+                       .Extensions.TryFind(out itemsSourceAdapter)
+                   && (collection = itemsSourceAdapter.ItemsSource) != null;
+        }
+
         private IList GetTransformedItemsFromIndices(TComponent component, IList indices)
         {
             if (indices == null)
@@ -95,15 +101,12 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
             IList result = new object[indices.Count];
 
-            IItemsSourceAdapter itemsSourceAdapter;
             IEnumerable collection;
 
             // A bound ItemsSource takes precedence, so callers get the source's data objects
             // rather than the control's own rows. The control's elements are used only when no
             // source adapter is found or its source is null.
-            if (((IExtensibleObject<IExtensibleProxy>)ExtensibleProxyManager.GetOrAddProxy(component))
-                     .Extensions.TryFind(out itemsSourceAdapter)
-                     && (collection = itemsSourceAdapter.ItemsSource) != null)
+            if (TryGetItemsSource(component, out collection))
             {
                 for (int i = 0; i < indices.Count; i++)
                     result[i] = collection.GetElementAt((int)indices[i]);
