@@ -85,14 +85,16 @@ namespace Vellalor.digiTICKET.Utilities.Binding
     /// </summary>
     public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
     {
-      return (value == null) ? targetType.GetDefaultValue() : (value is String && targetType != typeof(String)) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType);
+      if (value == null) return targetType.GetDefaultValue();
+      var converter = GetTypeConverter(value.GetType(), targetType);
+      return (value is String && targetType != typeof(String)) ? converter.ConvertFrom(null, culture, value) : converter.ConvertTo(null, culture, value, targetType);
     }
 
     public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
     {
       // ConvertBack follows the same rule as Convert, with targetType as the back-conversion
       // destination.
-      return (value == null) ? targetType.GetDefaultValue() : (value is String && targetType != typeof(String)) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType);
+      return Convert(value, targetType, parameter, culture);
     }
 
     public static SystemTypeValueConverter Default

@@ -21,7 +21,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Binding {
 		{ 
 			// Identical to Convert: the runtime type of the incoming value is the source type and
 			// targetType is the destination.
-			return value != null ? (value is String && targetType != typeof(String) ? GetTypeConverter(value.GetType(), targetType).ConvertFrom(null, culture, value) : GetTypeConverter(value.GetType(), targetType).ConvertTo(null, culture, value, targetType)) : targetType.GetDefaultValue(); 
+			return Convert(value, targetType, parameter, culture); 
 		} 
 
 		public static SystemTypeValueConverter Default 
