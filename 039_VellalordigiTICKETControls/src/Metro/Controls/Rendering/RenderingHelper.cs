@@ -380,7 +380,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
             // not checked.
             return (options & (RenderingOptions.Background | RenderingOptions.Foreground)) != 0 // if should render at least one buffer
                 && bounds.Width > 0 && bounds.Height > 0
-                && ((options & RenderingOptions.Visible) != RenderingOptions.Visible || (value.Visible && bounds.IntersectsWith(graphics.VisibleClipBounds)));
+                && ((options & RenderingOptions.Visible) != RenderingOptions.Visible || (value.Visible && ((RectangleF)bounds).IntersectsWith(graphics.VisibleClipBounds)));
         }
     }
 }
