@@ -71,8 +71,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         }
 
         /// <summary>
-        /// Draws text, rotated by 0, 90, 180 or 270 degrees about the top-left of bounds; flipped
-        /// variants throw NotSupportedException.
+        /// Draws text within bounds, rotated by 0, 90, 180 or 270 degrees; flipped variants throw
+        /// NotSupportedException.
         /// </summary>
         public static void Render([Annotations.NotNull] Graphics graphics,
                                   [Annotations.CanBeNull] string text, [Annotations.NotNull] Font font, Color color, TextFormatFlags textFormatFlags,
@@ -104,6 +104,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                 case RotateFlipType.Rotate270FlipNone:
                     float rotateAngle;
                     Size measureBounds;
+                    Point origin;
                     switch (rotate)
                     {
                         case RotateFlipType.Rotate90FlipNone:
@@ -111,14 +112,17 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                             // At 90 and 270 degrees the layout box is turned, so width and height
                             // swap: bounds of 20x100 give a 100x20 layout box.
                             measureBounds = new Size(bounds.Height, bounds.Width);
+                            origin = new Point(bounds.Right, bounds.Top);
                             break;
                         case RotateFlipType.Rotate180FlipNone:
                             rotateAngle = 180.0f;
                             measureBounds = bounds.Size;
+                            origin = new Point(bounds.Right, bounds.Bottom);
                             break;
                         case RotateFlipType.Rotate270FlipNone:
                             rotateAngle = -90.0f;
                             measureBounds = new Size(bounds.Height, bounds.Width);
+                            origin = new Point(bounds.Left, bounds.Bottom);
                             break;
                         case RotateFlipType.RotateNoneFlipNone:
                         case RotateFlipType.RotateNoneFlipX:
@@ -136,14 +140,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                     graphics.ResetTransform();
                     graphics.RotateTransform(rotateAngle);
                     // Append applies the translation after the rotation, so the rotated origin is
-                    // moved to the top-left of bounds.
-                    graphics.TranslateTransform(bounds.X, bounds.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
+                    // moved to the corner of bounds that the rotation turns the layout box's
+                    // top-left to, and the turned box covers bounds.
+                    graphics.TranslateTransform(origin.X, origin.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
 
-                    // Text is laid out at the origin of the rotated space; the Preserve flags are
-                    // not added, so the transform set up above is what places it.
-                    TextRenderer.DrawText(graphics, text, font,
-                                          new Rectangle(0, 0, measureBounds.Width, measureBounds.Height), color,
-                                          textFormatFlags);
+                    // Text is laid out at the origin of the rotated space and drawn through GDI+,
+                    // so the transform set up above is what places and turns it.
+                    using (var brush = new SolidBrush(color))
+                    using (var format = CreateStringFormat(textFormatFlags))
+                        graphics.DrawString(text, font, brush,
+                                            new RectangleF(0, 0, measureBounds.Width, measureBounds.Height), format);
 
                     graphics.Restore(gsPrev);
                     break;
@@ -153,6 +159,18 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(rotate), rotate, null);
             }
+        }
+
+        private static StringFormat CreateStringFormat(TextFormatFlags flags)
+        {
+            var format = new StringFormat();
+            if ((flags & TextFormatFlags.HorizontalCenter) != 0) format.Alignment = StringAlignment.Center;
+            else if ((flags & TextFormatFlags.Right) != 0) format.Alignment = StringAlignment.Far;
+            if ((flags & TextFormatFlags.VerticalCenter) != 0) format.LineAlignment = StringAlignment.Center;
+            else if ((flags & TextFormatFlags.Bottom) != 0) format.LineAlignment = StringAlignment.Far;
+            if ((flags & TextFormatFlags.WordBreak) == 0) format.FormatFlags |= StringFormatFlags.NoWrap;
+            if ((flags & TextFormatFlags.EndEllipsis) != 0) format.Trimming = StringTrimming.EllipsisCharacter;
+            return format;
         }
 
         #endregion
