@@ -160,7 +160,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
                 familyName = (string)_FontNameConverter.ConvertFrom(context, culture, familyName);
                 // Normalizing first lets different spellings of the same font, such as "Arial,9"
                 // and "Arial, 9", share one cache entry.
-                string value3 = Normalize(context, culture, familyName, fontSize, graphicsUnit, fontStyle);
+                string value3 = Normalize(context, CultureInfo.InvariantCulture, familyName, fontSize, graphicsUnit, fontStyle);
                 // The returned Font is shared with every other caller of the same key. Disposing
                 // it would break them, so callers must not dispose it.
                 result = _FontCache[value3];
