@@ -10,11 +10,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
     internal static class ColorMatrixExtends
     {
         /// <summary>
-        /// Reads the first column of a matrix as R, G, B, A from rows 0 to 3.
+        /// Reads the first row of a matrix as R, G, B, A from columns 0 to 3.
         /// </summary>
         private static Color AsColor(float[][] value)
         {
-            return Color.FromArgb(FromMatrixValue(value[3][0]), FromMatrixValue(value[0][0]), FromMatrixValue(value[1][0]), FromMatrixValue(value[2][0]));
+            return Color.FromArgb(FromMatrixValue(value[0][3]), FromMatrixValue(value[0][0]), FromMatrixValue(value[0][1]), FromMatrixValue(value[0][2]));
         }
 
         [Pure]
