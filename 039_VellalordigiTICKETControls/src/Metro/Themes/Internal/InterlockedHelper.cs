@@ -31,9 +31,17 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
             switch (Interlocked.CompareExchange(ref status, STATUS_WORKING, STATUS_NONE))
             {
                 case STATUS_NONE:
-                    // If the getter throws, status stays working, so every later call throws
-                    // LockRecursionException.
-                    localVariable = getValueMethod();
+                    // If the getter throws, status goes back to none, so a later call can run the
+                    // getter again.
+                    try
+                    {
+                        localVariable = getValueMethod();
+                    }
+                    catch
+                    {
+                        Interlocked.Exchange(ref status, STATUS_NONE);
+                        throw;
+                    }
 
                     Interlocked.Exchange(ref status, STATUS_DONE);
                     break;
