@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls;
@@ -488,19 +489,19 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 					switch (_Type)
 					{
 						case ColorAdjustmentType.Equal:
-							result = (byte)_Value;
+							result = ToByte(_Value);
 							break;
 						case ColorAdjustmentType.Add:
-							result = (byte)(value + _Value);
+							result = ToByte(value + _Value);
 							break;
 						case ColorAdjustmentType.Subtract:
-							result = (byte)(value - _Value);
+							result = ToByte(value - _Value);
 							break;
 						case ColorAdjustmentType.Multiply:
-							result = (byte)(value * _Value);
+							result = ToByte(value * _Value);
 							break;
 						case ColorAdjustmentType.Divide:
-							result = (byte)(value / _Value);
+							result = ToByte(value / _Value);
 							break;
 						case ColorAdjustmentType.Inverse:
 							result = (byte)(255 - value);
@@ -520,6 +521,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 					}
 
 					return result;
+				}
+
+				private static byte ToByte(float value)
+				{
+					return (byte)Math.Max(0f, Math.Min(255f, value));
 				}
 
 				public static bool TryParse(string value, out ColorChannelAdjustment result)
@@ -564,7 +570,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 
 						if (type != ColorAdjustmentType.None &&
 							(value.Length == 1 ||
-							 float.TryParse(value.Substring(1), out number)))
+							 float.TryParse(value.Substring(1), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number)))
 						{
 							result = new ColorChannelAdjustment { _Type = type, _Value = number };
 						}
@@ -641,7 +647,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 						if (value.Length > 1)
 						{
 							if (value[1] == ':' &&
-								float.TryParse(value.Substring(2), out number))
+								float.TryParse(value.Substring(2), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
 							{
 								result = new ColorMixerAdjustment { _Type = type, _Value = number };
 							}
@@ -788,6 +794,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 					int startIndex = 0;
 
 					value = value.Trim();
+					lengthOfValue = value.Length;
 
 					while (true)
 					{
@@ -921,7 +928,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 									}
 
 									if (index2 >= endIndex ||
-										!float.TryParse(value.Substring(startIndex2, index2 - startIndex2), out result._Size))
+										!float.TryParse(value.Substring(startIndex2, index2 - startIndex2), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result._Size))
 									{
 										success = false;
 									}
