@@ -336,7 +336,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
                     // The lookup result is stored even when it is null. A constructor that does
                     // not exist is remembered as missing, so later calls return false without
                     // asking reflection again.
-                    dictionary2[parameterTypes] = (constructorInfo = type.GetConstructor(flags, null, parameterTypes, null));
+                    dictionary2[parameterTypes] = (constructorInfo = type.GetConstructor((flags & BindingFlags.Instance) != 0 ? flags & ~BindingFlags.Static : flags, null, parameterTypes, null));
                 }
                 result = constructorInfo;
             } else {
