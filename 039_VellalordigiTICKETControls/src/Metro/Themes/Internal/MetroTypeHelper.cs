@@ -52,7 +52,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
                         success = true;
                     }
                 } else if (value is Object[] array) {
-                    if (toType == typeof(BorderColors) && array.Length == 4 && array[0] is BorderColors) {
+                    if (toType == typeof(BorderColors) && array.Length == 4 && array[0] is BorderColors && array[1] is BorderColors && array[2] is BorderColors && array[3] is BorderColors) {
                         result = new BorderColors(((BorderColors)array[0]).All, ((BorderColors)array[1]).All, ((BorderColors)array[2]).All, ((BorderColors)array[3]).All);
                         success = true;
                     }
