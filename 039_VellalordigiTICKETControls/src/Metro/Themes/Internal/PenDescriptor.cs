@@ -94,10 +94,6 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
             set
             {
                 this.EnsureNotSealed();
-                if (value <= 0.0 && this._DashStyle != DashStyle.Solid)
-                {
-                    throw new ArgumentOutOfRangeException("value");
-                }
                 this._DashOffset = value;
             }
         }
