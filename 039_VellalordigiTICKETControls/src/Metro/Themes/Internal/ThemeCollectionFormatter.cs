@@ -112,9 +112,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
         {
             // Common is read like any property dictionary, but its key is forced to "Common". This
             // replaces any key attribute in the XML.
-            if (TryReadValue<MetroCommon, string, MetroProperty>(reader, parent, new TryGetValueDelegate<XmlReader, MetroObject, ParsedValueContext<MetroProperty>>(TryReadProperty), out result))
+            bool accepted = TryReadValue<MetroCommon, string, MetroProperty>(reader, parent, new TryGetValueDelegate<XmlReader, MetroObject, ParsedValueContext<MetroProperty>>(TryReadProperty), out result);
+            if (accepted)
                 result.Result.KeyRaw = "Common";
-            return result.Result != null && result.Error == null;
+            return accepted;
         }
         private bool TryReadDisplayState(XmlReader reader, MetroObject parent, out ParsedValueContext<MetroDisplayState> result)
         {
@@ -184,7 +185,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
                             ParsedValueContext<MetroObjectTheme> objectThemeContext;
                             // The loop ends at the first non-element node, which is expected to be
                             // this theme's end tag. Elements other than object themes or Common
-                            // are never consumed, so they would loop here forever.
+                            // are reported as an error.
                             while (result.Error == null && reader.NodeType == XmlNodeType.Element)
                             {
                                 if (reader.Name == objectThemeName)
@@ -204,6 +205,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
                                     if (TryReadCommon(reader, result.Result, out commonContext)) result.Result.Common = commonContext.Result;
                                     else if (commonContext.Error != null) result.Error = commonContext.Error;
                                 }
+                                else result.Error = new XmlException(string.Format("Invalid element '{0}', expecting '{1}' or '{2}'", reader.Name, objectThemeName, commonName));
                             }
                             Exception error;
                             if (result.Error == null && !TryEnsureEndElement(reader, elementName, out error)) result.Error = error;
@@ -326,10 +328,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
         }
         private void WriteTheme(XmlWriter writer, MetroTheme value)
         {
-            // A theme with no base, copy, default or entries is omitted entirely. Note that
-            // value.Common is dereferenced here before the null check below.
+            // A theme with no base, copy, default or entries is omitted entirely.
             if (!string.IsNullOrEmpty(value.BasedOnRaw) || !string.IsNullOrEmpty(value.CopyRaw) || !string.IsNullOrEmpty(value.DefaultValueRaw) ||
-                (value.ExplicitDictionary != null && value.ExplicitDictionary.Count > 0) || value.Common.Count > 0)
+                (value.ExplicitDictionary != null && value.ExplicitDictionary.Count > 0) || (value.Common != null && value.Common.Count > 0))
             {
                 WriteStartElement(writer, value);
                 if (value.Common != null) WriteCommon(writer, value.Common);
