@@ -519,6 +519,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes
             _BasedOns = null;
             _Copies = null;
             _DefaultValue = null;
+            _ImplicitCopies = null;
         }
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "Guaranteed by framework")]
         protected abstract bool TryCombineSupport(
