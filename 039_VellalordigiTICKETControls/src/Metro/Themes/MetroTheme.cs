@@ -50,8 +50,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes
         {
             get
             {
-                // Constant only when both the base and Common are constant.
-                return base.IsConstant && Common.IsConstant;
+                // Constant only when the base is constant and Common, if set, is constant.
+                return base.IsConstant && (Common == null || Common.IsConstant);
             }
         }
 
