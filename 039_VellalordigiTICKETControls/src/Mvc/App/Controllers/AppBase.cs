@@ -970,6 +970,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
             {
                 Control header;
                 result = selectedHeaderController.TryGetOrCreateHeader(context, out header) ? header : null;
+                selectedHeaderController.HeaderChanged -= OnHeaderChanged;
                 selectedHeaderController.HeaderChanged += OnHeaderChanged;
             }
             return result != null;
@@ -1040,6 +1041,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.App.Controllers
             {
                 IEnumerable<IVisualToolItem> toolBarItems;
                 result = selectedToolBarController.TryGetOrCreateToolBarItems(context, out toolBarItems) ? toolBarItems : null;
+                selectedToolBarController.ToolBarItemsChanged -= OnToolbarItemsChanged;
                 selectedToolBarController.ToolBarItemsChanged += OnToolbarItemsChanged;
             }
             return result != null;
