@@ -437,13 +437,19 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
 
         private void OnFormClosing(object sender, CancelEventArgs e)
         {
-            // Lets CloseView, reached through CheckClose, know the form is already closing.
+            // Lets CloseView, reached through Close, know the form is already closing.
             Interlocked.Increment(ref _InFormClosingCount);
             try
             {
                 // A close started by the form itself, such as the window's close button, asks the
                 // approvers. If they agree, Close sets _IsClosing.
-                if (Interlocked.CompareExchange(ref _IsClosing, 0, 0) == 0) CheckClose();
+                if (Interlocked.CompareExchange(ref _IsClosing, 0, 0) == 0 && CanClose)
+                {
+                    // Keeps a result the form has already set on itself.
+                    var view = sender as FormViewBase;
+                    if (view != null && view.DialogResult != DialogResult.None) Close(view.Result, view.DialogResult);
+                    else Close();
+                }
                 // Cancels the form close unless the controller is now closing, e.g. when an
                 // approver refused.
                 e.Cancel = _IsClosing == 0;
