@@ -61,6 +61,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
             }
             set
             {
+                // An explicit assignment before the first read means the initial controller is never loaded.
+                Interlocked.CompareExchange(ref _InitialControllerState, STATE_SET, STATE_NONE);
+
                 // Assigning the same instance again raises nothing and disposes nothing.
                 if (!ReferenceEquals(_SelectedController, value))
                 {
