@@ -161,7 +161,18 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
                 // Throws if disposal has begun, and in that case the state stays at SETTING, so
                 // the initial controller is never resolved.
                 EnsureNotDisposing();
-                SelectedController = GetInitiallySelectedController();
+                TController initialController;
+                try
+                {
+                    initialController = GetInitiallySelectedController();
+                }
+                catch
+                {
+                    // A failed lookup reopens the gate so a later read tries again.
+                    Interlocked.Exchange( ref _InitialSelectedControllerState, STATE_NONE );
+                    throw;
+                }
+                SelectedController = initialController;
                 // Marked SET only after the setter has run, so the change made during
                 // initialisation raises no events.
                 Interlocked.Exchange( ref _InitialSelectedControllerState, STATE_SET );
