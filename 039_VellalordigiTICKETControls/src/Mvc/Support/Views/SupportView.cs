@@ -71,8 +71,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Support.Views {
             // null, so the using block disposes the tab control at most once.
             using (var tabControl = Interlocked.Exchange(ref this._SupportTabControl, null)) {
                 if (tabControl != null) {
-                    tabControl.AddItemProviderAdapter();
-                    tabControl.AddItemsSourceAdapter();
+                    tabControl.RemoveItemProviderAdapter();
+                    tabControl.RemoveItemsSourceAdapter();
                 }
             }
 
