@@ -304,9 +304,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc {
 					}
 
 					case STATE_CREATE_BEGIN: {
-						// Creation is still running, so the destroy is retried from a pool thread
-						// while this caller blocks.
-						returnValue = new WaitState().TryDestroy(this);
+						// Creation is still running and needs this thread to finish, so blocking
+						// here cannot succeed; nothing is destroyed now.
+						returnValue = false;
 
 						break;
 					}
