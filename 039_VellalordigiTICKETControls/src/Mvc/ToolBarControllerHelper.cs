@@ -71,7 +71,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc
                 // than by reference, so an included item merges into a host item that only looks
                 // the same.
                 result = (value.Text ?? string.Empty).GetHashCode() * 397;
-                result ^= (value.ToolTipText ?? string.Empty).GetHashCode() * 397;
+                result = (result ^ (value.ToolTipText ?? string.Empty).GetHashCode()) * 397;
 
                 ILabelVisualToolItem iLabel = value as ILabelVisualToolItem;
 
