@@ -92,7 +92,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Views
 				StatusStrip footer = _StatusStrip;
 				if (footer != null && footer.Visible)
 				{
-					Int32 height = footer.Bottom;
+					Int32 height = footer.Height;
 					footerBounds = Rectangle.FromLTRB(targetBounds.X, targetBounds.Bottom - height, targetBounds.Right, targetBounds.Bottom);
 				}
 				else
@@ -623,24 +623,31 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Views
 		/// <param name="toolStrip">The <see cref="ToolStrip"/> object to hide when is empty.</param>
 		private void HideIfEmpty(ToolStrip toolStrip)
 		{
-			if (Interlocked.Increment(ref objectLock) == 1)
+			try
 			{
-				if (toolStrip != null && !this.IsDisposed && !Disposing && !toolStrip.IsDisposed && !toolStrip.Disposing)
+				if (Interlocked.Increment(ref objectLock) == 1)
 				{
-					// The timer callback is not on the UI thread, so the visibility change is
-					// marshalled to the strip's owning thread before touching Visible.
-					if (toolStrip.InvokeRequired)
+					if (toolStrip != null && !this.IsDisposed && !Disposing && !toolStrip.IsDisposed && !toolStrip.Disposing)
 					{
-						toolStrip.Invoke((Action<ToolStrip>)HideIfEmpty, toolStrip);
-					}
-					else
-					{
-						// Visibility follows the current item count rather than the value the
-						// timer was armed for, so an item added during the delay keeps the strip
-						// shown.
-						toolStrip.Visible = toolStrip.Items.Count > 0;
+						// The timer callback is not on the UI thread, so the visibility change is
+						// marshalled to the strip's owning thread before touching Visible.
+						if (toolStrip.InvokeRequired)
+						{
+							toolStrip.Invoke((Action)(() => toolStrip.Visible = toolStrip.Items.Count > 0));
+						}
+						else
+						{
+							// Visibility follows the current item count rather than the value the
+							// timer was armed for, so an item added during the delay keeps the strip
+							// shown.
+							toolStrip.Visible = toolStrip.Items.Count > 0;
+						}
 					}
 				}
+			}
+			finally
+			{
+				Interlocked.Decrement(ref objectLock);
 			}
 		}
 
