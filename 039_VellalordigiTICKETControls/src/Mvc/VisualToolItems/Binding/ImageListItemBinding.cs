@@ -54,6 +54,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding
 			if (item == null) { throw new ArgumentNullException("item"); }
 			if (viewController == null) { throw new ArgumentNullException("viewController"); }
 
+			base.OnViewControllerAdded(item, viewController);
+
 			// A newly added controller is synced with the current key, then the index, in that
 			// order.
 			SetImageKey(viewController, item.ImageKey);
