@@ -19,9 +19,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             if (TryGetView(out TView view))
             {
                 // The weak event manager keeps the item from holding the subscriber alive. The
-                // handler is rewrapped as EventHandler<EventArgs> because the manager's generic
-                // signature requires that delegate type.
-                System.Windows.WeakEventManager<TView, EventArgs>.AddHandler(view, "Click", new EventHandler<EventArgs>(handler));
+                // handler is rewrapped as EventHandler<EventArgs> over its own target and method
+                // because the manager's generic signature requires that delegate type.
+                System.Windows.WeakEventManager<TView, EventArgs>.AddHandler(view, "Click", (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), handler.Target, handler.Method));
             }
         }
         public void RemoveClickEventHandler(EventHandler handler)
@@ -30,7 +30,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             {
                 // A fresh wrapper is built here, so removal depends on the manager matching
                 // handlers by target and method rather than by delegate instance.
-                System.Windows.WeakEventManager<TView, EventArgs>.RemoveHandler(view, "Click", new EventHandler<EventArgs>(handler));
+                System.Windows.WeakEventManager<TView, EventArgs>.RemoveHandler(view, "Click", (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), handler.Target, handler.Method));
             }
         }
         public int ImageIndex
