@@ -30,9 +30,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding {
         bool ICollection<IViewController>.IsReadOnly { get { return false; } }
 
         bool ICollection<IViewController>.Contains(IViewController item) {
-            // Resolves to the LINQ Enumerable.Contains extension, since this class has no public
-            // Contains, so it enumerates every controller using default equality.
-            return this.Contains(item);
+            // Enumerates every controller using default equality, since this class has no public
+            // Contains.
+            return this.Any(viewController => EqualityComparer<IViewController>.Default.Equals(viewController, item));
         }
 
         void ICollection<IViewController>.CopyTo([NotNull] IViewController[] array, int arrayIndex) {
