@@ -395,9 +395,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers {
 
         static bool TryMerge(ICollection<IVisualToolItem> items1, IEnumerable<IVisualToolItem> items2) {
             bool result = false;
-            // An empty target list takes nothing, so providers after the first cannot add to an
-            // empty first result.
-            if (items1.Count > 0 && items2 != null) {
+            // An empty target list takes every incoming item, so providers after the first can
+            // add to an empty first result.
+            if (items2 != null) {
                 IVisualToolItem[] items2Array = items2.ToArray();
                 if (items2Array.Length > 0) {
                     // Items in the target list that share a code are queued in their original
@@ -409,8 +409,10 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers {
                         if (item == null)
                             continue;
                         int hashCode = GetMatchHashCode(item);
-                        if (hashCode == DONT_MATCH)
+                        if (hashCode == DONT_MATCH) {
+                            items1.Add(item);
                             continue;
+                        }
                         IList<IVisualToolItem> items1Matched;
                         if (items1Lookup.TryGetValue(hashCode, out items1Matched)) {
                             result = TryMerge(items1Matched[0], item) || result;
