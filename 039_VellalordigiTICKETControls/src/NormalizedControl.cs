@@ -410,7 +410,7 @@ namespace Vellalor.digiTICKET.Controls {
             /// TrySetValue becomes an ArgumentException that names the value.
             /// </summary>
             private void SetValue(object value) {
-                if (!TrySetValue(BaseControl, ConvertValue(value, ValueType))) {
+                if (!TrySetValue(BaseControl, Convert(value, ValueType))) {
                     throw new ArgumentException(string.Format("Unable to set control value \"{0}\"", value), "value");
                 }
             }
@@ -648,6 +648,7 @@ namespace Vellalor.digiTICKET.Controls {
 
         internal class NormalizedComboBox : NormalizedControlBase<ComboBox> {
             private Type _ItemSourceItemType;
+            private IEnumerable _ItemSourceItemTypeSource;
 
             public override Type ValueType {
                 // Without a known item type, values are converted to object, which leaves them
@@ -656,13 +657,18 @@ namespace Vellalor.digiTICKET.Controls {
             }
 
             /// <summary>
-            /// The item type is worked out once and cached. Empty sources and sources whose first
-            /// item is null leave it unset, so it is tried again on the next read.
+            /// The item type is worked out once per source and cached. Empty sources and sources
+            /// whose first item is null leave it unset, so it is tried again on the next read.
             /// </summary>
             private Type ItemSourceItemType {
                 get {
+                    var itemsSource = ItemsSource;
+                    if (!ReferenceEquals(_ItemSourceItemTypeSource, itemsSource)) {
+                        _ItemSourceItemType = null;
+                        _ItemSourceItemTypeSource = itemsSource;
+                    }
+
                     if (_ItemSourceItemType == null) {
-                        var itemsSource = ItemsSource;
                         if (itemsSource != null) {
                             var itemsSourceType = itemsSource.GetType();
                             // A generic enumerable item type is preferred. The type of the first
@@ -1358,6 +1364,9 @@ namespace Vellalor.digiTICKET.Controls {
                     case NotifyCollectionChangedAction.Reset:
                         // A Reset keeps no index information, so 0 is passed as the index.
                         yield return new ListChangedEventArgs(ListChangedType.Reset, 0);
+                        break;
+                    case NotifyCollectionChangedAction.Move:
+                        yield return new ListChangedEventArgs(ListChangedType.ItemMoved, value.NewStartingIndex, value.OldStartingIndex);
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
