@@ -49,7 +49,16 @@ namespace Vellalor.digiTICKET.Controls
                 }
             }
         }
-        public new string CustomFormat { get; set; }
+        private string _CustomFormat;
+        public new string CustomFormat
+        {
+            get { return _CustomFormat; }
+            set
+            {
+                _CustomFormat = value;
+                UpdateActaulCustomFormat();
+            }
+        }
 
         public NullableDateTimePicker()
         {
@@ -67,6 +76,8 @@ namespace Vellalor.digiTICKET.Controls
             {
                 UpdateActaulCustomFormat();
             }
+            // A new base value raises the event itself by re-entering OnValueChanged(EventArgs).
+            var raisedByBase = newValue != null && base.Value != newValue.Value;
             if (newValue != null)
             {
                 base.Value = newValue.Value;
@@ -76,7 +87,10 @@ namespace Vellalor.digiTICKET.Controls
                 // Clearing keeps the last date in base.Value; only the display goes blank.
                 UpdateActaulCustomFormat();
             }
-            base.OnValueChanged(EventArgs.Empty);
+            if (!raisedByBase)
+            {
+                base.OnValueChanged(EventArgs.Empty);
+            }
         }
         private void UpdateActaulCustomFormat()
         {
@@ -96,8 +110,13 @@ namespace Vellalor.digiTICKET.Controls
         }
         protected override void OnValueChanged(EventArgs eventargs)
         {
+            var oldValue = _InternalValue;
             Value = base.Value;
-            base.OnValueChanged(eventargs);
+            // A changed Value has already raised the event through OnValueChanged(DateTime?, DateTime?).
+            if (oldValue == _InternalValue)
+            {
+                base.OnValueChanged(eventargs);
+            }
         }
         protected override void OnKeyUp(KeyEventArgs e)
         {
