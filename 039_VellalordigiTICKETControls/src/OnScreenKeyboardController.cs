@@ -305,7 +305,8 @@ namespace Vellalor.digiTICKET.Controls
 						SysDraw.Rectangle keyboardBounds = new SysDraw.Rectangle();
 
 						if (OnScreenKeyboard.TryGetBounds(out keyboardBounds)
-							&& formBounds.IntersectsWith(keyboardBounds))
+							&& formBounds.IntersectsWith(keyboardBounds)
+							&& keyboardBounds.Top > formBounds.Y)
 						{
 							// Example: with the form at Y=100 and the keyboard top at 700, the
 							// height becomes 600, so the form ends where the keyboard starts.
@@ -367,7 +368,10 @@ namespace Vellalor.digiTICKET.Controls
 				throw new ArgumentNullException(nameof(value));
 			}
 
-			_MonitoredControllers.Add(value);
+			lock (_MonitoredControllers)
+			{
+				_MonitoredControllers.Add(value);
+			}
 
 			// The first controller attaches the shared listener. Adding while the listener is
 			// being removed throws.
@@ -404,7 +408,12 @@ namespace Vellalor.digiTICKET.Controls
 				throw new ArgumentNullException(nameof(value));
 			}
 
-			var result = _MonitoredControllers.Remove(value);
+			bool result;
+
+			lock (_MonitoredControllers)
+			{
+				result = _MonitoredControllers.Remove(value);
+			}
 
 			// The last controller removed detaches the shared listener.
 			if (result && _MonitoredControllers.Count == 0)
@@ -483,7 +492,14 @@ namespace Vellalor.digiTICKET.Controls
 		{
 			// Uses the first monitored controller whose form is active. With none, nothing is
 			// resized.
-			result = _MonitoredControllers.FirstOrDefault(x => x.IsActive);
+			OnScreenKeyboardController[] controllers;
+
+			lock (_MonitoredControllers)
+			{
+				controllers = _MonitoredControllers.ToArray();
+			}
+
+			result = controllers.FirstOrDefault(x => x.IsActive);
 
 			return result != null;
 		}
