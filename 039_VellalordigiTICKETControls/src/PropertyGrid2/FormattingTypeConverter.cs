@@ -92,14 +92,14 @@ namespace Vellalor.digiTICKET.Controls.PropertyGrid2
       private class FormatMMDDYYYY : FormatTypeConverter
       {
         public FormatMMDDYYYY()
-          : base(MMDDYYYY)
+          : base("MMddyyyy")
         { }
       }
 
       private class FormatMM_DD_YYYY : FormatTypeConverter
       {
         public FormatMM_DD_YYYY()
-          : base(MM_DD_YYYY)
+          : base("MM/dd/yyyy")
         { }
       }
 
