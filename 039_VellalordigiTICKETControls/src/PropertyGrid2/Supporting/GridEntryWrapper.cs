@@ -119,7 +119,7 @@ namespace Vellalor.digiTICKET.Controls.PropertyGrid2.Supporting
 
         public virtual bool IsTextEditable => this.IsValueEditable && this.Flags.HasFlag(GridEntryFlags.Editable);
 
-        public virtual bool IsValueEditable => !this.ForceReadOnly && this.Flags.HasFlag(GridEntryFlags.Editable | GridEntryFlags.Enumerable | GridEntryFlags.DropDown);
+        public virtual bool IsValueEditable => !this.ForceReadOnly && (this.Flags & (GridEntryFlags.Editable | GridEntryFlags.Enumerable | GridEntryFlags.DropDown)) != 0;
 
         public override string Label => this.PropertyLabel;
 
