@@ -57,7 +57,7 @@ namespace Vellalor.digiTICKET.Controls.PropertyGridEx.Supporting
         /// Requires both IsValueEditable and the Editable flag.
         /// </summary>
         public virtual bool IsTextEditable { get { return this.IsValueEditable && (this.Flags.HasFlag(GridEntryFlags.Editable)); } }
-        public virtual bool IsValueEditable { get { return (this.ForceReadOnly == false) && this.Flags.HasFlag(GridEntryFlags.Editable | GridEntryFlags.Enumerable | GridEntryFlags.DropDown); } }
+        public virtual bool IsValueEditable { get { return (this.ForceReadOnly == false) && ((this.Flags & (GridEntryFlags.Editable | GridEntryFlags.Enumerable | GridEntryFlags.DropDown)) != 0); } }
         public override string Label { get { return PropertyLabel; } }
         protected virtual Color LabelTextColor { get { throw new NotImplementedException(); } }
         internal virtual string LabelToolTipText { get { return PropertyLabel; } }
