@@ -172,9 +172,9 @@ namespace Vellalor.digiTICKET.Controls.PropertyGridEx.Supporting
 
 		public IServiceProvider ServiceProvider
 		{
-			// The getter reads the entry as a GridEntryWrapper while the setter writes an
+			// The getter reads and the setter writes the entry as an
 			// IServiceProvider.
-			get { return _ObjectReflection.Get<GridEntryWrapper>("ServiceProvider"); }
+			get { return _ObjectReflection.Get<IServiceProvider>("ServiceProvider"); }
 			set { _ObjectReflection.Set<IServiceProvider>("ServiceProvider", value); }
 		}
 		
