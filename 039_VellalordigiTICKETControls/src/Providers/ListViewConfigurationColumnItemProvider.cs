@@ -66,8 +66,8 @@ namespace Vellalor.digiTICKET.Controls.Providers
 
 				this._ColumnInfoSettings = value;
 
-				// Setting the property does not rebuild the bindings passed to the base
-				// constructor.
+				// Setting the property rebuilds the bindings from the new settings.
+				this.DataBindings = value == null ? null : value.AsDataBindings();
 				OnColumnInfoSettingsChanged(oldValue, value);
 			}
 		}
