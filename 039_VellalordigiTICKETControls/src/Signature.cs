@@ -367,6 +367,7 @@ namespace Vellalor.digiTICKET.Controls {
             // The loaded image, or blank for null or empty data, becomes the accepted state, so
             // IsChanged is false afterwards.
             AcceptChanges();
+            Invalidate();
         }
 
         /// <summary>
@@ -422,13 +423,13 @@ namespace Vellalor.digiTICKET.Controls {
             Image result;
             using (MemoryStream stream = new MemoryStream(value)) {
                 result = new Bitmap(stream);
-            }
 
-            // The copy has its own pixel data and does not depend on the stream the decoded bitmap
-            // was read from. The decoded bitmap is disposed straight after.
-            Image clone = new Bitmap(result);
-            result.Dispose();
-            result = clone;
+                // The copy has its own pixel data and does not depend on the stream the decoded bitmap
+                // was read from. The decoded bitmap is disposed straight after.
+                Image clone = new Bitmap(result);
+                result.Dispose();
+                result = clone;
+            }
 
             return result;
         }
@@ -571,10 +572,9 @@ namespace Vellalor.digiTICKET.Controls {
                 }
 
                 // The stroke is scaled from the control size captured at mouse down to the bitmap
-                // size, using the smaller of the two ratios for both axes so the stroke keeps its
-                // shape. For example, a 468x200 control gives 234/468 = 0.5 and 59/200 = 0.295, so
-                // both axes use 0.295.
-                SizeF isf = GetScaleFactor(_TargetSize, image.Size, true);
+                // size, each axis by its own ratio, matching the stretched display. For example, a
+                // 468x200 control gives 234/468 = 0.5 for width and 59/200 = 0.295 for height.
+                SizeF isf = GetScaleFactor(_TargetSize, image.Size, false);
                 Point[] scaledPoints = ScalePoints(_Points, isf);
 
                 using (Graphics graphics = Graphics.FromImage(image)) {
