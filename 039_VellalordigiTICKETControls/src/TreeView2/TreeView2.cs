@@ -238,7 +238,7 @@ namespace Vellalor.digiTICKET.Controls.TreeView2 {
 		}
 
 		[Category("Appearance")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		[Description("Sets tree view to use tri-state checkboxes or not.")]
 		public bool CheckBoxesTriState {
 			get { return _CheckBoxesTriState; }
@@ -793,9 +793,14 @@ namespace Vellalor.digiTICKET.Controls.TreeView2 {
 				// NodeValueComparer. This avoids moving the selection to another node that happens
 				// to carry an equal value.
 				if (null == SelectedNode || !(NodeValueComparer.Equals(SelectedNode.Value, newValue))) {
-					// FindNode throws when no node carries newValue. By then _SelectedItem already
-					// holds the new value, and no change event has been raised.
-					SelectedNode = FindNode(newValue);
+					// When no node carries newValue, _SelectedItem is put back to the current node's
+					// value and the lookup throws, with no change event raised.
+					TreeViewNode node;
+					if (!TryFindNode(newValue, out node)) {
+						_SelectedItem = (SelectedNode != null) ? SelectedNode.Value : null;
+						throw new InvalidOperationException("Unable to locate tree view node");
+					}
+					SelectedNode = node;
 				}
 			}
 			else {
