@@ -196,17 +196,17 @@ namespace Vellalor.digiTICKET.Controls.TreeView2.TreeViewNodes
 			}
 			set
 			{
-				// Setting the same font again is skipped. Otherwise the handle must already exist,
-				// and the text is cleared and then written back so the label is measured again
+				// Setting the same font again is skipped. Otherwise the font is stored and, once the
+				// handle exists, the text is cleared and then written back so the label is measured again
 				// with the new font.
 				if(FontComparer.IsEqual(this.Node.NodeFont, value) == false)
 				{
 					this.Node.NodeFont = value;
 
-					// The font is already stored before this check, so a node without a handle
-					// throws with the new font applied but the text not refreshed.
+					// A node without a handle only stores the font; its label is measured when the
+					// node is created in the tree view.
 					if(this.Node.Handle == IntPtr.Zero)
-						throw new InvalidOperationException();
+						return;
 
 					string text = this.Text;
 				
