@@ -334,7 +334,7 @@ namespace Vellalor.digiTICKET.Controls.TreeView2.TreeViewNodes
 		/// </summary>
 		private void RemoveRange(int startIndex, int count)
 		{
-			if (_TreeView != null)
+			if (_InternalNodeCollection.Count > 0)
 			{
 				for (int i = 0; i < count; i++)
 				{
