@@ -50,9 +50,13 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
 			IDictionary<Size, Image> images = Interlocked.Exchange( ref _Rasterized, null );
 			if( images != null )
 			{
-				foreach( Image image in images.Values )
+				lock( images )
 				{
-					image.Dispose();
+					foreach( Image image in images.Values )
+					{
+						image.Dispose();
+					}
+					images.Clear();
 				}
 			}
 		}
@@ -115,16 +119,21 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
 		private Image Rasterize( Size size )
 		{
 			// The dictionary is null after a clear, so it is re-created here.
-			if( _Rasterized == null )
+			IDictionary<Size, Image> rasterized = _Rasterized;
+			if( rasterized == null )
 			{
-				_Rasterized = new Dictionary<Size, Image>();
+				IDictionary<Size, Image> created = new Dictionary<Size, Image>();
+				rasterized = Interlocked.CompareExchange( ref _Rasterized, created, null ) ?? created;
 			}
 
 			Image image;
-			if( !_Rasterized.TryGetValue( size, out image ) )
+			lock( rasterized )
 			{
-				image = _VectorGraphic.Rasterize( size.Width, size.Height );
-				_Rasterized[size] = image;
+				if( !rasterized.TryGetValue( size, out image ) )
+				{
+					image = _VectorGraphic.Rasterize( size.Width, size.Height );
+					rasterized[size] = image;
+				}
 			}
 			return image;
 		}
