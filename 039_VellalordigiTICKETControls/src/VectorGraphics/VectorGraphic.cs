@@ -1404,12 +1404,13 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
         }
 
         /// <summary>
-        /// Lazy cache over GetBounds. Only fields that are requested and not yet known are fetched,
-        /// in a single GetBounds call. For example, reading Size first fetches Width and Height
-        /// together, and a later read of Width makes no call at all.
+        /// Cache over GetBounds. Requested fields are always fetched again, in a single GetBounds
+        /// call, since a derived class may change its bounds at any time. For example, reading Size
+        /// fetches Width and Height together.
         /// </summary>
         private void GetBoundsInternal(out int x, out int y, out int width, out int height, BoundsSpecified specified)
         {
+            this._BoundsKnown &= ~specified;
             var newSpecified = BoundsSpecified.None;
             if ((specified & BoundsSpecified.X) == BoundsSpecified.X
                 && (this._BoundsKnown & BoundsSpecified.X) != BoundsSpecified.X)
