@@ -232,25 +232,37 @@ namespace Vellalor.digiTICKET.Controls
         public static void Register(string process)
         {
             DebugX.WriteLine(string.Format("Register {0}", process));
+            bool changed;
             lock (_RunningTasksLock)
             {
                 _RunningTasks.Add(process);
+                changed = !_IsBusy;
+                _IsBusy = true;
             }
-            IsBusy = true;
+            if (changed)
+            {
+                OnIsBusyChanged();
+            }
         }
 
         public static void Unregister(string process)
         {
             DebugX.WriteLine(string.Format("Unregister {0}", process));
             bool isBusy;
+            bool changed;
             lock (_RunningTasksLock)
             {
                 // Removes one occurrence only; a missing name is ignored and does not throw.
                 _RunningTasks.Remove(process);
                 isBusy = _RunningTasks.Count > 0;
+                changed = _IsBusy != isBusy;
+                _IsBusy = isBusy;
             }
 
-            IsBusy = isBusy;
+            if (changed)
+            {
+                OnIsBusyChanged();
+            }
         }
 
         public static void Nudge(string process)
@@ -368,7 +380,12 @@ namespace Vellalor.digiTICKET.Controls
                 if (GetShouldBeBusy())
                 {
                     // The inner exception lists the running job names, one per line.
-                    ExceptionHandler.Handle(new TimeoutException("BusyTimeout", new TimeoutException(string.Join("\r\n", _RunningTasks.ToArray()))));
+                    string[] tasks;
+                    lock (_RunningTasksLock)
+                    {
+                        tasks = _RunningTasks.ToArray();
+                    }
+                    ExceptionHandler.Handle(new TimeoutException("BusyTimeout", new TimeoutException(string.Join("\r\n", tasks))));
                 }
             }
             catch (Exception ex)
