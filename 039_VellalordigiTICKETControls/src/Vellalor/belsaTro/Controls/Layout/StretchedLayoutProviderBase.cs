@@ -75,7 +75,7 @@ namespace Vellalor.digiTICKET.Controls.Layout
                 else
                 {
                     // Taking the last item keeps the original item order across rows.
-                    remainZones.Add(zones[count - 1]);
+                    remainZones.Insert(0, zones[count - 1]);
                     zones.RemoveAt(count - 1);
                 }
             }
