@@ -685,6 +685,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         private void McnSelect(ref Message m) {
             NMSELCHANGE selChange = ((NMSELCHANGE)m.GetLParam(typeof(NMSELCHANGE)));
             HandleSelChange(ref selChange);
+            OnDateSelected(new DateRangeEventArgs((DateTime)selChange.stSelStart, (DateTime)selChange.stSelEnd));
         }
 
         private void McnViewChange(ref Message m) {
