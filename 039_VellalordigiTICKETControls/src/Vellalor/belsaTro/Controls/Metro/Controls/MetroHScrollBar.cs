@@ -69,7 +69,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
                 // Thumb edges come back as offsets along the bar. The vertical extent is taken
                 // from the whole bar rectangle, then the result is mapped into client coordinates.
-                var thumbScreenRect = Rectangle.FromLTRB(scrollBarInfo.xyThumbTop, scrollBarRect.Y, scrollBarInfo.xyThumbBottom, scrollBarRect.Bottom);
+                var thumbScreenRect = Rectangle.FromLTRB(scrollBarRect.X + scrollBarInfo.xyThumbTop, scrollBarRect.Y, scrollBarRect.X + scrollBarInfo.xyThumbBottom, scrollBarRect.Bottom);
                 return RectangleToClient(thumbScreenRect);
             }
         }
