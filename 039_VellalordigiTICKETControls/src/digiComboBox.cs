@@ -26,6 +26,7 @@ namespace Vellalor.digiTICKET.Controls
 
         #region Windows 7 Fix Group
         int _Windows7CorrectedSelectedIndex = -1;
+        bool _Windows7DroppedDown;
         /// <summary>
         /// Major 6, minor 1 is the Windows 7 version number.
         /// </summary>
@@ -69,6 +70,17 @@ namespace Vellalor.digiTICKET.Controls
         #endregion
 
         #region Overrides
+        protected override void OnDropDown(EventArgs e)
+        {
+            _Windows7DroppedDown = true;
+
+            if (AutoSizeDropDownWidth)
+            {
+                DropDownWidth = ActualDropDownWidth;
+            }
+
+            base.OnDropDown(e);
+        }
         protected override void OnFontChanged(EventArgs e)
         {
             ResetAutoTextWidth();
@@ -92,7 +104,7 @@ namespace Vellalor.digiTICKET.Controls
         {
             //Patch for Windows 7
             //annoying selected index corruption when you use the mouse or select with Enter/Return
-            if (_IsWindows7)
+            if (_IsWindows7 && !_Windows7DroppedDown)
             {
                 _Windows7CorrectedSelectedIndex = this.SelectedIndex;
             }
@@ -124,6 +136,8 @@ namespace Vellalor.digiTICKET.Controls
                     base.OnSelectionChangeCommitted(e);
                 }
             }
+
+            _Windows7DroppedDown = false;
         }
         #endregion
 
