@@ -57,27 +57,33 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Brother.Printer
             // Opening runs the status check, so a printer error is thrown here and the model is
             // never read.
             var rjGeneric = new RjGenericPrinterBase(deviceInfo);
-            ((IPrinter)rjGeneric).Open();
-            var modelStatus = rjGeneric.GetModelStatus();
-
-            switch (modelStatus)
+            try
             {
-                case BrotherModel.Rj4030:
-                    device = new Rj4030Printer(deviceInfo);
-                    break;
-                case BrotherModel.Rj4040:
-                    break;
-                case BrotherModel.Rj3050:
-                    device = new Rj3050Printer(deviceInfo);
-                    break;
-                case BrotherModel.Rj4030Ai:
-                    device = new Rj4030AiPrinter(deviceInfo);
-                    break;
-                case BrotherModel.Rj4230:
-                    device = new Rj4230Printer(deviceInfo);
-                    break;
+                ((IPrinter)rjGeneric).Open();
+                var modelStatus = rjGeneric.GetModelStatus();
+
+                switch (modelStatus)
+                {
+                    case BrotherModel.Rj4030:
+                        device = new Rj4030Printer(deviceInfo);
+                        break;
+                    case BrotherModel.Rj4040:
+                        break;
+                    case BrotherModel.Rj3050:
+                        device = new Rj3050Printer(deviceInfo);
+                        break;
+                    case BrotherModel.Rj4030Ai:
+                        device = new Rj4030AiPrinter(deviceInfo);
+                        break;
+                    case BrotherModel.Rj4230:
+                        device = new Rj4230Printer(deviceInfo);
+                        break;
+                }
             }
-            ((IPrinter)rjGeneric).Close();
+            finally
+            {
+                ((IPrinter)rjGeneric).Close();
+            }
             return device;
         }
     }
