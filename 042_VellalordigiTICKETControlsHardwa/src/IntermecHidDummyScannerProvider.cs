@@ -147,6 +147,10 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
 
                     // AutoReset keeps its default of true, so the timer fires every 10 seconds
                     // until Stop halts it.
+                    if (_Timer != null)
+                    {
+                        _Timer.Dispose();
+                    }
                     _Timer = new System.Timers.Timer() { Interval = _Timeout.TotalMilliseconds };
                     _Timer.Elapsed += new System.Timers.ElapsedEventHandler(_Timer_Elapsed);
                     _Timer.Start();
@@ -229,6 +233,12 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
         protected override void Dispose(bool disposing)
         {
             this.Stop();
+
+            if (disposing && _Timer != null)
+            {
+                _Timer.Dispose();
+                _Timer = null;
+            }
 
             base.Dispose(disposing);
         }
