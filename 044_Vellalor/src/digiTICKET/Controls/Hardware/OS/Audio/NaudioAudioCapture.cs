@@ -111,6 +111,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Audio
 
                 _Recorder.Dispose();
                 _Recorder = null;
+                _VolumeControl = null;
             }
         }
 
