@@ -324,9 +324,9 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Configurer.Printer
 
             var discoveredDevices = DiscoverDevices(TimeSpan.FromSeconds(10));
 
-            // Matches on the string form of the address, so MacAddress must be written exactly as
-            // DeviceAddress.ToString formats it.
-            if (discoveredDevices.TryGetFirst(x => x.DeviceAddress.ToString() == printerConfiguration.MacAddress, out device))
+            // Matches on the numeric value of the parsed address, so any format that parses is
+            // accepted.
+            if (discoveredDevices.TryGetFirst(x => x.DeviceAddress.ToInt64() == printerAddress.ToInt64(), out device))
             {
                 // Set up pairing event handling.
                 EventHandler<BluetoothWin32AuthenticationEventArgs> auth = (s, e) =>
