@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Text;
@@ -11,7 +12,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Location
 {
     /// <summary>
     /// Location provider that reads NMEA text from a serial GPS receiver and takes position from
-    /// the first complete $GPRMC sentence.
+    /// the latest complete $GPRMC sentence.
     /// </summary>
     internal class SerialGpsDevice : LocationProviderBase
     {
@@ -102,7 +103,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Location
                             // Drains everything currently buffered; received data keeps
                             // accumulating, so a sentence split across reads can still be parsed
                             // later.
-                            while ((count = serialPort.Read(data, 0, data.Length)) > 0)
+                            while (serialPort.BytesToRead > 0 && (count = serialPort.Read(data, 0, data.Length)) > 0)
                             {
                                 memoryStream.Write(data, 0, count);
                             }
@@ -197,7 +198,11 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Location
                 var stringIn = Encoding.ASCII.GetString(array);
                 if (!string.IsNullOrEmpty(stringIn))
                 {
-                    var num = stringIn.IndexOf("$GPRMC", StringComparison.Ordinal);
+                    var num = stringIn.LastIndexOf("$GPRMC", StringComparison.Ordinal);
+                    if (num > 0 && stringIn.IndexOf('*', num) < 0)
+                    {
+                        num = stringIn.LastIndexOf("$GPRMC", num - 1, StringComparison.Ordinal);
+                    }
                     if (num > -1)
                     {
                         // Only the text up to the checksum marker is used; a sentence without '*'
@@ -220,12 +225,12 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Location
                                 // the fractional minute times 60 gives seconds, e.g. "4807.038"
                                 // gives 48°, 7', 2.28".
                                 latitude = ConvertToDecimal(text4, Convert.ToUInt32(item.Substring(0, 2)), Convert.ToUInt32(item.Substring(2, 2)),
-                                    Convert.ToDouble(item.Substring(4))*60);
+                                    Convert.ToDouble(item.Substring(4), CultureInfo.InvariantCulture)*60);
                                 DebugX.WriteLine("{0}.TryParseGpsCoordinates - latitude: {1}", typeof(SerialGpsDevice).Name, latitude);
                                 // Longitude has three degree digits, e.g. "01131.000" gives 11°,
                                 // 31', 0".
                                 longitude = ConvertToDecimal(text5, Convert.ToUInt32(item2.Substring(0, 3)), Convert.ToUInt32(item2.Substring(3, 2)),
-                                    Convert.ToDouble(item2.Substring(5))*60);
+                                    Convert.ToDouble(item2.Substring(5), CultureInfo.InvariantCulture)*60);
                                 DebugX.WriteLine("{0}.TryParseGpsCoordinates - longitude: {1}", typeof(SerialGpsDevice).Name, longitude);
                                 result = true;
                             }
