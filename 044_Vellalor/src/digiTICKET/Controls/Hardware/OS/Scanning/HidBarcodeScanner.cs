@@ -157,8 +157,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Scanning
         public bool MustPoll { get; set; }
 
         /// <summary>
-        /// Blocks the caller, holding the lock, until the device is enabled or Cancel sets
-        /// _IsCanceling; calling it again while listening does nothing.
+        /// Blocks the caller until the device is enabled or Stop sets _IsCanceling; calling it
+        /// again while listening does nothing.
         /// </summary>
         public void Start()
         {
@@ -173,9 +173,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Scanning
                     // Block until Enabled
                     while (!this._IsCanceling && !this._Device.IsEnabled)
                     {
-                        // Polls once a second; Stop cannot run meanwhile because it needs the same
-                        // lock.
-                        Thread.Sleep(1000);
+                        // Polls once a second; the lock is released while waiting so Stop can run.
+                        Monitor.Wait(this._SyncRoot, 1000);
                     }
 
                     if (!this._IsCanceling)
@@ -208,6 +207,11 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Scanning
         {
             lock (this._SyncRoot)
             {
+                if (!this.IsListening)
+                {
+                    this._IsCanceling = true;
+                }
+
                 this.Cancel();
             }
         }
