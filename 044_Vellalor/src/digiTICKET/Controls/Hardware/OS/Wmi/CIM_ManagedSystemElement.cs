@@ -27,7 +27,11 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi
 
         public DateTime InstallDate
         {
-            get { return GetPropertyOrDefault(this.ManagementObject, "InstallDate", DateTime.MinValue); }
+            get
+            {
+                var value = GetPropertyOrNull(this.ManagementObject, "InstallDate") as string;
+                return value == null ? DateTime.MinValue : ManagementDateTimeConverter.ToDateTime(value);
+            }
         }
 
         protected ManagementObject ManagementObject
