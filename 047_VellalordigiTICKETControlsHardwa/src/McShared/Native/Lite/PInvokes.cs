@@ -267,9 +267,9 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite
 		internal static void Disable(SafeHandle reader)
 		{
 			Results result = SCAN_Disable( reader.DangerousGetHandle() );
-			// Only E_SCN_NOTENABLED raises here; every other non-success result from SCAN_Disable,
-			// including other failures, returns silently.
-			if(Results.E_SCN_NOTENABLED == result)
+			// E_SCN_NOTENABLED returns silently; every other non-success result from SCAN_Disable
+			// raises.
+			if(Results.SUCCESS != result && Results.E_SCN_NOTENABLED != result)
 			{
 				throw new OperationFailureException( "SCAN_Disable: " + GetMessage(result), result );
 			}
