@@ -122,8 +122,6 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Scanning
             switch(result)
             {
                case Results.SUCCESS:
-                  // RawData can be larger than the decoded result, so only the first Length bytes
-                  // are kept.
                   data = scanData.RawData.SubArray(0, scanData.Length);
                   break;
                // A timeout is not reported, and the loop simply queues another read.

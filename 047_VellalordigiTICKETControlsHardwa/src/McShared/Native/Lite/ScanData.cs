@@ -76,7 +76,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite
                 // Exactly one of _ScanText and _ScanBytes is filled, chosen by the Text flag; the
                 // Text and RawData properties enforce the same split.
                 _ScanText = scnBuffer.Text ? MarshalSafe.ToStringUni(scanBuffer, scnBuffer.OffsetDataBuff) : null;
-                _ScanBytes = scnBuffer.Text ? null : MarshalSafe.ToBinary(scanBuffer, scnBuffer.OffsetDataBuff, BufferSize);
+                _ScanBytes = scnBuffer.Text ? null : MarshalSafe.ToBinary(scanBuffer, scnBuffer.OffsetDataBuff, Length);
 
                 // Built only on success, because the AuxiliaryData constructor throws for any
                 // other result.
