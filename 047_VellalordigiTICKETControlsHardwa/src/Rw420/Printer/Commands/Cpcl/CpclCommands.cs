@@ -38,10 +38,10 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands.Cpc
             // A null path or null variables sends nothing, so no partial "! UF" job reaches the
             // printer.
             if (formatPathOnPrinter == null || vars == null) return;
-            var keys = vars.Keys.ToArray();
+            var keys = vars.Keys.OrderBy(k => k).ToArray();
             var offs = new StringBuilder();
             offs.AppendFormat("! UF {0}\r\n", formatPathOnPrinter);
-            // Values go out one per line in the dictionary's enumeration order, not sorted by key;
+            // Values go out one per line sorted by key, not in the dictionary's enumeration order;
             // the printer fills the stored form's fields in the order the lines arrive.
             foreach (var k in keys)
             {
@@ -84,9 +84,9 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands.Cpc
                     DitheredImageProvider.WriteDitheredImage(resized, outputStream);
                 }
                 var cpclEnd = "\r\n";
-                // Inside a format this method also closes and prints the label, so the caller must
-                // not send FORM or PRINT again.
-                if (insideFormat)
+                // Outside a format this method also closes and prints its own label; inside a format
+                // the caller sends FORM and PRINT.
+                if (!insideFormat)
                 {
                     cpclEnd += "FORM\r\nPRINT\r\n";
                 }
