@@ -244,7 +244,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands.Zpl
                 if (result != null) { result.CorruptRam = ParseBoolOrClear(fields[INDEX_CORRUPT_RAM], ref result); }
                 if (result != null) { result.UnderTemperature = ParseBoolOrClear(fields[INDEX_UNDER_TEMPERATURE], ref result); }
                 if (result != null) { result.OverTemperature = ParseBoolOrClear(fields[INDEX_OVER_TEMPERATURE], ref result); }
-                if (result != null) { result._CommSettings = (CommSettingsFlags)ParseShortOrClear(fields[INDEX_OVER_TEMPERATURE], ref result); }
+                if (result != null) { result._CommSettings = (CommSettingsFlags)ParseShortOrClear(fields[INDEX_COMMUNICATION_SETTINGS], ref result); }
                 if (result != null) { result._FunctionSettings = (FunctionSettingsFlags)ParseShortOrClear(fields[INDEX_FUNCTION_SETTINGS], ref result); }
                 if (result != null) { result.PrintHeadUp = ParseBoolOrClear(fields[INDEX_PRINT_HEAD_UP], ref result); }
                 if (result != null) { result.RibbonOut = ParseBoolOrClear(fields[INDEX_RIBBON_OUT], ref result); }
