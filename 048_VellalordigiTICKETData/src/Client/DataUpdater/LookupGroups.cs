@@ -129,7 +129,12 @@ namespace Vellalor.digiTICKET.Data.Client.DataUpdater
 		internal void RemoveIds(IEnumerable<int> idsToRemove)
 		{
 			var remove = idsToRemove.ToArray();
-			SetItems(from x in this where !remove.Contains((int)((IDatabaseObject)x).PrimaryKeyValue) select x);
+			var kept = (from x in this where !remove.Contains((int)((IDatabaseObject)x).PrimaryKeyValue) select x).ToArray();
+			if (kept.Length == 0)
+			{
+				Clear();
+			}
+			SetItems(kept);
 		}
 
 
