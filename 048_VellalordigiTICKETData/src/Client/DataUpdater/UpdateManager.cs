@@ -63,9 +63,9 @@ namespace Vellalor.digiTICKET.Data.Client.DataUpdater
 
                 if (Configuration.IsLoaded)
                 {
-                    // The setting is named in minutes but read as seconds; the result never drops
+                    // The setting is given in minutes; the result never drops
                     // below the 20 second minimum.
-                    TimeSpan serverValue = TimeSpan.FromSeconds(Configuration.Current.ClientShared.Utilities.SystemDataUpdater.DataOldAfterMins);
+                    TimeSpan serverValue = TimeSpan.FromMinutes(Configuration.Current.ClientShared.Utilities.SystemDataUpdater.DataOldAfterMins);
 
                     result = Range.Max(_MinDataTimeout, serverValue);
                 }
