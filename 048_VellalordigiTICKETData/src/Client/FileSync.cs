@@ -262,12 +262,14 @@ namespace Vellalor.digiTICKET.Data.Client
             try
             {
                 IEnumerable<SyncedFile> processedFiles;
-                // Loops until no eligible files remain. If the server handles none of a batch, the
-                // same files are found again on every pass.
+                // Loops until no eligible files remain, or until the server handles none of a
+                // batch, since the same files would otherwise be found again on every pass.
                 while (TryGetSyncFiles(out processedFiles))
                 {
+                    bool anyHandled = false;
                     foreach (var successfulFile in Server.Utility.SyncFiles(User.CurrentUserId, processedFiles))
                     {
+                        anyHandled = true;
                         FileInfo localFile = successfulFile.GetLocalFile();
                         switch (successfulFile.SyncOperation)
                         {
@@ -287,6 +289,10 @@ namespace Vellalor.digiTICKET.Data.Client
                                 // handles it.
                                 throw new InvalidOperationException();
                         }
+                    }
+                    if (!anyHandled)
+                    {
+                        break;
                     }
                 }
             }
