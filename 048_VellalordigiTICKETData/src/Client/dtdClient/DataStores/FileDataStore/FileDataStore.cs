@@ -30,6 +30,14 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
                     _ConnectionString = value;
                     if (!string.IsNullOrEmpty(value))
                     {
+                        if (_Tables != null)
+                        {
+                            foreach (var disposable in _Tables.Values.OfType<IDisposable>())
+                            {
+                                disposable.Dispose();
+                            }
+                            _Tables = null;
+                        }
                         _Root = new DirectoryInfo(value);
                         // Creates the folder if needed, so a new store starts empty rather than
                         // failing.
