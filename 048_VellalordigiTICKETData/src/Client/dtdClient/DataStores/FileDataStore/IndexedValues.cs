@@ -81,12 +81,14 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
 						{
 							// Dictionary is built lazily with double-checked locking; keys ignore
 							// case under the current culture.
-							_InternalDictionary =
+							var dictionary =
 								new Dictionary<string, object>(StringComparer.
 									CurrentCultureIgnoreCase);
 
 							for (var i = 0; i < _IndexedProperties.Length; i++)
-								_InternalDictionary.Add(_IndexedProperties[i].Name, _IndexedValues[i]);
+								dictionary.Add(_IndexedProperties[i].Name, _IndexedValues[i]);
+
+							_InternalDictionary = dictionary;
 						}
 					}
 				}
