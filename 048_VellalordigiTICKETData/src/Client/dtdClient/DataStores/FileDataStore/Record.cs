@@ -140,7 +140,12 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
          {
             throw new InvalidOperationException("Record does not contain indexed values");
          }
-         return _Table.Index.GetOrAdd(this, connection, GetIndexedValuesImpl);
+         // The record lock is taken before the index lock, in the same order as Write and
+         // Delete, so the record file is not read while another thread writes it.
+         lock (_SyncRoot)
+         {
+            return _Table.Index.GetOrAdd(this, connection, GetIndexedValuesImpl);
+         }
       }
 
       public bool TryGetModifiedDate(IdtdConnection connection, out DateTime result)
