@@ -234,9 +234,16 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
                 // as one step for other index users.
                 lock (_SyncRoot)
                 {
-                    value = createValueDelegate(key, connection);
+                    if (TryGetValue(key, connection, out entry))
+                    {
+                        value = ReadIndexedValues(GetStream(), connection, entry);
+                    }
+                    else
+                    {
+                        value = createValueDelegate(key, connection);
 
-                    AddImpl(GetStream(), GetIndexEntryDictionaryYo(connection), key, connection, value, ref _LastModified);
+                        AddImpl(GetStream(), GetIndexEntryDictionaryYo(connection), key, connection, value, ref _LastModified);
+                    }
                 }
             }
 
@@ -447,16 +454,16 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
 
         private void OnCloseTimerAlert(object state)
         {
-            // The timer disposes itself before taking the lock. GetStream then creates a new timer
+            // The timer disposes itself while holding the lock. GetStream then creates a new timer
             // the next time the file is opened.
-            if (_CloseTimer != null)
-            {
-                _CloseTimer.Dispose();
-                _CloseTimer = null;
-            }
-
             lock (_SyncRoot)
             {
+                if (_CloseTimer != null)
+                {
+                    _CloseTimer.Dispose();
+                    _CloseTimer = null;
+                }
+
                 if (IsOpen)
                 {
                     Close(_IndexFileStream);
@@ -575,6 +582,7 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
             if (_IndexEntryDictionary.Count == 0)
             {
                 File.Delete(_Path);
+                _IndexEntryDictionary = null;
             }
         }
 
