@@ -14,8 +14,8 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient
     internal static class LocalIndexAttributeHelper
     {
         /// <summary>
-        /// Caches keyed by record type are plain Dictionary instances with no locking; lookups and
-        /// inserts are unsynchronized, so callers from several threads can corrupt them.
+        /// Cache keyed by record type; lookups and inserts are made while holding a lock on the
+        /// dictionary itself.
         /// </summary>
         private static readonly Dictionary<Type, ReadOnlyDictionary<string, PropertyInfo>> _IndexedPropertyDictionaryDictionary = new Dictionary<Type, ReadOnlyDictionary<string, PropertyInfo>>();
 
@@ -58,13 +58,15 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient
         {
             ReadOnlyDictionary<string, PropertyInfo> properties;
 
-            if (!_IndexedPropertyDictionaryDictionary.TryGetValue(type, out properties))
+            lock (_IndexedPropertyDictionaryDictionary)
             {
-                properties = GetIndexedPropertyDictionaryInternal(type);
+                if (!_IndexedPropertyDictionaryDictionary.TryGetValue(type, out properties))
+                {
+                    properties = GetIndexedPropertyDictionaryInternal(type);
 
-                // On a miss the result is built and stored by indexer, so a second build for the
-                // same type simply overwrites the first with an equal result.
-                _IndexedPropertyDictionaryDictionary[type] = properties;
+                    // On a miss the result is built and stored by indexer.
+                    _IndexedPropertyDictionaryDictionary[type] = properties;
+                }
             }
 
             return properties;
