@@ -107,7 +107,7 @@ namespace Vellalor.digiTICKET.Data
             {
                 SelectThen(credentials, templates, waitHandle,
                     items => retVal = items,
-                    ex => error = ex);
+                    ex => error = ex, knownTypes);
                 waitHandle.WaitOne();
             }
             if (error != null)
@@ -127,7 +127,7 @@ namespace Vellalor.digiTICKET.Data
             {
                 SelectThen(credentials, templates, range, waitHandle,
                     items => retVal = items,
-                    ex => error = ex);
+                    ex => error = ex, knownTypes);
                 waitHandle.WaitOne();
             }
             if (error != null)
