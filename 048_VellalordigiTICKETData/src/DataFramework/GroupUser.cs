@@ -113,9 +113,9 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 
         public IGroup Group
         {
-            // Resolved through the shared group cache on every read, so it always follows the
-            // current GroupId.
-            get { return GroupCache.Default.Lookup(_GroupId); }
+            // Resolved through the shared group cache on every read of a set id, so it always
+            // follows the current GroupId.
+            get { return _GroupId > 0 ? GroupCache.Default.Lookup(_GroupId) : null; }
             set
             {
                 if (value == null)
