@@ -268,12 +268,12 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 
                 case OrdinanceSearchType.OrdinanceDescription:
 
-                    return GetOrdered(this.Where(x => x.Description.Contains(ordinancePart)),
+                    return GetOrdered(this.Where(x => x.Description != null && x.Description.Contains(ordinancePart)),
                         Comparer);
 
                 case OrdinanceSearchType.Both:
 
-                    return GetOrdered(this.Where(x => x.Name.Contains(ordinancePart) || x.Description.Contains(ordinancePart)),
+                    return GetOrdered(this.Where(x => x.Name.Contains(ordinancePart) || (x.Description != null && x.Description.Contains(ordinancePart))),
                         Comparer);
 
                 default: throw new NotSupportedException("Ordinance Search Type not recognized.");
