@@ -437,9 +437,12 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 
             if (value != null)
             {
-                // First check runs without the lock so the common case, where the category item
-                // already exists, takes no lock.
-                if (!_Categories.TryGetFirst(x => x.Name == value.Category, out result))
+                // First check runs under a short lock so the common case, where the category item
+                // already exists, returns without entering the add path.
+                bool found;
+                lock (_Categories)
+                    found = _Categories.TryGetFirst(x => x.Name == value.Category, out result);
+                if (!found)
                 {
                     bool gotLock = false;
 
