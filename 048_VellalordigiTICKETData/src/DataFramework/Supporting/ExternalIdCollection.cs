@@ -35,7 +35,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting {
 
 		private string[] ValueArray {
 			get {
-				return ( Value ?? string.Empty ).Split( _Separator );
+				var value = Value;
+				return ( string.IsNullOrEmpty( value ) ? new string[0] : value.Split( _Separator ) );
 			}
 
 			set {
