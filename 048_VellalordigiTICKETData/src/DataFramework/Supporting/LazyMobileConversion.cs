@@ -163,13 +163,15 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting {
         #region SetValue2
 
         /// <summary>
-        /// An existing stream is truncated and rewritten in place; a null array here would throw on
-        /// its Length. Without a stream, a temp stream is created only for a non-empty array.
+        /// An existing stream is truncated and rewritten in place; a null array leaves it empty.
+        /// Without a stream, a temp stream is created only for a non-empty array.
         /// </summary>
         protected override void SetValue2(ref byte[] value) {
             if (_Stream != null) {
                 _Stream.SetLength(0);
-                _Stream.Write(value, 0, value.Length);
+                if (value != null) {
+                    _Stream.Write(value, 0, value.Length);
+                }
             } else if ((value != null) && (value.Length > 0)) {
                 _Stream = new TempFileStream(value, FileAccess.ReadWrite);
             }
