@@ -123,12 +123,13 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
         }
         protected override void OnClearCollection()
         {
-            // An empty list is kept and no Reset is raised, so clearing an empty collection is
+            // No Reset is raised for an empty list, so clearing an empty collection is
             // silent.
-            if (_InternalCollection != null && _InternalCollection.Count > 0)
+            if (_InternalCollection != null)
             {
+                bool hadItems = _InternalCollection.Count > 0;
                 _InternalCollection = null;
-                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                if (hadItems) OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
 
