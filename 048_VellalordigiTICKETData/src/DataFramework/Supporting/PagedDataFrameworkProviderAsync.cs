@@ -42,7 +42,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
         protected override void GetPageAsync(int pageIndex)
         {
             _DataAccess = DataAccess.Create();
-            _DataAccess.SelectCompleted += this.OnSelectCompleted;
+            _DataAccess.SelectCompleted += (sender, e) => this.OnSelectCompleted(sender, e, pageIndex);
             // The public SelectTemplates property is copied into the private field only for page 0
             // and only while the field is unset, so later changes to the property do not affect
             // the query.
@@ -61,9 +61,12 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
         #endregion
         private void OnSelectCompleted(object sender, SelectCompletedEventArgs e)
         {
-            // The page index is read from the field set by the last request, so it belongs to that
-            // request.
-            var pageIndex = _PageIndex;
+            OnSelectCompleted(sender, e, _PageIndex);
+        }
+
+        private void OnSelectCompleted(object sender, SelectCompletedEventArgs e, int pageIndex)
+        {
+            // The page index is captured when the request is made, so it belongs to that request.
             var exception = e.Error;
             IEnumerable<IDatabaseObject> data = null;
             try
