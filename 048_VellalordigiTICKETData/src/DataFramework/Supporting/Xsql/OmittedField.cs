@@ -52,9 +52,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
                 if (value == null) throw new ArgumentNullException("value");
 
                 // Each comma part must split by '.' into at least three pieces; fewer throws on
-                // the missing index. An empty string yields one step built from a single empty
-                // part.
-                _Steps = value.Split(',').Select(x => new Step(x.Split('.'))).ToList();
+                // the missing index. An empty string yields no steps.
+                _Steps = value.Length == 0
+                    ? new List<Step>()
+                    : value.Split(',').Select(x => new Step(x.Split('.'))).ToList();
             }
         }
         public class Step
