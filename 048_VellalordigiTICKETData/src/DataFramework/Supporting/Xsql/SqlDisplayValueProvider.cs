@@ -266,7 +266,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql {
 
 		private class RawDisplayValueProvider<T> : DisplayValueProviderBase<T> {
 			protected override bool TryGetItem(T value, out string result) {
-				return SystemTypeConverter<T>.TryConvertToString(value, out result);
+				return SystemTypeConverter<T>.TryConvertToInvariantString(value, out result);
 			}
 		}
 		private class EnumDisplayValueProvider : DisplayValueProviderBase {
