@@ -420,8 +420,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
                 if (!String.IsNullOrEmpty(newValue))
                     _TicketNumbersCollection.AddRange((IEnumerable<Range<Int32>>) RangeCollectionTypeConverter<Int32>.Default.ConvertFromString(newValue));
 
-                _TicketNumbersCollection.CollectionChanged += OnTicketNumbersCollectionChanged;
             }
+
+            _TicketNumbersCollection.CollectionChanged -= OnTicketNumbersCollectionChanged;
+            _TicketNumbersCollection.CollectionChanged += OnTicketNumbersCollectionChanged;
 
             // Reset Ticket Numbers Remaining. Will be updated when someone accesses the propert.
             _TicketNumbersRemaining = null;
