@@ -322,7 +322,10 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 			: base(templateParts)
 		{
 			this.GroupUsers = new ChildCollection<IUser, GroupUser>(this);
-			this.GroupUsers.Add(new GroupUser(templateParts));
+			if (templateParts != TemplateParts.None)
+			{
+				this.GroupUsers.Add(new GroupUser(templateParts));
+			}
 			this.Properties = new ChildCollection<IUser, UserProperty>(this);
 			if ((templateParts & TemplateParts.UserProperties) == TemplateParts.UserProperties)
 			{
