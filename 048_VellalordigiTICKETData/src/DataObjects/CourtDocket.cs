@@ -48,10 +48,10 @@ namespace Vellalor.digiTICKET.Data.DataObjects
 		{
 			get
 			{
-				// Only court and date are saved here, with both working counts as zero.
+				// Court, date and both working counts are saved here.
 				return new CourtDocketPersistentData {
 					CourtId = CourtId, CourtDate = Date,
-					WorkingTicketCount = 0, WorkingIncidentCount = 0};
+					WorkingTicketCount = WorkingTicketCount, WorkingIncidentCount = WorkingIncidentCount};
 			}
 			set
 			{
