@@ -64,9 +64,8 @@ namespace Vellalor.digiTICKET.Data.DataObjects
         {
             try
             {
-                Platform value = Platform.Unknown;
-                // The element written here is the Unknown value held in the local, not the
-                // Platform property.
+                Platform value = this.Platform;
+                // The element written here is the value of the Platform property held in the local.
                 writer.AddItem(PLATFORM, value, Platform.All);
                 writer.AddItem(VALUE, SerializeSyncFiles(this));
             }
