@@ -744,6 +744,11 @@ namespace Vellalor.digiTICKET.Data
             var ar = DataAccess.BeginSelect(credentials, template.AsEnumerable<LookupGroup>(), (AsyncCallback)null, null, new Type[0]);
             var result = DataAccess.EndSelect<LookupGroup>(ar, out Exception error);
 
+            if (error != null)
+            {
+                throw error;
+            }
+
             return result.Any();
         }
 
