@@ -438,9 +438,8 @@ namespace Vellalor.digiTICKET.Data.Utils
             {
                 switch (condition.ConditionType)
                 {
-                    // IsNull fails to evaluate on a field whose value is null, because the field
-                    // reader reports failure for null values. An IsNull test on a field therefore
-                    // cannot return true.
+                    // A field whose value is null is read successfully, so an IsNull test on such
+                    // a field returns true.
                     case UnaryConditionType.IsNull:
                         return TryEvaluateEqualsNull(condition, value, out result);
 
@@ -972,8 +971,8 @@ namespace Vellalor.digiTICKET.Data.Utils
             }
 
             /// <summary>
-            /// A property whose value is null is reported as a failure. This is why null tests and
-            /// comparisons on null fields cannot be evaluated. A missing property also fails.
+            /// A property whose value is null is read successfully with a null result. A missing
+            /// property fails.
             /// </summary>
             private static bool TryGetValue(Field value, [NotNull] object input, out object result, out Type resultType)
             {
@@ -993,7 +992,7 @@ namespace Vellalor.digiTICKET.Data.Utils
                     resultType = null;
                 }
 
-                return result != null;
+                return resultType != null;
             }
 
             private static bool TryGetValue(Literal value, out object result, out Type resultType)
@@ -1379,8 +1378,8 @@ namespace Vellalor.digiTICKET.Data.Utils
             }
 
             /// <summary>
-            /// The IsNull and IsNotNull checks here treat a null property value as a match. This
-            /// differs from direct evaluation, which cannot evaluate a null field.
+            /// The IsNull and IsNotNull checks here treat a null property value as a match. Direct
+            /// evaluation reads a null field the same way.
             /// </summary>
             private static bool TryParse<T>(UnaryCondition condition, out Func<T, bool> result)
             {
