@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using Vellalor.digiTICKET.Utilities;
@@ -16,7 +17,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 
 		public FileDataStore()
 		{
-			_Tables = new Dictionary<Type, ITable>();
+			_Tables = new ConcurrentDictionary<Type, ITable>();
 		}
 
 		string IDataStore.ConnectionString {
