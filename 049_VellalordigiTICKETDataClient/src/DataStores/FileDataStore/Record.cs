@@ -114,8 +114,8 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                 // Writing an equal value again skips the file write and the index update.
                 if (_Value == null || !Equals(_Value, value))
                 {
-                    _Value = value;
                     Write(value);
+                    _Value = value;
 
                     // Cleared so the next read asks the table again instead of returning values of
                     // the old object.
@@ -258,10 +258,13 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                 // Runs only after the usings have closed, so the crypto stream has flushed its
                 // final padded block into the temp file.
                 File.Copy(tempPath, _FullName, true);
+                _Exists = true;
+                _ExistsKnown = true;
             }
             catch (Exception ex)
             {
                 ExceptionHandler.Handle(ex);
+                throw;
             }
             finally
             {
