@@ -63,7 +63,10 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 		/// The type is rebuilt from the folder name. If it cannot be resolved, ObjectType is null
 		/// until Select fills it in from a predicate.
 		/// </summary>
-		public Table([NotNull] DirectoryInfo tableRoot) : this(tableRoot, GetTypeFromName(tableRoot.Name), null) { }
+		public Table([NotNull] DirectoryInfo tableRoot) : this(tableRoot, GetTypeFromName(tableRoot.Name) ?? typeof(object), null)
+		{
+			if (ObjectType == typeof(object)) { ObjectType = null; }
+		}
 
 		public Table(FileDataStore dataStore, Type objectType, Type[] knownTypes) : this(dataStore.DataStoreRoot.GetDirectory(GetTableName(objectType)), objectType, knownTypes) { }
 
