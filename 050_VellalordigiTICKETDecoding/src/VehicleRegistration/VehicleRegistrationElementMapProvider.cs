@@ -52,9 +52,9 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration
                     result = Decoders.ElementType.Text;
                     break;
                 case VehicleRegistrationField.NameFull:
-                    // NameFull is mapped to Date here, unlike the other name fields, which are
+                    // NameFull is mapped to Text here, like the other name fields, which are
                     // mapped to Text.
-                    result = Decoders.ElementType.Date;
+                    result = Decoders.ElementType.Text;
                     break;
                 case VehicleRegistrationField.FirstName:
                 case VehicleRegistrationField.LastName:
