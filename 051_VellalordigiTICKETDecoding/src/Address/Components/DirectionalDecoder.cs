@@ -37,8 +37,8 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
             var standardDirections = upperCaseValues.Select(x => GetStandardDirection(x)).ToArray();
 
             // Every word must map to a standard direction; an unmapped word gives null and fails
-            // the comparison.
-            if (upperCaseValues.SequenceEqual(standardDirections))
+            // the check.
+            if (standardDirections.All(x => x != null))
             {
                 // Single letters join without spaces, so "N" "E" become "NE"; longer forms are
                 // joined by spaces.
