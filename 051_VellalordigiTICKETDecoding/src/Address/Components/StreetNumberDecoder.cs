@@ -54,8 +54,8 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
 
 		private static bool IsPossible(string value)
 		{
-			// The group repeats, so "N12W34" and "12-14" both match, as does a run like "1212"
-			// through repeated digits.
+			// One form must match the whole token, so "N12W34" and "12-14" both match, as does a
+			// run like "1212" through its digits.
 			string pattern =
 				"^(?:" +
 					DecoderHelper.CreateRegexOrPattern(
@@ -67,7 +67,7 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
 							StreetNumberDecoder.STREET_NUMBER_HYPHEN,
 							StreetNumberDecoder.STREET_NUMBER_COMBINATION_ADDRESS_RANGES
 						}) +
-				")+$";
+				")$";
 			return
 				RegexProvider.Default.GetItem(pattern).IsMatch(value);
 		}
