@@ -37,7 +37,7 @@ namespace Vellalor.digiTICKET.Decoding.Decal
 				case DecalField.StudentId:
 					return ElementType.Text;
 				case DecalField.NameFull:
-					return ElementType.Date;
+					return ElementType.Text;
 				case DecalField.LastName:
 				case DecalField.FirstName:
 					return ElementType.Text;
