@@ -3,6 +3,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders
 	using System;
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
+	using System.Globalization;
 	using System.Linq;
 	using System.Text.RegularExpressions;
 	using Vellalor.digiTICKET.Utilities;
@@ -28,9 +29,9 @@ namespace Vellalor.digiTICKET.Decoding.Decoders
 					var today = DateTime.Today;
 				
 					// When several items already hold a full date, the one closest to today in
-					// either direction wins. Items without a date are excluded, so the MinValue
-					// default is never actually used.
-					var first = (from x in this where x.Result.HasValue orderby Math.Abs(x.Result.GetValueOrDefault(DateTime.MinValue).Subtract(today).Days) select x).FirstOrDefault();
+					// either direction wins. Items without a date, and a lone four-digit year, are
+					// excluded, so the year is left to the logic below.
+					var first = (from x in this where x.Result.HasValue && !x.CanBeYear4 orderby Math.Abs(x.Result.GetValueOrDefault(DateTime.MinValue).Subtract(today).Days) select x).FirstOrDefault();
 
 					if(first != null)
 					{
@@ -78,7 +79,7 @@ namespace Vellalor.digiTICKET.Decoding.Decoders
 							}
 						
 							// Two-digit years are only tried after no four-digit pattern matched.
-							// They pass straight to DateTime, so "05 12 99" becomes year 99, not
+							// They are expanded by the current calendar, so "05 12 99" becomes
 							// 1999.
 							if(!result.HasValue)
 							{
@@ -88,12 +89,12 @@ namespace Vellalor.digiTICKET.Decoding.Decoders
 									{
 										if(this[index].CanBeMonth && this[index + 1].CanBeDay && this[index + 2].CanBeYear2)
 										{
-											result = new DateTime(int.Parse(this[index + 2].Value), int.Parse(this[index].Value), int.Parse(this[index + 1].Value));
+											result = new DateTime(CultureInfo.CurrentCulture.Calendar.ToFourDigitYear(int.Parse(this[index + 2].Value)), int.Parse(this[index].Value), int.Parse(this[index + 1].Value));
 											break;
 										}
 										else if(this[index].CanBeYear2 && this[index + 1].CanBeMonth && this[index + 2].CanBeDay)
 										{
-											result = new DateTime(int.Parse(this[index].Value), int.Parse(this[index + 1].Value), int.Parse(this[index + 2].Value));
+											result = new DateTime(CultureInfo.CurrentCulture.Calendar.ToFourDigitYear(int.Parse(this[index].Value)), int.Parse(this[index + 1].Value), int.Parse(this[index + 2].Value));
 											break;
 										}
 									}
@@ -115,9 +116,8 @@ namespace Vellalor.digiTICKET.Decoding.Decoders
 		{
 			var result = new DateDigitGroup();
 
-			// This iterates the capture groups of a single Match. A pattern without groups yields
-			// only the whole first match, so only the first run of digits is examined.
-			foreach(Group group in RegexProvider.Default.GetItem(@"\d+", RegexOptions.None).Match(value).Groups)
+			// This iterates every match of the pattern, so each run of digits is examined.
+			foreach(Match group in RegexProvider.Default.GetItem(@"\d+", RegexOptions.None).Matches(value))
 				if(!String.IsNullOrEmpty(group.Value))
 					result.Add(new DateDigitGroupItem(group.Value));
 			
