@@ -8,8 +8,8 @@ namespace Vellalor.digiTICKET.Decoding.Name.Components
         {
             var result = true;
 
-            // Scans backward from index length - 1 down to startIndex.
-            for (var i = length - 1; i >= startIndex; i--)
+            // Scans backward from the span's last index down to startIndex.
+            for (var i = startIndex + length - 1; i >= startIndex; i--)
             {
                 // A title token met before any name token makes the span force-valid.
                 if (IsValid(values[i]))
