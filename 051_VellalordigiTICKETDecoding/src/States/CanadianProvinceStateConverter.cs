@@ -75,6 +75,11 @@ namespace Vellalor.digiTICKET.Decoding.States
 					case "NOVASCOTIA":
 						result = State.NS;
 						break;
+					case "NL":
+					case "NEWFOUNDLAND AND LABRADOR":
+					case "NEWFOUNDLANDANDLABRADOR":
+						result = State.NL;
+						break;
 					case "NT":
 					case "NORTHWEST TERRITORIES":
 					case "NORTHWESTTERRITORIES":
