@@ -70,7 +70,7 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration
 				case RegistrationField.GrossWeight:
 					return ElementType.Text;
 				case RegistrationField.NameFull:
-					return ElementType.Date;
+					return ElementType.Text;
 				case RegistrationField.FirstName:
 				case RegistrationField.LastName:
 				case RegistrationField.BusnessName:
