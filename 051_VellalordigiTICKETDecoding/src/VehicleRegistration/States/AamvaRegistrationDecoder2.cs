@@ -135,7 +135,7 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
                                                    new RegistrationElementMap("NAR", RegistrationField.AddressLine1),
                                                    new RegistrationElementMap("NAS", RegistrationField.AddressLine2),
                                                    new RegistrationElementMap("NAT", RegistrationField.AddressCity),
-                                                   new RegistrationElementMap("NAU", RegistrationField.AddressCountry),
+                                                   new RegistrationElementMap("NAU", RegistrationField.AddressState),
                                                    new RegistrationElementMap("NAV", RegistrationField.AddressZipCode)
                                                };
 
