@@ -41,7 +41,10 @@ namespace Vellalor.digiTICKET.Modules
 
                     if (_CurrentModule != null)
                     {
-                        UnloadModule(_CurrentModule);
+                        if (_CurrentModule.IsLoaded)
+                        {
+                            UnloadModule(_CurrentModule);
+                        }
                         _CurrentModule = null;
                     }
                 }
@@ -203,8 +206,7 @@ namespace Vellalor.digiTICKET.Modules
 
         private static void UnloadModule(IModule module)
         {
-            // Unloading a module that isn't loaded throws, which includes the unload done when the
-            // current module name changes.
+            // Unloading a module that isn't loaded throws.
             if (!module.IsLoaded)
             {
                 throw new InvalidOperationException("Module not loaded");
