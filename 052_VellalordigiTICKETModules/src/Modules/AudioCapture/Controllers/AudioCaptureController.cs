@@ -904,9 +904,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.AudioCapture.Controllers
 			}
 
 			private void OnVolumeChanged(byte value) {
-				// Assumes a device is present once the container exists; with no device allocated
-				// this dereferences null.
-				if (_DefaultDeviceContainer != null) {
+				// The volume reaches the device only when one is allocated; a device allocated
+				// later takes the stored volume.
+				if ((_DefaultDeviceContainer != null) && _DefaultDeviceContainer.DeviceAllocated) {
 					_DefaultDeviceContainer.Device.Volume = value;
 				}
 			}
@@ -1196,7 +1196,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.AudioCapture.Controllers
 				}
 				// A device swap while recording cannot continue the recording, so the controller
 				// falls back to the idle state.
-				if (DefaultDeviceContainer.DeviceAllocated && (Controller.ActiveDeviceType == DeviceType.Capture)) {
+				if (Controller.ActiveDeviceType == DeviceType.Capture) {
 					Controller.ActiveDeviceType = DeviceType.None;
 				}
 				Controller.UpdateCommands();
@@ -1266,7 +1266,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.AudioCapture.Controllers
 			}
 
 			private void OnVolumeChanged(byte value) {
-				if (_DefaultDeviceContainer != null) {
+				if ((_DefaultDeviceContainer != null) && _DefaultDeviceContainer.DeviceAllocated) {
 					_DefaultDeviceContainer.Device.Volume = value;
 				}
 			}
