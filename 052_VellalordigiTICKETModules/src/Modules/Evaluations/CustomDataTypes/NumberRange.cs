@@ -321,7 +321,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.CustomDataTypes
             {
                 return false;
             }
-            return (left.GetHashCode()==right.GetHashCode());
+            return left.Equals(right);
         }
 
         /// <summary>
