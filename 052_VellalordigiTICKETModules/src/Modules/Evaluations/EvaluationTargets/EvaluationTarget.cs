@@ -41,7 +41,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationTargets
                 if (_ValueChanged != null &&
                     !_HasValueChangedHandler)
                 {
-                    ValueChangedHandlerAdd(_ValueChanged);
+                    ValueChangedHandlerAdd(OnValueChanged);
                     _HasValueChangedHandler = true;
                 }
             }
@@ -52,7 +52,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationTargets
                 if (_ValueChanged == null &&
                     _HasValueChangedHandler)
                 {
-                    ValueChangedHandlerRemove(_ValueChanged);
+                    ValueChangedHandlerRemove(OnValueChanged);
                     _HasValueChangedHandler = false;
                 }
             }
@@ -61,6 +61,15 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationTargets
         protected abstract void ValueChangedHandlerAdd(EventHandler<ValueChangedFromEventArgs> handler);
 
         protected abstract void ValueChangedHandlerRemove(EventHandler<ValueChangedFromEventArgs> handler);
+
+        private void OnValueChanged(Object sender, ValueChangedFromEventArgs e)
+        {
+            EventHandler<ValueChangedFromEventArgs> handler = _ValueChanged;
+            if (handler != null)
+            {
+                handler(sender, e);
+            }
+        }
 
         #endregion
 
@@ -86,7 +95,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationTargets
         {
             if (_HasValueChangedHandler)
             {
-                ValueChangedHandlerRemove(_ValueChanged);
+                ValueChangedHandlerRemove(OnValueChanged);
             }
             Target = null;
 
