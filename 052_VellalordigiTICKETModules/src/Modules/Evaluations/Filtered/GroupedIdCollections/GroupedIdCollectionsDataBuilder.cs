@@ -110,6 +110,11 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.Filtered.GroupedIdColl
             if (oldState != STATE_NONE) 
                 throw new InvalidOperationException("Already building");
 
+            _GotCount = false;
+            _GotModifiedDate = false;
+            _Count = null;
+            _ModifiedDate = null;
+
             // Old files are removed first so a build never leaves a stale file in place of a new
             // one.
             _CollectionBuilders.ForEach(x => x.DeleteFile());
@@ -384,9 +389,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.Filtered.GroupedIdColl
                         collection = new GroupedIdCollection(modifiedDate, descriptor.Comparer);
 
                         int count = BinaryTypeFormatter<int>.Default.Read(stream);
-                        // A stored group count of zero is treated as a damaged file. The catch
+                        // A negative stored group count is treated as a damaged file. The catch
                         // below then deletes it.
-                        if (count == 0)
+                        if (count < 0)
                             throw new InvalidOperationException("Filtered items descriptor.File is empty");
 
                         for (int i = 0; i < count; i++)
