@@ -91,7 +91,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 		/// <summary>
 		/// Indicates that the <see cref="IInputElement"/> has the ability to change its Increment at run time.
 		/// </summary>
-		Increment = 1 << 16,
+		Increment = 1 << 18,
 		/// <summary>
 		/// Indicates that the <see cref="IInputElement"/> may receive the first focus on a page.
 		/// </summary>

@@ -64,7 +64,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements {
         }
 
         /// <summary>
-        /// When asFirst is true, the Increment utilization flag is checked; otherwise the Focus
+        /// When asFirst is true, the FirstFocus utilization flag is checked; otherwise the Focus
         /// flag is checked. The element must also be editable and unlocked. Without a created view
         /// nothing is focused and false is returned.
         /// </summary>
@@ -76,7 +76,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements {
                 // An element that cannot take focus itself is treated as a container, and its
                 // children are tried in order until one accepts.
                 if ((source.IsEditable) &&
-                    (((asFirst) && ((source.Utilization & InputElementUtilization.Increment) != 0)) ||
+                    (((asFirst) && ((source.Utilization & InputElementUtilization.FirstFocus) != 0)) ||
                      ((!asFirst) && ((source.Utilization & InputElementUtilization.Focus) != 0))) &&
                     (source.IsEditable) &&
                     (!source.IsLocked)) {
