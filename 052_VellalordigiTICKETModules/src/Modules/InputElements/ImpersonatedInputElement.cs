@@ -103,7 +103,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 
 		void ICollection<IInputElement>.CopyTo( IInputElement[ ] array, int arrayIndex )
 		{
-			( ( ICollection<IInputElement> )BaseElement ).CopyTo( array, arrayIndex );
+			base.CopyTo( array, arrayIndex );
 		}
 
 		bool ICollection<IInputElement>.Remove( IInputElement item )
