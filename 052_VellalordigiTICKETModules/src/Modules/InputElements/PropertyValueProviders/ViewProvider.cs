@@ -408,7 +408,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.PropertyValueProvide
                 Enabled = element.IsEditable && !element.IsLocked,
                 Font = ControlFont,
                 Minimum = element.MinValue ?? 0,
-                Maximum = element.MaxValue ?? 0,
+                Maximum = element.MaxValue ?? decimal.MaxValue,
                 Name = element.Name,
                 Increment = element.Increment ?? 1,
                 Visible = element.IsVisible
