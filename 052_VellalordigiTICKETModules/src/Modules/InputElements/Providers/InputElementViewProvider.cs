@@ -385,8 +385,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.Providers {
 
         }
         /// <summary>
-        /// Minimum and Maximum fall back to 0 when they are not configured, and Increment falls
-        /// back to 1.
+        /// Minimum falls back to 0 and Maximum to Decimal.MaxValue when they are not configured,
+        /// and Increment falls back to 1.
         /// </summary>
         private static NumericUpDown NumericSpinnerCreate(IInputElement element) {
 
@@ -396,7 +396,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.Providers {
             // Minimum is set before Maximum. NumericUpDown adjusts the other bound when a new one
             // crosses it, so this order determines the final range when both are configured.
             control.Minimum = element.MinValue ?? 0;
-            control.Maximum = element.MaxValue ?? 0;
+            control.Maximum = element.MaxValue ?? Decimal.MaxValue;
             control.Name = element.Name;
             control.Increment = element.Increment ?? 1;
             control.Visible = element.IsVisible;
