@@ -124,6 +124,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
             if (string.IsNullOrEmpty(name.Suffix))
             {
                 ret = (Last.TrySetValue(context, name.LastName)) || ret;
+                Suffix.TryClearValue();
             }
             else
             {
