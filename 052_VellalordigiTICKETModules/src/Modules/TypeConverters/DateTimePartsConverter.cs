@@ -232,12 +232,17 @@ namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters
         if (success)
         {
           // A parsed year takes precedence over any Date or DateTimeShort part, which is then
-          // ignored. The DateTime constructor throws rather than returning false for an
-          // out-of-range combination such as day 31 in month 2.
+          // ignored. An out-of-range combination such as day 31 in month 2 returns false.
           if (year.HasValue)
           {
-            result = new DateTime(year.Value, month, day, hour, minute, second);
-            found = true;
+            try
+            {
+              result = new DateTime(year.Value, month, day, hour, minute, second);
+              found = true;
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+            }
           }
           else if (date.HasValue)
           {
