@@ -36,7 +36,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters
             Boolean success;
             try
             {
-                result = _UnderlyingTypeConverter.ConvertTo(value, TargetType);
+                result = _UnderlyingTypeConverter.ConvertFromString(context, culture, value);
                 success = true;
             }
             catch
