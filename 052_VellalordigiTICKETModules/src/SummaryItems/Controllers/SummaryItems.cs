@@ -278,6 +278,9 @@ namespace Vellalor.digiTICKET.Modules.SummaryItems.Controllers
 
 			foreach( var ticketBook in officer.TicketBooks )
 			{
+				if( ticketBook.TicketType == null )
+					continue;
+
 				var remaining = 0;
 
 				if( result.TryGetValue( ticketBook.TicketType.Text, out remaining ) )
