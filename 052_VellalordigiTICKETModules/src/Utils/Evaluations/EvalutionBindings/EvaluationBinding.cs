@@ -172,14 +172,20 @@ namespace Vellalor.digiTICKET.Modules.Utils.Evaluations.EvalutionBindings
 			if (!_ChangingValue)
 			{
 				_ChangingValue = true;
-				var value = this.Evaluation.SelectedItem;
-				// Evaluation to control goes through ConvertBack, the reverse of the control to
-				// evaluation direction.
-				value = ConvertBackIfConverter(value, BoundToValueType);
-				BoundToValue = value;
-				// Not reset if the conversion or setter throws, which leaves both directions
-				// blocked.
-				_ChangingValue = false;
+				try
+				{
+					var value = this.Evaluation.SelectedItem;
+					// Evaluation to control goes through ConvertBack, the reverse of the control to
+					// evaluation direction.
+					value = ConvertBackIfConverter(value, BoundToValueType);
+					BoundToValue = value;
+				}
+				finally
+				{
+					// Reset even if the conversion or setter throws, so neither direction stays
+					// blocked.
+					_ChangingValue = false;
+				}
 			}
 		}
 
@@ -189,10 +195,16 @@ namespace Vellalor.digiTICKET.Modules.Utils.Evaluations.EvalutionBindings
 			if (!_ChangingValue)
 			{
 				_ChangingValue = true;
-				var value = BoundToValue;
-				value = ConvertIfConverter(value, Evaluation.ItemType);
-				Evaluation.SelectedItem = value;
-				_ChangingValue = false;
+				try
+				{
+					var value = BoundToValue;
+					value = ConvertIfConverter(value, Evaluation.ItemType);
+					Evaluation.SelectedItem = value;
+				}
+				finally
+				{
+					_ChangingValue = false;
+				}
 			}
 		}
 
