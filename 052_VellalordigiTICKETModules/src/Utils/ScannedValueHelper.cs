@@ -76,7 +76,7 @@ namespace Vellalor.digiTICKET.Modules.Utils
                 // uppercased before overrides and lookups see it.
                 if (ParameterHelper.IsParameter(input))
                 {
-                    success = TrySetScannedParameterValueInternal(input, value.ToUpper(), null);
+                    success = TrySetScannedParameterValueInternal(input, value?.ToUpper(), null);
                 }
 
                 else if (IsFixedList(input))
