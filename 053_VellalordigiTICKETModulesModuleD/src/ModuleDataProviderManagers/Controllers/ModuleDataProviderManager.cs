@@ -574,8 +574,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviderManag
 
 		internal IAsyncResult BeginDelete(AsyncCallback callback, object state)
 		{
-			// This begins the same select as BeginRead. It does not delete anything itself.
-			return LocalDataAccess.BeginSelect(new ImportedSessionCollection(this.Session.CurrentUser.OfficerId).AsEnumerable(), callback, state, typeof(ImportedSessionCollection));
+			// This begins a delete of the stored record for the current officer.
+			return LocalDataAccess.BeginDelete(new ImportedSessionCollection(this.Session.CurrentUser.OfficerId).AsEnumerable(), callback, state);
 		}
 
 		internal IAsyncResult BeginRead(AsyncCallback callback, object state)
@@ -713,18 +713,18 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviderManag
 						// The write works on a clone because BeginWrite removes empty sessions
 						// from the collection it gets. The live collection keeps its empty
 						// sessions, such as a new active session.
-						ImportedSessionCollection saveItems = SessionCollection.Clone();
+						try
+						{
+							ImportedSessionCollection saveItems = SessionCollection.Clone();
 
-						BeginWrite(saveItems,
-							SaveCallback, null);
-
-						this.SaveThen(
-							() => Interlocked.Exchange(ref _WriteState, WRITE_STATE_NONE),
-							(error) =>
-							{
-								ExceptionHandler.Handle(error);
-								Interlocked.Exchange(ref _WriteState, WRITE_STATE_NONE);
-							});
+							BeginWrite(saveItems,
+								SaveCallback, null);
+						}
+						catch
+						{
+							Interlocked.Exchange(ref _WriteState, WRITE_STATE_NONE);
+							throw;
+						}
 					}
 					else
 						this.SaveTimer.StartSingle(_SaveDelay);
