@@ -216,7 +216,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exp
             public bool TryGetImportedItem(out IImportedItem result)
             {
                 // Target is null once the object has been collected, and false is returned then.
-                result = _WeakImportedItem.Target as ImportedItem;
+                result = _WeakImportedItem.Target as IImportedItem;
                 return result != null;
             }
 
