@@ -105,9 +105,9 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exp
                 _PropertiesView.PropertyAttributesProvider = null;
             }
             _PropertiesView.SelectedItem = item;
-            // Casts the selected item straight to IList<IImportedItem>; the item is null when the
-            // node's Tag is not an ImportedItemController.
-            this.OnSelectedItemChanged(new ValueChangedEventArgs<IList<IImportedItem>>((IList<IImportedItem>)item));
+            // Passes the selected item as IList<IImportedItem>, or null when it is not a list; the
+            // item is null when the node's Tag is not an ImportedItemController.
+            this.OnSelectedItemChanged(new ValueChangedEventArgs<IList<IImportedItem>>(item as IList<IImportedItem>));
         }
 
         private void OnBeforeCollapse(Object sender, TreeViewControllerCancelEventArgs e)
@@ -268,7 +268,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exp
             if (this.TryFindNode(dataObject, out nodeController))
             {
                 // An item with no matching node is ignored and no exception is raised.
-                SetIsChecked(nodeController, value);
+                SetIsChecked(nodeController.Node, value);
             }
         }
 
