@@ -212,7 +212,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exp
 
     protected override void OnLayoutControls()
     {
-      _PropertiesTabControl.Size = new Size(359, 318);
+      _PropertiesTabControl.Size = ClientSize;
       
       // Calculate rectangles.
       var propertiesTabControlRectangle = new Rectangle(0, 0, _PropertiesTabControl.Width, _PropertiesTabControl.Height);
