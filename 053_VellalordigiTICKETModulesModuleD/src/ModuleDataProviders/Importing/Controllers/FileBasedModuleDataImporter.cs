@@ -151,7 +151,21 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Imp
             // it time to finish before the file is opened. This runs on a watcher thread, so
             // Import may run for several files at once.
             Thread.Sleep(100);
-            Import(new FileInfo(e.FullPath));
+            try
+            {
+                Import(new FileInfo(e.FullPath));
+            }
+            catch (IOException)
+            {
+                // The file is left where it is and is picked up again on the next scan or event.
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+            catch (ArgumentException)
+            {
+                // The file was removed or renamed before it could be imported.
+            }
         }
 
         #region Startup/Shutdown
