@@ -17,19 +17,27 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2
 		private abstract class FormatTypeConverter : TypeConverter
 		{
 			private string _Format;
+			private string _Pattern;
 			/// <summary>
 			/// Braces are doubled to escape them, so format "M/yyyy" becomes the composite pattern
 			/// "{0:M/yyyy}".
 			/// </summary>
 			protected FormatTypeConverter(string format)
-			{ _Format = string.Format(CultureInfo.InvariantCulture, "{{0:{0}}}", format); }
+			{ _Pattern = format; _Format = string.Format(CultureInfo.InvariantCulture, "{{0:{0}}}", format); }
 
 			/// <summary>
-			/// Claims string input is convertible, yet ConvertFrom is not overridden, so the base
-			/// TypeConverter handles it.
+			/// Claims string input is convertible; ConvertFrom parses it with the same pattern
+			/// used for display.
 			/// </summary>
 			public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
 			{ return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType); }
+
+			public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+			{
+				string text = value as string;
+				if (text != null) { return DateTime.ParseExact(text.Trim(), _Pattern, CultureInfo.InvariantCulture); }
+				return base.ConvertFrom(context, culture, value);
+			}
 
 			public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 			{
@@ -62,8 +70,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2
 				return result != null;
 			}
 
-			private class FormatMMDDYYYY : FormatTypeConverter { public FormatMMDDYYYY() : base(MMDDYYYY) { } }
-			private class FormatMM_DD_YYYY : FormatTypeConverter { public FormatMM_DD_YYYY() : base(MM_DD_YYYY) { } }
+			private class FormatMMDDYYYY : FormatTypeConverter { public FormatMMDDYYYY() : base("MMddyyyy") { } }
+			private class FormatMM_DD_YYYY : FormatTypeConverter { public FormatMM_DD_YYYY() : base("MM/dd/yyyy") { } }
 			private class FormatMM_YYYY : FormatTypeConverter { public FormatMM_YYYY() : base(MM_YYYY) { } }
 			private class FormatM_YYYY : FormatTypeConverter { public FormatM_YYYY() : base(M_YYYY) { } }
 		}
