@@ -122,10 +122,10 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Supportin
             }
         }
         /// <summary>
-        /// The getter reads the member as GridEntryWrapper, while the setter writes it as
+        /// The getter reads the member as IServiceProvider, and the setter writes it as
         /// IServiceProvider.
         /// </summary>
-        public IServiceProvider ServiceProvider { get { return this._ObjectReflection.Get<GridEntryWrapper>("ServiceProvider"); } set { this._ObjectReflection.Set<IServiceProvider>("ServiceProvider", value); } }
+        public IServiceProvider ServiceProvider { get { return this._ObjectReflection.Get<IServiceProvider>("ServiceProvider"); } set { this._ObjectReflection.Set<IServiceProvider>("ServiceProvider", value); } }
         
 
         /// <summary>
