@@ -52,8 +52,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
             get => _ItemsSource;
             set
             {
-                // An equal list reassigned here causes no rebuild and no resubscription.
-                if (!EnumerableComparer.IsEqual(_ItemsSource, value))
+                // The same list reassigned here causes no rebuild and no resubscription.
+                if (!ReferenceEquals(_ItemsSource, value))
                 {
                     var oldValue = _ItemsSource;
                     _ItemsSource = value;
@@ -189,7 +189,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController.Tree
 
         void RemoveRange(int startIndex, int count)
         {
-            if (_TreeView != null)
+            if (_InternalNodeCollection.Count > 0)
                 for (int i = 0; i < count; i++)
                 {
                     // Each removal shifts the later nodes down, so the node at startIndex is taken
