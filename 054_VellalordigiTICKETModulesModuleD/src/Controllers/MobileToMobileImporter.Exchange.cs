@@ -29,7 +29,14 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.MobileToMobile.Controll
 		private void OnFileCreated(Object sender, FileSystemEventArgs e)
 		{
 			System.Threading.Thread.Sleep(100);
-			ProcessFile(new FileInfo(e.FullPath));
+			try
+			{
+				ProcessFile(new FileInfo(e.FullPath));
+			}
+			catch (Exception)
+			{
+				// A file that vanished or cannot be read is skipped; the watcher keeps running.
+			}
 		}
 
 		private void ProcessExisting([NotNull] DirectoryInfo folder)
