@@ -184,10 +184,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
             }
             _PhotoCapture.Start();
             _StateHandler.Add(PhotoCaptureStates.Previewing);
-            // ShowDialog blocks here until the form is hidden, so Shown is only set after the
-            // dialog has closed again.
-            OnShow();
+            // Shown is set before ShowDialog, which blocks here until the form is hidden.
             _StateHandler.AddRemove(PhotoCaptureStates.Shown, PhotoCaptureStates.Showing);
+            OnShow();
         }
 
         private void OnDelayedHideTimerTick(object sender, EventArgs e)
@@ -271,6 +270,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
         private void OnCancel()
         {
             DebugX.WriteLine(string.Format("{0}.{1}", GetType().FriendlyName(), "OnCancel"));
+            OnPhotoCaptureCompleted((byte[])null, null);
             Hide();
         }
 
@@ -325,8 +325,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            // A close by the user counts as a cancel and goes through Hide, which raises the
-            // completed event with a null result.
+            // A close by the user counts as a cancel, which raises the completed event with a
+            // null result and then goes through Hide.
             if (e.CloseReason == CloseReason.UserClosing)
             {
                 OnCancel();
