@@ -599,6 +599,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
             {
                 AddRemovePendingWarning(WarningTypes.FewTicketsRemaining, WarningTypes.NoTicketsRemaining);
             }
+            else
+            {
+                AddRemovePendingWarning(WarningTypes.None, WarningTypes.NoTicketsRemaining | WarningTypes.FewTicketsRemaining);
+            }
         }
 
         private void EnsureItemSelectedUiThread()
