@@ -255,6 +255,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
       // When inverted, the scroll bars move to the right-hand side.
       LegalTextScrollBar.Dock = value ? DockStyle.Right : DockStyle.Left;
       ViolationsScrollBar.Dock = value ? DockStyle.Right : DockStyle.Left;
+      TextIsDirty = true;
+      ViolationListIsDirty = true;
     }
     /// <summary>
     /// The scroll handlers are attached only once the control is loaded. Scroll values set before
@@ -350,13 +352,12 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
       return new Size(panel.Width, Int32.MaxValue);
     }
     /// <summary>
-    /// An empty collection yields one placeholder line. The collection must not be null when this
-    /// is called.
+    /// An empty collection yields one placeholder line. A null collection is treated as empty.
     /// </summary>
     private static IEnumerable<string> FormatViolationLines(ICollection<ViolationDataSnapshot> violations, CultureInfo language)
     {
       var results = new List<string>();
-      if (violations.Count == 0)
+      if (violations == null || violations.Count == 0)
       {
         results.Add("No Violations Selected");
       }
@@ -390,10 +391,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
         scrollBar.Visible = true;
         // Reset so we show the top of the text first.
         scrollBar.Maximum = image.Height - drawingContainer.Height + scrollBar.LargeChange;
-        // Setting Value to its largest reachable position rather than 0 is deliberate. Example: a
+        // When inverted, Value is set to its largest reachable position to match the bounds above. Example: a
         // 300 px image in a 100 px container with LargeChange 25 gives Maximum 225 and Value 200.
-        // Value 200 also puts the drawing target at Top -200.
-        scrollBar.Value = image.Height - drawingContainer.Height;
+        // Value 200 also puts the drawing target at Top -200. In normal layout Value is 0.
+        scrollBar.Value = isInverted ? image.Height - drawingContainer.Height : 0;
       }
       else
       {
