@@ -724,6 +724,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				SystemEvents.UserPreferenceChanged -= this.OnSystemColorsChanged;
+			}
+
 			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
