@@ -216,6 +216,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.InputInfos
 			{
 				currentGroup.Reset();
 			}
+			_AtOrNearType = null;
 			// Base inputs are reset in reverse input sequence, last field first.
 			foreach (var input in _BaseInputs.Where(x => x.Exists).OrderByDescending(x => x.Input.Sequence))
 			{
@@ -236,7 +237,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.InputInfos
 				// A TypeParameterId of 0 means no stored type, so no lookup is made.
 				if (atOrNear != null && atOrNear.TypeParameterId != 0)
 				{
-					_AtOrNearType = Parameter.Lookup(atOrNear.TypeParameterId);
+					AtOrNearType = Parameter.Lookup(atOrNear.TypeParameterId);
 				}
 			}
 
