@@ -72,7 +72,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.InputInfos
             this.AddRange<IInputInfo, IInputInfo>(
                 new IInputInfo[] 
                 { 
-                    this.IsWarning, this.IsGrant, this.IsCounty, this.IsDistrict, this.GrantType, this.CourtDateDropDown 
+                    this.IsWarning, this.IsGrant, this.IsCounty, this.IsDistrict, this.GrantType, this.CourtDateDropDown, this.IsAttempt 
                 });
         }
         #endregion
