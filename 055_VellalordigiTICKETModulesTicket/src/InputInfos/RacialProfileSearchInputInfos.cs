@@ -24,7 +24,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.InputInfos
             // Registers the fields with the base collection; a property not listed here is not
             // part of it.
             this.AddRange(new IInputInfo[] {
-                VehicleSearchIsConsentRequested, IsOccupantFrisked, StopResolution, StopReason
+                VehicleSearchIsConsentRequested
             });
         }
     }
