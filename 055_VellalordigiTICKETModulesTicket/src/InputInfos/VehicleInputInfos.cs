@@ -64,6 +64,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.InputInfos
 				IsCommercial,
 				IsHazMatPlacard,
 				IsSixteenPlusPersons,
+				IsOverweight,
         ChargedWeight,
 				LegalWeight
 			});
