@@ -328,11 +328,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket
 					UpdateTicketFromViolation(violation, ticket);
 				}
 			}
-			catch(Exception e)
+			catch
 			{
-				// On failure the handler is called and null is returned, so the caller can add a
-				// null ticket to the incident.
-				ExceptionHandler.Handle(e);
+				// On failure the exception is rethrown for the caller's handler, so the caller
+				// never adds a null ticket to the incident.
+				throw;
 			}
 
 			return ticket;
