@@ -196,10 +196,15 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
                             existingDate = existingDateEnumerator.MoveNext() ? existingDateEnumerator.Current : (DateTime?)null;
                         }
 
-                        // Assigned dates later than the last option are never emitted, since the
-                        // loop only drains them while options remain.
+                        // Assigned dates later than the last option are emitted after this loop.
                         yield return newDate;
                     }
+                }
+
+                while (existingDate.HasValue)
+                {
+                    yield return existingDate.Value;
+                    existingDate = existingDateEnumerator.MoveNext() ? existingDateEnumerator.Current : (DateTime?)null;
                 }
             }
         }
