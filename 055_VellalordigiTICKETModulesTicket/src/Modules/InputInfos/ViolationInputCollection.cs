@@ -85,7 +85,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos {
                 // array holds no null entries.
                 return base.AllInputs.Concat(new IInputInfo[] {BondAmount, BondType, CommonList, CourtDateDropDown, FineAdjusted
                                                               , GrantType, IsAttempt, IsConstructionZone, IsCounty, IsGrant, IsParking
-                                                              , IsSchoolZone, IsWarning, OtherComments, OtherInfo1, OtherInfo2, TicketCategory1, TicketCategory2, Violations
+                                                              , IsSchoolZone, IsSpeeding, IsWarning, OtherComments, OtherInfo1, OtherInfo2, Severity, TicketCategory1, TicketCategory2, Violations
                                                               , Speeding});
             }
         }
