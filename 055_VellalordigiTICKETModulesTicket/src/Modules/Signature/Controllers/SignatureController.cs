@@ -51,7 +51,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers {
 			get { return (ITicketModule)Owner; }
 		}
 		public bool HasValue {
-			get { return _Signature != null; }
+			get { return Signature != null; }
 		}
 		public bool IsInverted {
 			get { return _IsInverted; }
@@ -109,13 +109,16 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers {
 			}
 		}
 		/// <summary>
-		/// Only clears the view; the input element is updated through the view's Changed event, and
-		/// nothing happens when no view exists.
+		/// Clears the view when one exists, and the input element is updated through the view's
+		/// Changed event; when no view exists, the stored signature is cleared directly.
 		/// </summary>
 		public void Clear() {
 			SignatureView view;
 			if (TryGetExistingView(out view)) {
 				view.ClearSignature();
+			} else {
+				EnsureSignature();
+				Signature = null;
 			}
 		}
 		protected override void DestroyView(SignatureView value) {
@@ -127,7 +130,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers {
 			EnsureNotDisposed();
 			// The compare-exchange lets only the first caller move the state from none to setting
 			// and decode the stored value; later callers skip loading, so the field is read from
-			// the input element at most once. A call that arrives while another is still decoding
+			// the input element once until the cache is reset. A call that arrives while another is still decoding
 			// returns without waiting.
 			if (Interlocked.CompareExchange(ref _GotImageState, STATE_SETTING, STATE_NONE) == STATE_NONE) {
 				EnsureNotDisposing();
@@ -153,6 +156,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers {
 			if (_InputElement != null) {
 				var view = (SignatureView)sender;
 				_InputElement.Value = view.SignatureImage != null ? Convert.ToBase64String(view.SignatureImage.Save(ImageFormat.Gif)) : null;
+				_Signature = null;
+				Interlocked.Exchange(ref _GotImageState, STATE_NONE);
 			}
 		}
 		private void OnIsInvertedChanged(Boolean value) {
