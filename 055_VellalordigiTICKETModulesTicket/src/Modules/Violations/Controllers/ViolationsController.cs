@@ -198,7 +198,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers
             if (_Violations == null) return;
             // Each item is passed to OnRemoveViolation while the list is still intact, because
             // that method looks up the item's index in _Violations.
-            foreach (var item in _Violations) OnRemoveViolation(item);
+            foreach (var item in _Violations.Reverse().ToList()) OnRemoveViolation(item);
             _Violations.Clear();
         }
 
