@@ -931,22 +931,22 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
                 // Each field is compared with the value SetParkingCitationValues wrote. Only a
                 // match brings back the value captured before parking was set, which may be null
                 // if the field was empty then.
-                if (tempParkingCitationValuesResolutionBefore.Equals(ParkingCitationResolutionValue))
+                if (object.Equals(tempParkingCitationValuesResolutionBefore, ParkingCitationResolutionValue))
                 {
                     IncidentInputs.Resolution.TrySetValue(null, _ParkingCitationValuesResolutionBefore);
                 }
 
-                if (tempParkingCitationValuesDlNumberBefore.Equals(ParkingCitationNoDlNumberValue))
+                if (string.Equals(tempParkingCitationValuesDlNumberBefore, ParkingCitationNoDlNumberValue))
                 {
                     IncidentInputs.DriverLicense.Number.TrySetValue(null, _ParkingCitationValuesDlNumberBefore);
                 }
 
-                if (tempParkingCitationValuesDlStateBefore.Equals(ParkingCitationNoDlNumberStateValue))
+                if (object.Equals(tempParkingCitationValuesDlStateBefore, ParkingCitationNoDlNumberStateValue))
                 {
                     IncidentInputs.DriverLicense.State.TrySetValue(null, _ParkingCitationValuesDlStateBefore);
                 }
 
-                if (tempParkingCitationValuesClass.Equals(ParkingCitationNoDlNumberClassValue))
+                if (string.Equals(tempParkingCitationValuesClass, ParkingCitationNoDlNumberClassValue))
                 {
                     IncidentInputs.DriverLicense.Class.TrySetValue(null, _ParkingCitationValuesDlClassBefore);
                 }
