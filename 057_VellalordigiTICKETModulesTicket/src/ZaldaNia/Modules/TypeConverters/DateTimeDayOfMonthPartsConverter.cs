@@ -19,8 +19,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.TypeConverters
         {           
             string result;
 
-            // Only the Year part gets the occurrence label. Other parts keep the base text.
-            if (Part == DateTimePart.Year)
+            // Only the Date part gets the occurrence label, which TryParseDate strips again. Other
+            // parts keep the base text.
+            if (Part == DateTimePart.Date)
             {
                 // This is the occurrence of this weekday within the month, 1 to 5. Day 15 gives
                 // (15 - 1) / 7 + 1 = 3.
