@@ -317,11 +317,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		}
 
 		/// <summary>
-		/// Clearing the flag makes TryGetCourtDate reuse the date already stored on the ticket.
+		/// Setting the flag makes TryGetCourtDate work the date out again instead of reusing the one stored on the ticket.
 		/// </summary>
 		private void TriggerSetCourtDateDirty()
 		{
-			_CourtDateIsDirty = false;
+			_CourtDateIsDirty = true;
 		}
 
 		private void TriggerSetGrantTypes(String oldValue, String newValue)
