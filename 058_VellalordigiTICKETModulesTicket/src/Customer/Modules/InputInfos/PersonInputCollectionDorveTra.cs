@@ -68,13 +68,13 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos
                    new InputInfo<string>(controller, socialSecurityNumber),
                    new InputInfo<string>(controller, phone), new InputInfo<string>(controller, secondaryPhone),
                    new InputInfo<string>(controller, emailAddress),
-                   new InputInfo<string>(controller, PARENT_RACE_INPUT_NAME),
-                   new InputInfo<string>(controller, PARENT_HEIGHT_FEET_INPUT_NAME),
-                   new InputInfo<string>(controller, PARENT_HEIGHT_INCHES_INPUT_NAME),
-                   new InputInfo<string>(controller, PARENT_EYE_COLOR_INPUT_NAME),
-                   new InputInfo<string>(controller, PARENT_OLN_INPUT_NAME),
-                   new InputInfo<string>(controller, PARENT_OLN_STATE_INPUT_NAME),
-                   new InputInfo<string>(controller, PARENT_OLN_CLASS_INPUT_NAME))
+                   new InputInfo<string>(controller, parentRace),
+                   new InputInfo<string>(controller, parentHeightFeet),
+                   new InputInfo<string>(controller, parentHeightInches),
+                   new InputInfo<string>(controller, parentEyeColor),
+                   new InputInfo<string>(controller, parentOLNNumber),
+                   new InputInfo<string>(controller, parentOLNState),
+                   new InputInfo<string>(controller, parentOLNClass))
         {
         }
 
