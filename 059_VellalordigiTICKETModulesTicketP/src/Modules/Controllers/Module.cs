@@ -262,7 +262,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
             {
                 // Must-appear is read from the tickets' category, not the violations. It is false
                 // when there are no violations, even if tickets remain.
-                return Violations.Any() && DataObject.Tickets.Any(v => v.Category2.Equals(TicketMustAppearParameter));
+                return Violations.Any() && DataObject.Tickets.Any(v => v.Category2 != null && v.Category2.Equals(TicketMustAppearParameter));
             }
         }
 
@@ -1244,7 +1244,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
             // replaces the items and leaves nothing selected.
             IncidentInputs.Violation.CourtDateDropDown.Input.ResetValue();
 
-            if (IncidentInputs.Violation.CourtDateDropDown.Input.PossibleValues.Equals(possibleValues) && Violations.Any())
+            if (string.Equals(IncidentInputs.Violation.CourtDateDropDown.Input.PossibleValues, possibleValues) && Violations.Any())
             {
                 if (selectedCourtDate != null)
                 {
