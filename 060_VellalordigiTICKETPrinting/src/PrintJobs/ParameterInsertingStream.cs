@@ -324,9 +324,9 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
       else if (newPosition < (_InsertPosition + _InsertLength))
       {
         _InsertStream.Seek(newPosition - _InsertPosition, SeekOrigin.Begin);
-        if (originalPosition < _InsertPosition)
+        if (originalPosition < _InsertPosition || originalPosition >= (_InsertPosition + _InsertLength))
         {
-          // When coming from before the marker, the underlying stream is moved to the marker end
+          // When coming from outside the insert, the underlying stream is moved to the marker end
           // so the sum lands inside the insert.
           _UnderlyingStream.Seek(_InsertPosition, SeekOrigin.Begin);
         }
