@@ -88,9 +88,11 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
 
     public override object Clone() {
       // The parameterless constructor sets the defaults first; CopyToClone copies the children and
-      // base state. Module and DataObject are not copied here.
+      // base state. Module and DataObject are copied here.
       var result = new PrintJob();
       CopyToClone(result);
+      result.Module = Module;
+      result.DataObject = DataObject;
 
       return result;
     }
