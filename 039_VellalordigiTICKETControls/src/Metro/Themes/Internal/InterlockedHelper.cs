@@ -67,7 +67,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
             switch (Interlocked.CompareExchange(ref status, STATUS_WORKING, STATUS_NONE))
             {
                 case STATUS_NONE:
-                    localVariable = getInitialValueMethod();
+                    try
+                    {
+                        localVariable = getInitialValueMethod();
+                    }
+                    catch
+                    {
+                        Interlocked.Exchange(ref status, STATUS_NONE);
+                        throw;
+                    }
 
                     Interlocked.Exchange(ref status, STATUS_DONE);
                     postGetInitialValueMethod(localVariable);
