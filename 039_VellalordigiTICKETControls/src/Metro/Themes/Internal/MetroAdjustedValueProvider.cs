@@ -1128,7 +1128,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
 									break;
 							}
 
-							if (float.TryParse(value.Substring(1), out number))
+							if (float.TryParse(value.Substring(1), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
 							{
 								result = new NumericAdjustment { _Type = type, _Value = number };
 							}
