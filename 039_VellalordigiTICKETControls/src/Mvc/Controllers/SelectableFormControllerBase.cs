@@ -79,6 +79,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
             }
             set
             {
+                // An explicit assignment before the first read means the initial controller is never loaded.
+                Interlocked.CompareExchange(ref _InitialControllerState, STATE_SET, STATE_NONE);
+
                 // Compares by reference, so an equal but distinct instance still counts as a
                 // change and the old one is disposed.
                 if (!ReferenceEquals(_SelectedController, value)) {
