@@ -88,6 +88,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
             }
             set
             {
+                // An explicit assignment before the first read means the initial controller is never loaded.
+                Interlocked.CompareExchange( ref _InitialSelectedControllerState, STATE_SET, STATE_NONE );
+
                 if( !Equals( _SelectedController, value ) )
                 {
                     TController oldValue = _SelectedController;
