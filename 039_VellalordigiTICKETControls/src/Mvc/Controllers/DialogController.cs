@@ -188,8 +188,15 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
 			{
 				// Closing started by the user (window button) runs the approval check; when this
 				// controller is already closing it is accepted.
-				if (Interlocked.CompareExchange(ref _IsClosing, 0, 0) == 0)
-					CheckClose();
+				if (Interlocked.CompareExchange(ref _IsClosing, 0, 0) == 0 && GetCanClose())
+				{
+					// Keeps a result the form has already set on itself.
+					var view = sender as DialogBase;
+					if (view != null && view.DialogResult != DialogResult.None)
+						Close(view.Result, view.DialogResult);
+					else
+						Close();
+				}
 
 				// The close is cancelled unless the approval path started closing.
 				e.Cancel = (_IsClosing == 0);
