@@ -510,7 +510,15 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
 
                 this._ReadWriteLock.EnterWriteLock();
 
-                return this.GetStream(FileAccess.ReadWrite, FileShare.None);
+                try
+                {
+                    return this.GetStream(FileAccess.ReadWrite, FileShare.None);
+                }
+                catch
+                {
+                    this._ReadWriteLock.ExitWriteLock();
+                    throw;
+                }
             }
             protected void ReleaseStream()
             {
@@ -520,7 +528,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
             }
             /// <summary>
             /// Opening is retried immediately and without limit until it succeeds, for example
-            /// while another process holds the file.
+            /// while another process holds the file; a missing folder or denied access is thrown.
             /// </summary>
             private Stream GetStream(FileAccess access, FileShare share)
             {
@@ -531,6 +539,14 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores
                     try
                     {
                         stream = new FileStream(this.Filename, FileMode.OpenOrCreate, access, share);
+                    }
+                    catch (DirectoryNotFoundException)
+                    {
+                        throw;
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        throw;
                     }
                     catch
                     {
