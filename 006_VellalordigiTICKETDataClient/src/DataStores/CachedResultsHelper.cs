@@ -194,7 +194,12 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
 
                 _ReadWriteLock.EnterWriteLock();
 
-                return GetStream(FileAccess.ReadWrite, FileShare.None);
+                try {
+                    return GetStream(FileAccess.ReadWrite, FileShare.None);
+                } catch {
+                    _ReadWriteLock.ExitWriteLock();
+                    throw;
+                }
             }
             protected void ReleaseStream() {
                 _ReadWriteLock.ExitWriteLock();
@@ -204,13 +209,17 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
 
             /// <summary>
             /// Retries without any delay until the file opens, so this spins for as long as the
-            /// file stays locked.
+            /// file stays locked; a missing folder or denied access is thrown.
             /// </summary>
             private Stream GetStream(FileAccess access, FileShare share) {
                 FileStream fileStream;
                 do {
                     try {
                         fileStream = new FileStream(Filename, FileMode.OpenOrCreate, access, share);
+                    } catch (DirectoryNotFoundException) {
+                        throw;
+                    } catch (UnauthorizedAccessException) {
+                        throw;
                     } catch {
                         fileStream = null;
                     }
