@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -96,8 +97,8 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
         #region Private Fields
         private            String                          _ConnectionString;
         /// <summary>
-        /// Guards only table creation; lookups outside the lock are not synchronised, matching the
-        /// class's not thread safe contract.
+        /// Guards only table creation; lookups outside the lock are safe on the concurrent
+        /// dictionary.
         /// </summary>
         private object _SyncRoot = new object();
         /// <summary>
@@ -129,7 +130,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 
             )
         {
-            this._Tables = new Dictionary<Type,ITable>();
+            this._Tables = new ConcurrentDictionary<Type,ITable>();
         }
         #endregion Constructors
 
