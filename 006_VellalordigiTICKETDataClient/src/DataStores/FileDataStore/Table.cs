@@ -94,8 +94,9 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
         /// null until Select takes it from a predicate.
         /// </summary>
         public Table([NotNull] DirectoryInfo tableRoot) :
-			this(tableRoot, GetTypeFromName(tableRoot.Name), null)
+			this(tableRoot, GetTypeFromName(tableRoot.Name) ?? typeof(object), null)
 		{
+			if (ObjectType == typeof(object)) { ObjectType = null; }
         }
         public Table(FileDataStore dataStore, Type objectType, Type[] knownTypes) :
         this(dataStore.DataStoreRoot.GetDirectory(GetTableName(objectType)), objectType, knownTypes)
