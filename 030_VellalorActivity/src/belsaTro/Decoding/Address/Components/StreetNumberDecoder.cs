@@ -55,7 +55,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Address.Components
 						STREET_NUMBER_DECIMAL,
 						STREET_NUMBER_HYPHEN,
 						STREET_NUMBER_COMBINATION_ADDRESS_RANGES
-					}) + ")+$",
+					}) + ")$",
 					RegexOptions.None)
 				.IsMatch(value);
 
