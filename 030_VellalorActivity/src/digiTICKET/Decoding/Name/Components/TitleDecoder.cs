@@ -18,9 +18,8 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Name.Components
             // Mirror of the name rule: refused if a plain name word turns up, scanning back,
             // before any title word.
             bool result = true;
-            // Like NameBaseDecoder, the scan begins at length - 1, which is the run's last word
-            // only when startIndex is 0.
-            for (int index = length - 1; index >= startIndex; index--)
+            // Like NameBaseDecoder, the scan begins at the run's last word.
+            for (int index = startIndex + length - 1; index >= startIndex; index--)
             {
                 if (IsValid(values[index]))
                 {
