@@ -76,6 +76,12 @@ namespace Vellalor.Activity.digiTICKET.Decoding.States
                         result = State.NS;
                         break;
 
+                    case "NL":
+                    case "NEWFOUNDLAND AND LABRADOR":
+                    case "NEWFOUNDLANDANDLABRADOR":
+                        result = State.NL;
+                        break;
+
                     case "NT":
                     case "NORTHWEST TERRITORIES":
                     case "NORTHWESTTERRITORIES":
