@@ -78,7 +78,7 @@ namespace Vellalor.Activity.digiTICKET.Decoding.VehicleRegistration.States
                 new RegistrationElementMap("NAR", RegistrationField.AddressLine1),
                 new RegistrationElementMap("NAS", RegistrationField.AddressLine2),
                 new RegistrationElementMap("NAT", RegistrationField.AddressCity),
-                new RegistrationElementMap("NAU", RegistrationField.AddressCountry),
+                new RegistrationElementMap("NAU", RegistrationField.AddressState),
                 new RegistrationElementMap("NAV", RegistrationField.AddressZipCode)
             };
 
@@ -151,7 +151,7 @@ namespace Vellalor.Activity.digiTICKET.Decoding.VehicleRegistration.States
                 new RegistrationElementMap("NAR", RegistrationField.AddressLine1),
                 new RegistrationElementMap("NAS", RegistrationField.AddressLine2),
                 new RegistrationElementMap("NAT", RegistrationField.AddressCity),
-                new RegistrationElementMap("NAU", RegistrationField.AddressCountry),
+                new RegistrationElementMap("NAU", RegistrationField.AddressState),
                 new RegistrationElementMap("NAV", RegistrationField.AddressZipCode)
             };
 
