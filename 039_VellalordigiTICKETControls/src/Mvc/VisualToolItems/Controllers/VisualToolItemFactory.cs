@@ -216,11 +216,11 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers {
             else if (value is CommonPlaceholderVisualToolItem)
                 result = _CommonPlaceholderHashCode;
             else {
-                // Text and tool tip are combined by XOR, each scaled by 397. Two items with equal
+                // Text and tool tip are combined in order, scaled by 397. Two items with equal
                 // text, tool tip, kind flags and button image get the same code and are treated as
                 // the same entry when merging.
                 result = (value.Text ?? string.Empty).GetHashCode() * 397;
-                result = result ^ (value.ToolTipText ?? string.Empty).GetHashCode() * 397;
+                result = (result ^ (value.ToolTipText ?? string.Empty).GetHashCode()) * 397;
                 LabelVisualToolItem labelValue = value as LabelVisualToolItem;
                 if (labelValue != null) {
                     result = result ^ _LabelTypeHashCode * 397;
