@@ -330,14 +330,14 @@ namespace Vellalor.digiTICKET.Controls.PropertyGrid2.Supporting
     }
 
     /// <summary>
-    /// The getter reads the member as a GridEntryWrapper, while the setter writes it as an
+    /// The getter reads the member as an IServiceProvider, and the setter writes it as an
     /// IServiceProvider.
     /// </summary>
     public IServiceProvider ServiceProvider
     {
       get
       {
-        return _ObjectReflection.Get<GridEntryWrapper>("ServiceProvider");
+        return _ObjectReflection.Get<IServiceProvider>("ServiceProvider");
       }
       set
       {
