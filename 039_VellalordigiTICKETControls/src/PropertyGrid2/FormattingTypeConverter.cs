@@ -26,23 +26,32 @@ namespace Vellalor.digiTICKET.Controls.PropertyGrid2
     private abstract class FormatTypeConverter : TypeConverter
     {
       private string _Format;
+      private string _Pattern;
 
 
       protected FormatTypeConverter(string format)
       {
         // Wraps the format into a composite pattern, for example "M/yyyy" becomes "{0:M/yyyy}".
+        _Pattern = format;
         _Format = String.Format(CultureInfo.InvariantCulture, "{{0:{0}}}", format);
       }
 
 
       /// <summary>
-      /// Strings are accepted as a source, but this class does not override ConvertFrom, so that
-      /// conversion falls through to the base converter.
+      /// Strings are accepted as a source; ConvertFrom parses them with the same pattern used
+      /// for display.
       /// </summary>
       public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
       {
         return sourceType == typeof(string)
             || base.CanConvertFrom(context, sourceType);
+      }
+
+      public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+      {
+        string text = value as string;
+        if (text != null) { return DateTime.ParseExact(text.Trim(), _Pattern, CultureInfo.InvariantCulture); }
+        return base.ConvertFrom(context, culture, value);
       }
 
       public override object ConvertTo(ITypeDescriptorContext context,
