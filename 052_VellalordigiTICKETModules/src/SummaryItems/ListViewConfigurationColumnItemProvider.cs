@@ -14,7 +14,7 @@ namespace Vellalor.digiTICKET.Modules.SummaryItems
         /// Reassigning the same instance raises no change notification; only a different reference
         /// calls OnColumnInfoSettingsChanged.
         /// </summary>
-        public IEnumerable<ConfigurationSettings.ColumnInfoSettings> ColumnInfoSettings { get { return this._ColumnInfoSettings; } set { if (this._ColumnInfoSettings != value) { IEnumerable<ConfigurationSettings.ColumnInfoSettings> oldValue = this._ColumnInfoSettings; this._ColumnInfoSettings = value; this.OnColumnInfoSettingsChanged(oldValue, value); } } }
+        public IEnumerable<ConfigurationSettings.ColumnInfoSettings> ColumnInfoSettings { get { return this._ColumnInfoSettings; } set { if (this._ColumnInfoSettings != value) { IEnumerable<ConfigurationSettings.ColumnInfoSettings> oldValue = this._ColumnInfoSettings; this._ColumnInfoSettings = value; this.DataBindings = value == null ? null : value.AsDataBindings(); this.OnColumnInfoSettingsChanged(oldValue, value); } } }
 
         public ListViewConfigurationColumnItemProvider() : base() {}
 
@@ -30,8 +30,7 @@ namespace Vellalor.digiTICKET.Modules.SummaryItems
         }
 
         /// <summary>
-        /// Setting ColumnInfoSettings only reaches this hook; the bindings passed to the base
-        /// constructor stay as they were unless an override updates them.
+        /// Runs after setting ColumnInfoSettings has rebuilt the bindings from the new settings.
         /// </summary>
         protected virtual void OnColumnInfoSettingsChanged(IEnumerable<ConfigurationSettings.ColumnInfoSettings> oldValue, IEnumerable<ConfigurationSettings.ColumnInfoSettings> newValue) {}
     }
