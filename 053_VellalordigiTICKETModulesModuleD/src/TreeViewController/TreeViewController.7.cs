@@ -263,8 +263,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
             }
         }
         /// <summary>
-        /// Keeps SelectedNode in step with a new item. A non-null item that matches no node makes
-        /// FindNode throw, and _SelectedItem has already been changed by then.
+        /// Keeps SelectedNode in step with a new item. A non-null item that matches no node puts
+        /// _SelectedItem back to the current node's value and throws.
         /// </summary>
         private void OnSelectedItemChanging(Object newValue)
         {
@@ -274,7 +274,13 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
                 // write-back from the node side does not search the tree again.
                 if ((this.SelectedNode == null) || !this.NodeValueComparer.Equals(this.SelectedNode.Value, newValue))
                 {
-                    this.SelectedNode = this.FindNode(newValue);
+                    TreeNodeController node;
+                    if (!this.TryFindNode(newValue, out node))
+                    {
+                        this._SelectedItem = (this.SelectedNode != null) ? this.SelectedNode.Value : null;
+                        throw new InvalidOperationException("Unable to locate tree view node");
+                    }
+                    this.SelectedNode = node;
                 }
             }
             else
