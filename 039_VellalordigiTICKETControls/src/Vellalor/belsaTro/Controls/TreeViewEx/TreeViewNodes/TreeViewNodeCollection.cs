@@ -237,9 +237,9 @@ namespace Vellalor.digiTICKET.Controls.TreeViewEx.TreeViewNodes
 
 		private void RemoveRange(int startIndex, int count)
 		{
-			if (_TreeView != null)
+			if (_InternalNodeCollection.Count > 0)
 			{
-				if (_TreeView.InvokeRequired) { _TreeView.Invoke(_RemoveRangeDelegate, startIndex, count); }
+				if (_TreeView != null && _TreeView.InvokeRequired) { _TreeView.Invoke(_RemoveRangeDelegate, startIndex, count); }
 				else { _RemoveRangeDelegate(startIndex, count); }
 			}
 		}
