@@ -1810,22 +1810,22 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 incidentInputs.DriverLicense.Number.TryGetValue(null, out incidentDriverLicenseNumberValueNow);
                 incidentInputs.DriverLicense.State.TryGetValue(null, out incidentDriverLicenseStateValueNow);
                 incidentInputs.DriverLicense.Class.TryGetValue(null, out incidentDriverLicenseClassValueNow);
-                if (incidentDriverLicenseResolutionValueNow.Equals(ParkingCitationResolutionValue))
+                if (object.Equals(incidentDriverLicenseResolutionValueNow, ParkingCitationResolutionValue))
                 {
                     incidentInputs.Resolution.TrySetValue(null, _ParkingCitationValuesResolutionBefore);
                 }
 
-                if (incidentDriverLicenseNumberValueNow.Equals(ParkingCitationNoDlNumberValue))
+                if (string.Equals(incidentDriverLicenseNumberValueNow, ParkingCitationNoDlNumberValue))
                 {
                     incidentInputs.DriverLicense.Number.TrySetValue(null, _ParkingCitationValuesDlNumberBefore);
                 }
 
-                if (incidentDriverLicenseStateValueNow.Equals(ParkingCitationNoDlNumberStateValue))
+                if (object.Equals(incidentDriverLicenseStateValueNow, ParkingCitationNoDlNumberStateValue))
                 {
                     incidentInputs.DriverLicense.State.TrySetValue(null, _ParkingCitationValuesDlStateBefore);
                 }
 
-                if (incidentDriverLicenseClassValueNow.Equals(ParkingCitationNoDlNumberClassValue))
+                if (string.Equals(incidentDriverLicenseClassValueNow, ParkingCitationNoDlNumberClassValue))
                 {
                     incidentInputs.DriverLicense.Class.TrySetValue(null, _ParkingCitationValuesDlClassBefore);
                 }
