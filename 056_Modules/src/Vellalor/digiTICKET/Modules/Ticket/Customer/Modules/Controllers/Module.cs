@@ -671,21 +671,19 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
             IncidentInputs.DriverLicense.State.TryGetValue(null, out dlState);
             IncidentInputs.DriverLicense.Class.TryGetValue(null, out dlClass);
 
-            // Equals is called on the value that was just read, so these lines assume every field
-            // currently holds a non-null value.
-            if (activity.Equals(ParkingCitationActivityValue))
+            if (object.Equals(activity, ParkingCitationActivityValue))
                 IncidentInputs.UnlawfulActivity.TrySetValue(null, _ParkingCitationValuesActivityBefore);
 
-            if (resolution.Equals(ParkingCitationResolutionValue))
+            if (object.Equals(resolution, ParkingCitationResolutionValue))
                 IncidentInputs.Resolution.TrySetValue(null, _ParkingCitationValuesResolutionBefore);
 
-            if (dlNumber.Equals(ParkingCitationNoDlNumberValue))
+            if (string.Equals(dlNumber, ParkingCitationNoDlNumberValue))
                 IncidentInputs.DriverLicense.Number.TrySetValue(null, _ParkingCitationValuesDlNumberBefore);
 
-            if (dlState.Equals(ParkingCitationNoDlNumberStateValue))
+            if (object.Equals(dlState, ParkingCitationNoDlNumberStateValue))
                 IncidentInputs.DriverLicense.State.TrySetValue(null, _ParkingCitationValuesDlStateBefore);
 
-            if (dlClass.Equals(ParkingCitationNoDlNumberClassValue))
+            if (string.Equals(dlClass, ParkingCitationNoDlNumberClassValue))
                 IncidentInputs.DriverLicense.Class.TrySetValue(null, _ParkingCitationValuesDlClassBefore);
 
             _ParkingCitationValuesActivityBefore = null;
