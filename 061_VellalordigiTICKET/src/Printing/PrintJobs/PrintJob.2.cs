@@ -89,6 +89,8 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
             PrintJob printJob = new PrintJob();
 
             CopyToClone(printJob);
+            printJob.Module = Module;
+            printJob.DataObject = DataObject;
 
             return printJob;
         }
