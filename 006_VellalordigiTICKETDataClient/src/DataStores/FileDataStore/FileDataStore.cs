@@ -54,6 +54,14 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                     if (!String.IsNullOrEmpty(value)) {
                         // A null or empty value skips this, leaving DataStoreRoot as it was, which
                         // may still point at a previous path.
+                        // Tables cached under a previous root are released, so they are reopened
+                        // under the new one.
+                        lock (_SyncRoot) {
+                            foreach (var disposable in this._Tables.Values.OfType<IDisposable>()) {
+                                disposable.Dispose();
+                            }
+                            this._Tables.Clear();
+                        }
                         this.DataStoreRoot = new DirectoryInfo(value);
                         // Creates the folder when missing, so tables can write into it on first
                         // use.
