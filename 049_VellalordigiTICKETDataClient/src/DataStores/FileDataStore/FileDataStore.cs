@@ -30,6 +30,14 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 				if (_ConnectionString != value) {
 					_ConnectionString = value;
 					if (!string.IsNullOrEmpty(value)) {
+						// Tables cached under a previous root are released, so they are reopened
+						// under the new one.
+						lock (_SyncRoot) {
+							foreach (var disposable in _Tables.Values.OfType<IDisposable>()) {
+								disposable.Dispose();
+							}
+							_Tables.Clear();
+						}
 						DataStoreRoot = new DirectoryInfo(value);
 						DataStoreRoot.EnsureExists();
 					}
