@@ -579,6 +579,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
                 {
                     File.Delete(_IndexFile);
                     Interlocked.Exchange(ref _NextEntryOffset, TableIndexEntry.FIRST_ENTRY_OFFSET);
+                    _IndexEntryDictionary = null;
                 }
             }
             finally
