@@ -81,13 +81,16 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient
         {
             PropertyInfo[] properties;
 
-            if (!_IndexedPropertiesDictionary.TryGetValue(type, out properties))
+            lock (_IndexedPropertiesDictionary)
             {
-                // The returned array is cached and shared; callers that modify it change later
-                // results for every caller.
-                properties = GetIndexedPropertiesInternal(type);
+                if (!_IndexedPropertiesDictionary.TryGetValue(type, out properties))
+                {
+                    // The returned array is cached and shared; callers that modify it change later
+                    // results for every caller.
+                    properties = GetIndexedPropertiesInternal(type);
 
-                _IndexedPropertiesDictionary[type] = properties;
+                    _IndexedPropertiesDictionary[type] = properties;
+                }
             }
 
             return properties;
