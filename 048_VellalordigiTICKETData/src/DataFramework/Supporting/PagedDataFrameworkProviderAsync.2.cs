@@ -56,7 +56,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
         protected override void GetPageAsync(int pageIndex)
         {
             _DataAccess = DataAccess.Create();
-            _DataAccess.SelectCompleted += this.OnSelectCompleted;
+            _DataAccess.SelectCompleted += (sender, e) => this.OnSelectCompleted(sender, e, pageIndex);
             _PageIndex = pageIndex;
             // Records are zero-based and the range inclusive; with PageSize 10, page 3 asks for
             // records 30 to 39.
@@ -71,9 +71,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
             var handler = PropertyChanged;
             if (handler != null) handler(this, new PropertyChangedEventArgs(propertyName));
         }
-        private void OnSelectCompleted(object sender, SelectCompletedEventArgs e)
+        private void OnSelectCompleted(object sender, SelectCompletedEventArgs e, int pageIndex)
         {
-            var pageIndex = _PageIndex;
             var exception = e.Error;
             IEnumerable<T> data = null;
             try
