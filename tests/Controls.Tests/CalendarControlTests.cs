@@ -23,4 +23,19 @@ public class CalendarControlTests
         }
         finally { ComponentProvider.Default = provider; }
     }
+
+    [Fact]
+    public void NullableDateTimePickerRaisesValueChangedOncePerChange()
+    {
+        using (var picker = new NullableDateTimePicker())
+        {
+            var raised = 0;
+            picker.ValueChanged += (s, e) => raised++;
+            picker.Value = new DateTime(2021, 6, 18);
+            Assert.Equal(1, raised);
+            raised = 0;
+            picker.Value = null;
+            Assert.Equal(1, raised);
+        }
+    }
 }

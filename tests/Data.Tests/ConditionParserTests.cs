@@ -37,5 +37,14 @@ namespace Data.Tests
             Assert.Equal(new[] { "1", "3" }, Tickets.Where(ConditionParser.Parse<Ticket>(cheapOrWarning)).Select(x => x.CitationNumber).ToArray());
             Assert.Equal(new[] { "2", "3" }, Tickets.Where(ConditionParser.Parse<Ticket>(Ticket.Where.Fine.ComparedTo(100m, BinaryConditionType.LessThan).Reverse)).Select(x => x.CitationNumber).ToArray());
         }
+
+        [Fact]
+        public void NullTestOnAnEmptyFieldIsEvaluatedDirectly()
+        {
+            var ticket = new Ticket { CitationNumber = null };
+
+            Assert.True(ConditionParser.Evaluate(Ticket.Where.CitationNumber.ComparedTo(UnaryConditionType.IsNull), ticket));
+            Assert.False(ConditionParser.Evaluate(Ticket.Where.CitationNumber.ComparedTo(UnaryConditionType.IsNotNull), ticket));
+        }
     }
 }

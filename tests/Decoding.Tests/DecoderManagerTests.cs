@@ -145,5 +145,27 @@ namespace Decoding.Tests
             Assert.Equal("123 1/2", address.StreetNumber);
             Assert.Equal("MAIN", address.StreetName);
         }
+
+        [Fact]
+        public void DateWithSeparatorsIsAssembledFromItsDigitGroups()
+        {
+            Assert.Equal(new DateTime(2019, 3, 15), DateDigitGroup.Parse("03/15/2019"));
+            Assert.Equal(new DateTime(2019, 3, 1), DateDigitGroup.Parse("2019 03"));
+        }
+
+        [Fact]
+        public void AamvaRegistrationKeepsTheOwnersState()
+        {
+            var reg = Scans.Decode<IDecodedVehicleRegistration>("@\n\x1E\rAAMVA6360000101VR00410099\nVAD" + Vin + "\nNABDOE\nNACJOHN\nNAR123 MAIN ST\nNATHELENA\nNAUMT\nNAV59601\n");
+            Assert.Equal(State.MT, reg.Owner.Address.State);
+        }
+
+        [Fact]
+        public void NewfoundlandAndLabradorIsACanadianProvince()
+        {
+            State state;
+            Assert.True(CanadianProvinceStateConverter.TryConvert("NL", out state));
+            Assert.Equal(State.NL, state);
+        }
     }
 }

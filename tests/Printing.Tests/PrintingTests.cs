@@ -74,6 +74,19 @@ public class PrintingTests
         }
     }
 
+    [Fact]
+    public void InsertedParametersReadAgainAfterSeekingBackIntoThem()
+    {
+        var ascii = System.Text.Encoding.ASCII;
+        var stream = new ParameterInsertingStream(new MemoryStream(ascii.GetBytes("abcXYdef")), new MemoryStream(ascii.GetBytes("123")), ascii.GetBytes("XY"));
+        Assert.Equal("abcXY123def", new StreamReader(stream, ascii).ReadToEnd());
+
+        stream.Seek(6, SeekOrigin.Begin);
+
+        Assert.Equal(6, stream.Position);
+        Assert.Equal("23def", new StreamReader(stream, ascii).ReadToEnd());
+    }
+
     private static void UseRw420(Rw420PrinterHost printer, int settingId, string settingName, string layout)
     {
         BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
@@ -206,6 +219,47 @@ public class PrintingTests
         {
             BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
             Assert.Equal(driver, new RjProvider().Create()?.Name);
+        }
+    }
+
+    [Fact]
+    public void Rw420StatusReadsCommunicationSettings()
+    {
+        ZebraStatus status;
+        Assert.True(ZebraStatus.TryParse("\x02" + "030,0,0,1245,000,0,0,0,000,0,0,0\x03\r\n\x02" + "001,0,0,0,1,2,6,0,00000000,1,000\x03\r\n\x02" + "1234,0\x03\r\n", out status));
+        Assert.Equal(9600, status.Baud);
+        Assert.Equal(8, status.DataBits);
+    }
+
+    private sealed class PaperOutOnceRjHost : Rw420PrinterHost
+    {
+        private int _Requests;
+
+        public PaperOutOnceRjHost() : base("^SR", new byte[0]) { }
+
+        protected override string Answer(string text, Stream stream)
+        {
+            if (!text.Contains("^SR"))
+                return text;
+            var reply = new byte[32];
+            reply[0] = 0x80; reply[1] = 0x20; reply[4] = 0x33;
+            // Only the first status reply reports paper out.
+            if (_Requests++ == 0)
+                reply[8] = 0x01;
+            stream.Write(reply, 0, reply.Length);
+            return text.Replace("^SR", string.Empty);
+        }
+    }
+
+    [Fact]
+    public void BrotherProviderConnectsAgainAfterThePrinterReportsAnError()
+    {
+        using (var printer = new PaperOutOnceRjHost())
+        {
+            BluetoothFactory.Factory = new LoopbackBluetoothFactory(printer.Port);
+            var provider = new RjProvider();
+            Assert.ThrowsAny<Exception>(() => provider.Create());
+            Assert.Equal("Rj3050Printer", provider.Create()?.Name);
         }
     }
 
