@@ -1432,7 +1432,7 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
             {
                 newSpecified |= BoundsSpecified.Height;
             }
-            // When every requested field is already cached, GetBounds is not called at all.
+            // GetBounds is skipped only when no field is requested.
             if (newSpecified != BoundsSpecified.None)
             {
                 int newX, newY, newWidth, newHeight;
