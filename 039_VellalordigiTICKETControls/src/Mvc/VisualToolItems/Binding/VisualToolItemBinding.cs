@@ -30,8 +30,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding {
         bool ICollection<IViewController>.IsReadOnly { get { return false; } }
 
         bool ICollection<IViewController>.Contains(IViewController item) {
-            // Enumerates every controller using default equality, since this class has no public
-            // Contains.
+            // Enumerates every controller using default equality. Enumerable.Contains is not used
+            // because, on an ICollection, it would call back into this method.
             return this.Any(viewController => EqualityComparer<IViewController>.Default.Equals(viewController, item));
         }
 
