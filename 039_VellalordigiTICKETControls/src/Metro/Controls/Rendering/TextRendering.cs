@@ -6,8 +6,8 @@ using Annotations = Vellalor.digiTICKET.Utilities.Annotations;
 namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
 {
     /// <summary>
-    /// Static helpers that measure and draw control text through TextRenderer, falling back to a
-    /// watermark or default text when the text is empty.
+    /// Static helpers that measure and draw control text through TextRenderer (rotated text is
+    /// drawn through GDI+), falling back to a watermark or default text when the text is empty.
     /// </summary>
     internal static class TextRendering
     {
