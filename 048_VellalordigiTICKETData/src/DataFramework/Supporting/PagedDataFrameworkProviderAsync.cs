@@ -59,11 +59,6 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
             _DataAccess.SelectAsync<IDatabaseObject>(_Credentials, _SelectTemplates, range, new Type[0]);
         }
         #endregion
-        private void OnSelectCompleted(object sender, SelectCompletedEventArgs e)
-        {
-            OnSelectCompleted(sender, e, _PageIndex);
-        }
-
         private void OnSelectCompleted(object sender, SelectCompletedEventArgs e, int pageIndex)
         {
             // The page index is captured when the request is made, so it belongs to that request.
