@@ -83,11 +83,11 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnPro
 			// The owner's existing collection is reused and refilled, never replaced, so it keeps
 			// its instance.
 			var collection = GetValue(owner);
-			// Items are copied before the Clear, so a value that is the owner's own collection keeps them.
-			var snapshot = value is IEnumerable ? ((IEnumerable)value).Cast<object>().ToList() : null;
+			// Items are copied before the Clear, so a value that is the owner's own collection keeps
+			// them.
+			var enumerable = value is IEnumerable ? ((IEnumerable)value).Cast<object>().ToList() : null;
 			Clear(collection);
 			// A null or non-enumerable value leaves the collection empty.
-			IEnumerable enumerable = snapshot;
 			if (enumerable != null)
 			{
 				foreach (var item in enumerable)
