@@ -52,10 +52,6 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration
                     result = Decoders.ElementType.Text;
                     break;
                 case VehicleRegistrationField.NameFull:
-                    // NameFull is mapped to Text here, like the other name fields, which are
-                    // mapped to Text.
-                    result = Decoders.ElementType.Text;
-                    break;
                 case VehicleRegistrationField.FirstName:
                 case VehicleRegistrationField.LastName:
                 case VehicleRegistrationField.BusnessName:
