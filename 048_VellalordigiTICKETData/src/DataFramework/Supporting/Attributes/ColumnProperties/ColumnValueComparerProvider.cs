@@ -43,11 +43,13 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Attributes.ColumnPro
 			// Only a cache miss creates a comparer, and only a successful creation is cached, so
 			// unsupported types are looked up again on every call.
 			lock (_ColumnValueComparerDictionary)
-			if (value != null &&
-				!_ColumnValueComparerDictionary.TryGetValue(value, out result) &&
-				this.TryCreateComparer(value, out result))
 			{
-				_ColumnValueComparerDictionary[value] = result;
+				if (value != null &&
+					!_ColumnValueComparerDictionary.TryGetValue(value, out result) &&
+					this.TryCreateComparer(value, out result))
+				{
+					_ColumnValueComparerDictionary[value] = result;
+				}
 			}
 
 			return (result != null);
