@@ -14,8 +14,8 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient
     internal static class LocalIndexAttributeHelper
     {
         /// <summary>
-        /// Cache keyed by record type; lookups and inserts are made while holding a lock on the
-        /// dictionary itself.
+        /// Caches keyed by record type; lookups and inserts are made while holding a lock on the
+        /// dictionary being used.
         /// </summary>
         private static readonly Dictionary<Type, ReadOnlyDictionary<string, PropertyInfo>> _IndexedPropertyDictionaryDictionary = new Dictionary<Type, ReadOnlyDictionary<string, PropertyInfo>>();
 
