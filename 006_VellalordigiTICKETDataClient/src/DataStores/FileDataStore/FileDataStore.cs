@@ -105,8 +105,8 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
         #region Private Fields
         private            String                          _ConnectionString;
         /// <summary>
-        /// Guards only table creation; lookups outside the lock are safe on the concurrent
-        /// dictionary.
+        /// Guards table creation and the release of tables when the root changes; lookups outside
+        /// the lock are safe on the concurrent dictionary.
         /// </summary>
         private object _SyncRoot = new object();
         /// <summary>
