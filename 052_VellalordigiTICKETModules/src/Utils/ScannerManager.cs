@@ -228,11 +228,11 @@ namespace Vellalor.digiTICKET.Modules.Utils {
         }
 
         protected override void Dispose(bool disposing) {
-            // If State was never read, the scanner list was never loaded and nothing can be
-            // active, so the list is not loaded just to dispose.
             if (_Scanners.ValueKnown) {
                 ((System.Collections.Specialized.INotifyCollectionChanged)_Scanners.Value).CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(OnScannersCollectionChanged);
             }
+            // If State was never read, the scanner list was never loaded and nothing can be
+            // active, so the list is not loaded just to dispose.
             if (_State.ValueKnown) {
                 Stop(ScannerTypes.Polling | ScannerTypes.Listening);
             }
