@@ -145,12 +145,12 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
 
                     DeviceState |= HardwareStates.ActiveMonitoring;
 
-                    // AutoReset keeps its default of true, so the timer fires every 10 seconds
-                    // until Stop halts it.
                     if (_Timer != null)
                     {
                         _Timer.Dispose();
                     }
+                    // AutoReset keeps its default of true, so the timer fires every 10 seconds
+                    // until Stop halts it.
                     _Timer = new System.Timers.Timer() { Interval = _Timeout.TotalMilliseconds };
                     _Timer.Elapsed += new System.Timers.ElapsedEventHandler(_Timer_Elapsed);
                     _Timer.Start();
