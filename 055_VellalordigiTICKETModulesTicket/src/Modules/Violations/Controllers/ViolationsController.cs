@@ -197,7 +197,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Controllers
         {
             if (_Violations == null) return;
             // Each item is passed to OnRemoveViolation while the list is still intact, because
-            // that method looks up the item's index in _Violations.
+            // that method looks up the item's index in _Violations. Going from last to first means
+            // removing a ticket from the incident never shifts the tickets still to be removed.
             foreach (var item in _Violations.Reverse().ToList()) OnRemoveViolation(item);
             _Violations.Clear();
         }
