@@ -391,9 +391,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
         scrollBar.Visible = true;
         // Reset so we show the top of the text first.
         scrollBar.Maximum = image.Height - drawingContainer.Height + scrollBar.LargeChange;
-        // When inverted, Value is set to its largest reachable position to match the bounds above. Example: a
-        // 300 px image in a 100 px container with LargeChange 25 gives Maximum 225 and Value 200.
-        // Value 200 also puts the drawing target at Top -200. In normal layout Value is 0.
+        // When inverted, Value is set to its largest reachable position to match the bounds
+        // above. Example: a 300 px image in a 100 px container with LargeChange 25 gives Maximum
+        // 225 and Value 200. Value 200 also puts the drawing target at Top -200. In normal layout
+        // Value is 0.
         scrollBar.Value = isInverted ? image.Height - drawingContainer.Height : 0;
       }
       else
