@@ -130,8 +130,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Signature.Controllers {
 			EnsureNotDisposed();
 			// The compare-exchange lets only the first caller move the state from none to setting
 			// and decode the stored value; later callers skip loading, so the field is read from
-			// the input element once until the cache is reset. A call that arrives while another is still decoding
-			// returns without waiting.
+			// the input element once until the cache is reset. A call that arrives while another
+			// is still decoding returns without waiting.
 			if (Interlocked.CompareExchange(ref _GotImageState, STATE_SETTING, STATE_NONE) == STATE_NONE) {
 				EnsureNotDisposing();
 				_Signature = CreateImage(_InputElement);
