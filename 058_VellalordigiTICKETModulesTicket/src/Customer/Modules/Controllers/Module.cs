@@ -317,7 +317,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		}
 
 		/// <summary>
-		/// Setting the flag makes TryGetCourtDate work the date out again instead of reusing the one stored on the ticket.
+		/// Setting the flag makes TryGetCourtDate work the date out again instead of reusing the one
+		/// stored on the ticket.
 		/// </summary>
 		private void TriggerSetCourtDateDirty()
 		{
