@@ -408,11 +408,8 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers {
                     foreach (IVisualToolItem item in items2Array) {
                         if (item == null)
                             continue;
+                        // The lookup holds no DONT_MATCH key, so such items are always appended.
                         int hashCode = GetMatchHashCode(item);
-                        if (hashCode == DONT_MATCH) {
-                            items1.Add(item);
-                            continue;
-                        }
                         IList<IVisualToolItem> items1Matched;
                         if (items1Lookup.TryGetValue(hashCode, out items1Matched)) {
                             result = TryMerge(items1Matched[0], item) || result;
