@@ -12,21 +12,7 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
     /// </summary>
     public abstract class VectorGraphic: ICloneable, IDisposable
     {
-        /// <summary>
-        /// Bit mask of the bounds fields whose cached values are current. A set bit means the
-        /// matching field below holds a value already fetched from GetBounds. A cleared bit forces
-        /// a fresh GetBounds query on the next read.
-        /// </summary>
-        private BoundsSpecified _BoundsKnown;
-        /// <summary>
-        /// This and the other cached bound fields are meaningful only while their bit in
-        /// _BoundsKnown is set. Otherwise they hold zero or an outdated value.
-        /// </summary>
-        private int _Height;
         private bool _IsDisposed;
-        private int _Width;
-        private int _X;
-        private int _Y;
 
         /// <summary>
         ///     The height of the vector graphic.
@@ -42,7 +28,7 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
                 // Only Height is requested. GetBounds may therefore leave the X, Y and width
                 // outputs at zero, so all three go into one throwaway local and only height is
                 // used.
-                this.GetBoundsInternal(out width, out width, out width, out height, BoundsSpecified.Height);
+                this.GetBounds(out width, out width, out width, out height, BoundsSpecified.Height);
                 return height;
             }
 
@@ -51,10 +37,6 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
                 // Only the height argument counts, because the mask names Height alone. The zeros
                 // passed for the other fields are not applied.
                 this.SetBounds(0, 0, 0, value, BoundsSpecified.Height);
-                // The bit is cleared rather than the value cached. The next read then asks
-                // GetBounds, so the getter reports what the implementation actually stored, which
-                // may differ from the value passed in.
-                this._BoundsKnown &= ~BoundsSpecified.Height;
             }
         }
 
@@ -85,9 +67,9 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
             get
             {
                 int width, height, ignore;
-                // Width and height are requested together. When neither is cached, GetBounds is
-                // queried once for both rather than twice.
-                this.GetBoundsInternal(out ignore, out ignore, out width, out height, BoundsSpecified.Size);
+                // Width and height are requested together, so GetBounds is queried once for both
+                // rather than twice.
+                this.GetBounds(out ignore, out ignore, out width, out height, BoundsSpecified.Size);
                 return new Size(width, height);
             }
 
@@ -96,9 +78,6 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
                 // X and Y are passed as zero and ignored, because the mask holds only Width and
                 // Height.
                 this.SetBounds(0, 0, value.Width, value.Height, BoundsSpecified.Size);
-                // Both bits are cleared so that the next read of Width, Height or Size goes back
-                // to GetBounds.
-                this._BoundsKnown &= ~BoundsSpecified.Size;
             }
         }
 
@@ -114,7 +93,7 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
             {
                 int width, ignore;
                 // Only the width output is kept; everything else goes into the discard local.
-                this.GetBoundsInternal(out ignore, out ignore, out width, out ignore, BoundsSpecified.Width);
+                this.GetBounds(out ignore, out ignore, out width, out ignore, BoundsSpecified.Width);
                 return width;
             }
 
@@ -123,9 +102,6 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
                 // Only Width is in the mask, so the zero height does not change the graphic's
                 // height.
                 this.SetBounds(0, 0, value, 0, BoundsSpecified.Width);
-                // The bit is cleared so that the next read returns the width the implementation
-                // kept, not the value just assigned.
-                this._BoundsKnown &= ~BoundsSpecified.Width;
             }
         }
 
@@ -1401,71 +1377,6 @@ namespace Vellalor.digiTICKET.Controls.VectorGraphics
             var width = GraphicsUnitConverter.Convert(this.Width, GraphicsUnit.Pixel, pageUnit);
             var height = GraphicsUnitConverter.Convert(this.Height, GraphicsUnit.Pixel, pageUnit);
             return new RectangleF(0, 0, width, height);
-        }
-
-        /// <summary>
-        /// Cache over GetBounds. Requested fields are always fetched again, in a single GetBounds
-        /// call, since a derived class may change its bounds at any time. For example, reading Size
-        /// fetches Width and Height together.
-        /// </summary>
-        private void GetBoundsInternal(out int x, out int y, out int width, out int height, BoundsSpecified specified)
-        {
-            this._BoundsKnown &= ~specified;
-            var newSpecified = BoundsSpecified.None;
-            if ((specified & BoundsSpecified.X) == BoundsSpecified.X
-                && (this._BoundsKnown & BoundsSpecified.X) != BoundsSpecified.X)
-            {
-                newSpecified |= BoundsSpecified.X;
-            }
-            if ((specified & BoundsSpecified.Y) == BoundsSpecified.Y
-                && (this._BoundsKnown & BoundsSpecified.Y) != BoundsSpecified.Y)
-            {
-                newSpecified |= BoundsSpecified.Y;
-            }
-            if ((specified & BoundsSpecified.Width) == BoundsSpecified.Width
-                && (this._BoundsKnown & BoundsSpecified.Width) != BoundsSpecified.Width)
-            {
-                newSpecified |= BoundsSpecified.Width;
-            }
-            if ((specified & BoundsSpecified.Height) == BoundsSpecified.Height
-                && (this._BoundsKnown & BoundsSpecified.Height) != BoundsSpecified.Height)
-            {
-                newSpecified |= BoundsSpecified.Height;
-            }
-            // GetBounds is skipped only when no field is requested.
-            if (newSpecified != BoundsSpecified.None)
-            {
-                int newX, newY, newWidth, newHeight;
-                this.GetBounds(out newX, out newY, out newWidth, out newHeight, newSpecified);
-                // Only fields in newSpecified are stored. GetBounds zeroes the others, and storing
-                // those zeros would overwrite valid cached values.
-                if ((newSpecified & BoundsSpecified.X) == BoundsSpecified.X)
-                {
-                    this._X = newX;
-                    this._BoundsKnown |= BoundsSpecified.X;
-                }
-                if ((newSpecified & BoundsSpecified.Y) == BoundsSpecified.Y)
-                {
-                    this._Y = newY;
-                    this._BoundsKnown |= BoundsSpecified.Y;
-                }
-                if ((newSpecified & BoundsSpecified.Width) == BoundsSpecified.Width)
-                {
-                    this._Width = newWidth;
-                    this._BoundsKnown |= BoundsSpecified.Width;
-                }
-                if ((newSpecified & BoundsSpecified.Height) == BoundsSpecified.Height)
-                {
-                    this._Height = newHeight;
-                    this._BoundsKnown |= BoundsSpecified.Height;
-                }
-            }
-            // All four cached fields are returned, including fields that were not requested. Those
-            // may still be zero or outdated if their bit is clear.
-            x = this._X;
-            y = this._Y;
-            width = this._Width;
-            height = this._Height;
         }
 
         /// <summary>
