@@ -21,7 +21,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
                 // The weak event manager keeps the item from holding the subscriber alive. The
                 // handler is rewrapped as EventHandler<EventArgs> over its own target and method
                 // because the manager's generic signature requires that delegate type.
-                System.Windows.WeakEventManager<TView, EventArgs>.AddHandler(view, "Click", (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), handler.Target, handler.Method));
+                System.Windows.WeakEventManager<TView, EventArgs>.AddHandler(view, "Click", ToWeakClickHandler(handler));
             }
         }
         public void RemoveClickEventHandler(EventHandler handler)
@@ -30,8 +30,16 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             {
                 // A fresh wrapper is built here, so removal depends on the manager matching
                 // handlers by target and method rather than by delegate instance.
-                System.Windows.WeakEventManager<TView, EventArgs>.RemoveHandler(view, "Click", (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), handler.Target, handler.Method));
+                System.Windows.WeakEventManager<TView, EventArgs>.RemoveHandler(view, "Click", ToWeakClickHandler(handler));
             }
+        }
+        /// <summary>
+        /// Add and remove build the same wrapper, so the manager finds the handler again by its
+        /// target and method.
+        /// </summary>
+        private static EventHandler<EventArgs> ToWeakClickHandler(EventHandler handler)
+        {
+            return (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), handler.Target, handler.Method);
         }
         public int ImageIndex
         {
