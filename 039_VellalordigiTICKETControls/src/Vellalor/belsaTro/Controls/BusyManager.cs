@@ -67,16 +67,6 @@ namespace Vellalor.digiTICKET.Controls
         public static bool IsBusy
         {
             get { return _IsBusy; }
-            // Raises the change notification only on a real transition, so repeated Register calls
-            // notify once.
-            private set
-            {
-                if (_IsBusy != value)
-                {
-                    _IsBusy = value;
-                    OnIsBusyChanged();
-                }
-            }
         }
 
         private static int _PauseCount;
@@ -232,6 +222,8 @@ namespace Vellalor.digiTICKET.Controls
         public static void Register(string process)
         {
             DebugX.WriteLine(string.Format("Register {0}", process));
+            // The change notification is raised only on a real transition, so repeated Register
+            // calls notify once.
             bool changed;
             lock (_RunningTasksLock)
             {
