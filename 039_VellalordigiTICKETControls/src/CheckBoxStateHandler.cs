@@ -87,7 +87,7 @@ namespace Vellalor.digiTICKET.Controls
             value.EnabledChanged += OnEnabledChanged;
 
             _InteractionState = value.Enabled ? INTERACTION_NORMAL : INTERACTION_DISABLED;
-            CheckBoxState = (CheckBoxState)((int)value.CheckState * 4 + _InteractionState + 1);
+            UpdateCheckBoxState();
 
             base.OnAttached(value);
         }
