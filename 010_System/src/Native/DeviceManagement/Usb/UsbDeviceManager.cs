@@ -99,7 +99,7 @@ namespace System.Native.DeviceManagement.Usb
 
         /// <summary>
         /// Maps a descriptor type code to the struct used to marshal it. A null result means no
-        /// struct is mapped for that type, and any code not listed throws.
+        /// struct is mapped for that type, listed or not.
         /// </summary>
         private static Type GetDescriptorType(USB_DESCRIPTOR_TYPE type)
         {
@@ -187,26 +187,12 @@ namespace System.Native.DeviceManagement.Usb
 
                 default:
                     {
-                        throw new InvalidOperationException();
+                        result = null;
+                        break;
                     }
             }
 
             return result;
-        }
-
-        /// <summary>
-        /// Maps a descriptor type code to its struct, giving null for an unlisted code as well.
-        /// </summary>
-        private static Type GetDescriptorTypeOrNull(USB_DESCRIPTOR_TYPE type)
-        {
-            try
-            {
-                return GetDescriptorType(type);
-            }
-            catch (InvalidOperationException)
-            {
-                return null;
-            }
         }
 
         /// <summary>
@@ -513,7 +499,7 @@ namespace System.Native.DeviceManagement.Usb
                                 // A type with no mapped struct (PHYSICAL, SUPERSPEED_HUB,
                                 // DEVICE_CAPABILITY) or an unlisted type yields null here, and
                                 // such a descriptor is stepped over by its length byte at offset 0.
-                                var type = GetDescriptorTypeOrNull(descriptorType);
+                                var type = GetDescriptorType(descriptorType);
 
                                 if (type == null)
                                 {
