@@ -426,9 +426,7 @@ namespace System.Native.DeviceManagement.Hid
 		{
 			byte[] reportBuffer;
 			var count = GetNumberDataIndices(caps, reportType);
-			var reportLength = (reportType == HIDP_REPORT_TYPE.Input ? caps.InputReportByteLength :
-				(reportType == HIDP_REPORT_TYPE.Feature ? caps.FeatureReportByteLength : caps.OutputReportByteLength));
-			return (TryGetDataIndices(preparsedData, reportType, ref count, (uint)reportLength, out result, out reportBuffer));
+			return (TryGetDataIndices(preparsedData, reportType, ref count, GetReportLength(caps, reportType), out result, out reportBuffer));
 		}
 
 
