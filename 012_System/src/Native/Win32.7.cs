@@ -766,13 +766,11 @@ namespace System.Native
                     uint lpcbData;
                     RegistryValueKind lpType;
 
-                    // The length is reset on every pass to the longest value name the key
-                    // reported, because the enumeration call overwrites it.
-                    lpValueName = maxValueNameLen;
-
-                    // The name buffer is sized from that length plus one for the terminating NUL,
-                    // and the same count is passed as the capacity for the enumeration call.
-                    lpValueName = lpValueName + 1;
+                    // The length is reset on every pass, because the enumeration call overwrites
+                    // it. The name buffer is sized from the longest value name the key reported plus
+                    // one for the terminating NUL, and the same count is passed as the capacity for
+                    // the enumeration call.
+                    lpValueName = maxValueNameLen + 1;
                     var valueName = new StringBuilder((int)lpValueName);
                     MustEqual(
                         Win32.RegEnumValue(
