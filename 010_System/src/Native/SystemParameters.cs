@@ -2147,7 +2147,7 @@ namespace System.Native
 
         public static bool TryActiveWindowTrackingSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETACTIVEWINDOWTRACKING, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
         }
 
         public static bool TryActiveWindowTrackingTimeoutGet(out int result)
@@ -2169,7 +2169,7 @@ namespace System.Native
         public static bool TryActiveWindowTrackingZOrderSet(SPIF winIni, bool value)
         {
             // Writes the Z-order behavior of active window tracking.
-            return TryPvParamSet(SPI.SETACTIVEWNDTRKZORDER, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
         }
 
         internal static bool TryAnimationGet(out ANIMATIONINFO result)
@@ -2298,7 +2298,7 @@ namespace System.Native
 
         public static bool TryComboBoxAnimationSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETCOMBOBOXANIMATION, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETCOMBOBOXANIMATION, winIni, value);
         }
 
         public static bool TryContactVisualizationGet(out CONTACTVISUALIZATION result)
@@ -2318,7 +2318,7 @@ namespace System.Native
 
         public static bool TryCursorShadowSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETCURSORSHADOW, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETCURSORSHADOW, winIni, value);
         }
 
         /// <summary>
@@ -2431,7 +2431,7 @@ namespace System.Native
 
         public static bool TryDropShadowSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETDROPSHADOW, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETDROPSHADOW, winIni, value);
         }
 
         /// <summary>
@@ -2475,7 +2475,7 @@ namespace System.Native
 
         public static bool TryFlatMenuSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETFLATMENU, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETFLATMENU, winIni, value);
         }
 
         public static bool TryFocusBorderHeightGet(out int result)
@@ -2591,7 +2591,7 @@ namespace System.Native
 
         public static bool TryGradientCaptionsSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETGRADIENTCAPTIONS, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETGRADIENTCAPTIONS, winIni, value);
         }
 
         public static bool TryGridGranularityGet(out int result)
@@ -2677,7 +2677,7 @@ namespace System.Native
 
         public static bool TryHotTrackingSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETHOTTRACKING, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETHOTTRACKING, winIni, value);
         }
 
         public static bool TryHungAppTimeoutGet(out int result)
@@ -2809,6 +2809,14 @@ namespace System.Native
             return Win32.SystemParametersInfo(action, 0, value, winIni);
         }
 
+        /// <summary>
+        /// Writes a Boolean as 1 or 0 in pvParam, with uiParam 0.
+        /// </summary>
+        private static bool TryPvParamSet(SPI action, SPIF winIni, bool value)
+        {
+            return TryPvParamSet(action, winIni, new IntPtr(value ? 1 : 0));
+        }
+
         public static bool TryKeyboardDelayGet(out int result)
         {
             return TryInt32Get(SPI.GETKEYBOARDDELAY, out result);
@@ -2851,7 +2859,7 @@ namespace System.Native
 
         public static bool TryListBoxSmoothScrollingSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, value);
         }
 
         public static bool TryLowPowerActiveGet(out bool result)
@@ -2881,7 +2889,7 @@ namespace System.Native
 
         public static bool TryMenuAnimationSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETMENUANIMATION, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETMENUANIMATION, winIni, value);
         }
 
         public static bool TryMenuDropAlignmentGet(out bool result)
@@ -2901,7 +2909,7 @@ namespace System.Native
 
         public static bool TryMenuFadeSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETMENUFADE, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETMENUFADE, winIni, value);
         }
 
         public static bool TryMenuShowDelayGet(out int result)
@@ -2923,7 +2931,7 @@ namespace System.Native
         public static bool TryMenuUnderlinesSet(SPIF winIni, bool value)
         {
             // Writes the keyboard-cues action as 1 or 0 in pvParam.
-            return TryPvParamSet(SPI.SETKEYBOARDCUES, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETKEYBOARDCUES, winIni, value);
         }
 
         public static bool TryMessageDurationGet(out int result)
@@ -3115,7 +3123,7 @@ namespace System.Native
 
         public static bool TryMouseSonarSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETMOUSESONAR, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETMOUSESONAR, winIni, value);
         }
 
         public static bool TryMouseSpeedGet(out int result)
@@ -3145,7 +3153,7 @@ namespace System.Native
 
         public static bool TryMouseVanishSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETMOUSEVANISH, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETMOUSEVANISH, winIni, value);
         }
 
         public static bool TryNonClientMetricsGet(out NONCLIENTMETRICS result)
@@ -3290,7 +3298,7 @@ namespace System.Native
 
         public static bool TrySelectionFadeSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETSELECTIONFADE, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETSELECTIONFADE, winIni, value);
         }
 
         /// <summary>
@@ -3508,7 +3516,7 @@ namespace System.Native
 
         public static bool TryToolTipAnimationSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETTOOLTIPANIMATION, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETTOOLTIPANIMATION, winIni, value);
         }
 
         public static bool TryToolTipFadeGet(out int result)
@@ -3531,7 +3539,7 @@ namespace System.Native
 
         public static bool TryUiEffectsSet(SPIF winIni, bool value)
         {
-            return TryPvParamSet(SPI.SETUIEFFECTS, winIni, new IntPtr(value ? 1 : 0));
+            return TryPvParamSet(SPI.SETUIEFFECTS, winIni, value);
         }
 
         /// <summary>
