@@ -2752,7 +2752,7 @@ namespace System.Native
 
         public static bool TrySetActiveWindowTracking(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETACTIVEWINDOWTRACKING, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
         }
 
         public static bool TrySetActiveWindowTrackingTimeout(SPIF winIni, int value)
@@ -2762,7 +2762,7 @@ namespace System.Native
 
         public static bool TrySetActiveWindowTrackingZOrder(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETACTIVEWNDTRKZORDER, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
         }
 
         internal static bool TrySetAnimation(SPIF winIni, ANIMATIONINFO value)
@@ -2825,7 +2825,7 @@ namespace System.Native
 
         public static bool TrySetComboBoxAnimation(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETCOMBOBOXANIMATION, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETCOMBOBOXANIMATION, winIni, value);
         }
 
         public static bool TrySetContactVisualization(SPIF winIni, CONTACTVISUALIZATION value)
@@ -2844,7 +2844,7 @@ namespace System.Native
 
         public static bool TrySetCursorShadow(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETCURSORSHADOW, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETCURSORSHADOW, winIni, value);
         }
 
         public static bool TrySetDefaultInputLanguage(SPIF winIni, byte value)
@@ -2909,7 +2909,7 @@ namespace System.Native
 
         public static bool TrySetDropShadow(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETDROPSHADOW, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETDROPSHADOW, winIni, value);
         }
 
         /// <summary>
@@ -2930,7 +2930,7 @@ namespace System.Native
 
         public static bool TrySetFlatMenu(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETFLATMENU, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETFLATMENU, winIni, value);
         }
 
         public static bool TrySetFocusBorderHeight(SPIF winIni, int value)
@@ -2975,7 +2975,7 @@ namespace System.Native
 
         public static bool TrySetGradientCaptions(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETGRADIENTCAPTIONS, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETGRADIENTCAPTIONS, winIni, value);
         }
 
         public static bool TrySetGridGranularity(SPIF winIni, int value)
@@ -2995,7 +2995,7 @@ namespace System.Native
 
         public static bool TrySetHotTracking(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETHOTTRACKING, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETHOTTRACKING, winIni, value);
         }
 
         public static bool TrySetHungAppTimeout(SPIF winIni, int value)
@@ -3063,6 +3063,14 @@ namespace System.Native
             return System.Native.Win32.SystemParametersInfo(action, 0, value, winIni);
         }
 
+        /// <summary>
+        /// A Boolean is sent as 1 or 0 in the pointer parameter, with uiParam 0.
+        /// </summary>
+        private static bool TrySetPvParam(SPI action, SPIF winIni, bool value)
+        {
+            return TrySetPvParam(action, winIni, new IntPtr(value ? 1 : 0));
+        }
+
         public static bool TrySetKeyboardDelay(SPIF winIni, int value)
         {
             return TrySetInt32(SPI.SETKEYBOARDDELAY, winIni, value);
@@ -3085,7 +3093,7 @@ namespace System.Native
 
         public static bool TrySetListBoxSmoothScrolling(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, value);
         }
 
         public static bool TrySetLowPowerActive(SPIF winIni, bool value)
@@ -3100,7 +3108,7 @@ namespace System.Native
 
         public static bool TrySetMenuAnimation(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETMENUANIMATION, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETMENUANIMATION, winIni, value);
         }
 
         public static bool TrySetMenuDropAlignment(SPIF winIni, bool value)
@@ -3110,7 +3118,7 @@ namespace System.Native
 
         public static bool TrySetMenuFade(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETMENUFADE, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETMENUFADE, winIni, value);
         }
 
         public static bool TrySetMenuShowDelay(SPIF winIni, int value)
@@ -3120,7 +3128,7 @@ namespace System.Native
 
         public static bool TrySetMenuUnderlines(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETKEYBOARDCUES, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETKEYBOARDCUES, winIni, value);
         }
 
         public static bool TrySetMessageDuration(SPIF winIni, int value)
@@ -3204,7 +3212,7 @@ namespace System.Native
 
         public static bool TrySetMouseSonar(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETMOUSESONAR, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETMOUSESONAR, winIni, value);
         }
 
         public static bool TrySetMouseSpeed(SPIF winIni, int value)
@@ -3219,7 +3227,7 @@ namespace System.Native
 
         public static bool TrySetMouseVanish(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETMOUSEVANISH, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETMOUSEVANISH, winIni, value);
         }
 
         public static bool TrySetNonClientMetrics(SPIF winIni, NONCLIENTMETRICS value)
@@ -3292,7 +3300,7 @@ namespace System.Native
 
         public static bool TrySetSelectionFade(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETSELECTIONFADE, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETSELECTIONFADE, winIni, value);
         }
 
         public static bool TrySetShowImeUi(SPIF winIni, bool value)
@@ -3354,7 +3362,7 @@ namespace System.Native
 
         public static bool TrySetToolTipAnimation(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETTOOLTIPANIMATION, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETTOOLTIPANIMATION, winIni, value);
         }
 
         public static bool TrySetToolTipFade(SPIF winIni, int value)
@@ -3364,7 +3372,7 @@ namespace System.Native
 
         public static bool TrySetUiEffects(SPIF winIni, bool value)
         {
-            return TrySetPvParam(SPI.SETUIEFFECTS, winIni, new IntPtr(value ? 1 : 0));
+            return TrySetPvParam(SPI.SETUIEFFECTS, winIni, value);
         }
 
         /// <summary>
