@@ -330,7 +330,7 @@ namespace System.Native
 
             public static Boolean TrySetActiveWindowTracking(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETACTIVEWINDOWTRACKING, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETACTIVEWINDOWTRACKING, winIni, value);
             }
 
             public static Boolean TryGetMenuAnimation(out Boolean result)
@@ -340,7 +340,7 @@ namespace System.Native
 
             public static Boolean TrySetMenuAnimation(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETMENUANIMATION, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETMENUANIMATION, winIni, value);
             }
 
             public static Boolean TryGetComboBoxAnimation(out Boolean result)
@@ -350,7 +350,7 @@ namespace System.Native
 
             public static Boolean TrySetComboBoxAnimation(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETCOMBOBOXANIMATION, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETCOMBOBOXANIMATION, winIni, value);
             }
 
             public static Boolean TryGetListBoxSmoothScrolling(out Boolean result)
@@ -360,7 +360,7 @@ namespace System.Native
 
             public static Boolean TrySetListBoxSmoothScrolling(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETLISTBOXSMOOTHSCROLLING, winIni, value);
             }
 
             public static Boolean TryGetGradientCaptions(out Boolean result)
@@ -370,7 +370,7 @@ namespace System.Native
 
             public static Boolean TrySetGradientCaptions(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETGRADIENTCAPTIONS, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETGRADIENTCAPTIONS, winIni, value);
             }
 
             /// <summary>
@@ -383,7 +383,7 @@ namespace System.Native
 
             public static Boolean TrySetMenuUnderlines(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETKEYBOARDCUES, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETKEYBOARDCUES, winIni, value);
             }
 
             /// <summary>
@@ -399,7 +399,7 @@ namespace System.Native
             /// </summary>
             public static Boolean TrySetActiveWindowTrackingZOrder(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETACTIVEWNDTRKZORDER, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETACTIVEWNDTRKZORDER, winIni, value);
             }
 
             public static Boolean TryGetHotTracking(out Boolean result)
@@ -409,7 +409,7 @@ namespace System.Native
 
             public static Boolean TrySetHotTracking(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETHOTTRACKING, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETHOTTRACKING, winIni, value);
             }
 
             public static Boolean TryGetMenuFade(out Boolean result)
@@ -419,7 +419,7 @@ namespace System.Native
 
             public static Boolean TrySetMenuFade(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETMENUFADE, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETMENUFADE, winIni, value);
             }
 
             public static Boolean TryGetSelectionFade(out Boolean result)
@@ -429,7 +429,7 @@ namespace System.Native
 
             public static Boolean TrySetSelectionFade(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETSELECTIONFADE, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETSELECTIONFADE, winIni, value);
             }
 
             public static Boolean TryGetToolTipAnimation(out Boolean result)
@@ -439,7 +439,7 @@ namespace System.Native
 
             public static Boolean TrySetToolTipAnimation(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETTOOLTIPANIMATION, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETTOOLTIPANIMATION, winIni, value);
             }
 
             public static Boolean TryGetToolTipFade(out Int32 result)
@@ -459,7 +459,7 @@ namespace System.Native
 
             public static Boolean TrySetCursorShadow(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETCURSORSHADOW, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETCURSORSHADOW, winIni, value);
             }
 
             public static Boolean TryGetMouseSonar(out Boolean result)
@@ -469,7 +469,7 @@ namespace System.Native
 
             public static Boolean TrySetMouseSonar(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETMOUSESONAR, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETMOUSESONAR, winIni, value);
             }
 
             public static Boolean TryGetMouseClickLock(out Boolean result)
@@ -489,7 +489,7 @@ namespace System.Native
 
             public static Boolean TrySetMouseVanish(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETMOUSEVANISH, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETMOUSEVANISH, winIni, value);
             }
 
             public static Boolean TryGetFlatMenu(out Boolean result)
@@ -499,7 +499,7 @@ namespace System.Native
 
             public static Boolean TrySetFlatMenu(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETFLATMENU, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETFLATMENU, winIni, value);
             }
 
             public static Boolean TryGetDropShadow(out Boolean result)
@@ -509,7 +509,7 @@ namespace System.Native
 
             public static Boolean TrySetDropShadow(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETDROPSHADOW, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETDROPSHADOW, winIni, value);
             }
 
             public static Boolean TryGetBlockSendInputResets(out Boolean result)
@@ -529,7 +529,7 @@ namespace System.Native
 
             public static Boolean TrySetUiEffects(SPIF winIni, Boolean value)
             {
-                return TrySetPvParam(SPI.SETUIEFFECTS, winIni, new IntPtr(value ? 1 : 0));
+                return TrySetPvParam(SPI.SETUIEFFECTS, winIni, value);
             }
 
             public static Boolean TryGetForegroundLockTimeout(out Int32 result)
@@ -973,6 +973,14 @@ namespace System.Native
             private static Boolean TrySetPvParam(SPI action, SPIF winIni, IntPtr value)
             {
                 return SystemParametersInfo(action, 0, value, winIni);
+            }
+
+            /// <summary>
+            /// A Boolean is sent as 1 or 0 in the pointer parameter, with uiParam 0.
+            /// </summary>
+            private static Boolean TrySetPvParam(SPI action, SPIF winIni, Boolean value)
+            {
+                return TrySetPvParam(action, winIni, new IntPtr(value ? 1 : 0));
             }
 
             #region SPI_{GET|SET}MOUSE
