@@ -223,8 +223,6 @@ namespace Vellalor.Activity.Common.Activities
 
                    RecipientInformationStore recipientInformationStore = ed.GetRecipientInfos();
 
-                   var ansi = new System.Text.ASCIIEncoding();
-                   var utf8 = new System.Text.UTF8Encoding();
                    var decodedObject = new List<Byte[]>();
 
                    foreach (RecipientInformation recipientInformation in recipientInformationStore.GetRecipients())
@@ -234,8 +232,7 @@ namespace Vellalor.Activity.Common.Activities
                        if (content.Length != 0)
                        {
                            // Content that decrypts to anything is kept as the raw decrypted bytes.
-                           var convertedString = content;
-                           decodedObject.Add(convertedString);
+                           decodedObject.Add(content);
                        }
                    }
 
