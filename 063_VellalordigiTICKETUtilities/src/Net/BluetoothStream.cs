@@ -141,10 +141,6 @@ namespace Vellalor.digiTICKET.Utilities.Net {
 			return _Stream.BeginWrite(buffer, offset, count, callback, state);
 		}
 
-		public override void Close() {
-			base.Close();
-		}
-
 		public override ObjRef CreateObjRef(Type requestedType) {
 			return _Stream.CreateObjRef(requestedType);
 		}
