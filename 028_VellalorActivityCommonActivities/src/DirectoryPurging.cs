@@ -91,14 +91,8 @@ namespace Vellalor.Activity.Common.Activities
                 // A missing directory is only logged; the activity still completes normally.
                 Log.Add("Directory does not exist.", LogMessageType.Informational);
             }
-            if (firstError != null)
-            {
-                OnCompleted(firstError);
-            }
-            else
-            {
-                OnCompleted();
-            }
+            // A null error, when every delete succeeded, completes normally.
+            OnCompleted(firstError);
         }
 	}
 }
