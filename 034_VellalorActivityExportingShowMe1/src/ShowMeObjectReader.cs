@@ -893,6 +893,16 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
         }
 
         /// <summary>
+        /// The raw text under key, or null when the key is missing; used by the failed-parse log
+        /// lines.
+        /// </summary>
+        private static string GetRawValue(IDictionary<string, string> dict, string key)
+        {
+            string rawVal;
+            return dict.TryGetValue(key, out rawVal) ? rawVal : null;
+        }
+
+        /// <summary>
         /// this function will bind data coming in from an Xml file into an Binary Document Object to send to 
         /// ShowMe web services.
         /// this version will bind the information from the CITATION tag
@@ -990,7 +1000,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
                         DEFENDANT_HEIGHT,
                         out int height))
                 {
-                    _Logger.Info((citationValues.TryGetValue(DEFENDANT_HEIGHT, out string rawHeight) ? rawHeight : null) + " failed to Parse");
+                    _Logger.Info(GetRawValue(citationValues, DEFENDANT_HEIGHT) + " failed to Parse");
                     result.Height = null;
                 }
                 else
@@ -1003,7 +1013,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
                         DEFENDANTS_WEIGHT,
                         out int weight))
                 {
-                    _Logger.Info((citationValues.TryGetValue(DEFENDANTS_WEIGHT, out string rawWeight) ? rawWeight : null) + " failed to Parse");
+                    _Logger.Info(GetRawValue(citationValues, DEFENDANTS_WEIGHT) + " failed to Parse");
                     result.Weight = null;
                 }
                 else
@@ -1169,7 +1179,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1
                     out result);
                 if (!success)
                 {
-                    _Logger.Info((citationValues.TryGetValue(CITATION_FCC_FINES_AND_COSTS, out string rawFcc) ? rawFcc : null) + " Failed to Parse");
+                    _Logger.Info(GetRawValue(citationValues, CITATION_FCC_FINES_AND_COSTS) + " Failed to Parse");
                 }
             }
             return success;
