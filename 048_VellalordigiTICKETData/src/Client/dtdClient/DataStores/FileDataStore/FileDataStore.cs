@@ -30,14 +30,7 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
                     _ConnectionString = value;
                     if (!string.IsNullOrEmpty(value))
                     {
-                        if (_Tables != null)
-                        {
-                            foreach (var disposable in _Tables.Values.OfType<IDisposable>())
-                            {
-                                disposable.Dispose();
-                            }
-                            _Tables = null;
-                        }
+                        ReleaseTables();
                         _Root = new DirectoryInfo(value);
                         // Creates the folder if needed, so a new store starts empty rather than
                         // failing.
@@ -111,16 +104,21 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
         {
             if (disposing)
             {
-                if (_Tables != null)
+                ReleaseTables();
+            }
+        }
+
+        private void ReleaseTables()
+        {
+            if (_Tables != null)
+            {
+                foreach (var disposable in _Tables.Values.OfType<IDisposable>())
                 {
-                    foreach (var disposable in _Tables.Values.OfType<IDisposable>())
-                    {
-                        disposable.Dispose();
-                    }
-                    // Cleared so a later call reloads tables from disk instead of using disposed
-                    // ones.
-                    _Tables = null;
+                    disposable.Dispose();
                 }
+                // Cleared so a later call reloads tables from disk instead of using disposed
+                // ones.
+                _Tables = null;
             }
         }
     }
