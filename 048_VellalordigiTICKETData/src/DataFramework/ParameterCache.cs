@@ -437,33 +437,25 @@ namespace Vellalor.digiTICKET.Data.DataFramework
 
             if (value != null)
             {
-                // First check runs under a short lock so the common case, where the category item
-                // already exists, returns without entering the add path.
-                bool found;
-                lock (_Categories)
-                    found = _Categories.TryGetFirst(x => x.Name == value.Category, out result);
-                if (!found)
+                bool gotLock = false;
+
+                try
                 {
-                    bool gotLock = false;
+                    // Looking up and adding under one lock keeps two threads from both adding an
+                    // item for the same category, so each category name maps to one shared
+                    // NamedCategory instance.
+                    Monitor.Enter(_Categories, ref gotLock);
 
-                    try
+                    if (!_Categories.TryGetFirst(x => x.Name == value.Category, out result))
                     {
-                        // Second check under the lock keeps two threads from both adding an item
-                        // for the same category, so each category name maps to one shared
-                        // NamedCategory instance.
-                        Monitor.Enter(_Categories, ref gotLock);
-
-                        if (!_Categories.TryGetFirst(x => x.Name == value.Category, out result))
-                        {
-                            result = new NamedCategory(value.Category);
-                            _Categories.Add(result);
-                        }
+                        result = new NamedCategory(value.Category);
+                        _Categories.Add(result);
                     }
-                    finally
-                    {
-                        if (gotLock)
-                            Monitor.Exit(_Categories);
-                    }
+                }
+                finally
+                {
+                    if (gotLock)
+                        Monitor.Exit(_Categories);
                 }
             }
 
