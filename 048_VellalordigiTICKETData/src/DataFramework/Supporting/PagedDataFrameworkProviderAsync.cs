@@ -14,7 +14,6 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
     {
         private readonly IApplicationCredentials _Credentials;
         private DataAccess _DataAccess;
-        private int _PageIndex;
         private IEnumerable<IDatabaseObject> _SelectTemplates;
         public virtual IEnumerable<IDatabaseObject> SelectTemplates { get; set; }
 
@@ -50,7 +49,6 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
             {
                 _SelectTemplates = SelectTemplates;
             }
-            _PageIndex = pageIndex;
             // Records are zero-based and the range inclusive; with PageSize 20, page 2 asks for
             // records 40 to 59.
             var startRecord = (pageIndex*PageSize);
