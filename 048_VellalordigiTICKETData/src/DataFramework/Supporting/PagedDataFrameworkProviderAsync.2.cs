@@ -20,7 +20,6 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
         private readonly IApplicationCredentials _Credentials;
         private DataAccess _DataAccess;
         private bool _IsBusy;
-        private int _PageIndex;
         public bool IsBusy
         {
             get { return _IsBusy; }
@@ -57,7 +56,6 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
         {
             _DataAccess = DataAccess.Create();
             _DataAccess.SelectCompleted += (sender, e) => this.OnSelectCompleted(sender, e, pageIndex);
-            _PageIndex = pageIndex;
             // Records are zero-based and the range inclusive; with PageSize 10, page 3 asks for
             // records 30 to 39.
             var startRecord = (pageIndex*PageSize);
