@@ -221,29 +221,19 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.DataStores.FileDataStore
 
             TableIndexEntry entry;
 
-            if (TryGetValue(key, connection, out entry))
+            // The value is looked up, and on a miss created, under the lock so that creating it
+            // and appending it happen as one step for other index users.
+            lock (_SyncRoot)
             {
-                lock (_SyncRoot)
+                if (TryGetValue(key, connection, out entry))
                 {
                     value = ReadIndexedValues(GetStream(), connection, entry);
                 }
-            }
-            else
-            {
-                // The value is created under the lock so that creating it and appending it happen
-                // as one step for other index users.
-                lock (_SyncRoot)
+                else
                 {
-                    if (TryGetValue(key, connection, out entry))
-                    {
-                        value = ReadIndexedValues(GetStream(), connection, entry);
-                    }
-                    else
-                    {
-                        value = createValueDelegate(key, connection);
+                    value = createValueDelegate(key, connection);
 
-                        AddImpl(GetStream(), GetIndexEntryDictionaryYo(connection), key, connection, value, ref _LastModified);
-                    }
+                    AddImpl(GetStream(), GetIndexEntryDictionaryYo(connection), key, connection, value, ref _LastModified);
                 }
             }
 
