@@ -419,7 +419,6 @@ namespace Vellalor.digiTICKET.Data.DataFramework
                 // "10-15,20", is parsed into ranges by the type converter.
                 if (!String.IsNullOrEmpty(newValue))
                     _TicketNumbersCollection.AddRange((IEnumerable<Range<Int32>>) RangeCollectionTypeConverter<Int32>.Default.ConvertFromString(newValue));
-
             }
 
             _TicketNumbersCollection.CollectionChanged -= OnTicketNumbersCollectionChanged;
