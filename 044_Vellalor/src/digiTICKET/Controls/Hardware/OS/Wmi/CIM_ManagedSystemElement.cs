@@ -27,11 +27,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi
 
         public DateTime InstallDate
         {
-            get
-            {
-                var value = GetPropertyOrNull(this.ManagementObject, "InstallDate") as string;
-                return value == null ? DateTime.MinValue : ManagementDateTimeConverter.ToDateTime(value);
-            }
+            get { return GetDateTimeOrMinValue(this.ManagementObject, "InstallDate"); }
         }
 
         protected ManagementObject ManagementObject
@@ -120,6 +116,15 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi
             // value WMI returns must already be of type T or it throws InvalidCastException.
             var obj = GetPropertyOrNull(wmiObj, propertyName);
             return (T)(obj ?? defaultValue);
+        }
+
+        /// <summary>
+        /// WMI reports dates as DMTF strings; a missing value yields DateTime.MinValue.
+        /// </summary>
+        protected static DateTime GetDateTimeOrMinValue(ManagementBaseObject wmiObj, string propertyName)
+        {
+            var value = GetPropertyOrNull(wmiObj, propertyName) as string;
+            return value == null ? DateTime.MinValue : ManagementDateTimeConverter.ToDateTime(value);
         }
 
         protected static object GetPropertyOrNull(ManagementBaseObject wmiObj, string propertyName)

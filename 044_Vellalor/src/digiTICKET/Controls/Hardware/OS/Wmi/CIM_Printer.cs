@@ -55,7 +55,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi
         /// <summary>
         /// DateTime.MinValue marks "not reported", so compare against it before using the time.
         /// </summary>
-        public DateTime TimeOfLastReset => GetPropertyOrNull(ManagementObject, "TimeOfLastReset") is string value ? ManagementDateTimeConverter.ToDateTime(value) : DateTime.MinValue;
+        public DateTime TimeOfLastReset => GetDateTimeOrMinValue(ManagementObject, "TimeOfLastReset");
         public UInt32 VerticalResolution => GetPropertyOrDefault(ManagementObject, "VerticalResolution", 0U);
 
         /// <summary>

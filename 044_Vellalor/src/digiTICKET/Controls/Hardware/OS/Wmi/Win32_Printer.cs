@@ -59,8 +59,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Wmi
         /// StartTime and UntilTime fall back to DateTime.MinValue when the printer has no time
         /// window.
         /// </summary>
-        public DateTime StartTime => GetPropertyOrNull(ManagementObject, "StartTime") is string value ? ManagementDateTimeConverter.ToDateTime(value) : DateTime.MinValue;
-        public DateTime UntilTime => GetPropertyOrNull(ManagementObject, "UntilTime") is string value ? ManagementDateTimeConverter.ToDateTime(value) : DateTime.MinValue;
+        public DateTime StartTime => GetDateTimeOrMinValue(ManagementObject, "StartTime");
+        public DateTime UntilTime => GetDateTimeOrMinValue(ManagementObject, "UntilTime");
         public Boolean WorkOffline => GetPropertyOrDefault(ManagementObject, "WorkOffline", false);
 
         /// <summary>
