@@ -296,43 +296,34 @@ namespace Vellalor.digiTICKET.Modules.Ticket
 		{
 			Ticket ticket = null;
 
-			try
+			if (violation.IsNew)
 			{
-				if (violation.IsNew)
+				ticket = baseTicket.Clone();
+
+				UpdateTicketFromViolation(violation, ticket);
+
+				var warning = ticket.IsWarning ?? false;
+				// Warnings get no court date or fine.
+				ticket.CourtDate = warning ? null : GetCourtDate(violation);
+				ticket.Fine = warning ? null : GetFine(violation);
+				ticket.IsParking = IncidentInputs.IsParking.Value;
+				int? rawCitationNumber;
+				string citationNumber;
+				GetCitationNumberInfo(violation, out rawCitationNumber, out citationNumber);
+				// The raw number is stored only when one was issued; the formatted citation
+				// number is always assigned, even if null.
+				if (rawCitationNumber.HasValue)
 				{
-					ticket = baseTicket.Clone();
-
-					UpdateTicketFromViolation(violation, ticket);
-
-					var warning = ticket.IsWarning ?? false;
-					// Warnings get no court date or fine.
-					ticket.CourtDate = warning ? null : GetCourtDate(violation);
-					ticket.Fine = warning ? null : GetFine(violation);
-					ticket.IsParking = IncidentInputs.IsParking.Value;
-					int? rawCitationNumber;
-					string citationNumber;
-					GetCitationNumberInfo(violation, out rawCitationNumber, out citationNumber);
-					// The raw number is stored only when one was issued; the formatted citation
-					// number is always assigned, even if null.
-					if (rawCitationNumber.HasValue)
-					{
-						ticket.RawCitationNumber = rawCitationNumber.Value.ToString();
-					}
-
-					ticket.CitationNumber = citationNumber;
+					ticket.RawCitationNumber = rawCitationNumber.Value.ToString();
 				}
-				else
-				{
-					//if updating, then the violation is already a snapshot of the ticket and we can just return it
-					ticket = violation.Ticket;
-					UpdateTicketFromViolation(violation, ticket);
-				}
+
+				ticket.CitationNumber = citationNumber;
 			}
-			catch
+			else
 			{
-				// On failure the exception is rethrown for the caller's handler, so the caller
-				// never adds a null ticket to the incident.
-				throw;
+				//if updating, then the violation is already a snapshot of the ticket and we can just return it
+				ticket = violation.Ticket;
+				UpdateTicketFromViolation(violation, ticket);
 			}
 
 			return ticket;
