@@ -60,6 +60,14 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         public void Add(IPrintJob<T> item)
         { _InternalCollection.Add(item); }
 
+        int ICollection<IPrintJob<T>>.Count
+        {
+            get { return _InternalCollection.Count; }
+        }
+
+        void ICollection<IPrintJob<T>>.Clear()
+        { _InternalCollection.Clear(); }
+
         public bool Contains(IPrintJob<T> item)
         { return _InternalCollection.Contains(item); }
 
