@@ -463,8 +463,8 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
       if (value.Parent != null)
       {
         IEnumerable<PrintObjectBase> siblings = GetSiblingsAndSelf(value);
-        // Same count as GetCopy: earlier same-Name siblings plus one.
-        foreach (PrintObjectBase sibling in siblings.Where(x => x.Name == value.Name))
+        // Counts all earlier siblings regardless of Name, plus one.
+        foreach (PrintObjectBase sibling in siblings)
         {
           if (ReferenceEquals(sibling, value))
           {
