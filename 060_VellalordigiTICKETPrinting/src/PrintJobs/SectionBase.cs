@@ -352,7 +352,7 @@ public abstract class SectionBase : PrintObjectBase, ISection
                 result = new PointF(containerSize.Height - location.Y - offset.Y - size.Height + offset.X, location.X - offset.X + offset.Y);
                 break;
             case Rotation.Inverted:
-                result = new PointF(containerSize.Width - location.X - size.Width, containerSize.Height - location.Y - size.Height);
+                result = new PointF(containerSize.Width - location.X + offset.X - size.Width + offset.X, containerSize.Height - location.Y + offset.Y - size.Height + offset.Y);
                 break;
             case Rotation.Left:
                 result = new PointF(location.Y - offset.Y + offset.X, containerSize.Width - location.X - offset.X - size.Width + offset.Y);
