@@ -158,6 +158,8 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
          {
             sections.Add((ISection)sectionBase.Clone());
          }
+         SectionCollection collection = sections as SectionCollection;
+         if (collection != null) { collection.Layout = this.Layout; }
          base.CopyToClone(sections);
       }
 
