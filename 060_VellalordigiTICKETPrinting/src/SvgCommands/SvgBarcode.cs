@@ -80,6 +80,7 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
 
             // Only the first child node is read as the value, and only when it is text. The reader
             // is left inside the element.
+            reader.MoveToElement();
             if (!reader.IsEmptyElement)
             {
                 const XmlNodeType TEXT_TYPE = XmlNodeType.Text;
