@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -368,10 +369,9 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands {
       }
 
       protected static void WriteAttribute(XmlWriter writer, String name, String format, Object value) {
-         // The format is spliced into the composite format and formatted with the current culture.
-         // For example, 1.5f with "0.##" gives "1.5" only under a culture that uses '.' as the
-         // decimal separator.
-         SvgCommandBase.WriteAttribute(writer, name, String.Format("{0:" + format + "}", value));
+         // The format is spliced into the composite format and formatted with the invariant culture.
+         // For example, 1.5f with "0.##" gives "1.5" regardless of the current culture.
+         SvgCommandBase.WriteAttribute(writer, name, String.Format(CultureInfo.InvariantCulture, "{0:" + format + "}", value));
       }
 
       protected static void WriteLocation(XmlWriter writer, PointF value) {
