@@ -367,9 +367,17 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands {
       }
 
       public override void Read(XmlReader reader) {
-         // Every Element node below the current position is read as a child, including nested
-         // ones, until the reader is exhausted. Closing tags are not treated as a stop.
+         // Every Element node below the current position is read as a child. When positioned on an
+         // element, reading stops at that element's closing tag; otherwise it runs until the reader
+         // is exhausted.
+         reader.MoveToElement();
+         Boolean isElement = reader.NodeType == XmlNodeType.Element;
+         if (isElement && reader.IsEmptyElement)
+            return;
+         Int32 depth = reader.Depth;
          while (reader.Read()) {
+            if (isElement && reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth)
+               break;
             if (reader.NodeType == XmlNodeType.Element)
                this.Add(ReadCommand(reader));
          }
