@@ -191,8 +191,8 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
       // First read the location and size
       UnscaledRelativeLocation = ReadLocation(reader);
       UnscaledSize = ReadSize(reader);
-      RawImageData = ReadImageData(reader);
       Rotate = (Rotation)ReadAttributeAs(reader, ROTATE, 0);
+      RawImageData = ReadImageData(reader);
     }
 
     /// <summary>
@@ -209,6 +209,10 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
       writer.WriteStartElement(IMAGE);
       WriteLocation(writer, Location);
       WriteSize(writer, Size);
+      if (Rotate > Rotation.None)
+      {
+        WriteAttribute(writer, ROTATE, Rotate);
+      }
       WriteImageData(writer);
       writer.WriteEndElement();
     }
