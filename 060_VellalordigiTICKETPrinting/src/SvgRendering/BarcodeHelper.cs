@@ -180,8 +180,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering
 			var writer = CreateWriter( format );
 			var hints = GetEncodingHints( format );
 			// Pads short text with leading zeros to at least 8 characters, so "42" is encoded as
-			// "00000042". Height and width are passed in this order by design.
-			return writer.encode( text.PadLeft( 8, '0' ), format, size.Height, size.Width, hints );
+			// "00000042". Width and height are passed in the order the writer expects.
+			return writer.encode( text.PadLeft( 8, '0' ), format, size.Width, size.Height, hints );
 		}
 
 		/// <summary>
