@@ -46,8 +46,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.ONeil.Printer.Commands
                 if (_QueriedValues == null)
                 {
                     // If the reply times out, QueryPrinter returns null, which reaches the parser
-                    // unchanged.
-                    _QueriedValues = ParseQueryResults(QueryPrinter(_Printer, _Timeout, Query));
+                    // as an empty reply.
+                    _QueriedValues = ParseQueryResults(QueryPrinter(_Printer, _Timeout, Query) ?? string.Empty);
                 }
                 return _QueriedValues;
             }
