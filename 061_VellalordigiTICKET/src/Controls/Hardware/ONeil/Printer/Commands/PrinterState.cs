@@ -24,11 +24,12 @@ namespace Vellalor.digiTICKET.Controls.Hardware.ONeil.Printer.Commands
             int index = queryResults.IndexOf(QueryResponseHeader, StringComparison.Ordinal);
 
             // If an "{MR?}" reply lacks its header but contains "{N}", the canned MR_RESULT is
-            // substituted. Because index is still -1 here, this substitution never reaches the
-            // parsing below, and the result stays empty.
+            // substituted. The header is then located again so the substitution reaches the
+            // parsing below.
             if ((InternalQuery == MR_QUERY) && (index == -1) && (queryResults.IndexOf(N, StringComparison.Ordinal) > -1))
             {
                 queryResults = MR_RESULT;
+                index = queryResults.IndexOf(QueryResponseHeader, StringComparison.Ordinal);
             }
 
             if (index > -1)
