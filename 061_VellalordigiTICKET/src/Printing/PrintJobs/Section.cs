@@ -220,10 +220,6 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
                 base.SetValueFromXml(reader);
                 break;
             }
-
-            // The base class is called again after the switch, so it sees the reader a second time
-            // in both cases.
-            base.SetValueFromXml(reader);
         }
 
         /// <summary>
