@@ -352,6 +352,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
             {
                 sections.Add((SectionBase)section.Clone());
             }
+            sections.Layout = this.Layout;
             base.CopyToClone(sections);
         }
 
