@@ -8,6 +8,7 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
 
     using System;
     using System.ComponentModel;
+    using System.Globalization;
     using System.Drawing;
     using System.Xml;
 
@@ -781,7 +782,7 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
         protected static void WriteAttribute(XmlWriter writer, string name, string format, object value)
         {
             // Builds a composite format such as "{0:0.##}" from the given format string.
-            WriteAttribute(writer, name, string.Format("{0:" + format + "}", value));
+            WriteAttribute(writer, name, string.Format(CultureInfo.InvariantCulture, "{0:" + format + "}", value));
         }
 
         /// <summary>
