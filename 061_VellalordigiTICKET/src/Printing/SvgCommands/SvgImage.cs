@@ -107,9 +107,9 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
         {
             UnscaledRelativeLocation = ReadLocation(reader);
             UnscaledSize = ReadSize(reader);
-            RawImageData = ReadImageData(reader);
             // A missing rotate attribute reads as 0, which is cast straight to Rotation.
             Rotate = (Rotation)ReadAttributeAs(reader, ROTATE, 0);
+            RawImageData = ReadImageData(reader);
         }
 
         public override void Write(XmlWriter writer)
@@ -118,7 +118,8 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
 
             WriteLocation(writer, Location);
             WriteSize(writer, Size);
-            // Rotation is read but never written, so a write and read round trip drops it.
+            // Rotation is written as its numeric value, matching how Read parses it.
+            writer.WriteAttributeString(ROTATE, ((int)Rotate).ToString(CultureInfo.InvariantCulture));
             WriteImageData(writer);
 
             writer.WriteEndElement();
