@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Vellalor.digiTICKET.Utilities;
 
@@ -2184,11 +2185,11 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
                                                                                             x => x ? "on" : "off");
 
                 /// <summary>
-                /// float.Parse uses the current culture and allows group separators. Under de-DE,
-                /// "5.4" reads as 54, because the dot is taken as a thousands separator.
+                /// float.Parse uses the invariant culture, so "5.4" reads as 5.4 whatever the
+                /// current culture is.
                 /// </summary>
                 public IGetVarCommand<float> Cm => new GetVarCommand<float>(MEDIA_WIDTH_SENSE_IN_CM,
-                                                                            float.Parse);
+                                                                            x => float.Parse(x, CultureInfo.InvariantCulture));
 
                 /// <summary>
                 /// Integer dots; a fractional reply throws.
@@ -2200,13 +2201,13 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
                 /// Same culture rule as Cm.
                 /// </summary>
                 public IGetVarCommand<float> Inches => new GetVarCommand<float>(MEDIA_WIDTH_SENSE_IN_INCHES,
-                                                                                float.Parse);
+                                                                                x => float.Parse(x, CultureInfo.InvariantCulture));
 
                 /// <summary>
                 /// Same culture rule as Cm.
                 /// </summary>
                 public IGetVarCommand<float> Mm => new GetVarCommand<float>(MEDIA_WIDTH_SENSE_IN_MM,
-                                                                            float.Parse);
+                                                                            x => float.Parse(x, CultureInfo.InvariantCulture));
                 #endregion IGetVarSetVarCommands
             }
 
