@@ -204,11 +204,18 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Fonts
             // and the call reports failure.
             if (RangeToKeyLookup.Count > 0)
             {
-                // First throws if no stored range contains the key. That can happen when the key
+                // No stored range may contain the key. That can happen when the key
                 // lies outside the min and max given to the constructor, so a non-empty lookup
                 // does not guarantee a match.
-                result = RangeToKeyLookup.First( x => x.Key.Contains(key)).Value;
-                success = true;
+                foreach (KeyValuePair<RangeBase<TKey>, TKey> entry in RangeToKeyLookup)
+                {
+                    if (entry.Key.Contains(key))
+                    {
+                        result = entry.Value;
+                        success = true;
+                        break;
+                    }
+                }
             }
 
             return success;
