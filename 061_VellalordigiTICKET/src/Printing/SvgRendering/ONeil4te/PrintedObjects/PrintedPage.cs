@@ -87,9 +87,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects
                 }
             }
 
-            // This assumes there is at least one section; with no commands, result is empty and
-            // this index is -1.
-            if (QMarkStop)
+            // With no commands, result is empty and there is no last section to advance.
+            if (QMarkStop && result.Count > 0)
             {
                 result[result.Count - 1].AdvanceToQMark(QMarkDotLines);
             }
@@ -124,7 +123,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects
                         // earlier bottom, so no earlier command is cut. For example, a run of 5000
                         // bytes splits at the first command whose Top is at or below the running
                         // maxY.
-                        if (result > DOCUMENT_SIZE_THRESHOLD && command.Bounds.Top >= maxY)
+                        if (result > DOCUMENT_SIZE_THRESHOLD && i > sectionStart && command.Bounds.Top >= maxY)
                         {
                             nextSectionStart = FindNextSectionStart(commands, sectionStart, i, true);
                             break;
