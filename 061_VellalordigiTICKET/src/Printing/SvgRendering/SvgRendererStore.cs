@@ -61,10 +61,11 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering
                     var name = printer.Name;
                     // Only the name is needed, so each printer is released right away.
                     printer.TryUnallocate();
+                    if (device != null) continue;
                     if (results.TryGetFirst(x => x.SupportedPrinterNames.Contains(name), out device))
                     {
                         error = null;
-                        break;
+                        continue;
                     }
                     error = new ValidationException(string.Format("There are currently no rendering devices setup for your printer '{0}", name));
                 }
