@@ -18,9 +18,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl {
         private IEnumerable<string> _SupportedPrinterNames;
         private Dictionary<SvgImage, string> _StoredImages;
         /// <summary>
-        /// Hash of the last font sent as the default. It starts at 0 and is never reset between
-        /// pages, so a font whose hash happens to be 0 is not sent first, and a later page inherits
-        /// the previous page's state.
+        /// Hash of the last font sent as the default. It is reset to 0 at the start of each page,
+        /// so a font whose hash happens to be 0 is not sent first.
         /// </summary>
         private int _LastFontHashCode;
 
@@ -249,6 +248,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl {
             // Images and font assignments are written as standalone formats before the page's
             // "^XA" opens. The name map is kept for Render and RenderPageFooter.
             _StoredImages = WriteStoreImages(StorageArea, GraphicFieldFormat, page, target);
+            _LastFontHashCode = 0;
             WriteCustomFonts(FontConverter.GetUsedFonts(page), target);
             WriteDefaultSettings(target);
         }
@@ -321,7 +321,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl {
         protected override void Render(SvgText value, ZplFontInfo fontInfo, PrinterStream target) {
             var commands = new List<string>();
             // Rotation is left out of the hash because rotated text is handled by a per-field font
-            // command below. The default font is only re-sent when style or size changes.
+            // command below. The default font is only re-sent when font, style or size changes.
             var fontHash = GetHashCodeIgnoringRotation(fontInfo);
             if(fontHash != _LastFontHashCode) {
                 commands.Add(ZplCommands.Font.GetSetDefaultFontCommand(fontInfo.FontId, fontInfo.FontDimensions));
@@ -461,15 +461,15 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl {
         }
 
         private static int GetHashCodeIgnoringRotation(ZplFontInfo fontInfo) {
-            // Only bold, italic, underline and size are hashed; the font id is not. Two fonts that
-            // share these values but have different ids produce the same hash, so the default font
-            // is not re-sent when switching between them.
-            return (
-                fontInfo.IsBold.GetHashCode() ^
-                fontInfo.IsItalic.GetHashCode()*397 ^
-                fontInfo.IsUnderline.GetHashCode()*397 ^
-                fontInfo.FontSize.GetHashCode()*397
-            );
+            // The font id, bold, italic, underline and size are hashed; rotation is not.
+            unchecked {
+                var hash = fontInfo.FontId.GetHashCode();
+                hash = (hash*397) ^ fontInfo.IsBold.GetHashCode();
+                hash = (hash*397) ^ fontInfo.IsItalic.GetHashCode();
+                hash = (hash*397) ^ fontInfo.IsUnderline.GetHashCode();
+                hash = (hash*397) ^ fontInfo.FontSize.GetHashCode();
+                return hash;
+            }
         }
     }
 }
