@@ -78,7 +78,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
 		/// </summary>
 		public string CommandStartLine(ushort offsetX, CpclResolution cpclResolution, float heightInches, ushort quantity) {
 			_CpclResolution = cpclResolution;
-			return string.Format("!{0} {1} {2} {3} {4}{5}", offsetX, cpclResolution, cpclResolution, InchesToDots(heightInches), quantity, END_OF_LINE);
+			return string.Format("!{0} {1} {2} {3} {4}{5}", offsetX, (int) cpclResolution, (int) cpclResolution, InchesToDots(heightInches), quantity, END_OF_LINE);
 		}
 
 		/// <summary>
@@ -200,7 +200,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
 		/// A zero or negative duration returns null, so no beep is sent.
 		/// </summary>
 		public string Beep(TimeSpan value) {
-			return value > TimeSpan.Zero ? "BEEP " + Math.Round(value.TotalSeconds/8.0) + END_OF_LINE : null;
+			return value > TimeSpan.Zero ? "BEEP " + Math.Round(value.TotalSeconds*8.0) + END_OF_LINE : null;
 		}
 	
 		public string SetBeginPage() {
