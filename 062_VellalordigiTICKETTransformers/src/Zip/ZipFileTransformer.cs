@@ -18,7 +18,7 @@ namespace Vellalor.digiTICKET.Transformers.Zip
     {
         public bool Transform(string fileName, IEnumerable<IDataInfo> dataInfos)
         {
-            // Reports true only when the added file entries have a non-zero compressed size in
+            // Reports true only when the added file entries have a non-zero size in
             // total. Directories alone, or no items, give false.
             return Zip(fileName, dataInfos) > 0;
         }
@@ -131,11 +131,12 @@ namespace Vellalor.digiTICKET.Transformers.Zip
                     dataInfo.ReadAll(stream);
                     stream.Seek(0, SeekOrigin.Begin);
 
+                    byte[] bytes = stream.ToByteArray();
                     ZipEntry entry = zip.AddEntry(entryName,
-                                                  stream.ToByteArray()
+                                                  bytes
                         );
 
-                    retVal += entry.CompressedSize;
+                    retVal += bytes.Length;
                 }
             }
 
