@@ -30,7 +30,7 @@ namespace Vellalor.digiTICKET.Utilities.Behaviors {
         /// extension point.
         /// </summary>
         protected sealed override void Attach(object value) {
-            base.Attach(value);
+            this.Attach((T)value);
         }
         
         protected virtual void Attach(T value) {
