@@ -28,7 +28,9 @@ namespace Vellalor.digiTICKET.Utilities.Behaviors
 
         protected override void OnDetaching(TComponent associatedObject)
         {
-            DetachInstanceWrapper(associatedObject, this);
+            // A disposed component has already left its container; its wrapper removes itself.
+            if (associatedObject.Site != null)
+                DetachInstanceWrapper(associatedObject, this);
             _IsAttached = false;
             base.OnDetaching(associatedObject);
             return;
@@ -160,7 +162,11 @@ namespace Vellalor.digiTICKET.Utilities.Behaviors
                 // The _IsAttached check prevents re-entering Detach when disposal was itself
                 // triggered by detaching.
                 if (Behavior._IsAttached)
+                {
+                    if (Site != null && Site.Container != null)
+                        Site.Container.Remove(this);
                     Behavior.Detach();
+                }
                 if (Disposed != null)
                     Disposed(this, EventArgs.Empty);
                 return;
