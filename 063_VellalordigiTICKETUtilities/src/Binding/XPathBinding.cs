@@ -67,8 +67,15 @@ namespace Vellalor.digiTICKET.Utilities.Binding
                     }
 
                     string[] collectionValue = GetCollection(i, pathParts, indexStart, indexEnd);
+                    string indexText = string.Format("{0}{1}{2}", '[', string.Join(",", collectionValue), ']');
 
-                    pathParts[i - 1] += string.Format("{0}{1}{2}", '[', string.Join(",", collectionValue), ']');
+                    if (indexStart > 0)
+                    {
+                        pathParts[i] = pathParts[i].Substring(0, indexStart) + indexText;
+                        continue;
+                    }
+
+                    pathParts[i - 1] += indexText;
                     pathParts.RemoveAt(i);
                     // Steps back because the current part was removed and the next one shifted
                     // into its place.
