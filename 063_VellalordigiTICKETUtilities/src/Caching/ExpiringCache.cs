@@ -133,7 +133,16 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 			var item = new ExpiringCacheItem<TValue>(value, timeout);
 			item.Expired += item_Expired;
 			// A duplicate key throws here after the item has been created and subscribed.
-			_InternalDictionary.Add(key, item);
+			try
+			{
+				_InternalDictionary.Add(key, item);
+			}
+			catch
+			{
+				item.Expired -= item_Expired;
+				item.Dispose();
+				throw;
+			}
 		}
 
 		private void item_Expired(object sender, EventArgs e)
@@ -146,9 +155,8 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 			{
 				// The sender is matched by reference to find its key. The scan is linear in Count.
 				var element = _InternalDictionary.FirstOrDefault(x => (x.Value == item));
-				// The default pair has a different generic type from element, so this comparison
-				// is always true for a found or missing item.
-				if (!Equals(element, default(KeyValuePair<TKey, ExpiringCacheItem<TValue>>)))
+				// A missing item yields the default pair, whose value is null.
+				if (element.Value != null)
 				{
 					_ItemExpired.Invoke(this, new ItemEventArgs<KeyValuePair<TKey, TValue>>(new KeyValuePair<TKey, TValue>(element.Key, element.Value.Value)));
 				}
