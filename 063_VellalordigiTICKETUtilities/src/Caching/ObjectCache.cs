@@ -91,7 +91,8 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 
         public T AddOrGetExisting(string key, T value, DateTimeOffset absoluteExpiration, string regionName)
         {
-            return (T)_objectCache.AddOrGetExisting(key, value, absoluteExpiration, regionName);
+            var existing = _objectCache.AddOrGetExisting(key, value, absoluteExpiration, regionName);
+            return existing == null ? default(T) : (T)existing;
         }
 
         public CacheItem AddOrGetExisting(CacheItem value, CacheItemPolicy policy)
@@ -101,7 +102,8 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 
         public T AddOrGetExisting(string key, T value, CacheItemPolicy policy, string regionName)
         {
-            return (T)_objectCache.AddOrGetExisting(key, value, policy, regionName);
+            var existing = _objectCache.AddOrGetExisting(key, value, policy, regionName);
+            return existing == null ? default(T) : (T)existing;
         }
 
         public T Get(string key, string regionName)
