@@ -95,10 +95,12 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                             finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
                         }
 
-                        // Keys count as equal whenever their cached hash codes match; the stored
-                        // objects themselves are not compared. This lets a lookup wrapper find an
-                        // entry whose key has already been collected.
-                        return x.HashCode == y.HashCode;
+                        // Live keys count as equal when their cached hash codes match and the
+                        // keys themselves are equal. A key that has been collected only equals its
+                        // own wrapper, so its entry can still be removed through that wrapper.
+                        return ReferenceEquals(x, y)
+                            || (x.HashCode == y.HashCode && x.IsAlive && y.IsAlive
+                                && EqualityComparer<TKey>.Default.Equals(x.Value, y.Value));
                     }
                 }
             }
@@ -231,12 +233,13 @@ namespace Vellalor.digiTICKET.Utilities.Collections
             /// <summary/>
             public override bool Equals(object obj)
             {
-                // A collected target never equals anything. A live one equals only this wrapper or
-                // the very same target instance.
-                return obj != null 
+                // A wrapper always equals itself. Otherwise a collected target never equals
+                // anything, and a live one equals only the very same target instance.
+                return ReferenceEquals(obj, this)
+                        || (obj != null 
                         && obj.GetHashCode() == this._HashCode 
                         && this._Value.IsAlive 
-                        && (ReferenceEquals(obj, this) || ReferenceEquals(obj, this._Value.Target));
+                        && ReferenceEquals(obj, this._Value.Target));
             }
 
             //-------------------------------------------------------------------------------
@@ -300,8 +303,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections
             //-------------------------------------------------------------------------------
             public bool Contains(TKey item)
             {
-                // A key whose object has been collected but is still stored can still match by
-                // hash.
+                // A stored key whose object has been collected no longer matches.
                 return this._ValueDictionary.ContainsKey(AsKeyValue(item));
             }
 
@@ -456,14 +458,16 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         public void Clear()
         {
             this._InternalDictionary.Clear();
+            lock (this._SyncRoot) { this._DeadKeys.Clear(); }
         }
 
         //-------------------------------------------------------------------------------
         bool ICollection<KeyValuePair<TKey, TValue>>.Contains(KeyValuePair<TKey, TValue> item)
         {
-            // The value is compared with object.Equals after an indexer read. That read throws if
-            // the value has been collected.
-            return this.ContainsKey(item.Key) && Equals(this[item.Key], item.Value);
+            // The value is compared with object.Equals after a TryGetValue read, which reports a
+            // collected value as not found.
+            TValue __ValueLocal;
+            return this.TryGetValue(item.Key, out __ValueLocal) && Equals(__ValueLocal, item.Value);
         }
 
         //-------------------------------------------------------------------------------
@@ -586,8 +590,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
 
             set
             {
-                // A new wrapper is built for each call. Because of the hash-only comparer, it
-                // replaces any entry whose key has the same hash.
+                // A new wrapper is built for each call. It replaces the value of any entry whose
+                // live key is equal.
                 this._InternalDictionary[AsKeyValue(key)] = AsValueValue(value);
                 this.RemoveDeadKeys();
             }
@@ -596,15 +600,14 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         //-------------------------------------------------------------------------------
         public void Add(TKey key, TValue value)
         {
-            // Add throws ArgumentException when a key with the same hash code is already stored,
-            // even if that entry is dead and not yet purged.
+            // Add throws ArgumentException when an equal live key is already stored.
             this._InternalDictionary.Add(AsKeyValue(key), AsValueValue(value));
         }
 
         //-------------------------------------------------------------------------------
         public bool ContainsKey(TKey key)
         {
-            // An entry whose key or value has died but is not yet purged still reports true.
+            // An entry whose value has died but is not yet purged still reports true.
             return this._InternalDictionary.ContainsKey(AsKeyValue(key));
         }
 
@@ -693,11 +696,12 @@ namespace Vellalor.digiTICKET.Utilities.Collections
             {
                 System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken);
 
-                // Each queued wrapper is removed through the inner dictionary, and the queue is
-                // cleared under the same lock.
+                // Each queued wrapper is removed through the inner dictionary, working from a
+                // copy because removal can queue more wrappers, and the queue is cleared under
+                // the same lock.
                 if (this._DeadKeys.Count > 0)
                 {
-                    this._DeadKeys.ForEach(x => this._InternalDictionary.Remove(x));
+                    this._DeadKeys.ToList().ForEach(x => this._InternalDictionary.Remove(x));
                     this._DeadKeys.Clear();
                 }
             }
@@ -709,8 +713,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         {
             IValue<TKey> __Local;
 
-            // A new wrapper is built for every call, so lookups depend only on hash equality and
-            // never on the wrapper's identity.
+            // A new wrapper is built for every call, so lookups of live keys depend on hash and
+            // key equality and never on the wrapper's identity.
             if (_WeakKey)
             {
                 __Local = new WeakValue<TKey>(key);
