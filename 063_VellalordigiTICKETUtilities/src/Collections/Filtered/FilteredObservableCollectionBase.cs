@@ -160,7 +160,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
         }
 
         /// <summary>
-        /// Enumeration and the getters read the lists without taking SyncRoot.
+        /// The getters read the lists without taking SyncRoot. Enumeration works on a copy taken under SyncRoot.
         /// </summary>
         IEnumerator IEnumerable.GetEnumerator()
         {
@@ -169,7 +169,10 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
 
         public virtual IEnumerator<T> GetEnumerator()
         {
-            return _VisibleItems.GetEnumerator();
+            lock (SyncRoot)
+            {
+                return _VisibleItems.ToList().GetEnumerator();
+            }
         }
 
         public T this[int index]
@@ -197,8 +200,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
 
         public virtual int IndexOf(T item)
         {
-            var items = IsVisible(item) ? _VisibleItems : _HiddenItems;
-            return items.IndexOf(item);
+            return _VisibleItems.IndexOf(item);
         }
 
         public virtual void Insert(int index, T item)
@@ -336,7 +338,12 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
         protected void Refresh()
         {
             // make a copy so a change event wont cause a second refresh on an item that was already refreshed
-            foreach (var item in (_HiddenItems.Concat(_VisibleItems)).ToArray())
+            T[] snapshot;
+            lock (SyncRoot)
+            {
+                snapshot = (_HiddenItems.Concat(_VisibleItems)).ToArray();
+            }
+            foreach (var item in snapshot)
             {
                 RefreshItem(item);
             }
