@@ -79,8 +79,9 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
             Int32 index = -1;
             if (IsVisible(item))
             {
-                // Hidden items return -1 because they get no visible index.
-                index = base.AddItem(item);
+                // Hidden items return -1 because they get no visible index. An observable source
+                // has already placed the item in this list through its change handler.
+                index = _AllItems is INotifyCollectionChanged ? GetVisibleItemIndex(item) : base.AddItem(item);
             }
             return index;
         }
@@ -163,7 +164,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
             {
                 _AllItems.Add(item);
             }
-            if (IsVisible(item))
+            if (IsVisible(item) && !(_AllItems is INotifyCollectionChanged))
             {
                 base.InsertItem(index, item);
             }
@@ -173,8 +174,10 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
         {
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                // A Reset from the source clears this list, and that clear also empties _AllItems.
-                Clear();
+                // A Reset from the source clears the visible list and rebuilds it from _AllItems.
+                IEnumerable<T> removed;
+                base.TryClearItems(out removed);
+                Refresh();
             }
             else
             {
@@ -293,7 +296,18 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
             index = -1;
             // Visible items must be removed from both lists. Hidden items exist only in _AllItems,
             // and index stays -1 for them.
-            return IsVisible(item) ? _AllItems.Remove(item) && base.TryRemoveItem(item, out index) : _AllItems.Remove(item);
+            return IsVisible(item) ? RemoveFromAllItems(item) && base.TryRemoveItem(item, out index) : RemoveFromAllItems(item);
+        }
+
+        private Boolean RemoveFromAllItems(T item)
+        {
+            Int32 allIndex = GetAllItemsIndex(item);
+            if (allIndex < 0)
+            {
+                return false;
+            }
+            _AllItems.RemoveAt(allIndex);
+            return true;
         }
 
         protected abstract bool IsVisible(T item);
