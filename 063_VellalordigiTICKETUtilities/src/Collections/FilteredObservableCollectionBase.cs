@@ -115,9 +115,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
 
         public virtual int IndexOf(T item)
         {
-            // The result is an index into whichever list the filter picks, so for a hidden item it
-            // is not a position in the visible view.
-            return IsVisible(item) ? _VisibleItems.IndexOf(item) : _HiddenItems.IndexOf(item);
+            // The result is a position in the visible view, so a hidden item reports -1.
+            return IsVisible(item) ? _VisibleItems.IndexOf(item) : -1;
         }
 
         public virtual void Insert(int index, T item)
@@ -285,8 +284,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         }
 
         /// <summary>
-        /// The index addresses whichever list the new item's filter result selects, so for a hidden
-        /// item it is a hidden-list position that callers cannot observe through the indexer.
+        /// The index is a position in the visible list; a new item the filter hides replaces the
+        /// visible item there by moving out of view, which raises a Remove event.
         /// </summary>
         protected void ReplaceItem(int index, T item, out NotifyCollectionChangedEventArgs collectionChangedEventArgs)
         {
@@ -308,13 +307,13 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                 }
             } else
             {
-                old = _HiddenItems[index];
-                if(!object.Equals(old, item))
-                {
-                    OnItemRemoved(old);
-                    _HiddenItems[index] = item;
-                    OnItemAdded(item);
-                }
+                old = _VisibleItems[index];
+                OnItemRemoved(old);
+                _VisibleItems.RemoveAt(index);
+                _HiddenItems.Add(item);
+                OnItemAdded(item);
+                collectionChangedEventArgs = new NotifyCollectionChangedEventArgs(
+                    NotifyCollectionChangedAction.Remove, old, index);
             }
         }
 
