@@ -54,9 +54,9 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
         
         public bool MoveNext() {
             bool result = false;
-            // TryEnter does not wait: if another thread holds the lock, MoveNext returns false as
-            // if the sequence had ended, and Current is left as it was.
-            if (System.Threading.Monitor.TryEnter(this)) {
+            // TryEnter waits without a time limit: if another thread holds the lock, MoveNext waits
+            // for it to be released rather than ending the sequence early.
+            if (System.Threading.Monitor.TryEnter(this, System.Threading.Timeout.Infinite)) {
                 try {
                     object current;
                     if (this.TryMoveNext(out current)) {
