@@ -105,14 +105,13 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                 }
                 else
                 {
-                    // A default element, that is null or the zero value, sorts before any other
-                    // element and never reaches the key selector; for value types this means a
-                    // zero element always comes first.
-                    if (Equals(x, default(TElement)))
+                    // A null element sorts before any other element and never reaches the key
+                    // selector; value-type elements are always ordered by their keys.
+                    if (ReferenceEquals(x, null))
                     {
                         comparison = -1;
                     }
-                    else if (Equals(y, default(TElement)))
+                    else if (ReferenceEquals(y, null))
                     {
                         comparison = 1;
                     }
@@ -124,8 +123,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                     }
                 }
 
-                // Descending order flips the sign; the default-element cases flip as well, so
-                // defaults come last in descending order.
+                // Descending order flips the sign; the null-element cases flip as well, so
+                // nulls come last in descending order.
                 return comparison * (_Descending ? -1 : 1);
             }
 
