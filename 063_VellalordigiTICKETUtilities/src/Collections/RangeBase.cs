@@ -108,8 +108,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                 throw new ArgumentNullException("value");
             }
 
-            // Overlaps excludes ranges that only touch, so 1-3 and 3-5 intersect to Empty rather
-            // than 3.
+            // Overlaps includes ranges that only touch, so 1-3 and 3-5 intersect to 3.
             return Overlaps(value)
                        ? new RangeBase<T>(Max(Start, value.Start), Min(End, value.End))
                        : Empty;
@@ -122,9 +121,9 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                 throw new ArgumentNullException("value");
             }
 
-            // Strict comparisons: touching bounds do not count as overlapping, and neither does a
-            // single-value range against itself.
-            return _Comparer.Compare(End, value.Start) > 0 && _Comparer.Compare(Start, value.End) < 0;
+            // Inclusive comparisons: touching bounds count as overlapping, as does a single-value
+            // range against itself.
+            return _Comparer.Compare(End, value.Start) >= 0 && _Comparer.Compare(Start, value.End) <= 0;
         }
 
         public override string ToString()
