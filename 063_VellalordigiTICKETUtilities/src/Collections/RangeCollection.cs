@@ -139,9 +139,11 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
             // idx is where item would sit in Start order, so the existing range at idx starts at
             // or after item.Start.
             int idx = this._InternalCollection.GetBinaryInsertIndex(item, this._RangeStartComparer, false);
-            // Rejects the overlap only if the next range begins at or before item.End. Adding a
+            // Rejects an overlap with the next range, which begins at or before item.End, or with
+            // the previous range, which ends at or after item.Start. Adding a
             // range that is already contained therefore throws rather than being ignored.
-            if (idx < this._InternalCollection.Count && item.End.CompareTo(this._InternalCollection[idx].Start) >= 0) {
+            if ((idx < this._InternalCollection.Count && item.End.CompareTo(this._InternalCollection[idx].Start) >= 0)
+                || (idx > 0 && item.Start.CompareTo(this._InternalCollection[idx - 1].End) <= 0)) {
                 throw new InvalidOperationException("Range overlaps another range in list");
             }
 
@@ -164,8 +166,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
             }
             if (idx > 0) {
                 previousRange = this._InternalCollection[idx - 1];
-                // The previous range is only checked for adjoining on the end, not for overlap, so
-                // a new range starting inside the previous one is inserted without merging.
+                // The previous range is only checked for adjoining on the end; an overlap with it
+                // was rejected above.
                 if (Converters.TypeConverters.RangeTypeConverter<T>.GetPrevious(item.Start).CompareTo(previousRange.End) == 0) {
                     item.UpdateStart(previousRange.Start);
                     mergeFlags |= MERGE_PREVIOUS;
@@ -240,6 +242,12 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
             if (value != null) {
                 int idx = this.IndexOfContains(value);
                 if (idx > -1) {
+                    Range<T> found = this._InternalCollection[idx];
+                    Range<T> before = value.Start.CompareTo(found.Start) < 0 ? new Range<T>(value.Start, Range<T>.GetPrevious(found.Start)) : null;
+                    Range<T> after = value.End.CompareTo(found.End) > 0 ? new Range<T>(Range<T>.GetNext(found.End), value.End) : null;
+                    if (before != null || after != null) {
+                        value = new Range<T>(before != null ? found.Start : value.Start, after != null ? found.End : value.End);
+                    }
                     // An exact match removes the whole range; otherwise only the part covered by
                     // value is cut out.
                     if (this._InternalCollection[idx].Equals(value)) {
@@ -247,9 +255,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
                         this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(
                             NotifyCollectionChangedAction.Remove, new[] { value }, idx));
                     } else {
-                        // value is taken to lie inside original. Parts of value outside original
-                        // are not checked, and a value reaching past the end of original is not
-                        // handled separately.
+                        // value has been clipped to lie inside original; parts outside it are
+                        // removed below.
                         Range<T> original = this._InternalCollection[idx];
                         if (value.Start.Equals(original.Start)) {
                             // Trim from the front: removing 1-3 from 1-10 leaves 4-10.
@@ -275,6 +282,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
                             }
                         }
                     }
+                    if (before != null) { this.Remove(before); }
+                    if (after != null) { this.Remove(after); }
                     result = true;
                 }
             }
@@ -308,9 +317,10 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
         /// </returns>
         /// <param name="value">The object to locate in the <see cref="T:System.Collections.Generic.ICollection`1"/>.</param>
         public bool Contains(Range<T> value) {
-            // true whenever any stored range overlaps value, even partially, so Contains(3-20) is
-            // true when only 1-10 is stored.
-            return this.IndexOfContains(value) > -1;
+            // true only when a single stored range covers all of value.
+            int idx = this.IndexOfContains(value);
+            return idx > -1 && this._InternalCollection[idx].Start.CompareTo(value.Start) <= 0
+                && this._InternalCollection[idx].End.CompareTo(value.End) >= 0;
         }
 
         /// <summary>
@@ -466,14 +476,19 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
             } else {
                 var tempResult = new RangeCollection<T>();
                 // The first range that fails to parse makes the whole result null. Overlapping
-                // ranges still throw from Add rather than returning false.
+                // ranges also make the result null.
                 foreach (var rangeStr in value.Split(new[] {CultureInfo.CurrentCulture.TextInfo.ListSeparator}, StringSplitOptions.RemoveEmptyEntries)) {
                     Range<T> temp;
                     if (!Range<T>.TryParse(rangeStr, out temp)) {
                         tempResult = null;
                         break;
                     }
-                    tempResult.Add(temp);
+                    try {
+                        tempResult.Add(temp);
+                    } catch (InvalidOperationException) {
+                        tempResult = null;
+                        break;
+                    }
                 }
                 result = tempResult;
 
