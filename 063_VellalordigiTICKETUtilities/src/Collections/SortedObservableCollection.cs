@@ -136,12 +136,19 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         }
 
         /// <summary>
-        /// Items passed to base are taken as given and are not sorted.
+        /// Items are added one by one and placed by comparer.
         /// </summary>
         public SortedObservableCollection(IEnumerable<T> items, IComparer<T> comparer)
-            : base(items)
+            : this(comparer)
         {
-            _Comparer = comparer;
+            if (items == null)
+            {
+                throw new ArgumentNullException(@"items");
+            }
+            foreach (var item in items)
+            {
+                Add(item);
+            }
         }
 
         private readonly IComparer<T> _Comparer;
