@@ -172,6 +172,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Notify
             // The base call runs first so the item is in place and its index is known before
             // listeners see the Add event.
             var index = base.AddItem(item);
+            OnCountChanged();
+            OnIndexerChanged();
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
             // OnItemAdded runs after the event, so subclass hooks on the item start only once the
             // item has been announced.
@@ -197,6 +199,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Notify
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
+            OnCountChanged();
+            OnIndexerChanged();
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
             OnItemAdded(item);
         }
