@@ -171,7 +171,9 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Notify
 		protected override int AddItem(T item)
 		{
 			int index = base.AddItem(item);
-			// The event is raised before OnItemAdded, so subclass hooks run after listeners have
+			OnCountChanged();
+			OnIndexerChanged();
+			// The event is raised before OnItemAdded, so that hook runs after listeners have
 			// seen the new item at index.
 			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
 			OnItemAdded(item);
@@ -201,6 +203,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Notify
 		protected override void InsertItem(int index, T item)
 		{
 			base.InsertItem(index, item);
+			OnCountChanged();
+			OnIndexerChanged();
 			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
 			OnItemAdded(item);
 		}
