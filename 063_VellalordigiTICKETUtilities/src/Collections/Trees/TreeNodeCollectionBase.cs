@@ -145,7 +145,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees
 			// itself leaves its parent set.
 			item.SetParent(_Self);
 
-			if (oldValue.Parent == _Self)
+			if (oldValue != item && oldValue.Parent == _Self)
 			{
 				oldValue.SetParent(null);
 			}
