@@ -279,11 +279,11 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                 var weakRef = weakReferences[i];
                 // Target is captured before IsAlive is checked, so an item reported alive cannot
                 // disappear before it is added.
-                var item = (T)weakRef.Target;
+                var item = weakRef.Target;
 
                 if (weakRef.IsAlive)
                 {
-                    list.Add(item);
+                    list.Add((T)item);
                 }
                 else
                 {
