@@ -91,6 +91,7 @@ namespace Vellalor.digiTICKET.Utilities.Commanding
         public void Add(TKey key, ISynchronizedCommand value)
         {
             _InternalDictionary.Add(key, value);
+            value.Add(_Monitor);
         }
         public void Clear()
         {
@@ -241,17 +242,22 @@ namespace Vellalor.digiTICKET.Utilities.Commanding
                     entered.Add(monitor);
                 }
 
-                if (lockGained)
+                try
                 {
-                    BaseCommand.Execute(parameter);
+                    if (lockGained)
+                    {
+                        BaseCommand.Execute(parameter);
+                    }
                 }
-
-                // Only monitors actually entered are exited, so a refusal part way through still
-                // releases the ones taken before it.
-                foreach (ISynchronizationMonitor x in entered)
+                finally
                 {
-                    monitor = x;
-                    monitor.Exit(this);
+                    // Only monitors actually entered are exited, so a refusal part way through still
+                    // releases the ones taken before it.
+                    foreach (ISynchronizationMonitor x in entered)
+                    {
+                        monitor = x;
+                        monitor.Exit(this);
+                    }
                 }
             }
 
