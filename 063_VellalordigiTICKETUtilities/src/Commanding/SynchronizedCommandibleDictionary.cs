@@ -117,6 +117,7 @@ namespace Vellalor.digiTICKET.Utilities.Commanding {
         /// </summary>
         public void Add(TKey key, ISynchronizedCommandible value) {
             _InternalDictionary.Add(key, value);
+            value.Add(_Monitor);
         }
 
         /// <summary>
