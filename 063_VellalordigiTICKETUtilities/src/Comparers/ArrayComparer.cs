@@ -34,9 +34,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers {
         public override int GetHashCode(T[] obj) {
             if (obj == null)
             { throw new ArgumentNullException("obj"); }
-            // The hash is the array's reference hash, so arrays with equal contents usually hash
-            // differently.
-            return obj.GetHashCode();
+            // The hash is derived from the elements in order, using the element comparer.
+            int hash = 17;
+            foreach (T item in obj) {
+                hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
+            }
+            return hash;
         }
 
         private readonly IEqualityComparer<T> _ElementComparer;
@@ -146,8 +149,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers {
         public override int GetHashCode(Array obj) {
             if (obj == null)
             { throw new ArgumentNullException("obj"); }
-            // The hash is the array's reference hash, not one derived from its contents.
-            return obj.GetHashCode();
+            // The hash is derived from the elements in order, using the element comparer.
+            int hash = 17;
+            foreach (object item in obj) {
+                hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
+            }
+            return hash;
         }
 
         private readonly IEqualityComparer _ElementComparer;
