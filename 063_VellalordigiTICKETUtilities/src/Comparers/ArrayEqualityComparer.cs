@@ -63,7 +63,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         {
             // Null throws here even though Equals accepts null.
             if (obj == null) { throw new ArgumentNullException("obj"); }
-            return obj.GetHashCode();
+            int hash = 17;
+            foreach (object value in obj)
+            {
+                hash = unchecked(hash * 31 + (value == null ? 0 : _ElementComparer.GetHashCode(value)));
+            }
+            return hash;
         }
     }
 
@@ -119,7 +124,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         public override int GetHashCode(T[] obj)
         {
             if (obj == null) { throw new ArgumentNullException("obj"); }
-            return obj.GetHashCode();
+            int hash = 17;
+            for (int i = 0; i < obj.Length; i++)
+            {
+                hash = unchecked(hash * 31 + (obj[i] == null ? 0 : _ElementComparer.GetHashCode(obj[i])));
+            }
+            return hash;
         }
     }
 }
