@@ -34,9 +34,13 @@ namespace Vellalor.digiTICKET.Utilities.Comparers {
         public override int GetHashCode(IEnumerable<T> obj) {
             if (obj == null)
             { throw new System.ArgumentNullException("obj"); }
-            // The hash is the reference hash, so collections that Equals reports as equal usually
-            // hash differently.
-            return obj.GetHashCode();
+            // The hash combines the element hashes in order, so collections that Equals reports
+            // as equal hash alike.
+            int hash = 17;
+            foreach (T item in obj) {
+                hash = unchecked(hash * 31 + (item == null ? 0 : this._ElementComparer.GetHashCode(item)));
+            }
+            return hash;
         }
 
         private readonly IEqualityComparer<T> _ElementComparer;
