@@ -37,9 +37,8 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         }
 
         /// <summary>
-        /// The hash is the list's own reference-based hash, not one built from its items, so two
-        /// lists that Equals reports as equal can hash differently. Keep this in mind before using
-        /// the comparer as a dictionary or set key.
+        /// The hash is built from the items in order with the element comparer, so two lists that
+        /// Equals reports as equal hash alike.
         /// </summary>
         public override int GetHashCode(IList obj)
         {
@@ -48,7 +47,13 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
                 throw new ArgumentNullException("obj");
             }
 
-            return obj.GetHashCode();
+            var hash = 17;
+            foreach (var item in obj)
+            {
+                hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
+            }
+
+            return hash;
         }
 
         public static ListComparer Default
@@ -225,8 +230,7 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         }
 
         /// <summary>
-        /// Reference-based hash, as in the non-generic class: equal contents do not guarantee equal
-        /// hashes.
+        /// Reference-based hash: equal contents do not guarantee equal hashes.
         /// </summary>
         public override int GetHashCode(IList<T> obj)
         {
