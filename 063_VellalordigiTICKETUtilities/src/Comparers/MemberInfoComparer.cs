@@ -22,9 +22,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         /// <returns>Returns whether <paramref name="x"/> is equal to <paramref name="y"/>.</returns>
         public bool Equals(MemberInfo x, MemberInfo y)
         {
-            // Equality is decided only by comparing hash codes, so two different members whose
-            // hashes collide compare equal.
-            return GetHashCode(x) == GetHashCode(y);
+            // Members with different hash codes are unequal; otherwise the identifying parts are compared.
+            if (GetHashCode(x) != GetHashCode(y))
+            {
+                return false;
+            }
+            return x.DeclaringType.Equals(y.DeclaringType) && x.ReflectedType.Equals(y.ReflectedType) && x.MemberType == y.MemberType && x.MetadataToken == y.MetadataToken && x.Module.Equals(y.Module) && x.Name == y.Name;
         }
 
         /// <summary>Returns a hash code for <paramref name="obj"/>.</summary>
