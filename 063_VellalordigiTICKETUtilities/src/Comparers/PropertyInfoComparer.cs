@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 
 namespace Vellalor.digiTICKET.Utilities.Comparers
 {
    /// <summary>
-   /// Equality is defined purely by hash codes, so two different properties whose combined hashes
-   /// collide compare equal.
+   /// Equality compares the hash codes first and then each component, so two different properties
+   /// whose combined hashes collide still compare unequal.
    /// </summary>
    public class PropertyInfoComparer : IEqualityComparer<PropertyInfo>
    {
@@ -17,7 +18,23 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
       {
          // Equals throws ArgumentNullException if either side is null, because GetHashCode rejects
          // null.
-         return GetHashCode(x) == GetHashCode(y);
+         if(GetHashCode(x) != GetHashCode(y))
+            return false;
+         return MemberInfoComparer.Default.Equals(x, y)
+            && x.Attributes == y.Attributes
+            && x.CanRead == y.CanRead
+            && x.CanWrite == y.CanWrite
+            && x.PropertyType == y.PropertyType
+            && x.GetIndexParameters().SequenceEqual(y.GetIndexParameters(), ParameterInfoComparer.Default)
+            && MethodsEqual(x.GetGetMethod(true), y.GetGetMethod(true))
+            && MethodsEqual(x.GetSetMethod(true), y.GetSetMethod(true));
+      }
+
+      private static bool MethodsEqual(MethodInfo a, MethodInfo b)
+      {
+         if(a == null || b == null)
+            return a == b;
+         return MethodInfoComparer.Default.Equals(a, b);
       }
 
       public int GetHashCode(PropertyInfo obj)
