@@ -20,10 +20,10 @@ namespace Vellalor.digiTICKET.Utilities.Connections.EndPoints
 			Exception error = null;
 			try
 			{
-				// Missing directories are created before opening. FileMode.Append keeps any
-				// existing content and adds to the end.
+				// Missing directories are created before opening. FileMode.Create replaces any
+				// existing content.
 				file.Directory.CreateAll();
-				using (var fileStream = file.Open(FileMode.Append, FileAccess.Write))
+				using (var fileStream = file.Open(FileMode.Create, FileAccess.Write))
 				{ fileStream.Write(content); }
 			}
 			catch (Exception err)
