@@ -55,11 +55,16 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             stream.EnsureCanRead();
 
             byte[] result = new byte[arrayByteSize];
-            // A single Read call must return the whole array; a shorter read throws rather than
-            // being retried.
-            if (stream.Read(result, 0, arrayByteSize) != arrayByteSize)
+            // Reads are repeated until the whole array is filled; the stream ending early throws.
+            Int32 totalRead = 0;
+            while (totalRead < arrayByteSize)
             {
-                throw new InvalidOperationException("Stream length invalid");
+                Int32 read = stream.Read(result, totalRead, arrayByteSize - totalRead);
+                if (read <= 0)
+                {
+                    throw new InvalidOperationException("Stream length invalid");
+                }
+                totalRead += read;
             }
 
             return result;
@@ -144,17 +149,17 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                 throw new ArgumentOutOfRangeException("outCount");
             }
 
-            // outCount must exceed inCount by 4; for example, inCount 10 needs an outCount of at
-            // least 14.
-            if (outCount < (inCount + 4))
-            {
-                throw new ArgumentOutOfRangeException("outCount");
-            }
             #endregion
 
             Int32 bytesRead;
 
-            Int32 readCount = LengthFormatter.Read(inBuffer, inOffset, inBufferLength, out bytesRead);
+            Int32 readCount = LengthFormatter.Read(inBuffer, inOffset, inCount, out bytesRead);
+
+            // outCount must hold the data that follows the prefix.
+            if (outCount < readCount)
+            {
+                throw new ArgumentOutOfRangeException("outCount");
+            }
 
             // The data starts after however many prefix bytes the length formatter reports it
             // consumed.
@@ -199,7 +204,16 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                 throw new ArgumentOutOfRangeException("count");
             }
 
-            stream.Read(buffer, offset, readCount);
+            Int32 totalRead = 0;
+            while (totalRead < readCount)
+            {
+                Int32 read = stream.Read(buffer, offset + totalRead, readCount - totalRead);
+                if (read <= 0)
+                {
+                    throw new InvalidOperationException("Stream length invalid");
+                }
+                totalRead += read;
+            }
 
             return readCount;
         }
