@@ -115,6 +115,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                 // The code page stored in the stream wins over this formatter's own encoding.
                 var codePage = this._CodePageFormatter.Read(stream);
                 var encoding = Encoding.GetEncoding(codePage);
+                var decoder = encoding.GetDecoder();
 
                 Int32 i = 0;
                 // Bytes are fed one at a time until the decoder yields a char, so multibyte
@@ -125,7 +126,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                     if (stream.Read(buffer, i++, 1) != 1)
                         throw new InvalidOperationException("Stream length invalid");
                 }
-                while (encoding.GetCharCount(buffer, 0, i) == 0);
+                while (decoder.GetCharCount(buffer, 0, i) == 0);
 
                 encoding.GetChars(buffer, 0, i, chars, 0);
 
@@ -157,6 +158,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             Int32 codePageBytesRed;
             var codePage = this._CodePageFormatter.Read(buffer, offset, count, out codePageBytesRed);
             var encoding = Encoding.GetEncoding(codePage);
+            var decoder = encoding.GetDecoder();
 
             Int32 i = 0;
             do
@@ -167,7 +169,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                     throw new ArgumentException("Buffer not large enough to read value", "count");
                 i++;
             }
-            while (encoding.GetCharCount(buffer, offset + codePageBytesRed, i) == 0);
+            while (decoder.GetCharCount(buffer, offset + codePageBytesRed, i) == 0);
 
             Char result;
             Boolean usingCharCache;
