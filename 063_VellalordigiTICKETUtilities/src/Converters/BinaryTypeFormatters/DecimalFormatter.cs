@@ -97,7 +97,11 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             try
             {
                 // Read in the decimal
-                if (stream.Read(buffer, 0, SIZE) != SIZE)
+                int total = 0, chunk;
+                while (total < SIZE && (chunk = stream.Read(buffer, total, SIZE - total)) > 0)
+                    total += chunk;
+
+                if (total != SIZE)
                 {
                     throw new InvalidOperationException("Stream length invalid");
                 }
