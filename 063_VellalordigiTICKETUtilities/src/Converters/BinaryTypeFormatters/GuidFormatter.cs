@@ -80,9 +80,20 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             buffer = AllocateBuffer( out usingCache );
             try
             {
-                // A single Read call must return all 16 bytes. A stream that returns fewer bytes
-                // per call fails here even when more data follows.
-                if( stream.Read( buffer, 0, SIZE ) != SIZE )
+                // Reads until all 16 bytes arrive. A stream that ends before that fails here.
+                Int32 totalRead = 0;
+                while( totalRead < SIZE )
+                {
+                    Int32 chunk = stream.Read( buffer, totalRead, SIZE - totalRead );
+                    if( chunk <= 0 )
+                    {
+                        break;
+                    }
+
+                    totalRead += chunk;
+                }
+
+                if( totalRead != SIZE )
                 {
                     throw new InvalidOperationException( "Stream length invalid" );
                 }
