@@ -46,10 +46,16 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             var buffer = AllocateBuffer(out usingCache);
             try
             {
-                // A single Read call must deliver all four bytes. A short read throws instead of
-                // reading again.
-                if (stream.Read(buffer, 0, SIZE) != SIZE)
-                    throw new InvalidOperationException("Stream length invalid");
+                // Read calls repeat until all four bytes arrive. The end of the stream before that
+                // throws.
+                int total = 0;
+                while (total < SIZE)
+                {
+                    int read = stream.Read(buffer, total, SIZE - total);
+                    if (read <= 0)
+                        throw new InvalidOperationException("Stream length invalid");
+                    total += read;
+                }
                 value = BitConverter.ToSingle(buffer, 0);
             }
             finally
