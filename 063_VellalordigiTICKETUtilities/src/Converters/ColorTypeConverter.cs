@@ -128,9 +128,10 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 
         private static bool TryGetKnownColor(string value, out KnownColor result)
         {
-            // Enum.TryParse also accepts numeric strings, so a plain number that matches a
-            // KnownColor value is treated as a known colour.
-            return Enum.TryParse(value, true, out result);
+            // Enum.TryParse also accepts numeric strings, so plain numbers are rejected here and
+            // left for the hex parser.
+            int number;
+            return Enum.TryParse(value, true, out result) && !int.TryParse(value, out number);
         }
 
         private static bool TryGetHexColor(string value, out Color result)
