@@ -53,23 +53,23 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 				var startIndex = 0;
 				while (colonIndex < (length - 1))
 				{
-					// Finds the next comma. A comma that is missing or is the last character makes
-					// the whole parse fail with null.
+					// Finds the next comma. A comma that is missing, or an escaped comma as the last
+					// character, makes the whole parse fail with null.
 					colonIndex = array.IndexOf(KEY_VALUE_DELIMITER, colonIndex + 1);
-					if (colonIndex == -1 || colonIndex == (length - 1))
+					if (colonIndex == -1 || (colonIndex == (length - 1) && IsEscaped(array, colonIndex)))
 					{
 						result = null;
 						break;
 					}
 					if (!IsEscaped(array, colonIndex))
 					{
-						var key = new string(array, startIndex, colonIndex - startIndex);
+						var key = DecodeValue(new string(array, startIndex, colonIndex - startIndex)) ?? NULL.ToString();
 						startIndex = colonIndex + 1;
-						while (colonIndex < (length - 1))
+						while (colonIndex < length)
 						{
 							// Scans for the unescaped semicolon ending the value. With none left,
 							// the value runs to the end.
-							colonIndex = array.IndexOf(PAIR_DELIMITER, colonIndex + 1);
+							colonIndex = (colonIndex < (length - 1)) ? array.IndexOf(PAIR_DELIMITER, colonIndex + 1) : -1;
 							if (colonIndex == -1)
 							{
 								colonIndex = length;
