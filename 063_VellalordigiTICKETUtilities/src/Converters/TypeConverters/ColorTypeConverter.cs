@@ -65,7 +65,10 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 
         private static bool TryGetKnownColor(string value, out KnownColor result)
         {
-            // Known colour names are matched ignoring case.
+            // Known colour names are matched ignoring case; purely numeric text is not a colour name.
+            result = default(KnownColor);
+            int number;
+            if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) return false;
             return Enum.TryParse( value, true, out result );
         }
         private static bool TryGetHexColor(string value, out Color result)
