@@ -30,9 +30,9 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                 using( var stream = new MemoryStream( digiTICKETEncoding.Default.GetBytes( value ) ) )
                 using( var reader = System.Xml.XmlReader.Create( stream ) )
                 {
-                    // This moves the reader onto the first node so that TryConvertSerialized
+                    // This moves the reader onto the first content node so that TryConvertSerialized
                     // starts at the root element.
-                    reader.Read();
+                    reader.MoveToContent();
 
                     success = this.TryConvertSerialized( reader, out result );
                 }
