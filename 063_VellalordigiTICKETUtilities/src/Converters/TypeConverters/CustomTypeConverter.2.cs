@@ -41,15 +41,15 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
         public abstract bool TryConvertTo(TFrom value, out TTo result);
 
         /// <summary>
-        /// When the context can supply a live, non-null value, the check tries a real conversion of
-        /// that value; otherwise it falls back to a type-only check.
+        /// When the context can supply a live, non-null value, the check requires the type to be
+        /// supported and tries a real conversion of that value; otherwise it falls back to a type-only check.
         /// </summary>
         private bool CanConvert(ITypeDescriptorContext context, Type type)
         {
             object contextValue;
             // A null context value falls back to the type check, so a null property value does not
             // make the converter report that it cannot convert.
-            return context != null && context.TryGetValue(out contextValue) && contextValue != null ? CanConvertValue(context, contextValue) : CanConvertType(type);
+            return context != null && context.TryGetValue(out contextValue) && contextValue != null ? CanConvertType(type) && CanConvertValue(context, contextValue) : CanConvertType(type);
         }
 
         /// <summary>Returns whether this <see cref="CustomTypeConverter{TTo,TFrom}"/> is able to convert a value of type <paramref name="sourceType"/> into a <typeparamref name="TFrom"/>.</summary>
