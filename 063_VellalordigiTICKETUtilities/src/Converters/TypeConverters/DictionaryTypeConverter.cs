@@ -182,9 +182,9 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                 {
                     keyValueIndex = Array.IndexOf(chars, KEY_VALUE_DELIMITER, (keyValueIndex + 1));
 
-                    // A missing ',' or a ',' in the last position makes the whole parse fail with
-                    // a null result.
-                    if (keyValueIndex == -1 || keyValueIndex == (valueLength - 1))
+                    // A missing ',' or an escaped ',' in the last position makes the whole parse
+                    // fail with a null result.
+                    if (keyValueIndex == -1 || (keyValueIndex == (valueLength - 1) && IsEscaped(chars, keyValueIndex)))
                     {
                         result = null;
                         break;
@@ -196,13 +196,12 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                         continue;
                     }
 
-                    // The key is taken raw, not passed through DecodeValue. Escapes stay in it,
-                    // and "!" is kept as text.
-                    String key = new String(chars, keyValueStart, (keyValueIndex - keyValueStart));
+                    // The key is passed through DecodeValue, and "!" is kept as text.
+                    String key = DecodeValue(new String(chars, keyValueStart, (keyValueIndex - keyValueStart))) ?? NULL.ToString();
 
                     keyValueStart = (keyValueIndex + 1);
 
-                    while (keyValueIndex < (valueLength - 1))
+                    while (keyValueIndex < valueLength)
                     {
                         keyValueIndex = Array.IndexOf(chars, PAIR_DELIMITER, (keyValueIndex + 1));
 
