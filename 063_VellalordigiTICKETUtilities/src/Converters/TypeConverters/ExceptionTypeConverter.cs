@@ -121,8 +121,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                             : error.GetType().FriendlyName();
 
             // The type name is encoded so that generic or nested names stay on a single "Error:"
-            // line.
-            return ElementNameEncoding.Encode( type );
+            // line. A name read back by this converter is still encoded.
+            return iface != null ? type : ElementNameEncoding.Encode( type );
         }
 
         /// <summary>
@@ -263,11 +263,11 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                     line = line.Trim();
 
                     // Each field is kept only in order: Error, then Message, then StackTrace. A
-                    // repeated "Error:" line is skipped. The value keeps the single blank that
-                    // follows the colon.
+                    // repeated "Error:" line is skipped. A message or stack trace keeps the single
+                    // blank that follows the colon.
                     if( exceptionType == null && line.StartsWith( "Error:", StringComparison.Ordinal ) )
                     {
-                        exceptionType = line.Substring( "Error:".Length );
+                        exceptionType = line.Substring( "Error:".Length ).TrimStart();
                     }
                     else if( exceptionType != null && line.StartsWith( "Message:", StringComparison.Ordinal ) )
                     {
@@ -286,6 +286,14 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                         {
                             innerException = null;
                         }
+                    }
+                    else if( stackTrace != null )
+                    {
+                        stackTrace += Environment.NewLine + line;
+                    }
+                    else if( message != null )
+                    {
+                        message += Environment.NewLine + line;
                     }
                 }
 
