@@ -42,7 +42,16 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                 ConstructorInfo constructorInfo = typeof(T).GetConstructor(new[] { typeof(String) });
 
                 if (constructorInfo != default(ConstructorInfo))
-                    result = (T)constructorInfo.Invoke(new Object[] { value });
+                {
+                    try
+                    {
+                        result = (T)constructorInfo.Invoke(new Object[] { value });
+                    }
+                    catch (TargetInvocationException)
+                    {
+                        result = default(T);
+                    }
+                }
             }
 
             return (result != null);
