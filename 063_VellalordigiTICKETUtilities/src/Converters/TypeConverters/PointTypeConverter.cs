@@ -38,6 +38,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
                     // Only the first character of the list separator is used to split, so the
                     // space written after it is left on the parts for the number converter to
                     // handle.
+                    culture = culture ?? CultureInfo.CurrentCulture;
                     var separator = culture.TextInfo.ListSeparator[0];
                     var values = value.Split(separator);
                     // Anything other than exactly two parts, such as "1,2,3", fails and leaves the
