@@ -20,7 +20,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 
 		/// <summary>
 		/// Shared by every instance and filled lazily by TryGetDefault and TryFindTypeConverter; it
-		/// is a plain Dictionary with no locking around those writes.
+		/// is a plain Dictionary, so TryGetDefault locks on it around every lookup and write.
 		/// </summary>
 		private static IDictionary<Type, TypeConverter> _TypeConverterDictionary;
 
@@ -439,14 +439,17 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 			{
 				// A null type returns false at once; a cached entry is returned before any
 				// attribute or shape check runs.
-				if (_TypeConverterDictionary.TryGetValue(value, out result))
+				lock (_TypeConverterDictionary)
 				{
-					success = true;
-				}
-				else if (TryFindTypeConverter(value, out result))
-				{
-					_TypeConverterDictionary[value] = result;
-					success = true;
+					if (_TypeConverterDictionary.TryGetValue(value, out result))
+					{
+						success = true;
+					}
+					else if (TryFindTypeConverter(value, out result))
+					{
+						_TypeConverterDictionary[value] = result;
+						success = true;
+					}
 				}
 			}
 
