@@ -145,10 +145,10 @@ namespace Vellalor.digiTICKET.Utilities.Converters
         : TypeHandlerSelector<T>
     {
         /// <summary>
-        /// Static in a generic class, so one cache is shared by all subclasses with the same T,
-        /// even when they return different handlers.
+        /// One cache per selector instance, so selectors returning different handlers do not
+        /// share entries.
         /// </summary>
-        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, T> _CachedTypeHandlers = new System.Collections.Concurrent.ConcurrentDictionary<Type, T>();
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<Type, T> _CachedTypeHandlers = new System.Collections.Concurrent.ConcurrentDictionary<Type, T>();
 
         public override bool TryGetHandler(Type value, out T result)
         {
@@ -166,8 +166,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters
         }
 
         /// <summary>
-        /// Pre-seeds or overrides the shared cache; the entry then wins over the base lookup for
-        /// every selector with this T.
+        /// Pre-seeds or overrides this selector's cache; the entry then wins over the base lookup
+        /// for this selector.
         /// </summary>
         protected void Add(Type key, T value)
         {
