@@ -97,7 +97,7 @@ namespace Vellalor.digiTICKET.Utilities.Cryptography
     protected override void Dispose(bool disposing)
     {
       // Read mode has no buffer, so disposal goes straight to the base.
-      if (_Mode == CryptoStreamMode.Write)
+      if (_Mode == CryptoStreamMode.Write && _TempWriteStream != null)
       {
         // Just like we would have done if we weren't in VerifyWrite mode, except we skip the final writing of the data
         FlushFinalBlock();
@@ -109,6 +109,7 @@ namespace Vellalor.digiTICKET.Utilities.Cryptography
         WriteToActual();
               
         _TempWriteStream.Dispose();
+        _TempWriteStream = null;
       }
       base.Dispose(disposing);
     }
