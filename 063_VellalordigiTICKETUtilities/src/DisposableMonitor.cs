@@ -187,7 +187,7 @@ namespace Vellalor.digiTICKET.Utilities
                 int newCapacity;
                 lock (_SyncActive)
                 {
-                    r = new WeakReference(value);
+                    r = new WeakReference(value, true);
 
                     // Resize happens under _SyncActive, so no other writer sees the array
                     // mid-resize.
