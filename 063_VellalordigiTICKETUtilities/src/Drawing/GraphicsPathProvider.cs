@@ -65,15 +65,15 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 					// height divides by zero here.
 					var width = targetBounds.Width / pathBounds.Width;
 					var height = targetBounds.Height / pathBounds.Height;
-					// The offset is multiplied by the scale, so the translation is applied in
-					// scaled units, not in target units.
+					// The offset moves the scaled path's origin onto the target's corner, in
+					// target units.
 					var matrix = new Matrix(
 						width,
 						0,
 						0,
 						height,
-						(targetBounds.X - pathBounds.X) * width,
-						(targetBounds.Y - pathBounds.Y) * height);
+						targetBounds.X - pathBounds.X * width,
+						targetBounds.Y - pathBounds.Y * height);
 
 					try
 					{
@@ -376,9 +376,9 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 						if (size >= (separated ? 2 : 1)
 						    && float.TryParse(new string(value, index, size), NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 						{
-							// nextIndex skips one character past the number, which consumes a
-							// following separator such as a space or comma.
-							nextIndex = ++n;
+							// nextIndex skips one following separator, a space or comma, but no
+							// other character.
+							nextIndex = n < length && (char.IsWhiteSpace(value[n]) || value[n] == ',') ? n + 1 : n;
 							result *= sign ? -1 : 1;
 						}
 
@@ -595,6 +595,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 
 				// A zero-length line starts a new point in the path, since GraphicsPath has no
 				// separate move operation.
+				path.StartFigure();
 				path.AddLine(EndPoint, EndPoint);
 			}
 		}
@@ -731,8 +732,22 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 
 			public override void AddCommand(GraphicsPath path, IPathCommand previousCommand)
 			{
-				// Drawn as a cardinal curve through the three points rather than as a Bezier.
-				path.AddCurve(new[] { previousCommand.EndPoint, ControlPoint2, EndPoint });
+				// The first control point reflects the previous cubic curve's second control point
+				// about the current point, or is the current point after any other command.
+				var start = previousCommand.EndPoint;
+				var controlPoint1 = start;
+				var cubic = previousCommand as CubicBezierCurveCommand;
+				var smooth = previousCommand as SmoothCubicBezierCurveCommand;
+				if (cubic != null)
+				{
+					controlPoint1 = new PointF(2 * start.X - cubic.ControlPoint2.X, 2 * start.Y - cubic.ControlPoint2.Y);
+				}
+				else if (smooth != null)
+				{
+					controlPoint1 = new PointF(2 * start.X - smooth.ControlPoint2.X, 2 * start.Y - smooth.ControlPoint2.Y);
+				}
+
+				path.AddBezier(start, controlPoint1, ControlPoint2, EndPoint);
 			}
 		}
 
@@ -797,20 +812,71 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 			{
 				Size = size;
 
-				// The angle is normalised so large arcs use at least 180 degrees and others less
-				// than 180; e.g. 30 with the large flag becomes 210, and 200 without it becomes
-				// 20.
-				angle = Math.Abs(angle);
-				Angle = isLarge ? (angle < 180 ? angle + 180 : angle) : (angle % 180);
+				Angle = angle;
 				IsLarge = isLarge;
 				IsPositive = isPositive;
 			}
 
 			public override void AddCommand(GraphicsPath path, IPathCommand previousCommand)
 			{
-				// The arc's bounding box starts at the previous end point, and the same angle
-				// serves as both start and sweep.
-				path.AddArc(new RectangleF(previousCommand.EndPoint, Size), Angle, IsPositive ? Angle : Angle * -1);
+				// The end-point arc is converted to a centre, start angle and sweep on a unit
+				// circle, which is then scaled to the radii, rotated and moved to the centre.
+				var start = previousCommand.EndPoint;
+				var rx = Math.Abs((double)Size.Width);
+				var ry = Math.Abs((double)Size.Height);
+				if (rx == 0 || ry == 0)
+				{
+					path.AddLine(start, EndPoint);
+					return;
+				}
+
+				if (start == EndPoint)
+				{
+					return;
+				}
+
+				var phi = Angle * Math.PI / 180;
+				var cos = Math.Cos(phi);
+				var sin = Math.Sin(phi);
+				var dx = (start.X - EndPoint.X) / 2.0;
+				var dy = (start.Y - EndPoint.Y) / 2.0;
+				var x1 = cos * dx + sin * dy;
+				var y1 = -sin * dx + cos * dy;
+				var lambda = x1 * x1 / (rx * rx) + y1 * y1 / (ry * ry);
+				if (lambda > 1)
+				{
+					rx *= Math.Sqrt(lambda);
+					ry *= Math.Sqrt(lambda);
+				}
+
+				var num = rx * rx * ry * ry - rx * rx * y1 * y1 - ry * ry * x1 * x1;
+				var den = rx * rx * y1 * y1 + ry * ry * x1 * x1;
+				var coef = Math.Sqrt(Math.Max(0, num / den)) * (IsLarge == IsPositive ? -1 : 1);
+				var cxp = coef * rx * y1 / ry;
+				var cyp = -coef * ry * x1 / rx;
+				var cx = cos * cxp - sin * cyp + (start.X + EndPoint.X) / 2.0;
+				var cy = sin * cxp + cos * cyp + (start.Y + EndPoint.Y) / 2.0;
+				var theta = Math.Atan2((y1 - cyp) / ry, (x1 - cxp) / rx);
+				var delta = Math.Atan2((-y1 - cyp) / ry, (-x1 - cxp) / rx) - theta;
+				if (IsPositive && delta < 0)
+				{
+					delta += 2 * Math.PI;
+				}
+				else if (!IsPositive && delta > 0)
+				{
+					delta -= 2 * Math.PI;
+				}
+
+				using (var arc = new GraphicsPath())
+				using (var matrix = new Matrix())
+				{
+					arc.AddArc(-1f, -1f, 2f, 2f, (float)(theta * 180 / Math.PI), (float)(delta * 180 / Math.PI));
+					matrix.Translate((float)cx, (float)cy);
+					matrix.Rotate(Angle);
+					matrix.Scale((float)rx, (float)ry);
+					arc.Transform(matrix);
+					path.AddPath(arc, true);
+				}
 			}
 		}
 
