@@ -43,8 +43,10 @@ namespace Vellalor.digiTICKET.Utilities.Drawing.Imaging.ImageConverter.ImageToIm
 				throw new ArgumentNullException("value");
 			}
 
-			var rowByteCount = value.Stride;
-			// One buffer of Stride bytes is allocated once and reused for every row, so a
+			// Only a row's pixel bytes are copied, not the padding that ends the stride, so a
+			// conversion stepping whole pixels through the buffer stays inside it.
+			var rowByteCount = value.Width * (Image.GetPixelFormatSize(value.PixelFormat) / 8);
+			// One buffer of rowByteCount bytes is allocated once and reused for every row, so a
 			// conversion must not keep a reference to it beyond a single ConvertRow call.
 			var rowData = new ImageRowData<Byte[]>(value.PixelFormat, value.Stride, new Size(value.Width, value.Height), new Byte[rowByteCount]);
 
@@ -143,9 +145,9 @@ namespace Vellalor.digiTICKET.Utilities.Drawing.Imaging.ImageConverter.ImageToIm
 				PixelFormat = pixelFormat;
 				Stride = stride;
 				Size = size;
-				// Derived from the stride, so padding bytes count too. For example, width 100 and
-				// stride 400 give 4 bytes per pixel.
-				BytesPerPixel = Stride / size.Width;
+				// Derived from the pixel format, so padding bytes do not count. For example, a
+				// 24-bit format gives 3 bytes per pixel.
+				BytesPerPixel = Image.GetPixelFormatSize(pixelFormat) / 8;
 				InternalData = data;
 			}
 		}
