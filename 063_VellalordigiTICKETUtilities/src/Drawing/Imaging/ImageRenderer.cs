@@ -238,7 +238,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing.Imaging
                     num -= VerticalScrollbarWidth;
                     finalRenderInfos = GetFinalRenderInfos(num);
                 }
-                width = (num + this.Padding.Left) - this.Padding.Right;
+                width = num + this.Padding.Left;
             }
             else {
                 // With wrapping off, int.MaxValue is passed as the width, which never limits any
@@ -282,7 +282,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing.Imaging
                         // may be a wrapped fragment. Lines are ignored when finding it.
                         var temp = finalRenderInfos.OfType<TextBlockInfo>().LastOrDefault();
                         if (temp != null) {
-                            begin = begin.Add(0f, temp.End.Y);
+                            begin = begin.Add(0f, temp.End.Y - this.Padding.Top);
                         }
                     }
                     // Lines are split only on "\r\n". A lone "\n" stays inside a line and goes to
