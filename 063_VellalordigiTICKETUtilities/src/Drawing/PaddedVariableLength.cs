@@ -178,10 +178,9 @@ namespace Vellalor.digiTICKET.Utilities.Drawing {
         /// <inheritdoc />
         public override bool Equals(Object obj)
         {
-            // Equality through object, collections or the == operator is decided by the base type
-            // alone. The typed overload below is chosen only when the static argument type is
-            // PaddedVariableLength.
-            return base.Equals(obj);
+            // Equality through object, collections or the == operator is decided by the typed
+            // overload below, so the base length and the padding both take part.
+            return this.Equals(obj as PaddedVariableLength);
         }
 
         /// <inheritdoc />
@@ -198,7 +197,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing {
 
             // float.Equals treats NaN as equal to NaN, unlike the == operator, so two NaN paddings
             // compare equal here.
-            return other.Padding.Equals(this.Padding);
+            return base.Equals(other) && other.Padding.Equals(this.Padding);
         }
 
         /// <inheritdoc />
