@@ -402,7 +402,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
         {
             // Width and Height are swapped for the quarter turn. The location is worked out from
             // the source's offset inside outerBounds.
-            return new Rectangle(outerBounds.Right - (source.Y - outerBounds.Y - source.Height),
+            return new Rectangle(outerBounds.Right - (source.Y - outerBounds.Y + source.Height),
                                  outerBounds.Y + (source.X - outerBounds.X),
                                  source.Height,
                                  source.Width);
@@ -417,7 +417,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
             // Width and Height are swapped for the quarter turn. The location is based on the
             // source's position relative to outerBounds.
             return new Rectangle(outerBounds.X + (source.Y - outerBounds.Y),
-                                 outerBounds.Bottom - (outerBounds.Right - source.Right - source.Width),
+                                 outerBounds.Bottom - (source.X - outerBounds.X + source.Width),
                                  source.Height,
                                  source.Width);
         }
@@ -429,8 +429,8 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
         public static Rectangle Rotate180(this Rectangle source, Rectangle outerBounds)
         {
             // A half turn keeps the size; only the location is recomputed against outerBounds.
-            return new Rectangle(outerBounds.Right - (source.X - outerBounds.X - source.Width),
-                                 outerBounds.Bottom - (source.Y - outerBounds.Y - source.Height),
+            return new Rectangle(outerBounds.Right - (source.X - outerBounds.X + source.Width),
+                                 outerBounds.Bottom - (source.Y - outerBounds.Y + source.Height),
                                  source.Width,
                                  source.Height);
         }
