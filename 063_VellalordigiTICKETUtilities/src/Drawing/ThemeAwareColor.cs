@@ -51,7 +51,7 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 
 		private void OnSystemColorsChanged(object sender, EventArgs e)
 		{
-			_AdjustedColor.Value = Adjust(_AdjustedColor.Value);
+			_AdjustedColor.Value = Adjust(_Value);
 		}
 
 		public Color ToColor()
