@@ -309,9 +309,12 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Providers
                         }
                         else
                         {
-                            // The failure is remembered; later requests return false without
-                            // retrying until RemoveCachedItem clears it.
-                            _CachedItemState = CachedItemState.CannotAcquire;
+                            // For a reusable provider the failure is remembered; later requests
+                            // return false without retrying until RemoveCachedItem clears it.
+                            if (IsReusable)
+                            {
+                                _CachedItemState = CachedItemState.CannotAcquire;
+                            }
                             
                             return false;
                         }
