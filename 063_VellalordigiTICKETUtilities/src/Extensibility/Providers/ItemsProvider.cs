@@ -109,6 +109,7 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Providers
                         if (this.IsReusable)
                         {
                             anyResults = false;
+                            result = result.ToList();
                             foreach (TItem item in result)
                             {
                                 this.AddCachedItem(item);
