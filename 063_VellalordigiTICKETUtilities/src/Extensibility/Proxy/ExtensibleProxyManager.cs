@@ -92,8 +92,11 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
         private static ProxyManager GetOrAddProxyManager(Type type)
         {
             ProxyManager manager;
-            if (!_ProxyManagers.TryGetValue(type, out manager)) { _ProxyManagers[type] = manager = new ProxyManager(); }
-            return manager;
+            lock (_ProxyManagers)
+            {
+                if (!_ProxyManagers.TryGetValue(type, out manager)) { _ProxyManagers[type] = manager = new ProxyManager(); }
+                return manager;
+            }
         }
         #endregion
         #region Remove
@@ -132,9 +135,12 @@ namespace Vellalor.digiTICKET.Utilities.Extensibility.Proxy
         {
             result = null;
             ProxyManager manager;
-            return ((component != null)
-                && _ProxyManagers.TryGetValue(component.GetType(), out manager))
-                && manager.TryGetProxy(component, out result);
+            lock (_ProxyManagers)
+            {
+                return ((component != null)
+                    && _ProxyManagers.TryGetValue(component.GetType(), out manager))
+                    && manager.TryGetProxy(component, out result);
+            }
         }
 
         /// <summary>
