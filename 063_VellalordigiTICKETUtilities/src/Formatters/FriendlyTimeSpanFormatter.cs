@@ -64,7 +64,7 @@ namespace Vellalor.digiTICKET.Utilities.Formatters
                         case 0:
                             // Reached for a positive span below one second, since only whole units
                             // are listed.
-                            throw new InvalidOperationException();
+                            break;
                         case 1:
                             returnValue = parts[0];
                             break;
