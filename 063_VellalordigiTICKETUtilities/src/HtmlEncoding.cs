@@ -400,11 +400,13 @@ namespace Vellalor.digiTICKET.Utilities
                                     }
                                     else
                                     {
-                                        // An unknown name such as "&nbsp;" (nameLength 4) is
-                                        // copied as its full 6 characters starting at the '&'.
-                                        // continue then skips the single-character write below.
-                                        Array.Copy(value, semicolon - nameLength - 1, result, resultIndex, nameLength + 2);
-                                        resultIndex += nameLength + 2;
+                                        // For an unknown name such as "&nbsp;" only the '&' is
+                                        // copied here. The rest is rescanned as plain text, so a
+                                        // later reference is still decoded. continue then skips
+                                        // the single-character write below.
+                                        Array.Copy(value, semicolon - nameLength - 1, result, resultIndex, 1);
+                                        resultIndex += 1;
+                                        i = semicolon - nameLength - 1;
                                         copyStart = i + 1;
                                         continue;
                                     }
