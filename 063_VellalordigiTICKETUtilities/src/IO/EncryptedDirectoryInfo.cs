@@ -74,8 +74,8 @@ namespace Vellalor.digiTICKET.Utilities.IO
 
         public EncryptedDirectoryInfo Parent
         {
-            // Each call builds a new wrapper carrying the same credentials.
-            get { return new EncryptedDirectoryInfo(_DirectoryInfo.Parent, _UserName, _Password); }
+            // Each call builds a new wrapper carrying the same credentials, or returns null at a root.
+            get { return _DirectoryInfo.Parent == null ? null : new EncryptedDirectoryInfo(_DirectoryInfo.Parent, _UserName, _Password); }
         }
 
         public Boolean Exists
