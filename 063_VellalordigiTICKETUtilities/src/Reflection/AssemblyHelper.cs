@@ -61,7 +61,7 @@ namespace Vellalor.digiTICKET.Utilities.Reflection {
         }
 
         static Assembly[] GetLoadedVellalorAssemblies() {
-            return AppDomain.CurrentDomain.GetAssemblies().Where( IsVellalorAssembly ).ToArray();
+            return AppDomain.CurrentDomain.GetAssemblies().Where( x => !x.IsDynamic && IsVellalorAssembly( x ) ).ToArray();
         }
 
         static bool IsVellalorAssembly( Assembly assembly ) {
@@ -88,9 +88,9 @@ namespace Vellalor.digiTICKET.Utilities.Reflection {
             var assemblyFiles = r.Select( x => GetFile( x ) ).ToArray();
             // FileInfoComparer decides file identity; files are matched by name alone, not by
             // content.
-            foreach( var file in GetAssemblyFiles().Except( assemblyFiles, FileInfoComparer.Default ).Where( x => IsVellalorAssembly( x ) ) ) {
-                // LoadFrom may throw for a bad or unmanaged file, and the exception stops the
-                // whole scan.
+            foreach( var file in GetAssemblyFiles().Except( assemblyFiles, FileInfoComparer.Default ).Where( x => IsVellalorAssembly( x ) && IsManaged( x.FullName ) ) ) {
+                // Unmanaged files are skipped; LoadFrom may still throw for a bad file, and the
+                // exception stops the whole scan.
                 var assembly = Assembly.LoadFrom( file.FullName );
                 if( IsApplicable( assembly ) ) {
                     r.Add( assembly );
