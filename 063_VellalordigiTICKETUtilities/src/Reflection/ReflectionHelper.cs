@@ -8,6 +8,9 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
 {
     public static class ReflectionHelper
     {
+        [ThreadStatic]
+        private static HashSet<Type> _visitedTypes;
+
         public static IEnumerable<T> GetChildObjectsOfType<T>(object parent)
         {
             var retVal = new List<T>();
@@ -40,6 +43,20 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
                     (isPrimitive || (!itemType.IsPrimitive)) &&
                     (itemType != typeof(string)))
             {
+                var tracked = !t.IsAssignableFrom(itemType);
+                if (tracked)
+                {
+                    if (_visitedTypes == null)
+                    {
+                        _visitedTypes = new HashSet<Type>();
+                    }
+                    if (!_visitedTypes.Add(itemType))
+                    {
+                        return;
+                    }
+                }
+                try
+                {
                 foreach (PropertyInfo subProp in itemType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty))
                 {
                     var prop2Type = subProp.PropertyType;
@@ -65,6 +82,14 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
                         {
                             GetChildObjectsOfType(CustomPropertyInfo.Create(item, subProp), retVal);
                         }
+                    }
+                }
+                }
+                finally
+                {
+                    if (tracked)
+                    {
+                        _visitedTypes.Remove(itemType);
                     }
                 }
             }
