@@ -36,6 +36,10 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
 			{
 				var qualifiedAssemblyAndMore = typeNames[ii];
 
+				// a piece opening with '[' starts the next generic type argument, not an assembly name
+				if (qualifiedAssemblyAndMore.StartsWith("[", StringComparison.Ordinal))
+					continue;
+
 				// ignore things like ]]]]]]
 				var index = qualifiedAssemblyAndMore.IndexOf(']');
 
@@ -155,8 +159,8 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
 					{
 						// The first comma at a level ends the type name and is kept; the second
 						// ends the short assembly name, after which all text at this level is
-						// dropped.
-						if (!state.HasType)
+						// dropped. A comma followed by '[' separates generic arguments and is kept.
+						if (!state.HasType || reader.Peek() == '[')
 						{
 							state.HasType = true;
 							writer.Write(c);
