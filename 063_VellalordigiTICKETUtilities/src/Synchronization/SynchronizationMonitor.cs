@@ -222,7 +222,11 @@ namespace Vellalor.digiTICKET.Utilities.Synchronization
                     {
                         // The handle is dropped after a timeout so that Exit will not hand
                         // ownership to a thread that has stopped waiting.
-                        y.Remove(waitHandle);
+                        // If Exit already dequeued the handle, ownership was handed to this waiter.
+                        if (!y.Remove(waitHandle))
+                        {
+                            retVal = true;
+                        }
                     }
 );
                     return retVal;
