@@ -124,7 +124,7 @@ namespace Vellalor.digiTICKET.Utilities.Synchronization {
 			// Monitors are taken in list order. On the first failure, the ones already taken are
 			// released so no partial lock is left.
 			foreach (var m in this) {
-				if (m.TryEnter(this) == false) {
+				if (m.TryEnter(obj) == false) {
 					entered = false;
 					break;
 				}
@@ -149,7 +149,7 @@ namespace Vellalor.digiTICKET.Utilities.Synchronization {
 			// true is always returned.
 			if (millisecondsTimeout == Timeout.Infinite) {
 				foreach (var m in this) {
-					m.TryEnter(this, System.TimeSpan.FromMilliseconds(Timeout.Infinite));
+					m.TryEnter(obj, System.TimeSpan.FromMilliseconds(Timeout.Infinite));
 				}
 			}
 			else {
@@ -163,7 +163,7 @@ namespace Vellalor.digiTICKET.Utilities.Synchronization {
 					var ts = System.TimeSpan.FromMilliseconds(millisecondsTimeout - ms);
 
 					if (watch.ElapsedMilliseconds > millisecondsTimeout
-						|| (m.TryEnter(this, ts)) == false) {
+						|| (m.TryEnter(obj, ts)) == false) {
 						entered = false;
 						break;
 					}
