@@ -105,6 +105,7 @@ namespace Vellalor.digiTICKET.Utilities.Text
                             }
                             break;
 
+                        case ',':
                         case ':':
                             if (inBraces)
                             {
@@ -116,8 +117,8 @@ namespace Vellalor.digiTICKET.Utilities.Text
                             break;
 
                         default:
-                            // Characters after ':' are skipped, but characters after ',' are not.
-                            // That means an alignment such as "{0,5}" throws here.
+                            // Characters after ':' or ',' are skipped, so an alignment such as
+                            // "{0,5}" is accepted here.
                             if (inBraces && !inFormatSpec)
                             {
                                 if (!char.IsDigit(current)) { throw new InvalidOperationException(); }
@@ -396,7 +397,7 @@ namespace Vellalor.digiTICKET.Utilities.Text
                     string capturePattern;
 
                     // Get capture pattern and process
-                    if (T.TryGetCapturePattern(format, itemIndexes.Length, out capturePattern))
+                    if (T.TryGetCapturePattern(format, retVal.Length, out capturePattern))
                     {
                         // The pattern has no anchors, so a match can start partway through value.
                         // A failed match yields empty capture collections, which the Count check
@@ -404,16 +405,14 @@ namespace Vellalor.digiTICKET.Utilities.Text
                         Match match = new Regex(capturePattern).Match(value);
                         for (int i = 0; i < itemIndexes.Length; i++)
                         {
-                            CaptureCollection curCapture = match.Groups[string.Format(CultureInfo.InvariantCulture, CAPTURE_GROUP_NAME_FORMAT, i)].Captures;
+                            CaptureCollection curCapture = match.Groups[string.Format(CultureInfo.InvariantCulture, CAPTURE_GROUP_NAME_FORMAT, itemIndexes[i])].Captures;
                             if (curCapture.Count != 1)
                             {
                                 retVal = null;
                                 break;
                             }
-                            // Group i's text is stored at the i-th index in the order the format
-                            // scan produced them, not at the index the group was built for. The
-                            // two only agree when the format lists indexes 0, 1, 2, ... in that
-                            // order.
+                            // The group built for each scanned index is stored at that same
+                            // index, whatever order the format lists them in.
                             retVal[itemIndexes[i]] = curCapture[0].Value;
                         }
                     }
