@@ -82,7 +82,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading.Dispatchers
             using (InvokeDispatcherInfo info = (InvokeDispatcherInfo)state)
             {
                 //Remove this timer from the list of pending timeouts
-                _TimeoutCollection.Remove(info.Timer);
+                lock (_TimeoutCollection) { _TimeoutCollection.Remove(info.Timer); }
                 ExceptionHandler.Handle(new TimeoutException(String.Format(CultureInfo.InvariantCulture, "Timeout in '{0}'", info.Action.Method.Name)));
             }
         }
@@ -92,7 +92,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading.Dispatchers
             using (InvokeDispatcherInfo info = (InvokeDispatcherInfo)state)
             {
                 //Remove this timer from the list of pending waits
-                _WaitingCollection.Remove(info.Timer);
+                lock (_WaitingCollection) { _WaitingCollection.Remove(info.Timer); }
                 //Invoke this action now that the time has elapsed
                 AsyncInvoke(info.Action, TimeSpan.Zero, info.Timeout);
             }
@@ -117,7 +117,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading.Dispatchers
         private void WaitThenInvoke(Action action, TimeSpan wait, TimeSpan timeout)
         {
             SafeTimer timer = CreateInvokeTimer(action, wait, timeout, OnWaitCompleted);
-            _WaitingCollection.Add(timer);
+            lock (_WaitingCollection) { _WaitingCollection.Add(timer); }
             // The wait is capped at Int32.MaxValue milliseconds, about 24.8 days, the largest due
             // time a timer accepts. For example, a 30-day wait (2,592,000,000 ms) fires after
             // about 24.8 days.
