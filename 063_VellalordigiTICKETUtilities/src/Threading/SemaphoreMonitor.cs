@@ -25,6 +25,10 @@ namespace Vellalor.digiTICKET.Utilities.Threading
         /// separate locks.
         /// </summary>
         private static volatile IList<KeyValuePair<object, Semaphore>> _ObjectSemaphores = new List<KeyValuePair<object, Semaphore>>();
+        /// <summary>
+        /// Number of threads holding or waiting on each per-object semaphore; guarded by _Semaphore.
+        /// </summary>
+        private static readonly Dictionary<Semaphore, int> _SemaphoreUsers = new Dictionary<Semaphore, int>();
 
         #endregion Properties
 
@@ -48,6 +52,9 @@ namespace Vellalor.digiTICKET.Utilities.Threading
                     result = new Semaphore(1, 1, name);
                     _ObjectSemaphores.Add(new KeyValuePair<object, Semaphore>(obj, result));
                 }
+                int users;
+                _SemaphoreUsers.TryGetValue(result, out users);
+                _SemaphoreUsers[result] = users + 1;
             }
             finally
             {
@@ -70,6 +77,18 @@ namespace Vellalor.digiTICKET.Utilities.Threading
             }
             // False when the object has no entry; result is then null.
             return !(result == null);
+        }
+
+        /// <summary>Assumes you have locked objSemaphores from other threads</summary>
+        private static void RemoveUserUnsafe(object obj, Semaphore semaphore)
+        {
+            if (--_SemaphoreUsers[semaphore] == 0)
+            {
+                int index;
+                if (TryGetSemaphoreIndexUnsafe(obj, out index)) _ObjectSemaphores.RemoveAt(index);
+                _SemaphoreUsers.Remove(semaphore);
+                semaphore.Close();
+            }
         }
 
         /// <summary>Assumes you have locked objSemaphores from other threads</summary>
@@ -116,11 +135,10 @@ namespace Vellalor.digiTICKET.Utilities.Threading
                 // Exiting an object that has no entry is an error, not a no-op.
                 if (!TryGetSemaphoreIndexUnsafe(obj, out index)) throw new InvalidOperationException(@"Semaphore does not exist");
                 // Release the semaphor
-                if (_ObjectSemaphores[index].Value.Release() == 1)
-                {
-                    // Remove the semaphor from the list if the semaphor has been released
-                    _ObjectSemaphores.RemoveAt(index);
-                }
+                Semaphore semaphore = _ObjectSemaphores[index].Value;
+                semaphore.Release();
+                // Remove the semaphor from the list once no thread holds or waits on it
+                RemoveUserUnsafe(obj, semaphore);
             }
             finally
             {
@@ -195,7 +213,20 @@ namespace Vellalor.digiTICKET.Utilities.Threading
             // Null is rejected here because a null key could never be matched by reference later.
             if (obj == null) throw new ArgumentNullException(@"obj");
             // A negative or out-of-range timeout is left to WaitOne to reject; -1 waits forever.
-            lockTaken = GetOrCreate(obj).WaitOne(millisecondsTimeout);
+            Semaphore semaphore = GetOrCreate(obj);
+            lockTaken = semaphore.WaitOne(millisecondsTimeout);
+            if (!lockTaken)
+            {
+                _Semaphore.WaitOne();
+                try
+                {
+                    RemoveUserUnsafe(obj, semaphore);
+                }
+                finally
+                {
+                    _Semaphore.Release();
+                }
+            }
         }
 
         /// <summary>Gets a value indicating if another thread holds the lock on the specified object</summary>
