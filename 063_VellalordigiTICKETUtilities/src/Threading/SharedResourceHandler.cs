@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace Vellalor.digiTICKET.Utilities.Threading {
@@ -14,6 +15,8 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 		private T _Value;
 
 		private Guid _AcquiredBy;
+
+		private readonly HashSet<Guid> _Holders = new HashSet<Guid>();
 
 		protected virtual T Value {
 			get {
@@ -46,9 +49,10 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 		protected virtual ISharedResource<T> OnAcquire() {
 			var r = new SharedResource(this);
 			try {
-				// Only the newest holder's id is kept, so only that handle's release exits the
-				// monitor.
+				// Every outstanding holder's id is kept, so each handle's release exits the
+				// monitor once.
 				_AcquiredBy = r.Id;
+				_Holders.Add(r.Id);
 			} catch {
 				r.Dispose();
 				throw;
@@ -63,8 +67,9 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 
 		protected virtual void OnRelease(ISharedResource<T> resource) {
 			if (resource == null) throw new ArgumentNullException("resource");
-			// A handle from an earlier acquire throws here and leaves the monitor held.
-			if (resource.Id != _AcquiredBy) throw new ArgumentException("Resource is not valid", "resource");
+			// A handle that is not currently held throws here.
+			if (!_Holders.Contains(resource.Id)) throw new ArgumentException("Resource is not valid", "resource");
+			_Holders.Remove(resource.Id);
 			// Must run on the thread that entered, since the monitor is owned per thread.
 			Monitor.Exit(_SyncRoot);
 		}
