@@ -139,8 +139,13 @@ namespace Vellalor.digiTICKET.Utilities.Threading
             }
             finally
             {
-                // Clearing the field lets the next schedule change start a fresh thread.
-                _WaitingThread = null;
+                // Clearing the field lets the next schedule change start a fresh thread. A timer
+                // scheduled while this thread was leaving starts a fresh thread here.
+                lock (_SyncRoot)
+                {
+                    _WaitingThread = null;
+                    OnTimeoutChangedLocked(Timeout);
+                }
             }
         }
 
@@ -200,7 +205,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading
         {
             // The timer starts inactive, and Change then gives it its real schedule.
             var timerInstance = new TimerInstanceInfo { Id = Guid.NewGuid(), Callback = callback, State = state, Timeout = INACTIVE, Period = INACTIVE };
-            _TimerInstances.Add(timerInstance.Id, timerInstance);
+            lock (_SyncRoot) _TimerInstances.Add(timerInstance.Id, timerInstance);
 
             Change(timerInstance, dueTime, period);
 
@@ -210,7 +215,7 @@ namespace Vellalor.digiTICKET.Utilities.Threading
         public void Stop(Guid instanceId)
         {
             TimerInstanceInfo timerInstance;
-            if (!_TimerInstances.TryGetValue(instanceId, out timerInstance))
+            if (!TryGetTimer(instanceId, out timerInstance))
             {
                 throw new KeyNotFoundException("Timer not found");
             }
@@ -221,12 +226,20 @@ namespace Vellalor.digiTICKET.Utilities.Threading
         public void Change(Guid instanceId, TimeSpan dueTime, TimeSpan period)
         {
             TimerInstanceInfo timerInstance;
-            if (!_TimerInstances.TryGetValue(instanceId, out timerInstance))
+            if (!TryGetTimer(instanceId, out timerInstance))
             {
                 throw new KeyNotFoundException("Timer not found");
             }
 
             Change(timerInstance, dueTime, period);
+        }
+
+        private Boolean TryGetTimer(Guid instanceId, out TimerInstanceInfo timerInstance)
+        {
+            lock (_SyncRoot)
+            {
+                return _TimerInstances.TryGetValue(instanceId, out timerInstance);
+            }
         }
 
         private void Change(TimerInstanceInfo timerInstance, TimeSpan dueTime, TimeSpan period)
@@ -302,15 +315,18 @@ namespace Vellalor.digiTICKET.Utilities.Threading
         public Boolean Remove(Guid instanceId)
         {
             TimerInstanceInfo timerInstance;
-            if (_TimerInstances.TryGetValue(instanceId, out timerInstance))
+            lock (_SyncRoot)
             {
-                _TimerInstances.Remove(timerInstance.Id);
+                if (_TimerInstances.TryGetValue(instanceId, out timerInstance))
+                {
+                    _TimerInstances.Remove(timerInstance.Id);
 
-                Dispose(timerInstance);
-            }
-            else
-            {
-                timerInstance = null;
+                    Dispose(timerInstance);
+                }
+                else
+                {
+                    timerInstance = null;
+                }
             }
 
             return (timerInstance != null);
@@ -325,9 +341,12 @@ namespace Vellalor.digiTICKET.Utilities.Threading
         [SuppressMessage("Microsoft.Usage", "CA1816:CallGCSuppressFinalizeCorrectly", Justification = "<Pending>")]
         protected override void Dispose(Boolean disposing)
         {
-            foreach(var timerInstance in _TimerInstances.Values)
+            lock (_SyncRoot)
             {
-                Dispose(timerInstance);
+                foreach(var timerInstance in _TimerInstances.Values)
+                {
+                    Dispose(timerInstance);
+                }
             }
 
             if (_WaitEvent != null)
