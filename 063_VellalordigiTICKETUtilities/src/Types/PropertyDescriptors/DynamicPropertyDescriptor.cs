@@ -195,9 +195,9 @@ namespace Vellalor.digiTICKET.Utilities.Types.PropertyDescriptors {
         }
 
         public override bool CanResetValue(object component) {
-            // Reset is offered only when the property is writable and its current value equals
+            // Reset is offered only when the property is writable and its current value differs from
             // DefaultValue; with no DefaultValueAttribute the comparison is against null.
-            return !IsReadOnly && object.Equals(GetValue(component), DefaultValue);
+            return !IsReadOnly && !object.Equals(GetValue(component), DefaultValue);
         }
 
         public override object GetValue(object component) {
