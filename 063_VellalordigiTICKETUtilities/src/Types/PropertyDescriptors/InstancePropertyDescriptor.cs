@@ -84,9 +84,10 @@ namespace Vellalor.digiTICKET.Utilities.Types.PropertyDescriptors
             // on the component. The attribute provider is registered only when the value is
             // non-null at that moment. A value that starts as null and is set later gets no
             // registration from this constructor.
-            if (getValueDelegate.Invoke(component) != null) {
-                // コンポーネントからプロパティ記述子を取得するときに付与する属性群を提供する機構を、そのコンポーネントに対して登録する
-                InstanceTypeDescriptor.AddProviderFor(component, base.DefaultChildPropertyAttributesProvider);
+            object value = getValueDelegate.Invoke(component);
+            if (value != null) {
+                // プロパティの値からプロパティ記述子を取得するときに付与する属性群を提供する機構を、その値に対して登録する
+                InstanceTypeDescriptor.AddProviderFor(value, base.DefaultChildPropertyAttributesProvider);
             }
         }
 
