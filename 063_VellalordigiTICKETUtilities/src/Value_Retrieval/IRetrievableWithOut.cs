@@ -8,7 +8,7 @@ namespace Vellalor.digiTICKET.Utilities.Value_Retrieval
 	/// <typeparam name="T"></typeparam>
 	/// <typeparam name="TRetrieverResult"></typeparam>
 	public interface IRetrievableWithOut<
-			out TRetrieverOut, T, TRetrieverResult,
+			TRetrieverOut, T, TRetrieverResult,
 		TResult>
 		: ITerminableWithOut<IPagingOfWithOutEndMultiple<TRetrieverOut, T, TRetrieverResult>, TResult, TRetrieverOut, T>
 	{
@@ -28,7 +28,7 @@ namespace Vellalor.digiTICKET.Utilities.Value_Retrieval
 	/// <typeparam name="T"></typeparam>
 	/// <typeparam name="TRetrieverResult"></typeparam>
 	public interface IRetrievableWithOut<in TRetrieverIn,
-			out TRetrieverOut, T, TRetrieverResult,
+			TRetrieverOut, T, TRetrieverResult,
 		TResult>
 		: ITerminableWhereIn<TRetrieverIn, IPagingOfWithOutEndMultiple<TRetrieverOut, T, TRetrieverResult>, TResult, TRetrieverOut, T>
 	{
