@@ -34,8 +34,8 @@ namespace Vellalor.digiTICKET.Utilities.Value_Retrieval
 		/// <returns>An object that implements IIterator&lt;T&gt;</returns>
 		public override IIterator<T> Get()
 		{
-			// Hands out the wrapped iterator's result rather than this wrapper.
-			return this.original.Get();
+			// Hands out this wrapper rather than the wrapped iterator's element value.
+			return this;
 		}
 
 		/// <summary>
