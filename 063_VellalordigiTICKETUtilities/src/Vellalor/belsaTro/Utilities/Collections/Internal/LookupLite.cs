@@ -34,7 +34,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Internal
 
 		public IEnumerable<TElement> this[TKey key]
 		{
-			get { return _GroupingDictionary[key]; }
+			get { Grouping<TKey, TElement> grouping; return _GroupingDictionary.TryGetValue(key, out grouping) ? (IEnumerable<TElement>)grouping : Enumerable.Empty<TElement>(); }
 		}
 
 		public bool Contains(TKey key)
