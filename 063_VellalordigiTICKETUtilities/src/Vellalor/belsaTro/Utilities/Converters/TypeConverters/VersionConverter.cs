@@ -60,6 +60,19 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 		}
 
 		/// <summary>
+		/// Returns whether every part of the version fits the five-part byte layout.
+		/// </summary>
+		private static bool FitsExtendedFormat(Version value)
+		{
+			return value.Major <= byte.MaxValue
+			       && value.Minor <= byte.MaxValue
+			       && value.Build >= 0 && value.Build <= byte.MaxValue
+			       && value.Revision >= 0
+			       && GetMajorRevision(value.Revision) <= byte.MaxValue
+			       && GetMinorRevision(value.Revision) <= byte.MaxValue;
+		}
+
+		/// <summary>
 		/// Parses the specified string representation of the version.
 		/// </summary>
 		public static Version Parse(string value)
@@ -168,10 +181,13 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 		/// </summary>
 		public static bool TryParse(Version value, out string result)
 		{
-			// Output always uses the five-part layout because the flag is constant true. A
-			// four-part "1.2.3.65538" is therefore written back as "1.2.3.1.2".
+			// Output uses the five-part layout whenever every part fits it, because the flag is
+			// constant true; other versions use the standard text. A four-part "1.2.3.65538" is
+			// therefore written back as "1.2.3.1.2".
 			result = (value == null)
 			         	? null
+			         	: !FitsExtendedFormat(value)
+			         	? value.ToString()
 			         	: string.Format(
 			         		CultureInfo.InvariantCulture,
 			         		ALWAYS_USE_EXTEDED_FORMAT ? EXTENDED_FORMAT : STANDARD_FORMAT,
