@@ -172,6 +172,8 @@ namespace Vellalor.digiTICKET.Utilities
             if (!_IsHandling)
             {
                 _IsHandling = true;
+                try
+                {
 
                 // ThreadAbortException is neither logged nor reported.
                 if (!(exception is ThreadAbortException))
@@ -215,7 +217,11 @@ namespace Vellalor.digiTICKET.Utilities
                     }
                 }
 
-                _IsHandling = false;
+                }
+                finally
+                {
+                    _IsHandling = false;
+                }
             }
         }
 
