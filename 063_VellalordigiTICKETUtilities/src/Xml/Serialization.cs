@@ -92,6 +92,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 // instantiated leaves result null and returns false. None of these is cached.
                 if (value != null && typeof(IXmlConvertible).IsAssignableFrom(value) && value.IsInstanceType())
                 {
+                    lock (_CachedTypeNames)
                     if (_CachedTypeNames.TryGetValue(value, out result))
                     {
                     }
@@ -112,7 +113,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                             result = name;
                         }
                         // Names are cached per type for the lifetime of the process. The
-                        // dictionary has no lock, so concurrent first calls may race on the write.
+                        // dictionary is locked, so concurrent first calls do not race on the write.
                         _CachedTypeNames[value] = result;
                     }
                 }
@@ -457,9 +458,9 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            // Unlike the non-generic overload, this one reads Position and Length without checking
-            // CanSeek, so a stream that cannot seek throws NotSupportedException here.
-            return input.Position < input.Length
+            // Like the non-generic overload, a stream that cannot seek is always handed on to be
+            // read.
+            return (!input.CanSeek || input.Position < input.Length)
                        ? (T)Serialization.Deserialize(typeof(T), input, knownTypes)
                        : default(T);
 
