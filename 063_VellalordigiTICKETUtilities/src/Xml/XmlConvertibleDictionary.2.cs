@@ -31,7 +31,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
 			TValue value;
 			// Existing values that read XML themselves are updated in place, which keeps
 			// references held elsewhere valid; otherwise a new value is parsed.
-			if (_IsXmlConvertible && UpdateExistingObjects && TryGetValue(key, out value))
+			if (_IsXmlConvertible && UpdateExistingObjects && TryGetValue(key, out value) && value != null)
 			{
 				var xmlConvert = (IXmlConvertible)value;
 				// The same instance is returned, so the indexer assignment in the base stores the
