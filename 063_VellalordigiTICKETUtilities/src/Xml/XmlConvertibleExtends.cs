@@ -658,7 +658,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             if (!object.Equals(value, defaultValue))
             {
                 var valueType = value.GetType();
-                if (!typeConverter.CanConvertTo(valueType))
+                if (!typeConverter.CanConvertTo(typeof(string)))
                 {
                     var messageText = string.Format(CultureInfo.InvariantCulture, "TypeConverter cannot convert type '{0}'", valueType);
                     throw new System.InvalidOperationException(messageText);
