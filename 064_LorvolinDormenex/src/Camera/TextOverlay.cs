@@ -56,15 +56,18 @@ namespace Lorvolin.Dormenex.Camera
         {
             // Takes the oldest released ID if one exists; e.g. with IDs 0,1,2 issued and 1
             // finalized, the next overlay gets 1 and indexer stays 3.
-            if (idList.Count != 0)
+            lock (idList)
             {
-                id = idList[0];
-                idList.RemoveAt(0);
-            }
-            else
-            {
-                id = indexer;
-                indexer++;
+                if (idList.Count != 0)
+                {
+                    id = idList[0];
+                    idList.RemoveAt(0);
+                }
+                else
+                {
+                    id = indexer;
+                    indexer++;
+                }
             }
             // Defaults: empty text, an all-zero rectangle, black, and size 25.
             this.Text = string.Empty;
@@ -83,15 +86,18 @@ namespace Lorvolin.Dormenex.Camera
         /// <param name="fontSize"><para>Size of the font in the text.</para></param>
         public TextOverlay(string text, Rectangle position, Color color, float fontSize)
         {
-            if (idList.Count != 0)
+            lock (idList)
             {
-                id = idList[0];
-                idList.RemoveAt(0);
-            }
-            else
-            {
-                id = indexer;
-                indexer++;
+                if (idList.Count != 0)
+                {
+                    id = idList[0];
+                    idList.RemoveAt(0);
+                }
+                else
+                {
+                    id = indexer;
+                    indexer++;
+                }
             }
             this.Text = text;
             this.Position = position;
@@ -110,15 +116,18 @@ namespace Lorvolin.Dormenex.Camera
         /// <param name="graphics"><para>Graphics object is needed to have the size of the text.</para></param>
         public TextOverlay(string text, Color color, float fontSize, Point point, Graphics graphics)
         {
-            if (idList.Count != 0)
+            lock (idList)
             {
-                id = idList[0];
-                idList.RemoveAt(0);
-            }
-            else
-            {
-                id = indexer;
-                indexer++;
+                if (idList.Count != 0)
+                {
+                    id = idList[0];
+                    idList.RemoveAt(0);
+                }
+                else
+                {
+                    id = indexer;
+                    indexer++;
+                }
             }
             // Width and height are measured separately, each building its own font, so the
             // rectangle fits the text at this font size.
@@ -206,7 +215,10 @@ namespace Lorvolin.Dormenex.Camera
         {
             // Runs on the finalizer thread, so an ID only returns to the pool once the object is
             // collected, not when the caller stops using it.
-            idList.Add(id);
+            lock (idList)
+            {
+                idList.Add(id);
+            }
         }
     }
 }
