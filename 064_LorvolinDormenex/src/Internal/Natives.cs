@@ -66,7 +66,7 @@ namespace Lorvolin.Dormenex.Internal
             }
             catch (IOException)
             {
-
+                throw;
             }
         }
 
@@ -116,8 +116,8 @@ namespace Lorvolin.Dormenex.Internal
             }
             catch (Exception ex)
             {
-                // All failures become IOException, which LoadNativeLibraries catches and hides;
-                // the first native call then fails instead.
+                // All failures become IOException, which LoadNativeLibraries passes on to its
+                // caller.
                 throw new System.IO.IOException("Error extracting native library.", ex);
             }
         }
