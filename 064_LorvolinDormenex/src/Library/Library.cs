@@ -39,14 +39,15 @@ namespace Lorvolin.Dormenex.Library
         {
             get
             {
-                // 25 bytes decoded as UTF-16 give 12 characters plus one odd byte; trailing zeros
-                // stay in the string.
+                // Only the returned strSize bytes are decoded as UTF-16, in whole characters;
+                // trailing zeros are removed from the string.
                 byte[] pOutStr = new byte[25];
                 int strSize = 25;
-                // The result and the returned strSize are ignored, so a failure returns a string
+                // The result is ignored, so a failure returns a string
                 // of zero characters.
                 TBLIB_GetModelNumber(pOutStr, 25, ref strSize);
-                return System.Text.Encoding.Unicode.GetString(pOutStr);
+                int len = Math.Min(Math.Max(strSize, 0), pOutStr.Length) & ~1;
+                return System.Text.Encoding.Unicode.GetString(pOutStr, 0, len).TrimEnd('\0');
             }
         }
 
