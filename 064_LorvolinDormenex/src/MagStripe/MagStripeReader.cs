@@ -571,7 +571,7 @@ namespace Lorvolin.Dormenex.MagStripe
             MagStripeDataStruct data = (MagStripeDataStruct)Marshal.PtrToStructure(_data, typeof(MagStripeDataStruct));
 
             // track data
-            int sizeOfStruct = Marshal.SizeOf(typeof(MagStripeMultiTracksDataStruct));
+            int sizeOfStruct = Marshal.SizeOf(typeof(MagStripeTrackDataStruct));
             // One string per native track entry. The strings are decoded here because the native
             // buffers are read only during this call.
             string[] trackData = new string[data.trackData.trackNum];
@@ -579,8 +579,8 @@ namespace Lorvolin.Dormenex.MagStripe
             {
                 IntPtr pNode = new IntPtr(data.trackData.track.ToInt64() + sizeOfStruct * i);
                 MagStripeTrackDataStruct tem = (MagStripeTrackDataStruct)Marshal.PtrToStructure(pNode, typeof(MagStripeTrackDataStruct));
-                // Decodes the track buffer as a null-terminated ANSI string.
-                trackData[i] = Marshal.PtrToStringAnsi(tem.trackData);
+                // Decodes the track buffer as a null-terminated Unicode string.
+                trackData[i] = Marshal.PtrToStringUni(tem.trackData);
             }
 
             // masked track data
@@ -591,7 +591,7 @@ namespace Lorvolin.Dormenex.MagStripe
             {
                 IntPtr pNode = new IntPtr(data.maskedTrackData.track.ToInt64() + sizeOfStruct * i);
                 MagStripeTrackDataStruct tem = (MagStripeTrackDataStruct)Marshal.PtrToStructure(pNode, typeof(MagStripeTrackDataStruct));
-                maskedTrackData[i] = Marshal.PtrToStringAnsi(tem.trackData);
+                maskedTrackData[i] = Marshal.PtrToStringUni(tem.trackData);
             }
 
             // Copying the event to a local avoids a race with unsubscription between the null
