@@ -287,6 +287,7 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
     {
       string value = null;
 
+      reader.MoveToElement();
       if (!reader.IsEmptyElement)
       {
         // Only a direct text child is read. CDATA, a child element or an empty element leave the
