@@ -59,6 +59,14 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         public void Add(IPrintJob item)
         { _InternalCollection.Add(item); }
 
+        int ICollection<IPrintJob>.Count
+        {
+            get { return _InternalCollection.Count; }
+        }
+
+        void ICollection<IPrintJob>.Clear()
+        { _InternalCollection.Clear(); }
+
         public bool Contains(IPrintJob item)
         { return _InternalCollection.Contains(item); }
 
