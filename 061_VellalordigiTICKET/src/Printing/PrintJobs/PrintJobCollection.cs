@@ -58,6 +58,16 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
             _InternalCollection.Add(item);
         }
 
+        int ICollection<PrintJob>.Count
+        {
+            get { return _InternalCollection.Count; }
+        }
+
+        void ICollection<PrintJob>.Clear()
+        {
+            _InternalCollection.Clear();
+        }
+
         public bool Contains(PrintJob item)
         {
             return _InternalCollection.Contains(item);
