@@ -431,7 +431,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
                 case Rotation.Inverted:
                     // Inverted mirrors both axes within the container. For example, an item at
                     // (10,5) sized 20×10 in a 100×50 container moves to (70,35).
-                    result = new PointF(containerSize.Width - location.X - size.Width, containerSize.Height - location.Y - size.Height);
+                    result = new PointF(containerSize.Width - location.X + offset.X - size.Width + offset.X, containerSize.Height - location.Y + offset.Y - size.Height + offset.Y);
                     break;
 
                 case Rotation.Left:
