@@ -111,8 +111,8 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         {
             get
             {
-                // The root's index is 0. Any other object counts its position among siblings of
-                // the same Name, starting at 1.
+                // The root's index is 0. Any other object counts its position among all its
+                // siblings, starting at 1.
                 return ParentPrintObject == null
                            ? 0
                            : GetIndex(this);
@@ -520,7 +520,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
 
             if (value.ParentPrintObject != null)
             {
-                foreach (var sibling in GetSiblingsAndSelf(value).Where(x => x.Name == value.Name))
+                foreach (var sibling in GetSiblingsAndSelf(value))
                 {
                     if (ReferenceEquals(sibling, value))
                     {
