@@ -141,7 +141,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
                 {
                     using (var dest = Graphics.FromImage(tmpImage))
                     {
-                        dest.DrawImage(imageObject, 0, 0);
+                        dest.Clear(Color.White);
+                        dest.DrawImage(imageObject, 0, 0, imageObject.Width, imageObject.Height);
 
                         BitmapData imageData = tmpImage.LockBits(
                             new Rectangle(0, 0, tmpImage.Width, tmpImage.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
