@@ -40,10 +40,16 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Binding {
 					if (indexEnd < 0) 
 						throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Invalid data path '{0}'", xPath)); 
 					var collection = GetCollection(i, parts, indexStart, indexEnd); 
-					// A bracketed part is attached to the previous part as its index, e.g.
-					// "a/b/[2,3]" gives "b[1,2]"; a bracket in the first remaining part throws
+					var indexText = String.Format("{0}{1}{2}", '[', String.Join(",", collection), ']'); 
+					// A named part keeps its name and takes the index, e.g. "b[2]" gives "b[1]".
+					if (indexStart > 0) { 
+						parts[i] = parts[i].Substring(0, indexStart) + indexText; 
+						continue; 
+					} 
+					// A bare bracketed part is attached to the previous part as its index, e.g.
+					// "a/b/[2,3]" gives "b[1,2]"; a bare bracket in the first remaining part throws
 					// because i - 1 is -1.
-					parts[i - 1] += String.Format("{0}{1}{2}", '[', String.Join(",", collection), ']'); 
+					parts[i - 1] += indexText; 
 					// i is decremented so the next part, which moves into this slot, is not
 					// skipped.
 					parts.RemoveAt(i--); 
