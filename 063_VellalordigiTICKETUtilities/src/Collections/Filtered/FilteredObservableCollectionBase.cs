@@ -403,8 +403,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
         protected void ReplaceItem(int index, T item, out NotifyCollectionChangedEventArgs collectionChangedEventArgs)
         {
             collectionChangedEventArgs = null;
-            // The index refers to whichever list matches the new item's visibility, so a hidden
-            // value replaces the entry at that position in _HiddenItems, not in the visible list.
+            // The index is a position in the visible list; a hidden value replaces the visible
+            // entry there by moving out of view, which raises a Remove event.
             if (IsVisible(item))
             {
                 var originalItem = _VisibleItems[index];
@@ -420,14 +420,12 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
             }
             else
             {
-                var originalItem = _HiddenItems[index];
-                if (!object.Equals(originalItem, item))
-                {
-                    OnItemRemoved(originalItem);
-                    _HiddenItems[index] = item;
-                    OnItemAdded(item);
-                    // don't raise change event for items that aren't visible
-                }
+                var originalItem = _VisibleItems[index];
+                OnItemRemoved(originalItem);
+                _VisibleItems.RemoveAt(index);
+                _HiddenItems.Add(item);
+                OnItemAdded(item);
+                collectionChangedEventArgs = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, originalItem, index);
             }
         }
 
