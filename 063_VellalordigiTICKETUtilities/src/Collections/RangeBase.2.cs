@@ -99,7 +99,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections
 			{
 				throw new ArgumentNullException("value");
 			}
-			// Returns null when the ranges do not overlap, including when they only touch.
+			// Returns null when the ranges do not overlap; ranges that only touch share that point.
 			return !Overlaps(value) ? null : new RangeBase(Max(Start, value.Start), Min(End, value.End));
 		}
 
@@ -109,8 +109,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
 			{
 				throw new ArgumentNullException("value");
 			}
-			// Strict comparisons: 1-5 and 5-9 share only the point 5 yet do not overlap.
-			return End.CompareTo(value.Start) > 0 && Start.CompareTo(value.End) < 0;
+			// Inclusive comparisons: 1-5 and 5-9 share the point 5 and so overlap.
+			return End.CompareTo(value.Start) >= 0 && Start.CompareTo(value.End) <= 0;
 		}
 
 		public override string ToString()
