@@ -85,9 +85,9 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
             {
                 PixelFormat format = bitmap.PixelFormat;
                 Int32 bitsPerPixel = Image.GetPixelFormatSize(format);
-                // Counts only whole pixel bytes and no row padding; 10 px at 24 bpp gives 30 bytes
+                // Counts only the bytes holding pixels and no row padding; 10 px at 24 bpp gives 30 bytes
                 // per row.
-                Int32 stride = (bitmap.Width * ((bitsPerPixel + 7) / 8));
+                Int32 stride = (((bitmap.Width * bitsPerPixel) + 7) / 8);
                 Int32 data_length = (bitmap.Height * stride);
 
                 Byte[] scan0 = new Byte[data_length];
