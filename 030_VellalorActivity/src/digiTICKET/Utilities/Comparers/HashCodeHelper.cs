@@ -144,9 +144,9 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
             {
                 PixelFormat pixelFormat = bitmap.PixelFormat;
                 int bpp = Image.GetPixelFormatSize(pixelFormat);
-                // Row size is width times whole bytes per pixel, rounded up with no padding.
+                // Row size is width times bits per pixel in bytes, rounded up with no padding.
                 // Example: 10 px at 24 bpp gives 10 * 3 = 30 bytes.
-                int stride = bitmap.Width * ((bpp + 7) / 8);
+                int stride = ((bitmap.Width * bpp) + 7) / 8;
                 // Row padding in the locked buffer is not included, so rows are copied one at a
                 // time using the locked stride.
                 int length = bitmap.Height * stride;
