@@ -230,7 +230,8 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         }
 
         /// <summary>
-        /// Reference-based hash: equal contents do not guarantee equal hashes.
+        /// The hash is built from the items in order with the element comparer, as in the
+        /// non-generic class.
         /// </summary>
         public override int GetHashCode(IList<T> obj)
         {
@@ -239,7 +240,13 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
                 throw new ArgumentNullException("obj");
             }
 
-            return obj.GetHashCode();
+            var hash = 17;
+            foreach (var item in obj)
+            {
+                hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
+            }
+
+            return hash;
         }
 
         public static ListComparer<T> Default
