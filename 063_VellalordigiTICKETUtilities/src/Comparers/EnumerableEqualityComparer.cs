@@ -94,9 +94,8 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
 		}
 
 		/// <summary>
-		/// Hash is the reference hash of the sequence, not a hash of its elements, so two equal
-		/// sequences that are different instances can hash differently; avoid using this comparer
-		/// as a dictionary or set key comparer on content.
+		/// Hash combines the element hashes in order, so two equal sequences that are different
+		/// instances hash alike.
 		/// </summary>
 		public override int GetHashCode(IEnumerable obj)
 		{
@@ -104,7 +103,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
 			{
 				throw new ArgumentNullException("obj");
 			}
-			return obj.GetHashCode();
+			int hash = 17;
+			foreach (object item in obj)
+			{
+				hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
+			}
+			return hash;
 		}
 	}
 
@@ -194,7 +198,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
 			{
 				throw new ArgumentNullException("obj");
 			}
-			return obj.GetHashCode();
+			int hash = 17;
+			foreach (T item in obj)
+			{
+				hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
+			}
+			return hash;
 		}
 	}
 }
