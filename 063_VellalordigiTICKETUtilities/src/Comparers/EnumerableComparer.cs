@@ -33,10 +33,12 @@ namespace Vellalor.digiTICKET.Utilities.Comparers {
         public override int GetHashCode(IEnumerable obj) {
             if (obj == null)
             { throw new System.ArgumentNullException("obj"); }
-            // The hash is the reference hash of the collection, so two collections that Equals
-            // reports as equal usually hash differently; this comparer is not suited as a
-            // dictionary or set key comparer for content equality.
-            return obj.GetHashCode();
+            // The element hashes are summed, so the order does not matter, as in Equals.
+            int hash = 17;
+            foreach (object item in obj) {
+                hash = unchecked(hash + (item == null ? 0 : this._ElementComparer.GetHashCode(item)));
+            }
+            return hash;
         }
 
         /// <summary>
