@@ -9,7 +9,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Comparers
 	{
 		public bool Equals(MemberInfo x, MemberInfo y)
 		{
-			return GetHashCode(x) == GetHashCode(y);
+			return GetHashCode(x) == GetHashCode(y) && x.DeclaringType.Equals(y.DeclaringType) && x.ReflectedType.Equals(y.ReflectedType) && x.MemberType == y.MemberType && x.MetadataToken == y.MetadataToken && x.Module.Equals(y.Module) && x.Name == y.Name;
 		}
 
 		public int GetHashCode(MemberInfo obj)
