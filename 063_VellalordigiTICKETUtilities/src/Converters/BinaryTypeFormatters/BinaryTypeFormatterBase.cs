@@ -62,8 +62,14 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
 				throw new ArgumentNullException("stream");
 			stream.EnsureCanRead();
 			var buffer = new byte[_Size];
-			if (stream.Read(buffer, 0, _Size) != _Size)
-				throw new InvalidOperationException("Stream length invalid");
+			int total = 0;
+			while (total < _Size)
+			{
+				int read = stream.Read(buffer, total, _Size - total);
+				if (read <= 0)
+					throw new InvalidOperationException("Stream length invalid");
+				total += read;
+			}
 			return _FromBytes(buffer, 0);
 		}
 
