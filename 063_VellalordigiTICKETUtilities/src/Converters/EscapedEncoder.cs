@@ -315,7 +315,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters
 			{
 				return string.Format(
 					CultureInfo.InvariantCulture,
-					"{0}{1:X}{2}",
+					"{0}{1:X2}{2}",
 					_EscapedEncoding.EscapeStartChar,
 					(short)value,
 					_EscapedEncoding.EscapeEndChar);
