@@ -1240,9 +1240,9 @@ namespace Vellalor.digiTICKET.Utilities.Converters
                 using (var mem = new MemoryStream(digiTICKETEncoding.Default.GetBytes(value)))
                 using (XmlReader reader = XmlReader.Create(mem))
                 {
-                    // A new XmlReader starts before the first node, so one Read is needed to stand
-                    // on the root element before it is deserialized.
-                    reader.Read();
+                    // A new XmlReader starts before the first node, so it is moved to the content to
+                    // stand on the root element before it is deserialized.
+                    reader.MoveToContent();
                     rtn = TryConvertSerialized(reader, out result);
                 }
             }
