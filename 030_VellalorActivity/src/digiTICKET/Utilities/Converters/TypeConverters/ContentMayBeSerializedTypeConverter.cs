@@ -28,9 +28,9 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Converters.TypeConverters
                 {
                     using (var reader = XmlReader.Create(memoryStream))
                     {
-                        // Moves the new reader onto its first node so the serialized reader sees
-                        // the root element.
-                        reader.Read();
+                        // Moves the new reader onto its first content node so the serialized reader
+                        // sees the root element.
+                        reader.MoveToContent();
                         bResult = TryConvertSerialized(reader, out result);
                     }
                 }
