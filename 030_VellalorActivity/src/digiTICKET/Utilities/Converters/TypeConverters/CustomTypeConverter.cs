@@ -23,15 +23,15 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Converters.TypeConverters
         public abstract bool TryConvertTo(TFrom value, out TTo result);
 
         /// <summary>
-        /// With a value in the context, the answer comes from actually trying the conversion;
-        /// otherwise only the type is checked.
+        /// With a value in the context, the type must be supported and the answer comes from
+        /// actually trying the conversion; otherwise only the type is checked.
         /// </summary>
         private bool CanConvert(ITypeDescriptorContext context, Type type)
         {
             bool bResult;
             if (context != null && context.TryGetValue(out var value) && value != null)
             {
-                bResult = CanConvertValue(context, value);
+                bResult = CanConvertType(type) && CanConvertValue(context, value);
             }
             else
             {
