@@ -305,7 +305,8 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
                 {
                     // Note: The following parsing only works for names in the format of 'red', 'blue, 'green', 'lightgray', etc. Can't handle a comma delimited ARGB value.
                     KnownColor knownColor;
-                    if (Enum.TryParse(value, true, out knownColor))
+                    int number;
+                    if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) && Enum.TryParse(value, true, out knownColor))
                     {
                         result = Color.FromKnownColor(knownColor);
                         success = true;
