@@ -1675,14 +1675,17 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
 
             if (value != null)
             {
-                if (_TypeConverterDictionary.TryGetValue(value, out result))
+                lock (_TypeConverterDictionary)
                 {
-                    success = true;
-                }
-                else if (TryFindTypeConverter(value, out result))
-                {
-                    _TypeConverterDictionary[value] = result;
-                    success = true;
+                    if (_TypeConverterDictionary.TryGetValue(value, out result))
+                    {
+                        success = true;
+                    }
+                    else if (TryFindTypeConverter(value, out result))
+                    {
+                        _TypeConverterDictionary[value] = result;
+                        success = true;
+                    }
                 }
             }
 
