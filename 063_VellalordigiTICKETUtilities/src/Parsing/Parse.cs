@@ -575,7 +575,8 @@ namespace Vellalor.digiTICKET.Utilities.Parsing
                             && int.TryParse(splitDots[2], out build)
                             && ushort.TryParse(splitDots[3], out major2)
                             && major2 <= short.MaxValue
-                            && ushort.TryParse(splitDots[4], out minor2))
+                            && ushort.TryParse(splitDots[4], out minor2)
+                            && major >= 0 && minor >= 0 && build >= 0)
                         {
                             // Packs the last two parts into the 32-bit revision, the fourth in the
                             // high 16 bits and the fifth in the low 16 bits; for 2014.4.29.475.475
