@@ -669,7 +669,8 @@ namespace Vellalor.Activity.belsaTro.Utilities.Parse
                             int.TryParse(temp[2], out v3) &&
                             ushort.TryParse(temp[3], out v4) &&
                             v4 <= short.MaxValue &&
-                            ushort.TryParse(temp[4], out v5))
+                            ushort.TryParse(temp[4], out v5) &&
+                            v1 >= 0 && v2 >= 0 && v3 >= 0)
                         {
                             // Example: "1.2.3.4.5" becomes Version(1, 2, 3, 4 << 16 | 5), which is
                             // 1.2.3.262149.
