@@ -102,7 +102,9 @@ internal static class XmlSerialization
                 "Type '{0}' is not XML serializable", objectType.Name);
             throw new ArgumentException(message, nameof(objectType));
         }
-        return DeserializeImpl(objectType, input, knownTypes);
+        return !typeof(Exception).IsAssignableFrom(objectType)
+            ? (object)DeserializeImpl(objectType, input, knownTypes)
+            : DeserializeExceptionImpl(input);
     }
     public static object Deserialize([NotNull]Type objectType, [NotNull]TextReader input, [CanBeNull]params Type[] knownTypes) {
         if (objectType == null) throw new ArgumentNullException(nameof(objectType));
@@ -235,7 +237,7 @@ internal static class XmlSerialization
             throw new ArgumentException(message, nameof(itemType));
         }
         IEnumerable enumerable;
-        if (input.Position < input.Length) {
+        if (!input.CanSeek || input.Position < input.Length) {
             using (XmlReader reader = XmlSerialization.CreateXmlReader(input)) {
                 if (!reader.Read()) throw new XmlException("Invalid collection");
                 enumerable = DeserializeEnumerableImpl(itemType, reader, knownTypes);
@@ -402,6 +404,9 @@ internal static class XmlSerialization
                         // Nested causes are always restored as Normal errors. Their original
                         // version or validation kind is not kept, only the ExceptionType text.
                         innerException = DeserializeInnerException(reader, ErrorType.Normal);
+                        break;
+                    default:
+                        reader.Skip();
                         break;
                 }
             }
@@ -718,7 +723,7 @@ internal static class XmlSerialization
     /// </summary>
     private static void SerializeException([NotNull]Exception value, [NotNull]XmlWriter output) {
         output.WriteStartElement(XmlSerialization.EXCEPTION_TYPE);
-        output.WriteValue(value.GetType().Name);
+        output.WriteValue(value is ISerializedException serialized ? serialized.ExceptionType : value.GetType().Name);
         output.WriteEndElement();
         if (!string.IsNullOrEmpty(value.Message)) {
             output.WriteStartElement(XmlSerialization.MESSAGE);
