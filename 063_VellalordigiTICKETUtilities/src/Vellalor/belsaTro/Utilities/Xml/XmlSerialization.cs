@@ -297,7 +297,7 @@ internal static class XmlSerialization
             throw new ArgumentException(message, nameof(itemType));
         }
         IEnumerable enumerable;
-        if (input.Position < input.Length) {
+        if (!input.CanSeek || input.Position < input.Length) {
             using (XmlReader reader = XmlSerialization.CreateXmlReader(input)) {
                 if (!reader.Read()) throw new XmlException("Invalid collection");
                 if (reader.NodeType != XmlNodeType.Element)
