@@ -741,7 +741,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            return input.Position < input.Length
+            return (!input.CanSeek || input.Position < input.Length)
                        ? XmlSerialization.DeserializeEnumerable(itemType, input, knownTypes)
                        : Array.CreateInstance(itemType, 0);
 
@@ -793,7 +793,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            return input.Position < input.Length
+            return (!input.CanSeek || input.Position < input.Length)
                        ? Serialization.DeserializeEnumerable(typeof(T), input, knownTypes).Cast<T>()
                        : Enumerable.Empty<T>();
 
@@ -868,7 +868,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            return input.Position < input.Length
+            return (!input.CanSeek || input.Position < input.Length)
                        ? XmlSerialization.DeserializeEnumerableContent(itemType, input, knownTypes)
                        : Array.CreateInstance(itemType, 0);
 
@@ -922,7 +922,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            return input.Position < input.Length
+            return (!input.CanSeek || input.Position < input.Length)
                        ? DeserializeEnumerableContent(typeof(IXmlConvertible), input, knownTypes)
                        : Enumerable.Empty<object>();
 
@@ -974,7 +974,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 throw new ArgumentNullException("input");
             }
 
-            return input.Position < input.Length
+            return (!input.CanSeek || input.Position < input.Length)
                        ? Serialization.DeserializeEnumerableContent(typeof(T), input, knownTypes).Cast<T>()
                        : Enumerable.Empty<T>();
 
