@@ -174,6 +174,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                     // A self-closing item stands for a null entry. This keeps the list index equal
                     // to the element's position among its siblings.
                     result.Add(null);
+                    input.Read();
                 }
                 else
                 {
@@ -306,6 +307,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 if (input.IsEmptyElement)
                 {
                     result.Add(null);
+                    input.Read();
                 }
                 else
                 {
