@@ -274,7 +274,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             IEnumerable result = System.Linq.Enumerable.Empty<Object>();
             // Like the single-value overload, this reads only from the current position onward. A
             // stream already at its end gives an empty sequence.
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 // The XML reader works straight on the stream bytes, so its encoding handling
                 // applies here and not the encoding the single-value stream overloads use.
@@ -398,7 +398,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             IEnumerable result = System.Linq.Enumerable.Empty<Object>();
             // Only bytes after the current position count. For example, a stream of length 10 at
             // position 10 gives an empty sequence without creating an XML reader.
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 using (XmlReader reader = XmlSerialization.CreateXmlReader(input))
                 {
