@@ -491,8 +491,7 @@ namespace Vellalor.digiTICKET.Utilities.Xml
             if (typeConverter == null) throw new ArgumentNullException("typeConverter");
             if (!Equals(value, defaultValue)) {
                 var type = value.GetType();
-                // The check is CanConvertTo on the value's own type, not on string.
-                if (!typeConverter.CanConvertTo(type))
+                if (!typeConverter.CanConvertTo(typeof(string)))
                     throw new InvalidOperationException(string.Format("TypeConverter cannot convert type \"{0}\"", type));
                 var strValue = typeConverter.ConvertToInvariantString(value);
                 // A value that converts to an empty string produces no element at all.
