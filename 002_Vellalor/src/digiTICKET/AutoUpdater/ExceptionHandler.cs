@@ -80,9 +80,9 @@ namespace Vellalor.digiTICKET.AutoUpdater
       // Do not allow re-entrant calls.
       if (!ExceptionHandler._IsHandling)
       {
-        // The flag is cleared only at the end of this block, so if logging or a message box
-        // throws, it stays set and every later call returns without doing anything.
         ExceptionHandler._IsHandling = true;
+        try
+        {
         if (!(exception is ThreadAbortException))
         {
           // Critical importance and validation errors are logged as errors; everything else, Fatal
@@ -107,7 +107,11 @@ namespace Vellalor.digiTICKET.AutoUpdater
             }
           }
         }
-        ExceptionHandler._IsHandling = false;
+        }
+        finally
+        {
+          ExceptionHandler._IsHandling = false;
+        }
       }
     }
 
