@@ -973,7 +973,11 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
                 // form is read.
                 var hb = (short)((version.Revision >> 16) & 0xffff);
                 var lb = (ushort)(version.Revision & 0xffff);
-                result = string.Format(CultureInfo.InvariantCulture, format,  version.Major, version.Minor, version.Build, hb, lb);
+                // A version with fewer than four parts, or with a part the five-part byte form
+                // cannot hold, is written in its standard text.
+                result = version.Revision < 0 || (format == VERSION_EXTENDED_FORMAT && (version.Major > byte.MaxValue || version.Minor > byte.MaxValue || version.Build > byte.MaxValue || hb > byte.MaxValue || lb > byte.MaxValue))
+                    ? version.ToString()
+                    : string.Format(CultureInfo.InvariantCulture, format,  version.Major, version.Minor, version.Build, hb, lb);
             }
             else
             {
