@@ -156,7 +156,9 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
             if (!Supports(objectType))
                 throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Type '{0}' is not XML serializable", objectType.Name), "objectType");
 
-            return DeserializeImpl(objectType, input, knownTypes);
+            return !typeof(Exception).IsAssignableFrom(objectType)
+                ? (Object)DeserializeImpl(objectType, input, knownTypes)
+                : DeserializeExceptionImpl(input);
         }
 
         public static Object Deserialize([NotNull] Type objectType, [NotNull] TextReader input, [CanBeNull] params Type[] knownTypes)
@@ -1112,7 +1114,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
         private static void SerializeException([NotNull] Exception value, [NotNull] XmlWriter output)
         {
             output.WriteStartElement(EXCEPTION_TYPE);
-            output.WriteValue(value.GetType().Name);
+            output.WriteValue(value is ISerializedException serialized ? serialized.ExceptionType : value.GetType().Name);
             output.WriteEndElement();
 
             if (!String.IsNullOrEmpty(value.Message)) {
