@@ -1503,6 +1503,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                 }
 
                 // - Get from cache if possible
+                lock (_CachedTypeNames)
                 if (_CachedTypeNames.TryGetValue(value, out result))
                 {
                     // Both hits and misses are cached, and a cached null still reports false. This
@@ -1524,8 +1525,9 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                     result = typeName;
                 }
 
-                // The cache is shared through the static _NameProvider and is written without
-                // locking.
+                // The cache is shared through the static _NameProvider, so it is read and written
+                // under its lock.
+                lock (_CachedTypeNames)
                 _CachedTypeNames[value] = result;
                 return result != null;
             }
