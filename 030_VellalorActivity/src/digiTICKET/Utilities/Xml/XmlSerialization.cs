@@ -340,7 +340,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
             if (!Supports(itemType))
                 throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Type '{0}' is not XML serializable", itemType.Name), "itemType");
 
-            if (input.Position >= input.Length)
+            if (input.CanSeek && input.Position >= input.Length)
                 return Array.CreateInstance(itemType, 0);
 
             using (var reader = CreateXmlReader(input)) {
@@ -424,7 +424,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
             if (!Supports(itemType))
                 throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Type '{0}' is not XML serializable", itemType.Name), "itemType");
 
-            if (input.Position >= input.Length)
+            if (input.CanSeek && input.Position >= input.Length)
                 return Array.CreateInstance(itemType, 0);
 
             using (var reader = CreateXmlReader(input)) {
