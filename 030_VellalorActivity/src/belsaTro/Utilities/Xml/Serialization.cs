@@ -109,7 +109,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (objectType == null) { throw new ArgumentNullException("objectType"); }
             if (input == null) { throw new ArgumentNullException("input"); }
             // A non-seekable stream cannot be tested for emptiness, so it always goes to the
-            // deserializers. The overloads below read Length directly and throw
+            // deserializers. The type-converter overloads below read Length directly and throw
             // NotSupportedException on such streams.
             if (input.CanSeek && input.Position >= input.Length)
             {
@@ -169,7 +169,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
         {
             if (input == null) { throw new ArgumentNullException("input"); }
 
-            if (input.Position >= input.Length)
+            if (input.CanSeek && input.Position >= input.Length)
             {
                 return default(T);
             }
@@ -405,7 +405,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (input == null) { throw new ArgumentNullException("input"); }
 
             // - Read
-            if (input.Position >= input.Length)
+            if (input.CanSeek && input.Position >= input.Length)
             {
                 IEnumerable result = Array.CreateInstance(itemType, 0); // Empty array
                 return result;
@@ -448,7 +448,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
         {
             if (input == null) { throw new ArgumentNullException("input"); }
 
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 IEnumerable x = DeserializeEnumerable(typeof(T), input, knownTypes);
                 IEnumerable<T> result = x.Cast<T>();
@@ -525,7 +525,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (input == null) { throw new ArgumentNullException("input"); }
 
             // - Read
-            if (input.Position >= input.Length)
+            if (input.CanSeek && input.Position >= input.Length)
             {
                 IEnumerable result = Array.CreateInstance(itemType, 0); // Empty array 
                 return result;
@@ -601,7 +601,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (input == null) { throw new ArgumentNullException("input"); }
 
             // - Read
-            if (input.Position >= input.Length)
+            if (input.CanSeek && input.Position >= input.Length)
             {
                 IEnumerable result = Enumerable.Empty<object>();
                 return result;
@@ -653,7 +653,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
         {
             if (input == null) { throw new ArgumentNullException("input"); }
 
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 IEnumerable x = DeserializeEnumerableContent(typeof(T), input, knownTypes);
                 IEnumerable<T> result = x.Cast<T>();
