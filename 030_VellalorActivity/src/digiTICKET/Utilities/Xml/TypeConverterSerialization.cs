@@ -262,7 +262,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
             IEnumerable ret = Enumerable.Empty<object>();
             // Reading starts at the stream's current position, and nothing is read once the
             // position has reached the end.
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 using (XmlReader xmlReader = XmlSerialization.CreateXmlReader(input))
                 {
@@ -377,7 +377,7 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Xml
             }
 
             IEnumerable ret = Enumerable.Empty<object>();
-            if (input.Position < input.Length)
+            if (!input.CanSeek || input.Position < input.Length)
             {
                 using (XmlReader xmlReader = XmlSerialization.CreateXmlReader(input))
                 {
