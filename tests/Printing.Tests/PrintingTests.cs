@@ -10,6 +10,7 @@ using System.Native;
 using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer;
 using Vellalor.digiTICKET.Controls.Mvc.Controllers;
 using Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Controllers;
+using Vellalor.digiTICKET.Controls.Hardware;
 using Vellalor.digiTICKET.Controls.Hardware.Printer;
 using Vellalor.digiTICKET.Controls.Hardware.Providers.Bluetooth;
 using Vellalor.digiTICKET.Controls.Hardware.Brother.Printer.Commands;
@@ -180,6 +181,32 @@ public class PrintingTests
     }
 
     [Fact]
+    public void SvgSerializerKeepsSiblingsAfterANestedPage()
+    {
+        var svg = "<svg width='100' height='50'><svg width='20' height='10'><line x1='0' y1='1' x2='5' y2='1'/></svg><rect x='1' y='1' width='2' height='2'/></svg>";
+        var page = (ISvgPage)SvgSerializer.Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(svg)));
+        Assert.Equal(new[] { typeof(SvgPage), typeof(SvgRectangle) }, page.Select(x => x.GetType()));
+    }
+
+    [Fact]
+    public void SvgSerializerReadsTheCommandAfterAnEmptySymbol()
+    {
+        var svg = "<svg width='100' height='50'><symbol x='0' y='0' width='9' height='9' id='Code39'/><line x1='0' y1='5' x2='10' y2='5'/></svg>";
+        var page = (ISvgPage)SvgSerializer.Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(svg)));
+        Assert.Equal(new[] { typeof(SvgBarcode), typeof(SvgLine) }, page.Select(x => x.GetType()));
+    }
+
+    [Fact]
+    public void SvgImageKeepsItsRotationWrittenAndReadBack()
+    {
+        var stream = SvgSerializer.Serialize(new SvgImage { RawImageData = new byte[] { 1, 2, 3 }, Rotate = Rotation.Right });
+        stream.Position = 0;
+        var image = (SvgImage)SvgSerializer.Deserialize(stream);
+        Assert.Equal(Rotation.Right, image.Rotate);
+        Assert.Equal(new byte[] { 1, 2, 3 }, image.RawImageData);
+    }
+
+    [Fact]
     public void BrotherStatusGivesModelAndErrors()
     {
         var reply = new byte[32];
@@ -284,5 +311,41 @@ public class PrintingTests
         scanner.DataScanned += (sender, e) => scanned = System.Text.Encoding.ASCII.GetString(e.Result);
         scanner.GetType().GetMethod("OnDataReceived", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(scanner, new object[] { System.Text.Encoding.ASCII.GetBytes(received) });
         Assert.Equal(reported, scanned);
+    }
+
+    private sealed class SilentPrinter : PrinterBase
+    {
+        public SilentPrinter() : base(HardwareStates.InUse) { }
+        public override string Name { get { return "Silent"; } }
+        public override System.Text.Encoding Encoding { get { return System.Text.Encoding.ASCII; } }
+        public override string PrinterName { get { return Name; } }
+        protected override bool DeviceExists { get { return true; } }
+        protected override void Open() { }
+        protected override void Close() { }
+        protected override int Read(byte[] buffer, int offset, int count) { return 0; }
+        protected override void Write(byte[] buffer, int offset, int count) { }
+        protected override int CompareTo(IPrinter other) { return 0; }
+    }
+
+    [Fact]
+    public void ONeilStatusWithoutAReplyHasNoStatus()
+    {
+        var status = new Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.GeneralStatus();
+        status.Update(new SilentPrinter(), TimeSpan.Zero);
+        Assert.Null(status.ErrorStatus);
+    }
+
+    [Fact]
+    public void ONeilPageWithTearOffAndNoContentHasNoSections()
+    {
+        var page = new Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.PrintedPage { QMarkStop = true, QMarkDotLines = 105 };
+        Assert.Empty(page.GetSections());
+    }
+
+    [Fact]
+    public void CpclStartLineWritesTheDotsPerInch()
+    {
+        var commands = new Vellalor.digiTICKET.Printing.SvgRendering.Cpcl.CpclCommands(true);
+        Assert.Equal("!0 203 203 406 1\r\n", commands.CommandStartLine(0, Vellalor.digiTICKET.Printing.SvgRendering.Cpcl.CpclResolution.Dpi203, 2f, 1));
     }
 }
