@@ -158,8 +158,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
          {
             sections.Add((ISection)sectionBase.Clone());
          }
-         SectionCollection collection = sections as SectionCollection;
-         if (collection != null) { collection.Layout = this.Layout; }
+         sections.Layout = this.Layout;
          base.CopyToClone(sections);
       }
 
