@@ -119,7 +119,7 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
             WriteLocation(writer, Location);
             WriteSize(writer, Size);
             // Rotation is written as its numeric value, matching how Read parses it.
-            writer.WriteAttributeString(ROTATE, ((int)Rotate).ToString(CultureInfo.InvariantCulture));
+            WriteAttribute(writer, ROTATE, Rotate);
             WriteImageData(writer);
 
             writer.WriteEndElement();
