@@ -8,8 +8,8 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
 
     using System;
     using System.ComponentModel;
-    using System.Globalization;
     using System.Drawing;
+    using System.Globalization;
     using System.Xml;
 
     /// <summary>
