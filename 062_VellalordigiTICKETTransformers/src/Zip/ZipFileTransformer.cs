@@ -132,9 +132,7 @@ namespace Vellalor.digiTICKET.Transformers.Zip
                     stream.Seek(0, SeekOrigin.Begin);
 
                     byte[] bytes = stream.ToByteArray();
-                    ZipEntry entry = zip.AddEntry(entryName,
-                                                  bytes
-                        );
+                    zip.AddEntry(entryName, bytes);
 
                     retVal += bytes.Length;
                 }
