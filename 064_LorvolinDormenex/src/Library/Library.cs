@@ -43,8 +43,7 @@ namespace Lorvolin.Dormenex.Library
                 // trailing zeros are removed from the string.
                 byte[] pOutStr = new byte[25];
                 int strSize = 25;
-                // The result is ignored, so a failure returns a string
-                // of zero characters.
+                // The result is ignored, so a failure returns an empty string.
                 TBLIB_GetModelNumber(pOutStr, 25, ref strSize);
                 int len = Math.Min(Math.Max(strSize, 0), pOutStr.Length) & ~1;
                 return System.Text.Encoding.Unicode.GetString(pOutStr, 0, len).TrimEnd('\0');
