@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
+using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Collections;
 
 namespace Vellalor.digiTICKET.Printing.SvgRendering.Fonts
@@ -204,17 +205,13 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Fonts
             // and the call reports failure.
             if (RangeToKeyLookup.Count > 0)
             {
-                // No stored range may contain the key. That can happen when the key
-                // lies outside the min and max given to the constructor, so a non-empty lookup
-                // does not guarantee a match.
-                foreach (KeyValuePair<RangeBase<TKey>, TKey> entry in RangeToKeyLookup)
+                // A non-empty lookup does not guarantee a match: a key outside the min and max
+                // given to the constructor lies in no stored range, and the call reports failure.
+                KeyValuePair<RangeBase<TKey>, TKey> entry;
+                if (RangeToKeyLookup.TryGetFirst(x => x.Key.Contains(key), out entry))
                 {
-                    if (entry.Key.Contains(key))
-                    {
-                        result = entry.Value;
-                        success = true;
-                        break;
-                    }
+                    result = entry.Value;
+                    success = true;
                 }
             }
 
