@@ -132,7 +132,8 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 		{
 			var item = new ExpiringCacheItem<TValue>(value, timeout);
 			item.Expired += item_Expired;
-			// A duplicate key throws here after the item has been created and subscribed.
+			// A duplicate key throws here; the new item is then detached and disposed before the
+			// exception is rethrown.
 			try
 			{
 				_InternalDictionary.Add(key, item);
