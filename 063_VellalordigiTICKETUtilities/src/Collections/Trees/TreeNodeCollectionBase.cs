@@ -141,8 +141,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees
 			T oldValue =
 				base.SetItem(index, item);
 
-			// The new item is adopted before the old one is released, so replacing an item with
-			// itself leaves its parent set.
+			// The new item is adopted before the old one is released; an item replaced with itself
+			// is not released, so its parent stays set.
 			item.SetParent(_Self);
 
 			if (oldValue != item && oldValue.Parent == _Self)
