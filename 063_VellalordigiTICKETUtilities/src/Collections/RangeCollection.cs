@@ -140,8 +140,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
             // or after item.Start.
             int idx = this._InternalCollection.GetBinaryInsertIndex(item, this._RangeStartComparer, false);
             // Rejects an overlap with the next range, which begins at or before item.End, or with
-            // the previous range, which ends at or after item.Start. Adding a
-            // range that is already contained therefore throws rather than being ignored.
+            // the previous range, which ends at or after item.Start. Adding a range that is
+            // already contained therefore throws rather than being ignored.
             if ((idx < this._InternalCollection.Count && item.End.CompareTo(this._InternalCollection[idx].Start) >= 0)
                 || (idx > 0 && item.Start.CompareTo(this._InternalCollection[idx - 1].End) <= 0)) {
                 throw new InvalidOperationException("Range overlaps another range in list");
