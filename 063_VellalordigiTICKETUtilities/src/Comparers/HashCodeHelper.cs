@@ -85,8 +85,8 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
             {
                 PixelFormat format = bitmap.PixelFormat;
                 Int32 bitsPerPixel = Image.GetPixelFormatSize(format);
-                // Counts only the bytes holding pixels and no row padding; 10 px at 24 bpp gives 30 bytes
-                // per row.
+                // Counts only the bytes holding pixels and no row padding; 10 px at 24 bpp gives 30
+                // bytes per row.
                 Int32 stride = (((bitmap.Width * bitsPerPixel) + 7) / 8);
                 Int32 data_length = (bitmap.Height * stride);
 
