@@ -160,7 +160,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
         }
 
         /// <summary>
-        /// The getters read the lists without taking SyncRoot. Enumeration works on a copy taken under SyncRoot.
+        /// The getters read the lists without taking SyncRoot. Enumeration works on a copy taken
+        /// under SyncRoot.
         /// </summary>
         IEnumerator IEnumerable.GetEnumerator()
         {
