@@ -22,12 +22,9 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         /// <returns>Returns whether <paramref name="x"/> is equal to <paramref name="y"/>.</returns>
         public bool Equals(MemberInfo x, MemberInfo y)
         {
-            // Members with different hash codes are unequal; otherwise the identifying parts are compared.
-            if (GetHashCode(x) != GetHashCode(y))
-            {
-                return false;
-            }
-            return x.DeclaringType.Equals(y.DeclaringType) && x.ReflectedType.Equals(y.ReflectedType) && x.MemberType == y.MemberType && x.MetadataToken == y.MetadataToken && x.Module.Equals(y.Module) && x.Name == y.Name;
+            // Members with different hash codes are unequal; otherwise the identifying parts are
+            // compared.
+            return GetHashCode(x) == GetHashCode(y) && x.DeclaringType.Equals(y.DeclaringType) && x.ReflectedType.Equals(y.ReflectedType) && x.MemberType == y.MemberType && x.MetadataToken == y.MetadataToken && x.Module.Equals(y.Module) && x.Name == y.Name;
         }
 
         /// <summary>Returns a hash code for <paramref name="obj"/>.</summary>
