@@ -148,7 +148,6 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             {
                 throw new ArgumentOutOfRangeException("outCount");
             }
-
             #endregion
 
             Int32 bytesRead;
