@@ -87,15 +87,10 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                     Int32 chunk = stream.Read( buffer, totalRead, SIZE - totalRead );
                     if( chunk <= 0 )
                     {
-                        break;
+                        throw new InvalidOperationException( "Stream length invalid" );
                     }
 
                     totalRead += chunk;
-                }
-
-                if( totalRead != SIZE )
-                {
-                    throw new InvalidOperationException( "Stream length invalid" );
                 }
 
                 Int32 bytesRead;
