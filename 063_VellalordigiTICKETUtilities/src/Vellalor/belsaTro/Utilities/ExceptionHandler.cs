@@ -174,49 +174,47 @@ namespace Vellalor.digiTICKET.Utilities
                 _IsHandling = true;
                 try
                 {
-
-                // ThreadAbortException is neither logged nor reported.
-                if (!(exception is ThreadAbortException))
-                {
-                    // Logging happens before subscribers run, so it still happens when a
-                    // subscriber sets Handled. Validation errors and ignored errors go in as
-                    // Information, all others as Error.
-                    Log.Add(exception, IsValidationError(exception) || importance == ErrorImportance.Ignore
-                        ? LogMessageType.Information
-                        : LogMessageType.Error);
-
-                    // Subscribers get the first chance. A message box appears only if none of them
-                    // set Handled and the importance is not Ignore.
-                    if (!OnErrorOccurred(importance, exception))
+                    // ThreadAbortException is neither logged nor reported.
+                    if (!(exception is ThreadAbortException))
                     {
-                        if (importance != ErrorImportance.Ignore)
+                        // Logging happens before subscribers run, so it still happens when a
+                        // subscriber sets Handled. Validation errors and ignored errors go in as
+                        // Information, all others as Error.
+                        Log.Add(exception, IsValidationError(exception) || importance == ErrorImportance.Ignore
+                            ? LogMessageType.Information
+                            : LogMessageType.Error);
+
+                        // Subscribers get the first chance. A message box appears only if none of them
+                        // set Handled and the importance is not Ignore.
+                        if (!OnErrorOccurred(importance, exception))
                         {
-                            // Fatal is tested first, so a fatal validation error gets the critical
-                            // "Cannot Continue" box rather than a warning.
-                            if (importance == ErrorImportance.Fatal)
+                            if (importance != ErrorImportance.Ignore)
                             {
-                                MessageHandler.ShowCritical(
-                                    string.Format(CultureInfo.InvariantCulture, "{0}", exception.Message),
-                                    "Cannot Continue",
-                                    CultureInfo.CurrentCulture);
-                            }
-                            else if (IsValidationError(exception))
-                            {
-                                MessageHandler.ShowWarning(
-                                    exception.Message, "Warning",
-                                    CultureInfo.CurrentCulture);
-                            }
-                            else
-                            {
-                                MessageHandler.ShowCritical(
-                                    string.Format(CultureInfo.InvariantCulture, "Exception: {0}", exception.Message),
-                                    "Exception",
-                                    CultureInfo.CurrentCulture);
+                                // Fatal is tested first, so a fatal validation error gets the critical
+                                // "Cannot Continue" box rather than a warning.
+                                if (importance == ErrorImportance.Fatal)
+                                {
+                                    MessageHandler.ShowCritical(
+                                        string.Format(CultureInfo.InvariantCulture, "{0}", exception.Message),
+                                        "Cannot Continue",
+                                        CultureInfo.CurrentCulture);
+                                }
+                                else if (IsValidationError(exception))
+                                {
+                                    MessageHandler.ShowWarning(
+                                        exception.Message, "Warning",
+                                        CultureInfo.CurrentCulture);
+                                }
+                                else
+                                {
+                                    MessageHandler.ShowCritical(
+                                        string.Format(CultureInfo.InvariantCulture, "Exception: {0}", exception.Message),
+                                        "Exception",
+                                        CultureInfo.CurrentCulture);
+                                }
                             }
                         }
                     }
-                }
-
                 }
                 finally
                 {
