@@ -34,7 +34,11 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Internal
 
 		public IEnumerable<TElement> this[TKey key]
 		{
-			get { Grouping<TKey, TElement> grouping; return _GroupingDictionary.TryGetValue(key, out grouping) ? (IEnumerable<TElement>)grouping : Enumerable.Empty<TElement>(); }
+			get
+			{
+				Grouping<TKey, TElement> grouping;
+				return _GroupingDictionary.TryGetValue(key, out grouping) ? (IEnumerable<TElement>)grouping : Enumerable.Empty<TElement>();
+			}
 		}
 
 		public bool Contains(TKey key)
