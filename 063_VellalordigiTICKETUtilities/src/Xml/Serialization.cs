@@ -93,28 +93,30 @@ namespace Vellalor.digiTICKET.Utilities.Xml
                 if (value != null && typeof(IXmlConvertible).IsAssignableFrom(value) && value.IsInstanceType())
                 {
                     lock (_CachedTypeNames)
-                    if (_CachedTypeNames.TryGetValue(value, out result))
                     {
-                    }
-                    else
-                    {
-                        // HACK: types having '`' apparently causes errors, encoding to a compliant format works around the issue
-                        var name = value.Name;
-                        // A generic type's Name contains '`' followed by the argument count, for
-                        // example "List`1". Such a type is written as its encoded
-                        // assembly-qualified name instead, and TryGetAssemblyQualifiedType
-                        // reverses that on the way back.
-                        if (name.Contains(GENERIC_ARGUMENT_COUNT_PREFIX))
+                        if (_CachedTypeNames.TryGetValue(value, out result))
                         {
-                            result = XmlElementNameEncoding.ElementNameEncoding.Encode(value.GetSimplifiedAssemblyQualifiedName());
                         }
-                        else if (!Serialization.SerializationNameProvider.TryGetSerializationTypeNameAlias(value, out result))
+                        else
                         {
-                            result = name;
+                            // HACK: types having '`' apparently causes errors, encoding to a compliant format works around the issue
+                            var name = value.Name;
+                            // A generic type's Name contains '`' followed by the argument count, for
+                            // example "List`1". Such a type is written as its encoded
+                            // assembly-qualified name instead, and TryGetAssemblyQualifiedType
+                            // reverses that on the way back.
+                            if (name.Contains(GENERIC_ARGUMENT_COUNT_PREFIX))
+                            {
+                                result = XmlElementNameEncoding.ElementNameEncoding.Encode(value.GetSimplifiedAssemblyQualifiedName());
+                            }
+                            else if (!Serialization.SerializationNameProvider.TryGetSerializationTypeNameAlias(value, out result))
+                            {
+                                result = name;
+                            }
+                            // Names are cached per type for the lifetime of the process. The
+                            // dictionary is locked, so concurrent first calls do not race on the write.
+                            _CachedTypeNames[value] = result;
                         }
-                        // Names are cached per type for the lifetime of the process. The
-                        // dictionary is locked, so concurrent first calls do not race on the write.
-                        _CachedTypeNames[value] = result;
                     }
                 }
                 return result != null;
