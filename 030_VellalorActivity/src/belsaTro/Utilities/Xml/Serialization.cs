@@ -1504,11 +1504,13 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
 
                 // - Get from cache if possible
                 lock (_CachedTypeNames)
-                if (_CachedTypeNames.TryGetValue(value, out result))
                 {
-                    // Both hits and misses are cached, and a cached null still reports false. This
-                    // path cannot produce null, though, because every branch below assigns a name.
-                    return result != null;
+                    if (_CachedTypeNames.TryGetValue(value, out result))
+                    {
+                        // Both hits and misses are cached, and a cached null still reports false. This
+                        // path cannot produce null, though, because every branch below assigns a name.
+                        return result != null;
+                    }
                 }
 
                 // - Get the default name
@@ -1528,7 +1530,9 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                 // The cache is shared through the static _NameProvider, so it is read and written
                 // under its lock.
                 lock (_CachedTypeNames)
-                _CachedTypeNames[value] = result;
+                {
+                    _CachedTypeNames[value] = result;
+                }
                 return result != null;
             }
 
