@@ -109,8 +109,8 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (objectType == null) { throw new ArgumentNullException("objectType"); }
             if (input == null) { throw new ArgumentNullException("input"); }
             // A non-seekable stream cannot be tested for emptiness, so it always goes to the
-            // deserializers. The type-converter overloads below read Length directly and throw
-            // NotSupportedException on such streams.
+            // deserializers. The type-converter and IXmlConvertible overloads below read Length
+            // directly and throw NotSupportedException on such streams.
             if (input.CanSeek && input.Position >= input.Length)
             {
                 return null;
