@@ -738,13 +738,10 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 				var controlPoint1 = start;
 				var cubic = previousCommand as CubicBezierCurveCommand;
 				var smooth = previousCommand as SmoothCubicBezierCurveCommand;
-				if (cubic != null)
+				if (cubic != null || smooth != null)
 				{
-					controlPoint1 = new PointF(2 * start.X - cubic.ControlPoint2.X, 2 * start.Y - cubic.ControlPoint2.Y);
-				}
-				else if (smooth != null)
-				{
-					controlPoint1 = new PointF(2 * start.X - smooth.ControlPoint2.X, 2 * start.Y - smooth.ControlPoint2.Y);
+					var reflected = cubic != null ? cubic.ControlPoint2 : smooth.ControlPoint2;
+					controlPoint1 = new PointF(2 * start.X - reflected.X, 2 * start.Y - reflected.Y);
 				}
 
 				path.AddBezier(start, controlPoint1, ControlPoint2, EndPoint);
