@@ -593,8 +593,8 @@ namespace Vellalor.digiTICKET.Utilities.Drawing
 					throw new ArgumentNullException("path");
 				}
 
-				// A zero-length line starts a new point in the path, since GraphicsPath has no
-				// separate move operation.
+				// A new figure is started and a zero-length line marks its first point, since
+				// GraphicsPath has no separate move operation.
 				path.StartFigure();
 				path.AddLine(EndPoint, EndPoint);
 			}
