@@ -400,15 +400,11 @@ namespace Vellalor.digiTICKET.Utilities
                                     }
                                     else
                                     {
-                                        // For an unknown name such as "&nbsp;" only the '&' is
-                                        // copied here. The rest is rescanned as plain text, so a
-                                        // later reference is still decoded. continue then skips
-                                        // the single-character write below.
-                                        Array.Copy(value, semicolon - nameLength - 1, result, resultIndex, 1);
-                                        resultIndex += 1;
+                                        // For an unknown name such as "&nbsp;" the scan steps
+                                        // back to the '&', which is written below as a lone
+                                        // ampersand. The rest is rescanned as plain text, so a
+                                        // later reference is still decoded.
                                         i = semicolon - nameLength - 1;
-                                        copyStart = i + 1;
-                                        continue;
                                     }
                                 }
                             }
