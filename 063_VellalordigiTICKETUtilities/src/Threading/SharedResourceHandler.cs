@@ -14,8 +14,6 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 
 		private T _Value;
 
-		private Guid _AcquiredBy;
-
 		private readonly HashSet<Guid> _Holders = new HashSet<Guid>();
 
 		protected virtual T Value {
@@ -51,7 +49,6 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 			try {
 				// Every outstanding holder's id is kept, so each handle's release exits the
 				// monitor once.
-				_AcquiredBy = r.Id;
 				_Holders.Add(r.Id);
 			} catch {
 				r.Dispose();
