@@ -64,9 +64,8 @@ namespace Vellalor.digiTICKET.Utilities.Threading {
 
 		protected virtual void OnRelease(ISharedResource<T> resource) {
 			if (resource == null) throw new ArgumentNullException("resource");
-			// A handle that is not currently held throws here.
-			if (!_Holders.Contains(resource.Id)) throw new ArgumentException("Resource is not valid", "resource");
-			_Holders.Remove(resource.Id);
+			// A held handle is dropped from the holders; one that is not currently held throws here.
+			if (!_Holders.Remove(resource.Id)) throw new ArgumentException("Resource is not valid", "resource");
 			// Must run on the thread that entered, since the monitor is owned per thread.
 			Monitor.Exit(_SyncRoot);
 		}
