@@ -9,7 +9,7 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
     public static class ReflectionHelper
     {
         [ThreadStatic]
-        private static HashSet<Type> _visitedTypes;
+        private static HashSet<Type> _VisitedTypes;
 
         public static IEnumerable<T> GetChildObjectsOfType<T>(object parent)
         {
@@ -46,11 +46,11 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
                 var tracked = !t.IsAssignableFrom(itemType);
                 if (tracked)
                 {
-                    if (_visitedTypes == null)
+                    if (_VisitedTypes == null)
                     {
-                        _visitedTypes = new HashSet<Type>();
+                        _VisitedTypes = new HashSet<Type>();
                     }
-                    if (!_visitedTypes.Add(itemType))
+                    if (!_VisitedTypes.Add(itemType))
                     {
                         return;
                     }
@@ -89,7 +89,7 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
                 {
                     if (tracked)
                     {
-                        _visitedTypes.Remove(itemType);
+                        _VisitedTypes.Remove(itemType);
                     }
                 }
             }
