@@ -83,30 +83,30 @@ namespace Vellalor.digiTICKET.AutoUpdater
         ExceptionHandler._IsHandling = true;
         try
         {
-        if (!(exception is ThreadAbortException))
-        {
-          // Critical importance and validation errors are logged as errors; everything else, Fatal
-          // included, is logged at debug level.
-          Log.Add(exception, importance == ErrorImportance.Critical || ExceptionHandler.IsValidationError(exception) ? LogMessageType.Error : LogMessageType.Debug);
-          // The first operand is always true, so only Ignore keeps the error out of a message box.
-          if (!false && importance != ErrorImportance.Ignore)
+          if (!(exception is ThreadAbortException))
           {
-            if (importance == ErrorImportance.Fatal)
+            // Critical importance and validation errors are logged as errors; everything else, Fatal
+            // included, is logged at debug level.
+            Log.Add(exception, importance == ErrorImportance.Critical || ExceptionHandler.IsValidationError(exception) ? LogMessageType.Error : LogMessageType.Debug);
+            // The first operand is always true, so only Ignore keeps the error out of a message box.
+            if (!false && importance != ErrorImportance.Ignore)
             {
-              MessageHandler.ShowCritical(string.Format(CultureInfo.InvariantCulture, "Exception: {0}", exception.Message), "Cannot Continue", CultureInfo.CurrentCulture);
-            }
-            else if (ExceptionHandler.IsValidationError(exception))
-            {
-              // A validation error shows its own message as a warning, without the "Exception:"
-              // prefix.
-              MessageHandler.ShowWarning(exception.Message, "Warning");
-            }
-            else
-            {
-              MessageHandler.ShowCritical(string.Format(CultureInfo.InvariantCulture, "Exception: {0}", exception.Message), "Exception", CultureInfo.CurrentCulture);
+              if (importance == ErrorImportance.Fatal)
+              {
+                MessageHandler.ShowCritical(string.Format(CultureInfo.InvariantCulture, "Exception: {0}", exception.Message), "Cannot Continue", CultureInfo.CurrentCulture);
+              }
+              else if (ExceptionHandler.IsValidationError(exception))
+              {
+                // A validation error shows its own message as a warning, without the "Exception:"
+                // prefix.
+                MessageHandler.ShowWarning(exception.Message, "Warning");
+              }
+              else
+              {
+                MessageHandler.ShowCritical(string.Format(CultureInfo.InvariantCulture, "Exception: {0}", exception.Message), "Exception", CultureInfo.CurrentCulture);
+              }
             }
           }
-        }
         }
         finally
         {
