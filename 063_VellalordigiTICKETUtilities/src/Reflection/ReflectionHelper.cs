@@ -57,33 +57,33 @@ namespace Vellalor.digiTICKET.Utilities.Reflection
                 }
                 try
                 {
-                foreach (PropertyInfo subProp in itemType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty))
-                {
-                    var prop2Type = subProp.PropertyType;
-
-                    if ((isValueType || (!prop2Type.IsValueType)) &&
-                        (isPrimitive || (!prop2Type.IsPrimitive)) &&
-                        (prop2Type.IsArray || (subProp.GetIndexParameters().Length == 0)))
+                    foreach (PropertyInfo subProp in itemType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty))
                     {
-                        var canAssign = typeof(T).IsAssignableFrom(prop2Type);
-                        if (canAssign)
-                        {
-                            GetChildObjectsOfType(CustomPropertyInfo.Create(item, subProp), retVal);
-                        }
+                        var prop2Type = subProp.PropertyType;
 
-                        if ((prop2Type != typeof(string)) && (typeof(IEnumerable).IsAssignableFrom(prop2Type)))
+                        if ((isValueType || (!prop2Type.IsValueType)) &&
+                            (isPrimitive || (!prop2Type.IsPrimitive)) &&
+                            (prop2Type.IsArray || (subProp.GetIndexParameters().Length == 0)))
                         {
-                            if (prop2Type.IsGenericType)
+                            var canAssign = typeof(T).IsAssignableFrom(prop2Type);
+                            if (canAssign)
                             {
-                                GetChildObjectsOfType(CustomPropertyInfo.CreateEnumerable(item, prop2Type.GetGenericArguments()[0], subProp), retVal);
+                                GetChildObjectsOfType(CustomPropertyInfo.Create(item, subProp), retVal);
+                            }
+
+                            if ((prop2Type != typeof(string)) && (typeof(IEnumerable).IsAssignableFrom(prop2Type)))
+                            {
+                                if (prop2Type.IsGenericType)
+                                {
+                                    GetChildObjectsOfType(CustomPropertyInfo.CreateEnumerable(item, prop2Type.GetGenericArguments()[0], subProp), retVal);
+                                }
+                            }
+                            else if (!canAssign)
+                            {
+                                GetChildObjectsOfType(CustomPropertyInfo.Create(item, subProp), retVal);
                             }
                         }
-                        else if (!canAssign)
-                        {
-                            GetChildObjectsOfType(CustomPropertyInfo.Create(item, subProp), retVal);
-                        }
                     }
-                }
                 }
                 finally
                 {
