@@ -67,15 +67,23 @@ namespace Vellalor.digiTICKET.Utilities
 		private static byte[] ReadBytes(Stream stream, int count)
 		{
 			var buffer = new byte[count];
+			stream.ReadExactly(buffer, 0, count);
+			return buffer;
+		}
+
+		/// <summary>
+		/// Reads until count bytes fill the buffer from offset; the stream ending before that throws.
+		/// </summary>
+		internal static void ReadExactly(this Stream stream, byte[] buffer, int offset, int count)
+		{
 			var read = 0;
 			while (read < count)
 			{
-				var n = stream.Read(buffer, read, count - read);
+				var n = stream.Read(buffer, offset + read, count - read);
 				if (n <= 0)
 					throw new InvalidOperationException("Stream length invalid");
 				read += n;
 			}
-			return buffer;
 		}
 
 		/// <summary>

@@ -62,14 +62,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
 				throw new ArgumentNullException("stream");
 			stream.EnsureCanRead();
 			var buffer = new byte[_Size];
-			int total = 0;
-			while (total < _Size)
-			{
-				int read = stream.Read(buffer, total, _Size - total);
-				if (read <= 0)
-					throw new InvalidOperationException("Stream length invalid");
-				total += read;
-			}
+			stream.ReadExactly(buffer, 0, _Size);
 			return _FromBytes(buffer, 0);
 		}
 

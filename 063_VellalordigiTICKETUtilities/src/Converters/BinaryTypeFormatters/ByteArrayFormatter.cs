@@ -56,16 +56,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
 
             byte[] result = new byte[arrayByteSize];
             // Reads are repeated until the whole array is filled; the stream ending early throws.
-            Int32 totalRead = 0;
-            while (totalRead < arrayByteSize)
-            {
-                Int32 read = stream.Read(result, totalRead, arrayByteSize - totalRead);
-                if (read <= 0)
-                {
-                    throw new InvalidOperationException("Stream length invalid");
-                }
-                totalRead += read;
-            }
+            stream.ReadExactly(result, 0, arrayByteSize);
 
             return result;
         }
@@ -203,16 +194,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
                 throw new ArgumentOutOfRangeException("count");
             }
 
-            Int32 totalRead = 0;
-            while (totalRead < readCount)
-            {
-                Int32 read = stream.Read(buffer, offset + totalRead, readCount - totalRead);
-                if (read <= 0)
-                {
-                    throw new InvalidOperationException("Stream length invalid");
-                }
-                totalRead += read;
-            }
+            stream.ReadExactly(buffer, offset, readCount);
 
             return readCount;
         }

@@ -97,14 +97,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             try
             {
                 // Read in the decimal
-                int total = 0, chunk;
-                while (total < SIZE && (chunk = stream.Read(buffer, total, SIZE - total)) > 0)
-                    total += chunk;
-
-                if (total != SIZE)
-                {
-                    throw new InvalidOperationException("Stream length invalid");
-                }
+                stream.ReadExactly(buffer, 0, SIZE);
 
                 int temp;
                 result = Read(buffer, 0, SIZE, out temp);

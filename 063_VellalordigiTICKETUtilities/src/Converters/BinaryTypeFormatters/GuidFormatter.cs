@@ -81,17 +81,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             try
             {
                 // Reads until all 16 bytes arrive. A stream that ends before that fails here.
-                Int32 totalRead = 0;
-                while( totalRead < SIZE )
-                {
-                    Int32 chunk = stream.Read( buffer, totalRead, SIZE - totalRead );
-                    if( chunk <= 0 )
-                    {
-                        throw new InvalidOperationException( "Stream length invalid" );
-                    }
-
-                    totalRead += chunk;
-                }
+                stream.ReadExactly( buffer, 0, SIZE );
 
                 Int32 bytesRead;
                 result = Read( buffer, 0, SIZE, out bytesRead );

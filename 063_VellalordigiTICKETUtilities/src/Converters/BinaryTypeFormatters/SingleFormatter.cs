@@ -48,14 +48,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
             {
                 // Read calls repeat until all four bytes arrive. The end of the stream before that
                 // throws.
-                int total = 0;
-                while (total < SIZE)
-                {
-                    int read = stream.Read(buffer, total, SIZE - total);
-                    if (read <= 0)
-                        throw new InvalidOperationException("Stream length invalid");
-                    total += read;
-                }
+                stream.ReadExactly(buffer, 0, SIZE);
                 value = BitConverter.ToSingle(buffer, 0);
             }
             finally
