@@ -35,11 +35,7 @@ namespace Vellalor.digiTICKET.Utilities.Comparers {
             if (obj == null)
             { throw new ArgumentNullException("obj"); }
             // The hash is derived from the elements in order, using the element comparer.
-            int hash = 17;
-            foreach (T item in obj) {
-                hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
-            }
-            return hash;
+            return HashCodeHelper.GetHashCode(obj, _ElementComparer);
         }
 
         private readonly IEqualityComparer<T> _ElementComparer;

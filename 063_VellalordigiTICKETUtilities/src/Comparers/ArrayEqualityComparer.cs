@@ -124,12 +124,7 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
         public override int GetHashCode(T[] obj)
         {
             if (obj == null) { throw new ArgumentNullException("obj"); }
-            int hash = 17;
-            for (int i = 0; i < obj.Length; i++)
-            {
-                hash = unchecked(hash * 31 + (obj[i] == null ? 0 : _ElementComparer.GetHashCode(obj[i])));
-            }
-            return hash;
+            return HashCodeHelper.GetHashCode(obj, _ElementComparer);
         }
     }
 }

@@ -36,11 +36,7 @@ namespace Vellalor.digiTICKET.Utilities.Comparers {
             { throw new System.ArgumentNullException("obj"); }
             // The hash combines the element hashes in order, so collections that Equals reports
             // as equal hash alike.
-            int hash = 17;
-            foreach (T item in obj) {
-                hash = unchecked(hash * 31 + (item == null ? 0 : this._ElementComparer.GetHashCode(item)));
-            }
-            return hash;
+            return HashCodeHelper.GetHashCode(obj, this._ElementComparer);
         }
 
         private readonly IEqualityComparer<T> _ElementComparer;

@@ -198,12 +198,7 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
 			{
 				throw new ArgumentNullException("obj");
 			}
-			int hash = 17;
-			foreach (T item in obj)
-			{
-				hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
-			}
-			return hash;
+			return HashCodeHelper.GetHashCode(obj, _ElementComparer);
 		}
 	}
 }

@@ -240,13 +240,7 @@ namespace Vellalor.digiTICKET.Utilities.Comparers
                 throw new ArgumentNullException("obj");
             }
 
-            var hash = 17;
-            foreach (var item in obj)
-            {
-                hash = unchecked(hash * 31 + (item == null ? 0 : _ElementComparer.GetHashCode(item)));
-            }
-
-            return hash;
+            return HashCodeHelper.GetHashCode(obj, _ElementComparer);
         }
 
         public static ListComparer<T> Default
