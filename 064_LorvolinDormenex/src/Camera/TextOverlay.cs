@@ -54,21 +54,7 @@ namespace Lorvolin.Dormenex.Camera
         /// </summary>
         public TextOverlay()
         {
-            // Takes the oldest released ID if one exists; e.g. with IDs 0,1,2 issued and 1
-            // finalized, the next overlay gets 1 and indexer stays 3.
-            lock (idList)
-            {
-                if (idList.Count != 0)
-                {
-                    id = idList[0];
-                    idList.RemoveAt(0);
-                }
-                else
-                {
-                    id = indexer;
-                    indexer++;
-                }
-            }
+            id = TakeId();
             // Defaults: empty text, an all-zero rectangle, black, and size 25.
             this.Text = string.Empty;
             this.Position = new Rectangle();
@@ -86,19 +72,7 @@ namespace Lorvolin.Dormenex.Camera
         /// <param name="fontSize"><para>Size of the font in the text.</para></param>
         public TextOverlay(string text, Rectangle position, Color color, float fontSize)
         {
-            lock (idList)
-            {
-                if (idList.Count != 0)
-                {
-                    id = idList[0];
-                    idList.RemoveAt(0);
-                }
-                else
-                {
-                    id = indexer;
-                    indexer++;
-                }
-            }
+            id = TakeId();
             this.Text = text;
             this.Position = position;
             this.Color = color;
@@ -116,19 +90,7 @@ namespace Lorvolin.Dormenex.Camera
         /// <param name="graphics"><para>Graphics object is needed to have the size of the text.</para></param>
         public TextOverlay(string text, Color color, float fontSize, Point point, Graphics graphics)
         {
-            lock (idList)
-            {
-                if (idList.Count != 0)
-                {
-                    id = idList[0];
-                    idList.RemoveAt(0);
-                }
-                else
-                {
-                    id = indexer;
-                    indexer++;
-                }
-            }
+            id = TakeId();
             // Width and height are measured separately, each building its own font, so the
             // rectangle fits the text at this font size.
             int pWidth = DetermineTextWidth(text, fontSize, graphics);
@@ -206,6 +168,24 @@ namespace Lorvolin.Dormenex.Camera
             // Rounded up for the same reason as the width, so the last partial row of pixels is
             // kept.
             return (int)Math.Ceiling(graphics.MeasureString(text, font).Height);
+        }
+
+        /// <summary>
+        /// Takes the oldest released ID if one exists; e.g. with IDs 0,1,2 issued and 1
+        /// finalized, the next overlay gets 1 and indexer stays 3.
+        /// </summary>
+        private static int TakeId()
+        {
+            lock (idList)
+            {
+                if (idList.Count != 0)
+                {
+                    int released = idList[0];
+                    idList.RemoveAt(0);
+                    return released;
+                }
+                return indexer++;
+            }
         }
 
         /// <summary>
