@@ -40,34 +40,27 @@ namespace Lorvolin.Dormenex.Internal
 
             // Each library is extracted under the plain name the DllImport attributes use, so the
             // right architecture loads with no change to the declarations.
-            try
+            Platform platform = getPlatform();
+            switch (platform)
             {
-                Platform platform = getPlatform();
-                switch (platform)
-                {
-                    case Platform.Windows32:
-                        extractNativeLib("ChkDevLib_x86.dll", "ChkDevLib.dll", false);
-                        extractNativeLib("Dormenex_x86.dll", "Dormenex.dll", false);
-                        extractNativeLib("ISDC_PnP_x86.dll", "ISDC_PnP.dll", false);
-                        extractNativeLib("ISDC_HID_x86.dll", "ISDC_HID.dll", false);
-                        extractNativeLib("ISDC_RS_x86.dll", "ISDC_RS.dll", false);
-                        break;
-                    case Platform.Windows64:
-                        extractNativeLib("ChkDevLib_x64.dll", "ChkDevLib.dll", true);
-                        extractNativeLib("Dormenex_x64.dll", "Dormenex.dll", true);
-                        extractNativeLib("ISDC_PnP_x64.dll", "ISDC_PnP.dll", true);
-                        extractNativeLib("ISDC_HID_x64.dll", "ISDC_HID.dll", true);
-                        extractNativeLib("ISDC_RS_x64.dll", "ISDC_RS.dll", true);
-                        break;
-                }
-                // Only set after every extraction succeeds, so a failed run is tried again on the
-                // next call.
-                loaded = true;
+                case Platform.Windows32:
+                    extractNativeLib("ChkDevLib_x86.dll", "ChkDevLib.dll", false);
+                    extractNativeLib("Dormenex_x86.dll", "Dormenex.dll", false);
+                    extractNativeLib("ISDC_PnP_x86.dll", "ISDC_PnP.dll", false);
+                    extractNativeLib("ISDC_HID_x86.dll", "ISDC_HID.dll", false);
+                    extractNativeLib("ISDC_RS_x86.dll", "ISDC_RS.dll", false);
+                    break;
+                case Platform.Windows64:
+                    extractNativeLib("ChkDevLib_x64.dll", "ChkDevLib.dll", true);
+                    extractNativeLib("Dormenex_x64.dll", "Dormenex.dll", true);
+                    extractNativeLib("ISDC_PnP_x64.dll", "ISDC_PnP.dll", true);
+                    extractNativeLib("ISDC_HID_x64.dll", "ISDC_HID.dll", true);
+                    extractNativeLib("ISDC_RS_x64.dll", "ISDC_RS.dll", true);
+                    break;
             }
-            catch (IOException)
-            {
-                throw;
-            }
+            // Only set after every extraction succeeds, so a failed run is tried again on the
+            // next call.
+            loaded = true;
         }
 
         private static void extractNativeLib(string extractedlib, string outputName, bool x64)
@@ -135,8 +128,8 @@ namespace Lorvolin.Dormenex.Internal
                 return Platform.Windows32;
             }
 
-            // Reached only for a pointer size other than 4 or 8; this exception is not an
-            // IOException, so it escapes LoadNativeLibraries.
+            // Reached only for a pointer size other than 4 or 8; like every failure here, it
+            // escapes LoadNativeLibraries.
             throw new System.NotSupportedException("Unsupported architecture");
         }
     }
