@@ -201,18 +201,13 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Fonts
             bool success = false;
             result = default(TKey);
 
-            // The lookup is empty only when no keys are stored. In that case no closest key exists
-            // and the call reports failure.
-            if (RangeToKeyLookup.Count > 0)
+            // No stored range contains the key when no keys are stored, or when the key lies
+            // outside the min and max given to the constructor; the call then reports failure.
+            KeyValuePair<RangeBase<TKey>, TKey> entry;
+            if (RangeToKeyLookup.TryGetFirst(x => x.Key.Contains(key), out entry))
             {
-                // A non-empty lookup does not guarantee a match: a key outside the min and max
-                // given to the constructor lies in no stored range, and the call reports failure.
-                KeyValuePair<RangeBase<TKey>, TKey> entry;
-                if (RangeToKeyLookup.TryGetFirst(x => x.Key.Contains(key), out entry))
-                {
-                    result = entry.Value;
-                    success = true;
-                }
+                result = entry.Value;
+                success = true;
             }
 
             return success;
