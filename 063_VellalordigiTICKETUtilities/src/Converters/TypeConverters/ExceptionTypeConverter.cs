@@ -116,13 +116,11 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
             // read with. This stops a round trip from renaming it to this private class.
             var iface = error as ITypeConvertedException;
 
-            var type = iface != null
-                            ? iface.ExceptionType
-                            : error.GetType().FriendlyName();
-
             // The type name is encoded so that generic or nested names stay on a single "Error:"
             // line. A name read back by this converter is still encoded.
-            return iface != null ? type : ElementNameEncoding.Encode( type );
+            return iface != null
+                            ? iface.ExceptionType
+                            : ElementNameEncoding.Encode( error.GetType().FriendlyName() );
         }
 
         /// <summary>
