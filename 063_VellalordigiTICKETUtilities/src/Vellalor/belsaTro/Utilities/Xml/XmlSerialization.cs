@@ -102,9 +102,7 @@ internal static class XmlSerialization
                 "Type '{0}' is not XML serializable", objectType.Name);
             throw new ArgumentException(message, nameof(objectType));
         }
-        return !typeof(Exception).IsAssignableFrom(objectType)
-            ? (object)DeserializeImpl(objectType, input, knownTypes)
-            : DeserializeExceptionImpl(input);
+        return DeserializeObjectImpl(objectType, input, knownTypes);
     }
     public static object Deserialize([NotNull]Type objectType, [NotNull]TextReader input, [CanBeNull]params Type[] knownTypes) {
         if (objectType == null) throw new ArgumentNullException(nameof(objectType));
@@ -118,12 +116,8 @@ internal static class XmlSerialization
         // Empty text returns null rather than raising an XmlException from the reader.
         if (input.Peek() != -1) {
             using (XmlReader reader = XmlSerialization.CreateXmlReader(input)) {
-                // When the reader finds no node the result stays null. Exception targets are built
-                // from the element name, while IXmlConvertible targets use the type resolved for
-                // that name.
-                if (reader.Read()) obj = !typeof(Exception).IsAssignableFrom(objectType)
-                    ? DeserializeImpl(objectType, reader, knownTypes)
-                    : DeserializeExceptionImpl(reader);
+                // When the reader finds no node the result stays null.
+                if (reader.Read()) obj = DeserializeObjectImpl(objectType, reader, knownTypes);
             }
         }
         return obj;
@@ -149,9 +143,7 @@ internal static class XmlSerialization
         // stream already at its end returns null without creating a reader.
         if (!input.CanSeek || input.Position < input.Length) {
             using (XmlReader reader = XmlSerialization.CreateXmlReader(input)) {
-                if (reader.Read()) value = !typeof(Exception).IsAssignableFrom(objectType)
-                    ? DeserializeImpl(objectType, reader, knownTypes)
-                    : DeserializeExceptionImpl(reader);
+                if (reader.Read()) value = DeserializeObjectImpl(objectType, reader, knownTypes);
             }
         }
         return value;
@@ -366,6 +358,15 @@ internal static class XmlSerialization
                 throw input.CreateUnexpectedElementException();
         }
         return exception;
+    }
+    /// <summary>
+    /// Exception targets are built from the element name, while IXmlConvertible targets use the
+    /// type resolved for that name.
+    /// </summary>
+    private static object DeserializeObjectImpl([NotNull]Type objectType, [NotNull]XmlReader input, [CanBeNull]params Type[] knownTypes) {
+        return !typeof(Exception).IsAssignableFrom(objectType)
+            ? (object)DeserializeImpl(objectType, input, knownTypes)
+            : DeserializeExceptionImpl(input);
     }
     private static IXmlConvertible DeserializeImpl([NotNull]Type objectType, [NotNull]XmlReader input, [CanBeNull]params Type[] knownTypes) {
         // The element name, together with knownTypes, selects the concrete type. That type may be
