@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace System.Native
 {
     // Device I/O and notification members the device management classes call; they follow 012's
-    // copies (Win32.5.cs, Win32.4.cs, Win32.9.cs, Win32+DeviceManagement.cs) in the types 010's callers pass.
+    // copies (Win32.ThreadsProcessesAndFonts.cs, Win32.BitmapsAndDeviceIo.cs, Win32.PrintCursorSerialAndWindows.cs, Win32+DeviceManagement.cs) in the types 010's callers pass.
     public static partial class Win32
     {
         public static uint CTL_CODE(uint deviceType, uint function, uint transferType, uint access)
