@@ -58,11 +58,11 @@ namespace System.Native
         private static IntPtr ArrayToPtrImpl(Array source, int sourceOffset, int count)
         {
             Type elementType = source.GetType().GetElementType();
-            int num = Marshal.SizeOf(elementType);
+            int elementSize = Marshal.SizeOf(elementType);
             // Each element gets a slot rounded up to a multiple of 8 bytes. For example, a size of
             // 12 gives (19 / 8) * 8 = 16, and 3 elements allocate 48 bytes.
-            int num2 = ((num + 7) / 8) * 8;
-            IntPtr target = Marshal.AllocHGlobal(num2 * count);
+            int slotSize = ((elementSize + 7) / 8) * 8;
+            IntPtr target = Marshal.AllocHGlobal(slotSize * count);
             // Copy validates the range again, then fills the new block through CopyImpl.
             Copy(source, sourceOffset, target, count);
             return target;
@@ -326,10 +326,10 @@ namespace System.Native
                 Type elementType = source.GetType().GetElementType();
                 // This stride is the padded element size. For 12-byte elements on a 64-bit process
                 // it is 16, so three elements cover 48 bytes.
-                int num = AlignedSizeOf(elementType);
+                int stride = AlignedSizeOf(elementType);
 
                 // need to wipe the buffer (else there can be random data, including alignment zones)
-                Win32.ZeroMemory(target, count * num);
+                Win32.ZeroMemory(target, count * stride);
                 
                 for (int i = 0; i < count; i++)
                 {
@@ -343,7 +343,7 @@ namespace System.Native
                         // With deleteOld set to true, StructureToPtr releases substructures it
                         // finds in the slot. Zeroing the buffer first means it only ever finds
                         // zeros there, never leftover bytes.
-                        Marshal.StructureToPtr(value, Win32.Add(target, i * num), true);
+                        Marshal.StructureToPtr(value, Win32.Add(target, i * stride), true);
                     }
                 }
             }
@@ -663,13 +663,13 @@ namespace System.Native
             if (count > 0)
             {
                 Type elementType = target.GetType().GetElementType();
-                int num = AlignedSizeOf(elementType);
+                int stride = AlignedSizeOf(elementType);
                 for (int i = 0; i < count; i++)
                 {
                     // The read address for element i is source plus i times the padded size. For
                     // example, 12-byte elements on a 64-bit process are read at offsets 0, 16, 32
                     // and so on.
-                    target.SetValue(Marshal.PtrToStructure(Win32.Add(source, i * num), elementType), i + targetOffset);
+                    target.SetValue(Marshal.PtrToStructure(Win32.Add(source, i * stride), elementType), i + targetOffset);
                 }
             }
         }
@@ -683,17 +683,17 @@ namespace System.Native
             if (length > 0)
             {
                 var buffer = new byte[4096];
-                int num = length;
-                while (num > 0)
+                int remaining = length;
+                while (remaining > 0)
                 {
                     // For example, a length of 10000 is written as 4096, 4096 and 1808 bytes.
-                    int num2 = Math.Min(num, 4096);
-                    Marshal.Copy(source, buffer, 0, num2);
-                    target.Write(buffer, 0, num2);
+                    int chunkSize = Math.Min(remaining, 4096);
+                    Marshal.Copy(source, buffer, 0, chunkSize);
+                    target.Write(buffer, 0, chunkSize);
                     // The pointer moves forward by the number of bytes just written, so each chunk
                     // continues where the last one ended.
-                    source = Win32.Add(source, num2);
-                    num -= num2;
+                    source = Win32.Add(source, chunkSize);
+                    remaining -= chunkSize;
                 }
             }
         }
@@ -942,11 +942,11 @@ namespace System.Native
 		private static byte[] ReadUntil(IntPtr source, byte search)
 		{
 			List<byte> data = new List<byte>();
-			int num = 0;
+			int offset = 0;
 			byte item;
-			// num counts up from zero and is used as the byte offset, so bytes are read in address
+			// offset counts up from zero, so bytes are read in address
 			// order.
-			while ((item = Marshal.ReadByte(source, num++)) != search)
+			while ((item = Marshal.ReadByte(source, offset++)) != search)
 			{
 				data.Add(item);
 			}
