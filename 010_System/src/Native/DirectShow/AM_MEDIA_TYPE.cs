@@ -183,13 +183,13 @@ namespace System.Native.DirectShow
 						}
 						if (this.cbFormat > 0)
 						{
-							byte[] array = new byte[this.cbFormat];
-							byte[] array2 = new byte[this.cbFormat];
-							Marshal.Copy(this.pbFormat, array, 0, array.Length);
-							Marshal.Copy(dst.pbFormat, array2, 0, array2.Length);
-							for (int i = 0; i < array.Length; i++)
+							byte[] format = new byte[this.cbFormat];
+							byte[] dstFormat = new byte[this.cbFormat];
+							Marshal.Copy(this.pbFormat, format, 0, format.Length);
+							Marshal.Copy(dst.pbFormat, dstFormat, 0, dstFormat.Length);
+							for (int i = 0; i < format.Length; i++)
 							{
-								if (array2[i] != array[i])
+								if (dstFormat[i] != format[i])
 								{
 									result = false;
 									return result;
@@ -511,13 +511,13 @@ namespace System.Native.DirectShow
 						}
 						if (src.cbFormat > 0)
 						{
-							byte[] array = new byte[src.cbFormat];
-							byte[] array2 = new byte[src.cbFormat];
-							Marshal.Copy(src.pbFormat, array, 0, array.Length);
-							Marshal.Copy(dst.pbFormat, array2, 0, array2.Length);
-							for (int i = 0; i < array.Length; i++)
+							byte[] srcFormat = new byte[src.cbFormat];
+							byte[] dstFormat = new byte[src.cbFormat];
+							Marshal.Copy(src.pbFormat, srcFormat, 0, srcFormat.Length);
+							Marshal.Copy(dst.pbFormat, dstFormat, 0, dstFormat.Length);
+							for (int i = 0; i < srcFormat.Length; i++)
 							{
-								if (array2[i] != array[i])
+								if (dstFormat[i] != srcFormat[i])
 								{
 									result = false;
 									return result;
