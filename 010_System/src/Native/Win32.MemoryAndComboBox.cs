@@ -178,16 +178,16 @@ namespace System.Native
             switch (type)
             {
                 case MemoryAllocationType.Global:
-                    IntPtr ptr = GlobalAlloc_(GMEM.FIXED, (IntPtr)size).MustNotEqual(IntPtr.Zero);
-                    result = new SafeGlobalAllocHandle(ptr, true);
+                    IntPtr globalMemory = GlobalAlloc_(GMEM.FIXED, (IntPtr)size).MustNotEqual(IntPtr.Zero);
+                    result = new SafeGlobalAllocHandle(globalMemory, true);
                     break;
                 case MemoryAllocationType.Local:
-                    IntPtr ptr2 = Marshal.AllocHGlobal(size).MustNotEqual(IntPtr.Zero);
-                    result = new SafeAllocHGlobalHandle(ptr2, true);
+                    IntPtr hGlobalMemory = Marshal.AllocHGlobal(size).MustNotEqual(IntPtr.Zero);
+                    result = new SafeAllocHGlobalHandle(hGlobalMemory, true);
                     break;
                 case MemoryAllocationType.CoMemTask:
-                    IntPtr ptr3 = Marshal.AllocCoTaskMem(size).MustNotEqual(IntPtr.Zero);
-                    result = new SafeAllocCoTaskMemHandle(ptr3, true);
+                    IntPtr coTaskMemory = Marshal.AllocCoTaskMem(size).MustNotEqual(IntPtr.Zero);
+                    result = new SafeAllocCoTaskMemHandle(coTaskMemory, true);
                     break;
                 default:
                     // Any allocation type other than the three handled ones is rejected.
