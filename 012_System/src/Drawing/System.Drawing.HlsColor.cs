@@ -30,16 +30,16 @@ namespace System.Drawing
             int r = color.R;
             int g = color.G;
             int b = color.B;
-            int num4 = Math.Max(Math.Max(r, g), b);
-            int num5 = Math.Min(Math.Min(r, g), b);
-            int num6 = num4 + num5;
+            int max = Math.Max(Math.Max(r, g), b);
+            int min = Math.Min(Math.Min(r, g), b);
+            int sum = max + min;
             // The sum of max and min runs 0–510 and is rounded onto 0–240. For pure red (255,0,0),
             // (255*240+255)/510 gives 120.
-            this.Luminosity = ((num6 * 0xf0) + 0xff) / 510;
-            int num7 = num4 - num5;
+            this.Luminosity = ((sum * 0xf0) + 0xff) / 510;
+            int dif = max - min;
             // A grey has no chroma, so saturation is 0 and hue takes the UNDEFINED value 160. This
-            // branch also keeps num7 from being a divisor below.
-            if (num7 == 0)
+            // branch also keeps dif from being a divisor below.
+            if (dif == 0)
             {
                 this.Saturation = 0;
                 this.Hue = 160;
@@ -47,33 +47,33 @@ namespace System.Drawing
             else
             {
                 // The divisor depends on which half the luminosity is in. It is never zero here,
-                // because num7 > 0 rules out both max+min = 0 and max+min = 510.
+                // because dif > 0 rules out both max+min = 0 and max+min = 510.
                 if (this.Luminosity <= 120)
                 {
-                    this.Saturation = ((num7 * 0xf0) + (num6 / 2)) / num6;
+                    this.Saturation = ((dif * 0xf0) + (sum / 2)) / sum;
                 }
                 else
                 {
-                    this.Saturation = ((num7 * 0xf0) + ((510 - num6) / 2)) / (510 - num6);
+                    this.Saturation = ((dif * 0xf0) + ((510 - sum) / 2)) / (510 - sum);
                 }
                 // Each channel's distance below the maximum is scaled to 40 (one sixth of 240) and
                 // rounded.
-                int num8 = (((num4 - r) * 40) + (num7 / 2)) / num7;
-                int num9 = (((num4 - g) * 40) + (num7 / 2)) / num7;
-                int num10 = (((num4 - b) * 40) + (num7 / 2)) / num7;
-                // Red is centred at 0, green at 80 and blue at 160. For pure red, num9 and num10
+                int redDelta = (((max - r) * 40) + (dif / 2)) / dif;
+                int greenDelta = (((max - g) * 40) + (dif / 2)) / dif;
+                int blueDelta = (((max - b) * 40) + (dif / 2)) / dif;
+                // Red is centred at 0, green at 80 and blue at 160. For pure red, greenDelta and blueDelta
                 // are both 40, so the hue is 0.
-                if (r == num4)
+                if (r == max)
                 {
-                    this.Hue = num10 - num9;
+                    this.Hue = blueDelta - greenDelta;
                 }
-                else if (g == num4)
+                else if (g == max)
                 {
-                    this.Hue = (80 + num8) - num10;
+                    this.Hue = (80 + redDelta) - blueDelta;
                 }
                 else
                 {
-                    this.Hue = (160 + num9) - num8;
+                    this.Hue = (160 + greenDelta) - redDelta;
                 }
                 if (this.Hue < 0)
                 {
@@ -222,17 +222,17 @@ namespace System.Drawing
             }
             else
             {
-                int num = luminosity;
-                num += ((int)((n * 0xf0L) / 0x3e8L));
-                if (num < 0)
+                int newLuminosity = luminosity;
+                newLuminosity += ((int)((n * 0xf0L) / 0x3e8L));
+                if (newLuminosity < 0)
                 {
-                    num = 0;
+                    newLuminosity = 0;
                 }
-                if (num > 240)
+                if (newLuminosity > 240)
                 {
-                    num = 240;
+                    newLuminosity = 240;
                 }
-                return num;
+                return newLuminosity;
             }
         }
 
@@ -247,23 +247,23 @@ namespace System.Drawing
             }
             else
             {
-                int num;
+                int upper;
                 if (luminosity <= 120)
                 {
-                    // num is the upper bound of the channel range, and num2 below is the lower
+                    // upper is the upper bound of the channel range, and lower below is the lower
                     // bound.
-                    num = (luminosity * (240 + saturation) + 120) / 240;
+                    upper = (luminosity * (240 + saturation) + 120) / 240;
                 }
                 else
                 {
-                    num = (luminosity + saturation) - (((luminosity * saturation) + 120) / 240);
+                    upper = (luminosity + saturation) - (((luminosity * saturation) + 120) / 240);
                 }
-                int num2 = (2 * luminosity) - num;
+                int lower = (2 * luminosity) - upper;
                 // Red is sampled a third of the wheel (80) ahead of the hue and blue 80 behind.
                 // Adding 120 rounds the 240-to-255 rescale.
-                r = (byte)(((HueToRgb(num2, num, hue + 80) * 0xff) + 120) / 240);
-                g = (byte)(((HueToRgb(num2, num, hue) * 0xff) + 120) / 240);
-                b = (byte)(((HueToRgb(num2, num, hue - 80) * 0xff) + 120) / 240);
+                r = (byte)(((HueToRgb(lower, upper, hue + 80) * 0xff) + 120) / 240);
+                g = (byte)(((HueToRgb(lower, upper, hue) * 0xff) + 120) / 240);
+                b = (byte)(((HueToRgb(lower, upper, hue - 80) * 0xff) + 120) / 240);
             }
             return Color.FromArgb(r, g, b);
         }
