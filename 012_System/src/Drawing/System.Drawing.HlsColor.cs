@@ -116,13 +116,13 @@ namespace System.Drawing
                     Color darkColor = SystemColors.ControlDark;
                     Color darkDarkColor = SystemColors.ControlDarkDark;
 
-                    int redDiff = (int)(darkColor.R - darkDarkColor.R);
-                    int greenDiff = (int)(darkColor.G - darkDarkColor.G);
-                    int blueDiff = (int)(darkColor.B - darkDarkColor.B);
+                    int redDiff = darkColor.R - darkDarkColor.R;
+                    int greenDiff = darkColor.G - darkDarkColor.G;
+                    int blueDiff = darkColor.B - darkDarkColor.B;
 
-                    return Color.FromArgb((int)(byte)(darkColor.R - (byte)(redDiff * percDarker)),
-                                          (int)(byte)(darkColor.G - (byte)(greenDiff * percDarker)),
-                                          (int)(byte)(darkColor.B - (byte)(blueDiff * percDarker)));
+                    return Color.FromArgb((byte)(darkColor.R - (byte)(redDiff * percDarker)),
+                                          (byte)(darkColor.G - (byte)(greenDiff * percDarker)),
+                                          (byte)(darkColor.B - (byte)(blueDiff * percDarker)));
                 }
             }
             else
@@ -163,13 +163,13 @@ namespace System.Drawing
                     Color lightColor = SystemColors.ControlLight;
                     Color lightLightColor = SystemColors.ControlLightLight;
 
-                    int redDiff = (int)(lightColor.R - lightLightColor.R);
-                    int greenDiff = (int)(lightColor.G - lightLightColor.G);
-                    int blueDiff = (int)(lightColor.B - lightLightColor.B);
+                    int redDiff = lightColor.R - lightLightColor.R;
+                    int greenDiff = lightColor.G - lightLightColor.G;
+                    int blueDiff = lightColor.B - lightLightColor.B;
 
-                    return Color.FromArgb((int)(byte)(lightColor.R - (byte)(redDiff * percLighter)),
-                                          (int)(byte)(lightColor.G - (byte)(greenDiff * percLighter)),
-                                          (int)(byte)(lightColor.B - (byte)(blueDiff * percLighter)));
+                    return Color.FromArgb((byte)(lightColor.R - (byte)(redDiff * percLighter)),
+                                          (byte)(lightColor.G - (byte)(greenDiff * percLighter)),
+                                          (byte)(lightColor.B - (byte)(blueDiff * percLighter)));
                 }
             }
             else
