@@ -314,9 +314,7 @@ namespace System.Native
 
         public static IntPtr CreateSolidBrushPtr(Color color)
         {
-            var result = MustNotEqual(CreateSolidBrush_((COLORREF)color), IntPtr.Zero);
-            
-            return result;
+            return MustNotEqual(CreateSolidBrush_((COLORREF)color), IntPtr.Zero);
         }
 
         public static Point GetBrushOrgEx(SafeHandle hDC)
@@ -692,9 +690,7 @@ namespace System.Native
 
         public static IntPtr GetDCExPtr(IntPtr hWnd, IntPtr hRegion, DCX flags)
         {
-            var result = MustNotEqual(GetDCEx_(hWnd, hRegion, flags), IntPtr.Zero);
-
-            return result;
+            return MustNotEqual(GetDCEx_(hWnd, hRegion, flags), IntPtr.Zero);
         }
 
         public static int GetDeviceCaps(SafeHandle hDC, DEVICE_CAPS index)
@@ -1028,9 +1024,7 @@ namespace System.Native
 
         internal static IntPtr GetStockObjectPtr(StockObject type)
         {
-            var result = MustNotEqual(GetStockObject_(type), IntPtr.Zero);
-
-            return result;
+            return MustNotEqual(GetStockObject_(type), IntPtr.Zero);
         }
 
         public static SafeHandle GetStockPen(StockPen pen)
@@ -1114,9 +1108,7 @@ namespace System.Native
         {
             // SelectObject returns zero on failure. For a region it returns a region type code
             // rather than a handle, and that is passed through as is.
-            var result = MustNotEqual(SelectObject_(hDC, hObject), IntPtr.Zero);
-
-            return result;
+            return MustNotEqual(SelectObject_(hDC, hObject), IntPtr.Zero);
         }
 
         public static SafeHandle SelectObject(SafeHandle hDC, SafeHandle hObject)
@@ -1158,9 +1150,7 @@ namespace System.Native
                 throw new ArgumentException("Handle is invalid", "hDC");
             }
 
-            var result = SelectObject(GetHandleOrZero(hDC), hObject);
-
-            return result;
+            return SelectObject(GetHandleOrZero(hDC), hObject);
         }
 
         public static SafeHandle SelectPen(SafeHandle hDc, SafeHandle hPen)

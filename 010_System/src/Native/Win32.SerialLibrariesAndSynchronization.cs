@@ -224,9 +224,7 @@ namespace System.Native
 
         public static IntPtr GetModuleHandle(string moduleName)
         {
-            IntPtr hModule = MustNotEqual(GetModuleHandle_(moduleName), IntPtr.Zero);
-
-            return hModule;
+            return MustNotEqual(GetModuleHandle_(moduleName), IntPtr.Zero);
         }
 
         public static IntPtr GetProcAddress(IntPtr hModule, string procedureName)

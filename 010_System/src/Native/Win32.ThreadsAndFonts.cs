@@ -444,8 +444,7 @@ namespace System.Native
             }
             RECT rectP = (RECT)bounds;
             // A zero height from the native call is reported as failure.
-            int retVal = MustNotEqual(DrawText(GetHandleOrZero(hDC), text, text.Length, ref rectP, format), 0);
-            return retVal;
+            return MustNotEqual(DrawText(GetHandleOrZero(hDC), text, text.Length, ref rectP, format), 0);
         }
         public static int DrawText(System.Runtime.InteropServices.SafeHandle hDC, string text, ref System.Drawing.Rectangle bounds, DT format)
         {

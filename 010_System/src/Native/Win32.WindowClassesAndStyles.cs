@@ -429,8 +429,7 @@ namespace System.Native {
 
         public static IntPtr Window_SetIcon(IntPtr hWnd, ICON icon, IntPtr hIcon)
         {
-            var result = SendMessage(hWnd, WM.SETICON, new IntPtr((int)icon), hIcon);
-            return result;
+            return SendMessage(hWnd, WM.SETICON, new IntPtr((int)icon), hIcon);
         }
 
         public static bool Window_SetText(IntPtr hWnd, string text)

@@ -46,8 +46,7 @@ namespace System.Native
         public static IntPtr GetCapture()
         {
             // Returns zero when no window holds the capture.
-            IntPtr result = GetCapture_();
-            return result;
+            return GetCapture_();
         }
 
         public static TimeSpan GetDoubleClickTime()
@@ -84,8 +83,7 @@ namespace System.Native
         {
             IntPtr hIMC = MustNotEqual(ImmGetContext_(hWnd), IntPtr.Zero);
             // The context is wrapped together with the window it came from.
-            var result = new InputContext(hWnd, hIMC, true);
-            return result;
+            return new InputContext(hWnd, hIMC, true);
         }
 
         #region PROGRESS_CLASS messages and macros

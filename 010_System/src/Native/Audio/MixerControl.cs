@@ -143,8 +143,7 @@ namespace System.Native.Audio
                 Win32.MixerGetControlDetails(this._MixerIndex, ref mixerDetails, this._MixerType);
 
                 // and return the array of things
-                TDetails[] detailsArray = MarshalSafe.ToArray<TDetails>(detailsPtr, this._Channels);
-                return detailsArray;
+                return MarshalSafe.ToArray<TDetails>(detailsPtr, this._Channels);
             }
         }
 
