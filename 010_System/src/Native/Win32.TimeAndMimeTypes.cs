@@ -17,8 +17,7 @@ namespace System.Native {
         {
             // The low and high 32-bit halves are joined into one 64-bit tick count of 100 ns
             // intervals, low half in the low dword.
-            var result = DateTime.FromFileTime((long)MAKEQWORD((uint)fileTime.dwLowDateTime, (uint)fileTime.dwHighDateTime));
-            return result;
+            return DateTime.FromFileTime((long)MAKEQWORD((uint)fileTime.dwLowDateTime, (uint)fileTime.dwHighDateTime));
         }
 
         internal static DateTime ConvertToDateTimeLocal(byte[] time)
@@ -38,8 +37,7 @@ namespace System.Native {
         [Obsolete("Use fileTime.ToDateTimeUtc() extension method", true)]
         public static DateTime ConvertToDateTimeUtc(FILETIME fileTime)
         {
-            var result = DateTime.FromFileTimeUtc((long)MAKEQWORD((uint)fileTime.dwLowDateTime, (uint)fileTime.dwHighDateTime));
-            return result;
+            return DateTime.FromFileTimeUtc((long)MAKEQWORD((uint)fileTime.dwLowDateTime, (uint)fileTime.dwHighDateTime));
         }
 
         internal static DateTime ConvertToDateTimeUtc(byte[] time)
@@ -93,16 +91,14 @@ namespace System.Native {
         internal static TIME_ZONE_ID GetCurrentTimeZoneId()
         {
             TIME_ZONE_INFORMATION tzi;
-            var result = GetTimeZoneInformation(out tzi);
-            return result;
+            return GetTimeZoneInformation(out tzi);
         }
 
         public static TIME_ZONE_ID GetDynamicTimeZoneInformation(out DYNAMIC_TIME_ZONE_INFORMATION result)
         {
             // An Invalid return is the API's failure value and is turned into an error, so callers
             // only see Unknown, Standard or Daylight.
-            var value = MustNotEqual(GetDynamicTimeZoneInformation_(out result), TIME_ZONE_ID.Invalid);
-            return value;
+            return MustNotEqual(GetDynamicTimeZoneInformation_(out result), TIME_ZONE_ID.Invalid);
         }
 
         public static void GetFileTime(SafeHandle hFile, out DateTime creationTime, out DateTime lastAccessTime, out DateTime lastWriteTime)
@@ -140,8 +136,7 @@ namespace System.Native {
 
         internal static TIME_ZONE_ID GetTimeZoneInformation(out TIME_ZONE_INFORMATION timeZoneInformation)
         {
-            var value = MustNotEqual(GetTimeZoneInformation_(out timeZoneInformation), TIME_ZONE_ID.Invalid);
-            return value;
+            return MustNotEqual(GetTimeZoneInformation_(out timeZoneInformation), TIME_ZONE_ID.Invalid);
         }
 
         internal static TIME_ZONE_ID GetTimeZoneInformation(out TimeZoneInfo timeZoneInfo)
@@ -285,8 +280,7 @@ namespace System.Native {
             // and the epoch is subtracted. For example, 1601-01-01 00:00:01 UTC gives 10,000,000.
             var num = value.ToUniversalTime().Ticks - new DateTime(1601, 1, 1).Ticks;
             // The 64-bit tick count is split into the high and low dwords of the structure.
-            var ft = new FILETIME() { dwHighDateTime = (int)HIDWORD(num), dwLowDateTime = (int)LODWORD(num) };
-            return ft;
+            return new FILETIME() { dwHighDateTime = (int)HIDWORD(num), dwLowDateTime = (int)LODWORD(num) };
         }
 
         public static bool TryFindMimeFromData(byte[] buffer, int bufferOffset, int bufferSize, FMFD dwMimeFlags, out string result)
