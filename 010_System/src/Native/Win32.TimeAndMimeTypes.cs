@@ -278,9 +278,9 @@ namespace System.Native {
         {
             // FILETIME counts 100 ns ticks in UTC from 1601-01-01, so the value is moved to UTC
             // and the epoch is subtracted. For example, 1601-01-01 00:00:01 UTC gives 10,000,000.
-            var num = value.ToUniversalTime().Ticks - new DateTime(1601, 1, 1).Ticks;
+            var ticks = value.ToUniversalTime().Ticks - new DateTime(1601, 1, 1).Ticks;
             // The 64-bit tick count is split into the high and low dwords of the structure.
-            return new FILETIME() { dwHighDateTime = (int)HIDWORD(num), dwLowDateTime = (int)LODWORD(num) };
+            return new FILETIME() { dwHighDateTime = (int)HIDWORD(ticks), dwLowDateTime = (int)LODWORD(ticks) };
         }
 
         public static bool TryFindMimeFromData(byte[] buffer, int bufferOffset, int bufferSize, FMFD dwMimeFlags, out string result)
