@@ -108,14 +108,14 @@ namespace System.Native.DirectShow
 		{
 			// Multiplication binds tighter than XOR, so each term after the first is scaled by 397
 			// before it is combined.
-			int num = this.majorType.GetHashCode() ^ this.subType.GetHashCode() * 397 ^ this.formattype.GetHashCode() * 397 ^ this.cbFormat.GetHashCode() * 397;
+			int hash = this.majorType.GetHashCode() ^ this.subType.GetHashCode() * 397 ^ this.formattype.GetHashCode() * 397 ^ this.cbFormat.GetHashCode() * 397;
 			// Mixes in every format byte so that types differing only in format contents usually
 			// hash apart; this stays consistent with Equals.
 			for (int i = 0; i < this.cbFormat; i++)
 			{
-				num ^= (MarshalIntPtr.ReadByte(this.pbFormat, i).GetHashCode() * 397);
+				hash ^= (MarshalIntPtr.ReadByte(this.pbFormat, i).GetHashCode() * 397);
 			}
-			return num;
+			return hash;
 		}
 		/// <summary>
 		/// Must be called once per owned value; pointers are zeroed afterwards so a second call
@@ -271,49 +271,49 @@ namespace System.Native.DirectShow
 		}
 		public void SetFormat(ref WAVEFORMATEX wfx)
 		{
-			int num = Marshal.SizeOf(wfx);
-			IntPtr intPtr = Marshal.AllocCoTaskMem(num);
+			int size = Marshal.SizeOf(wfx);
+			IntPtr pFormat = Marshal.AllocCoTaskMem(size);
 			try
 			{
 				// fDeleteOld true on a fresh CoTaskMem block treats uninitialized memory as an old
 				// structure; the headers hold only blittable fields, so no fields are freed.
-				Marshal.StructureToPtr(wfx, intPtr, true);
-				this.SetFormat(intPtr, num);
+				Marshal.StructureToPtr(wfx, pFormat, true);
+				this.SetFormat(pFormat, size);
 				this.formattype = FormatType.WaveEx;
 			}
 			finally
 			{
-				Marshal.FreeCoTaskMem(intPtr);
+				Marshal.FreeCoTaskMem(pFormat);
 			}
 		}
 		public void SetFormat(ref VIDEOINFOHEADER vih)
 		{
-			int num = Marshal.SizeOf(vih);
-			IntPtr intPtr = Marshal.AllocCoTaskMem(num);
+			int size = Marshal.SizeOf(vih);
+			IntPtr pFormat = Marshal.AllocCoTaskMem(size);
 			try
 			{
-				Marshal.StructureToPtr(vih, intPtr, true);
-				this.SetFormat(intPtr, num);
+				Marshal.StructureToPtr(vih, pFormat, true);
+				this.SetFormat(pFormat, size);
 				this.formattype = FormatType.VideoInfo;
 			}
 			finally
 			{
-				Marshal.FreeCoTaskMem(intPtr);
+				Marshal.FreeCoTaskMem(pFormat);
 			}
 		}
 		public void SetFormat(ref VIDEOINFOHEADER2 vih)
 		{
-			int num = Marshal.SizeOf(vih);
-			IntPtr intPtr = Marshal.AllocCoTaskMem(num);
+			int size = Marshal.SizeOf(vih);
+			IntPtr pFormat = Marshal.AllocCoTaskMem(size);
 			try
 			{
-				Marshal.StructureToPtr(vih, intPtr, true);
-				this.SetFormat(intPtr, num);
+				Marshal.StructureToPtr(vih, pFormat, true);
+				this.SetFormat(pFormat, size);
 				this.formattype = FormatType.VideoInfo2;
 			}
 			finally
 			{
-				Marshal.FreeCoTaskMem(intPtr);
+				Marshal.FreeCoTaskMem(pFormat);
 			}
 		}
 		/// <summary>
@@ -322,35 +322,35 @@ namespace System.Native.DirectShow
 		/// </summary>
 		public byte[] GetExtraData()
 		{
-			int num = 0;
+			int extraSize = 0;
 			if (this.pbFormat != IntPtr.Zero && this.cbFormat != 0)
 			{
 				if (this.formattype == FormatType.VideoInfo)
 				{
-					num = this.cbFormat - Marshal.SizeOf(typeof(VIDEOINFOHEADER));
+					extraSize = this.cbFormat - Marshal.SizeOf(typeof(VIDEOINFOHEADER));
 				}
 				if (this.formattype == FormatType.VideoInfo2)
 				{
-					num = this.cbFormat - Marshal.SizeOf(typeof(VIDEOINFOHEADER2));
+					extraSize = this.cbFormat - Marshal.SizeOf(typeof(VIDEOINFOHEADER2));
 				}
 				if (this.formattype == FormatType.WaveEx || this.formattype == FormatType.Mpeg2Audio || this.formattype == FormatType.DolbyAC3)
 				{
-					num = this.cbFormat - Marshal.SizeOf(typeof(WAVEFORMATEX));
+					extraSize = this.cbFormat - Marshal.SizeOf(typeof(WAVEFORMATEX));
 				}
 				if (this.formattype == FormatType.Mpeg2Video)
 				{
 					// For Mpeg2Video, 18 bytes after VIDEOINFOHEADER2 are also skipped before the
 					// extra data starts.
-					num = this.cbFormat - Marshal.SizeOf(typeof(VIDEOINFOHEADER2)) - 18;
+					extraSize = this.cbFormat - Marshal.SizeOf(typeof(VIDEOINFOHEADER2)) - 18;
 				}
 			}
 			byte[] result = null;
-			if (num > 0)
+			if (extraSize > 0)
 			{
-				result = new byte[num];
-				// The extra data is the tail of the block, so it starts at cbFormat - num.
-				IntPtr ptr = Win32.Add(this.pbFormat, this.cbFormat - num);
-				Marshal.Copy(ptr, result, 0, num);
+				result = new byte[extraSize];
+				// The extra data is the tail of the block, so it starts at cbFormat - extraSize.
+				IntPtr ptr = Win32.Add(this.pbFormat, this.cbFormat - extraSize);
+				Marshal.Copy(ptr, result, 0, extraSize);
 			}
 			return result;
 		}
