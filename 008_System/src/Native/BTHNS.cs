@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace System.Native
 {
-    // The Winsock Bluetooth namespace (NS_BTH, ws2bth.h) that Win32.16.cs searches with
+    // The Winsock Bluetooth namespace (NS_BTH, ws2bth.h) that Win32.BluetoothSearches.cs searches with
     // WSALookupServiceBegin/Next, and the paired-device list its device search adds.
     public static partial class Win32
     {
