@@ -5,7 +5,7 @@ namespace System.Native
 {
     // Windows CE Bluetooth event notifications (bt_api.h, btdrt.dll) delivered through a point-to-
     // point message queue (msgqueue.h, coredll.dll): what BluetoothEventMonitor reads. The three
-    // wrappers are moved here from Win32.EditButtonGpsNetwork.cs and Win32.15.cs.
+    // wrappers are moved here from Win32.EditButtonGpsNetwork.cs and Win32.BitmapsDevicesBluetooth.cs.
     public static partial class Win32
     {
         const string Coredll = "coredll.dll";
