@@ -29,7 +29,7 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Moved here from Win32.17.cs. Only the address is compared, so entries that differ only in class of device count as
+        /// Moved here from Win32.Misc.cs. Only the address is compared, so entries that differ only in class of device count as
         /// duplicates.
         /// </summary>
         private class BT_ADDR_CODComparer : IEqualityComparer<BT_ADDR_COD>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace System.Native
 {
-    // Moved out of Win32.17.cs, which can't come in whole.
+    // Moved out of Win32.Misc.cs, which can't come in whole.
     public static partial class Win32
     {
         /// <summary>
