@@ -1,6 +1,6 @@
 namespace System.Native
 {
-    // Moved out of Win32.21.cs, which can't come in whole.
+    // Moved out of Win32.OS_VERSION.cs, which can't come in whole.
     public static partial class Win32
     {
         /// <summary>
