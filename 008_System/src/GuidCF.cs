@@ -129,25 +129,25 @@ namespace System
         static bool TryParseGuidNormalized(string guidString, out Guid result)
         {
             // Expects exactly 32 hex digits; slices are 8, 4, 4, 4 and 12 digits.
-            int num = int.Parse(guidString.Substring(0, 8), NumberStyles.HexNumber);
+            int data1 = int.Parse(guidString.Substring(0, 8), NumberStyles.HexNumber);
             // Values above 7FFF parse as negative shorts via hex style, keeping the bit pattern,
             // e.g. "FFFF" gives -1.
-            short num2 = short.Parse(guidString.Substring(8, 4), NumberStyles.HexNumber);
-            short num3 = short.Parse(guidString.Substring(12, 4), NumberStyles.HexNumber);
-            int num4 = int.Parse(guidString.Substring(16, 4), NumberStyles.HexNumber);
+            short data2 = short.Parse(guidString.Substring(8, 4), NumberStyles.HexNumber);
+            short data3 = short.Parse(guidString.Substring(12, 4), NumberStyles.HexNumber);
+            int clockSequence = int.Parse(guidString.Substring(16, 4), NumberStyles.HexNumber);
             // The last 12 digits fit in 48 bits, so a long holds them without sign trouble.
-            long num8 = long.Parse(guidString.Substring(20), NumberStyles.HexNumber);
-            byte num5 = (byte)(num4 >> 8);
-            byte num6 = (byte)num4;
+            long node = long.Parse(guidString.Substring(20), NumberStyles.HexNumber);
+            byte clockSequenceHigh = (byte)(clockSequence >> 8);
+            byte clockSequenceLow = (byte)clockSequence;
             // Shifts of 40 down to 0 pick the six bytes of the last group from most to least
             // significant, e.g. "0123456789AB" gives 01, 23, 45, 67, 89, AB.
-            byte num7 = (byte)(num8 >> 40);
-            byte num9 = (byte)(num8 >> 32);
-            byte num10 = (byte)(num8 >> 24);
-            byte num11 = (byte)(num8 >> 16);
-            byte num12 = (byte)(num8 >> 8);
-            byte num13 = (byte)num8;
-            result = new Guid(num, num2, num3, num5, num6, num7, num9, num10, num11, num12, num13);
+            byte node0 = (byte)(node >> 40);
+            byte node1 = (byte)(node >> 32);
+            byte node2 = (byte)(node >> 24);
+            byte node3 = (byte)(node >> 16);
+            byte node4 = (byte)(node >> 8);
+            byte node5 = (byte)node;
+            result = new Guid(data1, data2, data3, clockSequenceHigh, clockSequenceLow, node0, node1, node2, node3, node4, node5);
             return true;
         }
     }
