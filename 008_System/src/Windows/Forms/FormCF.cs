@@ -269,11 +269,11 @@ namespace System.Windows.Forms
 			{
 				// Changing the frame style changes the non-client area, so the client size is read
 				// before the change and written back afterwards.
-				Size size = this.ClientSize;
+				Size oldClientSize = this.ClientSize;
 				WindowStyle = newStyle;
-				Size size2 = this.ClientSize;
-				if (size != size2)
-					this.ClientSize = size;
+				Size newClientSize = this.ClientSize;
+				if (oldClientSize != newClientSize)
+					this.ClientSize = oldClientSize;
 			}
 		}
 
