@@ -39,10 +39,10 @@ namespace System
       }
 
       StringBuilder sb = new StringBuilder();
-      string str = values[0].ToString();
-      if (str != null)
+      string elementText = values[0].ToString();
+      if (elementText != null)
       {
-        sb.Append(str);
+        sb.Append(elementText);
       }
 
       for (int i = 1; i < values.Length; i++)
@@ -52,10 +52,10 @@ namespace System
         sb.Append(separator);
         if (values[i] != null)
         {
-          str = values[i].ToString();
-          if (str != null)
+          elementText = values[i].ToString();
+          if (elementText != null)
           {
-            sb.Append(str);
+            sb.Append(elementText);
           }
 
         }
@@ -89,10 +89,10 @@ namespace System
         // Null elements are written as empty.
         if (en.Current != null)
         {
-          string str = en.Current.ToString();
-          if (str != null)
+          string elementText = en.Current.ToString();
+          if (elementText != null)
           {
-            sb.Append(str);
+            sb.Append(elementText);
           }
         }
 
@@ -101,10 +101,10 @@ namespace System
           sb.Append(separator);
           if (en.Current != null)
           {
-            string str2 = en.Current.ToString();
-            if (str2 != null)
+            string elementText = en.Current.ToString();
+            if (elementText != null)
             {
-              sb.Append(str2);
+              sb.Append(elementText);
             }
           }
         }
