@@ -150,13 +150,13 @@ namespace System.Net.Bluetooth
 
         public bool ContainsKey(BluetoothService key)
         {
-            bool flag = this._Keys.Contains(key);
-            if (!flag && !this._AllKeysLoaded)
+            bool contains = this._Keys.Contains(key);
+            if (!contains && !this._AllKeysLoaded)
             {
                 this.EnsureAllKeysLoaded();
-                flag = this._Keys.Contains(key);
+                contains = this._Keys.Contains(key);
             }
-            return flag;
+            return contains;
         }
 
         public bool TryGetValue(BluetoothService key, out ServiceRecordCollection value)
