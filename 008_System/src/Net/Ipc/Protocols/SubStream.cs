@@ -118,11 +118,9 @@ namespace System.Net.Ipc.Protocols
 
             // Limits the read to what is left in the window. Example: with start 100, length 50
             // and base position 130, at most 20 bytes are read even when count is 64.
-            int num = (int)Math.Min((long)count, this._Length - (this._Stream.Position - this._StartPosition));
+            int bytesToRead = (int)Math.Min((long)count, this._Length - (this._Stream.Position - this._StartPosition));
 
-            num = this._Stream.Read(buffer, offset, num);
-
-            return num;
+            return this._Stream.Read(buffer, offset, bytesToRead);
         }
 
         /// <summary>
