@@ -61,9 +61,9 @@ namespace System
             // Needs two to four dot-separated parts; "1" or "1.2.3.4.5" throw ArgumentException.
             // Parts that are not numbers throw from int.Parse.
             string[] separatedVersion = version.Split('.');
-            int num = separatedVersion.Length;
+            int partCount = separatedVersion.Length;
 
-            if (num < 2 || num > 4)
+            if (partCount < 2 || partCount > 4)
             {
                 throw new ArgumentException(string.Format("Invalid version '{0}'", version));
             }
@@ -82,7 +82,7 @@ namespace System
                 throw new ArgumentOutOfRangeException("version");
             }
 
-            if (num > 2)
+            if (partCount > 2)
             {
                 this.Build = int.Parse(separatedVersion[2], CultureInfo.InvariantCulture);
 
@@ -91,7 +91,7 @@ namespace System
                     throw new ArgumentOutOfRangeException("version");
                 }
 
-                if (num > 3)
+                if (partCount > 3)
                 {
                     this.Revision = int.Parse(separatedVersion[3], CultureInfo.InvariantCulture);
 
