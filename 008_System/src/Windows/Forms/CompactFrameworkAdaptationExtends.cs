@@ -218,20 +218,20 @@ namespace System.Windows.Forms
                 return;
             }
             
-            int num;
+            int textLength;
 
             if (textLen >= 0)
             {
-                num = textLen;
+                textLength = textLen;
             }
             else
             {
-                num = source.TextLength;
+                textLength = source.TextLength;
             }
 
-            if (start > num)
+            if (start > textLength)
             {
-                start = num;
+                start = textLength;
             }
 
             try
@@ -249,9 +249,9 @@ namespace System.Windows.Forms
             {
                 end = 0;
             }
-            else if (end > num)
+            else if (end > textLength)
             {
-                end = num;
+                end = textLength;
             }
         }
 
