@@ -122,10 +122,10 @@ namespace System.Windows.Forms {
     /// Returns null when the system reports no name for the class id.
     /// </summary>
     internal static InputMethod FromClsid(Guid clsid) {
-      string str = Win32.SipGetIMName(clsid);
-      if (string.IsNullOrEmpty(str))
+      string name = Win32.SipGetIMName(clsid);
+      if (string.IsNullOrEmpty(name))
         return (InputMethod) null;
-      return new InputMethod(str, clsid);
+      return new InputMethod(name, clsid);
     }
   }
   /// <summary>
