@@ -103,7 +103,7 @@ namespace System.Windows.Forms {
       }
     }
     internal InputMethod(Guid clsid)
-      : this((string) null, clsid) {
+      : this(null, clsid) {
     }
     internal InputMethod(string name, Guid clsid) {
       this._Name = name;
@@ -124,7 +124,7 @@ namespace System.Windows.Forms {
     internal static InputMethod FromClsid(Guid clsid) {
       string name = Win32.SipGetIMName(clsid);
       if (string.IsNullOrEmpty(name))
-        return (InputMethod) null;
+        return null;
       return new InputMethod(name, clsid);
     }
   }
