@@ -200,15 +200,15 @@ namespace System.Native
             if (hDevice == null) throw new ArgumentNullException("hDevice");
             if (hDevice.IsInvalid) throw new ArgumentException("Handle is invalid", "hDevice");
 
-            T local;
+            T result;
             int size = Marshal.SizeOf(typeof(T));
             using (SafeHandle buffer = Alloc(size))
             {
-                int num;
-                MustEqual(DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out num, IntPtr.Zero), true);
-                local = MarshalSafe.ToStruct<T>(buffer);
+                int bytesReturned;
+                MustEqual(DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out bytesReturned, IntPtr.Zero), true);
+                result = MarshalSafe.ToStruct<T>(buffer);
             }
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -221,16 +221,16 @@ namespace System.Native
             if (hDevice == null) throw new ArgumentNullException("hDevice");
             if (hDevice.IsInvalid) throw new ArgumentException("Handle is invalid", "hDevice");
 
-            T local;
+            T result;
             int size = Marshal.SizeOf(typeof(T));
 
             using (SafeHandle buffer = Alloc(initialValue, size, true))
             {
-                int num;
-                MustEqual(DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out num, IntPtr.Zero), true);
-                local = MarshalSafe.ToStruct<T>(buffer);
+                int bytesReturned;
+                MustEqual(DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out bytesReturned, IntPtr.Zero), true);
+                result = MarshalSafe.ToStruct<T>(buffer);
             }
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -289,21 +289,21 @@ namespace System.Native
             if (hDevice == null) throw new ArgumentNullException("hDevice");
             if (hDevice.IsInvalid) throw new ArgumentException("Handle is invalid", "hDevice");
 
-            bool flag = false;
+            bool succeeded = false;
             result = default(T);
             int size = Marshal.SizeOf(typeof(T));
 
             using (SafeHandle buffer = Alloc(size))
             {
-                int num;
-                if (DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out num, IntPtr.Zero))
+                int bytesReturned;
+                if (DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out bytesReturned, IntPtr.Zero))
                 {
                     result = MarshalSafe.ToStruct<T>(buffer);
-                    flag = true;
+                    succeeded = true;
                 }
             }
 
-            return flag;
+            return succeeded;
         }
 
         internal static bool TryDeviceIoControl<T>(SafeHandle hDevice, IOCTL controlCode, T value, out T result)
@@ -312,21 +312,21 @@ namespace System.Native
             if (hDevice == null) throw new ArgumentNullException("hDevice");
             if (hDevice.IsInvalid) throw new ArgumentException("Handle is invalid", "hDevice");
 
-            bool flag = false;
+            bool succeeded = false;
             result = default(T);
             int size = Marshal.SizeOf(typeof(T));
 
             using (SafeHandle buffer = Alloc(value, size, true))
             {
-                int num;
-                if (DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out num, IntPtr.Zero))
+                int bytesReturned;
+                if (DeviceIoControl(hDevice.DangerousGetHandle(), (uint)controlCode, buffer.DangerousGetHandle(), size, buffer.DangerousGetHandle(), size, out bytesReturned, IntPtr.Zero))
                 {
                     result = MarshalSafe.ToStruct<T>(buffer);
-                    flag = true;
+                    succeeded = true;
                 }
             }
 
-            return flag;
+            return succeeded;
         }
 
         internal static bool TryDeviceIoControl(SafeHandle hDevice, IOCTL controlCode, SafeHandle hBuffer, int bufferSize, out int bytesReturned)
