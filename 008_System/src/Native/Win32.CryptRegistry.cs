@@ -42,11 +42,11 @@ namespace System.Native {
 		/// <param name="dataLength">The length of data.</param>
 		/// <returns>Length of the decrypted data.</returns>
 		internal static int CryptDecrypt(SafeHandle hKey, SafeHandle hHash, bool final, CRYPT_DECRYPT flags, byte[] data, int dataLength) {
-			// num goes in as the number of ciphertext bytes and comes back as the plaintext
+			// length goes in as the number of ciphertext bytes and comes back as the plaintext
 			// length, which can be shorter after padding is removed.
-			var num = dataLength;
-			MustEqual(CryptDecrypt(hKey.DangerousGetHandle(), hHash.DangerousGetHandle(), final, flags, data, ref num), true);
-			return num;
+			var length = dataLength;
+			MustEqual(CryptDecrypt(hKey.DangerousGetHandle(), hHash.DangerousGetHandle(), final, flags, data, ref length), true);
+			return length;
 		}
 		/// <summary>
 		/// The CryptDeriveKey function generates a cryptographic session key derived from a base data value.
@@ -71,12 +71,12 @@ namespace System.Native {
 		/// <param name="dataLength">The length of data.</param>
 		/// <returns>Length of the final encrypted payload.</returns>
 		internal static int CryptEncrypt(SafeHandle hKey, SafeHandle hHash, bool final, byte[] data, int dataLength) {
-			var num = dataLength;
-			// num goes in as the number of plaintext bytes and comes back as the ciphertext
+			var length = dataLength;
+			// length goes in as the number of plaintext bytes and comes back as the ciphertext
 			// length. data.Length is passed as the buffer capacity, so the array must have room
 			// for any padding.
-			MustEqual(CryptEncrypt(hKey.DangerousGetHandle(), hHash.DangerousGetHandle(), final, 0, data, ref num, data.Length), true);
-			return num;
+			MustEqual(CryptEncrypt(hKey.DangerousGetHandle(), hHash.DangerousGetHandle(), final, 0, data, ref length, data.Length), true);
+			return length;
 		}
 		/// <summary>
 		/// The CryptGenKey function generates a random cryptographic session key or a public/private key pair.
