@@ -156,9 +156,9 @@ namespace System.Windows {
       ++this.Version;
     }
     public bool Remove(TextDecoration item) {
-      int num = ((IList<TextDecoration>)this).IndexOf(item);
-      if (num >= 0) {
-        this.Collection.RemoveAt(num);
+      int index = ((IList<TextDecoration>)this).IndexOf(item);
+      if (index >= 0) {
+        this.Collection.RemoveAt(index);
         ++this.Version;
         return true;
       }
@@ -331,8 +331,8 @@ namespace System.Native.Audio {
         this.EnsureOpen();
         // The current right channel is read back so that setting the left channel keeps the right
         // unchanged.
-        ushort num = Win32.HIWORD(Win32.WaveOutGetVolume(this.Handle.DangerousGetHandle()));
-        Win32.WaveOutSetVolume(this.Handle.DangerousGetHandle(), Win32.MAKEDWORD(value, num));
+        ushort high = Win32.HIWORD(Win32.WaveOutGetVolume(this.Handle.DangerousGetHandle()));
+        Win32.WaveOutSetVolume(this.Handle.DangerousGetHandle(), Win32.MAKEDWORD(value, high));
       }
     }
     public ushort VolumeRight {
@@ -499,12 +499,12 @@ namespace System.Windows.Forms {
     /// count 3→2→1→0, and the loop stops after the third.
     /// </summary>
     private void InvokeAll() {
-      bool flag;
+      bool isLast;
       do {
         // This must happen before Dequeue. Otherwise an item enqueued between the dequeue and the
         // decrement could see a count above 1, skip scheduling, and be left in the queue with no
         // drain pending.
-        flag = Interlocked.Decrement(ref this._Count) == 0;
+        isLast = Interlocked.Decrement(ref this._Count) == 0;
         WindowsFormsSynchronizationContext.Task task;
         lock (this._PendingTasks)
           task = this._PendingTasks.Dequeue();
@@ -513,7 +513,7 @@ namespace System.Windows.Forms {
         }
         catch {
           // Items still counted belong to this drain, so another drain is scheduled for them.
-          if (!flag)
+          if (!isLast)
             this.ControlToSendTo.BeginInvoke((Delegate) new Action(this.InvokeAll));
           throw;
         }
@@ -522,7 +522,7 @@ namespace System.Windows.Forms {
         if (!task.Synchronous)
           task.Dispose();
       }
-      while (!flag);
+      while (!isLast);
       // Pumps pending messages after the batch so the UI keeps responding while many posts arrive.
       Application.DoEvents();
     }
