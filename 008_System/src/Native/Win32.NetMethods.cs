@@ -131,8 +131,8 @@ namespace System.Native
                             long v = 0;
                             for (int j = 0; j < subnets.Length; j++)
                             {
-                                long num;
-                                if (!TryParseSubnet(subnets[j], out num))
+                                long subnetValue;
+                                if (!TryParseSubnet(subnets[j], out subnetValue))
                                 {
                                     success = false;
                                     break;
@@ -141,12 +141,12 @@ namespace System.Native
                                 {
                                     // The last part fills all the remaining bytes: with two parts
                                     // it may go up to 2^24-1, with three up to 2^16-1.
-                                    if (j != 0 && num >= (256 << (3 - j) * 8))
+                                    if (j != 0 && subnetValue >= (256 << (3 - j) * 8))
                                     {
                                         success = false;
                                         break;
                                     }
-                                    if (num > 0x3FFFFFFFE)
+                                    if (subnetValue > 0x3FFFFFFFE)
                                     {
                                         success = false;
                                         break;
@@ -155,19 +155,19 @@ namespace System.Native
                                     // written right-aligned into the low bytes.
                                     j = 3;
                                 }
-                                else if (num >= 256L)
+                                else if (subnetValue >= 256L)
                                 {
                                     success = false;
                                     break;
                                 }
                                 int n = 0;
-                                while (num > 0L)
+                                while (subnetValue > 0L)
                                 {
                                     // Bytes are placed into the IPAddress long as little-endian,
                                     // so the first octet ends up in the lowest byte.
-                                    v |= (num & 0xFF) << (j - n << 3);
+                                    v |= (subnetValue & 0xFF) << (j - n << 3);
                                     n++;
-                                    num /= 256L;
+                                    subnetValue /= 256L;
                                 }
                             }
                             if (success)
