@@ -37,14 +37,14 @@ namespace System.Native
             if (source == null) throw new ArgumentNullException("source");
             if (graphics == null) throw new ArgumentNullException("graphics");
 
-            float num;
+            float fontHeight;
             // The device context is released when the handle is disposed, after the DPI has been
             // read.
             using (SafeHandle handle = GetDC(graphics))
             {
-                num = Win32.GetFontHeight(source, handle);
+                fontHeight = Win32.GetFontHeight(source, handle);
             }
-            return num;
+            return fontHeight;
         }
 
         public static float GetFontHeight(Font source, SafeHandle hDC)
