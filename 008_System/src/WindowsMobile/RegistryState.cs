@@ -310,16 +310,16 @@ namespace System.WindowsMobile
             if (Win32.RegTryOpenKeyEx(Win32.HKEY_LOCAL_MACHINE, NOTIFICATION_LOCATION + applicationLaunchId, 0, out hkey))
             {
                 this._ApplicationLaunchId = applicationLaunchId;
-                var temp = Win32.RegQueryValueEx(hkey, "HKEY");
+                var rootKey = Win32.RegQueryValueEx(hkey, "HKEY");
                 // When the registration holds an "HKEY" value, its system key name is put before
                 // the stored key; otherwise the stored key is used as is.
-                var conditionKeyPrefix = temp != null ? Win32.GetSystemKeyName(new IntPtr((int) temp)) : string.Empty;
+                var conditionKeyPrefix = rootKey != null ? Win32.GetSystemKeyName(new IntPtr((int) rootKey)) : string.Empty;
                 this.Key = conditionKeyPrefix + (string)Win32.RegQueryValueEx(hkey, "Key");
                 this.ValueName = (string)Win32.RegQueryValueEx(hkey, "Value Name");
-                object obj2 = Win32.RegQueryValueEx(hkey, "Conditional Target");
-                if (obj2 != null)
+                object conditionalTarget = Win32.RegQueryValueEx(hkey, "Conditional Target");
+                if (conditionalTarget != null)
                 {
-                    this.ComparisonValue = obj2;
+                    this.ComparisonValue = conditionalTarget;
                 }
                 var mask = Win32.RegQueryValueEx(hkey, "Conditional Mask");
                 if (mask != null)
@@ -335,35 +335,35 @@ namespace System.WindowsMobile
                 if (application != null)
                 {
                     this._ApplicationArguments = string.Empty;
-                    var temp2 = (string) application;
+                    var commandLine = (string) application;
                     // A quoted path runs to the closing quote and the rest becomes arguments, e.g.
                     // "\Program Files\a.exe" -x gives \Program Files\a.exe and -x.
-                    if (temp2.StartsWith("\""))
+                    if (commandLine.StartsWith("\""))
                     {
-                        int index = temp2.IndexOf('"', 1);
+                        int index = commandLine.IndexOf('"', 1);
                         if (index == -1)
                         {
                             throw new ArgumentException("Only one quote found in application");
                         }
-                        this._ApplicationToLaunch = temp2.Substring(1, index - 1);
-                        if (temp2.Length > (index + 1))
+                        this._ApplicationToLaunch = commandLine.Substring(1, index - 1);
+                        if (commandLine.Length > (index + 1))
                         {
-                            this._ApplicationArguments = temp2.Substring(index + 1).Trim();
+                            this._ApplicationArguments = commandLine.Substring(index + 1).Trim();
                         }
                     }
                     else
                     {
                         // Unquoted, the path ends at the first space, e.g. a.exe -x gives a.exe
                         // and -x; a path with spaces must be quoted when stored.
-                        int num2 = temp2.IndexOf(' ');
-                        if (num2 == -1)
+                        int spaceIndex = commandLine.IndexOf(' ');
+                        if (spaceIndex == -1)
                         {
-                            this._ApplicationToLaunch = temp2;
+                            this._ApplicationToLaunch = commandLine;
                         }
                         else
                         {
-                            this._ApplicationToLaunch = temp2.Substring(0, num2);
-                            this._ApplicationArguments = temp2.Substring(num2).Trim();
+                            this._ApplicationToLaunch = commandLine.Substring(0, spaceIndex);
+                            this._ApplicationArguments = commandLine.Substring(spaceIndex).Trim();
                         }
                     }
                 }
