@@ -194,8 +194,8 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 			int width = Screen.PrimaryScreen.Bounds.Size.Width;
 			int height = Screen.PrimaryScreen.Bounds.Size.Height;
 			// Space above the working area, taken as the title bar height.
-			int height1 = Screen.PrimaryScreen.Bounds.Height - Screen.PrimaryScreen.WorkingArea.Size.Height;
-			return new Size(width, height - (hasTitlebar ? height1 : 0) - (hasMenu ? SystemInformation.MenuHeight : 0));
+			int titlebarHeight = Screen.PrimaryScreen.Bounds.Height - Screen.PrimaryScreen.WorkingArea.Size.Height;
+			return new Size(width, height - (hasTitlebar ? titlebarHeight : 0) - (hasMenu ? SystemInformation.MenuHeight : 0));
 		}
 
 		public static Size GetClientWorkArea(bool hasMenu)
