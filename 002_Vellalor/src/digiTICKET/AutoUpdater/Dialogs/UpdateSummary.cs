@@ -119,12 +119,12 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 				// pixel spacing, 4 lines give 4 * 19 = 76.
 				int textHeight = lines.Length * (_NormalFontHeight + VERTICAL_SPACING + VERTICAL_SPACING);
 
-				Label text1 = new Label();
-				text1.Text = text;
+				Label measuringLabel = new Label();
+				measuringLabel.Text = text;
 				// This estimates the average line length in pixels from the width of one "X". If
 				// it exceeds the label width, the height is doubled, which allows at most two
 				// wrapped rows per line. Longer text is clipped.
-				if(((_NormalFontwidth * text1.Text.Length)/lines.Length) > (clientWidth - indent))
+				if(((_NormalFontwidth * measuringLabel.Text.Length)/lines.Length) > (clientWidth - indent))
 				{
 					textHeight = lines.Length * (_NormalFontHeight + VERTICAL_SPACING + VERTICAL_SPACING) * 2;
 				}
