@@ -63,9 +63,9 @@ namespace Vellalor.digiTICKET
         {
             get
             {
-                Version myV = Assembly.GetExecutingAssembly().GetName().Version;
+                Version version = Assembly.GetExecutingAssembly().GetName().Version;
 
-                return string.Format("Build: {0}-{1}", myV.Build, myV.Revision);
+                return string.Format("Build: {0}-{1}", version.Build, version.Revision);
             }
         }
         public bool IsExiting
