@@ -482,7 +482,7 @@ namespace System.Windows.Forms {
           // Only the increment from 0 to 1 schedules a drain. Later callers rely on the already
           // scheduled InvokeAll reaching their item.
           if (Interlocked.Increment(ref this._Count) == 1)
-            this.ControlToSendTo.BeginInvoke((Delegate) new Action(this.InvokeAll));
+            this.ControlToSendTo.BeginInvoke(new Action(this.InvokeAll));
           // Blocks the caller until the UI thread has run the callback. Invoked is set before the
           // handle is signalled, so the assertion after the wait holds.
           task.Wait();
@@ -514,7 +514,7 @@ namespace System.Windows.Forms {
         catch {
           // Items still counted belong to this drain, so another drain is scheduled for them.
           if (!isLast)
-            this.ControlToSendTo.BeginInvoke((Delegate) new Action(this.InvokeAll));
+            this.ControlToSendTo.BeginInvoke(new Action(this.InvokeAll));
           throw;
         }
         // Synchronous tasks are disposed by the Send call that waits on them. Disposing them here
@@ -535,7 +535,7 @@ namespace System.Windows.Forms {
       // Same rule as in Send: only the first item in an empty batch schedules InvokeAll.
       if (Interlocked.Increment(ref this._Count) != 1)
         return;
-      this.ControlToSendTo.BeginInvoke((Delegate) new Action(this.InvokeAll));
+      this.ControlToSendTo.BeginInvoke(new Action(this.InvokeAll));
     }
     public override SynchronizationContext CreateCopy() {
       if (!this._DestinationThreadRef.IsAlive)
