@@ -18,8 +18,8 @@ namespace System.Native
 		/* Fields */
 		IntPtr m_hRil = IntPtr.Zero;
 		object sync = new object();
-		RILNotifyHandler lp;	// User space notification handler
-		RILResultHandler lq;	// User space result handler
+		RILNotifyHandler notifyHandler;	// User space notification handler
+		RILResultHandler resultHandler;	// User space result handler
 		/// <summary>
 		/// These delegates are kept in fields because the native layer calls them after Initialize
 		/// returns. A delegate held only by native code could be garbage collected.
@@ -37,12 +37,12 @@ namespace System.Native
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				lp += value;
+				notifyHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				lp -= value;
+				notifyHandler -= value;
 			}
 		}
 		internal event RILResultHandler eventRILResult
@@ -50,12 +50,12 @@ namespace System.Native
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				lq += value;
+				resultHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				lq -= value;
+				resultHandler -= value;
 			}
 		}
 		#endregion Add/Remove handlers for events
@@ -84,10 +84,10 @@ namespace System.Native
 			}
 
 			// Fire c# event if connected to
-			if (lq != null)
+			if (resultHandler != null)
 			{
 				DebugWriteLine("Calling eventRILResult");
-				lq(this, dwCode, hrCmdID, lpData, cbData, dwParam);
+				resultHandler(this, dwCode, hrCmdID, lpData, cbData, dwParam);
 			}
 
 			DebugWriteLine("RILResultCb Exit");
@@ -99,10 +99,10 @@ namespace System.Native
 			DebugWriteLine("RILNotifyCb Enter");
 
 			// Try to fire a C# event to signal that notification has been received
-			if (lp != null)
+			if (notifyHandler != null)
 			{
 				DebugWriteLine("RILNotifyCb Fire Event eventRILNotify");
-				lp(this, dwCode, lpData, cbData, dwParam);
+				notifyHandler(this, dwCode, lpData, cbData, dwParam);
 			}
 
 			DebugWriteLine("RILNotifyCb Exit");
