@@ -153,8 +153,7 @@ namespace Vellalor.digiTICKET.AutoUpdater
     private static DirectoryInfo GetDownloadsDirectoryFromUpdaterSettings(FileInfo updaterSettingsFile)
     {
       UpdaterSettings settings = UpdaterSettings.Load(updaterSettingsFile);
-      DirectoryInfo result = new DirectoryInfo(settings.DownloadsFolder);
-      return result;
+      return new DirectoryInfo(settings.DownloadsFolder);
     }
 
     public static FileInfo GetDownloadsFile(UpdaterFileType updaterFileType)
@@ -217,8 +216,7 @@ namespace Vellalor.digiTICKET.AutoUpdater
         throw new InvalidOperationException("Unable to get installed path from command line arguments");
 
       string installedDirectory = commandLineArgs[1].Trim('"');
-      DirectoryInfo result = new DirectoryInfo(installedDirectory);
-      return result;
+      return new DirectoryInfo(installedDirectory);
     }
 
     public static FileInfo GetInstalledFile(UpdaterFileType updaterFileType)
@@ -265,8 +263,7 @@ namespace Vellalor.digiTICKET.AutoUpdater
         throw new InvalidOperationException("Unable to get updater settings file name from command line arguments");
 
       // The first command-line argument is the settings file name; surrounding quotes are trimmed.
-      string result = commandLineArgs[0].Trim('"');
-      return result;
+      return commandLineArgs[0].Trim('"');
     }
 
 
