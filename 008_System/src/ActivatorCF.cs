@@ -63,8 +63,7 @@ namespace System
             // Resolves the constructor, then invokes it. Exceptions thrown inside the constructor
             // arrive wrapped in TargetInvocationException.
             var constructorInfo = ActivatorCF.GetMatchingConstructorInfo( type, PUBLIC_CONSTRUCTOR_FLAGS, args );
-            var instance = constructorInfo.Invoke( args );
-            return instance;
+            return constructorInfo.Invoke( args );
         }
 
         /// <summary>
@@ -82,8 +81,7 @@ namespace System
             BindingFlags flags = allowNonPublic ? NON_PUBLIC_CONSTRUCTOR_FLAGS : PUBLIC_CONSTRUCTOR_FLAGS;
 
             var constructorInfo = ActivatorCF.GetMatchingConstructorInfo( type, flags, argTypes );
-            var instance = constructorInfo is null ? null : constructorInfo.Invoke( args );
-            return instance;
+            return constructorInfo is null ? null : constructorInfo.Invoke( args );
         }
 
         /// <summary>
@@ -135,8 +133,7 @@ namespace System
                 }
             }
 
-            var constructorInfo = ActivatorCF.GetMatchingConstructorInfo( type, flags, argTypes.ToArray() );
-            return constructorInfo;
+            return ActivatorCF.GetMatchingConstructorInfo( type, flags, argTypes.ToArray() );
         }
 
         /// <summary>
