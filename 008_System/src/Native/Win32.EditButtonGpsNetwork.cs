@@ -50,14 +50,12 @@ namespace System.Native
 
         public static int Edit_GetLineCount(IntPtr hwndCtl)
         {
-            int retval = Edit_SNDMSG(hwndCtl, EM.GETLINECOUNT, null, null);
-            return retval;
+            return Edit_SNDMSG(hwndCtl, EM.GETLINECOUNT, null, null);
         }
 
         public static int Edit_GetMargins(IntPtr hwndCtl)
         {
-            int retval = Edit_SNDMSG(hwndCtl, EM.GETMARGINS, (uint)(EC.LEFTMARGIN | EC.RIGHTMARGIN), null);
-            return retval;
+            return Edit_SNDMSG(hwndCtl, EM.GETMARGINS, (uint)(EC.LEFTMARGIN | EC.RIGHTMARGIN), null);
         }
 
         public static bool Edit_GetModify(IntPtr hwndCtl)
@@ -106,8 +104,7 @@ namespace System.Native
         /// </returns>
         public static int Edit_GetSel(IntPtr hwndCtl)
         {
-            int retval = Edit_SNDMSG(hwndCtl, EM.GETSEL, null, null);
-            return retval;
+            return Edit_SNDMSG(hwndCtl, EM.GETSEL, null, null);
         }
 
         /// <summary>
@@ -156,20 +153,17 @@ namespace System.Native
 
         public static int Edit_LineFromChar(IntPtr hwndCtl, int ich)
         {
-            int retval = Edit_SNDMSG(hwndCtl, EM.LINEFROMCHAR, ich, null);
-            return retval;
+            return Edit_SNDMSG(hwndCtl, EM.LINEFROMCHAR, ich, null);
         }
 
         public static int Edit_LineIndex(IntPtr hwndCtl, int line)
         {
-            int retval = Edit_SNDMSG(hwndCtl, EM.LINEINDEX, line, null);
-            return retval;
+            return Edit_SNDMSG(hwndCtl, EM.LINEINDEX, line, null);
         }
 
         public static int Edit_LineLength(IntPtr hwndCtl, int line)
         {
-            int retval = Edit_SNDMSG(hwndCtl, EM.LINELENGTH, line, null);
-            return retval;
+            return Edit_SNDMSG(hwndCtl, EM.LINELENGTH, line, null);
         }
 
         /// <summary>
