@@ -294,9 +294,7 @@ namespace System.Diagnostics
                     new Type[] { typeof( int ) },
                     new ParameterModifier[] { new ParameterModifier( 1 ) } );
 
-            var process = (Process)ctor.Invoke( new object[] { processId } );
-
-            return process;
+            return (Process)ctor.Invoke( new object[] { processId } );
         }
 
         /// <summary>

@@ -180,8 +180,7 @@ namespace System.Native
             // enumeration. Every descendant of a matching top window is included whether or not it
             // matches the predicate. Descendants come first and the top windows themselves come
             // last.
-            var all = windows.SelectMany(Win32.GetDescendantWindows).Concat(windows);
-            return all;
+            return windows.SelectMany(Win32.GetDescendantWindows).Concat(windows);
         }
 
         #region GetChildWindows

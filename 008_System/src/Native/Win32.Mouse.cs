@@ -11,8 +11,7 @@ namespace System.Native
         public static nint GetCapture()
         {
             // Returns zero when no window holds the capture.
-            nint result = GetCapture_();
-            return result;
+            return GetCapture_();
         }
 
         /// <summary>

@@ -878,8 +878,7 @@ namespace System.Native
 
         internal static uint AuxOutMessage(uint deviceId, uint msg, IntPtr param1, IntPtr param2)
         {
-            var rc = auxOutMessage(deviceId, msg, param1, param2);
-            return rc;
+            return auxOutMessage(deviceId, msg, param1, param2);
         }
 
         private static void HandleWaveInResult(MMSYSERR result)

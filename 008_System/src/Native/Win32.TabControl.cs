@@ -101,8 +101,7 @@ namespace System.Native
         internal static uint TabCtrl_SetExtendedStyle(nint hwnd, uint dw)
         {
             // The previous extended style comes back as an int and is reinterpreted as unsigned.
-            uint result = (uint)Win32.SNDMSG(hwnd, Win32.TCM.SETEXTENDEDSTYLE, 0, dw);
-            return result;
+            return (uint)Win32.SNDMSG(hwnd, Win32.TCM.SETEXTENDEDSTYLE, 0, dw);
         }
 
         internal static bool TabCtrl_SetItem(nint hwnd, int iItem, ref TCITEM_T pitem)

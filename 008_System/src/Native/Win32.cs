@@ -261,8 +261,7 @@ namespace System.Native
 
         public static IntPtr CreateSolidBrushUnsafe(Color color)
         {
-            IntPtr hRslt = MustNotEqual(CreateSolidBrush((COLORREF)color), IntPtr.Zero);
-            return hRslt;
+            return MustNotEqual(CreateSolidBrush((COLORREF)color), IntPtr.Zero);
         }
 
         public static Point GetBrushOrgEx(SafeHandle hDC)
@@ -843,8 +842,7 @@ namespace System.Native
             if (msg == string.Empty)
                 throw new ArgumentException("Value is empty", "msg");
 
-            var hRslt = MustNotEqual(RegisterWindowMessage_(msg), 0);
-            return hRslt;
+            return MustNotEqual(RegisterWindowMessage_(msg), 0);
         }
 
         public static void SendBroadcastMessage(WM msg)
@@ -1106,8 +1104,7 @@ namespace System.Native
             RECT lpRect = (RECT)bounds;
             // Zero means failure and throws. The length is in UTF-16 code units, which matches
             // text.Length.
-            int nRslt = MustNotEqual(DrawText(GetHandleOrZero(hDC), text, text.Length, ref lpRect, format), 0);
-            return nRslt;
+            return MustNotEqual(DrawText(GetHandleOrZero(hDC), text, text.Length, ref lpRect, format), 0);
         }
         #endregion 
         #endregion

@@ -121,8 +121,7 @@ namespace System.Windows.Forms
             // Only the handle and the message id feed the hash, which stays consistent with Equals
             // because equal messages share both. Example: hWnd 0x10 and msg 0x0F give (0x10 << 4)
             // | 0x0F = 0x10F.
-            int hash = ((int)hWnd << 4) | msg;
-            return hash;
+            return ((int)hWnd << 4) | msg;
         }
 
         /// <summary>
