@@ -93,7 +93,7 @@ namespace Vellalor.digiTICKET.AutoUpdater.Dialogs
 		private void AddPostponeDurationsToComboBox()
 		{
 			KeyValuePair<TimeSpan, string>[] keyValuePairArray = this._Durations;
-			for (int i = 0; i < (int)keyValuePairArray.Length; i++)
+			for (int i = 0; i < keyValuePairArray.Length; i++)
 			{
 				KeyValuePair<TimeSpan, string> keyValuePair = keyValuePairArray[i];
 				this.PostponeDurationComoBox.Items.Add(keyValuePair);
