@@ -57,8 +57,8 @@ namespace System.Native
 			// The caller owns this HGlobal block and must free it; the ToSafeHandle overloads wrap
 			// it so that it is released.
 			IntPtr handle = Marshal.AllocHGlobal(count);
-			Copy(source, startIndex, (IntPtr)handle, count);
-			return (IntPtr)handle;
+			Copy(source, startIndex, handle, count);
+			return handle;
 		}
 
 		private static T BinaryToStructImpl<T>(byte[] source, int sourceOffset)
