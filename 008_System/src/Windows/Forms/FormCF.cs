@@ -741,12 +741,12 @@ namespace System.Windows.Forms
 
 			// The owner is stored in the native parent slot. This is rejected when the owner is
 			// already owned by this form, because that would make ownership circular.
-			if ((IntPtr) owningWindow != IntPtr.Zero && (IntPtr) owningWindow != Handle)
+			if (owningWindow != IntPtr.Zero && owningWindow != Handle)
 			{
 				// Setting the owner would create a circular ownership if the
 				// owner window is itself owned by this window, so reject it.
 
-				if ((IntPtr) Win32.GetWindowLongPtr(ownerControl != null ? ownerControl.Handle : owningWindow, GWL.HWNDPARENT) ==
+				if (Win32.GetWindowLongPtr(ownerControl != null ? ownerControl.Handle : owningWindow, GWL.HWNDPARENT) ==
 				    Handle)
 					throw new ArgumentException("owner");
 
