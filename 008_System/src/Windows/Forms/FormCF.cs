@@ -832,7 +832,7 @@ namespace System.Windows.Forms
 
 		[EditorBrowsable(EditorBrowsableState.Always)]
 		[Browsable(true)]
-		public virtual bool ValidateChildren(ValidationConstraints validationConstraints) => (validationConstraints < ValidationConstraints.None || validationConstraints > (ValidationConstraints)(ValidationConstraints.ImmediateChildren | ValidationConstraints.Selectable | ValidationConstraints.Enabled
+		public virtual bool ValidateChildren(ValidationConstraints validationConstraints) => (validationConstraints < ValidationConstraints.None || validationConstraints > (ValidationConstraints.ImmediateChildren | ValidationConstraints.Selectable | ValidationConstraints.Enabled
             | ValidationConstraints.Visible | ValidationConstraints.TabStop)) ? throw new ArgumentException("validationConstraints") : !PerformContainerValidation(validationConstraints);
 
         private bool PerformContainerValidation(ValidationConstraints validationConstraints)
