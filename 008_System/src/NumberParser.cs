@@ -80,7 +80,7 @@ namespace System {
 					// and this returns 0.
 					if (PreDecimalValue == null && PostDecimalValue == null)
 						throw new InvalidOperationException("PreDecimalValue is null");
-					return (ulong)(PreDecimalValue ?? 0);
+					return PreDecimalValue ?? 0;
 				}
 			}
 			#endregion
