@@ -70,22 +70,22 @@ namespace System.Windows.Forms {
     protected new virtual void OnBackColorChanged(EventArgs e) {
       if (this.BackColorChanged == null)
         return;
-      this.BackColorChanged((object) this, e);
+      this.BackColorChanged(this, e);
     }
     protected new virtual void OnForeColorChanged(EventArgs e) {
       if (this.ForeColorChanged == null)
         return;
-      this.ForeColorChanged((object) this, e);
+      this.ForeColorChanged(this, e);
     }
     protected new virtual void OnFontChanged(EventArgs e) {
       if (this.FontChanged == null)
         return;
-      this.FontChanged((object) this, e);
+      this.FontChanged(this, e);
     }
     protected new virtual void OnVisibleChanged(EventArgs e) {
       if (this.VisibleChanged == null)
         return;
-      this.VisibleChanged((object) this, e);
+      this.VisibleChanged(this, e);
     }
   }
   /// <summary>
@@ -270,39 +270,39 @@ namespace System.Windows.Forms {
     protected new virtual void OnAutoSizeChanged(EventArgs e) {
       if (this.AutoSizeChanged == null)
         return;
-      this.AutoSizeChanged((object) this, e);
+      this.AutoSizeChanged(this, e);
     }
     protected new virtual void OnVisibleChanged(EventArgs e) {
       if (this.VisibleChanged == null)
         return;
-      this.VisibleChanged((object) this, e);
+      this.VisibleChanged(this, e);
     }
     protected new virtual void OnBackColorChanged(EventArgs e) {
       if (this.BackColorChanged == null)
         return;
-      this.BackColorChanged((object) this, e);
+      this.BackColorChanged(this, e);
     }
     protected new virtual void OnForeColorChanged(EventArgs e) {
       if (this.ForeColorChanged == null)
         return;
-      this.ForeColorChanged((object) this, e);
+      this.ForeColorChanged(this, e);
     }
     protected new virtual void OnFontChanged(EventArgs e) {
       if (this.FontChanged == null)
         return;
-      this.FontChanged((object) this, e);
+      this.FontChanged(this, e);
     }
     public new void OnMarginChanged(EventArgs e) {
       EventHandler eventHandler = this.MarginChanged;
       if (eventHandler == null)
         return;
-      eventHandler((object) this, e);
+      eventHandler(this, e);
     }
     public new void OnPaddingChanged(EventArgs e) {
       EventHandler eventHandler = this.PaddingChanged;
       if (eventHandler == null)
         return;
-      eventHandler((object) this, e);
+      eventHandler(this, e);
     }
   }
 }
