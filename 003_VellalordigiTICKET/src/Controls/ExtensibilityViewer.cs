@@ -337,9 +337,7 @@ namespace Vellalor.digiTICKET.Controls
     private static IEnumerable<MemberInfo> GetAllMembers(Object instance, BindingFlags flags)
     {
       Type type = instance.GetType();
-      var list = type.GetMembers(flags);
-
-      return list;
+      return type.GetMembers(flags);
     }
 
     /// <summary>
@@ -1049,9 +1047,7 @@ namespace Vellalor.digiTICKET.Controls
                                                          itemAttributes));
         }
 
-        var properties = new PropertyDescriptorCollection(descriptors.ToArray());
-
-        return properties;
+        return new PropertyDescriptorCollection(descriptors.ToArray());
       }
     }
 
