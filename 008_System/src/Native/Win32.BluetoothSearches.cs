@@ -82,24 +82,24 @@ namespace System.Native
                             // all be read before the buffer is zeroed further down.
                             var protocolInfo = MarshalSafe.ToStruct<WSAQUERYSET>(bufferSafe);
 
-                            var blob2 = MarshalIntPtr.ToStruct<BLOB>(protocolInfo.Blob);
+                            var resultBlob = MarshalIntPtr.ToStruct<BLOB>(protocolInfo.Blob);
 
                             // The inquiry result inside the returned blob carries the class of
                             // device.
-                            var inquiryResult = MarshalIntPtr.ToStruct<BthInquiryResult>(blob2.BlobData);
+                            var inquiryResult = MarshalIntPtr.ToStruct<BthInquiryResult>(resultBlob.BlobData);
 
                             // Buffer points to the CSADDR_INFO record whose remote address holds
                             // the device address.
-                            var btAddr0 = MarshalIntPtr.ToStruct<CSADDR_INFO>(protocolInfo.Buffer);
+                            var csAddrInfo = MarshalIntPtr.ToStruct<CSADDR_INFO>(protocolInfo.Buffer);
 
                             // socket address (BT_ADDR portion)
-                            var btAddr1 = btAddr0.RemoteAddr.SockAddr;
+                            var socketAddress = csAddrInfo.RemoteAddr.SockAddr;
 
                             // MAC Address of the device.
                             results.Add(
                                 new BT_ADDR_COD
                                 {
-                                    Address = btAddr1.Address,
+                                    Address = socketAddress.Address,
                                     COD = inquiryResult.COD,
                                 });
 
@@ -172,34 +172,34 @@ namespace System.Native
                 // pointers in the query set. They must outlive the lookup, which is why the
                 // disposals are nested in this order.
                 using (var blobSafe = BLOB.CreatePtr(blob))
-                using (var btAddr0 = new SOCKET_ADDRESS(BluetoothEndPoint.AddressFamilyBluetooth, ref address))
+                using (var socketAddress = new SOCKET_ADDRESS(BluetoothEndPoint.AddressFamilyBluetooth, ref address))
                 {
-                    var btAddr1 = new CSADDR_INFO
+                    var csAddrInfo = new CSADDR_INFO
                     {
-                        RemoteAddr = btAddr0,
+                        RemoteAddr = socketAddress,
 
                         SocketType = Net.Sockets.SocketType.Unknown,
                         Protocol = Net.Sockets.ProtocolType.Unknown,
                     };
 
-                    using (var btAddrSafe = Alloc(btAddr1))
+                    using (var csAddrInfoSafe = Alloc(csAddrInfo))
                     {
                         var protocolInfo = new WSAQUERYSET
                         {
                             Size = Marshal.SizeOf(typeof(WSAQUERYSET)),
                             NameSpace = NS.BTH,
                             NumberOfCsAddrs = 1,
-                            Buffer = btAddrSafe.DangerousGetHandle(),
+                            Buffer = csAddrInfoSafe.DangerousGetHandle(),
                             Blob = blobSafe.DangerousGetHandle(),
                         };
 
                         // RES_SERVICE is used only when the address equals the local radio's
                         // address. For that address the lookup is sent to the local SDP records.
-                        var flags0 = isPublicAddress ? LUP.RES_SERVICE : LUP.NONE;
+                        var lookupFlags = isPublicAddress ? LUP.RES_SERVICE : LUP.NONE;
 
-                        using (var hLookup = WSALookupServiceBegin(ref protocolInfo, flags0))
+                        using (var hLookup = WSALookupServiceBegin(ref protocolInfo, lookupFlags))
                         {
-                            var protocolInfo2 = new WSAQUERYSET
+                            var outputTemplate = new WSAQUERYSET
                             {
                                 Size = Marshal.SizeOf(typeof(WSAQUERYSET)),
                                 NameSpace = NS.BTH,
@@ -207,20 +207,20 @@ namespace System.Native
 
                             // The output buffer is 6000 bytes and holds one lookup result at a
                             // time.
-                            using (var bufferSafe = Alloc(protocolInfo2, 6000))
+                            using (var bufferSafe = Alloc(outputTemplate, 6000))
                             {
                                 var nBuffer = 6000;
 
                                 while (WSALookupServiceNext(hLookup, LUP.NONE, ref nBuffer, bufferSafe))
                                 {
-                                    var protocolInfo1 = MarshalSafe.ToStruct<WSAQUERYSET>(bufferSafe);
+                                    var resultInfo = MarshalSafe.ToStruct<WSAQUERYSET>(bufferSafe);
 
                                     // WSAQUERYSET.Blob
-                                    if (protocolInfo1.Blob != IntPtr.Zero)
+                                    if (resultInfo.Blob != IntPtr.Zero)
                                     {
-                                        var btAddr2 = MarshalIntPtr.ToStruct<BLOB>(protocolInfo1.Blob);
+                                        var resultBlob = MarshalIntPtr.ToStruct<BLOB>(resultInfo.Blob);
 
-                                        var blobSize = btAddr2.Size;
+                                        var blobSize = resultBlob.Size;
 
                                         // Blobs of 2 bytes or fewer are skipped as holding no
                                         // record data.
@@ -231,7 +231,7 @@ namespace System.Native
                                             // The bytes are copied out because the blob memory
                                             // lives inside bufferSafe and is overwritten on the
                                             // next call.
-                                            Marshal.Copy(btAddr2.BlobData, blobData, 0, blobSize);
+                                            Marshal.Copy(resultBlob.BlobData, blobData, 0, blobSize);
 
                                             results.Add(blobData);
                                         }
@@ -287,11 +287,11 @@ namespace System.Native
                 };
 
                 using (var blobSafe = BLOB.CreatePtr(blob))
-                using (var btAddr0 = new SOCKET_ADDRESS(BluetoothEndPoint.AddressFamilyBluetooth, ref address))
+                using (var socketAddress = new SOCKET_ADDRESS(BluetoothEndPoint.AddressFamilyBluetooth, ref address))
                 {
-                    var btAddr1 = new CSADDR_INFO
+                    var csAddrInfo = new CSADDR_INFO
                     {
-                        RemoteAddr = btAddr0,
+                        RemoteAddr = socketAddress,
 
                         SocketType = Net.Sockets.SocketType.Unknown,
                         Protocol = Net.Sockets.ProtocolType.Unknown,
@@ -299,47 +299,47 @@ namespace System.Native
 
                     // The CSADDR_INFO is allocated into a 24-byte buffer. NumberOfCsAddrs stays 0
                     // here even though Buffer is set.
-                    using (var btAddrSafe = Alloc(btAddr1, 24))
+                    using (var csAddrInfoSafe = Alloc(csAddrInfo, 24))
                     {
                         var protocolInfo = new WSAQUERYSET
                         {
                             Size = Marshal.SizeOf(typeof(WSAQUERYSET)),
                             NameSpace = NS.BTH,
                             NumberOfCsAddrs = 0,
-                            Buffer = btAddrSafe.DangerousGetHandle(),
+                            Buffer = csAddrInfoSafe.DangerousGetHandle(),
                             Blob = blobSafe.DangerousGetHandle(),
                         };
 
-                        var flags0 = isPublicAddress ? LUP.RES_SERVICE : LUP.NONE;
+                        var lookupFlags = isPublicAddress ? LUP.RES_SERVICE : LUP.NONE;
 
-                        using (var hLookup = WSALookupServiceBegin(ref protocolInfo, flags0))
+                        using (var hLookup = WSALookupServiceBegin(ref protocolInfo, lookupFlags))
                         {
-                            var protocolInfo2 = new WSAQUERYSET
+                            var outputTemplate = new WSAQUERYSET
                             {
                                 Size = Marshal.SizeOf(typeof(WSAQUERYSET)),
                                 NameSpace = NS.BTH,
                             };
 
-                            using (var bufferSafe = Alloc(protocolInfo2, 6000))
+                            using (var bufferSafe = Alloc(outputTemplate, 6000))
                             {
                                 var nBuffer = 6000;
 
                                 while (WSALookupServiceNext(hLookup, LUP.NONE, ref nBuffer, bufferSafe))
                                 {
-                                    var protocolInfo1 = MarshalSafe.ToStruct<WSAQUERYSET>(bufferSafe);
+                                    var resultInfo = MarshalSafe.ToStruct<WSAQUERYSET>(bufferSafe);
 
                                     // WSAQUERYSET.Blob
-                                    if (protocolInfo1.Blob != IntPtr.Zero)
+                                    if (resultInfo.Blob != IntPtr.Zero)
                                     {
-                                        var btAddr2 = MarshalIntPtr.ToStruct<BLOB>(protocolInfo1.Blob);
+                                        var resultBlob = MarshalIntPtr.ToStruct<BLOB>(resultInfo.Blob);
 
-                                        var blobSize = btAddr2.Size;
+                                        var blobSize = resultBlob.Size;
 
                                         if (blobSize > 2)
                                         {
-                                            var btAddr3 = MarshalIntPtr.ToStruct<SOCKADDR_BTH>(btAddr2.BlobData);
+                                            var serviceAddress = MarshalIntPtr.ToStruct<SOCKADDR_BTH>(resultBlob.BlobData);
 
-                                            results.Add(new BluetoothService(btAddr3.ServiceClassId));
+                                            results.Add(new BluetoothService(serviceAddress.ServiceClassId));
                                         }
                                     }
 
