@@ -62,8 +62,8 @@ namespace System.Windows.Forms
                 return;
             }
 
-            var hWnd2 = GetEditHandle(control);
-            int ret2 = Win32.SendMessage(hWnd2, uMsg, (object)null, (int)mode);
+            var hWnd = GetEditHandle(control);
+            int ret = Win32.SendMessage(hWnd, uMsg, (object)null, (int)mode);
         }
 
         /// <summary>
