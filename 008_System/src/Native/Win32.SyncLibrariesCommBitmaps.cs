@@ -611,8 +611,8 @@ namespace System.Native {
       // The scan stops at the first non-zero alpha byte. An image whose alpha bytes are all zero
       // returns false.
       for (int y = 0; (y < bmpData.Height) && !hasAlpha; y++) {
-        var dataPtr2 = new IntPtr (dataPtr + (y * bmpData.Stride));
-        Marshal.Copy (dataPtr2, buffer, 0, buffer.Length);
+        var rowPtr = new IntPtr (dataPtr + (y * bmpData.Stride));
+        Marshal.Copy (rowPtr, buffer, 0, buffer.Length);
 
         for (int alpha = pixelSize - 1; alpha < Math.Abs (bmpData.Stride); alpha += pixelSize) {
           if (buffer [alpha] != 0) {
