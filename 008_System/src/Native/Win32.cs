@@ -1020,8 +1020,8 @@ namespace System.Native
             if (hDC.IsInvalid)
                 throw new ArgumentException("Handle is invalid", "hDC");
 
-            var points2 = PointsToPOINTs(points);
-            MustEqual(Polyline(GetHandleOrZero(hDC), points2, points2.Length), true);
+            var nativePoints = PointsToPOINTs(points);
+            MustEqual(Polyline(GetHandleOrZero(hDC), nativePoints, nativePoints.Length), true);
         }
         #endregion 
 
@@ -1046,8 +1046,8 @@ namespace System.Native
         {
             // This local copy is what gets passed, so the library call cannot change the caller's
             // struct.
-            var logFont2 = logFont;
-            return FontCF.FromLogFont(logFont2);
+            var logFontCopy = logFont;
+            return FontCF.FromLogFont(logFontCopy);
         }
 
         public static Font CreateFont(ref LOGFONT logFont, SafeHandle hDC)
