@@ -18,7 +18,7 @@ namespace XslTransformer {
 
          if (args != null) {
 
-            Encoding codePage = null;
+            Encoding outputEncoding = null;
             DOMDocument xslt = null;
             DOMDocument xml = null;
             FileInfo outFile = null;
@@ -42,7 +42,7 @@ namespace XslTransformer {
                else if (string.Equals(pair[0], CODE_PAGE_ARG_TAG, StringComparison.OrdinalIgnoreCase)) {
                   // The value is a numeric code page, e.g. /cp=1252; non-numbers throw
                   // FormatException.
-                  codePage = Encoding.GetEncoding(int.Parse(pair[1].Trim(new char[] { '"' })));
+                  outputEncoding = Encoding.GetEncoding(int.Parse(pair[1].Trim(new char[] { '"' })));
                }
 
             }
@@ -59,7 +59,7 @@ namespace XslTransformer {
                throw new InvalidOperationException("Output file not specified");
             }
 
-            if (codePage == null) {
+            if (outputEncoding == null) {
                throw new InvalidOperationException("Code page not specified");
             }
             
@@ -72,7 +72,7 @@ namespace XslTransformer {
             output.SetLength(0);
 
             // Disposing the writer also closes the file stream.
-            using (var writer = new StreamWriter(output, codePage)) {
+            using (var writer = new StreamWriter(output, outputEncoding)) {
                writer.Write(transform);
             }
 
