@@ -24,8 +24,7 @@ namespace Vellalor.digiTICKET.Utilities.Arrays {
             } finally{
                 if ((enumerator != null)) enumerator.Dispose();
             }
-            T[] local6 = builder.ToArray();
-            return local6;
+            return builder.ToArray();
         }
         
         public static T[] Concat<T>(System.Collections.Generic.IEnumerable<T[]> values) {
@@ -43,8 +42,7 @@ namespace Vellalor.digiTICKET.Utilities.Arrays {
             } finally{
                 if ((enumerator != null)) enumerator.Dispose();
             }
-            T[] local6 = builder.ToArray();
-            return local6;
+            return builder.ToArray();
         }
         
         /// <summary>
@@ -57,16 +55,13 @@ namespace Vellalor.digiTICKET.Utilities.Arrays {
             }
             if (((values.Length == 0) 
                         || !values.Any(x => !(x == null)))) {
-                System.Collections.Generic.IEnumerable<T> local0 = new T[0];
-                return local0;
+                return new T[0];
             }
-            System.Collections.Generic.IEnumerable<T>[] temp0 = values;
             // Any() enumerates each sequence once here, and again when the result is enumerated,
             // so one-shot sources lose their first element.
-            System.Collections.Generic.IEnumerable<T>[] temp1 = temp0.Where(x => ((x != null) 
+            System.Collections.Generic.IEnumerable<T>[] nonEmpty = values.Where(x => ((x != null) 
                         && x.Any())).ToArray();
-            IEnumerable<T> local1 = temp1.SelectMany(x => x);
-            return local1;
+            return nonEmpty.SelectMany(x => x);
         }
         
         /// <summary>
@@ -87,8 +82,7 @@ namespace Vellalor.digiTICKET.Utilities.Arrays {
                 builder.Append(seperator);
                 builder.Append(processed[i]);
             }
-            T[] local5 = builder.ToArray();
-            return local5;
+            return builder.ToArray();
         }
         
         /// <summary>
