@@ -23,22 +23,21 @@ namespace Vellalor.digiTICKET.Utilities.Collections {
         }
         
         protected override bool TryMoveNext(out TTarget current) {
-            TTarget temp0 = default(TTarget);
             // The source enumerator is fetched on the first move, so constructing or cloning costs
             // nothing until iteration.
             if ((this._SourceEnumerator == null)) {
                 this._SourceEnumerator = this._EnumeratorProvider();
             }
-            bool local1;
+            bool moved;
             if (this._SourceEnumerator.MoveNext()) {
                 current = ((TTarget)(this._SourceEnumerator.Current));
-                local1 = true;
+                moved = true;
             }
             else {
-                current = temp0;
-                local1 = false;
+                current = default(TTarget);
+                moved = false;
             }
-            return local1;
+            return moved;
         }
         
         protected override void Reset() {
