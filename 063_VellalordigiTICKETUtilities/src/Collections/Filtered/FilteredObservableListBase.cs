@@ -281,8 +281,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
             // The full list is cleared first, whatever base.TryClearItems returns. If the base
             // clear is aborted, the visible items remain while _AllItems is empty.
             _AllItems.Clear();
-            var b = base.TryClearItems(out result);
-            return b;
+            return base.TryClearItems(out result);
         }
 
         /// <summary>
