@@ -96,11 +96,11 @@ namespace Vellalor.digiTICKET.Utilities.Caching
         /// <returns>True if the value was able to be retrieved; otherwise false.</returns>
         bool IAssociatedItemProvider.TryGetItem(object value, out object result)
         {
-            TOut result2;
-            bool wasSuccessful = TryGetItem(value, out result2);
+            TOut item;
+            bool wasSuccessful = TryGetItem(value, out item);
             // A failed lookup yields null instead of the default TOut, so value types are not
             // boxed as zero.
-            result = (wasSuccessful) ? (object)result2 : null;
+            result = (wasSuccessful) ? (object)item : null;
             return wasSuccessful;
         }       
         

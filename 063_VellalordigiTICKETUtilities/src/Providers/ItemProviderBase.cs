@@ -9,18 +9,18 @@ namespace Vellalor.digiTICKET.Utilities.Providers
         bool IItemProvider.TryGetItem(out object result)
         {
             TItem item;
-            bool result2;
+            bool found;
             if (TryGetItem(out item))
             {
                 result = item;
-                result2 = true;
+                found = true;
             }
             else
             {
                 result = null;
-                result2 = false;
+                found = false;
             }
-            return result2;
+            return found;
         }
 
         public abstract bool TryGetItem(out TItem result);
