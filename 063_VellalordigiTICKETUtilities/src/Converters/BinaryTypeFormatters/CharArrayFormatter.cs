@@ -102,11 +102,11 @@ namespace Vellalor.digiTICKET.Utilities.Converters.BinaryTypeFormatters
 
             var bytes = _Encoding.GetBytes(value, offset, count);
             // Written in the order the readers expect: length, then code page, then text.
-            int length1 = LengthFormatter.Write(bytes.Length, stream);
+            int lengthBytesWritten = LengthFormatter.Write(bytes.Length, stream);
             stream.Write(_CodePageBytes, 0, CODE_PAGE_SIZE);
             stream.Write(bytes, 0, bytes.Length);
 
-            return length1 + CODE_PAGE_SIZE + bytes.Length;
+            return lengthBytesWritten + CODE_PAGE_SIZE + bytes.Length;
         }
 
         public override int Write(char[] value, int valueOffset, int valueCount, byte[] buffer, int offset, int count)
