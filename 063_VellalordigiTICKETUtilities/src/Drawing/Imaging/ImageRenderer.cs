@@ -190,8 +190,8 @@ namespace Vellalor.digiTICKET.Utilities.Drawing.Imaging
                     // finished image is then turned 180°, so the layout coordinates never have to
                     // be flipped.
                     using (var image = new Bitmap(finalSize.Width, finalSize.Height)) {
-                        using (var graphics2 = Graphics.FromImage(image)) {
-                            RenderToInternal(graphics2, finalRenderInfos);
+                        using (var imageGraphics = Graphics.FromImage(image)) {
+                            RenderToInternal(imageGraphics, finalRenderInfos);
                         }
                         image.RotateFlip(RotateFlipType.Rotate180FlipNone);
                         graphics.DrawImage(image, 0, 0);
@@ -254,48 +254,48 @@ namespace Vellalor.digiTICKET.Utilities.Drawing.Imaging
         }
         private IEnumerable<RenderInfo> GetFinalRenderInfos(int maxWidth)
         {
-            LineInfo info2;
-            TextBlockInfo info3;
+            LineInfo lineInfo;
+            TextBlockInfo textBlockInfo;
             var finalRenderInfos = new List<RenderInfo>();
-            foreach (var info1 in this._RenderInfos) {
-                if ((info2 = (info1 as LineInfo)) != null) {
+            foreach (var renderInfo in this._RenderInfos) {
+                if ((lineInfo = (renderInfo as LineInfo)) != null) {
                     // Line points are moved by the left and top padding. The source entries keep
                     // their raw coordinates, so layout can run again.
                     finalRenderInfos.Add(new LineInfo { 
-                        Begin = info2.Begin.Add(Padding.Left, Padding.Top), 
-                        End = info2.End.Add(Padding.Left, Padding.Top), 
-                        Thickness = info2.Thickness, 
-                        Color = info2.Color 
+                        Begin = lineInfo.Begin.Add(Padding.Left, Padding.Top), 
+                        End = lineInfo.End.Add(Padding.Left, Padding.Top), 
+                        Thickness = lineInfo.Thickness, 
+                        Color = lineInfo.Color 
                     });
                 }
                 else {
                     // Only lines and text blocks are supported. Any other RenderInfo subtype
                     // throws.
-                    if ((info3 = (info1 as TextBlockInfo)) == null) {
+                    if ((textBlockInfo = (renderInfo as TextBlockInfo)) == null) {
                         throw new NotSupportedException();
                     }
 
-                    int height = info3.Font.Height;
-                    var begin = info3.Begin.Add(this.Padding.Left, this.Padding.Top);
-                    if (info3 is AppendTextBlockInfo) {
+                    int height = textBlockInfo.Font.Height;
+                    var begin = textBlockInfo.Begin.Add(this.Padding.Left, this.Padding.Top);
+                    if (textBlockInfo is AppendTextBlockInfo) {
                         // The anchor is the last text block laid out so far in this pass, which
                         // may be a wrapped fragment. Lines are ignored when finding it.
-                        var temp = finalRenderInfos.OfType<TextBlockInfo>().LastOrDefault();
-                        if (temp != null) {
-                            begin = begin.Add(0f, temp.End.Y - this.Padding.Top);
+                        var lastTextBlock = finalRenderInfos.OfType<TextBlockInfo>().LastOrDefault();
+                        if (lastTextBlock != null) {
+                            begin = begin.Add(0f, lastTextBlock.End.Y - this.Padding.Top);
                         }
                     }
                     // Lines are split only on "\r\n". A lone "\n" stays inside a line and goes to
                     // the wrap and measure steps.
-                    foreach (var str in info3.Text.Split(new[] { "\r\n" })) {
-                        foreach (var str2 in (!this.WordWrap) ? new[] { str } : str.WordWrap(info3.Font, maxWidth)) {
-                            var size = TextRenderer.MeasureText(str2, info3.Font);
+                    foreach (var textLine in textBlockInfo.Text.Split(new[] { "\r\n" })) {
+                        foreach (var wrappedLine in (!this.WordWrap) ? new[] { textLine } : textLine.WordWrap(textBlockInfo.Font, maxWidth)) {
+                            var size = TextRenderer.MeasureText(wrappedLine, textBlockInfo.Font);
                             finalRenderInfos.Add(new TextBlockInfo {
-                                Text = str2, 
-                                Font = info3.Font, 
+                                Text = wrappedLine, 
+                                Font = textBlockInfo.Font, 
                                 Begin = begin, 
                                 End = begin.Add(size.Width, size.Height), 
-                                Color = info3.Color 
+                                Color = textBlockInfo.Color 
                             });
                             // Each line moves down by Font.Height rather than by its measured
                             // height, so the spacing is the same for every line in a font.
