@@ -198,15 +198,15 @@ namespace Vellalor.digiTICKET.Utilities.Helpers
                 int index = 0;
                 result = new char[value.Length * 2];
 
-                foreach (var info in value)
+                foreach (var octet in value)
                 {
-                    byte b = (byte)(info >> 4);
+                    byte highNibble = (byte)(octet >> 4);
                     // Adding 0x37 + 0x20 (0x57) maps nibble 10..15 to 'a'..'f', so 0xA5 becomes
                     // "a5".
-                    char ch = (char)((b > 9) ? b + 0x37 + 0x20 : b + 0x30);
-                    result[index++] = ch;
-                    char ch2 = (char)((info & 0x0fu) > 9 ? (info & 0x0fu) + 0x37 + 0x20 : (info & 0x0fu) + 0x30);
-                    result[index++] = ch2;
+                    char highDigit = (char)((highNibble > 9) ? highNibble + 0x37 + 0x20 : highNibble + 0x30);
+                    result[index++] = highDigit;
+                    char lowDigit = (char)((octet & 0x0fu) > 9 ? (octet & 0x0fu) + 0x37 + 0x20 : (octet & 0x0fu) + 0x30);
+                    result[index++] = lowDigit;
                 }
             }
             catch (Exception exception)
