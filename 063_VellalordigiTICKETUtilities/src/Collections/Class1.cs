@@ -74,12 +74,12 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                     // RemoveDeadKeys call can drop its entry.
                     if (!x.IsAlive)
                     {
-                        bool __lockWasTaken = false;
+                        bool lockTaken = false;
                         // The dead-key list is shared with the owning dictionary, so it is only
                         // touched under the shared lock. The Contains check keeps each wrapper in
                         // the list once.
-                        try { System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken); if (!this._DeadKeys.Contains(x)) { this._DeadKeys.Add(x); } }
-                        finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
+                        try { System.Threading.Monitor.Enter(_SyncRoot, ref lockTaken); if (!this._DeadKeys.Contains(x)) { this._DeadKeys.Add(x); } }
+                        finally { if (lockTaken) System.Threading.Monitor.Exit(_SyncRoot); }
                     }
 
                     if (y == null)
@@ -90,9 +90,9 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                     {
                         if (!y.IsAlive)
                         {
-                            bool __lockWasTaken = false;
-                            try { System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken); if (!this._DeadKeys.Contains(y)) { this._DeadKeys.Add(y); } }
-                            finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
+                            bool lockTaken = false;
+                            try { System.Threading.Monitor.Enter(_SyncRoot, ref lockTaken); if (!this._DeadKeys.Contains(y)) { this._DeadKeys.Add(y); } }
+                            finally { if (lockTaken) System.Threading.Monitor.Exit(_SyncRoot); }
                         }
 
                         // Live keys count as equal when their cached hash codes match and the
@@ -436,11 +436,11 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         {
             get
             {
-                bool __lockWasTaken = false;
+                bool lockTaken = false;
                 // Queued dead entries are subtracted, so the count is an estimate. Entries that
                 // have died but are not yet queued are still counted.
-                try { System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken); return this._InternalDictionary.Count - this._DeadKeys.Count; }
-                finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
+                try { System.Threading.Monitor.Enter(_SyncRoot, ref lockTaken); return this._InternalDictionary.Count - this._DeadKeys.Count; }
+                finally { if (lockTaken) System.Threading.Monitor.Exit(_SyncRoot); }
             }
         }
 
@@ -466,8 +466,8 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         {
             // The value is compared with object.Equals after a TryGetValue read, which reports a
             // collected value as not found.
-            TValue __ValueLocal;
-            return this.TryGetValue(item.Key, out __ValueLocal) && Equals(__ValueLocal, item.Value);
+            TValue value;
+            return this.TryGetValue(item.Key, out value) && Equals(value, item.Value);
         }
 
         //-------------------------------------------------------------------------------
@@ -483,35 +483,35 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                 throw new ArgumentNullException("array");
             }
 
-            IList<KeyValuePair<TKey, TValue>> __Local = new List<KeyValuePair<TKey, TValue>>();
+            IList<KeyValuePair<TKey, TValue>> livePairs = new List<KeyValuePair<TKey, TValue>>();
 
-            foreach (KeyValuePair<IValue<TKey>, IValue<TValue>> __SourceLocal in this._InternalDictionary)
+            foreach (KeyValuePair<IValue<TKey>, IValue<TValue>> entry in this._InternalDictionary)
             {
                 // An entry with a dead key or a dead value is skipped and queued for removal, so
                 // only live pairs are copied.
-                if (!__SourceLocal.Key.IsAlive || !__SourceLocal.Value.IsAlive)
+                if (!entry.Key.IsAlive || !entry.Value.IsAlive)
                 {
-                    bool __lockWasTaken = false;
-                    try { System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken); this._DeadKeys.Add(__SourceLocal.Key); }
-                    finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
+                    bool lockTaken = false;
+                    try { System.Threading.Monitor.Enter(_SyncRoot, ref lockTaken); this._DeadKeys.Add(entry.Key); }
+                    finally { if (lockTaken) System.Threading.Monitor.Exit(_SyncRoot); }
                 }
                 else
                 {
-                    __Local.Add(new KeyValuePair<TKey, TValue>(__SourceLocal.Key.Value, __SourceLocal.Value.Value));
+                    livePairs.Add(new KeyValuePair<TKey, TValue>(entry.Key.Value, entry.Value.Value));
                 }
             }
 
             // Space is checked only after the live pairs are collected, so the required length is
             // the live count plus arrayIndex. For example, 3 live pairs at index 2 need an array
             // of at least 5.
-            if (__Local.Count + arrayIndex > array.Length)
+            if (livePairs.Count + arrayIndex > array.Length)
             {
                 throw new ArgumentOutOfRangeException("arrayIndex");
             }
 
-            foreach (KeyValuePair<TKey, TValue> __SourceLocal2 in __Local)
+            foreach (KeyValuePair<TKey, TValue> livePair in livePairs)
             {
-                array[arrayIndex++] = __SourceLocal2;
+                array[arrayIndex++] = livePair;
             }
 
             // The purge runs after the enumeration of the dictionary has finished, because
@@ -572,20 +572,20 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         {
             get
             {
-                IValue<TKey> __KeyLocal = AsKeyValue(key);
+                IValue<TKey> wrappedKey = AsKeyValue(key);
                 // A missing key throws KeyNotFoundException from the inner dictionary.
-                IValue<TValue> __ValueLocal = this._InternalDictionary[__KeyLocal];
+                IValue<TValue> wrappedValue = this._InternalDictionary[wrappedKey];
 
                 // A value that has been collected is reported as a missing key. The entry is
                 // queued and purged before the exception is thrown.
-                if (!__ValueLocal.IsAlive)
+                if (!wrappedValue.IsAlive)
                 {
-                    this.AddToDeadKeys(__KeyLocal);
+                    this.AddToDeadKeys(wrappedKey);
                     this.RemoveDeadKeys();
                     throw new InvalidOperationException("Key not found");
                 }
 
-                return __ValueLocal.Value;
+                return wrappedValue.Value;
             }
 
             set
@@ -620,35 +620,35 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         //-------------------------------------------------------------------------------
         public bool TryGetValue(TKey key, out TValue value)
         {
-            bool __Local;
-            IValue<TValue> __Source;
-            IValue<TKey> __KeyValue = AsKeyValue(key);
+            bool found;
+            IValue<TValue> wrappedValue;
+            IValue<TKey> wrappedKey = AsKeyValue(key);
 
-            if (this._InternalDictionary.TryGetValue(__KeyValue, out __Source))
+            if (this._InternalDictionary.TryGetValue(wrappedKey, out wrappedValue))
             {
                 // A dead value is reported as not found and queued, so the purge below removes it.
-                if (!__Source.IsAlive)
+                if (!wrappedValue.IsAlive)
                 {
-                    this.AddToDeadKeys(__KeyValue);
+                    this.AddToDeadKeys(wrappedKey);
                     value = default(TValue);
-                    __Local = false;
+                    found = false;
                 }
                 else
                 {
-                    value = __Source.Value;
-                    __Local = true;
+                    value = wrappedValue.Value;
+                    found = true;
                 }
             }
             else
             {
                 value = default(TValue);
-                __Local = false;
+                found = false;
             }
 
             // The purge runs on every path, including a miss, so dead keys queued by earlier
             // comparer calls are dropped here too.
             this.RemoveDeadKeys();
-            return __Local;
+            return found;
         }
         #endregion IDictionary<TKey,TValue> Members
 
@@ -663,16 +663,16 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         //-------------------------------------------------------------------------------
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
         {
-            foreach (KeyValuePair<IValue<TKey>, IValue<TValue>> __SourceLocal in this._InternalDictionary)
+            foreach (KeyValuePair<IValue<TKey>, IValue<TValue>> entry in this._InternalDictionary)
             {
                 // Dead pairs are skipped without being queued here; the comparer and the other
                 // methods do the queuing.
-                if (!__SourceLocal.Key.IsAlive || !__SourceLocal.Value.IsAlive)
+                if (!entry.Key.IsAlive || !entry.Value.IsAlive)
                 {
                     continue;
                 }
 
-                yield return new KeyValuePair<TKey, TValue>(__SourceLocal.Key.Value, __SourceLocal.Value.Value);
+                yield return new KeyValuePair<TKey, TValue>(entry.Key.Value, entry.Value.Value);
             }
 
             // The purge runs only when enumeration reaches its end. An enumeration that stops
@@ -683,18 +683,18 @@ namespace Vellalor.digiTICKET.Utilities.Collections
         //-------------------------------------------------------------------------------
         private void AddToDeadKeys(IValue<TKey> key)
         {
-            bool __lockWasTaken = false;
-            try { System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken); if (!this._DeadKeys.Contains(key)) { this._DeadKeys.Add(key); } }
-            finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
+            bool lockTaken = false;
+            try { System.Threading.Monitor.Enter(_SyncRoot, ref lockTaken); if (!this._DeadKeys.Contains(key)) { this._DeadKeys.Add(key); } }
+            finally { if (lockTaken) System.Threading.Monitor.Exit(_SyncRoot); }
         }
 
         //-------------------------------------------------------------------------------
         private void RemoveDeadKeys()
         {
-            bool __lockWasTaken = false;
+            bool lockTaken = false;
             try
             {
-                System.Threading.Monitor.Enter(_SyncRoot, ref __lockWasTaken);
+                System.Threading.Monitor.Enter(_SyncRoot, ref lockTaken);
 
                 // Each queued wrapper is removed through the inner dictionary, working from a
                 // copy because removal can queue more wrappers, and the queue is cleared under
@@ -705,43 +705,43 @@ namespace Vellalor.digiTICKET.Utilities.Collections
                     this._DeadKeys.Clear();
                 }
             }
-            finally { if (__lockWasTaken) System.Threading.Monitor.Exit(_SyncRoot); }
+            finally { if (lockTaken) System.Threading.Monitor.Exit(_SyncRoot); }
         }
 
         //-------------------------------------------------------------------------------
         private static IValue<TKey> AsKeyValue(TKey key)
         {
-            IValue<TKey> __Local;
+            IValue<TKey> wrapper;
 
             // A new wrapper is built for every call, so lookups of live keys depend on hash and
             // key equality and never on the wrapper's identity.
             if (_WeakKey)
             {
-                __Local = new WeakValue<TKey>(key);
+                wrapper = new WeakValue<TKey>(key);
             }
             else
             {
-                __Local = new StrongValue<TKey>(key);
+                wrapper = new StrongValue<TKey>(key);
             }
 
-            return __Local;
+            return wrapper;
         }
 
         //-------------------------------------------------------------------------------
         private static IValue<TValue> AsValueValue(TValue value)
         {
-            IValue<TValue> __Local;
+            IValue<TValue> wrapper;
 
             if (_WeakValue)
             {
-                __Local = new WeakValue<TValue>(value);
+                wrapper = new WeakValue<TValue>(value);
             }
             else
             {
-                __Local = new StrongValue<TValue>(value);
+                wrapper = new StrongValue<TValue>(value);
             }
 
-            return __Local;
+            return wrapper;
         }
         #endregion
         #endregion methods
@@ -915,21 +915,21 @@ namespace Vellalor.digiTICKET.Utilities.Collections
 
       public SearchHash<TKey> GetOrAdd(TKey key, object tag)
       {
-        SearchHash<TKey> __Local;
+        SearchHash<TKey> child;
 
-        if (!this._InternalDictionary.TryGetValue(key, out __Local))
+        if (!this._InternalDictionary.TryGetValue(key, out child))
         {
           // Adding the first child marks this node as no longer finished and clears its tag. Only
           // leaves keep a tag.
           this.IsFinshed = false;
           this.Tag = null;
           // The child starts with the default comparer, whatever comparer this node uses.
-          __Local = new SearchHash<TKey> { Tag = tag };
-          this._InternalDictionary.Add(key, __Local);
+          child = new SearchHash<TKey> { Tag = tag };
+          this._InternalDictionary.Add(key, child);
         }
 
         // An existing child is returned unchanged; the tag argument is ignored in that case.
-        return __Local;
+        return child;
       }
 
       public bool Remove(TKey key)
