@@ -30,18 +30,18 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 
 		public static bool TryParse(string value, out uint result)
 		{
-			bool flag;
+			bool parsed;
 			// Null or empty input fails with result 0, without calling the parser.
 			if (string.IsNullOrEmpty(value))
 			{
 				result = 0;
-				flag = false;
+				parsed = false;
 			}
 			else
 			{
-				flag = Parsing.Parse.TryParse(value, out result);
+				parsed = Parsing.Parse.TryParse(value, out result);
 			}
-			return flag;
+			return parsed;
 		}
 
 		/// <summary>
