@@ -48,18 +48,18 @@ namespace Vellalor.digiTICKET.Utilities.Value_Retrieval
 
 		protected sealed override bool DoMoveNext()
 		{
-			bool flag;
+			bool moved;
 
 			// Get is called only after a successful Advance.
 			if (this.iterator.Advance())
 			{
 				this.current = this.iterator.Get();
-				flag = true;
+				moved = true;
 			}
 			else
-				flag = false;
+				moved = false;
 
-			return flag;
+			return moved;
 		}
 	}
 }
