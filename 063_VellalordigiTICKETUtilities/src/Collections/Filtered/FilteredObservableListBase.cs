@@ -88,8 +88,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Filtered
 
         private Int32 GetAllItemsIndex(T item)
         {
-            Int32 index = _AllItems.IndexOf(item, EqualityComparer);
-            return index;
+            return _AllItems.IndexOf(item, EqualityComparer);
         }
 
         /// <summary>

@@ -22,8 +22,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Relay
                 var node = (T) (object) this;
                 var parent = Parent;
                 // Equals(parent, null) avoids any == operator that T may define.
-                var index = Equals(parent, null) ? -1 : Parent.IndexOf(node);
-                return index;
+                return Equals(parent, null) ? -1 : Parent.IndexOf(node);
             }
         }
 
@@ -145,8 +144,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Relay
                 var index = Index;
                 // Returns null for the last child or a node without a parent. For example, with
                 // index 2 of 3 children, 2 < 2 is false, so the result is null.
-                var result = index > -1 && index < Parent.Count - 1 ? Parent[index + 1] : default(T);
-                return result;
+                return index > -1 && index < Parent.Count - 1 ? Parent[index + 1] : default(T);
             }
         }
 
@@ -164,8 +162,7 @@ namespace Vellalor.digiTICKET.Utilities.Collections.Trees.Relay
             {
                 var index = Index;
                 // Index 0 and -1 both give null, so only an actual earlier sibling is returned.
-                var result = index <= 0 ? default(T) : Parent[index - 1];
-                return result;
+                return index <= 0 ? default(T) : Parent[index - 1];
             }
         }
 
