@@ -46,8 +46,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 
 		private static IList<object> CreateList()
 		{
-			var result = new List<object>();
-			return result;
+			return new List<object>();
 		}
 
 		/// <summary>
@@ -296,8 +295,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 
 		private static IList<T> CreateList()
 		{
-			var result = new List<T>();
-			return result;
+			return new List<T>();
 		}
 
 		internal static bool TryConvert<TWorking, TFinal>(ITypeDescriptorContext context, CultureInfo culture,

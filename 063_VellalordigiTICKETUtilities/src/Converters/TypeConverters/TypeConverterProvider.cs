@@ -93,20 +93,17 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 		{
 			// The converter type must have a public constructor matching args; otherwise Activator
 			// throws and the exception reaches the caller.
-			var result = (TypeConverter)Activator.CreateInstance(type, args);
-			return result;
+			return (TypeConverter)Activator.CreateInstance(type, args);
 		}
 
 		private static TypeConverter CreateEnumTypeConverter(Type enumType)
 		{
-			var result = Create(typeof(EnumTypeConverter<>).MakeGenericType(enumType));
-			return result;
+			return Create(typeof(EnumTypeConverter<>).MakeGenericType(enumType));
 		}
 
 		private static TypeConverter CreateFlagsEnumTypeConverter(Type enumType)
 		{
-			var result = Create(typeof(EnumFlagsTypeConverter<>).MakeGenericType(enumType));
-			return result;
+			return Create(typeof(EnumFlagsTypeConverter<>).MakeGenericType(enumType));
 		}
 
 		#region TryCreateConverter
