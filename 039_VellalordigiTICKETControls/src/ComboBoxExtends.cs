@@ -94,10 +94,10 @@ namespace Vellalor.digiTICKET.Controls
 
         public static object GetValue(this ComboBox control)
         {
-            object obj2;
-            if (control.TryGetValue(out obj2))
+            object value;
+            if (control.TryGetValue(out value))
             {
-                return obj2;
+                return value;
             }
             return null;
         }
@@ -132,7 +132,7 @@ namespace Vellalor.digiTICKET.Controls
         /// </summary>
         private static bool TryCastValue<T>(ComboBox comboBox, object value, out T result)
         {
-            bool flag = false;
+            bool success = false;
             Type destinationType = typeof(T);
 
             result = default(T);
@@ -141,7 +141,7 @@ namespace Vellalor.digiTICKET.Controls
                 if (destinationType.CanBeNull())
                 {
                     result = default(T);
-                    flag = true;
+                    success = true;
                 }
             }
             else
@@ -151,15 +151,15 @@ namespace Vellalor.digiTICKET.Controls
                 if (destinationType.IsAssignableFrom(sourceType))
                 {
                     result = (T)value;
-                    flag = true;
+                    success = true;
                 }
                 else if (destinationType == typeof(string))
                 {
                     result = (T)(object)comboBox.GetItemText(value);
-                    flag = true;
+                    success = true;
                 }
             }
-            return flag;
+            return success;
         }
 
         public static bool TryGetIndexOf(this ComboBox comboBox, object value, out int result)
@@ -168,26 +168,26 @@ namespace Vellalor.digiTICKET.Controls
             {
                 throw new ArgumentNullException("comboBox");
             }
-            bool flag;
+            bool found;
             // A null value counts as found at index -1, meaning "no selection", so callers can
             // clear the box through the same path.
             if (value == null)
             {
                 result = -1;
-                flag = true;
+                found = true;
             }
             else if (comboBox.Items.Count == 0)
             {
                 result = -1;
-                flag = false;
+                found = false;
             }
             else
             {
                 // The comparer is chosen from the runtime type of the value, so a boxed int is
                 // matched with int equality.
-                flag = comboBox.TryGetIndexOf(value, EqualityComparer.GetDefault(value.GetType()), out result);
+                found = comboBox.TryGetIndexOf(value, EqualityComparer.GetDefault(value.GetType()), out result);
             }
-            return flag;
+            return found;
         }
 
         public static bool TryGetIndexOf(this ComboBox comboBox, object value, IEqualityComparer comparer, out int result)
@@ -196,26 +196,26 @@ namespace Vellalor.digiTICKET.Controls
             {
                 throw new ArgumentNullException("comboBox");
             }
-            bool flag;
+            bool found;
             if (value == null)
             {
                 result = -1;
-                flag = true;
+                found = true;
             }
             else if (comboBox.Items.Count == 0)
             {
                 result = -1;
-                flag = false;
+                found = false;
             }
             else if ((TryGetIndexOfItems(comboBox.Items, value, comparer, out result) || TryGetIndexOfMember(comboBox.Items, value, comboBox.ValueMember, comparer, out result)) || TryGetIndexOfMember(comboBox.Items, value, comboBox.DisplayMember, comparer, out result))
             {
-                flag = true;
+                found = true;
             }
             else
             {
-                flag = false;
+                found = false;
             }
-            return flag;
+            return found;
         }
 
         private static bool TryGetIndexOfItems(IList items, object value, IEqualityComparer comparer, out int result)
@@ -225,7 +225,7 @@ namespace Vellalor.digiTICKET.Controls
                 throw new ArgumentNullException("value");
             }
 
-            bool flag = false;
+            bool found = false;
 
             result = -1;
 
@@ -239,16 +239,16 @@ namespace Vellalor.digiTICKET.Controls
                 if ((item != null) && valueType.IsInstanceOfType(item) && (comparer.Equals(value, item)))
                 {
                     result = i;
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            return flag;
+            return found;
         }
 
         private static bool TryGetIndexOfMember(IList items, object value, string memberName, IEqualityComparer comparer, out int result)
         {
-            bool flag = false;
+            bool found = false;
 
             if (string.IsNullOrEmpty(memberName))
             {
@@ -283,22 +283,22 @@ namespace Vellalor.digiTICKET.Controls
                         if ((propertyInfo != null) && (comparer.Equals(value, propertyInfo.GetValue(item, null))))
                         {
                             result = i;
-                            flag = true;
+                            found = true;
                             break;
                         }
                     }
                 }
             }
-            return flag;
+            return found;
         }
 
         public static bool TryGetValue<T>(this ComboBox control, out T result)
         {
             result = default(T);
-            object obj2;
+            object value;
             // A missing selection still succeeds with a null value, which then casts only if T
             // accepts null.
-            return (control.TryGetValue(out obj2) && TryCastValue<T>(control, obj2, out result));
+            return (control.TryGetValue(out value) && TryCastValue<T>(control, value, out result));
         }
 
         private static bool TryGetValue(this ComboBox control, out object result)
@@ -307,7 +307,7 @@ namespace Vellalor.digiTICKET.Controls
             {
                 throw new ArgumentNullException("control");
             }
-            bool flag = false;
+            bool success = false;
 
             result = null;
 
@@ -316,27 +316,27 @@ namespace Vellalor.digiTICKET.Controls
             int selectedIndex = control.SelectedIndex;
             if (selectedIndex > -1)
             {
-                object obj2 = control.Items[selectedIndex];
-                if (obj2 != null)
+                object item = control.Items[selectedIndex];
+                if (item != null)
                 {
-                    if (string.IsNullOrEmpty(control.ValueMember) || (!obj2.GetType().TryGetPropertyValue(control.ValueMember, obj2, null, out result)))
+                    if (string.IsNullOrEmpty(control.ValueMember) || (!item.GetType().TryGetPropertyValue(control.ValueMember, item, null, out result)))
                     {
-                        result = obj2;
+                        result = item;
                     }
-                    flag = true;
+                    success = true;
                 }
             }
             else if (AllowsFreeFormText(control) && !string.IsNullOrEmpty(control.Text))
             {
                 result = control.Text;
-                flag = true;
+                success = true;
             }
             else
             {
                 // An empty selection is still a successful read, with a null result.
-                flag = true;
+                success = true;
             }
-            return flag;
+            return success;
         }
 
         public static bool TrySetValue(this ComboBox control, object value)
@@ -345,7 +345,7 @@ namespace Vellalor.digiTICKET.Controls
             {
                 throw new ArgumentNullException("control");
             }
-            bool flag = true;
+            bool success = true;
             // Null and the empty string both clear the selection, and clear the typed text too
             // when free-form text is allowed.
             if ((value == null) || (value.Equals(string.Empty)))
@@ -388,22 +388,22 @@ namespace Vellalor.digiTICKET.Controls
                         // failure here.
                         if (!(value.Equals(string.Empty) && control.TrySetValue(null)))
                         {
-                            flag = false;
+                            success = false;
                         }
                     }
                 }
             }
             else
             {
-                flag = false;
+                success = false;
             }
             // Failures are traced to debug output with the control name and value; the caller
             // still receives false.
-            if (!flag)
+            if (!success)
             {
                 Vellalor.digiTICKET.Utilities.DebugX.WriteLine("{0}.TrySetValue - Cannot set ComboBox '{1}' value to '{2}'", new object[] { typeof(ControlExtends).Name, control.Name, value });
             }
-            return flag;
+            return success;
         }
     }
 }
