@@ -18,13 +18,11 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
           [NotNull] Action action)
           where TComponent : System.Windows.Forms.Control, IExtensibleObject<TComponent>
         {
-            bool flag = source == null;
-            if (flag)
+            if (source == null)
                 throw new ArgumentNullException("source");
             // The action is checked here as well, so a null argument fails before anything is
             // added.
-            bool flag1 = action == null;
-            if (flag1)
+            if (action == null)
                 throw new ArgumentNullException("action");
             // No check for an existing behavior is made, so each call adds another callback and
             // all of them run.
@@ -35,8 +33,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
           this IExtensibleObject<TComponent> source)
           where TComponent : System.Windows.Forms.Control, IExtensibleObject<TComponent>
         {
-            bool flag = source == null;
-            if (flag)
+            if (source == null)
                 throw new ArgumentNullException("source");
             return source.Extensions.Contains<TComponent, InvokeOnLostFocusBehavior<TComponent>>();
         }
@@ -45,8 +42,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
           this IExtensibleObject<TComponent> source)
           where TComponent : System.Windows.Forms.Control, IExtensibleObject<TComponent>
         {
-            bool flag = source == null;
-            if (flag)
+            if (source == null)
                 throw new ArgumentNullException("source");
             // Removes every lost-focus behavior on the control, whichever action it holds.
             return source.Extensions.RemoveAll((Func<IExtension<TComponent>, bool>)(x => x is InvokeOnLostFocusBehavior<TComponent>)) > 0;
@@ -62,8 +58,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
 
         public InvokeOnLostFocusBehavior([NotNull] Action action)
         {
-            bool flag = action == null;
-            if (flag)
+            if (action == null)
                 throw new ArgumentNullException("action");
             this._Action = action;
         }
