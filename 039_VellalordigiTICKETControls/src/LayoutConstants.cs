@@ -151,11 +151,11 @@ namespace Vellalor.digiTICKET.Controls
 		public static System.Drawing.Rectangle[] HorizontalJustifyLeft(Size itemSize, int itemMargin, Point clientOrigin, int count)
 		{
 			System.Drawing.Rectangle[] rectangleArray = new System.Drawing.Rectangle[count];
-			int num = clientOrigin.X;
+			int left = clientOrigin.X;
 			for (int i = 0; i < count; i++)
 			{
-				rectangleArray[i] = new System.Drawing.Rectangle(num, clientOrigin.Y, itemSize.Width, itemSize.Height);
-				num = num + itemSize.Width + itemMargin;
+				rectangleArray[i] = new System.Drawing.Rectangle(left, clientOrigin.Y, itemSize.Width, itemSize.Height);
+				left = left + itemSize.Width + itemMargin;
 			}
 			return rectangleArray;
 		}
@@ -172,11 +172,11 @@ namespace Vellalor.digiTICKET.Controls
 				throw new System.ArgumentOutOfRangeException("count");
 			}
 			System.Drawing.Rectangle[] rectangleArray = new System.Drawing.Rectangle[count];
-			int num = clientBounds.Right;
+			int right = clientBounds.Right;
 			for (int i = count - 1; i >= 0; i--)
 			{
-				rectangleArray[i] = new System.Drawing.Rectangle(num - itemSize.Width, clientBounds.Y, itemSize.Width, itemSize.Height);
-				num = num - (itemSize.Width + itemMargin);
+				rectangleArray[i] = new System.Drawing.Rectangle(right - itemSize.Width, clientBounds.Y, itemSize.Width, itemSize.Height);
+				right = right - (itemSize.Width + itemMargin);
 			}
 			return rectangleArray;
 		}
@@ -478,10 +478,10 @@ namespace Vellalor.digiTICKET.Controls
 				}
 				// Glyph box side (15) and gap to the text (5); the height is at least the glyph
 				// size plus 1 so a small font still fits the box.
-				int num = 15;
-				int num2 = 5;
+				int glyphSize = 15;
+				int textGap = 5;
 				System.Drawing.Size size = LayoutConstants.MeasureText(font, text);
-				return new System.Drawing.Size(num + num2 + size.Width, System.Math.Max(num, size.Height) + 1);
+				return new System.Drawing.Size(glyphSize + textGap + size.Width, System.Math.Max(glyphSize, size.Height) + 1);
 			}
 		}
 		public static class Colors
