@@ -70,70 +70,70 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
             {
                 // Fields are split on the first character of the culture's list separator, for
                 // example ',' for en-US.
-                char c = culture.TextInfo.ListSeparator[0];
+                char separator = culture.TextInfo.ListSeparator[0];
                 string familyName = text;
-                string text2 = null;
+                string styleText = null;
                 float fontSize = 8.25f;
                 FontStyle fontStyle = DEFAULT_FONT_STYLE;
                 GraphicsUnit graphicsUnit = GraphicsUnit.Point;
-                int num = text.IndexOf(c);
+                int separatorIndex = text.IndexOf(separator);
                 // A separator in first or last position leaves the whole text as the family name.
                 // So "Arial" and "Arial," both give Arial at 8.25 points, regular.
-                if (num > 0 && num < text.Length - 1)
+                if (separatorIndex > 0 && separatorIndex < text.Length - 1)
                 {
-                    familyName = text.Substring(0, num);
-                    int num2 = text.IndexOf("style=", StringComparison.Ordinal);
-                    string text3;
-                    if (num2 > -1)
+                    familyName = text.Substring(0, separatorIndex);
+                    int styleIndex = text.IndexOf("style=", StringComparison.Ordinal);
+                    string sizeText;
+                    if (styleIndex > -1)
                     {
-                        text2 = text.Substring(num2, text.Length - num2);
-                        if (!text2.StartsWith("style=", StringComparison.Ordinal))
+                        styleText = text.Substring(styleIndex, text.Length - styleIndex);
+                        if (!styleText.StartsWith("style=", StringComparison.Ordinal))
                         {
-                            throw GetFormatException(text, c);
+                            throw GetFormatException(text, separator);
                         }
                         // The size and unit sit between the first separator and "style=".
-                        text3 = text.Substring(num + 1, num2 - num - 1);
+                        sizeText = text.Substring(separatorIndex + 1, styleIndex - separatorIndex - 1);
                     }
                     else
                     {
-                        text3 = text.Substring(num + 1, text.Length - num - 1);
+                        sizeText = text.Substring(separatorIndex + 1, text.Length - separatorIndex - 1);
                     }
                     // Gives [number, unit]; either one may be null, and then the default stays.
-                    string[] array = ParseSizeTokens(text3, c);
-                    if (array[0] != null)
+                    string[] sizeTokens = ParseSizeTokens(sizeText, separator);
+                    if (sizeTokens[0] != null)
                     {
                         try
                         {
-                            fontSize = ConvertToFloat(context, culture, array[0]);
+                            fontSize = ConvertToFloat(context, culture, sizeTokens[0]);
                         }
                         catch
                         {
                             // Any size conversion failure is reported as a format error showing
                             // the expected pattern.
-                            throw GetFormatException(text, c);
+                            throw GetFormatException(text, separator);
                         }
                     }
-                    if (array[1] != null)
+                    if (sizeTokens[1] != null)
                     {
-                        graphicsUnit = ParseGraphicsUnits(array[1]);
+                        graphicsUnit = ParseGraphicsUnits(sizeTokens[1]);
                     }
-                    if (text2 != null)
+                    if (styleText != null)
                     {
                         fontStyle = DEFAULT_FONT_STYLE;
-                        int num3 = text2.IndexOf("=", StringComparison.Ordinal);
+                        int equalsIndex = styleText.IndexOf("=", StringComparison.Ordinal);
                         // Keeps everything after "style=", so "style=Bold, Italic" becomes "Bold,
                         // Italic".
-                        text2 = text2.Substring(num3 + 1, text2.Length - "style=".Length);
-                        string[] array2 = text2.Split(c);
-                        foreach (string text4 in array2)
+                        styleText = styleText.Substring(equalsIndex + 1, styleText.Length - "style=".Length);
+                        string[] styleTokens = styleText.Split(separator);
+                        foreach (string styleToken in styleTokens)
                         {
-                            string value2 = text4.Trim();
+                            string styleName = styleToken.Trim();
                             try
                             {
                                 // Enum.Parse also accepts numbers, so "16" parses here. The check
                                 // below then rejects it. An empty token, for example from a
                                 // trailing separator, fails and becomes a format error.
-                                fontStyle |= (FontStyle)Enum.Parse(typeof(FontStyle), value2, ignoreCase: true);
+                                fontStyle |= (FontStyle)Enum.Parse(typeof(FontStyle), styleName, ignoreCase: true);
                             }
                             catch (Exception ex)
                             {
@@ -143,7 +143,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
                                 {
                                     throw;
                                 }
-                                throw GetFormatException(text, c);
+                                throw GetFormatException(text, separator);
                             }
                             if (((int)fontStyle | 15) != 15)
                             {
@@ -160,10 +160,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
                 familyName = (string)_FontNameConverter.ConvertFrom(context, culture, familyName);
                 // Normalizing first lets different spellings of the same font, such as "Arial,9"
                 // and "Arial, 9", share one cache entry.
-                string value3 = Normalize(context, CultureInfo.InvariantCulture, familyName, fontSize, graphicsUnit, fontStyle);
+                string cacheKey = Normalize(context, CultureInfo.InvariantCulture, familyName, fontSize, graphicsUnit, fontStyle);
                 // The returned Font is shared with every other caller of the same key. Disposing
                 // it would break them, so callers must not dispose it.
-                result = _FontCache[value3];
+                result = _FontCache[cacheKey];
             }
             else
             {
@@ -264,8 +264,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
         private static ArgumentException GetFormatException(string text, char separator)
         {
             // The expected pattern is shown with the separator of the current culture.
-            string text2 = string.Format(CultureInfo.CurrentCulture, "name{0} size[units[{0} style=style1[{0} style2{0} ...]]]", separator);
-            return new ArgumentException(string.Format("Text \"{0}\" cannot be parsed. The expected text format is \"{1}\".", text, text2));
+            string expectedFormat = string.Format(CultureInfo.CurrentCulture, "name{0} size[units[{0} style=style1[{0} style2{0} ...]]]", separator);
+            return new ArgumentException(string.Format("Text \"{0}\" cannot be parsed. The expected text format is \"{1}\".", text, expectedFormat));
         }
 
         private static string GetGraphicsUnitText(GraphicsUnit units)
@@ -306,27 +306,27 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
         {
             text = text.Trim();
             int length = text.Length;
-            string[] array = new string[2];
+            string[] tokens = new string[2];
             if (length > 0)
             {
                 char[] trimChars = new char[2] { separator, ' ' };
-                int num = 0;
-                while (num < length && !char.IsLetter(text[num]))
+                int letterIndex = 0;
+                while (letterIndex < length && !char.IsLetter(text[letterIndex]))
                 {
-                    num++;
+                    letterIndex++;
                 }
-                if (num > 0)
+                if (letterIndex > 0)
                 {
-                    array[0] = text.Substring(0, num);
-                    array[0] = array[0].Trim(trimChars);
+                    tokens[0] = text.Substring(0, letterIndex);
+                    tokens[0] = tokens[0].Trim(trimChars);
                 }
-                if (num < length)
+                if (letterIndex < length)
                 {
-                    array[1] = text.Substring(num);
-                    array[1] = array[1].TrimEnd(trimChars);
+                    tokens[1] = text.Substring(letterIndex);
+                    tokens[1] = tokens[1].TrimEnd(trimChars);
                 }
             }
-            return array;
+            return tokens;
         }
 
         /// <summary>
@@ -339,59 +339,59 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
             result = null;
             if (font != null)
             {
-                int num;
+                int argumentCount;
                 if (font.GdiVerticalFont)
                 {
-                    num = 6;
+                    argumentCount = 6;
                 }
                 else if (font.GdiCharSet != 1)
                 {
-                    num = 5;
+                    argumentCount = 5;
                 }
                 else if (font.Unit != GraphicsUnit.Point)
                 {
-                    num = 4;
+                    argumentCount = 4;
                 }
                 else if (font.Style != 0)
                 {
-                    num = 3;
+                    argumentCount = 3;
                 }
                 else
                 {
-                    num = 2;
+                    argumentCount = 2;
                 }
-                object[] array = new object[num];
-                Type[] array2 = new Type[num];
-                array[0] = font.Name;
-                array2[0] = typeof(string);
-                array[1] = font.Size;
-                array2[1] = typeof(float);
-                if (num > 2)
+                object[] arguments = new object[argumentCount];
+                Type[] argumentTypes = new Type[argumentCount];
+                arguments[0] = font.Name;
+                argumentTypes[0] = typeof(string);
+                arguments[1] = font.Size;
+                argumentTypes[1] = typeof(float);
+                if (argumentCount > 2)
                 {
-                    array[2] = font.Style;
-                    array2[2] = typeof(FontStyle);
+                    arguments[2] = font.Style;
+                    argumentTypes[2] = typeof(FontStyle);
                 }
-                if (num > 3)
+                if (argumentCount > 3)
                 {
-                    array[3] = font.Unit;
-                    array2[3] = typeof(GraphicsUnit);
+                    arguments[3] = font.Unit;
+                    argumentTypes[3] = typeof(GraphicsUnit);
                 }
-                if (num > 4)
+                if (argumentCount > 4)
                 {
-                    array[4] = font.GdiCharSet;
-                    array2[4] = typeof(byte);
+                    arguments[4] = font.GdiCharSet;
+                    argumentTypes[4] = typeof(byte);
                 }
-                if (num > 5)
+                if (argumentCount > 5)
                 {
-                    array[5] = font.GdiVerticalFont;
-                    array2[5] = typeof(bool);
+                    arguments[5] = font.GdiVerticalFont;
+                    argumentTypes[5] = typeof(bool);
                 }
-                var constructorInfo = MetroMemberInfoCache.GetConstructor<Font>(array2);
+                var constructorInfo = MetroMemberInfoCache.GetConstructor<Font>(argumentTypes);
                 // With no matching constructor this returns false, and ConvertTo falls back to the
                 // base converter.
                 if (constructorInfo != null)
                 {
-                    result = new InstanceDescriptor(constructorInfo, array);
+                    result = new InstanceDescriptor(constructorInfo, arguments);
                 }
             }
             return result != null;
