@@ -1619,10 +1619,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                 if (value is KeyValuePair<MetroListViewColumnHeader, SortOrder>)
                 {
                     KeyValuePair<MetroListViewColumnHeader, SortOrder> keyValuePair = (KeyValuePair<MetroListViewColumnHeader, SortOrder>) value;
-                    int num = IndexOf(keyValuePair.Key, keyValuePair.Value);
-                    if (num > -1)
+                    int index = IndexOf(keyValuePair.Key, keyValuePair.Value);
+                    if (index > -1)
                     {
-                        RemoveAt(num);
+                        RemoveAt(index);
                     }
                 }
                 else
@@ -1720,12 +1720,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
             public SortOrder GetSortOrder(MetroListViewColumnHeader value)
             {
-                int num = IndexOf(value);
-                if (num < 0)
+                int index = IndexOf(value);
+                if (index < 0)
                 {
                     throw new InvalidOperationException("Invalid column");
                 }
-                return GetSortOrder(num);
+                return GetSortOrder(index);
             }
 
             public SortOrder GetSortOrder(int value)
@@ -1757,8 +1757,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
             public int IndexOf(MetroListViewColumnHeader value, SortOrder sortOrder)
             {
-                int num = IndexOf(value);
-                return num > -1 && _InternalList[num].Value == sortOrder ? num : -1;
+                int index = IndexOf(value);
+                return index > -1 && _InternalList[index].Value == sortOrder ? index : -1;
             }
 
             /// <summary>
@@ -1848,8 +1848,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                     }
                     if (oldSortOrder != SortOrder.None && oldIndex > -1 && oldIndex != index)
                     {
-                        var num2 = sortOrder == SortOrder.None && oldIndex > index ? oldIndex - 1 : oldIndex;
-                        _InternalList.RemoveAt(num2);
+                        var removeIndex = sortOrder == SortOrder.None && oldIndex > index ? oldIndex - 1 : oldIndex;
+                        _InternalList.RemoveAt(removeIndex);
                     }
                     Refresh();
                 }
@@ -1977,12 +1977,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
             public bool Remove(MetroListViewColumnHeader item)
             {
-                var num = IndexOf(item);
-                if (num > -1)
+                var index = IndexOf(item);
+                if (index > -1)
                 {
-                    Columns.RemoveAt(num);
+                    Columns.RemoveAt(index);
                 }
-                return num > -1;
+                return index > -1;
             }
 
             #endregion
