@@ -580,8 +580,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
 
         /// <summary>
         /// Converts a requested length into whole months and returns the size for the current grid.
-        /// num is the height of the today line and num2 is one month without it. Example: a 160x150
-        /// month, 16-pixel text and ShowToday give num=20 and num2=130. A height of 420 gives
+        /// todayHeight is the height of the today line and monthHeight is one month without it.
+        /// Example: a 160x150 month, 16-pixel text and ShowToday give todayHeight=20 and
+        /// monthHeight=130. A height of 420 gives
         /// (420-20+6)/136 = 2 rows, which is (136*2-6+20)+2 = 288 pixels. A width of 500 gives
         /// 498/160 = 3 columns, which is 166*3-6+2 = 494 pixels. With both flags false the grid is
         /// left as is.
@@ -589,13 +590,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         private Size GetMinReqRect(Int32 newDimensionLength, Boolean updateRows, Boolean updateCols) {
             Size result = SingleMonthSize;
             Size textSize = TextRenderer.MeasureText(DateTime.Now.ToShortDateString(), Font);
-            Int32 num = textSize.Height + 4;
-            Int32 num2 = result.Height;
+            Int32 todayHeight = textSize.Height + 4;
+            Int32 monthHeight = result.Height;
             if (ShowToday) {
-                num2 -= num;
+                monthHeight -= todayHeight;
             }
             if (updateRows) {
-                Int32 value = (newDimensionLength - num + INSERT_HEIGHT_SIZE) / (num2 + INSERT_HEIGHT_SIZE);
+                Int32 value = (newDimensionLength - todayHeight + INSERT_HEIGHT_SIZE) / (monthHeight + INSERT_HEIGHT_SIZE);
                 // At least one row is kept even when the requested length is too small for a
                 // month.
                 _Dimensions.Height = Math.Max(value, 1);
@@ -605,7 +606,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                 _Dimensions.Width = Math.Max(value, 1);
             }
             result.Width = (result.Width + INSERT_WIDTH_SIZE) * _Dimensions.Width - INSERT_WIDTH_SIZE;
-            result.Height = (num2 + INSERT_HEIGHT_SIZE) * _Dimensions.Height - INSERT_HEIGHT_SIZE + num;
+            result.Height = (monthHeight + INSERT_HEIGHT_SIZE) * _Dimensions.Height - INSERT_HEIGHT_SIZE + todayHeight;
             // The grid is widened if needed so that the today text is never clipped.
             result.Width = Math.Max(result.Width, MaxTodayWidth);
             result.Width += EXTRA_PADDING;
@@ -887,8 +888,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         private Boolean SetNoStyle(BRANELOR noStyle, Boolean value) {
             Boolean result = false;
             BRANELOR style = (BRANELOR)Win32.GetWindowStyle(Handle);
-            Boolean flag = (style & noStyle) == 0;
-            if (flag != value) {
+            Boolean shown = (style & noStyle) == 0;
+            if (shown != value) {
                 if (value) {
                     style &= ~noStyle;
                 } else {
@@ -907,13 +908,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
             DateRange range = Range;
             DateRange dateRange = new DateRange(minDate ?? range.Start, maxDate ?? range.End);
-            SelectionRange range2 = SelectionRange;
+            SelectionRange selection = SelectionRange;
             // The current selection is clamped into the new range and pushed to the control before
             // the new range is applied. DateChanged is raised only if the clamp moved it.
-            SelectionRange range3 = new SelectionRange(Max(Min(range2.Start, dateRange.End), dateRange.Start), Max(Min(range2.End, dateRange.End), dateRange.Start));
-            if (range3.Start != range2.Start || range3.End != range2.End) {
-                Win32.MonthCal_SetSelRange(Handle, range3);
-                OnSelectionRangeChanged(range3);
+            SelectionRange clampedSelection = new SelectionRange(Max(Min(selection.Start, dateRange.End), dateRange.Start), Max(Min(selection.End, dateRange.End), dateRange.Start));
+            if (clampedSelection.Start != selection.Start || clampedSelection.End != selection.End) {
+                Win32.MonthCal_SetSelRange(Handle, clampedSelection);
+                OnSelectionRangeChanged(clampedSelection);
             }
             if (range.Start != dateRange.Start || range.End != dateRange.End) {
                 // Both limits are set in one call, and a refusal from the control raises
@@ -935,15 +936,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// </summary>
         private Boolean SetStyle(BRANELOR style, Boolean value) {
             Boolean result = false;
-            BRANELOR style2 = (BRANELOR)Win32.GetWindowStyle(Handle);
-            Boolean flag = (style2 & style) == style;
-            if (flag != value) {
+            BRANELOR windowStyle = (BRANELOR)Win32.GetWindowStyle(Handle);
+            Boolean isSet = (windowStyle & style) == style;
+            if (isSet != value) {
                 if (value) {
-                    style2 |= style;
+                    windowStyle |= style;
                 } else {
-                    style2 &= ~style;
+                    windowStyle &= ~style;
                 }
-                Win32.SetWindowStyle(Handle, (WS)style2);
+                Win32.SetWindowStyle(Handle, (WS)windowStyle);
                 result = true;
             }
             return result;
