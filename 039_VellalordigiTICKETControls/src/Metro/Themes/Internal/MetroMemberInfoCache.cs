@@ -141,11 +141,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
             } else {
                 result = new Type[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++) {
-                    object obj = parameters[i];
-                    if (obj == null) {
+                    object parameter = parameters[i];
+                    if (parameter == null) {
                         throw new InvalidOperationException("Parameter value is null");
                     }
-                    result[i] = obj.GetType();
+                    result[i] = parameter.GetType();
                 }
             }
             return result;
@@ -578,13 +578,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
                 if (obj == null) {
                     throw new ArgumentNullException("obj");
                 }
-                int num = 0;
-                Type[] array = obj;
-                for (int i = 0; i < array.Length; i++) {
-                    Type type = array[i];
-                    num ^= type.GetHashCode() * 397;
+                int hash = 0;
+                for (int i = 0; i < obj.Length; i++) {
+                    Type type = obj[i];
+                    hash ^= type.GetHashCode() * 397;
                 }
-                return num;
+                return hash;
             }
         }
         /// <summary>
