@@ -442,15 +442,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                 {
                     throw new ArgumentException("ControlBadAsyncResult", "asyncResult");
                 }
-                ThreadMethodEntry asyncResult2 = (ThreadMethodEntry) asyncResult;
+                ThreadMethodEntry entry = (ThreadMethodEntry) asyncResult;
                 // The entry records the handle it was issued against. Ending it on another control
                 // still works, because the result lives on the entry, but the debug build flags
                 // it.
-                Debug.Assert(Handle == asyncResult2.Caller, "Called BeginInvoke on one control, and the corresponding EndInvoke on a different control");
+                Debug.Assert(Handle == entry.Caller, "Called BeginInvoke on one control, and the corresponding EndInvoke on a different control");
                 if (!asyncResult.IsCompleted)
                 {
-                    int num;
-                    if (Win32.GetWindowThreadProcessId(Handle, out num) == Win32.GetCurrentThreadId())
+                    int processId;
+                    if (Win32.GetWindowThreadProcessId(Handle, out processId) == Win32.GetCurrentThreadId())
                     {
                         // This uses the marshaler created by BeginInvoke. EndInvoke on an instance
                         // that never called BeginInvoke throws on the null marshaler.
@@ -462,11 +462,11 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                     }
                 }
                 Debug.Assert(asyncResult.IsCompleted, "Why isn't this asyncResult done yet?");
-                if (asyncResult2.Exception != null)
+                if (entry.Exception != null)
                 {
-                    throw asyncResult2.Exception;
+                    throw entry.Exception;
                 }
-                return asyncResult2.Result;
+                return entry.Result;
             }
         }
 
@@ -476,20 +476,20 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         /// </summary>
         private static int GetChildIndex(IntPtr parent, IntPtr child)
         {
-            int num = -1;
-            int num2 = 0;
+            int result = -1;
+            int index = 0;
             IntPtr window = Win32.GetWindow(parent, GW.CHILD);
             while (window != IntPtr.Zero)
             {
                 if (window == child)
                 {
-                    num = num2;
+                    result = index;
                     break;
                 }
                 window = Win32.GetWindow(window, GW.HWNDNEXT);
-                num2++;
+                index++;
             }
-            return num;
+            return result;
         }
 
         /// <summary>
@@ -544,12 +544,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         /// </summary>
         public IntPtr GetChildAtPoint(Point pt, GetChildAtPointSkip skipValue)
         {
-            int num = (int) skipValue;
-            if ((num < 0) || (num > 7))
+            int skip = (int) skipValue;
+            if ((skip < 0) || (skip > 7))
             {
-                throw new InvalidEnumArgumentException("skipValue", num, typeof(GetChildAtPointSkip));
+                throw new InvalidEnumArgumentException("skipValue", skip, typeof(GetChildAtPointSkip));
             }
-            IntPtr child = Win32.ChildWindowFromPointEx(Handle, pt, (CWP) num);
+            IntPtr child = Win32.ChildWindowFromPointEx(Handle, pt, (CWP) skip);
             return (((child != Handle) && this.IsDescendant(child)) ? child : IntPtr.Zero);
         }
 
@@ -676,16 +676,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         /// </summary>
         public object Invoke(Delegate method, params object[] args)
         {
-            object obj2;
+            object result;
             using (new MultithreadSafeCallScope())
             {
                 if (this._Marshaler == null)
                 {
                     this._Marshaler = new InvokeMarshaler(Handle);
                 }
-                obj2 = this._Marshaler.MarshaledInvoke(Handle, method, args, true);
+                result = this._Marshaler.MarshaledInvoke(Handle, method, args, true);
             }
-            return obj2;
+            return result;
         }
 
         /// <summary>
@@ -863,58 +863,58 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         /// </summary>
         protected virtual void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
         {
-            bool flag = (specified & BoundsSpecified.X) == BoundsSpecified.X;
-            bool flag2 = (specified & BoundsSpecified.Y) == BoundsSpecified.Y;
-            bool flag3 = (specified & BoundsSpecified.Width) == BoundsSpecified.Width;
-            bool flag4 = (specified & BoundsSpecified.Height) == BoundsSpecified.Height;
-            Rectangle? nullable = null;
-            SWP swNOZORDER = SWP.NOZORDER | SWP.NOACTIVATE | SWP.NOOWNERZORDER;
+            bool xSpecified = (specified & BoundsSpecified.X) == BoundsSpecified.X;
+            bool ySpecified = (specified & BoundsSpecified.Y) == BoundsSpecified.Y;
+            bool widthSpecified = (specified & BoundsSpecified.Width) == BoundsSpecified.Width;
+            bool heightSpecified = (specified & BoundsSpecified.Height) == BoundsSpecified.Height;
+            Rectangle? bounds = null;
+            SWP swpFlags = SWP.NOZORDER | SWP.NOACTIVATE | SWP.NOOWNERZORDER;
             // With exactly one of X or Y specified, the other coordinate comes from Bounds, mapped
             // to the parent as in UpdateBounds, so the window does not jump on the untouched axis.
-            if (flag || flag2)
+            if (xSpecified || ySpecified)
             {
-                if (!flag)
+                if (!xSpecified)
                 {
-                    nullable = new Rectangle?(this.Bounds);
-                    x = this.ToParentLocation(nullable.Value.Location).X;
+                    bounds = new Rectangle?(this.Bounds);
+                    x = this.ToParentLocation(bounds.Value.Location).X;
                 }
-                else if (!flag2)
+                else if (!ySpecified)
                 {
-                    nullable = new Rectangle?(this.Bounds);
-                    y = this.ToParentLocation(nullable.Value.Location).Y;
+                    bounds = new Rectangle?(this.Bounds);
+                    y = this.ToParentLocation(bounds.Value.Location).Y;
                 }
             }
             else
             {
                 // Passing NOMOVE makes SetWindowPos ignore x and y, so whatever values were passed
                 // in are harmless.
-                swNOZORDER |= SWP.NOMOVE;
+                swpFlags |= SWP.NOMOVE;
             }
-            if (flag3 || flag4)
+            if (widthSpecified || heightSpecified)
             {
-                if (!flag3)
+                if (!widthSpecified)
                 {
-                    if (!nullable.HasValue)
+                    if (!bounds.HasValue)
                     {
-                        nullable = new Rectangle?(this.Bounds);
+                        bounds = new Rectangle?(this.Bounds);
                     }
-                    width = nullable.Value.Width;
+                    width = bounds.Value.Width;
                 }
-                else if (!flag4)
+                else if (!heightSpecified)
                 {
-                    if (!nullable.HasValue)
+                    if (!bounds.HasValue)
                     {
-                        nullable = new Rectangle?(this.Bounds);
+                        bounds = new Rectangle?(this.Bounds);
                     }
-                    height = nullable.Value.Height;
+                    height = bounds.Value.Height;
                 }
             }
             else
             {
-                swNOZORDER |= SWP.NOSIZE;
+                swpFlags |= SWP.NOSIZE;
             }
             // HWND.Top is ignored here because NOZORDER is always set.
-            Win32.SetWindowPos(Handle, HWND.Top, x, y, width, height, swNOZORDER);
+            Win32.SetWindowPos(Handle, HWND.Top, x, y, width, height, swpFlags);
         }
 
         /// <summary>
@@ -1331,332 +1331,332 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            bool flag;
+            bool handled;
             switch (m.Msg)
             {
                 case 1:
-                    this.WmCreate(ref m, out flag);
+                    this.WmCreate(ref m, out handled);
                     break;
 
                 case 2:
-                    this.WmDestroy(ref m, out flag);
+                    this.WmDestroy(ref m, out handled);
                     break;
 
                 // Bounds are refreshed after move and after position change, whatever the handler
                 // decided. The cached X, Y, size and client size therefore follow the real window
                 // even when a derived class handles the message.
                 case 3:
-                    this.WmMove(ref m, out flag);
+                    this.WmMove(ref m, out handled);
                     this.UpdateBounds();
                     break;
 
                 case 7:
-                    this.WmSetFocus(ref m, out flag);
+                    this.WmSetFocus(ref m, out handled);
                     break;
 
                 case 8:
-                    this.WmKillFocus(ref m, out flag);
+                    this.WmKillFocus(ref m, out handled);
                     break;
 
                 case 15:
-                    this.WmPaint(ref m, out flag);
+                    this.WmPaint(ref m, out handled);
                     break;
 
                 case 0x10:
-                    this.WmClose(ref m, out flag);
+                    this.WmClose(ref m, out handled);
                     break;
 
                 case 20:
-                    this.WmEraseBkgnd(ref m, out flag);
+                    this.WmEraseBkgnd(ref m, out handled);
                     break;
 
                 case 0x18:
-                    this.WmShowWindow(ref m, out flag);
+                    this.WmShowWindow(ref m, out handled);
                     break;
 
                 // Each control-colour message is routed together with its value offset by 0x2000.
                 // The reflected form is handled by the same method as the direct one.
                 case 0x19:
                 case 0x2019:
-                    this.WmCtlColor(ref m, out flag);
+                    this.WmCtlColor(ref m, out handled);
                     break;
 
                 case 0x20:
-                    this.WmSetCursor(ref m, out flag);
+                    this.WmSetCursor(ref m, out handled);
                     break;
 
                 case 0x2b:
-                    this.WmDrawItem(ref m, out flag);
+                    this.WmDrawItem(ref m, out handled);
                     break;
 
                 case 0x2c:
-                    this.WmMeasureItem(ref m, out flag);
+                    this.WmMeasureItem(ref m, out handled);
                     break;
 
                 case 0x2d:
-                    this.WmDeleteItem(ref m, out flag);
+                    this.WmDeleteItem(ref m, out handled);
                     break;
 
                 case 0x2e:
-                    this.WmVKeyToItem(ref m, out flag);
+                    this.WmVKeyToItem(ref m, out handled);
                     break;
 
                 case 0x2f:
-                    this.WmCharToItem(ref m, out flag);
+                    this.WmCharToItem(ref m, out handled);
                     break;
 
                 case 0x39:
-                    this.WmCompareItem(ref m, out flag);
+                    this.WmCompareItem(ref m, out handled);
                     break;
 
                 case 0x3d:
-                    this.WmGetObject(ref m, out flag);
+                    this.WmGetObject(ref m, out handled);
                     break;
 
                 case 70:
-                    this.WmWindowPosChanging(ref m, out flag);
+                    this.WmWindowPosChanging(ref m, out handled);
                     break;
 
                 case 0x47:
-                    this.WmWindowPosChanged(ref m, out flag);
+                    this.WmWindowPosChanged(ref m, out handled);
                     this.UpdateBounds();
                     break;
 
                 case 0x4e:
-                    this.WmNotify(ref m, out flag);
+                    this.WmNotify(ref m, out handled);
                     break;
 
                 case 80:
-                    this.WmInputLangChangeRequest(ref m, out flag);
+                    this.WmInputLangChangeRequest(ref m, out handled);
                     break;
 
                 case 0x51:
-                    this.WmInputLangChange(ref m, out flag);
+                    this.WmInputLangChange(ref m, out handled);
                     break;
 
                 case 0x53:
-                    this.WmHelp(ref m, out flag);
+                    this.WmHelp(ref m, out handled);
                     break;
 
                 // The notify-format message is likewise taken in both its direct and 0x2000-offset
                 // form.
                 case 0x55:
                 case 0x2055:
-                    this.WmNotifyFormat(ref m, out flag);
+                    this.WmNotifyFormat(ref m, out handled);
                     break;
 
                 case 0x7b:
-                    this.WmContextMenu(ref m, out flag);
+                    this.WmContextMenu(ref m, out handled);
                     break;
 
                 case 0x7e:
-                    this.WmDisplayChange(ref m, out flag);
+                    this.WmDisplayChange(ref m, out handled);
                     break;
 
                 case 0x100:
-                    this.WmKeyDown(ref m, out flag);
+                    this.WmKeyDown(ref m, out handled);
                     break;
 
                 case 0x101:
-                    this.WmKeyUp(ref m, out flag);
+                    this.WmKeyUp(ref m, out handled);
                     break;
 
                 case 0x102:
-                    this.WmChar(ref m, out flag);
+                    this.WmChar(ref m, out handled);
                     break;
 
                 case 0x104:
-                    this.WmSysKeyDown(ref m, out flag);
+                    this.WmSysKeyDown(ref m, out handled);
                     break;
 
                 case 0x105:
-                    this.WmSysKeyUp(ref m, out flag);
+                    this.WmSysKeyUp(ref m, out handled);
                     break;
 
                 case 0x10d:
-                    this.WmImeStartComposition(ref m, out flag);
+                    this.WmImeStartComposition(ref m, out handled);
                     break;
 
                 case 0x10e:
-                    this.WmImeEndComposition(ref m, out flag);
+                    this.WmImeEndComposition(ref m, out handled);
                     break;
 
                 case 0x111:
-                    this.WmCommand(ref m, out flag);
+                    this.WmCommand(ref m, out handled);
                     break;
 
                 case 0x112:
-                    this.WmSysCommand(ref m, out flag);
+                    this.WmSysCommand(ref m, out handled);
                     break;
 
                 case 0x114:
-                    this.WmHScroll(ref m, out flag);
+                    this.WmHScroll(ref m, out handled);
                     break;
 
                 case 0x115:
-                    this.WmVScroll(ref m, out flag);
+                    this.WmVScroll(ref m, out handled);
                     break;
 
                 case 0x117:
-                    this.WmInitMenuPopup(ref m, out flag);
+                    this.WmInitMenuPopup(ref m, out handled);
                     break;
 
                 case 0x11f:
-                    this.WmMenuSelect(ref m, out flag);
+                    this.WmMenuSelect(ref m, out handled);
                     break;
 
                 case 0x120:
-                    this.WmMenuChar(ref m, out flag);
+                    this.WmMenuChar(ref m, out handled);
                     break;
 
                 case 0x128:
-                    this.WmUpdateUIState(ref m, out flag);
+                    this.WmUpdateUIState(ref m, out handled);
                     break;
 
                 case 0x132:
                 case 0x2132:
-                    this.WmCtlColorMsgBox(ref m, out flag);
+                    this.WmCtlColorMsgBox(ref m, out handled);
                     break;
 
                 case 0x133:
                 case 0x2133:
-                    this.WmCtlColorEdit(ref m, out flag);
+                    this.WmCtlColorEdit(ref m, out handled);
                     break;
 
                 case 0x134:
                 case 0x2134:
-                    this.WmCtlColorListBox(ref m, out flag);
+                    this.WmCtlColorListBox(ref m, out handled);
                     break;
 
                 case 0x135:
                 case 0x2135:
-                    this.WmCtlColorBtn(ref m, out flag);
+                    this.WmCtlColorBtn(ref m, out handled);
                     break;
 
                 case 0x136:
                 case 0x2136:
-                    this.WmCtlColorDlg(ref m, out flag);
+                    this.WmCtlColorDlg(ref m, out handled);
                     break;
 
                 case 0x137:
                 case 0x2137:
-                    this.WmCtlColorScrollBar(ref m, out flag);
+                    this.WmCtlColorScrollBar(ref m, out handled);
                     break;
 
                 case 0x138:
                 case 0x2138:
-                    this.WmCtlColorStatic(ref m, out flag);
+                    this.WmCtlColorStatic(ref m, out handled);
                     break;
 
                 case 0x200:
-                    this.WmMouseMove(ref m, out flag);
+                    this.WmMouseMove(ref m, out handled);
                     break;
 
                 case 0x201:
-                    this.WmMouseDown(ref m, MouseButtons.Left, out flag);
+                    this.WmMouseDown(ref m, MouseButtons.Left, out handled);
                     break;
 
                 case 0x202:
-                    this.WmMouseUp(ref m, MouseButtons.Left, out flag);
+                    this.WmMouseUp(ref m, MouseButtons.Left, out handled);
                     break;
 
                 case 0x203:
-                    this.WmMouseDblClick(ref m, MouseButtons.Left, out flag);
+                    this.WmMouseDblClick(ref m, MouseButtons.Left, out handled);
                     break;
 
                 // 0x206 shares the right-button down handler with 0x204, so derived classes see
                 // both as a right press.
                 case 0x204:
                 case 0x206:
-                    this.WmMouseDown(ref m, MouseButtons.Right, out flag);
+                    this.WmMouseDown(ref m, MouseButtons.Right, out handled);
                     break;
 
                 case 0x205:
-                    this.WmMouseUp(ref m, MouseButtons.Right, out flag);
+                    this.WmMouseUp(ref m, MouseButtons.Right, out handled);
                     break;
 
                 case 0x207:
-                    this.WmMouseDown(ref m, MouseButtons.Middle, out flag);
+                    this.WmMouseDown(ref m, MouseButtons.Middle, out handled);
                     break;
 
                 case 0x208:
-                    this.WmMouseUp(ref m, MouseButtons.Middle, out flag);
+                    this.WmMouseUp(ref m, MouseButtons.Middle, out handled);
                     break;
 
                 case 0x209:
-                    this.WmMouseDblClick(ref m, MouseButtons.Middle, out flag);
+                    this.WmMouseDblClick(ref m, MouseButtons.Middle, out handled);
                     break;
 
                 case 0x20a:
-                    this.WmMouseWheel(ref m, out flag);
+                    this.WmMouseWheel(ref m, out handled);
                     break;
 
                 // For the extended buttons the button number is carried in the high word of
                 // wParam. GetXButton maps 1 and 2 to XButton1 and XButton2, and anything else to
                 // None.
                 case 0x20b:
-                    this.WmMouseDown(ref m, GetXButton(Win32.HIWORD(m.WParam)), out flag);
+                    this.WmMouseDown(ref m, GetXButton(Win32.HIWORD(m.WParam)), out handled);
                     break;
 
                 case 0x20c:
-                    this.WmMouseUp(ref m, GetXButton(Win32.HIWORD(m.WParam)), out flag);
+                    this.WmMouseUp(ref m, GetXButton(Win32.HIWORD(m.WParam)), out handled);
                     break;
 
                 case 0x20d:
-                    this.WmMouseDblClick(ref m, GetXButton(Win32.HIWORD(m.WParam)), out flag);
+                    this.WmMouseDblClick(ref m, GetXButton(Win32.HIWORD(m.WParam)), out handled);
                     break;
 
                 case 0x210:
-                    this.WmParentNotify(ref m, out flag);
+                    this.WmParentNotify(ref m, out handled);
                     break;
 
                 case 0x212:
-                    this.WmExitMenuLoop(ref m, out flag);
+                    this.WmExitMenuLoop(ref m, out handled);
                     break;
 
                 case 0x215:
-                    this.WmCaptureChanged(ref m, out flag);
+                    this.WmCaptureChanged(ref m, out handled);
                     break;
 
                 case 0x282:
-                    this.WmImeNotify(ref m, out flag);
+                    this.WmImeNotify(ref m, out handled);
                     break;
 
                 case 0x286:
-                    this.WmImeChar(ref m, out flag);
+                    this.WmImeChar(ref m, out handled);
                     break;
 
                 case 0x2a1:
-                    this.WmMouseHover(ref m, out flag);
+                    this.WmMouseHover(ref m, out handled);
                     break;
 
                 case 0x2a3:
-                    this.WmMouseLeave(ref m, out flag);
+                    this.WmMouseLeave(ref m, out handled);
                     break;
 
                 case 0x2e2:
-                    this.WmDpiChangedBeforeParent(ref m, out flag);
+                    this.WmDpiChangedBeforeParent(ref m, out handled);
                     break;
 
                 case 0x2e3:
-                    this.WmDpiChangedAfterParent(ref m, out flag);
+                    this.WmDpiChangedAfterParent(ref m, out handled);
                     break;
 
                 case 0x30f:
-                    this.WmQueryNewPalette(ref m, out flag);
+                    this.WmQueryNewPalette(ref m, out handled);
                     break;
 
                 case 0x318:
-                    this.WmPrintClient(ref m, out flag);
+                    this.WmPrintClient(ref m, out handled);
                     break;
 
                 // Unlisted messages always reach the base procedure, including the registered
                 // thread-callback message.
                 default:
-                    flag = false;
+                    handled = false;
                     break;
             }
-            if (!flag)
+            if (!handled)
             {
                 base.WndProc(ref m);
             }
@@ -1959,10 +1959,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             // id is ignored.
             get
             {
-                int num2;
+                int processId;
                 using (new MultithreadSafeCallScope())
                 {
-                    int windowThreadProcessId = Win32.GetWindowThreadProcessId(Handle, out num2);
+                    int windowThreadProcessId = Win32.GetWindowThreadProcessId(Handle, out processId);
                     int currentThreadId = Win32.GetCurrentThreadId();
                     return !(windowThreadProcessId == currentThreadId);
                 }
@@ -2303,20 +2303,20 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             /// </summary>
             public object MarshaledInvoke(IntPtr caller, Delegate method, object[] args, bool synchronous)
             {
-                bool flag = false;
-                int num;
+                bool runInline = false;
+                int processId;
                 // Inline execution needs both conditions: the caller is already on the window's
                 // thread and the call is synchronous. An asynchronous call from the owning thread
                 // is still posted, so it runs later and never re-enters the caller.
-                if (Win32.GetWindowThreadProcessId(caller, out num) == Win32.GetCurrentThreadId())
+                if (Win32.GetWindowThreadProcessId(caller, out processId) == Win32.GetCurrentThreadId())
                 {
                     if (synchronous)
                     {
-                        flag = true;
+                        runInline = true;
                     }
                 }
                 ExecutionContext executionContext = null;
-                if (!flag)
+                if (!runInline)
                 {
                     executionContext = ExecutionContext.Capture();
                 }
@@ -2338,15 +2338,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                     // existing.
                     if (_ThreadCallbackMessage == 0)
                     {
-                        string str = (string) _WindowsMessageVesionProperty.GetValue(null, null);
-                        _ThreadCallbackMessage = Win32.RegisterWindowMessage(str + "_ThreadCallbackMessage");
+                        string windowMessagesVersion = (string) _WindowsMessageVesionProperty.GetValue(null, null);
+                        _ThreadCallbackMessage = Win32.RegisterWindowMessage(windowMessagesVersion + "_ThreadCallbackMessage");
                     }
                     // Enqueuing happens inside the queue lock, the same lock the draining loop
                     // takes before each dequeue. A posted message can therefore never find its
                     // entry missing.
                     this._ThreadCallbackList.Enqueue(tme);
                 }
-                if (flag)
+                if (runInline)
                 {
                     this.InvokeMarshaledCallbacks();
                 }
@@ -2378,8 +2378,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             {
                 get
                 {
-                    int num;
-                    return Win32.GetWindowThreadProcessId(this._Handle, out num);
+                    int processId;
+                    return Win32.GetWindowThreadProcessId(this._Handle, out processId);
                 }
             }
         }
