@@ -30,9 +30,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
 		protected override Boolean EnabledGet(TControl component)
 		{
-			Boolean enabled = component.Enabled;
-
-			return enabled;
+			return component.Enabled;
 		}
 
 		protected override void EnabledSet(TControl component, Boolean value)
@@ -48,11 +46,9 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 		protected override string GetText(TControl component)
 		{
 			// A disposed control yields an empty string instead of its Text.
-			String text = component.IsDisposed
+			return component.IsDisposed
 				? String.Empty
 				: component.Text;
-
-			return text;
 		}
 	}
 }

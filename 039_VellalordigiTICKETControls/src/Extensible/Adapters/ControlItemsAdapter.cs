@@ -32,9 +32,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
     private static IList GetComponentItems(TComponent component)
     {
-      IList result = component.Controls;
-
-      return result;
+      return component.Controls;
     }
   }
 }

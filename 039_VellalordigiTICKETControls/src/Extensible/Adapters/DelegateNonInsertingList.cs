@@ -130,9 +130,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
         public int Add(object value)
         {
-            var result = BaseList.Add(value);
-            
-            return result;
+            return BaseList.Add(value);
         }
 
         public void Clear()

@@ -85,9 +85,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
 		protected override string GetDisplayMember(TComponent component)
 		{
-			String displayMember = component.DisplayMember;
-
-			return displayMember;
+			return component.DisplayMember;
 		}
 
 		protected override void OnDisplayedTextChanged(TComponent component, Object item)

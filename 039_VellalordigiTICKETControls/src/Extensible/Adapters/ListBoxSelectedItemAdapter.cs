@@ -14,9 +14,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
     /// </summary>
     public static class ListBoxSelectedItemAdapter {
         public static ISelectedItemAdapter AddSelectedItemAdapter(this ListBox source) {
-            var adapter = ExtensibleProxyManager.Add<ListBoxSelectedItemAdapter<ListBox>>(source);
-
-            return adapter;
+            return ExtensibleProxyManager.Add<ListBoxSelectedItemAdapter<ListBox>>(source);
         }
         /// <summary>
         /// The handler is attached weakly by the event name "SelectedItemChanged", so the adapter
@@ -52,17 +50,13 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
         /// The index must lie within Items, or the collection throws.
         /// </summary>
         protected override Object GetElementAt(TComponent component, Int32 index) {
-            Object result = component.Items[index];
-
-            return result;
+            return component.Items[index];
         }
         /// <summary>
         /// Returns -1 when the value is not in Items.
         /// </summary>
         protected override Int32 GetIndexOf(TComponent component, Object value) {
-            Int32 result = component.Items.IndexOf(value);
-
-            return result;
+            return component.Items.IndexOf(value);
         }
 
         /// <summary>
@@ -88,9 +82,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
         protected override Int32 SelectedGet(TComponent component) {
             if (component == null) { throw new ArgumentNullException("component"); }
 
-            Int32 result = component.SelectedIndex;
-
-            return result;
+            return component.SelectedIndex;
         }
         /// <summary>
         /// Setting -1 clears the selection. Any other index outside Items makes ListBox throw.

@@ -15,16 +15,14 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
 		protected override object GetElementAt(TComponent component, int index)
 		{
-			object obj = component.Items[index];
-			return obj;
+			return component.Items[index];
 		}
 
 		protected override int GetIndexOf(TComponent component, object value)
 		{
 			// The cast means this lookup accepts only ListViewItem values; any other type throws
 			// InvalidCastException.
-			int result = component.Items.IndexOf((ListViewItem)value);
-			return result;
+			return component.Items.IndexOf((ListViewItem)value);
 		}
 
 		protected override void OnItemsAdapterCollectionChanged(TComponent component, NotifyCollectionChangedEventArgs e)

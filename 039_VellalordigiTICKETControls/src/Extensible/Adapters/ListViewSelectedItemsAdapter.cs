@@ -25,16 +25,14 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
         protected override object GetElementAt(TComponent component, int index)
         {
-            object result = component.Items[index];
-            return result;
+            return component.Items[index];
         }
 
         protected override int GetIndexOf(TComponent component, object value)
         {
             // Values that are not ListViewItem throw InvalidCastException. An item not in the list
             // gives -1.
-            int result = component.Items.IndexOf((ListViewItem)value);
-            return result;
+            return component.Items.IndexOf((ListViewItem)value);
         }
 
         protected override void SelectedChangedEventHandlerAdd(
@@ -52,8 +50,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         protected override IList SelectedIndicesGet(TComponent component)
         {
             // This is the control's live collection; the base copies it before handing it out.
-            IList result = component.SelectedIndices;
-            return result;
+            return component.SelectedIndices;
         }
 
         protected override void SelectedIndicesSet(TComponent component, IList indices)

@@ -15,8 +15,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
             // Adding goes through the extension helper; the casing adapter itself decides what
             // happens on a second add.
-            ICharacterCasingAdapter result = ExtensionHelper<ExtensibleMaskedTextBox>.Add<CharacterCasingAdapter<ExtensibleMaskedTextBox>>(source);
-            return result;
+            return ExtensionHelper<ExtensibleMaskedTextBox>.Add<CharacterCasingAdapter<ExtensibleMaskedTextBox>>(source);
         }
 
         public static ICharacterCasingAdapter AddCharacterCasingAdapter(this IExtensibleObject<ExtensibleMaskedTextBox> source, CharacterCasing casing)

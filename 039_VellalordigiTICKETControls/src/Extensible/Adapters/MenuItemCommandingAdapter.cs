@@ -99,8 +99,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
 
         protected override bool EnabledGet(TComponent component)
         {
-            var retVal = component.Enabled;
-            return retVal;
+            return component.Enabled;
         }
 
         /// <summary>
@@ -113,8 +112,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters {
 
         protected override string GetText(TComponent component)
         {
-            var retVal = component.Text;
-            return retVal;
+            return component.Text;
         }
 
         #endregion

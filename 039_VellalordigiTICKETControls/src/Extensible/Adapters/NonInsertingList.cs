@@ -55,8 +55,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         ///<returns>The index of value if found in the list; otherwise, -1.</returns>
         public int IndexOf(object value)
         {
-            var retVal = BaseList.IndexOf(value);
-            return retVal;
+            return BaseList.IndexOf(value);
         }
 
 
@@ -118,8 +117,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         ///<returns>true if value is found in the IList; otherwise, false.</returns>
         public bool Contains(object value)
         {
-            var retVal = BaseList.Contains(value);
-            return retVal;
+            return BaseList.Contains(value);
         }
 
         ///<summary>Adds an item to the IList.</summary>
@@ -127,8 +125,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         ///<returns>The position into which the new element was inserted, or -1 to indicate that the item was not inserted into the collection.</returns>
         public int Add(object value)
         {
-            var retVal = BaseList.Add(value);
-            return retVal;
+            return BaseList.Add(value);
         }
 
 
@@ -156,8 +153,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         {
             get
             {
-                var retVal = BaseList.IsReadOnly;
-                return retVal;
+                return BaseList.IsReadOnly;
             }
         }
 
@@ -171,8 +167,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         {
             get
             {
-                var retVal = BaseList.IsFixedSize;
-                return retVal;
+                return BaseList.IsFixedSize;
             }
         }
 
@@ -187,8 +182,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         {
             get
             {
-                var retVal = BaseList.IsSynchronized;
-                return retVal;
+                return BaseList.IsSynchronized;
             }
         }
 
@@ -199,8 +193,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         {
             get
             {
-                var retVal = BaseList.Count;
-                return retVal;
+                return BaseList.Count;
             }
         }
 
@@ -220,8 +213,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         {
             get
             {
-                var retVal = BaseList.SyncRoot;
-                return retVal;
+                return BaseList.SyncRoot;
             }
         }
 
@@ -234,8 +226,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         ///<returns>An <see cref="IEnumerator"/> for the NonInsertingList.</returns>
         public IEnumerator GetEnumerator()
         {
-            var retVal = BaseList.GetEnumerator();
-            return retVal;
+            return BaseList.GetEnumerator();
         }
         #endregion
     }

@@ -31,8 +31,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
     protected override int MaximumGet(TComponent component)
     {
-      var value = component.Maximum;
-      return value;
+      return component.Maximum;
     }
 
     /// <summary>
@@ -46,8 +45,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
     protected override int MinimumGet(TComponent component)
     {
-      var value = component.Minimum;
-      return value;
+      return component.Minimum;
     }
 
     protected override void MinimumSet(TComponent component, ref int value)

@@ -56,9 +56,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
         protected override object GetElementAt(TComponent component, int index)
         {
-            var obj = component.TabPages[index];
-
-            return obj;
+            return component.TabPages[index];
         }
 
         protected override int GetIndexOf(TComponent component, object value)
@@ -67,9 +65,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             // this control.
             var item = value as TabPage;
 
-            var result = item == null ? -1 : component.TabPages.IndexOf(item);
-
-            return result;
+            return item == null ? -1 : component.TabPages.IndexOf(item);
         }
 
         /// <summary>
@@ -87,9 +83,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 
         protected override int SelectedGet(TComponent component)
         {
-            var selectedIndex = component.SelectedIndex;
-
-            return selectedIndex;
+            return component.SelectedIndex;
         }
 
         protected override void SelectedSet(TComponent component, int index)

@@ -81,8 +81,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
     /// <returns><c>true</c> if <paramref name="component"/> is enabled, <c>false</c> otherwise.</returns>
     protected override bool EnabledGet(TComponent component)
     {
-      var value = component.Enabled;
-      return value;
+      return component.Enabled;
     }
 
     /// <summary>
@@ -104,8 +103,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
     /// <returns>The text.</returns>
     protected override string GetText(TComponent component)
     {
-      var text = component.Text;
-      return text;
+      return component.Text;
     }
   }
 }

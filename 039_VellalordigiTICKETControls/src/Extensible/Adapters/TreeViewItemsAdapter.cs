@@ -21,8 +21,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
             if (component == null)
                 throw new ArgumentNullException("component");
 
-            var items = component.Nodes;
-            return items;
+            return component.Nodes;
         }
     }
 }
