@@ -73,8 +73,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
         private static IntPtr GetDropDownHandle(TComboBox comboBox)
         {
             COMBOBOXINFO info = Win32.ComboBox_GetInfo(comboBox.Handle);
-            IntPtr hWndList = info.ListHandle;
-            return hWndList;
+            return info.ListHandle;
         }
 
         private static void OnEnter(object sender, EventArgs e)

@@ -44,8 +44,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Validations
 		/// </summary>
 		protected override string GetSelectedText(TComboBox component)
 		{
-			var result = component.SelectedText;
-			return result;
+			return component.SelectedText;
 		}
 	}
 }

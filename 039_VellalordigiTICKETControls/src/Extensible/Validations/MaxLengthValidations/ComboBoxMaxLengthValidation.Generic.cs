@@ -29,8 +29,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Validations.MaxLengthValidatio
         {
             // Only the highlighted part of the editable text, not the whole Text value, is handed
             // to the base validation.
-            String selectedText = component.SelectedText;
-            return selectedText;
+            return component.SelectedText;
         }
     }
 }

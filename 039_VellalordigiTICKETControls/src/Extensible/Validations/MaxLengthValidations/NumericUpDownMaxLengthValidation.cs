@@ -78,8 +78,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Validations.MaxLengthValidatio
             var textBox = component.Controls[1];
             // The selection is read through a native edit-control call on the child rather than
             // through a managed property.
-            var retVal = Win32.Edit_GetSelText(textBox);
-            return retVal;
+            return Win32.Edit_GetSelText(textBox);
         }
 
         #endregion
