@@ -90,14 +90,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             {
                 // Copies text, font, name and tag. Colours and any other properties of the
                 // original sub-item are not carried over.
-                var metroListViewSubItem = new MetroListViewSubItem((MetroListViewItem)owner, value.Text)
+                return new MetroListViewSubItem((MetroListViewItem)owner, value.Text)
                     {
                         Font = value.Font,
                         Name = value.Name,
                         Tag = value.Tag,
                         Text = value.Text
                     };
-                return metroListViewSubItem;
             }
         }
     }

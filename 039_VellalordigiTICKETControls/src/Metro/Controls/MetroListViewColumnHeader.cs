@@ -78,8 +78,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
                 // always matches the control. It needs a live ListView: a header not yet added to
                 // a list view has no owner here and cannot answer this.
                 int selectedColumn = System.Native.Win32.ListView_GetSelectedColumn(this.ListView.Handle);
-                Boolean r = selectedColumn == this.Index;
-                return r;
+                return selectedColumn == this.Index;
             }
         }
 

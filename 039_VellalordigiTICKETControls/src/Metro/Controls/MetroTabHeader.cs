@@ -674,9 +674,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
 
         private MetroTabHeaderItem CreateTabHeaderItem()
         {
-            var item = new MetroTabHeaderItem(this);
-
-            return item;
+            return new MetroTabHeaderItem(this);
         }
         private void EnsureDownButton()
         {

@@ -60,8 +60,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
     {
       get
       {
-        CreateParams result = base.CreateParams;
-        return result;
+        return base.CreateParams;
       }
     }
 

@@ -60,15 +60,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
     public static Padding GetCurrentBorderThickness<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
       if(owner == null) { throw new ArgumentNullException("owner"); }
 
-      var value = owner.BorderThickness;
-      return value;
+      return owner.BorderThickness;
     }
 
     public static Font GetCurrentFont<T>([NotNull] T owner) where T : ToolStrip, IMetroToolStrip {
       if(owner == null) { throw new ArgumentNullException("owner"); }
 
-      var value = owner.Font;
-      return value;
+      return owner.Font;
     }
 
     private static int GetPropToolTip() {

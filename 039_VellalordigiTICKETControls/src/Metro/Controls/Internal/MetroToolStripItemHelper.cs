@@ -162,9 +162,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
             // Uses the selected thickness or the normal thickness, following the same rule as the
             // border colour.
-            Padding result = owner.IsSelected ? owner.SelectedBorderThickness : owner.BorderThickness;
-
-            return result;
+            return owner.IsSelected ? owner.SelectedBorderThickness : owner.BorderThickness;
         }
 
         /// <summary>
@@ -251,11 +249,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             }
             ToolStrip owner = menuItem.GetCurrentParent();
             Image image = menuItem.Image;
-            Size result = image != null
+            return image != null
                 ? menuItem.ImageScaling == ToolStripItemImageScaling.SizeToFit ? owner.ImageScalingSize : image.Size
                 : Size.Empty;
-
-            return result;
         }
 
         public static void InitializeComponent<T>(this T owner) where T : ToolStripItem, IMetroToolStripItem {
@@ -270,11 +266,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
                 throw new ArgumentNullException("item");
             }
             var menuItem = item as ToolStripMenuItem;
-            var result = menuItem != null
+            return menuItem != null
                 ? InternalLayout(menuItem)
                 : new MetroToolStripItemInternalLayout(_InternalLayoutProperty.GetValue(item, null));
-
-            return result;
         }
 
         public static MetroToolStripMenuItemInternalLayout InternalLayout([NotNull] ToolStripMenuItem item) {
@@ -296,9 +290,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
             Point p = Win32.LastCursorPoint;
             PointToClient(owner, ref p);
             Rectangle bounds = owner.GetBounds(MetroBoundsPortion.Borders);
-            var result = bounds.Contains(p);
-
-            return result;
+            return bounds.Contains(p);
         }
 
         /// <summary>

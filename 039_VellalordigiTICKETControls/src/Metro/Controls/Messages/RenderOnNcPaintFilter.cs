@@ -138,9 +138,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                                                  Rectangle value)
         {
             // 받아온 값
-            var result = owner.NcCalcSize(value);
-
-            return result;
+            return owner.NcCalcSize(value);
         }
 
         protected virtual HT OnNcHitTest(IntPtr hWnd,

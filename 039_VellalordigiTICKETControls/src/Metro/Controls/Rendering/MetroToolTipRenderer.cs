@@ -31,8 +31,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
         protected override TextFormatFlags GetTextFormatFlags([NotNull] IMetroToolTip owner)
         {
             // Tooltip text is always centered both ways, whatever the owner's settings.
-            TextFormatFlags result = TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter;
-            return result;
+            return TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter;
         }
 
         protected override void RenderContent([NotNull] Graphics graphics, [NotNull] IMetroToolTip owner, Rectangle bounds)
