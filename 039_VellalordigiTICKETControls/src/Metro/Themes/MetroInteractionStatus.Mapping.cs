@@ -55,9 +55,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes {
 
             // Empty is always supported. Any other key needs all of its flags present in support;
             // for example, Hover passes against Normal|Hover and fails against Normal alone.
-            Boolean result = key == MetroControlState.Normal || ((MetroControlStates)key & support) == (MetroControlStates)key;
-
-            return result;
+            return key == MetroControlState.Normal || ((MetroControlStates)key & support) == (MetroControlStates)key;
         }
 
         /// <summary>
@@ -106,9 +104,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes {
         /// </summary>
         internal static Boolean TryParseKeyValue(String value, out MetroInteractionStatus result) {
             result = MetroInteractionStatus.None;
-            Boolean temp = !String.IsNullOrEmpty(value) && Enum.TryParse(value, true, out result);
-
-            return temp;
+            return !String.IsNullOrEmpty(value) && Enum.TryParse(value, true, out result);
         }
 
         private static readonly String _NormalText = MetroControlStates.Normal.ToString();

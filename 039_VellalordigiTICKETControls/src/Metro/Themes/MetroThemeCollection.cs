@@ -317,8 +317,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes
 				dictionary[key]=value;
 			}
 			MetroDictionaryBase.CreateInternalDictionaryStopwatch.Stop();
-			IReadOnlyDictionary<TKey,TValue> result=dictionary.AsReadOnly();
-			return result;
+			return dictionary.AsReadOnly();
 		}
 		protected abstract Boolean TryParseKey(String value,[Out] out TSelfKey result);
 		protected sealed override IReadOnlyDictionary<TKey,TValue> GetInternalDictionary()

@@ -285,8 +285,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
             string graphicsUnitText = GetGraphicsUnitText(graphicsUnit);
             // Regular style leaves out the style part. Other styles add it, using G flag names
             // such as "Bold, Italic", which the parse loop reads back.
-            string result = ((style == FontStyle.Regular) ? string.Format("{1}{0} {2}{3}", culture.TextInfo.ListSeparator, familyName, text, graphicsUnitText) : string.Format("{1}{0} {2}{3}{0} {4}{5:G}", culture.TextInfo.ListSeparator, familyName, text, graphicsUnitText, "style=", style));
-            return result;
+            return ((style == FontStyle.Regular) ? string.Format("{1}{0} {2}{3}", culture.TextInfo.ListSeparator, familyName, text, graphicsUnitText) : string.Format("{1}{0} {2}{3}{0} {4}{5:G}", culture.TextInfo.ListSeparator, familyName, text, graphicsUnitText, "style=", style));
         }
 
         private static GraphicsUnit ParseGraphicsUnits(string units)

@@ -214,9 +214,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
 
 				// Two cursors are equal only when their handles hash the same, which is the handle
 				// value itself.
-				var returnValue = GetHashCode(x) == GetHashCode(y);
-
-				return returnValue;
+				return GetHashCode(x) == GetHashCode(y);
 			}
 
 			public Int32 GetHashCode (Cursor obj) {
@@ -262,9 +260,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
 
 				// Equality is decided by this combined hash alone, so two different fonts whose
 				// hashes collide count as equal.
-				var returnValue = GetHashCode(x) == GetHashCode(y);
-
-				return returnValue;
+				return GetHashCode(x) == GetHashCode(y);
 			}
 
 			public Int32 GetHashCode (Font obj) {
@@ -362,9 +358,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal {
 					return false;
 				}
 
-				var returnValue = x.Equals(y);
-
-				return returnValue;
+				return x.Equals(y);
 			}
 
 			public Int32 GetHashCode (PenDescriptor obj) {
