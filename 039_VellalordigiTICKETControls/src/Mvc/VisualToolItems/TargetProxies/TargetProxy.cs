@@ -50,20 +50,17 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies
 
         IAsyncResult ISynchronizeInvoke.BeginInvoke(Delegate method, object[] args)
         {
-            var result = BeginInvoke(Target, method, args);
-            return result;
+            return BeginInvoke(Target, method, args);
         }
 
         object ISynchronizeInvoke.EndInvoke(IAsyncResult result)
         {
-            var value = EndInvoke(Target, result);
-            return value;
+            return EndInvoke(Target, result);
         }
 
         object ISynchronizeInvoke.Invoke(Delegate method, object[] args)
         {
-            var result = Invoke(Target, method, args);
-            return result;
+            return Invoke(Target, method, args);
         }
 
         protected abstract IAsyncResult BeginInvoke(T target, Delegate method, object[] args);

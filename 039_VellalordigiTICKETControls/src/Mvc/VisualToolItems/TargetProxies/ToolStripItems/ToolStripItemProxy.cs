@@ -118,15 +118,13 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies.ToolStr
             // GetCurrentParent returns null while the item has no parent strip; these marshalling
             // calls then fail, whereas InvokeRequired reports false in that case.
             var control = target.GetCurrentParent();
-            var result = control.BeginInvoke(method, args);
-            return result;
+            return control.BeginInvoke(method, args);
         }
 
         protected sealed override object EndInvoke(TToolStripItem owner, IAsyncResult result)
         {
             var control = owner.GetCurrentParent();
-            var value = control.EndInvoke(result);
-            return value;
+            return control.EndInvoke(result);
         }
 
         protected override object GetValue(TToolStripItem target, TargetProperty property)
@@ -194,8 +192,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies.ToolStr
         protected override object Invoke(TToolStripItem owner, Delegate method, params object[] args)
         {
             var control = owner.GetCurrentParent();
-            var value = control.Invoke(method, args);
-            return value;
+            return control.Invoke(method, args);
         }
 
         protected override bool InvokeRequired(TToolStripItem owner)
@@ -203,8 +200,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies.ToolStr
             var control = owner.GetCurrentParent();
             // With no parent there is no thread to marshal to, so the call runs directly on the
             // calling thread.
-            var result = control == null ? false : control.InvokeRequired;
-            return result;
+            return control == null ? false : control.InvokeRequired;
         }
 
         protected virtual void OnClick()
@@ -319,8 +315,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies.ToolStr
         private static System.Drawing.Size GetTargetImageSize(ToolStrip value)
         {
             // Recurses through Invoke so ImageScalingSize is read on the strip's UI thread.
-            var result = value.InvokeRequired ? (System.Drawing.Size)value.Invoke(new Func<ToolStrip, System.Drawing.Size>(GetTargetImageSize), value) : value.ImageScalingSize;
-            return result;
+            return value.InvokeRequired ? (System.Drawing.Size)value.Invoke(new Func<ToolStrip, System.Drawing.Size>(GetTargetImageSize), value) : value.ImageScalingSize;
         }
     }
 }

@@ -65,8 +65,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             // The item is expected to be placed on a ToolStrip at this point. A detached item has
             // no parent to marshal through.
             var parent = view.GetCurrentParent();
-            var result = parent.BeginInvoke(method, args);
-            return result;
+            return parent.BeginInvoke(method, args);
         }
         protected sealed override object EndInvoke(TView view, IAsyncResult result)
         {
@@ -75,29 +74,25 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
             var parent = view.GetCurrentParent();
-            object returnValue = parent.EndInvoke(result);
-            return returnValue;
+            return parent.EndInvoke(result);
         }
         private bool GetAutoSizeSynchronized(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            bool value = view.AutoSize;
-            return value;
+            return view.AutoSize;
         }
         private int GetImageIndexSynchronized(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            int value = view.ImageIndex;
-            return value;
+            return view.ImageIndex;
         }
         private string GetImageKeySynchronized(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            string value = view.ImageKey;
-            return value;
+            return view.ImageKey;
         }
         protected override object Invoke(TView view, Delegate method, params object[] args)
         {
@@ -108,8 +103,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             // Invoke blocks the caller until the parent's UI thread has run the delegate, and any
             // exception the delegate throws is rethrown here.
             var parent = view.GetCurrentParent();
-            var returnValue = parent.Invoke(method, args);
-            return returnValue;
+            return parent.Invoke(method, args);
         }
         protected override bool InvokeRequired(TView view)
         {
@@ -121,8 +115,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
             var parent = view.GetCurrentParent();
             // The parent's InvokeRequired is the only source of thread affinity for the item,
             // since the item itself cannot answer this.
-            bool returnValue = parent == null ? false : parent.InvokeRequired;
-            return returnValue;
+            return parent == null ? false : parent.InvokeRequired;
         }
         private void SetAutoSizeSynchronized(TView view, bool value)
         {
@@ -148,15 +141,13 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
         /// </summary>
         protected override System.Drawing.ContentAlignment SynchronizedGetAlignment(TView view)
         {
-            var value = view.TextAlign;
-            return value;
+            return view.TextAlign;
         }
         protected override bool SynchronizedGetEnabled(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            bool value = view.Enabled;
-            return value;
+            return view.Enabled;
         }
         /// <summary>
         /// Returns object so that callers stay independent of the image type. Conversion is left to
@@ -166,37 +157,32 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            object image = view.GetImage();
-            return image;
+            return view.GetImage();
         }
         protected override InteractionStatuses SynchronizedGetStatuses(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            var status = view.GetStatus();
-            return status;
+            return view.GetStatus();
         }
         protected override string SynchronizedGetText(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            string value = view.Text;
-            return value;
+            return view.Text;
         }
         /// <summary>
         /// There is no null check here, so a null view fails when ToolTipText is read.
         /// </summary>
         protected override string SynchronizedGetToolTipText(TView view)
         {
-            var value = view.ToolTipText;
-            return value;
+            return view.ToolTipText;
         }
         protected override bool SynchronizedGetVisible(TView view)
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            bool value = view.Visible;
-            return value;
+            return view.Visible;
         }
         /// <summary>
         /// On an AutoSize item this is the measured width, which may differ from a value set
@@ -206,8 +192,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.Binding.ViewControlle
         {
             if (view == null)
                 throw new ArgumentNullException(nameof(view));
-            int value = view.Width;
-            return value;
+            return view.Width;
         }
         protected override void SynchronizedSetAlignment(TView view, System.Drawing.ContentAlignment value)
         {
