@@ -19,12 +19,11 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views
 	{
 		protected override ExtensibleTableLayoutPanel CreateControl()
 		{
-			var control = new ExtensibleTableLayoutPanel
+			return new ExtensibleTableLayoutPanel
 			{
 				AutoSize = true,
 				BackColor = System.Drawing.Color.Transparent,
 			};
-			return control;
 		}
 
 		protected override void ApplyLayoutSpecificProperties(ILayoutComponent value, ExtensibleTableLayoutPanel control)
