@@ -191,7 +191,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
         {
             // The CompareExchange with SET as both values is an atomic read. Events are suppressed
             // during initialisation and once disposal has begun.
-            bool __disposing = Interlocked.CompareExchange( ref _InitialSelectedControllerState, STATE_SET, STATE_SET ) != STATE_SET ||
+            bool suppressEvents = Interlocked.CompareExchange( ref _InitialSelectedControllerState, STATE_SET, STATE_SET ) != STATE_SET ||
                                IsControllerState( ControllerStates.ControllerDisposeBegin );
 
             // The previous controller is owned by this one, so replacing it disposes it; callers
@@ -207,7 +207,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
                 newValue.SetParent( this );
             }
 
-            if( !__disposing )
+            if( !suppressEvents )
             {
                 if( SelectedControllerChanged != null )
                     SelectedControllerChanged( this, new ValueChangedEventArgs<TController>( newValue ) );
@@ -226,7 +226,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
         {
             // This is an atomic read of the view gate; events are suppressed during the initial
             // selection and once disposal has begun.
-            bool __disposing = Interlocked.CompareExchange( ref _InitialSelectedViewState, STATE_SET, STATE_SET ) != STATE_SET ||
+            bool suppressEvents = Interlocked.CompareExchange( ref _InitialSelectedViewState, STATE_SET, STATE_SET ) != STATE_SET ||
                                IsControllerState( ControllerStates.ControllerDisposeBegin );
 
             // The replaced view is owned here and is disposed.
@@ -235,7 +235,7 @@ namespace Vellalor.digiTICKET.Controls.Mvc.Controllers
                 oldValue.Dispose();
             }
 
-            if( !__disposing )
+            if( !suppressEvents )
             {
                 if( SelectedViewChanged != null )
                     SelectedViewChanged( this, new ValueChangedEventArgs<Control>( newValue ) );
