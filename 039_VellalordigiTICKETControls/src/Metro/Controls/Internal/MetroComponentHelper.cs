@@ -124,21 +124,21 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 		{
 			if (value == null)
 				throw new ArgumentNullException("value");
-			bool b = false;
-			IMetroComponent c = value, p;
+			bool isNonClient = false;
+			IMetroComponent component = value, parent;
 			// Walks up to the first ancestor that is a Control or IWin32Window and checks whether
 			// value is reached below it through a non-client child at the top level. Returns false
 			// when no such ancestor exists.
-			while ((p = c.MetroParent) != null)
+			while ((parent = component.MetroParent) != null)
 			{
-				if (p is Control || p is IWin32Window)
+				if (parent is Control || parent is IWin32Window)
 				{
-					b = GetDescendants(p, false, true, true, true).Contains(value);
+					isNonClient = GetDescendants(parent, false, true, true, true).Contains(value);
 					break;
 				}
-				c = p;
+				component = parent;
 			}
-			return b;
+			return isNonClient;
 		}
 		public static void ParentToClient([NotNull] IMetroComponent value, ref Point p)
 		{
@@ -264,22 +264,22 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 		/// </summary>
 		public static void WindowToClient([NotNull] IMetroComponent value, IntPtr hWnd, ref Point p)
 		{
-			bool b = false;
-			Stack<IMetroComponent> s = new Stack<IMetroComponent>();
-			IntPtr h;
-			foreach (var o in GetAncestorsAndSelf(value))
+			bool found = false;
+			Stack<IMetroComponent> path = new Stack<IMetroComponent>();
+			IntPtr handle;
+			foreach (var component in GetAncestorsAndSelf(value))
 			{
-				if (TryGetHandle(o, out h) && h == hWnd)
+				if (TryGetHandle(component, out handle) && handle == hWnd)
 				{
-					b = true;
+					found = true;
 					break;
 				}
-				s.Push(o);
+				path.Push(component);
 			}
-			if (!b)
+			if (!found)
 				throw new InvalidOperationException();
-			while (s.Count > 0)
-				ParentToClient(s.Pop(), ref p);
+			while (path.Count > 0)
+				ParentToClient(path.Pop(), ref p);
 		}
 		public static Point WindowToClient([NotNull] IMetroComponent value, IntPtr hWnd, Point p)
 		{
@@ -292,22 +292,22 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
 		/// </summary>
 		public static void WindowToParent([NotNull] IMetroComponent value, IntPtr hWnd, ref Point p)
 		{
-			bool b = false;
-			Stack<IMetroComponent> s = new Stack<IMetroComponent>();
-			IntPtr h;
-			foreach (var o in GetAncestors(value))
+			bool found = false;
+			Stack<IMetroComponent> path = new Stack<IMetroComponent>();
+			IntPtr handle;
+			foreach (var component in GetAncestors(value))
 			{
-				if (TryGetHandle(o, out h) && h == hWnd)
+				if (TryGetHandle(component, out handle) && handle == hWnd)
 				{
-					b = true;
+					found = true;
 					break;
 				}
-				s.Push(o);
+				path.Push(component);
 			}
-			if (!b)
+			if (!found)
 				throw new InvalidOperationException();
-			while (s.Count > 0)
-				ParentToClient(s.Pop(), ref p);
+			while (path.Count > 0)
+				ParentToClient(path.Pop(), ref p);
 		}
 		public static Point WindowToParent([NotNull] IMetroComponent value, IntPtr hWnd, Point p)
 		{
