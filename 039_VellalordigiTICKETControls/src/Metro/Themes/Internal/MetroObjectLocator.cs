@@ -208,16 +208,16 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal
                     list.Insert(0, "\0");
                     break;
                 }
-                string str;
+                string key;
                 if (!string.IsNullOrEmpty(value.KeyRaw))
                 {
-                    str = value.KeyRaw;
+                    key = value.KeyRaw;
                 }
                 else
                 {
-                    str = "null";
+                    key = "null";
                 }
-                list.Insert(0, str);
+                list.Insert(0, key);
                 value = value.Parent;
                 if (value == null)
                 {
