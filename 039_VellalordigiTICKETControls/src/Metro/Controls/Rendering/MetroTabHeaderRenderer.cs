@@ -81,8 +81,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                 throw new ArgumentNullException("owner");
             }
             base.RenderBackground(graphics, owner, bounds);
-            int num = owner.Items.Count;
-            if (num > 0)
+            int itemCount = owner.Items.Count;
+            if (itemCount > 0)
             {
                 IMetroTabHeaderItem metroTabHeaderItem;
                 Rectangle result;
@@ -101,8 +101,8 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Rendering
                 throw new ArgumentNullException("owner");
             }
             base.RenderBorder(graphics, owner, bounds);
-            int num = owner.Items.Count;
-            if (num > 0)
+            int itemCount = owner.Items.Count;
+            if (itemCount > 0)
             {
                 // The remaining border is measured against the background area rather than the
                 // full bounds, so it lines up with the remaining background.
