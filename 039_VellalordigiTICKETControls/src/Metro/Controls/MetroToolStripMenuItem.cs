@@ -785,15 +785,15 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         /// </summary>
         private bool TryInvalidateMaxItemSize()
         {
-            bool flag = false;
+            bool invalidated = false;
             object currentParent = base.GetCurrentParent();
             MetroToolStripDropDownMenu menu = currentParent as MetroToolStripDropDownMenu;
             if (menu != null)
             {
                 menu.InvalidateMaxItemSize();
-                flag = true;
+                invalidated = true;
             }
-            return flag;
+            return invalidated;
         }
 
         protected override void Dispose(bool disposing)
