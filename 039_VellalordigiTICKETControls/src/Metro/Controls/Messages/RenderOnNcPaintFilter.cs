@@ -194,20 +194,20 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
                                    out HT result)
         {
             IMetroNcComponent owner;
-            bool flag;
+            bool found;
 
             if (MetroComponent.TryGetFromHandle(hWnd, out owner))
             {
                 result = OnNcHitTest(hWnd, owner, value);
-                flag = true;
+                found = true;
             }
             else
             {
                 result = HT.NOWHERE;
-                flag = false;
+                found = false;
             }
 
-            return flag;
+            return found;
         }
 
         /// <summary>
