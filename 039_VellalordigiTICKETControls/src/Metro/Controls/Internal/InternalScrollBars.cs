@@ -281,14 +281,14 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
             // no owner is found for Handle, the cache is left as it is and false is returned.
             var scrollBarInfo = new SCROLLBARINFO();
             var scrollBar = orientation == Orientation.Horizontal ? _HorizontalScrollBar : _VerticalScrollBar;
-            var flag = false;
+            var scrollBarVisible = false;
             result = null;
 
             IMetroNcScrollableComponent owner;
             if (MetroComponent.TryGetFromHandle(Handle, out owner))
             {
-                flag = (Visible && owner.IsHandleCreated && Win32.TryGetScrollBarInfo(Handle, orientation == Orientation.Horizontal ? OBJID.HSCROLL : OBJID.VSCROLL, out scrollBarInfo) && !((scrollBarInfo.ScrollBarState & STATE_SYSTEM.INVISIBLE) == STATE_SYSTEM.INVISIBLE));
-                if (flag)
+                scrollBarVisible = (Visible && owner.IsHandleCreated && Win32.TryGetScrollBarInfo(Handle, orientation == Orientation.Horizontal ? OBJID.HSCROLL : OBJID.VSCROLL, out scrollBarInfo) && !((scrollBarInfo.ScrollBarState & STATE_SYSTEM.INVISIBLE) == STATE_SYSTEM.INVISIBLE));
+                if (scrollBarVisible)
                 {
                     if (scrollBar == null)
                     {
@@ -327,7 +327,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal
                 }
             }
 
-            return flag;
+            return scrollBarVisible;
         }
 
         private void WmGetDlgCode(ref Message m)
