@@ -245,13 +245,13 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
 		/// </summary>
 		private static object GetFinalItem(object value, IAssociatedItemProvider itemProvider, IItemDecorator itemDecorator)
 		{
-			object obj = value;
+			object item = value;
 			if (itemProvider != null)
 			{
-				obj = itemProvider.GetItem(obj);
+				item = itemProvider.GetItem(item);
 			}
-			itemDecorator?.DecorateItem(value, obj);
-			return obj;
+			itemDecorator?.DecorateItem(value, item);
+			return item;
 		}
 
 		private static IEnumerable ToComponentItems([NotNull] TComponent component, IEnumerable value)
