@@ -83,8 +83,8 @@ namespace Vellalor.digiTICKET.UserInterface.Layouts.Views.Utils {
             {
                 // The type is taken from the first non-null item only; if every item is null, the
                 // result is false.
-                var obj = this._InternalCollection.FirstOrDefault(x => x.Value != null);
-                result = obj == null ? null : this.GetCellType(obj.Value, column);
+                var firstNonNull = this._InternalCollection.FirstOrDefault(x => x.Value != null);
+                result = firstNonNull == null ? null : this.GetCellType(firstNonNull.Value, column);
             }
             return result != null;
         }
