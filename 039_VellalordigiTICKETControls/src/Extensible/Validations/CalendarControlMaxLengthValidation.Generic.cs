@@ -18,14 +18,11 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Validations
 
         protected override string GetSelectedText(TCalendarControl component)
         {
-            string selectedText;
             // The cast to object makes this a reference null test, whatever equality operators the
             // control type defines.
-            bool flag = (object)component != null;
-            if (!flag)
+            if ((object)component == null)
                 throw new ArgumentNullException("component");
-            selectedText = component.SelectedText;
-            return selectedText;
+            return component.SelectedText;
         }
     }
 }
