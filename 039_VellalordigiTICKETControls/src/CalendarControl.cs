@@ -454,11 +454,11 @@ namespace Vellalor.digiTICKET.Controls
                 STATE_DATE_TIME_PICKER)
             {
                 // The picker cannot hold null, so a cleared value shows today's date.
-                var value2 = value ?? DateTime.Today;
-                if (_DateTimePicker.Value != value2)
+                var pickerValue = value ?? DateTime.Today;
+                if (_DateTimePicker.Value != pickerValue)
                 {
-                    _DateTimePicker.Value = value2;
-                    _DateTimePicker.Value = value2;
+                    _DateTimePicker.Value = pickerValue;
+                    _DateTimePicker.Value = pickerValue;
                 }
             }
 
@@ -540,7 +540,7 @@ namespace Vellalor.digiTICKET.Controls
 
             if (!String.IsNullOrEmpty(value) && value.Length.IsBetween(6, 10))
             {
-                var array = value.ToCharArray();
+                var chars = value.ToCharArray();
                 var hasDelimiter = false;
                 char delimiter = '/';
                 int index;
@@ -549,18 +549,18 @@ namespace Vellalor.digiTICKET.Controls
                 // "01-05/2024" becomes "01-05-2024". With no delimiter at all, '/' is inserted
                 // below.
                 for (index = -1;
-                     index < array.Length - 1 &&
-                     (index = Array.FindIndex(array, ++index, _AllowedDelimiters.Contains)) > -1;)
+                     index < chars.Length - 1 &&
+                     (index = Array.FindIndex(chars, ++index, _AllowedDelimiters.Contains)) > -1;)
 
                 {
                     if (!hasDelimiter)
                     {
-                        delimiter = array[index];
+                        delimiter = chars[index];
                         hasDelimiter = true;
                         continue;
                     }
 
-                    array[index] = delimiter;
+                    chars[index] = delimiter;
                 }
 
                 index = 0;
@@ -572,7 +572,7 @@ namespace Vellalor.digiTICKET.Controls
                 {
                     // A part may not start with a delimiter, and a part with no characters after
                     // its first fails the input.
-                    if (array[index] == delimiter || ++index >= array.Length)
+                    if (chars[index] == delimiter || ++index >= chars.Length)
                     {
                         success = false;
                         break;
@@ -580,14 +580,14 @@ namespace Vellalor.digiTICKET.Controls
 
                     // A one-digit part such as the "1" in "1-5-24" has its digit shifted right and
                     // a '0' written in front of it.
-                    if (array[index] == delimiter)
+                    if (chars[index] == delimiter)
                     {
-                        Array.Resize(ref array, array.Length + 1);
-                        Array.Copy(array, index - 1, array, index, array.Length - index);
-                        array[index - 1] = '0';
+                        Array.Resize(ref chars, chars.Length + 1);
+                        Array.Copy(chars, index - 1, chars, index, chars.Length - index);
+                        chars[index - 1] = '0';
                     }
 
-                    if (++index >= array.Length)
+                    if (++index >= chars.Length)
                     {
                         success = false;
                         break;
@@ -595,14 +595,14 @@ namespace Vellalor.digiTICKET.Controls
 
                     // Two digits followed by a third digit means the delimiter was left out, so
                     // one is inserted here, as in "0105" becoming "01/05".
-                    if (Char.IsDigit(array[index]))
+                    if (Char.IsDigit(chars[index]))
                     {
-                        Array.Resize(ref array, array.Length + 1);
-                        Array.Copy(array, index, array, index + 1, array.Length - index - 1);
-                        array[index] = delimiter;
+                        Array.Resize(ref chars, chars.Length + 1);
+                        Array.Copy(chars, index, chars, index + 1, chars.Length - index - 1);
+                        chars[index] = delimiter;
                     }
 
-                    if (++index >= array.Length)
+                    if (++index >= chars.Length)
                     {
                         success = false;
                         break;
@@ -613,10 +613,10 @@ namespace Vellalor.digiTICKET.Controls
                 {
                     // Whatever follows the day is the year. It must be exactly 2 or 4 digits, so
                     // "01/05/202" is rejected.
-                    var length = array.Length - index;
+                    var length = chars.Length - index;
 
-                    if ((length == 2 || length == 4) && array.Skip(index).All(Char.IsDigit))
-                        result = new String(array);
+                    if ((length == 2 || length == 4) && chars.Skip(index).All(Char.IsDigit))
+                        result = new String(chars);
                 }
             }
 
