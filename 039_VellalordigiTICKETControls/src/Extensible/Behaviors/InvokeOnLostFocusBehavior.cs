@@ -26,7 +26,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Behaviors
                 throw new ArgumentNullException("action");
             // No check for an existing behavior is made, so each call adds another callback and
             // all of them run.
-            source.Extensions.Add((IExtension<TComponent>)new InvokeOnLostFocusBehavior<TComponent>(action));
+            source.Extensions.Add(new InvokeOnLostFocusBehavior<TComponent>(action));
         }
 
         public static bool ContainsInvokeOnLostFocusBehavior<TComponent>(
