@@ -56,29 +56,29 @@ namespace Vellalor.digiTICKET.Transformers.Zip
 
             // Bytes already in the stream are left alone. The return value is the archive length
             // written after the starting position, for example 100 to 350 gives 250.
-            long retVal = stream.Position;
+            long startPosition = stream.Position;
 
             using (var zip = new ZipFile())
             {
                 foreach (IDataInfo value in dataInfos)
                 {
                     using (
-                        Stream stream1 =
+                        Stream contentStream =
                             new TemporaryStreamProvider().GetItem())
                     {
                         // Each item's content is copied into memory first, so the archive does not
                         // depend on the item's stream staying open until Save.
-                        value.ReadAll(stream1);
-                        stream1.Seek(0, SeekOrigin.Begin);
+                        value.ReadAll(contentStream);
+                        contentStream.Seek(0, SeekOrigin.Begin);
 
-                        zip.AddEntry(value.Name, stream1.ToByteArray());
+                        zip.AddEntry(value.Name, contentStream.ToByteArray());
                     }
                 }
 
                 zip.Save(stream);
             }
 
-            return stream.Position - retVal;
+            return stream.Position - startPosition;
         }
     }
 }
