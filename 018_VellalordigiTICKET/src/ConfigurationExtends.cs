@@ -282,14 +282,14 @@ namespace Vellalor.digiTICKET
 			{
 				var escapedString = new string(value, currentIndex + 1, escapeCharacterCount);
 
-				short shorty;
+				short charCode;
 				// Values above 7FFF do not fit in a short, so such escapes throw FormatException
 				// instead of being kept literally.
 				if (!short.TryParse(escapedString,
-					NumberStyles.AllowHexSpecifier, null, out shorty))
+					NumberStyles.AllowHexSpecifier, null, out charCode))
 					throw new FormatException();
 
-				result = (char) shorty;
+				result = (char) charCode;
 
 				// skip the already unescaped string
 				currentIndex += escapeCharacterCount + 1;

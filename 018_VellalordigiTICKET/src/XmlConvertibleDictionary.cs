@@ -263,12 +263,12 @@ namespace Vellalor.digiTICKET
 			{
 				var escapedString = new string(value, currentIndex + 1, escapeCharacterCount);
 
-				short shorty;
+				short charCode;
 				if (!short.TryParse(escapedString,
-					System.Globalization.NumberStyles.AllowHexSpecifier, null, out shorty))
+					System.Globalization.NumberStyles.AllowHexSpecifier, null, out charCode))
 					throw new FormatException();
 
-				result = (char) shorty;
+				result = (char) charCode;
 
 				// skip the already unescaped string
 				currentIndex += escapeCharacterCount + 1;
