@@ -51,7 +51,7 @@ namespace Vellalor.digiTICKET.Printing
             // The wrapped result routes EndPrint to endMethod, so callers get the rendered Stream
             // and the error without touching the renderer.
             return WrappedAsyncResult.WrapBegin(
-                (IPrintJob printJob1, AsyncCallback callback1, object state1) => device.BeginRenderPrintJob(printJob1, callback1, state1),
+                (IPrintJob job, AsyncCallback asyncCallback, object asyncState) => device.BeginRenderPrintJob(job, asyncCallback, asyncState),
                 printJob,
                 callback,
                 state,
