@@ -171,36 +171,35 @@ public abstract class SectionBase : PrintObjectBase, ISection
         {
             var location = new PointF(0, 0);
             var size = source.Size;
-            var tmp = borderThickness;
             // A NaN All means the sides differ, so each non-zero side gets its own line; otherwise
             // one rectangle with a uniform stroke is drawn.
-            if (!float.IsNaN(tmp.All))
+            if (!float.IsNaN(borderThickness.All))
             {
-                var borderShape = new SvgRectangle(new PointF(0, 0), size, color, tmp.All);
+                var borderShape = new SvgRectangle(new PointF(0, 0), size, color, borderThickness.All);
                 // Inserting at index 0 draws the border first, beneath the content.
                 source.Insert(0, borderShape);
                 borderShape.Size = size;
             }
             else
             {
-                if (tmp.Left > 0)
+                if (borderThickness.Left > 0)
                 {
-                    source.Add(new SvgLine(location, new PointF(location.X, location.Y + size.Height), color, tmp.Left));
+                    source.Add(new SvgLine(location, new PointF(location.X, location.Y + size.Height), color, borderThickness.Left));
                 }
 
-                if (tmp.Top > 0)
+                if (borderThickness.Top > 0)
                 {
-                    source.Add(new SvgLine(location, new PointF(location.X + size.Width, location.Y), color, tmp.Top));
+                    source.Add(new SvgLine(location, new PointF(location.X + size.Width, location.Y), color, borderThickness.Top));
                 }
 
-                if (tmp.Right > 0)
+                if (borderThickness.Right > 0)
                 {
-                    source.Add(new SvgLine(new PointF(location.X + size.Width, location.Y), new PointF(location.X + size.Width, location.Y + size.Height), color, tmp.Right));
+                    source.Add(new SvgLine(new PointF(location.X + size.Width, location.Y), new PointF(location.X + size.Width, location.Y + size.Height), color, borderThickness.Right));
                 }
 
-                if (tmp.Bottom > 0)
+                if (borderThickness.Bottom > 0)
                 {
-                    source.Add(new SvgLine(new PointF(location.X, location.Y + size.Height), new PointF(location.X + size.Width, location.Y + size.Height), color, tmp.Bottom));
+                    source.Add(new SvgLine(new PointF(location.X, location.Y + size.Height), new PointF(location.X + size.Width, location.Y + size.Height), color, borderThickness.Bottom));
                 }
             }
         }
@@ -278,8 +277,8 @@ public abstract class SectionBase : PrintObjectBase, ISection
             source.Size = new SizeF(size.Width + margin.Horizontal, size.Height + margin.Vertical);
             foreach (var command in source)
             {
-                var tmp = command.Location;
-                command.Location = new PointF(tmp.X + margin.Left, tmp.Y + margin.Top);
+                var location = command.Location;
+                command.Location = new PointF(location.X + margin.Left, location.Y + margin.Top);
             }
         }
     }
@@ -367,12 +366,12 @@ public abstract class SectionBase : PrintObjectBase, ISection
     {
         if (rotation != Rotation.None)
         {
-            var tmpLocation = command.Location;
+            var originalLocation = command.Location;
             // Rotation works at the origin so the page's placement does not enter the child
             // coordinates; the original location is put back afterwards.
             command.Location = new PointF(0, 0);
             RotateCommand(command, command.Location, command.Size, rotation);
-            command.Location = tmpLocation;
+            command.Location = originalLocation;
         }
     }
 
