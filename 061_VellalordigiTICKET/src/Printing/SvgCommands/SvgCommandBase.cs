@@ -658,20 +658,20 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands
         /// <since>1.0</since>
         protected static bool TryReadAttribute(XmlReader reader, string name, out string result)
         {
-            bool flag;
+            bool found;
             // A null reader or an empty name is reported as "not found" instead of throwing.
             if (reader != null && !string.IsNullOrEmpty(name) && reader.MoveToAttribute(name))
             {
                 result = reader.Value;
-                flag = true;
+                found = true;
             }
             else
             {
                 result = null;
-                flag = false;
+                found = false;
             }
 
-            return flag;
+            return found;
         }
 
         /// <summary>

@@ -157,8 +157,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
 			if (percentage < 0 || percentage > 1) {
 				throw new ArgumentOutOfRangeException("percentage");
 			}
-			int cv = (int) Math.Round(percentage * (300 - 1) - 99);
-			return string.Format(FORMAT_PARAMETERS_1, string.Format("TONE {0}", cv));
+			int tone = (int) Math.Round(percentage * (300 - 1) - 99);
+			return string.Format(FORMAT_PARAMETERS_1, string.Format("TONE {0}", tone));
 		}
 
 		public string SetPaceMode(PaceMode value) {

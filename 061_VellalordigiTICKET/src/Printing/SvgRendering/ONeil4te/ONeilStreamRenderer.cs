@@ -102,9 +102,9 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te
 		protected override void Render (ISvgPage page, PrinterStream target)
 		{
 			GeneralStatus printerStatus = null;
-			PrintedPage pol4TePage = GetPrintedPage (page, HasQMark);
+			PrintedPage printedPage = GetPrintedPage (page, HasQMark);
 
-			foreach (PrintedSection section in pol4TePage.GetSections ())
+			foreach (PrintedSection section in printedPage.GetSections ())
 			{
 				section.Write (target);
 

@@ -48,9 +48,9 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Rj4030
 		/// </summary>
 		private static float GetWidth(Stream target) {
 			var wrapperPrinter = ((PrinterStream)target).Printer;
-			var typePrinter = wrapperPrinter.GetType();
+			var printerType = wrapperPrinter.GetType();
 			const string PROPERTY_WIDTH = "Width";
-			var propertyWidth = typePrinter.GetProperty(PROPERTY_WIDTH);
+			var propertyWidth = printerType.GetProperty(PROPERTY_WIDTH);
 			if (propertyWidth != null) {
 				return (float)propertyWidth.GetValue(wrapperPrinter);
 			}

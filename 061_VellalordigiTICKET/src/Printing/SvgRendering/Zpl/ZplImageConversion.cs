@@ -53,8 +53,8 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl
                 for (var bit = 0; bit < 8; bit++)
                 {
                     var x = i * 8 + bit;
-                    var z = x * 3;
-                    if (x < _Width && rowData[z] + rowData[z + 1] + rowData[z + 2] < 384)
+                    var byteIndex = x * 3;
+                    if (x < _Width && rowData[byteIndex] + rowData[byteIndex + 1] + rowData[byteIndex + 2] < 384)
                     {
                         value |= 0x80 >> bit;
                     }

@@ -30,7 +30,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
 
         int _Columns;
         byte[] _OutputLineBuffer;
-        byte _Num;
+        byte _BlankRowCount;
 
         /// <summary>
         /// Gets the pixel formats supported by this instance.
@@ -62,7 +62,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
         /// <param name="writer">The writer.</param>
         protected override void WriteHeader(BITMAPINFOHEADER bmi, Stream writer)
         {
-            _Num = 0;
+            _BlankRowCount = 0;
             // Pixels past the printer width are dropped; narrower images leave the remaining
             // buffer bytes as they were.
             _Columns = Math.Min(bmi.Width, _PrinterWidth);
@@ -80,7 +80,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
             {
                 // 24bpp input uses 3 bytes per pixel, and byte 0 of the output goes to the
                 // leftmost pixel in the most significant bit.
-                var z = i * 3;
+                var byteIndex = i * 3;
 
                 byte val = 0;
 
@@ -91,83 +91,83 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
 
                 // A pixel prints black when R+G+B is below 384, about half of 765. For example,
                 // 100+100+100=300 prints black.
-                var bit = i < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                var bit = i < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 128 : 0);
 
-                bit = i + 1 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 1 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 64 : 0);
 
-                bit = i + 2 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 2 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 32 : 0);
 
-                bit = i + 3 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 3 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 16 : 0);
 
-                bit = i + 4 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 4 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 8 : 0);
 
-                bit = i + 5 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 5 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 4 : 0);
 
-                bit = i + 6 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 6 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 2 : 0);
 
-                bit = i + 7 < _Columns ? (rowData[z++] + rowData[z++] + rowData[z++] < 384) : false;
+                bit = i + 7 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
                 val |= (byte)(bit ? 1 : 0);
 
                 _OutputLineBuffer[i >> 3] = val;
             }
 
-            // Blank rows are not sent. They are counted in _Num and later written as a single byte
-            // 65 followed by the count.
+            // Blank rows are not sent. They are counted in _BlankRowCount and later written as a
+            // single byte 65 followed by the count.
             var skipLine = true;
             for (var i = 0; i < _OutputLineBuffer.Length; i++)
             {
                 if (_OutputLineBuffer[i] != B0)
                 {
-                    // Blank rows waiting in _Num are flushed before this row's data so the
-                    // vertical order is kept.
-                    if (_Num > 0)
+                    // Blank rows waiting in _BlankRowCount are flushed before this row's data so
+                    // the vertical order is kept.
+                    if (_BlankRowCount > 0)
                     {
-                        writer.Write(new byte[] { (byte)65, _Num });
-                        _Num = 0;
+                        writer.Write(new byte[] { (byte)65, _BlankRowCount });
+                        _BlankRowCount = 0;
                     }
 
                     skipLine = false;
 
-                    var k = 0;
+                    var compressedLength = 0;
                     // Run-length encoding pairs each byte value with a run count capped at 255.
                     // The worst case is two bytes per input byte plus the start byte.
                     var compressedData = new byte[_OutputLineBuffer.Length * 2 + 1];
 
-                    compressedData[k++] = COMRESSED_DATA_START;
+                    compressedData[compressedLength++] = COMRESSED_DATA_START;
 
-                    var b = (byte)1;
-                    compressedData[k++] = _OutputLineBuffer[0];
+                    var runCount = (byte)1;
+                    compressedData[compressedLength++] = _OutputLineBuffer[0];
 
                     for (var j = 1; j < _OutputLineBuffer.Length; j++)
                     {
-                        if (b > 254 || _OutputLineBuffer[j] != compressedData[k - 1])
+                        if (runCount > 254 || _OutputLineBuffer[j] != compressedData[compressedLength - 1])
                         {
-                            compressedData[k++] = b;
-                            compressedData[k++] = _OutputLineBuffer[j];
+                            compressedData[compressedLength++] = runCount;
+                            compressedData[compressedLength++] = _OutputLineBuffer[j];
 
-                            b = 0;
+                            runCount = 0;
                         }
-                        b++;
+                        runCount++;
                     }
-                    compressedData[k++] = b;
+                    compressedData[compressedLength++] = runCount;
 
                     // If the encoding would be longer than the raw row, the raw bytes are sent
                     // after a different start byte instead.
-                    if (k > _OutputLineBuffer.Length)
+                    if (compressedLength > _OutputLineBuffer.Length)
                     {
                         writer.WriteByte(NOT_COMRESSED_DATA_START);
                         writer.Write(_OutputLineBuffer);
                     }
                     else
                     {
-                        writer.Write(compressedData, 0, k);
+                        writer.Write(compressedData, 0, compressedLength);
                     }
                     // The loop only tests whether the row has any ink; once it is encoded, the
                     // scan stops.
@@ -177,14 +177,14 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
 
             if (skipLine)
             {
-                _Num++;
+                _BlankRowCount++;
             }
 
             // The count fits in one byte, so it is flushed when it reaches 255.
-            if (_Num == 255)
+            if (_BlankRowCount == 255)
             {
-                writer.Write(new byte[] { (byte)65, _Num });
-                _Num = 0;
+                writer.Write(new byte[] { (byte)65, _BlankRowCount });
+                _BlankRowCount = 0;
             }
         }
 
@@ -195,9 +195,9 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
         protected override void WriteFooter(Stream writer)
         {
             // Trailing blank rows are written out so the image keeps its full height.
-            if (_Num > 0)
+            if (_BlankRowCount > 0)
             {
-                writer.Write(new byte[] { (byte)65, _Num });
+                writer.Write(new byte[] { (byte)65, _BlankRowCount });
             }
         }
     }
