@@ -38,8 +38,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Rj4030
 				result = default(PrinterStatus);
 				return false;
 			}
-			bool success = PrinterStatus.TryParse(byteResponse, 0, byteResponse.Length, out result);
-			return success;
+			return PrinterStatus.TryParse(byteResponse, 0, byteResponse.Length, out result);
 		}
 
 		/// <summary>

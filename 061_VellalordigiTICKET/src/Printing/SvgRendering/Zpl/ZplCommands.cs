@@ -856,8 +856,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Zpl
             /// </summary>
             public static string GetImageCommand(char storageArea, string filename, Encoding encoding)
             {
-                var temp = String.Format(Memory.RECALL_GRAPHIC + "{0}:{1}.GRF", storageArea, filename);
-                return temp;
+                return String.Format(Memory.RECALL_GRAPHIC + "{0}:{1}.GRF", storageArea, filename);
             }
 
             #region Engine Configuration Commands
