@@ -38,7 +38,7 @@ namespace Vellalor.digiTICKET
 
 		void ICollection<KeyValuePair<string, TValue>>.Add(KeyValuePair<string, TValue> item)
 		{
-		    ((ICollection<KeyValuePair<string, TValue>>) _InternalDictionary).Add(item);
+		    _InternalDictionary.Add(item);
 		}
 
 		void ICollection<KeyValuePair<string, TValue>>.Clear()
@@ -58,7 +58,7 @@ namespace Vellalor.digiTICKET
 
 		bool ICollection<KeyValuePair<string, TValue>>.Remove(KeyValuePair<string, TValue> item)
 		{
-		    return ((ICollection<KeyValuePair<string, TValue>>) _InternalDictionary).Remove(item);
+		    return _InternalDictionary.Remove(item);
 		}
 
 		/// <summary>
