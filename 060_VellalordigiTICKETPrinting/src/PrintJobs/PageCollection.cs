@@ -48,7 +48,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         {
             IList<ISvgPage> svgPages = new List<ISvgPage>();
             foreach (var page in this)
-            { svgPages.Add(((ISection)page).CreateSvg(dataStream, pageBounds)); }
+            { svgPages.Add(page.CreateSvg(dataStream, pageBounds)); }
 
             return svgPages;
         }

@@ -146,7 +146,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
 
       foreach (var pages in this)
         foreach (var page in pages)
-          result.Add(((ISection)page).CreateSvg(dataObjectStream, pageBounds));
+          result.Add(page.CreateSvg(dataObjectStream, pageBounds));
 
       return result;
     }

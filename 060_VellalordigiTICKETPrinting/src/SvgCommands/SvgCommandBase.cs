@@ -87,14 +87,14 @@ namespace Vellalor.digiTICKET.Printing.SvgCommands {
             // offset is multiplied here before the two are added.
             return this.Parent == null
                ? this.UnscaledRelativeLocation.Multiply(this.Scale)
-               : this.UnscaledRelativeLocation.Multiply(this.Scale).Add(((ISvgCommand)this.Parent).Location);
+               : this.UnscaledRelativeLocation.Multiply(this.Scale).Add(this.Parent.Location);
          }
          set {
             // This is the inverse of the getter. A zero scale component gives an infinite or NaN
             // stored value, since float division does not throw.
             this.UnscaledRelativeLocation = this.Parent == null
                ? value.Divide(this.Scale)
-               : value.Subtract(((ISvgCommand)this.Parent).Location).Divide(this.Scale);
+               : value.Subtract(this.Parent.Location).Divide(this.Scale);
          }
       }
 
