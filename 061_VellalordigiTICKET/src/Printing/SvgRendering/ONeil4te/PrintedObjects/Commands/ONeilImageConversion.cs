@@ -129,7 +129,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
                     // the vertical order is kept.
                     if (_BlankRowCount > 0)
                     {
-                        writer.Write(new byte[] { (byte)65, _BlankRowCount });
+                        writer.Write(new byte[] { 65, _BlankRowCount });
                         _BlankRowCount = 0;
                     }
 
@@ -183,7 +183,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
             // The count fits in one byte, so it is flushed when it reaches 255.
             if (_BlankRowCount == 255)
             {
-                writer.Write(new byte[] { (byte)65, _BlankRowCount });
+                writer.Write(new byte[] { 65, _BlankRowCount });
                 _BlankRowCount = 0;
             }
         }
@@ -197,7 +197,7 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
             // Trailing blank rows are written out so the image keeps its full height.
             if (_BlankRowCount > 0)
             {
-                writer.Write(new byte[] { (byte)65, _BlankRowCount });
+                writer.Write(new byte[] { 65, _BlankRowCount });
             }
         }
     }
