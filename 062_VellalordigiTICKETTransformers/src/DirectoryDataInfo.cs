@@ -216,8 +216,7 @@ namespace Vellalor.digiTICKET.Transformers
         {
             if (_Stream == null)
             {
-                // The cast reaches an explicitly implemented interface member on the provider.
-                _Stream = ((IItemProvider<Stream>)new TemporaryStreamProvider()).GetItem();
+                _Stream = new TemporaryStreamProvider().GetItem();
                 if (_InternalCollection != null)
                 {
                     _Stream.Seek(0, SeekOrigin.Begin);
@@ -232,8 +231,8 @@ namespace Vellalor.digiTICKET.Transformers
         {
             if (_InternalCollection != null)
             {
-                // The list owns its items: every item must be IDisposable or this cast throws.
-                _InternalCollection.ForEach(x => ((IDisposable)x).Dispose());
+                // The list owns its items and disposes each of them.
+                _InternalCollection.ForEach(x => x.Dispose());
                 _InternalCollection = null;
             }
         }
