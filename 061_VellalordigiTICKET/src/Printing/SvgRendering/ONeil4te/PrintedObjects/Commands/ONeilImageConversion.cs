@@ -92,28 +92,28 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.ONeil4te.PrintedObjects.Comm
                 // A pixel prints black when R+G+B is below 384, about half of 765. For example,
                 // 100+100+100=300 prints black.
                 var bit = i < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 128 : 0);
+                val |= bit ? B128 : B0;
 
                 bit = i + 1 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 64 : 0);
+                val |= bit ? B64 : B0;
 
                 bit = i + 2 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 32 : 0);
+                val |= bit ? B32 : B0;
 
                 bit = i + 3 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 16 : 0);
+                val |= bit ? B16 : B0;
 
                 bit = i + 4 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 8 : 0);
+                val |= bit ? B8 : B0;
 
                 bit = i + 5 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 4 : 0);
+                val |= bit ? B4 : B0;
 
                 bit = i + 6 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 2 : 0);
+                val |= bit ? B2 : B0;
 
                 bit = i + 7 < _Columns ? (rowData[byteIndex++] + rowData[byteIndex++] + rowData[byteIndex++] < 384) : false;
-                val |= (byte)(bit ? 1 : 0);
+                val |= bit ? B1 : B0;
 
                 _OutputLineBuffer[i >> 3] = val;
             }
