@@ -21,12 +21,11 @@ namespace DriverLicense
             return age;
         }
 
-        internal static int fn(DateTime Birthdate) => CalculateAge(Birthdate, DateTime.Now.Date);
-        internal static int Calculate(DateTime Birthdate) => fn(Birthdate);
-        internal static int IAgeFromBirthdate(DateTime Birthdate) => fn(Birthdate);
+        internal static int Calculate(DateTime Birthdate) => CalculateAge(Birthdate, DateTime.Now.Date);
+        internal static int IAgeFromBirthdate(DateTime Birthdate) => Calculate(Birthdate);
 
         /// <summary>AAMVA sex code: 1 or M male, 2 or F female, 9 or U unknown.</summary>
-        internal static Gender fn(string Value)
+        internal static Gender ToGender(string Value)
         {
             switch ((Value ?? "").Trim().ToUpperInvariant())
             {
@@ -38,14 +37,13 @@ namespace DriverLicense
             }
         }
 
-        internal static Gender ToGender(string Value) => fn(Value);
-        internal static Gender IGenderFromString(string Value) => fn(Value);
-        internal static Gender ParseGender(string Value) => fn(Value);
+        internal static Gender IGenderFromString(string Value) => ToGender(Value);
+        internal static Gender ParseGender(string Value) => ToGender(Value);
 
         /// <summary>
         /// Yes for one of YesValues (or Y/1), No for N/0, Unspecified when empty, else Invalid.
         /// </summary>
-        internal static OptionalYesNo fn(string Value, string[] YesValues)
+        internal static OptionalYesNo ToYesNo(string Value, string[] YesValues)
         {
             if (string.IsNullOrEmpty(Value))
                 return OptionalYesNo.Unspecified;
@@ -66,27 +64,25 @@ namespace DriverLicense
         }
 
         /// <summary>AAMVA eye colour codes, in EyeColor order from Unknown.</summary>
-        internal static EyeColor ye(string Value)
+        internal static EyeColor ToEyeColor(string Value)
         {
             bool empty;
             int i = Code(Value, "UNKBLKBLUBROGRYGRNHAZMARPNKDIC", out empty);
             return empty ? EyeColor.Unspecified : i < 0 ? EyeColor.Invalid : (EyeColor)(i + 1);
         }
 
-        internal static EyeColor ToEyeColor(string Value) => ye(Value);
 
         /// <summary>AAMVA hair colour codes, in HairColor order from Unknown.</summary>
-        internal static HairColor yf(string Value)
+        internal static HairColor ToHairColor(string Value)
         {
             bool empty;
             int i = Code(Value, "UNKBALBLKBLNBROGRYREDSDYWHI", out empty);
             return empty ? HairColor.Unspecified : i < 0 ? HairColor.Invalid : (HairColor)(i + 1);
         }
 
-        internal static HairColor ToHairColor(string Value) => yf(Value);
 
         /// <summary>Compliance type (DDA): F fully, M materially, N not compliant.</summary>
-        internal static ComplianceType yg(string Value)
+        internal static ComplianceType ToComplianceType(string Value)
         {
             switch ((Value ?? "").Trim().ToUpperInvariant())
             {
@@ -99,7 +95,7 @@ namespace DriverLicense
         }
 
         /// <summary>Name truncation (DDE-DDG): T truncated, N not truncated, U unknown.</summary>
-        internal static NameTruncation yh(string Value)
+        internal static NameTruncation ToNameTruncation(string Value)
         {
             switch ((Value ?? "").Trim().ToUpperInvariant())
             {

@@ -87,7 +87,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 get
                 {
-                    return global::DriverLicense.AgeCalculator.fn(Birthdate);
+                    return global::DriverLicense.AgeCalculator.Calculate(Birthdate);
                 }
             }
 

@@ -127,7 +127,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 Gender retVal;
 
-                retVal = AgeCalculator.fn(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4085))));
+                retVal = AgeCalculator.ToGender(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4085))));
                 // SPECIAL CASE: Attempt to guess the gender from the DLID on Ontario licenses
                 if (retVal == Gender.Unspecified)
                 {
@@ -170,7 +170,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 EyeColor retVal;
 
-                retVal = AgeCalculator.ye(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4137))));
+                retVal = AgeCalculator.ToEyeColor(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4137))));
 
                 if (retVal == EyeColor.Unspecified | retVal == EyeColor.Unknown)
                 {
@@ -186,7 +186,7 @@ namespace MelmeVel.DLIDLib.AAMVA
                                     // Unspecified.
                                     foreach (string value in valueString.Split(new char[] { '/' }))
                                     {
-                                        retVal = AgeCalculator.ye(value);
+                                        retVal = AgeCalculator.ToEyeColor(value);
                                         if (retVal != EyeColor.Invalid)
                                         {
                                             break;
@@ -203,7 +203,7 @@ namespace MelmeVel.DLIDLib.AAMVA
                                 {
                                     foreach (string value in valueString.Split(new char[] { '/' }))
                                     {
-                                        retVal = AgeCalculator.ye(value);
+                                        retVal = AgeCalculator.ToEyeColor(value);
                                         if (retVal != EyeColor.Invalid)
                                         {
                                             break;
@@ -225,7 +225,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 HairColor retVal;
 
-                retVal = AgeCalculator.yf(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4168))));
+                retVal = AgeCalculator.ToHairColor(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4168))));
 
                 if (retVal == HairColor.Unspecified)
                 {
@@ -233,7 +233,7 @@ namespace MelmeVel.DLIDLib.AAMVA
                     {
                         case Issuer.Indiana:
                             {
-                                retVal = AgeCalculator.yf(LicensingModule.ie(GetSubfileElement(EmbeddedResources.hz(4175), EmbeddedResources.hz(4180))));
+                                retVal = AgeCalculator.ToHairColor(LicensingModule.ie(GetSubfileElement(EmbeddedResources.hz(4175), EmbeddedResources.hz(4180))));
                                 break;
                             }
                     }
@@ -274,7 +274,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 OptionalYesNo retVal;
 
-                retVal = AgeCalculator.fn(GetFirstElement(EmbeddedResources.hz(4236)), new string[] { EmbeddedResources.hz(4243), EmbeddedResources.hz(4254) });
+                retVal = AgeCalculator.ToYesNo(GetFirstElement(EmbeddedResources.hz(4236)), new string[] { EmbeddedResources.hz(4243), EmbeddedResources.hz(4254) });
 
                 if (retVal == OptionalYesNo.Unspecified)
                 {
@@ -321,7 +321,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 OptionalYesNo retVal;
 
-                retVal = AgeCalculator.fn(GetFirstElement(EmbeddedResources.hz(4298)), new string[0]);
+                retVal = AgeCalculator.ToYesNo(GetFirstElement(EmbeddedResources.hz(4298)), new string[0]);
 
                 return retVal;
             }

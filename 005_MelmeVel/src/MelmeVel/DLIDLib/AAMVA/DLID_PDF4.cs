@@ -15,7 +15,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 			get
 			{
 				DLID_PDF4 pdf = this;
-				return AgeCalculator.yg(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5600) }));
+				return AgeCalculator.ToComplianceType(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5600) }));
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 			get
 			{
 				DLID_PDF4 pdf = this;
-				return AgeCalculator.fn(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5642) }), new string[0]);
+				return AgeCalculator.ToYesNo(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5642) }), new string[0]);
 			}
 		}
 
@@ -90,19 +90,19 @@ namespace MelmeVel.DLIDLib.AAMVA
 				{
 					NameTruncation nameTruncation = result;
 					DLID_PDF4 pdf = this;
-					result = (nameTruncation | AgeCalculator.yh(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5649) })));
+					result = (nameTruncation | AgeCalculator.ToNameTruncation(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5649) })));
 				}
 				if ((NamePart & NameParts.FirstName) != 0)
 				{
 					NameTruncation nameTruncation2 = result;
 					DLID_PDF4 pdf2 = this;
-					result = (nameTruncation2 | AgeCalculator.yh(pdf2.GetFirstElement(new string[] { EmbeddedResources.hz(5656) })));
+					result = (nameTruncation2 | AgeCalculator.ToNameTruncation(pdf2.GetFirstElement(new string[] { EmbeddedResources.hz(5656) })));
 				}
 				if ((NamePart & NameParts.MiddleName) != 0)
 				{
 					NameTruncation nameTruncation3 = result;
 					DLID_PDF4 pdf3 = this;
-					result = (nameTruncation3 | AgeCalculator.yh(pdf3.GetFirstElement(new string[] { EmbeddedResources.hz(5663) })));
+					result = (nameTruncation3 | AgeCalculator.ToNameTruncation(pdf3.GetFirstElement(new string[] { EmbeddedResources.hz(5663) })));
 				}
 				return result;
 			}

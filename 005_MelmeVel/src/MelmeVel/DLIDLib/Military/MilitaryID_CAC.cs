@@ -46,7 +46,7 @@ namespace MelmeVel.DLIDLib.Military
         public IdType IdType => IdType.Military;
         public Issuer Issuer => Issuer.USStateDepartment;
         public Name Name => name;
-        public int Age => AgeCalculator.fn(birthdate);
+        public int Age => AgeCalculator.Calculate(birthdate);
         Address IIdentification.Address => Address.Empty;
         Gender IIdentification.Gender => Gender.Unspecified;
         Height IIdentification.Height => Height.Empty;

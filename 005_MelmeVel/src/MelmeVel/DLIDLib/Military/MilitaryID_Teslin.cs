@@ -90,7 +90,7 @@ namespace MelmeVel.DLIDLib.Military
 
         public Name Name => nameValue;
 
-        public int Age => AgeCalculator.fn(birthdateValue);
+        public int Age => AgeCalculator.Calculate(birthdateValue);
 
         public Height Height => heightValue;
 
