@@ -12,7 +12,7 @@ namespace DriverLicense
         }
 
         /// <summary>A whole number from text; Result is left unchanged when the text is not one.</summary>
-        internal static bool lr(string Value, ref int Result)
+        internal static bool TryParseInt(string Value, ref int Result)
         {
             int parsed;
             if (!int.TryParse(Value, System.Globalization.NumberStyles.Integer, LicensingModule.Culture, out parsed))
@@ -22,17 +22,17 @@ namespace DriverLicense
         }
 
         /// <summary>A card date written as yyyyMMdd or MMddyyyy.</summary>
-        internal static bool lr(string Value, ref DateTime Result)
+        internal static bool TryParseDate(string Value, ref DateTime Result)
         {
             return TryParseExact(Value, "yyyyMMdd", ref Result) || TryParseExact(Value, "MMddyyyy", ref Result);
         }
 
-        internal static string[] lr(string Value, char[] Separators, StringSplitOptions Options)
+        internal static string[] Split(string Value, char[] Separators, StringSplitOptions Options)
         {
             return Value.Split(Separators, (System.StringSplitOptions)Options);
         }
 
-        internal static string[] lr(string Value, string[] Separators, StringSplitOptions Options)
+        internal static string[] Split(string Value, string[] Separators, StringSplitOptions Options)
         {
             return Value.Split(Separators, (System.StringSplitOptions)Options);
         }

@@ -45,7 +45,7 @@ namespace DriverLicense
             }
 
             // Used as a whole number.
-            DateParsing.lr(this._issuerNumber, ref this.IssuerCode);
+            DateParsing.TryParseInt(this._issuerNumber, ref this.IssuerCode);
 
             this._designator = EatNextValue(14, "L", FieldParser.TrimStyles.TrimBoth);
 

@@ -31,13 +31,14 @@ namespace MelmeVel.DLIDLib.AAMVA
 		/// <summary>
 		/// The field is read first. Only for Michigan cards, when it is missing, a subfile element
 		/// is tried, with four characters stripped when it starts with the prefix. Null is returned
-		/// when DateParsing.lr rejects the text.
+		/// when DateParsing.TryParseDate rejects the text.
 		/// </summary>
 		public DateTime? CardRevisionDate
 		{
 			get
 			{
-				// Only a holder for lr's ref result. It is returned only when lr succeeds.
+				// Only a holder for TryParseDate's ref result. It is returned only when TryParseDate
+				// succeeds.
 				DateTime result = default(DateTime);
 				DateTime? dateTime = GetDate(EmbeddedResources.hz(5614));
 				DateTime? result2 = dateTime;
@@ -56,7 +57,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 							{
 								text = text.Substring(4);
 							}
-							if (DateParsing.lr(text, ref result))
+							if (DateParsing.TryParseDate(text, ref result))
 							{
 								result2 = new DateTime?(result);
 							}

@@ -128,7 +128,7 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                             if (colorado > -1 && colorado < tmpsubfile.Length - 4)
                             {
                                 var elementList = new List<string>();
-                                elementList.AddRange(DateParsing.lr(Strings.Left(tmpsubfile, colorado), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries));
+                                elementList.AddRange(DateParsing.Split(Strings.Left(tmpsubfile, colorado), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries));
                                 // The trailing part is kept whole as one element and is also
                                 // passed through io for its own elements.
                                 var remainder = tmpsubfile.Substring(colorado + 1);
@@ -138,12 +138,12 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                             }
                             else
                             {
-                                tmpelements = DateParsing.lr(tmpsubfile, new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries);
+                                tmpelements = DateParsing.Split(tmpsubfile, new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries);
                             }
                         }
                         else
                         {
-                            tmpelements = DateParsing.lr(subfile.Substring(startPosition, dataCount), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries);
+                            tmpelements = DateParsing.Split(subfile.Substring(startPosition, dataCount), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries);
                         }
                     }
                     else
@@ -157,7 +157,7 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                         {
                             // Splitting on separator plus subfile code removes that code from
                             // every element after the first, so the loop puts it back.
-                            tmpelements = DateParsing.lr(subfile.Substring(startPosition, dataCount), new string[] { Conversions.ToString(ccf.FirstCode) + subfileCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries);
+                            tmpelements = DateParsing.Split(subfile.Substring(startPosition, dataCount), new string[] { Conversions.ToString(ccf.FirstCode) + subfileCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries);
                             for (var iS = 1; iS <= tmpelements.Length - 1; iS++)
                             {
                                 tmpelements[iS] = subfileCode + tmpelements[iS];
