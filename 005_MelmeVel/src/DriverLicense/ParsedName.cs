@@ -65,11 +65,11 @@ namespace DriverLicense
                         // A suffix or prefix placed right after the first name is taken before the
                         // last name, so for "JOHN JR SMITH" the last name becomes SMITH rather
                         // than JR.
-                        if (components.Count > 1 && SuffixRules.eo(components[0], false))
+                        if (components.Count > 1 && SuffixRules.IsSuffixOrTitle(components[0], false))
                         {
                             this.Suffix = components[0]; components.RemoveAt(0);
                         }
-                        else if (components.Count > 1 && SuffixRules.eo(components[0]))
+                        else if (components.Count > 1 && SuffixRules.IsSuffixOrTitle(components[0]))
                         {
                             this.Prefix = components[0]; components.RemoveAt(0);
                         }
@@ -81,12 +81,12 @@ namespace DriverLicense
                             // Only the final remaining token is tested as a suffix or prefix, and
                             // at most one is removed, so a name ending in two such words keeps the
                             // earlier one among the middle names.
-                            if (SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
+                            if (SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
                             {
                                 this.Suffix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                                 components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
                             }
-                            else if (SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
+                            else if (SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
                             {
                                 this.Prefix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                                 components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
@@ -108,12 +108,12 @@ namespace DriverLicense
 
                         if (components.Count > 0)
                         {
-                            if (SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
+                            if (SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
                             {
                                 this.Suffix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                                 components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
                             }
-                            else if (SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
+                            else if (SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
                             {
                                 this.Prefix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                                 components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
@@ -131,15 +131,15 @@ namespace DriverLicense
                     {
                         LastName = components[0]; components.RemoveAt(0);
 
-                        // The second argument to eo is true only when more than two tokens remain,
-                        // so with exactly two left the check is made with false and only the
-                        // prefix test can differ.
-                        if (components.Count > 1 && SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], (components.Count > 2)))
+                        // The second argument to IsSuffixOrTitle is true only when more than two
+                        // tokens remain, so with exactly two left the check is made with false and
+                        // only the prefix test can differ.
+                        if (components.Count > 1 && SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], (components.Count > 2)))
                         {
                             this.Suffix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                             components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
                         }
-                        else if (components.Count > 1 && SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
+                        else if (components.Count > 1 && SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))]))
                         {
                             this.Prefix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                             components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
@@ -169,7 +169,7 @@ namespace DriverLicense
 
                         // The count guard is needed because taking the first and last names may
                         // already have emptied the list.
-                        if (components.Count > 0 && SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
+                        if (components.Count > 0 && SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
                         {
                             this.Suffix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                             components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));
@@ -186,7 +186,7 @@ namespace DriverLicense
                     {
                         LastName = components[0]; components.RemoveAt(0);
 
-                        if (components.Count > 0 && SuffixRules.eo(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
+                        if (components.Count > 0 && SuffixRules.IsSuffixOrTitle(components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))], false))
                         {
                             this.Suffix = components[Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1)))];
                             components.RemoveAt(Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger((checked(components.Count - 1))));

@@ -11,7 +11,7 @@ namespace DriverLicense
         private static readonly string[] Suffixes = { "JR", "SR", "I", "II", "III", "IV", "V", "2ND", "3RD", "4TH", "ESQ" };
         private static readonly string[] Prefixes = { "MR", "MRS", "MS", "DR", "REV" };
 
-        internal static bool eo(string Word, bool IncludePrefixes = true)
+        internal static bool IsSuffixOrTitle(string Word, bool IncludePrefixes = true)
         {
             if (string.IsNullOrEmpty(Word))
                 return false;

@@ -244,12 +244,12 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             if (string.IsNullOrEmpty(this.suffix))
             {
                 index = string.IsNullOrEmpty(this.firstName) ? -1 : this.firstName.LastIndexOf(EmbeddedResources.hz(0xa08));
-                if ((index > -1) && SuffixRules.eo(this.firstName.Substring(index + 1), false))
+                if ((index > -1) && SuffixRules.IsSuffixOrTitle(this.firstName.Substring(index + 1), false))
                 {
                     this.suffix = this.firstName.Substring(index + 1);
                     this.firstName = this.firstName.Remove(index, this.firstName.Length - index);
                 }
-                if (string.IsNullOrEmpty(this.suffix) && (!string.IsNullOrEmpty(this.lastName) && ((index = this.lastName.LastIndexOf(EmbeddedResources.hz(0xa08))) > -1) && SuffixRules.eo(this.lastName.Substring(index + 1), false)))
+                if (string.IsNullOrEmpty(this.suffix) && (!string.IsNullOrEmpty(this.lastName) && ((index = this.lastName.LastIndexOf(EmbeddedResources.hz(0xa08))) > -1) && SuffixRules.IsSuffixOrTitle(this.lastName.Substring(index + 1), false)))
                 {
                     this.suffix = this.lastName.Substring(index + 1);
                     this.lastName = this.lastName.Remove(index, this.lastName.Length - index);
@@ -261,13 +261,13 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                     {
                         // The trailing word of the middle names uses the other SuffixRules mode
                         // (true), unlike the other checks.
-                        if (SuffixRules.eo(this.middleNames.Substring(index + 1), true))
+                        if (SuffixRules.IsSuffixOrTitle(this.middleNames.Substring(index + 1), true))
                         {
                             this.suffix = this.middleNames.Substring(index + 1);
                             this.middleNames = this.middleNames.Remove(index, this.middleNames.Length - index);
                         }
                     }
-                    else if (SuffixRules.eo(this.middleNames, false))
+                    else if (SuffixRules.IsSuffixOrTitle(this.middleNames, false))
                     {
                         this.suffix = this.middleNames;
                         this.middleNames = string.Empty;
