@@ -12,7 +12,7 @@ namespace DriverLicense
         /// name, middle names and suffix, first name). Name(ParsedName) reads LastName as the
         /// first name and FirstName as the last name, so the two come back exchanged.
         /// </summary>
-        internal static ParsedName fh(string RawName, Issuer RawFormat, byte ElementLength, byte SubfileLength = 0)
+        internal static ParsedName Split(string RawName, Issuer RawFormat, byte ElementLength, byte SubfileLength = 0)
         {
             bool delimited = RawName.IndexOfAny(new char[] { ',', '$' }) > -1;
             List<string> parts = new List<string>();
@@ -39,7 +39,7 @@ namespace DriverLicense
 
         /// <summary>
         /// A machine-readable-zone name: LAST&lt;&lt;FIRST&lt;MIDDLE, '&lt;' standing for blanks;
-        /// returned exchanged as fh does.
+        /// returned exchanged as Split does.
         /// </summary>
         internal static ParsedName Normalize(string Identifier, string IssuingState)
         {

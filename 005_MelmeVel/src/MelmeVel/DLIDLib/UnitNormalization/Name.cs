@@ -53,7 +53,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
 
         /// <summary>
         /// The parser's LastName goes to firstName and its FirstName goes to lastName; keep this
-        /// swap in step with what ParsedName.fh returns.
+        /// swap in step with what ParsedName.Split returns.
         /// </summary>
         internal Name(ParsedName parseResults, string RawName = null)
         {
@@ -128,10 +128,10 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             switch (ConvertFormat)
             {
                 case SourceFormat.MagStripe:
-                    return new Name(ParsedName.fh(RawName, RawFormat, ElementLength), RawName);
+                    return new Name(ParsedName.Split(RawName, RawFormat, ElementLength), RawName);
 
                 case SourceFormat.PDF417:
-                    return new Name(ParsedName.fh(RawName, RawFormat, ElementLength, SubfileLength), RawName);
+                    return new Name(ParsedName.Split(RawName, RawFormat, ElementLength, SubfileLength), RawName);
             }
             throw new ArgumentException(EmbeddedResources.hz(0x37d7) + ConvertFormat.ToString(), EmbeddedResources.hz(0x3818));
         }
