@@ -17,7 +17,7 @@ namespace DriverLicense
         }
 
         /// <summary>Sanitize for optional values: null stays null.</summary>
-        internal static string ie(string Value)
+        internal static string SanitizeOptional(string Value)
         {
             return Value == null ? null : Sanitize(Value);
         }

@@ -127,7 +127,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 Gender retVal;
 
-                retVal = AgeCalculator.ToGender(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4085))));
+                retVal = AgeCalculator.ToGender(LicensingModule.SanitizeOptional(GetFirstElement(EmbeddedResources.hz(4085))));
                 // SPECIAL CASE: Attempt to guess the gender from the DLID on Ontario licenses
                 if (retVal == Gender.Unspecified)
                 {
@@ -170,7 +170,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 EyeColor retVal;
 
-                retVal = AgeCalculator.ToEyeColor(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4137))));
+                retVal = AgeCalculator.ToEyeColor(LicensingModule.SanitizeOptional(GetFirstElement(EmbeddedResources.hz(4137))));
 
                 if (retVal == EyeColor.Unspecified | retVal == EyeColor.Unknown)
                 {
@@ -178,7 +178,7 @@ namespace MelmeVel.DLIDLib.AAMVA
                     {
                         case Issuer.PrinceEdwardIsland:
                             {
-                                string valueString = LicensingModule.ie(GetSubfileElement(EmbeddedResources.hz(4144), EmbeddedResources.hz(4149)));
+                                string valueString = LicensingModule.SanitizeOptional(GetSubfileElement(EmbeddedResources.hz(4144), EmbeddedResources.hz(4149)));
                                 if (!string.IsNullOrEmpty(valueString))
                                 {
                                     // Each part of the value split on '/' is tried in turn. If
@@ -198,7 +198,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 
                         case Issuer.NewBrunswick:
                             {
-                                string valueString = LicensingModule.ie(GetSubfileElement(EmbeddedResources.hz(4156), EmbeddedResources.hz(4161)));
+                                string valueString = LicensingModule.SanitizeOptional(GetSubfileElement(EmbeddedResources.hz(4156), EmbeddedResources.hz(4161)));
                                 if (!string.IsNullOrEmpty(valueString))
                                 {
                                     foreach (string value in valueString.Split(new char[] { '/' }))
@@ -225,7 +225,7 @@ namespace MelmeVel.DLIDLib.AAMVA
             {
                 HairColor retVal;
 
-                retVal = AgeCalculator.ToHairColor(LicensingModule.ie(GetFirstElement(EmbeddedResources.hz(4168))));
+                retVal = AgeCalculator.ToHairColor(LicensingModule.SanitizeOptional(GetFirstElement(EmbeddedResources.hz(4168))));
 
                 if (retVal == HairColor.Unspecified)
                 {
@@ -233,7 +233,7 @@ namespace MelmeVel.DLIDLib.AAMVA
                     {
                         case Issuer.Indiana:
                             {
-                                retVal = AgeCalculator.ToHairColor(LicensingModule.ie(GetSubfileElement(EmbeddedResources.hz(4175), EmbeddedResources.hz(4180))));
+                                retVal = AgeCalculator.ToHairColor(LicensingModule.SanitizeOptional(GetSubfileElement(EmbeddedResources.hz(4175), EmbeddedResources.hz(4180))));
                                 break;
                             }
                     }

@@ -25,9 +25,9 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             this = new Name();
             this.title = Title;
             this.firstName = FirstName;
-            this.middleNames = LicensingModule.ie(MiddleName);
+            this.middleNames = LicensingModule.SanitizeOptional(MiddleName);
             this.lastName = LastName;
-            this.suffix = LicensingModule.ie(Suffix);
+            this.suffix = LicensingModule.SanitizeOptional(Suffix);
             this.NormalizeParts();
             this.UpdateValidity();
         }
@@ -36,7 +36,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         {
             this = new Name();
             this.firstName = FirstName;
-            this.middleNames = LicensingModule.ie(MiddleName);
+            this.middleNames = LicensingModule.SanitizeOptional(MiddleName);
             this.lastName = LastName;
             this.NormalizeParts();
             this.UpdateValidity();
