@@ -25,7 +25,7 @@ namespace DriverLicense
         internal static int MiddleInitialCode(string MiddleNames) => LetterCode(MiddleNames, MiddleLetterCodes);
 
         /// <summary>Name code: first-name code plus middle-initial code.</summary>
-        private static int gd(string FirstName, string MiddleNames)
+        private static int GetNameCode(string FirstName, string MiddleNames)
         {
             return FirstNameCode(FirstName) + MiddleInitialCode(MiddleNames);
         }
@@ -34,7 +34,7 @@ namespace DriverLicense
         /// Date code: 40 per month before the birth month plus the day (Illinois 31), and 500
         /// more for women (Illinois 600).
         /// </summary>
-        private static int gd(DateTime Birthdate, Gender Gender, Issuer Issuer)
+        private static int GetDateCode(DateTime Birthdate, Gender Gender, Issuer Issuer)
         {
             bool illinois = Issuer == Issuer.Illinois;
             int code = (Birthdate.Month - 1) * (illinois ? 31 : 40) + Birthdate.Day;
@@ -42,7 +42,7 @@ namespace DriverLicense
         }
 
         /// <summary>The printed number matches the calculated one.</summary>
-        private bool yp(string IdNumber, string Calculated)
+        private bool IsSameNumber(string IdNumber, string Calculated)
         {
             return string.CompareOrdinal(IdNumber, Calculated) == 0;
         }
@@ -51,7 +51,7 @@ namespace DriverLicense
     sealed partial class DateCodedIdNumber
     {
         /// <summary>Date code: 40 per month before the birth month plus the day.</summary>
-        private static int gl(DateTime Birthdate)
+        private static int GetDateCode(DateTime Birthdate)
         {
             return (Birthdate.Month - 1) * 40 + Birthdate.Day;
         }
@@ -60,7 +60,7 @@ namespace DriverLicense
     sealed partial class NewJerseyIdNumber
     {
         /// <summary>The Soundex digits of Value, padded or cut to Length digits.</summary>
-        private static int ha(string Value, int Length)
+        private static int GetSoundexDigits(string Value, int Length)
         {
             return NameDigits(Value, Length);
         }
@@ -70,14 +70,14 @@ namespace DriverLicense
             string digits = string.Empty;
             foreach (char c in Value ?? string.Empty)
             {
-                byte code = Soundex.lq(c);
+                byte code = Soundex.GetLetterDigit(c);
                 if (code > 0 && digits.Length < Length) digits += code.ToString(LicensingModule.Culture);
             }
             return int.Parse(digits.PadRight(Length, '0'), LicensingModule.Culture);
         }
 
         /// <summary>Middle initial code: the letter's place in the alphabet.</summary>
-        private static byte yq(char Initial)
+        private static byte GetMiddleInitialCode(char Initial)
         {
             int i = char.ToUpperInvariant(Initial) - 'A' + 1;
             return (byte)((i >= 1 && i <= 26) ? i : 0);
@@ -87,7 +87,7 @@ namespace DriverLicense
         /// A printed number fits when the name and birth parts agree; the middle-initial and eye
         /// colour parts may differ.
         /// </summary>
-        private bool ha(NewJerseyIdNumber Printed)
+        private bool MatchesNameAndBirth(NewJerseyIdNumber Printed)
         {
             return LastNameInitial == Printed.LastNameInitial && LastNameCode == Printed.LastNameCode && FirstNameCode == Printed.FirstNameCode && MonthCode == Printed.MonthCode && YearCode == Printed.YearCode;
         }
@@ -95,7 +95,7 @@ namespace DriverLicense
 
     sealed partial class OntarioIdNumber
     {
-        private static int hi(string Value, int Length)
+        private static int GetSoundexDigits(string Value, int Length)
         {
             return NewJerseyIdNumber.NameDigits(Value, Length);
         }
@@ -104,7 +104,7 @@ namespace DriverLicense
     sealed partial class Soundex
     {
         /// <summary>Soundex digit of a letter; 0 for vowels, H, W, Y and other characters.</summary>
-        internal static byte lq(char Letter)
+        internal static byte GetLetterDigit(char Letter)
         {
             int i = char.ToUpperInvariant(Letter) - 'A';
             return (byte)((i >= 0 && i < 26) ? "01230120022455012623010202"[i] - '0' : 0);
@@ -118,18 +118,18 @@ namespace DriverLicense
         private const string DayCodes = "ABCDEFGHZSJKLMNWOPQR9TUV2XY3456";
 
         /// <summary>Month code; Set 1 is the alternate set for the first eight months.</summary>
-        private static char jm(int Month, int Set)
+        private static char GetMonthCode(int Month, int Set)
         {
             return (Set == 1 && Month <= 8) ? AlternateMonthCodes[Month - 1] : MonthCodes[Month - 1];
         }
 
-        private static char jm(int Day)
+        private static char GetDayCode(int Day)
         {
             return DayCodes[Day - 1];
         }
 
         /// <summary>A month code of the alternate set as its first-set code.</summary>
-        private static char jm(char MonthCode)
+        private static char ToFirstSetMonthCode(char MonthCode)
         {
             int i = AlternateMonthCodes.IndexOf(MonthCode);
             return i > -1 ? MonthCodes[i] : MonthCode;
@@ -139,7 +139,7 @@ namespace DriverLicense
         /// Check digit: letter values (A-I 1-9, J-R 1-9, S-Z 2-9, '*' 4, digits as written) summed
         /// with alternating signs, modulo 10; the check position itself is skipped.
         /// </summary>
-        private static byte jm(string Number)
+        private static byte GetCheckDigit(string Number)
         {
             int sum = 0;
             for (int i = 0; i < Number.Length; i++)
@@ -159,7 +159,7 @@ namespace DriverLicense
         /// Reasons a PDF417 card is a known counterfeit; CounterfeitReasons names no reason, so no
         /// card is reported.
         /// </summary>
-        private static CounterfeitReasons ft(DLID_PDF DLID)
+        private static CounterfeitReasons GetKnownCounterfeitReasons(DLID_PDF DLID)
         {
             return CounterfeitReasons.None;
         }

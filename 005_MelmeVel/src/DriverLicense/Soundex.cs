@@ -29,7 +29,7 @@ namespace DriverLicense
 
             int BarcodeModified = default;
 
-            byte BarcodeModifiedCache = lq(this.FirstLetter);
+            byte BarcodeModifiedCache = GetLetterDigit(this.FirstLetter);
 
             if (fieldLength > 1 && value.Length > 1)
             {
@@ -38,7 +38,7 @@ namespace DriverLicense
                 for (int i = 1, loopTo = value.Length - 1; i <= loopTo; i++)
                 {
                     byte IdCache = BarcodeModifiedCache;
-                    BarcodeModifiedCache = lq(value[i]);
+                    BarcodeModifiedCache = GetLetterDigit(value[i]);
 
                     if (BarcodeModifiedCache == 0)
                     {
@@ -48,7 +48,7 @@ namespace DriverLicense
                     {
                         continue;
                     }
-                    else if (i > 1 && EmbeddedResources.hz(19293).Contains(Convert.ToString(char.ToUpper(value[i - 1], LicensingModule.Culture))) && lq(value[i]) == lq(value[i - 2]))
+                    else if (i > 1 && EmbeddedResources.hz(19293).Contains(Convert.ToString(char.ToUpper(value[i - 1], LicensingModule.Culture))) && GetLetterDigit(value[i]) == GetLetterDigit(value[i - 2]))
                     {
                         continue;
                     }

@@ -27,13 +27,13 @@ namespace DriverLicense
             YearOffset = 100 - byte.Parse(Strings.Right(string.Format(LicensingModule.Culture, "{0}", birthdate.Year), 2));
             if (YearOffset == 100) { YearOffset = 0; }
 
-            MonthCode = jm(birthdate.Month, 0);
+            MonthCode = GetMonthCode(birthdate.Month, 0);
 
-            DayCode = jm(birthdate.Day);
+            DayCode = GetDayCode(birthdate.Day);
 
             _Calc = string.Format(LicensingModule.Culture, "{0}{1}{2}{3,2}{4}{5}", NameCode, FirstInitial, MiddleInitial, YearOffset, MonthCode, DayCode);
 
-            CheckDigit = jm(_Calc);
+            CheckDigit = GetCheckDigit(_Calc);
 
             _Calc = _Calc.Replace("*", CheckDigit.ToString(LicensingModule.Culture));
         }
@@ -82,8 +82,8 @@ namespace DriverLicense
             }
 
             // Recompute the check digit from the given number
-            var CheckCalc = Strings.Left(CleanedNumber, 9) + "*" + jm(CleanedNumber[10]) + CleanedNumber.Substring(11);
-            CheckCalc = CheckCalc.Replace("*", jm(CheckCalc).ToString(LicensingModule.Culture));
+            var CheckCalc = Strings.Left(CleanedNumber, 9) + "*" + ToFirstSetMonthCode(CleanedNumber[10]) + CleanedNumber.Substring(11);
+            CheckCalc = CheckCalc.Replace("*", GetCheckDigit(CheckCalc).ToString(LicensingModule.Culture));
 
             return string.CompareOrdinal(CheckCalc, CleanedNumber) == 0;
         }

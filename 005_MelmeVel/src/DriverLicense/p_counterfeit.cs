@@ -23,7 +23,7 @@ namespace DriverLicense
             CounterfeitReasons result;
             if (ID is MelmeVel.DLIDLib.AAMVA.DLID_PDF)
 			{
-                result = CounterfeitChecker.ft((MelmeVel.DLIDLib.AAMVA.DLID_PDF)(ID));
+                result = CounterfeitChecker.GetKnownCounterfeitReasons((MelmeVel.DLIDLib.AAMVA.DLID_PDF)(ID));
                 return result;
 			}
             result = CounterfeitReasons.None;
@@ -58,13 +58,13 @@ namespace DriverLicense
 			// codes are filled only when a birthdate is set, so when the date is MinValue they
 			// stay zero in the formatted number.
 			this.NameKey = new Soundex(Name.LastName, 4);
-			this.NameCode = gd(Name.FirstName, Name.MiddleNames);
+			this.NameCode = GetNameCode(Name.FirstName, Name.MiddleNames);
 			if (DateTime.Compare(Birthdate, DateTime.MinValue) > 0)
             {
 				// The year is formatted as four digits and its last two are kept. For 1987 this
 				// gives 87.
 				this.BirthYear = byte.Parse(Strings.Right(string.Format(LicensingModule.Culture, "{0:yyyy}", Birthdate.Year), 2));
-				this.DateCode = gd(Birthdate, Gender, Issuer);
+				this.DateCode = GetDateCode(Birthdate, Gender, Issuer);
 			}
 			switch (Issuer)
             {
@@ -134,16 +134,16 @@ namespace DriverLicense
 			if (IdNumber.Length >= 12)
 			{
 				string text = IdNumber.Replace("-", "").ToUpper(LicensingModule.Culture);
-				if (this.yp(text, this._Calc))
+				if (this.IsSameNumber(text, this._Calc))
 				{
 					result = true;
 				}
 				else
 				{
 					// When the first match fails, the number is rebuilt from the name after
-					// passing it through ly and compared again, so a second name form can also
-					// count as consistent.
-					result = this.yp(text, new StateFormatIdNumber(ConfigurationModule.ly(this._Name), this._Birthdate, this._Gender, this.Issuer, this.IdType).ToString());
+					// passing it through JoinFamilyNameParticle and compared again, so a second
+					// name form can also count as consistent.
+					result = this.IsSameNumber(text, new StateFormatIdNumber(ConfigurationModule.JoinFamilyNameParticle(this._Name), this._Birthdate, this._Gender, this.Issuer, this.IdType).ToString());
 				}
 			}
 			else
@@ -180,10 +180,10 @@ namespace DriverLicense
 			this.IssueDate = IssueDate;
 			this._Birthdate = Birthdate;
 			this.NameKey = new Soundex(Name.LastName, 4);
-			ConfigurationModule.ly(Name, ref this.FirstCode, ref this.MiddleCode);
+			ConfigurationModule.GetNameCodes(Name, ref this.FirstCode, ref this.MiddleCode);
 			if (DateTime.Compare(Birthdate, DateTime.MinValue) > 0)
             {
-				this.BirthdateCode = gl(Birthdate);
+				this.BirthdateCode = GetDateCode(Birthdate);
 			}
 			if (Issuer == Issuer.Maryland || Issuer == Issuer.Michigan)
 			{
@@ -280,7 +280,7 @@ namespace DriverLicense
 					}
 					else
 					{
-						num2 = checked(gl(this._Birthdate.AddDays(-1.0)) + 1);
+						num2 = checked(GetDateCode(this._Birthdate.AddDays(-1.0)) + 1);
 					}
 					int num3;
 					if (this._Birthdate.Month == 12 && this._Birthdate.Day == 31)
@@ -289,7 +289,7 @@ namespace DriverLicense
 					}
 					else
 					{
-						num3 = checked(gl(this._Birthdate.AddDays(1.0)) - 1);
+						num3 = checked(GetDateCode(this._Birthdate.AddDays(1.0)) - 1);
 					}
 					if (num >= num2 && num <= num3)
 					{
@@ -407,13 +407,13 @@ namespace DriverLicense
         {
 			this._Name = Name;
 			this.LastNameInitial = Name.LastName[0];
-			// Only the last-name characters after the initial are coded. ha is given the widths 4
-			// and 3 used in the format string below.
-			this.LastNameCode = ha(Name.LastName.Substring(1), 4);
-			this.FirstNameCode = ha(Name.FirstName, 3);
+			// Only the last-name characters after the initial are coded. GetSoundexDigits is
+			// given the widths 4 and 3 used in the format string below.
+			this.LastNameCode = GetSoundexDigits(Name.LastName.Substring(1), 4);
+			this.FirstNameCode = GetSoundexDigits(Name.FirstName, 3);
 			if (!string.IsNullOrEmpty(Name.MiddleNames))
             {
-				this.MiddleInitialCode = yq(Name.MiddleNames[0]);
+				this.MiddleInitialCode = GetMiddleInitialCode(Name.MiddleNames[0]);
 			}
 			// Fifty is added to the month for female holders, so March becomes 53.
 			this.MonthCode = checked((byte)(Birthdate.Month + ((Gender == Gender.Female) ? 50 : 0)));
@@ -482,11 +482,11 @@ namespace DriverLicense
 		private NewJerseyIdNumber(Name Name, string IdNumber)
         {
 			this.LastNameInitial = Name.LastName[0];
-			this.LastNameCode = ha(Name.LastName.Substring(1), 4);
-			this.FirstNameCode = ha(Name.FirstName, 3);
+			this.LastNameCode = GetSoundexDigits(Name.LastName.Substring(1), 4);
+			this.FirstNameCode = GetSoundexDigits(Name.FirstName, 3);
 			if (!string.IsNullOrEmpty(Name.MiddleNames))
             {
-				this.MiddleInitialCode = yq(Name.MiddleNames[0]);
+				this.MiddleInitialCode = GetMiddleInitialCode(Name.MiddleNames[0]);
 			}
 			this.MonthCode = byte.Parse(IdNumber.Substring(10, 2));
 			this.YearCode = byte.Parse(IdNumber.Substring(12, 2));
@@ -522,8 +522,8 @@ namespace DriverLicense
 
             }
 			bool result;
-			// A second check through ha on the parsed number is tried only when the exact string
-			// comparison fails.
+			// A second check through MatchesNameAndBirth on the parsed number is tried only when
+			// the exact string comparison fails.
 			if (IdNumber.Length >= 15)
             {
 				string text = IdNumber.Replace("-", "").Replace(" ", "").ToUpper(LicensingModule.Culture);
@@ -532,7 +532,7 @@ namespace DriverLicense
 					result = true;
 					return result;
 				}
-				if (this.ha(new NewJerseyIdNumber(text)))
+				if (this.MatchesNameAndBirth(new NewJerseyIdNumber(text)))
 				{
 					result = true;
 					return result;
@@ -550,7 +550,7 @@ namespace DriverLicense
 			this.LastNameInitial = Name.LastName[0];
 			// At most four last-name characters after the initial are coded. A one-letter last
 			// name passes 0 as the length.
-			this.LastNameCode = hi(Name.LastName.Substring(1), Math.Min(checked(Name.LastName.Length - 1), 4));
+			this.LastNameCode = GetSoundexDigits(Name.LastName.Substring(1), Math.Min(checked(Name.LastName.Length - 1), 4));
 			this.FirstNameCode = 0;
 			this.YearCode = byte.Parse(Strings.Right(string.Format(LicensingModule.Culture, "{0:yyyy}", Birthdate.Year), 2));
 			this.MonthCode = checked((byte)Birthdate.Month);
