@@ -17,7 +17,7 @@ namespace DriverLicense
         }
 
         /// <summary>The elements of a trailing block, split on the header's element separator.</summary>
-        internal static string[] io(string Block, DriverLicenseHeader Header)
+        internal static string[] SplitElements(string Block, DriverLicenseHeader Header)
         {
             return Block.Split(new char[] { Header.FirstCode }, StringSplitOptions.RemoveEmptyEntries);
         }

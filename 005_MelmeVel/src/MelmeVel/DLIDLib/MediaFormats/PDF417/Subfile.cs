@@ -130,10 +130,10 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                                 var elementList = new List<string>();
                                 elementList.AddRange(DateParsing.Split(Strings.Left(tmpsubfile, colorado), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries));
                                 // The trailing part is kept whole as one element and is also
-                                // passed through io for its own elements.
+                                // passed through SplitElements for its own elements.
                                 var remainder = tmpsubfile.Substring(colorado + 1);
                                 elementList.Add(remainder);
-                                elementList.AddRange(LicenseDecryptor.io(remainder, ccf));
+                                elementList.AddRange(LicenseDecryptor.SplitElements(remainder, ccf));
                                 tmpelements = elementList.ToArray();
                             }
                             else
