@@ -9,7 +9,7 @@ namespace MelmeVel.DLIDLib.Military
         /// Neither copy of the library holds the layout of the shared fields, so such cards are
         /// reported as not parsable.
         /// </summary>
-        private void rk()
+        private void ReadCommonFields()
         {
             throw new InvalidFormatException("The common Teslin card fields cannot be read by this build.");
         }

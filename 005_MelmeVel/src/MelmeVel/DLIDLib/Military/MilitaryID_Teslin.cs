@@ -42,7 +42,7 @@ namespace MelmeVel.DLIDLib.Military
         {
             this.header = mtext;
             reader = new FieldParser(rawData.Substring(9, header.JurisdictionVersion));
-            rk();
+            ReadCommonFields();
             photoData = rawData.Substring(9 + header.JurisdictionVersion);
         }
 
