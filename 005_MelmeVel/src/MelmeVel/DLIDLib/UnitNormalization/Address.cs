@@ -59,60 +59,60 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         /// </summary>
         public override int GetHashCode()
         {
-            int num = 0;
+            int hash = 0;
             if (this.Address1 != null)
             {
-                num ^= this.Address1.GetHashCode();
+                hash ^= this.Address1.GetHashCode();
             }
             if (this.Address2 != null)
             {
-                num ^= this.Address2.GetHashCode();
+                hash ^= this.Address2.GetHashCode();
             }
             if (this.City != null)
             {
-                num ^= this.City.GetHashCode();
+                hash ^= this.City.GetHashCode();
             }
             if (this.State != null)
             {
-                num ^= this.State.GetHashCode();
+                hash ^= this.State.GetHashCode();
             }
             if (this.ZipCode != null)
             {
-                num ^= this.ZipCode.GetHashCode();
+                hash ^= this.ZipCode.GetHashCode();
             }
             if (this.Country != null)
             {
-                num ^= this.Country.GetHashCode();
+                hash ^= this.Country.GetHashCode();
             }
-            return num;
+            return hash;
         }
 
         public override bool Equals(object obj)
         {
-            int num;
+            int equal;
             if ((obj is Address) && this.Equals((Address) obj))
             {
-                num = 1;
+                equal = 1;
             }
             else
             {
-                num = 0;
+                equal = 0;
             }
-            return (num != 0);
+            return (equal != 0);
         }
 
         public bool Equals(Address other)
         {
-            int num;
+            int equal;
             if (!(!object.Equals(this.Address1, other.Address1) || (!object.Equals(this.Address2, other.Address2) || !object.Equals(this.City, other.City))) && !(!object.Equals(this.State, other.State) || !object.Equals(this.ZipCode, other.ZipCode)))
             {
-                num = object.Equals(this.Country, other.Country) ? 1 : 0;
+                equal = object.Equals(this.Country, other.Country) ? 1 : 0;
             }
             else
             {
-                num = 0;
+                equal = 0;
             }
-            return (num != 0);
+            return (equal != 0);
         }
 
         public static bool operator ==(Address x, Address y)

@@ -23,7 +23,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         /// </summary>
         internal Height(string Height, HeightUnit Format = HeightUnit.Unknown)
         {
-            object[] objArray;
+            object[] args;
             this = new Height();
             if (LikeOperator.LikeString(Height, EmbeddedResources.hz(0x35d9), CompareMethod.Text) || LikeOperator.LikeString(Height, EmbeddedResources.hz(0x35e8), CompareMethod.Text))
             {
@@ -33,31 +33,31 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             }
             else if (Versioned.IsNumeric(Height))
             {
-                double num2 = double.Parse(Height, LicensingModule.Culture);
+                double number = double.Parse(Height, LicensingModule.Culture);
                 switch (Format)
                 {
                     case HeightUnit.Centimeters:
-                        this.centimeters = num2;
+                        this.centimeters = number;
                         break;
 
                     case HeightUnit.Inches:
                         // In inches, 0–84 is taken as plain inches; 85–214 would be centimetres
                         // and is rejected as ambiguous.
-                        if ((num2 >= 0.0) && (num2 <= 84.0))
+                        if ((number >= 0.0) && (number <= 84.0))
                         {
-                            this.centimeters = num2 * 2.54;
+                            this.centimeters = number * 2.54;
                         }
                         else
                         {
-                            if ((num2 >= 85.0) && (num2 <= 214.0))
+                            if ((number >= 85.0) && (number <= 214.0))
                             {
-                                objArray = new object[] { Height, EmbeddedResources.hz(0x363c) };
-                                throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), objArray));
+                                args = new object[] { Height, EmbeddedResources.hz(0x363c) };
+                                throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), args));
                             }
                             // A 3-digit value from 215 to 999 is read as feet followed by two inch
                             // digits: "510" gives 5 ft 10 in = 177.8 cm. Inches above 11 are
                             // rejected.
-                            if (((num2 >= 215.0) && (num2 <= 999.0)) && (Height.Length == 3))
+                            if (((number >= 215.0) && (number <= 999.0)) && (Height.Length == 3))
                             {
                                 int inches = int.Parse(Height.Substring(1), LicensingModule.Culture);
                                 if ((inches >= 0) && (inches <= 11))
@@ -66,8 +66,8 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                                 }
                                 else
                                 {
-                                    objArray = new object[] { Height, EmbeddedResources.hz(0x368d) };
-                                    throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), objArray));
+                                    args = new object[] { Height, EmbeddedResources.hz(0x368d) };
+                                    throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), args));
                                 }
                             }
                         }
@@ -95,14 +95,14 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                             }
                             else
                             {
-                                objArray = new object[] { Height, EmbeddedResources.hz(0x36b6) + Format.ToString() + EmbeddedResources.hz(0xb77) };
-                                throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), objArray));
+                                args = new object[] { Height, EmbeddedResources.hz(0x36b6) + Format.ToString() + EmbeddedResources.hz(0xb77) };
+                                throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), args));
                             }
                         }
                         else
                         {
-                            objArray = new object[] { Height, EmbeddedResources.hz(0x36db) + Format.ToString() + EmbeddedResources.hz(0xb77) };
-                            throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), objArray));
+                            args = new object[] { Height, EmbeddedResources.hz(0x36db) + Format.ToString() + EmbeddedResources.hz(0xb77) };
+                            throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), args));
                         }
                         break;
 
@@ -110,15 +110,15 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         // With no format given, the magnitude decides the unit: 0–84 is inches,
                         // 85–214 is centimetres, and 215–999 with three digits is feet plus
                         // inches. Anything else stays 0.
-                        if ((num2 >= 0.0) && (num2 <= 84.0))
+                        if ((number >= 0.0) && (number <= 84.0))
                         {
-                            this.centimeters = num2 * 2.54;
+                            this.centimeters = number * 2.54;
                         }
-                        else if ((num2 >= 85.0) && (num2 <= 214.0))
+                        else if ((number >= 85.0) && (number <= 214.0))
                         {
-                            this.centimeters = num2;
+                            this.centimeters = number;
                         }
-                        else if (((num2 >= 215.0) && (num2 <= 999.0)) && (Height.Length == 3))
+                        else if (((number >= 215.0) && (number <= 999.0)) && (Height.Length == 3))
                         {
                             int inches = int.Parse(Height.Substring(1), LicensingModule.Culture);
                             if ((inches >= 0) && (inches <= 11))
@@ -127,8 +127,8 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                             }
                             else
                             {
-                                objArray = new object[] { Height, EmbeddedResources.hz(0x3704) };
-                                throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), objArray));
+                                args = new object[] { Height, EmbeddedResources.hz(0x3704) };
+                                throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), args));
                             }
                         }
                         break;
@@ -172,8 +172,8 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                 }
                 else
                 {
-                    objArray = new object[] { Height, EmbeddedResources.hz(0x3770) };
-                    throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), objArray));
+                    args = new object[] { Height, EmbeddedResources.hz(0x3770) };
+                    throw new ArgumentException(string.Format(LicensingModule.Culture, EmbeddedResources.hz(0x35f5), args));
                 }
             }
         }
@@ -237,38 +237,38 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         }
         public override int GetHashCode()
         {
-            int num = 0;
-            return (num ^ this.centimeters.GetHashCode());
+            int hash = 0;
+            return (hash ^ this.centimeters.GetHashCode());
         }
 
         public override bool Equals(object obj)
         {
-            bool flag;
+            bool equal;
             if ((obj is Height) && this.Equals((Height) obj))
             {
-                flag = true;
+                equal = true;
             }
             else
             {
-                flag = false;
+                equal = false;
             }
-            return flag;
+            return equal;
         }
 
         public bool Equals(Height other)
         {
-            bool flag;
+            bool equal;
             // Two NaN heights count as equal, unlike the == operator on double, so Equals stays
             // reflexive for an invalid height.
             if (double.IsNaN(this.centimeters) && double.IsNaN(other.centimeters))
             {
-                flag = true;
+                equal = true;
             }
             else
             {
-                flag = this.centimeters == other.centimeters;
+                equal = this.centimeters == other.centimeters;
             }
-            return flag;
+            return equal;
         }
 
         public static bool operator ==(Height x, Height y)

@@ -67,44 +67,44 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         }
         public override int GetHashCode()
         {
-            int num = 0;
+            int hash = 0;
             if (this.codes != null)
             {
-                num ^= this.codes.GetHashCode();
+                hash ^= this.codes.GetHashCode();
             }
             if (this.description != null)
             {
-                num ^= this.description.GetHashCode();
+                hash ^= this.description.GetHashCode();
             }
-            return num;
+            return hash;
         }
 
         public override bool Equals(object obj)
         {
-            int num;
+            int equal;
             if ((obj is JurisdictionCodes) && this.Equals((JurisdictionCodes) obj))
             {
-                num = 1;
+                equal = 1;
             }
             else
             {
-                num = 0;
+                equal = 0;
             }
-            return (num != 0);
+            return (equal != 0);
         }
 
         public bool Equals(JurisdictionCodes other)
         {
-            int num;
+            int equal;
             if (object.Equals(this.codes, other.codes))
             {
-                num = object.Equals(this.description, other.description) ? 1 : 0;
+                equal = object.Equals(this.description, other.description) ? 1 : 0;
             }
             else
             {
-                num = 0;
+                equal = 0;
             }
-            return (num != 0);
+            return (equal != 0);
         }
 
         public static bool operator ==(JurisdictionCodes x, JurisdictionCodes y)

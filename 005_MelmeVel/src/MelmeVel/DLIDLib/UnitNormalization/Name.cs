@@ -142,56 +142,56 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         /// </summary>
         public override int GetHashCode()
         {
-            int num = 0;
+            int hash = 0;
             if (this.title != null)
             {
-                num ^= this.title.GetHashCode();
+                hash ^= this.title.GetHashCode();
             }
             if (this.firstName != null)
             {
-                num ^= this.firstName.GetHashCode();
+                hash ^= this.firstName.GetHashCode();
             }
             if (this.middleNames != null)
             {
-                num ^= this.middleNames.GetHashCode();
+                hash ^= this.middleNames.GetHashCode();
             }
             if (this.lastName != null)
             {
-                num ^= this.lastName.GetHashCode();
+                hash ^= this.lastName.GetHashCode();
             }
             if (this.suffix != null)
             {
-                num ^= this.suffix.GetHashCode();
+                hash ^= this.suffix.GetHashCode();
             }
-            return num;
+            return hash;
         }
 
         public override bool Equals(object obj)
         {
-            int num;
+            int equal;
             if ((obj is Name) && this.Equals((Name) obj))
             {
-                num = 1;
+                equal = 1;
             }
             else
             {
-                num = 0;
+                equal = 0;
             }
-            return (num != 0);
+            return (equal != 0);
         }
 
         public bool Equals(Name other)
         {
-            int num;
+            int equal;
             if (!(!object.Equals(this.title, other.title) || (!object.Equals(this.firstName, other.firstName) || !object.Equals(this.middleNames, other.middleNames))) && (object.Equals(this.lastName, other.lastName) && object.Equals(this.suffix, other.suffix)))
             {
-                num = 1;
+                equal = 1;
             }
             else
             {
-                num = 0;
+                equal = 0;
             }
-            return (num != 0);
+            return (equal != 0);
         }
 
         public static bool operator ==(Name x, Name y)
