@@ -272,26 +272,26 @@ namespace DriverLicense
 				// is 0, and on 31 December the upper bound is 999.
 				if (this._Calc.StartsWith(Strings.Left(text, checked(text.Length - 3))))
 				{
-					int num = int.Parse(text.Substring(checked(text.Length - 3)), LicensingModule.Culture);
-					int num2;
+					int printedCode = int.Parse(text.Substring(checked(text.Length - 3)), LicensingModule.Culture);
+					int lowerBound;
 					if (this._Birthdate.Month == 1 && this._Birthdate.Day == 1)
                     {
-						num2 = 0;
+						lowerBound = 0;
 					}
 					else
 					{
-						num2 = checked(GetDateCode(this._Birthdate.AddDays(-1.0)) + 1);
+						lowerBound = checked(GetDateCode(this._Birthdate.AddDays(-1.0)) + 1);
 					}
-					int num3;
+					int upperBound;
 					if (this._Birthdate.Month == 12 && this._Birthdate.Day == 31)
 					{
-						num3 = 999;
+						upperBound = 999;
 					}
 					else
 					{
-						num3 = checked(GetDateCode(this._Birthdate.AddDays(1.0)) - 1);
+						upperBound = checked(GetDateCode(this._Birthdate.AddDays(1.0)) - 1);
 					}
-					if (num >= num2 && num <= num3)
+					if (printedCode >= lowerBound && printedCode <= upperBound)
 					{
 						result = true;
 						return result;
