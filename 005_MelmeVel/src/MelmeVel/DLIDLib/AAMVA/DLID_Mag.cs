@@ -75,10 +75,11 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				// b and b2 receive the two-digit values parsed from idNumber; a value of 1 to 26
-				// is rewritten as letters A to Z via Chr(value + 64), so 05 becomes "E".
-				byte b = default;
-				byte b2 = default;
+				// letterNumber and secondLetterNumber receive the two-digit values parsed from
+				// idNumber; a value of 1 to 26 is rewritten as letters A to Z via Chr(value + 64), so
+				// 05 becomes "E".
+				byte letterNumber = default;
+				byte secondLetterNumber = default;
 				string IdNumber;
 				// The normalised number is built once and cached in idNumber, so later reads skip
 				// the jurisdiction rules.
@@ -93,9 +94,9 @@ namespace MelmeVel.DLIDLib.AAMVA
 							idNumber = Track2.Designator;
 							// Alabama keeps a letter index in Remainder; a Remainder of "19" gives
 							// Chr(83) = "S", which is placed in front of the designator.
-							if (!string.IsNullOrEmpty(Track2.Remainder) && DateParsing.TryParseByte(Track2.Remainder, ref b) && b > 0 && b <= 26)
+							if (!string.IsNullOrEmpty(Track2.Remainder) && DateParsing.TryParseByte(Track2.Remainder, ref letterNumber) && letterNumber > 0 && letterNumber <= 26)
 							{
-								idNumber = Conversions.ToString(Strings.Chr(b + 64)) + idNumber;
+								idNumber = Conversions.ToString(Strings.Chr(letterNumber + 64)) + idNumber;
 							}
 							break;
 						default:
@@ -120,9 +121,9 @@ namespace MelmeVel.DLIDLib.AAMVA
 							// The leading two digits encode the first letter, so "03123456"
 							// becomes "C123456". Values outside 1 to 26 leave the number
 							// unchanged.
-							if (DateParsing.TryParseByte(Strings.Left(idNumber, 2), ref b) && b > 0 && b <= 26)
+							if (DateParsing.TryParseByte(Strings.Left(idNumber, 2), ref letterNumber) && letterNumber > 0 && letterNumber <= 26)
 							{
-								idNumber = Conversions.ToString(Strings.Chr(b + 64)) + idNumber.Substring(2);
+								idNumber = Conversions.ToString(Strings.Chr(letterNumber + 64)) + idNumber.Substring(2);
 							}
 							break;
 						case Issuer.Maryland:
@@ -130,9 +131,9 @@ namespace MelmeVel.DLIDLib.AAMVA
 						case Issuer.Minnesota:
 							// These jurisdictions carry the letter as the last two digits and move
 							// it to the front, so "123456712" becomes "L1234567".
-							if (DateParsing.TryParseByte(Strings.Right(idNumber, 2), ref b) && b > 0 && b <= 26)
+							if (DateParsing.TryParseByte(Strings.Right(idNumber, 2), ref letterNumber) && letterNumber > 0 && letterNumber <= 26)
 							{
-								idNumber = Conversions.ToString(Strings.Chr(b + 64)) + Strings.Left(idNumber, idNumber.Length - 2);
+								idNumber = Conversions.ToString(Strings.Chr(letterNumber + 64)) + Strings.Left(idNumber, idNumber.Length - 2);
 							}
 							break;
 						case Issuer.Indiana:
@@ -147,9 +148,9 @@ namespace MelmeVel.DLIDLib.AAMVA
 						case Issuer.Ohio:
 							// Both leading pairs must be in 1 to 26 before either is converted, so
 							// a number is never left half converted.
-							if (DateParsing.TryParseByte(Strings.Left(idNumber, 2), ref b) && DateParsing.TryParseByte(idNumber.Substring(2, 2), ref b2) && b > 0 && b <= 26 && b2 > 0 && b2 <= 26)
+							if (DateParsing.TryParseByte(Strings.Left(idNumber, 2), ref letterNumber) && DateParsing.TryParseByte(idNumber.Substring(2, 2), ref secondLetterNumber) && letterNumber > 0 && letterNumber <= 26 && secondLetterNumber > 0 && secondLetterNumber <= 26)
 							{
-								idNumber = Conversions.ToString(Strings.Chr(b + 64)) + Conversions.ToString(Strings.Chr(b2 + 64)) + idNumber.Substring(4);
+								idNumber = Conversions.ToString(Strings.Chr(letterNumber + 64)) + Conversions.ToString(Strings.Chr(secondLetterNumber + 64)) + idNumber.Substring(4);
 							}
 							break;
 						case Issuer.NewHampshire:
