@@ -221,12 +221,12 @@ namespace MelmeVel.DLIDLib.AAMVA
 				}
 				else
 				{
-					Address result2 = MailingAddress;
-					if ((result2 == Address.Empty) || (String.IsNullOrEmpty(result2.Address1) && !String.IsNullOrEmpty(ResidenceAddress.Address1)))
+					Address address = MailingAddress;
+					if ((address == Address.Empty) || (String.IsNullOrEmpty(address.Address1) && !String.IsNullOrEmpty(ResidenceAddress.Address1)))
 					{
-						result2 = ResidenceAddress;
+						address = ResidenceAddress;
 					}
-					result = result2;
+					result = address;
 				}
 				return result;
 			}

@@ -41,7 +41,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				// succeeds.
 				DateTime result = default(DateTime);
 				DateTime? dateTime = GetDate(EmbeddedResources.hz(5614));
-				DateTime? result2 = dateTime;
+				DateTime? revisionDate = dateTime;
 				if (!dateTime.HasValue)
 				{
 					Issuer issuer = Issuer;
@@ -59,12 +59,12 @@ namespace MelmeVel.DLIDLib.AAMVA
 							}
 							if (DateParsing.TryParseDate(text, ref result))
 							{
-								result2 = new DateTime?(result);
+								revisionDate = new DateTime?(result);
 							}
 						}
 					}
 				}
-				return result2;
+				return revisionDate;
 			}
 		}
 
