@@ -72,21 +72,21 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 				if (someOverlappingExclusions != null
 					&& someOverlappingExclusions.Length > 0)
 				{
-					List<KeyValuePair<Table, ICondition>> list2 = new List<KeyValuePair<Table, ICondition>>();
+					List<KeyValuePair<Table, ICondition>> tableConditions = new List<KeyValuePair<Table, ICondition>>();
 					foreach (KeyValuePair<Field, ICondition> keyValuePair in someOverlappingExclusions)
 					{
 						KeyValuePair<Table, ICondition> item = new KeyValuePair<Table, ICondition>(keyValuePair.Key.Table, keyValuePair.Value);
 						// Several shared rules may target the same table with the same condition;
 						// adding each pair once keeps the filter from repeating a clause.
-						if (!list2.Contains(item))
+						if (!tableConditions.Contains(item))
 						{
-							list2.Add(item);
+							tableConditions.Add(item);
 						}
 					}
-					foreach (KeyValuePair<Table, ICondition> keyValuePair2 in list2)
+					foreach (KeyValuePair<Table, ICondition> tableCondition in tableConditions)
 					{
 						IDatabaseSelectable target = GetTarget(template
-							, keyValuePair2.Key);
+							, tableCondition.Key);
 						if (exporters.Count<IExporter>() == 1
 							&& exporters.Single<IExporter>().Type == ExporterType.Download)
 						{
@@ -97,7 +97,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 						}
 						// Stored conditions describe what to exclude, so the reversed condition is
 						// ANDed in to keep only the rows that do not match.
-						target.SelectFilter.And(keyValuePair2.Value.Reverse);
+						target.SelectFilter.And(tableCondition.Value.Reverse);
 					}
 				}
 			}
