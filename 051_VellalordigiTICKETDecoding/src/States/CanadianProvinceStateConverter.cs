@@ -29,10 +29,10 @@ namespace Vellalor.digiTICKET.Decoding.States
 		public static State? ConvertOrNull(string value)
 		{
 			State? result = default(State?);
-			State value2;
-			if (TryConvert(value, out value2))
+			State state;
+			if (TryConvert(value, out state))
 			{
-				result = value2;
+				result = state;
 			}
 
 			return result;
