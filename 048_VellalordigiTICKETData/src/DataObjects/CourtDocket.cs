@@ -159,8 +159,8 @@ namespace Vellalor.digiTICKET.Data.DataObjects
 				do
 				{
 					original = handler;
-					PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(original, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, value2, original);
+					PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(original, value);
+					handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, combined, original);
 				} while (!ReferenceEquals(handler, original));
 			}
 			remove
@@ -170,8 +170,8 @@ namespace Vellalor.digiTICKET.Data.DataObjects
 				do
 				{
 					original = handler;
-					PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(original, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, value2, original);
+					PropertyChangedEventHandler remaining = (PropertyChangedEventHandler)Delegate.Remove(original, value);
+					handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, remaining, original);
 				} while (!ReferenceEquals(handler, original));
 			}
 		}
