@@ -119,7 +119,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         {
             get
             {
-                bool flag;
+                bool invalid;
                 try
                 {
                     if (base.ChecksumInvalid)
@@ -137,13 +137,13 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                     // order.
                     if (!TravelDocument.ValidateCheckDigit(string.Concat(new string[] { this.DocumentNumber, Conversions.ToString(this.DocumentNumberCheckDigit), this.BirthdateText, Conversions.ToString(this.BirthdateCheckDigit), this.ExpirationDateText, Conversions.ToString(this.ExpirationDateCheckDigit), this.optionalData }) + Conversions.ToString(this.optionalCheckDigit), this.compositeCheckDigit))
                     {
-                        flag = true;
+                        invalid = true;
                     }
                     else
                     {
-                        flag = false;
+                        invalid = false;
                     }
-                    return flag;
+                    return invalid;
                 }
                 catch (ParseException)
                 {
