@@ -41,8 +41,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.IdType Retval = MelmeVel.DLIDLib.IdType.EmploymentAuthorization;
-				return Retval;
+				return MelmeVel.DLIDLib.IdType.EmploymentAuthorization;
 			}
 		}
 		
@@ -53,8 +52,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				string Retval = this._Issuer;
-				return Retval;
+				return this._Issuer;
 			}
 		}
 		
@@ -64,8 +62,7 @@ namespace MelmeVel.DLIDLib.Immigration
 			{
 				// The name is formatted with the issuer code and built with a null second
 				// argument.
-				MelmeVel.DLIDLib.UnitNormalization.Name Retval = new MelmeVel.DLIDLib.UnitNormalization.Name(global::DriverLicense.ParsedName.Format(this._Name, this._Issuer), null);
-				return Retval;
+				return new MelmeVel.DLIDLib.UnitNormalization.Name(global::DriverLicense.ParsedName.Format(this._Name, this._Issuer), null);
 			}
 		}
 		
@@ -74,9 +71,8 @@ namespace MelmeVel.DLIDLib.Immigration
 			get
 			{
 				// Send back a version that's trimmed up
-				string Retval = this._IdNumber.TrimEnd(new char[] {
+				return this._IdNumber.TrimEnd(new char[] {
 							'<'});
-				return Retval;
 			}
 		}
 		
@@ -88,9 +84,8 @@ namespace MelmeVel.DLIDLib.Immigration
 			get
 			{
 				// Send back a version that's trimmed up
-				string Retval = this._CardNumber.TrimEnd(new char[] {
+				return this._CardNumber.TrimEnd(new char[] {
 							'<'});
-				return Retval;
 			}
 		}
 		
@@ -98,8 +93,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				string Retval = this._Nationality;
-				return Retval;
+				return this._Nationality;
 			}
 		}
 		
@@ -124,8 +118,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.UnitNormalization.Gender Retval = global::DriverLicense.AgeCalculator.IGenderFromString(Conversions.ToString(this._Gender));
-				return Retval;
+				return global::DriverLicense.AgeCalculator.IGenderFromString(Conversions.ToString(this._Gender));
 			}
 		}
 		
@@ -135,8 +128,7 @@ namespace MelmeVel.DLIDLib.Immigration
 			{
 				// Parsed with no century adjustment, unlike Birthdate, because an expiry date may
 				// lie in the future.
-				System.DateTime Retval = DateTime.ParseExact(this._Expiration, "yyMMdd", null);
-				return Retval;
+				return DateTime.ParseExact(this._Expiration, "yyMMdd", null);
 			}
 		}
 		
@@ -147,8 +139,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				int Retval = global::DriverLicense.AgeCalculator.IAgeFromBirthdate(this.Birthdate);
-				return Retval;
+				return global::DriverLicense.AgeCalculator.IAgeFromBirthdate(this.Birthdate);
 			}
 		}
 		
@@ -160,8 +151,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				Issuer Retval = default(Issuer);
-				return Retval;
+				return default(Issuer);
 			}
 		}
 		
@@ -170,8 +160,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.UnitNormalization.Height Retval = MelmeVel.DLIDLib.UnitNormalization.Height.Empty;
-				return Retval;
+				return MelmeVel.DLIDLib.UnitNormalization.Height.Empty;
 			}
 		}
 		
@@ -180,8 +169,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.UnitNormalization.Weight Retval = MelmeVel.DLIDLib.UnitNormalization.Weight.Empty;
-				return Retval;
+				return MelmeVel.DLIDLib.UnitNormalization.Weight.Empty;
 			}
 		}
 		
@@ -190,8 +178,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.UnitNormalization.HairColor Retval = MelmeVel.DLIDLib.UnitNormalization.HairColor.Unknown;
-				return Retval;
+				return MelmeVel.DLIDLib.UnitNormalization.HairColor.Unknown;
 			}
 		}
 		
@@ -200,8 +187,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.UnitNormalization.EyeColor Retval = MelmeVel.DLIDLib.UnitNormalization.EyeColor.Unknown;
-				return Retval;
+				return MelmeVel.DLIDLib.UnitNormalization.EyeColor.Unknown;
 			}
 		}
 		
@@ -210,8 +196,7 @@ namespace MelmeVel.DLIDLib.Immigration
 		{
 			get
 			{
-				MelmeVel.DLIDLib.UnitNormalization.Address Retval = MelmeVel.DLIDLib.UnitNormalization.Address.Empty;
-				return Retval;
+				return MelmeVel.DLIDLib.UnitNormalization.Address.Empty;
 			}
 		}
 	}
