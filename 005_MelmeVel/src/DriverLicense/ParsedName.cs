@@ -258,8 +258,7 @@ namespace DriverLicense
             var _str = "Barcode format: {0}\tLast: {1}\tFirst: {2}\tSuffix: {3}\tMid: {4}\tTrunc: {5}";
             // The arguments are not in the order of the labels: Last shows Prefix, First shows
             // MiddleNames and so on. Reordering either side changes what each label shows.
-            var result = string.Format(_str, Source, Prefix, LastName, MiddleNames, FirstName, Suffix);
-            return result;
+            return string.Format(_str, Source, Prefix, LastName, MiddleNames, FirstName, Suffix);
 
         }
     }

@@ -122,8 +122,7 @@ namespace DriverLicense
 		
 		public static StateFormatIdNumber FromDLID(MelmeVel.DLIDLib.AAMVA.DLID DLID)
 		{
-			StateFormatIdNumber result = new StateFormatIdNumber(DLID.Name, DLID.Birthdate, DLID.Gender, DLID.Issuer, DLID.DLIDType);
-			return result;
+			return new StateFormatIdNumber(DLID.Name, DLID.Birthdate, DLID.Gender, DLID.Issuer, DLID.DLIDType);
 		}
 		
 		public override bool IsConsistentWith(string IdNumber)

@@ -29,8 +29,7 @@ namespace MelmeVel.DLIDLib
 		{
 			get
 			{
-				MelmeVel.DLIDLib.IIdentification Retval = this._id;
-				return Retval;
+				return this._id;
 			}
 		}
 		
@@ -41,8 +40,7 @@ namespace MelmeVel.DLIDLib
 		{
 			get
 			{
-				MelmeVel.DLIDLib.Validation.CounterfeitReasons Retval = this._cr;
-				return Retval;
+				return this._cr;
 			}
 		}
 	}

@@ -28,8 +28,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				Tracks TracksRead = tracksRead;
-				return TracksRead;
+				return tracksRead;
 			}
 		}
 
@@ -66,8 +65,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				Issuer Issuer = issuer;
-				return Issuer;
+				return issuer;
 			}
 		}
 
@@ -216,8 +214,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DateTime ExpirationDate = expirationDate;
-				return ExpirationDate;
+				return expirationDate;
 			}
 		}
 
@@ -225,8 +222,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DateTime Birthdate = birthdate;
-				return Birthdate;
+				return birthdate;
 			}
 		}
 

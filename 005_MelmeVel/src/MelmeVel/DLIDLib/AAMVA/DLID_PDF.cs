@@ -650,9 +650,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 
         internal bool ContainsAnyKey(params string[] ids)
         {
-            bool retVal = HasAnyElement(false, ids);
-
-            return retVal;
+            return HasAnyElement(false, ids);
         }
 
         /// <summary>

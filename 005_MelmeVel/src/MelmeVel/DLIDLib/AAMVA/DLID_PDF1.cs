@@ -35,8 +35,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DateTime? dateTime = GetDate(EmbeddedResources.hz(4064));
-				return dateTime;
+				return GetDate(EmbeddedResources.hz(4064));
 			}
 		}
 
@@ -75,8 +74,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DateTime? dateTime = GetDate(EmbeddedResources.hz(5394));
-				return dateTime;
+				return GetDate(EmbeddedResources.hz(5394));
 			}
 		}
 
@@ -84,8 +82,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DateTime? dateTime = GetDate(EmbeddedResources.hz(5401));
-				return dateTime;
+				return GetDate(EmbeddedResources.hz(5401));
 			}
 		}
 

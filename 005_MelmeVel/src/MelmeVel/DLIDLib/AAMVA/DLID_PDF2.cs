@@ -139,9 +139,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				string Retval = this.GetFirstElement(new string[] {
+				return this.GetFirstElement(new string[] {
 							"DCF"});
-				return Retval;
 			}
 		}
 		
@@ -151,9 +150,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 			{
 				// Commercial vehicle codes are sanitized before mapping; the class, endorsement
 				// and restriction elements below are passed unsanitized.
-				MelmeVel.DLIDLib.UnitNormalization.CommercialVehicleCodes Retval = global::DriverLicense.AgeCalculator.IPossibleCvcs(global::DriverLicense.LicensingModule.Sanitize(this.GetFirstElement(new string[] {
+				return global::DriverLicense.AgeCalculator.IPossibleCvcs(global::DriverLicense.LicensingModule.Sanitize(this.GetFirstElement(new string[] {
 								"DBC"})));
-				return Retval;
 			}
 		}
 		
@@ -161,9 +159,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				string Retval = this.GetFirstElement(new string[] {
+				return this.GetFirstElement(new string[] {
 							"DCI"});
-				return Retval;
 			}
 		}
 		
@@ -171,9 +168,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				string Retval = this.GetFirstElement(new string[] {
+				return this.GetFirstElement(new string[] {
 							"DCJ"});
-				return Retval;
 			}
 		}
 		
@@ -181,9 +177,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				string Retval = this.GetFirstElement(new string[] {
+				return this.GetFirstElement(new string[] {
 							"DCK"});
-				return Retval;
 			}
 		}
 		

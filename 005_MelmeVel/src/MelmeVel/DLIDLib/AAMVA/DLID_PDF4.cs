@@ -23,8 +23,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DateTime? dateTime = GetDate(EmbeddedResources.hz(5607));
-				return dateTime;
+				return GetDate(EmbeddedResources.hz(5607));
 			}
 		}
 

@@ -41,8 +41,7 @@ namespace MelmeVel.DLIDLib.Consular
 		{
 			get
 			{
-				MelmeVel.DLIDLib.IdType Retval = MelmeVel.DLIDLib.IdType.ConsularID;
-				return Retval;
+				return MelmeVel.DLIDLib.IdType.ConsularID;
 			}
 		}
 		
@@ -50,8 +49,7 @@ namespace MelmeVel.DLIDLib.Consular
 		{
 			get
 			{
-				MelmeVel.DLIDLib.Issuer Retval = this.issuer;
-				return Retval;
+				return this.issuer;
 			}
 		}
 		
@@ -63,8 +61,7 @@ namespace MelmeVel.DLIDLib.Consular
 		{
 			get
 			{
-				int Retval = global::DriverLicense.AgeCalculator.IAgeFromBirthdate(this.DOB);
-				return Retval;
+				return global::DriverLicense.AgeCalculator.IAgeFromBirthdate(this.DOB);
 			}
 		}
 	}

@@ -37,41 +37,41 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// Unused positions in the zone are padded with '&lt;', so trailing filler is removed
         /// before the value is exposed.
         /// </summary>
-        public string Class { get { string output = ClassCode.TrimEnd('<'); return output; } }
-        public string Issuer { get { string output = IssuingState; return output; } }
+        public string Class { get { return ClassCode.TrimEnd('<'); } }
+        public string Issuer { get { return IssuingState; } }
         public Name Name { get { global::MelmeVel.DLIDLib.UnitNormalization.Name output = new global::MelmeVel.DLIDLib.UnitNormalization.Name(ParsedName.Normalize(PrimaryIdentifier, IssuingState), (string)null); return output; } }
-        public string IdNumber { get { string output = DocumentNumber.TrimEnd('<'); return output; } }
-        public string Nationality { get { string output = NationalityCode; return output; } }
+        public string IdNumber { get { return DocumentNumber.TrimEnd('<'); } }
+        public string Nationality { get { return NationalityCode; } }
         /// <summary>
         /// The parse is exact, so a date field that is not in the expected pattern throws here
         /// rather than when the document is built.
         /// </summary>
-        public DateTime Birthdate { get { DateTime output = DateTime.ParseExact(BirthdateText, EmbeddedResources.GetString(5770), null); return output; } }
-        public MelmeVel.DLIDLib.UnitNormalization.Gender Gender { get { MelmeVel.DLIDLib.UnitNormalization.Gender output = AgeCalculator.ParseGender(Conversions.ToString(Sex)); return output; } }
-        public DateTime ExpirationDate { get { DateTime output = DateTime.ParseExact(ExpirationDateText, EmbeddedResources.GetString(5770), null); return output; } }
+        public DateTime Birthdate { get { return DateTime.ParseExact(BirthdateText, EmbeddedResources.GetString(5770), null); } }
+        public MelmeVel.DLIDLib.UnitNormalization.Gender Gender { get { return AgeCalculator.ParseGender(Conversions.ToString(Sex)); } }
+        public DateTime ExpirationDate { get { return DateTime.ParseExact(ExpirationDateText, EmbeddedResources.GetString(5770), null); } }
         /// <summary>
         /// Any one failed check digit marks the document invalid. ValidateCheckDigit throws
         /// ParseException on a mismatch, and this getter treats that as a failed check.
         /// </summary>
         public virtual bool ChecksumInvalid { get { try { if (!ValidateCheckDigit(DocumentNumber, DocumentNumberCheckDigit)) return true; if (!ValidateCheckDigit(BirthdateText, BirthdateCheckDigit)) return true; if (!ValidateCheckDigit(ExpirationDateText, ExpirationDateCheckDigit)) return true; return false; } catch (ParseException) { return true; } } }
-        public IdType IdType { get { IdType output = IdType.TravelDocument; return output; } }
-        public int Age { get { int output = AgeCalculator.Calculate(Birthdate); return output; } }
+        public IdType IdType { get { return IdType.TravelDocument; } }
+        public int Age { get { return AgeCalculator.Calculate(Birthdate); } }
 
         /// <summary>
         /// These explicit members give fixed empty or unknown values because the zone layouts carry
         /// no such data.
         /// </summary>
-        Issuer IIdentification.Issuer { get { Issuer output = 0; return output; } }
+        Issuer IIdentification.Issuer { get { return 0; } }
         [EditorBrowsable(EditorBrowsableState.Never)]
-        Height IIdentification.Height { get { Height output = UnitNormalization.Height.Empty; return output; } }
+        Height IIdentification.Height { get { return UnitNormalization.Height.Empty; } }
         [EditorBrowsable(EditorBrowsableState.Never)]
-        Weight IIdentification.Weight { get { Weight output = UnitNormalization.Weight.Empty; return output; } }
+        Weight IIdentification.Weight { get { return UnitNormalization.Weight.Empty; } }
         [EditorBrowsable(EditorBrowsableState.Never)]
-        HairColor IIdentification.HairColor { get { HairColor output = UnitNormalization.HairColor.Unknown; return output; } }
+        HairColor IIdentification.HairColor { get { return UnitNormalization.HairColor.Unknown; } }
         [EditorBrowsable(EditorBrowsableState.Never)]
-        EyeColor IIdentification.EyeColor { get { EyeColor output = UnitNormalization.EyeColor.Unknown; return output; } }
+        EyeColor IIdentification.EyeColor { get { return UnitNormalization.EyeColor.Unknown; } }
         [EditorBrowsable(EditorBrowsableState.Never)]
-        Address IIdentification.Address { get { Address output = UnitNormalization.Address.Empty; return output; } }
+        Address IIdentification.Address { get { return UnitNormalization.Address.Empty; } }
 
         /// <summary>
         /// The layout is picked by total length, and each length includes the carriage returns

@@ -298,8 +298,7 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
 		}
         public override string ToString()
         {
-            var returnValue = string.Format(LicensingModule.Culture, "{0} - Length:{1}, Parsed Fields:{2}", subfileType, rawSubfile.Length, elements.Count);
-            return returnValue;
+            return string.Format(LicensingModule.Culture, "{0} - Length:{1}, Parsed Fields:{2}", subfileType, rawSubfile.Length, elements.Count);
         }
 	}
 }

@@ -83,8 +83,7 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                 rvs.Add(sf);
             }
             // Lists the types in the dictionary's enumeration order.
-            var returnValue = string.Format(LicensingModule.Culture, "{0} Subfiles: {1}", subfiles.Count, string.Join(",", rvs.ToArray()));
-            return returnValue;
+            return string.Format(LicensingModule.Culture, "{0} Subfiles: {1}", subfiles.Count, string.Join(",", rvs.ToArray()));
         }
 	}
 }
