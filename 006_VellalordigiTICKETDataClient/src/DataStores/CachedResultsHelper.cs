@@ -119,8 +119,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
                             throw new InvalidOperationException();
                     }
 
-                    string result = Path.Combine(path, string.Format("{0}{1}", typeName, cacheSuffix));
-                    return result;
+                    return Path.Combine(path, string.Format("{0}{1}", typeName, cacheSuffix));
                 }
             }
 
@@ -386,8 +385,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
                     columnNames[columnIndex] = column.ColumnAggregate + "(" + column.Name + ")";
                 }
 
-                string description = predicate.Description + " : " + string.Join(", ", columnNames);
-                return description;
+                return predicate.Description + " : " + string.Join(", ", columnNames);
             }
         }
 
@@ -404,8 +402,7 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores {
         /// Queries by primary key are not cached.
         /// </summary>
         public static bool CanCachePrimaryKeyValues(IRecordPredicateWithDescription predicate) {
-            bool result = !(predicate is PrimaryKeyRecordPredicateWithDescription);
-            return result;
+            return !(predicate is PrimaryKeyRecordPredicateWithDescription);
         }
         static CachedAggregateResultsFile GetOrCreateCachedAggregatesFile(Type objectType) {
             lock (_CachedAggregatesFiles) {
