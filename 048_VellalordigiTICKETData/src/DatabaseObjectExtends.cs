@@ -204,8 +204,7 @@ namespace Vellalor.digiTICKET.Data
         internal static string ToOrdinalSuffix(this int value)
         {
             var lastTwo = value % 100;
-            var suffix = lastTwo >= 11 && lastTwo <= 13 ? "th" : (value % 10 == 1 ? "st" : value % 10 == 2 ? "nd" : value % 10 == 3 ? "rd" : "th");
-            return suffix;
+            return lastTwo >= 11 && lastTwo <= 13 ? "th" : (value % 10 == 1 ? "st" : value % 10 == 2 ? "nd" : value % 10 == 3 ? "rd" : "th");
         }
     }
 }

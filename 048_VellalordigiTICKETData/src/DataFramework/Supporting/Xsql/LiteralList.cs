@@ -75,9 +75,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 		#region Private Methods
 		private String GetFormat()
 		{
-			String format = String.IsNullOrEmpty(Alias) ? LiteralList.VALUE_FORMAT : LiteralList.VALUE_ALIAS_FORMAT;
-
-			return format;
+			return String.IsNullOrEmpty(Alias) ? LiteralList.VALUE_FORMAT : LiteralList.VALUE_ALIAS_FORMAT;
 		}
 		#endregion
 
@@ -89,9 +87,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 				// Literal values are joined with commas and wrapped with the alias when one is
 				// set; for values 1, 2 and alias "ids" this gives "1,2 AS ids", and without an
 				// alias "1,2". An empty list yields an empty string.
-				String value = String.Format(CultureInfo.InvariantCulture, GetFormat(), new object[] { String.Join(",", this.Select(x => x.Value).ToArray()), Alias });
-
-				return value;
+				return String.Format(CultureInfo.InvariantCulture, GetFormat(), new object[] { String.Join(",", this.Select(x => x.Value).ToArray()), Alias });
 			}
 		}
 
