@@ -319,9 +319,7 @@ namespace Vellalor.digiTICKET.Exporting
 			}
 
 			// Exporters with no SortOrder sort as 0.
-			IEnumerable<IExporter> orderedResults = result.OrderBy(x => x.SortOrder ?? 0);
-
-			return orderedResults;
+			return result.OrderBy(x => x.SortOrder ?? 0);
 		}
 
 		private static void AddAutomaticExporters(IExporter exporter, List<IExporter> addedExporters)

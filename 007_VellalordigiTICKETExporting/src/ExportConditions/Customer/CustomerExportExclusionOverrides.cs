@@ -69,9 +69,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
                 var defendant = Table.Select<Defendant>("IncidentId")
                .Join<Person>("PersonId", "PersonId");
 
-                var wih = defendant.Where<Person>("LastName", UnaryConditionType.IsNotNull);
-
-                return wih;
+                return defendant.Where<Person>("LastName", UnaryConditionType.IsNotNull);
             }
 
         }
@@ -269,9 +267,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions.Customer
                 court = OrdinanceCache.Default.Where(x => !values.Contains(x.CourtType.Key, StringComparer.CurrentCultureIgnoreCase)).Select(x => x.OrdinanceId).ToArray();
             }
 
-            var condition = field.ComparedTo(court, oper);
-
-            return condition;
+            return field.ComparedTo(court, oper);
         }
 
         public static CustomerExporterOverrides Partners
