@@ -23,7 +23,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
         {
             // Order runs from the end of an address to its start, matching the reversed token
             // array from ScrubRawValue; MaxValueLength caps how many tokens a slot may take.
-            var componentContexts = new ComponentContext<AddressComponent>[]
+            return new ComponentContext<AddressComponent>[]
                                     {
                                         new AddressComponentContext(this, AddressComponent.Zip, new ZipCodeDecoder()) { MaxValueLength = 1 },
                                         new AddressComponentContext(this, AddressComponent.State, new StateDecoder()) { MaxValueLength = 4 },
@@ -35,8 +35,6 @@ namespace Vellalor.digiTICKET.Decoding.Address
                                         new AddressComponentContext(this, AddressComponent.Predirectional, new PredirectionalDecoder()) { MaxValueLength = 2 },
                                         new AddressComponentContext(this, AddressComponent.StreetNumber, new StreetNumberDecoder(), true) { MaxValueLength = 2 },
                                     };
-
-            return componentContexts;
         }
 
         protected override string[] ScrubRawValue(string originalText)

@@ -27,7 +27,7 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
 		{
 			// Each map pairs a three-letter element ID with a registration field. IDs mapped to
 			// Ignore are recognised but deliberately discarded.
-			var parser = new RegExUnorderedParser(
+			return new RegExUnorderedParser(
 				AamvaHeader, 
 				AamvaDataElementSeparator2, 
 				AamvaFooter)
@@ -54,8 +54,6 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
 				new RegistrationElementMap(@"NAU", RegistrationField.AddressState),
 				new RegistrationElementMap(@"NAV", RegistrationField.AddressZipCode)
 			};
-			
-			return parser;
 		}
 		
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
 		{
 			// Fields are split on the pipe character, escaped because the delimiter is a regular
 			// expression; the header is null and the footer empty.
-			var parser = new RegExOrderedParser(null, FIELD_DELIMITER, FOOTER)
+			return new RegExOrderedParser(null, FIELD_DELIMITER, FOOTER)
 			{
 				new RegistrationElementMap("VAD", RegistrationField.VIN),
 				new RegistrationElementMap("ZMB", RegistrationField.PlateNumber),
@@ -54,8 +54,6 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
 				new RegistrationElementMap("ZMR", RegistrationField.Ignore),
 				new RegistrationElementMap("ZMS", RegistrationField.Ignore)
 			};
-
-			return parser;
 		}
 
 		#endregion
