@@ -33,29 +33,29 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 		}
 		public static void ApplyExclusions(Incident template, IEnumerable<IExporter> exporters)
 		{
-			List<ExporterTargetExclusions> list = new List<ExporterTargetExclusions>();
+			List<ExporterTargetExclusions> allExporterExclusions = new List<ExporterTargetExclusions>();
 			foreach (IExporter exporter in exporters)
 			{
 				ExporterExclusionsBuilder.ExporterTargetExclusions exporterTargetExclusions = new ExporterExclusionsBuilder.ExporterTargetExclusions();
-				list.Add(exporterTargetExclusions);
+				allExporterExclusions.Add(exporterTargetExclusions);
 				ICondition exporterExclusionConditions = GetExporterExclusionConditions(exporter
 					);
 				if (exporterExclusionConditions == null)
 				{
 					// One exporter without exclusion rules means no rule is shared by all
 					// exporters, so nothing is excluded for any of them.
-					list = null;
+					allExporterExclusions = null;
 					break;
 				}
 				exporterTargetExclusions.AddExlcusion(exporterExclusionConditions);
 			}
-			if (list != null
-				&& list.Count > 0)
+			if (allExporterExclusions != null
+				&& allExporterExclusions.Count > 0)
 			{
 				KeyValuePair<Field, ICondition>[] someOverlappingExclusions = null;
-				foreach (ExporterExclusionsBuilder.ExporterTargetExclusions exporterTargetExclusions2 in list)
+				foreach (ExporterExclusionsBuilder.ExporterTargetExclusions exporterExclusions in allExporterExclusions)
 				{
-					KeyValuePair<Field, ICondition>[] thisSetOfExclusions = exporterTargetExclusions2.TargetExclusions.ToArray();
+					KeyValuePair<Field, ICondition>[] thisSetOfExclusions = exporterExclusions.TargetExclusions.ToArray();
 					if (someOverlappingExclusions == null)
 					{
 						someOverlappingExclusions = thisSetOfExclusions;
@@ -135,24 +135,24 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 			{
 				throw new NotSupportedException();
 			}
-			string text = table.Name;
-			if (text != null)
+			string tableName = table.Name;
+			if (tableName != null)
 			{
-				if (text == "Incident")
+				if (tableName == "Incident")
 				{
 					return currentObject;
 				}
-				if (text == "Ticket")
+				if (tableName == "Ticket")
 				{
 					// Ticket rules apply only to the first ticket, so the template must already
 					// hold at least one ticket.
 					return currentObject.Tickets[0];
 				}
-				if (text == "Defendant")
+				if (tableName == "Defendant")
 				{
 					return currentObject.Defendant;
 				}
-				if (text == "Officer")
+				if (tableName == "Officer")
 				{
 					return currentObject.Officer;
 				}
@@ -253,25 +253,25 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 			/// </summary>
 			public static ICondition OrdinanceCategory(int categoryNumber, IEnumerable<string> values)
 			{
-				string[] array = (from x in OrdinanceCache.Default
+				string[] ordinanceIds = (from x in OrdinanceCache.Default
 					where values.Contains(ExporterExclusionsBuilder.Ordinances.GetOrdinanceCategoryKey(categoryNumber, x
 						), StringComparer.CurrentCultureIgnoreCase)
 					select x.OrdinanceId).ToArray<string>();
 				BinaryConditionType binaryConditionType;
 				// Whichever list is shorter is sent to the database: with 100 cached ordinances
 				// and 70 matches, the 30 non-matches are sent with NotIn instead.
-				if (array.Length <= OrdinanceCache.Default.Count / 2)
+				if (ordinanceIds.Length <= OrdinanceCache.Default.Count / 2)
 				{
 					binaryConditionType = BinaryConditionType.In;
 				}
 				else
 				{
 					binaryConditionType = BinaryConditionType.NotIn;
-					array = (from x in OrdinanceCache.Default
+					ordinanceIds = (from x in OrdinanceCache.Default
 						where !values.Contains(ExporterExclusionsBuilder.Ordinances.GetOrdinanceCategoryKey(categoryNumber, x), StringComparer.CurrentCultureIgnoreCase)
 						select x.OrdinanceId).ToArray<string>();
 				}
-				return XsqlValueExtends.ComparedTo(Ticket.Where.OrdinanceId, array, binaryConditionType);
+				return XsqlValueExtends.ComparedTo(Ticket.Where.OrdinanceId, ordinanceIds, binaryConditionType);
 			}
 			/// <summary>
 			/// Category numbers run from 1 to 10; anything else throws. An ordinance with no
@@ -322,25 +322,25 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 			{
 				// externalIdIndex must be valid for every cached ordinance's ExternalIds, or
 				// indexing throws.
-				string[] array = (from x in OrdinanceCache.Default
+				string[] ordinanceIds = (from x in OrdinanceCache.Default
 					where string.IsNullOrEmpty(x.ExternalIds[externalIdIndex
 						])
 					select x.OrdinanceId).ToArray<string>();
 				BinaryConditionType binaryConditionType;
 				// Same shorter-list choice as for categories: the fewer ordinance ids of the empty
 				// or non-empty set are sent, with the comparison flipped to match.
-				if (array.Length <= OrdinanceCache.Default.Count / 2)
+				if (ordinanceIds.Length <= OrdinanceCache.Default.Count / 2)
 				{
 					binaryConditionType = BinaryConditionType.In;
 				}
 				else
 				{
 					binaryConditionType = BinaryConditionType.NotIn;
-					array = (from x in OrdinanceCache.Default
+					ordinanceIds = (from x in OrdinanceCache.Default
 						where !string.IsNullOrEmpty(x.ExternalIds[externalIdIndex])
 						select x.OrdinanceId).ToArray<string>();
 				}
-				return XsqlValueExtends.ComparedTo(Ticket.Where.OrdinanceId, array, binaryConditionType);
+				return XsqlValueExtends.ComparedTo(Ticket.Where.OrdinanceId, ordinanceIds, binaryConditionType);
 			}
 		}
 	}
