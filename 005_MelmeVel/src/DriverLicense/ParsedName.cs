@@ -255,10 +255,10 @@ namespace DriverLicense
 
         public override string ToString()
         {
-            var _str = "Barcode format: {0}\tLast: {1}\tFirst: {2}\tSuffix: {3}\tMid: {4}\tTrunc: {5}";
+            var format = "Barcode format: {0}\tLast: {1}\tFirst: {2}\tSuffix: {3}\tMid: {4}\tTrunc: {5}";
             // The arguments are not in the order of the labels: Last shows Prefix, First shows
             // MiddleNames and so on. Reordering either side changes what each label shows.
-            return string.Format(_str, Source, Prefix, LastName, MiddleNames, FirstName, Suffix);
+            return string.Format(format, Source, Prefix, LastName, MiddleNames, FirstName, Suffix);
 
         }
     }

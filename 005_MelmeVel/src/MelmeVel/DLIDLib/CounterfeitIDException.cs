@@ -9,17 +9,17 @@ namespace MelmeVel.DLIDLib
 		
 		private MelmeVel.DLIDLib.IIdentification _id;
 		
-		private MelmeVel.DLIDLib.Validation.CounterfeitReasons _cr;
+		private MelmeVel.DLIDLib.Validation.CounterfeitReasons _reasons;
 		
 		/// <summary>
 		/// Internal, so only the library raises it, always with both the ID and the reasons
 		/// supplied.
 		/// </summary>
-		internal CounterfeitIDException(string strError, MelmeVel.DLIDLib.IIdentification id, MelmeVel.DLIDLib.Validation.CounterfeitReasons cr) : 
+		internal CounterfeitIDException(string strError, MelmeVel.DLIDLib.IIdentification id, MelmeVel.DLIDLib.Validation.CounterfeitReasons reasons) : 
 				base(strError)
 		{
 			this._id = id;
-			this._cr = cr;
+			this._reasons = reasons;
 		}
 		
 		/// <summary>
@@ -40,7 +40,7 @@ namespace MelmeVel.DLIDLib
 		{
 			get
 			{
-				return this._cr;
+				return this._reasons;
 			}
 		}
 	}
