@@ -17,8 +17,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DLID_PDF1 pdf = this;
-				return pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5335), "" });
+				return GetFirstElement(new string[] { EmbeddedResources.hz(5335), "" });
 			}
 		}
 
@@ -26,8 +25,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DLID_PDF1 pdf = this;
-				return pdf.GetFirstElement(new string[] { EmbeddedResources.hz(4015) });
+				return GetFirstElement(new string[] { EmbeddedResources.hz(4015) });
 			}
 		}
 
@@ -65,8 +63,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DLID_PDF1 pdf = this;
-				return pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5387) });
+				return GetFirstElement(new string[] { EmbeddedResources.hz(5387) });
 			}
 		}
 

@@ -14,8 +14,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DLID_PDF4 pdf = this;
-				return AgeCalculator.ToComplianceType(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5600) }));
+				return AgeCalculator.ToComplianceType(GetFirstElement(new string[] { EmbeddedResources.hz(5600) }));
 			}
 		}
 
@@ -46,8 +45,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 					Issuer issuer = Issuer;
 					if (issuer == MelmeVel.DLIDLib.Issuer.Michigan)
 					{
-						DLID_PDF4 pdf = this;
-						string text = pdf.GetSubfileElement(EmbeddedResources.hz(5621), new string[] {
+						string text = GetSubfileElement(EmbeddedResources.hz(5621), new string[] {
 							EmbeddedResources.hz(5626)
 						});
 						if (!String.IsNullOrEmpty(text))
@@ -71,8 +69,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			get
 			{
-				DLID_PDF4 pdf = this;
-				return AgeCalculator.ToYesNo(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5642) }), new string[0]);
+				return AgeCalculator.ToYesNo(GetFirstElement(new string[] { EmbeddedResources.hz(5642) }), new string[0]);
 			}
 		}
 
@@ -88,21 +85,15 @@ namespace MelmeVel.DLIDLib.AAMVA
 				NameTruncation result = default(NameTruncation);
 				if ((NamePart & NameParts.LastName) != 0)
 				{
-					NameTruncation nameTruncation = result;
-					DLID_PDF4 pdf = this;
-					result = (nameTruncation | AgeCalculator.ToNameTruncation(pdf.GetFirstElement(new string[] { EmbeddedResources.hz(5649) })));
+					result = (result | AgeCalculator.ToNameTruncation(GetFirstElement(new string[] { EmbeddedResources.hz(5649) })));
 				}
 				if ((NamePart & NameParts.FirstName) != 0)
 				{
-					NameTruncation nameTruncation2 = result;
-					DLID_PDF4 pdf2 = this;
-					result = (nameTruncation2 | AgeCalculator.ToNameTruncation(pdf2.GetFirstElement(new string[] { EmbeddedResources.hz(5656) })));
+					result = (result | AgeCalculator.ToNameTruncation(GetFirstElement(new string[] { EmbeddedResources.hz(5656) })));
 				}
 				if ((NamePart & NameParts.MiddleName) != 0)
 				{
-					NameTruncation nameTruncation3 = result;
-					DLID_PDF4 pdf3 = this;
-					result = (nameTruncation3 | AgeCalculator.ToNameTruncation(pdf3.GetFirstElement(new string[] { EmbeddedResources.hz(5663) })));
+					result = (result | AgeCalculator.ToNameTruncation(GetFirstElement(new string[] { EmbeddedResources.hz(5663) })));
 				}
 				return result;
 			}

@@ -26,8 +26,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				DateTime? dateTime;
 				if (age == 18 || age == 19 || age == 21)
 				{
-					DLID_PDF5 pdf = this;
-					dateTime = pdf.GetDate(Conversions.ToString(Interaction.Switch(new object[] {
+					dateTime = GetDate(Conversions.ToString(Interaction.Switch(new object[] {
 						Age == 18,
 						EmbeddedResources.hz(5670),
 						Age == 19,
