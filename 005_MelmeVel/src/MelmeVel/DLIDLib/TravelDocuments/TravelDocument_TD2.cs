@@ -64,15 +64,15 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                 this.optionalData = parser.EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
                 this.compositeCheckDigit = byte.Parse(parser.EatNextValue(1, FieldParser.TrimStyles.TrimBoth));
             }
-            catch (InvalidFormatException exception1)
+            catch (InvalidFormatException ex)
             {
-                ProjectData.SetProjectError(exception1);
+                ProjectData.SetProjectError(ex);
                 throw;
             }
-            catch (Exception exception2)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception2);
-                throw new ParseException(EmbeddedResources.hz(0x2232) + exception2.Message, exception2);
+                ProjectData.SetProjectError(ex);
+                throw new ParseException(EmbeddedResources.hz(0x2232) + ex.Message, ex);
             }
         }
 

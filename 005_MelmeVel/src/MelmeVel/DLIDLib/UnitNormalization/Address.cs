@@ -40,9 +40,9 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             // before the zip was split off.
             if (((Operators.CompareString(State, EmbeddedResources.hz(0x3588), false) == 0) || (Operators.CompareString(State, EmbeddedResources.hz(0x358d), false) == 0)) && !string.IsNullOrEmpty(this.Address2))
             {
-                string[] textArray2 = new string[] { this.City, EmbeddedResources.hz(0xa10), this.State };
+                string[] cityStateLine = new string[] { this.City, EmbeddedResources.hz(0xa10), this.State };
                 // Address2 is cleared when it only repeats the city/state line.
-                if (this.Address2.StartsWith(string.Concat(textArray2)))
+                if (this.Address2.StartsWith(string.Concat(cityStateLine)))
                 {
                     this.Address2 = null;
                 }

@@ -74,9 +74,9 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                     {
                         this.Decode();
                     }
-                    catch (Exception exception1)
+                    catch (Exception ex)
                     {
-                        ProjectData.SetProjectError(exception1);
+                        ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
                 }
@@ -110,9 +110,9 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                 // fallback sets it.
                 this.image = new Bitmap(new MemoryStream(this.rawImage));
             }
-            catch (Exception exception1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception1);
+                ProjectData.SetProjectError(ex);
                 if (fallbackDecoder != null)
                 {
                     EmbeddedImageFormat embeddedImageFormat = this.expectedFormat;
@@ -121,11 +121,10 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         this.image = fallbackDecoder(ref embeddedImageFormat, this.rawImage, this.id);
                         this.format = embeddedImageFormat;
                     }
-                    catch (Exception exception2)
+                    catch (Exception fallbackEx)
                     {
-                        ProjectData.SetProjectError(exception2);
-                        Exception exception3 = exception2;
-                        throw new ParseException(EmbeddedResources.hz(0x3a6d) + exception3.Message, exception3);
+                        ProjectData.SetProjectError(fallbackEx);
+                        throw new ParseException(EmbeddedResources.hz(0x3a6d) + fallbackEx.Message, fallbackEx);
                     }
                 }
                 // With no fallback registered, a decode failure is swallowed and the image stays
