@@ -134,8 +134,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 				DateTime result;
 				if (DateTime.Compare(dateTime, DateTime.MinValue) == 0)
 				{
-					DateTime? dateTime2 = PermitExpirationDate;
-					if (dateTime2.HasValue)
+					DateTime? permitExpirationDate = PermitExpirationDate;
+					if (permitExpirationDate.HasValue)
 					{
 						dateTime = PermitExpirationDate.Value;
 					}
