@@ -154,14 +154,14 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
 		[SuppressMessage("ReSharper", "PossibleMultipleEnumeration")]
 		private IEnumerable<String> GetFileFullNamesTest(PrimaryKeyRecordPredicateWithDescription primaryKeyPredicate)
 		{
-			var watch = new Stopwatch();
-			watch.Start();
+			var oldWatch = new Stopwatch();
+			oldWatch.Start();
 			var oldCount = GetFileFullNames_OLD(primaryKeyPredicate).Count();
-			watch.Stop();
-			var watch2 = new Stopwatch();
-			watch2.Start();
+			oldWatch.Stop();
+			var newWatch = new Stopwatch();
+			newWatch.Start();
 			var newCount = GetFileFullNames(primaryKeyPredicate).Count();
-			watch2.Stop();
+			newWatch.Stop();
 
 			return null;
 		}
