@@ -29,7 +29,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             {
                 // Feet-and-inches text: the first character is the feet and the text from index 2
                 // onward is the inches; for example 5 ft 10 in gives (5*12+10)*2.54 = 177.8 cm.
-                this.centimeters = ((double.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12.0) + double.Parse(Height.Substring(2), LicensingModule.Culture)) * 2.54;
+                this.centimeters = ((double.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12.0) + double.Parse(Height.Substring(2), LicensingModule.Culture)) * CentimetersPerInch;
             }
             else if (Versioned.IsNumeric(Height))
             {
@@ -45,7 +45,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         // and is rejected as ambiguous.
                         if ((number >= 0.0) && (number <= 84.0))
                         {
-                            this.centimeters = number * 2.54;
+                            this.centimeters = number * CentimetersPerInch;
                         }
                         else
                         {
@@ -62,7 +62,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                                 int inches = int.Parse(Height.Substring(1), LicensingModule.Culture);
                                 if ((inches >= 0) && (inches <= 11))
                                 {
-                                    this.centimeters = ((double.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12.0) + double.Parse(Height.Substring(1, 2), LicensingModule.Culture)) * 2.54;
+                                    this.centimeters = ((double.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12.0) + double.Parse(Height.Substring(1, 2), LicensingModule.Culture)) * CentimetersPerInch;
                                 }
                                 else
                                 {
@@ -87,11 +87,11 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                             int inches = int.Parse(Height.Substring(1), LicensingModule.Culture);
                             if ((inches >= 0) && (inches <= 11))
                             {
-                                this.centimeters = ((int.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12) + int.Parse(Height.Substring(1, 2), LicensingModule.Culture)) * 2.54;
+                                this.centimeters = ((int.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12) + int.Parse(Height.Substring(1, 2), LicensingModule.Culture)) * CentimetersPerInch;
                             }
                             else if (Operators.CompareString(Height.Substring(0, 1), EmbeddedResources.hz(0x2818), false) == 0)
                             {
-                                this.centimeters = int.Parse(Height.Substring(1), LicensingModule.Culture) * 2.54;
+                                this.centimeters = int.Parse(Height.Substring(1), LicensingModule.Culture) * CentimetersPerInch;
                             }
                             else
                             {
@@ -112,7 +112,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         // inches. Anything else stays 0.
                         if ((number >= 0.0) && (number <= 84.0))
                         {
-                            this.centimeters = number * 2.54;
+                            this.centimeters = number * CentimetersPerInch;
                         }
                         else if ((number >= 85.0) && (number <= 214.0))
                         {
@@ -123,7 +123,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                             int inches = int.Parse(Height.Substring(1), LicensingModule.Culture);
                             if ((inches >= 0) && (inches <= 11))
                             {
-                                this.centimeters = ((double.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12.0) + double.Parse(Height.Substring(1, 2), LicensingModule.Culture)) * 2.54;
+                                this.centimeters = ((double.Parse(Conversions.ToString(Height[0]), LicensingModule.Culture) * 12.0) + double.Parse(Height.Substring(1, 2), LicensingModule.Culture)) * CentimetersPerInch;
                             }
                             else
                             {
@@ -150,7 +150,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         case HeightUnit.Inches:
                             // Drops the 2-character unit suffix and any whitespace before it, then
                             // parses the number.
-                            this.centimeters = double.Parse(Microsoft.VisualBasic.Strings.Left(Height, Height.Length - 2).TrimEnd(new char[0]), LicensingModule.Culture) * 2.54;
+                            this.centimeters = double.Parse(Microsoft.VisualBasic.Strings.Left(Height, Height.Length - 2).TrimEnd(new char[0]), LicensingModule.Culture) * CentimetersPerInch;
                             break;
 
                         default:
@@ -188,7 +188,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         {
             get
             {
-                return (int) Math.Round((double) (this.centimeters / 2.54));
+                return (int) Math.Round((double) (this.centimeters / CentimetersPerInch));
             }
         }
         public int Cm
@@ -204,8 +204,8 @@ namespace MelmeVel.DLIDLib.UnitNormalization
             {
                 // Rounds the fractional inch to the nearest quarter. Fractions under 0.125 are
                 // dropped, so 177.8 cm gives 70 in, which is 5 ft 10 in.
-                double totalInches = Math.Floor(this.centimeters / 2.54);
-                double fraction = (this.centimeters / 2.54) - totalInches;
+                double totalInches = Math.Floor(this.centimeters / CentimetersPerInch);
+                double fraction = (this.centimeters / CentimetersPerInch) - totalInches;
                 if ((fraction >= 0.876) && (fraction <= 1.0))
                 {
                     totalInches++;

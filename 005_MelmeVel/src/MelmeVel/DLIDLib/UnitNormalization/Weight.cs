@@ -100,7 +100,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                         break;
                     case HeightUnit.Version2003GeneralSpecificationSection10:
                         // Example: "150" under 2003 gives 150 * 0.45359237 = 68.04 kg.
-                        _weight = val * 0.45359237;
+                        _weight = val * KgPerLb;
                         break;
                     case HeightUnit.Unknown:
                         throw new ArgumentException("When parsing a value not from the input stream, an explicit version is required.");
@@ -123,7 +123,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
                             // Only the first three characters are parsed, so the number must be
                             // three digits or fewer. For example "150 LB" gives "150", and "95LB"
                             // gives "95L", whose unit letter is trimmed before parsing.
-                            _weight = double.Parse(Strings.Left(value, 3).TrimEnd(' ', 'L', 'B'), LicensingModule.Culture) * 0.45359237;
+                            _weight = double.Parse(Strings.Left(value, 3).TrimEnd(' ', 'L', 'B'), LicensingModule.Culture) * KgPerLb;
                             break;
                         case HeightUnit.Version2009:
                         default:
@@ -203,7 +203,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         /// <summary>
         /// Gets the normalized weight, in lbs.
         /// </summary>
-        public int Lbs { get { return checked((int)Math.Round(_weight / 0.45359237)); } }
+        public int Lbs { get { return checked((int)Math.Round(_weight / KgPerLb)); } }
         /// <summary>
         /// Gets the normalized weight, in kg.
         /// </summary>
