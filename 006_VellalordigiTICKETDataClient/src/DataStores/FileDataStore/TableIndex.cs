@@ -57,9 +57,8 @@ namespace Vellalor.digiTICKET.Data.Client.DataStores.FileDataStore
             {
                 get
                 {
-                    // 5 is the delimiter plus the key length field, and 4 is the value length
-                    // field. A 10-byte key with a 32-byte value gives 5 + 10 + 4 + 32 = 51.
-                    return (5 + KeySize + 4 + ValueSize);
+                    // A 10-byte key with a 32-byte value gives 1 + 4 + 10 + 4 + 32 = 51.
+                    return (START_OF_ENTRY_DELIMITER_SIZE + INDEX_ENTRY_KEY_SIZE_SIZE + KeySize + INDEX_ENTRY_VALUE_SIZE_SIZE + ValueSize);
                 }
             }
 
