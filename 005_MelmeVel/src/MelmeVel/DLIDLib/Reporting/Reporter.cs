@@ -176,25 +176,25 @@ namespace MelmeVel.DLIDLib.Reporting
 
         internal static string MaskText(string Value, char Letter, char Digit = '\0')
         {
-            string b = string.Empty;
+            string masked = string.Empty;
 
             for (int i = 0; i <= Value.Length - 1; i++)
             {
                 if (char.IsLetter(Value, i))
                 {
-                    b += Letter;
+                    masked += Letter;
                 }
                 else if (char.IsDigit(Value, i) && Digit != '\0')
                 {
-                    b += Digit;
+                    masked += Digit;
                 }
                 else
                 {
-                    b += Value[i];
+                    masked += Value[i];
                 }
             }
 
-            return b;
+            return masked;
         }
 
         internal sealed class MaskCodes
