@@ -95,16 +95,16 @@ namespace Vellalor.digiTICKET.Decoding.Name
             // Splits on the current culture's list separator, so the comma form only flips where
             // that separator is a comma.
             var values = value.Split(new[] {System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator}, StringSplitOptions.None);
-            var s = values.Where(x => !String.IsNullOrEmpty(x)).ToArray();
+            var nonEmptyValues = values.Where(x => !String.IsNullOrEmpty(x)).ToArray();
 
             // Only exactly two non-empty parts are swapped; one part or three or more leave the
             // text as it is.
-            switch (s.Length)
+            switch (nonEmptyValues.Length)
             {
                 case 1:
                     break;
                 case 2:
-                    value = s[1] + " " + s[0];
+                    value = nonEmptyValues[1] + " " + nonEmptyValues[0];
                     break;
             }
         }

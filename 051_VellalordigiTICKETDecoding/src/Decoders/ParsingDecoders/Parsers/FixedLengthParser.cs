@@ -29,17 +29,17 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
 			{
 				if( Supports( value ) )
 				{
-					var temp = new ParsedRecord( this.Cast<ElementMap>() );
+					var record = new ParsedRecord( this.Cast<ElementMap>() );
 					foreach( var e in this )
 					{
 						if( e.IsCapturing )
 						{
 							// Only capturing maps fill a value; others just take up their width.
 							// Example: maps of length 3 and 5 read positions 0-2 and 3-7.
-							temp[e.DecodedName].Value = value.Substring( e.Index, e.Length );
+							record[e.DecodedName].Value = value.Substring( e.Index, e.Length );
 						}
 					}
-					result = temp;
+					result = record;
 				}
 			}
 			catch( Exception exception )
