@@ -1259,8 +1259,7 @@ namespace Vellalor.digiTICKET.Data.Utils
                 }
                 else if (target is bool)
                 {
-                    var temp = (bool)target;
-                    inResult = temp;
+                    inResult = (bool)target;
                 }
                 else
                 {
