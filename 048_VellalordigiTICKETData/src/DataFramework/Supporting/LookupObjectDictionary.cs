@@ -199,8 +199,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
             // every new pair, e.g. three filtered lookups arrive as a three-item Add.
             if (_InternalDictionary.Count > 0)
             {
-                var temp = _InternalDictionary.ToArray();
-                OnCollectionChanged(new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, temp, 0));
+                var addedPairs = _InternalDictionary.ToArray();
+                OnCollectionChanged(new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, addedPairs, 0));
             }
         }
 
