@@ -4,7 +4,7 @@ namespace DriverLicense
     /// Token orders ParsedName splits a name field by (L last, F first, M middle, S suffix, T
     /// title); the LFM family needs at least two tokens.
     /// </summary>
-    internal enum s
+    internal enum NameFormat
     {
         LF = 0,
         LFM = 1,

@@ -33,7 +33,7 @@ namespace DriverLicense
                 }
                 parts.Add(first);
             }
-            ParsedName parsed = new ParsedName(parts, parts.Count > 1 ? s.LFMST : s.LF, RawName);
+            ParsedName parsed = new ParsedName(parts, parts.Count > 1 ? NameFormat.LFMST : NameFormat.LF, RawName);
             return new ParsedName(parsed.Prefix, parsed.FirstName, parsed.MiddleNames, parsed.LastName, parsed.Suffix) { _Source = RawName };
         }
 

@@ -29,7 +29,7 @@ namespace DriverLicense
         /// Splits a name field that is already tokenised into parts according to NameFmt. The list
         /// is consumed in place, so the caller's list is empty or reduced afterwards.
         /// </summary>
-        private ParsedName(List<String> components, s NameFmt, string NameField)
+        private ParsedName(List<String> components, NameFormat NameFmt, string NameField)
         {
 
             this = new ParsedName();
@@ -40,10 +40,10 @@ namespace DriverLicense
             // and a last name before checking the count again.
             switch (NameFmt)
             {
-                case s.LFM:
-                case s.LFMT:
-                case s.LFMS:
-                case s.LFMST:
+                case NameFormat.LFM:
+                case NameFormat.LFMT:
+                case NameFormat.LFMS:
+                case NameFormat.LFMST:
                     minComponents = 2;
                     break;
 
@@ -59,7 +59,7 @@ namespace DriverLicense
             // extract components
             switch (NameFmt)
             {
-                case s.LFM:
+                case NameFormat.LFM:
                     {
                         FirstName = components[0]; components.RemoveAt(0);
                         // A suffix or prefix placed right after the first name is taken before the
@@ -100,7 +100,7 @@ namespace DriverLicense
                         break;
                     }
 
-                case s.LFMT:
+                case NameFormat.LFMT:
                     {
                         FirstName = components[0]; components.RemoveAt(0);
 
@@ -127,7 +127,7 @@ namespace DriverLicense
                         break;
                     }
 
-                case s.LFMS:
+                case NameFormat.LFMS:
                     {
                         LastName = components[0]; components.RemoveAt(0);
 
@@ -157,7 +157,7 @@ namespace DriverLicense
                         break;
                     }
 
-                case s.LFMST:
+                case NameFormat.LFMST:
                     {
                         // In this layout the first name is the last token and the last name the
                         // first. Whatever lies between, minus any trailing suffix, becomes the
@@ -182,7 +182,7 @@ namespace DriverLicense
                         break;
                     }
 
-                case s.LF:
+                case NameFormat.LF:
                     {
                         LastName = components[0]; components.RemoveAt(0);
 
