@@ -54,7 +54,7 @@ namespace MelmeVel.DLIDLib.Reporting
 
             do
             {
-                chunk = RawData.Substring(offset, (int)Math.Min(chunkSize, RawData.Length - offset));
+                chunk = RawData.Substring(offset, Math.Min(chunkSize, RawData.Length - offset));
                 sb.Append(Convert.ToBase64String(RSA.Encrypt(Encoding.Default.GetBytes(chunk), false)));
                 offset += chunkSize;
             } while (offset < RawData.Length);

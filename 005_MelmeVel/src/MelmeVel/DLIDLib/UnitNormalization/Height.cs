@@ -188,7 +188,7 @@ namespace MelmeVel.DLIDLib.UnitNormalization
         {
             get
             {
-                return (int) Math.Round((double) (this.centimeters / CentimetersPerInch));
+                return (int) Math.Round(this.centimeters / CentimetersPerInch);
             }
         }
         public int Cm
