@@ -152,46 +152,45 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// Weights 7, 3, 1 repeat across the string and the sum is taken modulo 10. For example,
         /// "12&lt;" gives 1*7 + 2*3 + 0*1 = 13, so the digit is 3. An empty string gives 0.
         /// </summary>
-        private static byte CalculateCheckDigit(string o)
+        private static byte CalculateCheckDigit(string value)
         {
             byte Output;
-            int Temp = 0;
+            int sum = 0;
             int[] Weight = { 7, 3, 1 };
             int i;
             int loopTo;
-            loopTo = (o.Length - 1);
-            var _a0 = 0;
-            for (i = _a0; (i <= loopTo); i++)
-                Temp += (ParseChar(o[i]) * Weight[(i % 3)]);
-            Output = (byte)(Temp % 10);
+            loopTo = (value.Length - 1);
+            for (i = 0; (i <= loopTo); i++)
+                sum += (ParseChar(value[i]) * Weight[(i % 3)]);
+            Output = (byte)(sum % 10);
             return Output;
         }
         /// <summary>
         /// '&lt;' counts as 0, digits keep their value and A to Z map to 10 to 35. Any other
         /// character, lowercase included, throws ArgumentException.
         /// </summary>
-        private static byte ParseChar(char o)
+        private static byte ParseChar(char character)
         {
             byte Output;
-            if ((o == '<'))
+            if ((character == '<'))
             {
                 Output = 0;
                 return Output;
             }
-            if ((char.IsDigit(o)))
+            if ((char.IsDigit(character)))
             {
-                Output = byte.Parse(Conversions.ToString(o));
+                Output = byte.Parse(Conversions.ToString(character));
                 return Output;
             }
-            if (((Strings.Asc(o) >= Strings.Asc("A")) 
-                        && (Strings.Asc(o) <= Strings.Asc("Z"))))
+            if (((Strings.Asc(character) >= Strings.Asc("A")) 
+                        && (Strings.Asc(character) <= Strings.Asc("Z"))))
             {
                 // This subtracts 55 from the character code, so 'A' (65) gives 10 and 'Z' (90)
                 // gives 35.
-                Output = (byte)(Strings.Asc(o) - (Strings.Asc("A") - 10));
+                Output = (byte)(Strings.Asc(character) - (Strings.Asc("A") - 10));
                 return Output;
             }
-            throw new ArgumentException((EmbeddedResources.GetString(6105) + Conversions.ToString(o) + EmbeddedResources.GetString(6180)), EmbeddedResources.GetString(2596));
+            throw new ArgumentException((EmbeddedResources.GetString(6105) + Conversions.ToString(character) + EmbeddedResources.GetString(6180)), EmbeddedResources.GetString(2596));
         }
     }
 }
