@@ -55,16 +55,16 @@ namespace MelmeVel.DLIDLib.Military
         EyeColor IIdentification.EyeColor => EyeColor.Unspecified;
 
         // Private Methods
-        internal static long ParseBase32Number(string b)
+        internal static long ParseBase32Number(string digits)
         {
             const int lUC = 65;
             const int lDigit = 48;
             int letterValue;
             long result = 0;
 
-            for (int i = 0; i < b.Length; i++)
+            for (int i = 0; i < digits.Length; i++)
             {
-                letterValue = Convert.ToInt32(b[i]);
+                letterValue = Convert.ToInt32(digits[i]);
                 if (letterValue >= lUC)
                 {
                     letterValue = letterValue - lUC + 10;
