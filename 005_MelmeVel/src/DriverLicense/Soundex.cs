@@ -27,9 +27,9 @@ namespace DriverLicense
 
             this.FirstLetter = value[0];
 
-            int BarcodeModified = default;
+            int digitCount = default;
 
-            byte BarcodeModifiedCache = GetLetterDigit(this.FirstLetter);
+            byte digit = GetLetterDigit(this.FirstLetter);
 
             if (fieldLength > 1 && value.Length > 1)
             {
@@ -37,14 +37,14 @@ namespace DriverLicense
 
                 for (int i = 1, loopTo = value.Length - 1; i <= loopTo; i++)
                 {
-                    byte IdCache = BarcodeModifiedCache;
-                    BarcodeModifiedCache = GetLetterDigit(value[i]);
+                    byte previousDigit = digit;
+                    digit = GetLetterDigit(value[i]);
 
-                    if (BarcodeModifiedCache == 0)
+                    if (digit == 0)
                     {
                         continue;
                     }
-                    else if (BarcodeModifiedCache == IdCache)
+                    else if (digit == previousDigit)
                     {
                         continue;
                     }
@@ -53,10 +53,10 @@ namespace DriverLicense
                         continue;
                     }
 
-                    CodeValue = CodeValue * 10 + BarcodeModifiedCache;
-                    this.Digits[BarcodeModified] = BarcodeModifiedCache;
-                    ++BarcodeModified;
-                    if (BarcodeModified == fieldLength - 1)
+                    CodeValue = CodeValue * 10 + digit;
+                    this.Digits[digitCount] = digit;
+                    ++digitCount;
+                    if (digitCount == fieldLength - 1)
                     {
                         break;
                     }
