@@ -13,16 +13,16 @@ namespace DriverLicense
         private string _nameSuffix;
         private string _firstName;
         private string _middleName;
-        private string _generationCode;
+        private string _sexCode;
         private string _prefix;
         private string _birthDayCode;
-        private string _birthYearCode;
-        private string _sex;
-        private string _streetAddress;
-        private string _city;
-        private string _postalCode;
-        private string _countryCode;
-        private string _restrictionCode;
+        private string _hairColorCode;
+        private string _eyeColorCode;
+        private string _jurisdictionID;
+        private string _reserved;
+        private string _errorCorrection;
+        private string _security;
+        private string _issueDateText;
 
         internal PersonalSegment(string data, IssuerSegment issuer) : base(3, data)
         {
@@ -41,12 +41,12 @@ namespace DriverLicense
                 this._nameSuffix = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
                 this._firstName = EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
                 this._middleName = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
-                this._generationCode = EatNextValue(1, FieldParser.TrimStyles.TrimBoth);
+                this._sexCode = EatNextValue(1, FieldParser.TrimStyles.TrimBoth);
                 this._prefix = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
                 this._birthDayCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
-                this._birthYearCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
-                this._sex = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
-                this._streetAddress = EatNextValue(10, String.Empty, FieldParser.TrimStyles.TrimEnd);
+                this._hairColorCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                this._eyeColorCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                this._jurisdictionID = EatNextValue(10, String.Empty, FieldParser.TrimStyles.TrimEnd);
             }
             else
             {
@@ -66,15 +66,15 @@ namespace DriverLicense
                 this._nameSuffix = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
                 this._firstName = EatNextValue(10, FieldParser.TrimStyles.TrimBoth);
                 this._middleName = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
-                this._generationCode = EatNextValue(1, FieldParser.TrimStyles.TrimBoth);
+                this._sexCode = EatNextValue(1, FieldParser.TrimStyles.TrimBoth);
                 this._prefix = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
 
                 if (issuer.IssuerCode == 636012)
                 {
-                    this._restrictionCode = EatNextValue(8, FieldParser.TrimStyles.TrimBoth);
-                    this._streetAddress = EatNextValue(11, FieldParser.TrimStyles.TrimEnd);
-                    this._city = EatNextValue(17, EmbeddedResources.hz(2568), FieldParser.TrimStyles.TrimEnd);
-                    this._postalCode = EatNextValue(6, FieldParser.TrimStyles.TrimEnd);
+                    this._issueDateText = EatNextValue(8, FieldParser.TrimStyles.TrimBoth);
+                    this._jurisdictionID = EatNextValue(11, FieldParser.TrimStyles.TrimEnd);
+                    this._reserved = EatNextValue(17, EmbeddedResources.hz(2568), FieldParser.TrimStyles.TrimEnd);
+                    this._errorCorrection = EatNextValue(6, FieldParser.TrimStyles.TrimEnd);
                 }
                 else
                 {
@@ -89,18 +89,18 @@ namespace DriverLicense
 
                     if (issuer.IssuerCode == 636009 && this.ParseData.Substring(3).StartsWith(Strings.Left(issuer.Designator, 3)))
                     {
-                        this._birthYearCode = "";
+                        this._hairColorCode = "";
                     }
                     else
                     {
-                        this._birthYearCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                        this._hairColorCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
                     }
 
-                    this._sex = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
-                    this._streetAddress = EatNextValue(10, String.Empty, FieldParser.TrimStyles.TrimEnd);
-                    this._city = EatNextValue(16, String.Empty, FieldParser.TrimStyles.TrimEnd);
-                    this._postalCode = EatNextValue(6, FieldParser.TrimStyles.TrimEnd);
-                    this._countryCode = EatNextValue(5, FieldParser.TrimStyles.TrimEnd);
+                    this._eyeColorCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                    this._jurisdictionID = EatNextValue(10, String.Empty, FieldParser.TrimStyles.TrimEnd);
+                    this._reserved = EatNextValue(16, String.Empty, FieldParser.TrimStyles.TrimEnd);
+                    this._errorCorrection = EatNextValue(6, FieldParser.TrimStyles.TrimEnd);
+                    this._security = EatNextValue(5, FieldParser.TrimStyles.TrimEnd);
                 }
             }
 
@@ -160,11 +160,11 @@ namespace DriverLicense
             }
         }
 
-        public string GenerationCode
+        public string SexCode
         {
             get
             {
-                return this._generationCode;
+                return this._sexCode;
             }
         }
 
@@ -184,59 +184,59 @@ namespace DriverLicense
             }
         }
 
-        public string BirthYearCode
+        public string HairColorCode
         {
             get
             {
-                return this._birthYearCode;
+                return this._hairColorCode;
             }
         }
 
-        public string Sex
+        public string EyeColorCode
         {
             get
             {
-                return this._sex;
+                return this._eyeColorCode;
             }
         }
 
-        public string StreetAddress
+        public string JurisdictionID
         {
             get
             {
-                return this._streetAddress;
+                return this._jurisdictionID;
             }
         }
 
-        public string City
+        public string Reserved
         {
             get
             {
-                return this._city;
+                return this._reserved;
             }
         }
 
-        public string PostalCode
+        public string ErrorCorrection
         {
             get
             {
-                return this._postalCode;
+                return this._errorCorrection;
             }
         }
 
-        public string CountryCode
+        public string Security
         {
             get
             {
-                return this._countryCode;
+                return this._security;
             }
         }
 
-        public string RestrictionCode
+        public string IssueDateText
         {
             get
             {
-                return this._restrictionCode;
+                return this._issueDateText;
             }
         }
 

@@ -174,7 +174,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 							// Remainder.
 							if ((TracksRead & Tracks.Track3) != 0)
 							{
-								idNumber = Track3.City;
+								idNumber = Track3.Reserved;
 							}
 							break;
 					}
@@ -307,9 +307,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				UnitNormalization.Gender Gender;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					// The Track3 member names do not match the properties they feed; this mapping
-					// relies on how the segment fields are laid out, not on their names.
-					Gender = AgeCalculator.ToGender(Track3.GenerationCode);
+					Gender = AgeCalculator.ToGender(Track3.SexCode);
 				}
 				else
 				{
@@ -326,7 +324,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				UnitNormalization.HairColor HairColor;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					HairColor = AgeCalculator.ToHairColor(Track3.BirthYearCode);
+					HairColor = AgeCalculator.ToHairColor(Track3.HairColorCode);
 				}
 				else
 				{
@@ -343,7 +341,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				UnitNormalization.EyeColor EyeColor;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					EyeColor = AgeCalculator.ToEyeColor(Track3.Sex);
+					EyeColor = AgeCalculator.ToEyeColor(Track3.EyeColorCode);
 				}
 				else
 				{
@@ -360,7 +358,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				string JurisdictionID;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					JurisdictionID = Track3.StreetAddress;
+					JurisdictionID = Track3.JurisdictionID;
 				}
 				else
 				{
@@ -377,7 +375,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				string Reserved;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					Reserved = Track3.City;
+					Reserved = Track3.Reserved;
 				}
 				else
 				{
@@ -394,7 +392,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				string ErrorCorrection;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					ErrorCorrection = Track3.PostalCode;
+					ErrorCorrection = Track3.ErrorCorrection;
 				}
 				else
 				{
@@ -411,7 +409,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 				string Security;
 				if ((tracksRead & Tracks.Track3) != 0)
 				{
-					Security = Track3.CountryCode;
+					Security = Track3.Security;
 				}
 				else
 				{
@@ -427,11 +425,11 @@ namespace MelmeVel.DLIDLib.AAMVA
 			{
 				DateTime? IssueDate = default;
 				// An unparsable or missing date gives null instead of throwing.
-				if ((tracksRead & Tracks.Track3) != 0 && !string.IsNullOrEmpty(Track3.RestrictionCode))
+				if ((tracksRead & Tracks.Track3) != 0 && !string.IsNullOrEmpty(Track3.IssueDateText))
 				{
 					try
 					{
-						IssueDate = DateTime.ParseExact(Track3.RestrictionCode, "yyyyMMdd", null);
+						IssueDate = DateTime.ParseExact(Track3.IssueDateText, "yyyyMMdd", null);
 					}
 					catch (Exception ex)
 					{
