@@ -5,10 +5,10 @@ namespace DriverLicense
     internal sealed class HeaderSegment : DataElementSubfile
     {
         public const char Delimiter = '^';
-        private string _leadingValue;
-        private string _secondaryValue;
-        private string _tertiaryValue;
-        private string _trailingValue;
+        private string _state;
+        private string _city;
+        private string _name;
+        private string _streetAddress;
 
         internal HeaderSegment(string data, IssuerSegment issuer) : base(1, data)
         {
@@ -21,31 +21,31 @@ namespace DriverLicense
 
             if (isNdFor00605342)
             {
-                this._leadingValue = string.Empty;
-                this._secondaryValue = string.Empty;
-                this._tertiaryValue = EatNextValue(35, String.Empty, FieldParser.TrimStyles.TrimBoth);
-                this._trailingValue = string.Empty;
+                this._state = string.Empty;
+                this._city = string.Empty;
+                this._name = EatNextValue(35, String.Empty, FieldParser.TrimStyles.TrimBoth);
+                this._streetAddress = string.Empty;
             }
             else
             {
-                this._leadingValue = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._state = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
 
                 if ((issuer.IssuerCode == 636012 | issuer.IssuerCode == 636023) && this.ParseData.IndexOf(Delimiter) == 13)
                 {
-                    this._secondaryValue = this.EatNextValue(14, String.Empty, FieldParser.TrimStyles.TrimBoth);
+                    this._city = this.EatNextValue(14, String.Empty, FieldParser.TrimStyles.TrimBoth);
                 }
                 else
                 {
-                    this._secondaryValue = this.EatNextValue(13, String.Empty, FieldParser.TrimStyles.TrimBoth);
+                    this._city = this.EatNextValue(13, String.Empty, FieldParser.TrimStyles.TrimBoth);
                 }
 
-                this._tertiaryValue = this.EatNextValue(35, String.Empty, FieldParser.TrimStyles.TrimBoth);
+                this._name = this.EatNextValue(35, String.Empty, FieldParser.TrimStyles.TrimBoth);
 
                 if (issuer.IssuerCode == 636012 && this.ParseData[0] == Delimiter)
                 {
                     this.ParseData = this.ParseData.Substring(1);
                 }
-                this._trailingValue = EatNextValue(this.ParseData.Length, String.Empty, FieldParser.TrimStyles.TrimBoth);
+                this._streetAddress = EatNextValue(this.ParseData.Length, String.Empty, FieldParser.TrimStyles.TrimBoth);
             }
 
             if (this.ParseData.TrimStart().Length > 0)
@@ -56,35 +56,35 @@ namespace DriverLicense
 
         #region Properties
 
-        public string LeadingValue
+        public string State
         {
             get
             {
-                return this._leadingValue;
+                return this._state;
             }
         }
 
-        public string SecondaryValue
+        public string City
         {
             get
             {
-                return this._secondaryValue;
+                return this._city;
             }
         }
 
-        public string TertiaryValue
+        public string Name
         {
             get
             {
-                return this._tertiaryValue;
+                return this._name;
             }
         }
 
-        public string TrailingValue
+        public string StreetAddress
         {
             get
             {
-                return this._trailingValue;
+                return this._streetAddress;
             }
         }
 

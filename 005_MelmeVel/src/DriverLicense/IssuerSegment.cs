@@ -7,11 +7,11 @@ namespace DriverLicense
         public const char Separator2 = '=';
         private string _issuerNumber;
         private string _designator;
-        private string _aamvaVersion;
-        private string _jurisdictionVersion;
-        private string _vehicleClass;
-        private string _restrictions;
-        private string _endorsements;
+        private string _expirationYear;
+        private string _expirationMonth;
+        private string _birthYear;
+        private string _birthMonth;
+        private string _birthDay;
         private string _remainder;
         internal readonly int IssuerCode;
 
@@ -61,25 +61,25 @@ namespace DriverLicense
 
             if (this.IssuerCode == 636044)
             {
-                _vehicleClass = this.EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
-                _restrictions = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                _endorsements = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                this._aamvaVersion = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                this._jurisdictionVersion = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                _birthYear = this.EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
+                _birthMonth = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                _birthDay = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._expirationYear = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._expirationMonth = this.EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
             }
             else
             {
-                this._aamvaVersion = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                this._jurisdictionVersion = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._expirationYear = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._expirationMonth = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
 
                 if (this.IssuerCode == 600646 && ParseData[0] == Separator2)
                 {
                     ParseData = ParseData.Substring(1);
                 }
 
-                _vehicleClass = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
-                _restrictions = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                _endorsements = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                _birthYear = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
+                _birthMonth = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                _birthDay = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
             }
 
             if (this.IssuerCode == 636032 && ParseData[0] == Separator2)
@@ -111,43 +111,43 @@ namespace DriverLicense
             }
         }
 
-        public string AamvaVersion
+        public string ExpirationYear
         {
             get
             {
-                return _aamvaVersion;
+                return _expirationYear;
             }
         }
 
-        public string JurisdictionVersion
+        public string ExpirationMonth
         {
             get
             {
-                return _jurisdictionVersion;
+                return _expirationMonth;
             }
         }
 
-        public string VehicleClass
+        public string BirthYear
         {
             get
             {
-                return _vehicleClass;
+                return _birthYear;
             }
         }
 
-        public string Restrictions
+        public string BirthMonth
         {
             get
             {
-                return _restrictions;
+                return _birthMonth;
             }
         }
 
-        public string Endorsements
+        public string BirthDay
         {
             get
             {
-                return _endorsements;
+                return _birthDay;
             }
         }
 

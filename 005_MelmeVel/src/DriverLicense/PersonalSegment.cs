@@ -9,13 +9,13 @@ namespace DriverLicense
         public const char Delimiter = '^';
         private char _firstSymbol;
         private char _secondSymbol;
-        private string _surname;
-        private string _nameSuffix;
-        private string _firstName;
-        private string _middleName;
+        private string _postalCode;
+        private string _vehicleClass;
+        private string _restrictions;
+        private string _endorsements;
         private string _sexCode;
-        private string _prefix;
-        private string _birthDayCode;
+        private string _heightText;
+        private string _weightText;
         private string _hairColorCode;
         private string _eyeColorCode;
         private string _jurisdictionID;
@@ -33,17 +33,17 @@ namespace DriverLicense
 
             this._firstSymbol = EatChar();
             this._secondSymbol = EatChar();
-            this._surname = EatNextValue(5, FieldParser.TrimStyles.TrimBoth);
+            this._postalCode = EatNextValue(5, FieldParser.TrimStyles.TrimBoth);
 
             if (issuer.IssuerCode == 636026 && this.ParseData.Length == 41)
             {
-                this._surname += EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
-                this._nameSuffix = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                this._firstName = EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
-                this._middleName = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
+                this._postalCode += EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
+                this._vehicleClass = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._restrictions = EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
+                this._endorsements = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
                 this._sexCode = EatNextValue(1, FieldParser.TrimStyles.TrimBoth);
-                this._prefix = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
-                this._birthDayCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                this._heightText = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                this._weightText = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
                 this._hairColorCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
                 this._eyeColorCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
                 this._jurisdictionID = EatNextValue(10, String.Empty, FieldParser.TrimStyles.TrimEnd);
@@ -60,14 +60,14 @@ namespace DriverLicense
                 }
                 else
                 {
-                    this._surname += EatNextValue(6, FieldParser.TrimStyles.TrimBoth);
+                    this._postalCode += EatNextValue(6, FieldParser.TrimStyles.TrimBoth);
                 }
 
-                this._nameSuffix = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
-                this._firstName = EatNextValue(10, FieldParser.TrimStyles.TrimBoth);
-                this._middleName = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
+                this._vehicleClass = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                this._restrictions = EatNextValue(10, FieldParser.TrimStyles.TrimBoth);
+                this._endorsements = EatNextValue(4, FieldParser.TrimStyles.TrimBoth);
                 this._sexCode = EatNextValue(1, FieldParser.TrimStyles.TrimBoth);
-                this._prefix = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                this._heightText = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
 
                 if (issuer.IssuerCode == 636012)
                 {
@@ -80,11 +80,11 @@ namespace DriverLicense
                 {
                     if (Conversions.ToDouble(issuer.IssuerNumber) == 636023d && !Versioned.IsNumeric(Strings.Left(this.ParseData, 3)) && Versioned.IsNumeric(Strings.Left(this.ParseData, 2)))
                     {
-                        this._birthDayCode = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
+                        this._weightText = EatNextValue(2, FieldParser.TrimStyles.TrimBoth);
                     }
                     else
                     {
-                        this._birthDayCode = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
+                        this._weightText = EatNextValue(3, FieldParser.TrimStyles.TrimBoth);
                     }
 
                     if (issuer.IssuerCode == 636009 && this.ParseData.Substring(3).StartsWith(Strings.Left(issuer.Designator, 3)))
@@ -128,35 +128,35 @@ namespace DriverLicense
             }
         }
 
-        public string Surname
+        public string PostalCode
         {
             get
             {
-                return this._surname;
+                return this._postalCode;
             }
         }
 
-        public string NameSuffix
+        public string VehicleClass
         {
             get
             {
-                return this._nameSuffix;
+                return this._vehicleClass;
             }
         }
 
-        public string FirstName
+        public string Restrictions
         {
             get
             {
-                return this._firstName;
+                return this._restrictions;
             }
         }
 
-        public string MiddleName
+        public string Endorsements
         {
             get
             {
-                return this._middleName;
+                return this._endorsements;
             }
         }
 
@@ -168,19 +168,19 @@ namespace DriverLicense
             }
         }
 
-        public string Prefix
+        public string HeightText
         {
             get
             {
-                return this._prefix;
+                return this._heightText;
             }
         }
 
-        public string BirthDayCode
+        public string WeightText
         {
             get
             {
-                return this._birthDayCode;
+                return this._weightText;
             }
         }
 

@@ -48,9 +48,9 @@ namespace MelmeVel.DLIDLib.AAMVA
 
             // Track 2 holds the birth date as CCYY MM DD and the expiry as YY MM; month 77 never
             // expires, 88 and 99 expire in the birth month (88 of the following year).
-            DateTime.TryParseExact(Track2.VehicleClass + Track2.Restrictions + Track2.Endorsements, "yyyyMMdd", LicensingModule.Culture, System.Globalization.DateTimeStyles.None, out birthdate);
+            DateTime.TryParseExact(Track2.BirthYear + Track2.BirthMonth + Track2.BirthDay, "yyyyMMdd", LicensingModule.Culture, System.Globalization.DateTimeStyles.None, out birthdate);
             int year, month;
-            if (int.TryParse(Track2.AamvaVersion, out year) && int.TryParse(Track2.JurisdictionVersion, out month))
+            if (int.TryParse(Track2.ExpirationYear, out year) && int.TryParse(Track2.ExpirationMonth, out month))
             {
                 year += 2000;
                 if (month == 77)
@@ -71,16 +71,16 @@ namespace MelmeVel.DLIDLib.AAMVA
 
             if ((tracksRead & Tracks.Track1) != 0)
             {
-                name = UnitNormalization.Name.FromSource(Track1.TertiaryValue, issuer, SourceFormat.MagStripe);
-                address = new UnitNormalization.Address(Track1.TrailingValue, null, Track1.SecondaryValue, Track1.LeadingValue, (tracksRead & Tracks.Track3) != 0 ? Track3.Surname : null, null);
+                name = UnitNormalization.Name.FromSource(Track1.Name, issuer, SourceFormat.MagStripe);
+                address = new UnitNormalization.Address(Track1.StreetAddress, null, Track1.City, Track1.State, (tracksRead & Tracks.Track3) != 0 ? Track3.PostalCode : null, null);
             }
             if ((tracksRead & Tracks.Track3) != 0)
             {
-                vehicleClassCodes = new UnitNormalization.JurisdictionCodes(Track3.NameSuffix);
-                restrictionCodes = new UnitNormalization.JurisdictionCodes(Track3.FirstName);
-                endorsementCodes = new UnitNormalization.JurisdictionCodes(Track3.MiddleName);
-                if (!string.IsNullOrEmpty(Track3.Prefix)) height = new UnitNormalization.Height(Track3.Prefix);
-                if (!string.IsNullOrEmpty(Track3.BirthDayCode)) weight = new UnitNormalization.Weight(Track3.BirthDayCode, UnitNormalization.HeightUnit.Version2003GeneralSpecificationSection10);
+                vehicleClassCodes = new UnitNormalization.JurisdictionCodes(Track3.VehicleClass);
+                restrictionCodes = new UnitNormalization.JurisdictionCodes(Track3.Restrictions);
+                endorsementCodes = new UnitNormalization.JurisdictionCodes(Track3.Endorsements);
+                if (!string.IsNullOrEmpty(Track3.HeightText)) height = new UnitNormalization.Height(Track3.HeightText);
+                if (!string.IsNullOrEmpty(Track3.WeightText)) weight = new UnitNormalization.Weight(Track3.WeightText, UnitNormalization.HeightUnit.Version2003GeneralSpecificationSection10);
             }
         }
 
