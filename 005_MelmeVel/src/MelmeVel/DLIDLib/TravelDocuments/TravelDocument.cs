@@ -39,7 +39,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// </summary>
         public string Class { get { return ClassCode.TrimEnd('<'); } }
         public string Issuer { get { return IssuingState; } }
-        public Name Name { get { global::MelmeVel.DLIDLib.UnitNormalization.Name output = new global::MelmeVel.DLIDLib.UnitNormalization.Name(ParsedName.Normalize(PrimaryIdentifier, IssuingState), (string)null); return output; } }
+        public Name Name { get { return new global::MelmeVel.DLIDLib.UnitNormalization.Name(ParsedName.Normalize(PrimaryIdentifier, IssuingState), (string)null); } }
         public string IdNumber { get { return DocumentNumber.TrimEnd('<'); } }
         public string Nationality { get { return NationalityCode; } }
         /// <summary>
@@ -80,7 +80,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// </summary>
         internal static TravelDocument CreateFromText(string ParseData)
         {
-            TravelDocument output;
             // Passports and type-A visas share the 89-character length, so only the leading code
             // tells them apart. An 89-character input that matches neither prefix falls through to
             // the exception.
@@ -88,21 +87,18 @@ namespace MelmeVel.DLIDLib.TravelDocuments
             {
                 if ((ParseData.StartsWith(EmbeddedResources.GetString(5783))))
                 {
-                    output = new TravelDocument_MRP(ParseData);
-                    return output;
+                    return new TravelDocument_MRP(ParseData);
                 }
                 if ((ParseData.StartsWith(EmbeddedResources.GetString(5786))))
                 {
-                    output = new TravelDocument_MRVA(ParseData);
-                    return output;
+                    return new TravelDocument_MRVA(ParseData);
                 }
             }
             else
             {
                 if ((ParseData.Length == 73))
                 {
-                    output = new TravelDocument_MRVB(ParseData);
-                    return output;
+                    return new TravelDocument_MRVB(ParseData);
                 }
                 if ((ParseData.Length == 92))
                 {
@@ -110,16 +106,13 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                     // prefix. Every other 92-character input is parsed as TD1.
                     if ((ParseData.StartsWith(EmbeddedResources.GetString(4338))))
                     {
-                        output = new TravelDocument_FENRELIA(ParseData);
-                        return output;
+                        return new TravelDocument_FENRELIA(ParseData);
                     }
-                    output = new TravelDocument_TD1(ParseData);
-                    return output;
+                    return new TravelDocument_TD1(ParseData);
                 }
                 if ((ParseData.Length == 77))
                 {
-                    output = new TravelDocument_TD2(ParseData);
-                    return output;
+                    return new TravelDocument_TD2(ParseData);
                 }
             }
             throw new InvalidFormatException(EmbeddedResources.GetString(5789));
