@@ -123,22 +123,18 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// </summary>
         protected static bool ValidateCheckDigit(string Data, byte Expected)
         {
-            bool output;
             try
             {
                 byte Actual = CalculateCheckDigit(Data);
                 if ((Actual == Expected))
                 {
-                    output = true;
-                    return output;
+                    return true;
                 }
                 throw new ParseException(EmbeddedResources.GetString(5848));
             }
             catch (ArgumentException ex)
             {
-
-                ArgumentException ArgumentException = ex;
-                throw new ParseException((EmbeddedResources.GetString(5965) + ArgumentException.Message));
+                throw new ParseException((EmbeddedResources.GetString(5965) + ex.Message));
             }
         }
         /// <summary>
@@ -147,7 +143,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// </summary>
         private static byte CalculateCheckDigit(string value)
         {
-            byte Output;
             int sum = 0;
             int[] Weight = { 7, 3, 1 };
             int i;
@@ -155,8 +150,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
             loopTo = (value.Length - 1);
             for (i = 0; (i <= loopTo); i++)
                 sum += (ParseChar(value[i]) * Weight[(i % 3)]);
-            Output = (byte)(sum % 10);
-            return Output;
+            return (byte)(sum % 10);
         }
         /// <summary>
         /// '&lt;' counts as 0, digits keep their value and A to Z map to 10 to 35. Any other
@@ -164,24 +158,20 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// </summary>
         private static byte ParseChar(char character)
         {
-            byte Output;
             if ((character == '<'))
             {
-                Output = 0;
-                return Output;
+                return 0;
             }
             if ((char.IsDigit(character)))
             {
-                Output = byte.Parse(Conversions.ToString(character));
-                return Output;
+                return byte.Parse(Conversions.ToString(character));
             }
             if (((Strings.Asc(character) >= Strings.Asc("A")) 
                         && (Strings.Asc(character) <= Strings.Asc("Z"))))
             {
                 // This subtracts 55 from the character code, so 'A' (65) gives 10 and 'Z' (90)
                 // gives 35.
-                Output = (byte)(Strings.Asc(character) - (Strings.Asc("A") - 10));
-                return Output;
+                return (byte)(Strings.Asc(character) - (Strings.Asc("A") - 10));
             }
             throw new ArgumentException((EmbeddedResources.GetString(6105) + Conversions.ToString(character) + EmbeddedResources.GetString(6180)), EmbeddedResources.GetString(2596));
         }
