@@ -20,14 +20,11 @@ namespace DriverLicense
 		/// </summary>
 		public static CounterfeitReasons IsCounterfeit(IIdentification ID)
         {
-            CounterfeitReasons result;
             if (ID is MelmeVel.DLIDLib.AAMVA.DLID_PDF)
 			{
-                result = CounterfeitChecker.GetKnownCounterfeitReasons((MelmeVel.DLIDLib.AAMVA.DLID_PDF)(ID));
-                return result;
+                return CounterfeitChecker.GetKnownCounterfeitReasons((MelmeVel.DLIDLib.AAMVA.DLID_PDF)(ID));
 			}
-            result = CounterfeitReasons.None;
-            return result;
+            return CounterfeitReasons.None;
 		}
 	}
 	
@@ -257,14 +254,12 @@ namespace DriverLicense
             {
 				throw new ArgumentException(message, "IdNumber");
 			}
-			bool result;
 			if (IdNumber.Length >= 13)
             {
 				string text = IdNumber.Replace("-", "").Replace(" ", "").ToUpper(LicensingModule.Culture);
 				if (Operators.CompareString(text, this._Calc, false) == 0)
                 {
-					result = true;
-					return result;
+					return true;
 				}
 				// When everything but the last three digits matches, the birthdate code may fall
 				// anywhere between the codes of the days either side. On 1 January the lower bound
@@ -292,13 +287,11 @@ namespace DriverLicense
 					}
 					if (printedCode >= lowerBound && printedCode <= upperBound)
 					{
-						result = true;
-						return result;
+						return true;
 					}
 				}
 			}
-			result = false;
-			return result;
+			return false;
 		}
 		
 		public readonly Issuer Issuer;
@@ -520,7 +513,6 @@ namespace DriverLicense
                 throw new ArgumentException(message, nameof(IdNumber));
 
             }
-			bool result;
 			// A second check through MatchesNameAndBirth on the parsed number is tried only when
 			// the exact string comparison fails.
 			if (IdNumber.Length >= 15)
@@ -528,17 +520,14 @@ namespace DriverLicense
 				string text = IdNumber.Replace("-", "").Replace(" ", "").ToUpper(LicensingModule.Culture);
 				if (Operators.CompareString(this._Calc, text, false) == 0)
                 {
-					result = true;
-					return result;
+					return true;
 				}
 				if (this.MatchesNameAndBirth(new NewJerseyIdNumber(text)))
 				{
-					result = true;
-					return result;
+					return true;
 				}
 			}
-			result = false;
-			return result;
+			return false;
 		}
 	}
 
