@@ -16,9 +16,7 @@ namespace DriverLicense
         {
             get
             {
-                int result;
-                result = ParseData.Length;
-                return result;
+                return ParseData.Length;
             }
         }
         /// <summary>
@@ -26,9 +24,7 @@ namespace DriverLicense
         /// </summary>
         protected internal string EatNextValue(int Length, TrimStyles TrimStyle = TrimStyles.TrimBoth)
         {
-            string result;
-            result = EatNextValue(Length, null, TrimStyle);
-            return result;
+            return EatNextValue(Length, null, TrimStyle);
         }
         /// <summary>
         /// Returns null, not an empty string, once the data is used up or Length is below 1. A
@@ -37,14 +33,12 @@ namespace DriverLicense
         /// </summary>
         protected internal string EatNextValue(int Length, string Delimiter, TrimStyles TrimStyle = TrimStyles.TrimBoth)
         {
-            string result;
             int DelimiterPos = -1;
 
             Length = Math.Min(Length, ParseData.Length);
             if (Length < 1)
             {
-                result = null;
-                return result;
+                return null;
             }
 
             if (!string.IsNullOrEmpty(Delimiter))
@@ -69,59 +63,46 @@ namespace DriverLicense
             {
                 // TrimNone, or any value not listed here, returns the text untrimmed.
                 case TrimStyles.TrimEnd:
-                    result = strValue.TrimEnd();
-                    return result;
+                    return strValue.TrimEnd();
                 case TrimStyles.TrimBoth:
-                    result = strValue.Trim();
-                    return result;
+                    return strValue.Trim();
             }
-            result = strValue;
-            return result;
+            return strValue;
         }
         protected internal char EatChar()
         {
-            char result;
             char data = ParseData[0];
             ParseData = ParseData.Substring(1);
-            result = data;
-            return result;
+            return data;
         }
         protected internal string EatChars(int Count)
         {
-            string result;
             string data;
             data = Microsoft.VisualBasic.Strings.Left(ParseData, Count);
             ParseData = ParseData.Substring(Count);
-            result = data;
-            return result;
+            return data;
         }
         protected internal byte EatDigit()
         {
-            byte result;
             // Reads one character as a decimal digit. A character that is not a digit throws a
             // FormatException from byte.Parse.
             byte data = byte.Parse(Microsoft.VisualBasic.CompilerServices.Conversions.ToString(ParseData[0]));
             ParseData = ParseData.Substring(1);
-            result = data;
-            return result;
+            return data;
         }
         protected internal byte EatByte()
         {
-            byte result;
             // The character's code must fit in a byte. A code above 255 throws an
             // OverflowException from the checked cast.
             byte checked_ = checked((byte)(Microsoft.VisualBasic.Strings.Asc(ParseData[0])));
             ParseData = ParseData.Substring(1);
-            result = checked_;
-            return result;
+            return checked_;
         }
         protected internal ushort EatUInt16()
         {
-            ushort result;
             ushort data = Microsoft.VisualBasic.CompilerServices.Conversions.ToUShort(BitConverter.ToUInt16((System.Text.Encoding.Default.GetBytes(ParseData.ToCharArray(), 0, 2)), 0));
             ParseData = ParseData.Substring(2);
-            result = data;
-            return result;
+            return data;
         }
 
 		protected internal enum TrimStyles

@@ -78,7 +78,6 @@ namespace MelmeVel.DLIDLib.AAMVA
 				// 05 becomes "E".
 				byte letterNumber = default;
 				byte secondLetterNumber = default;
-				string IdNumber;
 				// The normalised number is built once and cached in idNumber, so later reads skip
 				// the jurisdiction rules.
 				if (idNumber == null)
@@ -179,8 +178,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 							break;
 					}
 				}
-				IdNumber = idNumber;
-				return IdNumber;
+				return idNumber;
 			}
 		}
 
@@ -608,20 +606,16 @@ namespace MelmeVel.DLIDLib.AAMVA
 
 		private DateTime BirthDayInExpirationMonth()
 		{
-			DateTime result;
 			// The birth day is clamped to the month length, so a 29 February birth in a non-leap
 			// year gives the 28th.
 			DateTime day = new DateTime(expirationDate.Year, expirationDate.Month, Math.Min(DateAndTime.Day(birthdate), DateTime.DaysInMonth(expirationDate.Year, expirationDate.Month)));
-			result = day;
-			return result;
+			return day;
 		}
 
 		private DateTime LastDayOfExpirationMonth()
 		{
-			DateTime result;
 			DateTime day = new DateTime(expirationDate.Year, expirationDate.Month, DateTime.DaysInMonth(expirationDate.Year, expirationDate.Month));
-			result = day;
-			return result;
+			return day;
 		}
 
 		public override string ToString()

@@ -89,9 +89,7 @@ namespace MelmeVel.DLIDLib.AAMVA
         {
             get
             {
-                DateTime? retVal;
-                retVal = GetDate(EmbeddedResources.hz(4064));
-                return retVal;
+                return GetDate(EmbeddedResources.hz(4064));
             }
         }
 
@@ -509,10 +507,8 @@ namespace MelmeVel.DLIDLib.AAMVA
 
         public string GetElement(string ElementId)
         {
-            string ret;
 
-            ret = PrimarySubfile.GetElement(ElementId);
-            return ret;
+            return PrimarySubfile.GetElement(ElementId);
         }
 
         #endregion

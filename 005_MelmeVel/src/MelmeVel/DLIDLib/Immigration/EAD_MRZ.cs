@@ -128,7 +128,6 @@ namespace MelmeVel.DLIDLib.Immigration
 		/// <returns></returns>
 		private static byte getCheckDigit(string data)
 		{
-			byte retVal;
 			int total = 0;
 			int[] scale = new int[] {
 				7,
@@ -138,8 +137,7 @@ namespace MelmeVel.DLIDLib.Immigration
 			for (int i = 0; i <= data.Length - 1; i++) {
 				total = total + getCheckDigit(data[i]) * scale[i % 3];
 			}
-			retVal = (byte)(total % 10);
-			return retVal;
+			return (byte)(total % 10);
 		}
 
 		/// <summary>
