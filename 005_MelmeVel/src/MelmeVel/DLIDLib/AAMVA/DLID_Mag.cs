@@ -608,14 +608,12 @@ namespace MelmeVel.DLIDLib.AAMVA
 		{
 			// The birth day is clamped to the month length, so a 29 February birth in a non-leap
 			// year gives the 28th.
-			DateTime day = new DateTime(expirationDate.Year, expirationDate.Month, Math.Min(DateAndTime.Day(birthdate), DateTime.DaysInMonth(expirationDate.Year, expirationDate.Month)));
-			return day;
+			return new DateTime(expirationDate.Year, expirationDate.Month, Math.Min(DateAndTime.Day(birthdate), DateTime.DaysInMonth(expirationDate.Year, expirationDate.Month)));
 		}
 
 		private DateTime LastDayOfExpirationMonth()
 		{
-			DateTime day = new DateTime(expirationDate.Year, expirationDate.Month, DateTime.DaysInMonth(expirationDate.Year, expirationDate.Month));
-			return day;
+			return new DateTime(expirationDate.Year, expirationDate.Month, DateTime.DaysInMonth(expirationDate.Year, expirationDate.Month));
 		}
 
 		public override string ToString()

@@ -131,7 +131,6 @@ namespace MelmeVel.DLIDLib.AAMVA
 			get
 			{
 				DateTime dateTime = LicenseExpirationDate;
-				DateTime result;
 				if (DateTime.Compare(dateTime, DateTime.MinValue) == 0)
 				{
 					DateTime? permitExpirationDate = PermitExpirationDate;
@@ -140,8 +139,7 @@ namespace MelmeVel.DLIDLib.AAMVA
 						dateTime = PermitExpirationDate.Value;
 					}
 				}
-				result = dateTime;
-				return result;
+				return dateTime;
 			}
 		}
 

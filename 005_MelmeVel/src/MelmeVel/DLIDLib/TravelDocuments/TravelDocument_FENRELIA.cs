@@ -107,8 +107,8 @@ namespace MelmeVel.DLIDLib.TravelDocuments
             }
         }
 
-        public override TravelDocumentType DocumentType { get { TravelDocumentType output = TravelDocumentType.EnhancedDriversLicense; return output; } }
-        public string State { get { string output = RawStateOrProvince; return output; } }
+        public override TravelDocumentType DocumentType { get { return TravelDocumentType.EnhancedDriversLicense; } }
+        public string State { get { return RawStateOrProvince; } }
         /// <summary>
         /// The composite check runs only after the base checks pass. Its input concatenates the
         /// fields in this exact order, and reordering them changes the expected digit.

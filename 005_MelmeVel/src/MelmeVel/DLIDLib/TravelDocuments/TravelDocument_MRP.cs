@@ -97,8 +97,8 @@ namespace MelmeVel.DLIDLib.TravelDocuments
             }
         }
 
-        public override TravelDocumentType DocumentType { get { TravelDocumentType output = TravelDocumentType.Passport; return output; } }
-        public string Personal { get { string output = RawPersonal.TrimEnd('<'); return output; } }
+        public override TravelDocumentType DocumentType { get { return TravelDocumentType.Passport; } }
+        public string Personal { get { return RawPersonal.TrimEnd('<'); } }
         /// <summary>
         /// The personal number is checked on its own first. The final digit then covers the number,
         /// dates, personal number and their check digits, concatenated in this order.

@@ -92,7 +92,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
             }
         }
 
-        public override TravelDocumentType DocumentType { get { TravelDocumentType output = TravelDocumentType.Visa; return output; } }
-        public string Optional { get { string output = RawOptional; return output; } }
+        public override TravelDocumentType DocumentType { get { return TravelDocumentType.Visa; } }
+        public string Optional { get { return RawOptional; } }
     }
 }

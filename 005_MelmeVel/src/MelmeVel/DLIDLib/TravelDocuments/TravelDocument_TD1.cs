@@ -148,7 +148,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
         /// index 1 the second-record field, and any other index throws IndexOutOfRangeException.
         /// </summary>
         [System.Runtime.CompilerServices.IndexerName("Optional")]
-        public string this[int Index] { get { string output = RawOptional[Index].TrimEnd('<'); return output; } }
+        public string this[int Index] { get { return RawOptional[Index].TrimEnd('<'); } }
         /// <summary>
         /// The composite value spans both optional fields and the core fields in this fixed order.
         /// It runs only after the base checks pass.
