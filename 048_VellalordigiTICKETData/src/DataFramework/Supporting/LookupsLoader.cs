@@ -248,8 +248,7 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting
 
         internal static IDataFramework CreateTemplate(Type objectType)
         {
-            IDataFramework result = DataFrameworkObject.CreateLookupObjectTemplate(objectType);
-            return result;
+            return DataFrameworkObject.CreateLookupObjectTemplate(objectType);
         }
 
         #endregion

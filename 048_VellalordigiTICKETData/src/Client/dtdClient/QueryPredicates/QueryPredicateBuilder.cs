@@ -51,8 +51,7 @@ namespace Vellalor.digiTICKET.Data.Client.dtdClient.QueryPredicates
                 lst.Add(qp);
             }
             // Templates are ORed together: a record matching any template is returned.
-            var res = Combine(lst, false);
-            return res;
+            return Combine(lst, false);
         }
 
         public static QueryPredicate Create<T>(IEnumerable<T> templates, params Type[] knownTypes)
