@@ -82,7 +82,7 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
             // text that starts with the header passes. Tags mapped to Ignore stay in the pattern,
             // so their values end where the next tag begins rather than running into the previous
             // field.
-            var regExUnorderedParser = new RegExUnorderedParser(AAMVA_HEADER, AAMVA_DATA_ELEMENT_SEPARATOR_2, AAMVA_FOOTER)
+            return new RegExUnorderedParser(AAMVA_HEADER, AAMVA_DATA_ELEMENT_SEPARATOR_2, AAMVA_FOOTER)
                                            {
                                                    // 4.6 Vehicle Data Elements - 4.6.1 VIN  -- ANSI 111 07 Page 34
                                                    new RegistrationElementMap("VAD", RegistrationField.VIN),
@@ -138,8 +138,6 @@ namespace Vellalor.digiTICKET.Decoding.VehicleRegistration.States
                                                    new RegistrationElementMap("NAU", RegistrationField.AddressState),
                                                    new RegistrationElementMap("NAV", RegistrationField.AddressZipCode)
                                                };
-
-            return regExUnorderedParser;
         }
 
         #endregion
