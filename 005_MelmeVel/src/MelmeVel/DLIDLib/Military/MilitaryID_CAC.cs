@@ -57,21 +57,21 @@ namespace MelmeVel.DLIDLib.Military
         // Private Methods
         internal static long ParseBase32Number(string digits)
         {
-            const int lUC = 65;
-            const int lDigit = 48;
+            const int CodeOfA = 65;
+            const int CodeOfZero = 48;
             int letterValue;
             long result = 0;
 
             for (int i = 0; i < digits.Length; i++)
             {
                 letterValue = Convert.ToInt32(digits[i]);
-                if (letterValue >= lUC)
+                if (letterValue >= CodeOfA)
                 {
-                    letterValue = letterValue - lUC + 10;
+                    letterValue = letterValue - CodeOfA + 10;
                 }
                 else
                 {
-                    letterValue = letterValue - lDigit;
+                    letterValue = letterValue - CodeOfZero;
                 }
 
                 result = checked(result * 32 + letterValue);
