@@ -23,10 +23,10 @@ namespace Vellalor.digiTICKET.Exporting.ConnectionsBase.EndPoints
         {
             // The value must be an object array; any other type throws InvalidCastException here,
             // and null passes the cast but fails on indexing.
-            var value1 = (object[])value;
+            var values = (object[])value;
             // Elements are cast in order, so index 0 must be a TIn1 and index 1 a TIn2; fewer than
             // two elements throws IndexOutOfRangeException, and extra elements are ignored.
-            Send((TIn1)value1[0], (TIn2)value1[1]);
+            Send((TIn1)values[0], (TIn2)values[1]);
         }
     }
 
@@ -55,10 +55,10 @@ namespace Vellalor.digiTICKET.Exporting.ConnectionsBase.EndPoints
         {
             // The same rule as the two-value form applies: a non-array value throws, and a null
             // value fails when indexed.
-            var value1 = (object[])value;
+            var values = (object[])value;
             // Order matters: index 0 maps to TIn1, 1 to TIn2, 2 to TIn3; an array shorter than
             // three throws, and longer arrays are silently truncated.
-            Send((TIn1)value1[0], (TIn2)value1[1], (TIn3)value1[2]);
+            Send((TIn1)values[0], (TIn2)values[1], (TIn3)values[2]);
         }
     }
 }
