@@ -92,13 +92,13 @@ namespace Vellalor.digiTICKET.Decoding.Decoders.ParsingDecoders.Parsers
                             // non-empty after trimming. Later duplicate tags are ignored.
                             foreach (Match match in matches)
                             {
-                                var value1 = match.Groups[elementKey].Value.Trim();
-                                if (!string.IsNullOrEmpty(value1))
+                                var groupValue = match.Groups[elementKey].Value.Trim();
+                                if (!string.IsNullOrEmpty(groupValue))
                                 {
                                     // The group name is used as the key into the record. A capture
                                     // group whose name does not match a map throws, and the catch
                                     // below turns that into a failed parse.
-                                    gatheredElements[elementKey].Value = value1;
+                                    gatheredElements[elementKey].Value = groupValue;
                                     break;
                                 }
                             }
