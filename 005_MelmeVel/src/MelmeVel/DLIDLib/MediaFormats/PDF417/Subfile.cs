@@ -122,16 +122,16 @@ namespace MelmeVel.DLIDLib.MediaFormats.PDF417
                         {
                             var tmpsubfile = subfile.Substring(startPosition, dataCount);
                             // Split off the trailing part and parse it on its own
-                            int colorado = tmpsubfile.IndexOf(Conversions.ToString(ccf.FirstCode) + "CO");
+                            int trailingPartIndex = tmpsubfile.IndexOf(Conversions.ToString(ccf.FirstCode) + "CO");
                             // The match must leave more than the separator and "CO" after it;
                             // otherwise the whole subfile is split normally.
-                            if (colorado > -1 && colorado < tmpsubfile.Length - 4)
+                            if (trailingPartIndex > -1 && trailingPartIndex < tmpsubfile.Length - 4)
                             {
                                 var elementList = new List<string>();
-                                elementList.AddRange(DateParsing.Split(Strings.Left(tmpsubfile, colorado), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries));
+                                elementList.AddRange(DateParsing.Split(Strings.Left(tmpsubfile, trailingPartIndex), new char[] { ccf.FirstCode }, DateParsing.StringSplitOptions.RemoveEmptyEntries));
                                 // The trailing part is kept whole as one element and is also
                                 // passed through SplitElements for its own elements.
-                                var remainder = tmpsubfile.Substring(colorado + 1);
+                                var remainder = tmpsubfile.Substring(trailingPartIndex + 1);
                                 elementList.Add(remainder);
                                 elementList.AddRange(LicenseDecryptor.SplitElements(remainder, ccf));
                                 tmpelements = elementList.ToArray();
