@@ -47,7 +47,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 					allExporterExclusions = null;
 					break;
 				}
-				exporterTargetExclusions.AddExlcusion(exporterExclusionConditions);
+				exporterTargetExclusions.AddExclusion(exporterExclusionConditions);
 			}
 			if (allExporterExclusions != null
 				&& allExporterExclusions.Count > 0)
@@ -182,7 +182,7 @@ namespace Vellalor.digiTICKET.Exporting.ExportConditions
 			{
 				this._TargetExclusions = new List<KeyValuePair<Field, ICondition>>();
 			}
-			public void AddExlcusion(ICondition condition)
+			public void AddExclusion(ICondition condition)
 			{
 				if (condition == null)
 				{
