@@ -18,9 +18,9 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				throw new ArgumentNullException("value");
 			}
 			IDecodedVin result = null;
-			if (TryMakeValid(value, out var result2))
+			if (TryMakeValid(value, out var check))
 			{
-				result = new VinObject(result2);
+				result = new VinObject(check);
 			}
 			return result;
 		}
@@ -52,17 +52,17 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 			bool result = false;
 			if (vin.Length == 17)
 			{
-				int num = 0;
+				int sum = 0;
 				for (int i = 0; i < vin.Length; i++)
 				{
-					if (!TryGetCheckSum(i, vin[i], out var result2))
+					if (!TryGetCheckSum(i, vin[i], out var value))
 					{
 						return false;
 					}
-					num += result2;
+					sum += value;
 				}
-				num %= 11;
-				result = vin[8] == ((num != 10) ? num.ToString()[0] : 'X');
+				sum %= 11;
+				result = vin[8] == ((sum != 10) ? sum.ToString()[0] : 'X');
 			}
 			return result;
 		}
@@ -74,9 +74,9 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				throw new ArgumentNullException("value");
 			}
 			decodedObject = null;
-			if (TryMakeValid(value, out var decodedObject2))
+			if (TryMakeValid(value, out var check))
 			{
-				decodedObject = new VinObject(decodedObject2);
+				decodedObject = new VinObject(check);
 			}
 			return decodedObject != null;
 		}
@@ -91,7 +91,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 			{
 				throw new ArgumentOutOfRangeException("index");
 			}
-			bool result2 = false;
+			bool success = false;
 			if (index < 7)
 			{
 				result = 8 - index;
@@ -115,24 +115,24 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 			if (character >= 'A' && character <= 'H')
 			{
 				result = result * (character - 64);
-				result2 = true;
+				success = true;
 			}
 			else if (character >= 'J' && character <= 'R' && character != 'O' && character != 'Q')
 			{
 				result = result * (character - 73);
-				result2 = true;
+				success = true;
 			}
 			else if (character >= 'S' && character <= 'Z')
 			{
 				result = result * (character - 83 + 2);
-				result2 = true;
+				success = true;
 			}
 			else if (character >= '0' && character <= '9')
 			{
 				result = result * (character - 48);
-				result2 = true;
+				success = true;
 			}
-			return result2;
+			return success;
 		}
 
 		private static bool TryMakeValid(string value, out string result)
