@@ -140,14 +140,14 @@ namespace Vellalor.Activity.digiTICKET.Utilities.Binding.DataPaths
         {
             getCountProperty = null;
             Type type = typeof(ICollection);
-            Type type2 = type;
-            // The non-generic ICollection is tried first; if it does not match, type2 becomes
+            Type collectionType = type;
+            // The non-generic ICollection is tried first; if it does not match, collectionType becomes
             // ICollection<T> with T taken from the indexer's result type, so Count comes from
             // whichever interface matched.
             if (type.IsAssignableFrom(sourceTargetType)
-                || (type2 = typeof(ICollection<>).MakeGenericType(new Type[] { targetType })).IsAssignableFrom(sourceTargetType))
+                || (collectionType = typeof(ICollection<>).MakeGenericType(new Type[] { targetType })).IsAssignableFrom(sourceTargetType))
             {
-                getCountProperty = type2.GetProperty("Count");
+                getCountProperty = collectionType.GetProperty("Count");
             }
             return getCountProperty != null;
         }
