@@ -176,33 +176,33 @@ namespace Vellalor.digiTICKET.Decoding.Address
             var containsValues = false;
             result = null;
 
-            IDecodedAddress full1;
-            if (!string.IsNullOrEmpty(full) && TryDecode(full, out full1))
+            IDecodedAddress decodedFull;
+            if (!string.IsNullOrEmpty(full) && TryDecode(full, out decodedFull))
             {
                 containsValues = true;
             }
             else
             {
-                full1 = null;
+                decodedFull = null;
             }
 
-            IDecodedAddress streetDecoder;
+            IDecodedAddress decodedStreet;
             // Trim stops a missing line1 or line2 from leaving a leading or trailing space.
-            if ((!string.IsNullOrEmpty(line1) || !string.IsNullOrEmpty(line2)) && new AddressContextDecoder().TryDecodeStreet(new AddressContext(string.Format(CultureInfo.InvariantCulture, "{0} {1}", line1, line2).Trim()), out streetDecoder))
+            if ((!string.IsNullOrEmpty(line1) || !string.IsNullOrEmpty(line2)) && new AddressContextDecoder().TryDecodeStreet(new AddressContext(string.Format(CultureInfo.InvariantCulture, "{0} {1}", line1, line2).Trim()), out decodedStreet))
             {
                 containsValues = true;
             }
             else
             {
-                streetDecoder = null;
+                decodedStreet = null;
             }
 
-            IDecodedAddress cityStateZipDecoder;
+            IDecodedAddress decodedCityStateZip;
             if (!string.IsNullOrEmpty(city) || !string.IsNullOrEmpty(state) || !string.IsNullOrEmpty(zipCode))
             {
                 // A state string that cannot be converted becomes null, as in DecodeAddress.
                 var stateEnum = string.IsNullOrEmpty(state) ? (State?)null : StateConverter.ConvertOrNull(state);
-                cityStateZipDecoder = new DecodedAddress
+                decodedCityStateZip = new DecodedAddress
                                           {
                                               City = city,
                                               State = stateEnum,
@@ -212,7 +212,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
             }
             else
             {
-                cityStateZipDecoder = null;
+                decodedCityStateZip = null;
             }
 
             // County or country alone is still enough to return an address.
@@ -222,16 +222,16 @@ namespace Vellalor.digiTICKET.Decoding.Address
             if (containsValues)
             {
                 var decodedAddress = new DecodedAddress();
-                if (streetDecoder != null)
-                    CopyLine1Info(streetDecoder, decodedAddress);
-                else if (full1 != null)
-                    CopyLine1Info(full1, decodedAddress);
+                if (decodedStreet != null)
+                    CopyLine1Info(decodedStreet, decodedAddress);
+                else if (decodedFull != null)
+                    CopyLine1Info(decodedFull, decodedAddress);
                 // City, state and ZIP from full are used only when none of the three separate
                 // values were given; a lone ZIP blanks the city and state from full.
-                if (cityStateZipDecoder != null)
-                    CopyCityStateZip(cityStateZipDecoder, decodedAddress);
-                else if (full1 != null)
-                    CopyCityStateZip(full1, decodedAddress);
+                if (decodedCityStateZip != null)
+                    CopyCityStateZip(decodedCityStateZip, decodedAddress);
+                else if (decodedFull != null)
+                    CopyCityStateZip(decodedFull, decodedAddress);
                 decodedAddress.County = county;
                 decodedAddress.Country = country;
                 result = decodedAddress;
