@@ -17,18 +17,18 @@ namespace Vellalor.Activity.digiTICKET.Decoding.Address
             var result = false;
             for (var currentIndex = startIndex; currentIndex < startIndex + length; currentIndex++)
             {
-                var length2 = 1;
+                var spanLength = 1;
                 // The bound is startIndex + length - currentIndex, so every span that ends
                 // within the range is tried, e.g. startIndex 2 and length 3 try spans of
                 // length 1 to 3 at index 2.
-                while (length2 <= startIndex + length - currentIndex)
+                while (spanLength <= startIndex + length - currentIndex)
                 {
-                    if (isValidPredicate(values, currentIndex, length2))
+                    if (isValidPredicate(values, currentIndex, spanLength))
                     {
                         result = true;
                         break;
                     }
-                    length2++;
+                    spanLength++;
                 }
                 if (result)
                     break;
