@@ -154,11 +154,11 @@ namespace Vellalor.Activity.digiTICKET.System.Windows
             // searched one by one. The first match wins.
             if (result == null && sourceType.IsInterface)
             {
-                foreach (Type sourceType2 in sourceType.GetInterfaces())
+                foreach (Type baseInterface in sourceType.GetInterfaces())
                 {
                     // Static events are not searched on base interfaces, unlike the direct lookup
                     // above.
-                    result = sourceType2.GetEvent(eventName, BindingFlags.Instance | BindingFlags.Public);
+                    result = baseInterface.GetEvent(eventName, BindingFlags.Instance | BindingFlags.Public);
                     if (result != null)
                     {
                         break;
