@@ -142,20 +142,20 @@ namespace Vellalor.Activity.digiTICKET.Communications
                 throw new WebException(NOT_CONNECTED_MESSAGE);
 
             Stream stream;
-            using (var memoryStream1 = new MemoryStream())
+            using (var packageStream = new MemoryStream())
             {
                 string guidString = null;
                 if (version < new Version("1.10.0.0"))
                 {
-                    using (var memoryStream2 = new MemoryStream())
+                    using (var tokenRequestBody = new MemoryStream())
                     {
                         Stream tokenStream = null;
                         // For localhost addresses the token is requested from Request.ashx at the
                         // host root, not from the given path.
                         if (uri.ToString().Contains("localhost"))
-                            tokenStream = Send(new Uri(uri.GetLeftPart(UriPartial.Authority) + "/Request.ashx?Token=0"), memoryStream2);
+                            tokenStream = Send(new Uri(uri.GetLeftPart(UriPartial.Authority) + "/Request.ashx?Token=0"), tokenRequestBody);
                         else
-                            tokenStream = Send(new Uri($"{uri}?Token=0"), memoryStream2);
+                            tokenStream = Send(new Uri($"{uri}?Token=0"), tokenRequestBody);
                         using (var reader = new StreamReader(tokenStream))
                         {
                             tokenStream.Position = 0L;
@@ -169,10 +169,10 @@ namespace Vellalor.Activity.digiTICKET.Communications
                 }
 
                 // Newer servers get an empty token.
-                string token1 = !string.IsNullOrEmpty(guidString) ? EncryptionHelper.EncryptToken(guidString) : string.Empty;
+                string encryptedToken = !string.IsNullOrEmpty(guidString) ? EncryptionHelper.EncryptToken(guidString) : string.Empty;
 
-                PackageWriter.WriteUtility(version, credentials.GetUserIdOrDefault(), deviceName, token1, utilityOption, options, memoryStream1);
-                stream = Send(uri, memoryStream1);
+                PackageWriter.WriteUtility(version, credentials.GetUserIdOrDefault(), deviceName, encryptedToken, utilityOption, options, packageStream);
+                stream = Send(uri, packageStream);
             }
             return stream;
         }
@@ -213,9 +213,9 @@ namespace Vellalor.Activity.digiTICKET.Communications
                                 // Rewinds the input because the package writer leaves the stream
                                 // at its end.
                                 inputStream.Position = 0;
-                                int num;
-                                while ((num = inputStream.Read(buf, 0, buf.Length)) > 0)
-                                    requestStream.Write(buf, 0, num);
+                                int bytesRead;
+                                while ((bytesRead = inputStream.Read(buf, 0, buf.Length)) > 0)
+                                    requestStream.Write(buf, 0, bytesRead);
                             }
                             break;
                         case 2:
