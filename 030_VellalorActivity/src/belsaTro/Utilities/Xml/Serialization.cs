@@ -763,10 +763,10 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                 }
                 else
                 {
-                    Exception instance2 = value as Exception;
-                    if (instance2 != null)
+                    Exception exception = value as Exception;
+                    if (exception != null)
                     {
-                        XmlSerialization.Serialize(instance2, suppressEmpty, output);
+                        XmlSerialization.Serialize(exception, suppressEmpty, output);
                     }
                     else
                     {
@@ -798,10 +798,10 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                 }
                 else
                 {
-                    Exception instance2 = value as Exception;
-                    if (instance2 != null)
+                    Exception exception = value as Exception;
+                    if (exception != null)
                     {
-                        XmlSerialization.Serialize(instance2, suppressEmpty, output);
+                        XmlSerialization.Serialize(exception, suppressEmpty, output);
                     }
                     else
                     {
@@ -831,10 +831,10 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                 }
                 else
                 {
-                    Exception instance2 = value as Exception;
-                    if (instance2 != null)
+                    Exception exception = value as Exception;
+                    if (exception != null)
                     {
-                        XmlSerialization.Serialize(instance2, suppressEmpty, output);
+                        XmlSerialization.Serialize(exception, suppressEmpty, output);
                     }
                     else
                     {
