@@ -433,59 +433,59 @@ namespace Vellalor.Activity.Utils
             // WSHttpBindingElement. Each derived type must therefore be tested before its base, or
             // a 2007 element would become a plain WS binding. Any element type not matched below
             // ends in InvalidOperationException naming that type.
-            var x0 = value as BasicHttpBindingElement;
-            if (x0 != null)
-                result = CreateBinding(x0);
+            var basicHttp = value as BasicHttpBindingElement;
+            if (basicHttp != null)
+                result = CreateBinding(basicHttp);
             else
             {
-                var x1 = value as System.ServiceModel.Configuration.MsmqIntegrationBindingElement;
-                if (x1 != null)
-                    result = CreateBinding(x1);
+                var msmqIntegration = value as System.ServiceModel.Configuration.MsmqIntegrationBindingElement;
+                if (msmqIntegration != null)
+                    result = CreateBinding(msmqIntegration);
                 else
                 {
-                    var x2 = value as NetMsmqBindingElement;
-                    if (x2 != null)
-                        result = CreateBinding(x2);
+                    var netMsmq = value as NetMsmqBindingElement;
+                    if (netMsmq != null)
+                        result = CreateBinding(netMsmq);
                     else
                     {
-                        var x3 = value as NetNamedPipeBindingElement;
-                        if (x3 != null)
-                            result = CreateBinding(x3);
+                        var netNamedPipe = value as NetNamedPipeBindingElement;
+                        if (netNamedPipe != null)
+                            result = CreateBinding(netNamedPipe);
                         else
                         {
-                            var x4 = value as NetPeerTcpBindingElement;
-                            if (x4 != null)
-                                result = CreateBinding(x4);
+                            var netPeerTcp = value as NetPeerTcpBindingElement;
+                            if (netPeerTcp != null)
+                                result = CreateBinding(netPeerTcp);
                             else
                             {
-                                var x5 = value as WS2007FederationHttpBindingElement;
-                                if (x5 != null)
-                                    result = CreateBinding(x5);
+                                var ws2007FederationHttp = value as WS2007FederationHttpBindingElement;
+                                if (ws2007FederationHttp != null)
+                                    result = CreateBinding(ws2007FederationHttp);
                                 else
                                 {
-                                    var x6 = value as WS2007HttpBindingElement;
-                                    if (x6 != null)
-                                        result = CreateBinding(x6);
+                                    var ws2007Http = value as WS2007HttpBindingElement;
+                                    if (ws2007Http != null)
+                                        result = CreateBinding(ws2007Http);
                                     else
                                     {
-                                        var x7 = value as WSDualHttpBindingElement;
-                                        if (x7 != null)
-                                            result = CreateBinding(x7);
+                                        var wsDualHttp = value as WSDualHttpBindingElement;
+                                        if (wsDualHttp != null)
+                                            result = CreateBinding(wsDualHttp);
                                         else
                                         {
-                                            var x8 = value as WSFederationHttpBindingElement;
-                                            if (x8 != null)
-                                                result = CreateBinding(x8);
+                                            var wsFederationHttp = value as WSFederationHttpBindingElement;
+                                            if (wsFederationHttp != null)
+                                                result = CreateBinding(wsFederationHttp);
                                             else
                                             {
-                                                var x9 = value as WSHttpBindingElement;
-                                                if (x9 != null)
-                                                    result = CreateBinding(x9);
+                                                var wsHttp = value as WSHttpBindingElement;
+                                                if (wsHttp != null)
+                                                    result = CreateBinding(wsHttp);
                                                 else
                                                 {
-                                                    var x10 = value as NetTcpBindingElement;
-                                                    if (x10 != null)
-                                                        result = CreateBinding(x10);
+                                                    var netTcp = value as NetTcpBindingElement;
+                                                    if (netTcp != null)
+                                                        result = CreateBinding(netTcp);
                                                     else
                                                         throw new InvalidOperationException("Unexpected binding type \"" + value.GetType().Name + "\"");
                                                 }
