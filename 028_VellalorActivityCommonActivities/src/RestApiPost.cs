@@ -230,11 +230,11 @@ namespace Vellalor.Activity.Common.Activities
 
                         // The buffer size equals the message count, so every queued message goes
                         // into one mail, flushed when the wrapper is disposed.
-                        using (var target2 = new BufferingTargetWrapper(target, AllFailureMessages.Count))
+                        using (var bufferingTarget = new BufferingTargetWrapper(target, AllFailureMessages.Count))
                         {
                             // This replaces the global NLog configuration for the whole process
                             // until the finally block restores it.
-                            SimpleConfigurator.ConfigureForTargetLogging(target2, NLog.LogLevel.Info);
+                            SimpleConfigurator.ConfigureForTargetLogging(bufferingTarget, NLog.LogLevel.Info);
 
                             var log = LogManager.GetLogger("MailLogger");
 
