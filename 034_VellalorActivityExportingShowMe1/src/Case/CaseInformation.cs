@@ -549,7 +549,7 @@ namespace Vellalor.Activity.Exporting.ShowMe_1_1.Case
 					// charges, the do/while still runs once, keyed on the incident itself, so the
 					// case number is never lost. For example, with 2 charges it writes 2 elements,
 					// and with 0 charges it writes 1.
-					var charges = incident.Charges.FindAll(chrg1 => chrg1 != null);
+					var charges = incident.Charges.FindAll(charge => charge != null);
 					Charge chrg = null;
 					int i = 0;
 					if (charges.Count > 0)
