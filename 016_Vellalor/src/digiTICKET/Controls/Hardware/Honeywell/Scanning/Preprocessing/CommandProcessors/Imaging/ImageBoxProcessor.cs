@@ -41,7 +41,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
                 if(_CurrentProcessor != null) {
                     if(_CurrentProcessor.TryWrite(value)) {
                         if(_CurrentProcessor.IsComplete) {
-                            Byte[] r1 = _CurrentProcessor.Result.ResultBytes;
+                            Byte[] resultBytes = _CurrentProcessor.Result.ResultBytes;
                             _CurrentProcessor.Dispose();
                             _CurrentProcessor = null;
                             // A third completion would mean both streams were already done. The
@@ -51,7 +51,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
                             }
                             if(!_FirstProcessorIsComplete) {
                                 _FirstProcessorIsComplete = true;
-                                this._ResultBytes = r1;
+                                this._ResultBytes = resultBytes;
                             }
                             else {
                                 _SecondProcessorIsComplete = true;
