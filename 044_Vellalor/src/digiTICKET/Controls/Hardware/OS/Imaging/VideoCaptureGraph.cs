@@ -97,19 +97,19 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Imaging {
 			dsFilter.FilterGraph = graphBuilder;
 			// On the listed DTRI rugged tablet models a rotation filter is always inserted, but
 			// with no rotation, regardless of DeviceOrientation.
-			bool flag = ManagementClassHelper.Manufacturer.Equals("DTRI", StringComparison.InvariantCultureIgnoreCase) && (ManagementClassHelper.Model.Equals("DT363GL", StringComparison.InvariantCultureIgnoreCase) || ManagementClassHelper.Model.Equals("DT362GL", StringComparison.InvariantCultureIgnoreCase));
+			bool isDtriTablet = ManagementClassHelper.Manufacturer.Equals("DTRI", StringComparison.InvariantCultureIgnoreCase) && (ManagementClassHelper.Model.Equals("DT363GL", StringComparison.InvariantCultureIgnoreCase) || ManagementClassHelper.Model.Equals("DT362GL", StringComparison.InvariantCultureIgnoreCase));
 			RotateFlipType rotateFlipType;
-			bool flag2;
-			if (flag) {
+			bool addRotationFilter;
+			if (isDtriTablet) {
 				rotateFlipType = RotateFlipType.RotateNoneFlipNone;
-				flag2 = true;
+				addRotationFilter = true;
 			} else {
 				rotateFlipType = GetRotateFlipType(DeviceOrientation);
 				// Elsewhere the rotation filter is only added when a rotation is actually needed,
 				// so an upright landscape device connects the camera straight to the grabber.
-				flag2 = rotateFlipType != RotateFlipType.RotateNoneFlipNone;
+				addRotationFilter = rotateFlipType != RotateFlipType.RotateNoneFlipNone;
 			}
-			if (flag2) {
+			if (addRotationFilter) {
 				// The rotation filter becomes the upstream filter, so the sample grabber connects
 				// after it and sees rotated frames.
 				dsFilter = (_VideoRotationFilter = AddVideoRotationFilter(dsFilter));
@@ -165,9 +165,9 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Imaging {
 			// Uniform scale that fits the video inside the control; for example a 640x480 video in
 			// an 800x400 control scales by 400/480, giving 533x400 centred with 133 pixels each
 			// side.
-			float num = Math.Min((float)size.Width / (float)videoSize.Width, (float)size.Height / (float)videoSize.Height);
-			Size size2 = new Size((int)((float)videoSize.Width * num), (int)((float)videoSize.Height * num));
-			base.VideoWindow.WindowPosition = new Rectangle((size.Width - size2.Width) / 2, (size.Height - size2.Height) / 2, size2.Width, size2.Height);
+			float scale = Math.Min((float)size.Width / (float)videoSize.Width, (float)size.Height / (float)videoSize.Height);
+			Size scaledSize = new Size((int)((float)videoSize.Width * scale), (int)((float)videoSize.Height * scale));
+			base.VideoWindow.WindowPosition = new Rectangle((size.Width - scaledSize.Width) / 2, (size.Height - scaledSize.Height) / 2, scaledSize.Width, scaledSize.Height);
 		}
 		private static DsSampleGrabberFilter AddSampleGrabber(DsFilter inputFilter) {
 			DsSampleGrabberFilter dsSampleGrabberFilter = new DsSampleGrabberFilter {
