@@ -198,39 +198,39 @@ namespace Vellalor.digiTICKET.Controls.Hardware.OS.Location
                 var stringIn = Encoding.ASCII.GetString(array);
                 if (!string.IsNullOrEmpty(stringIn))
                 {
-                    var num = stringIn.LastIndexOf("$GPRMC", StringComparison.Ordinal);
-                    if (num > 0 && stringIn.IndexOf('*', num) < 0)
+                    var rmcIndex = stringIn.LastIndexOf("$GPRMC", StringComparison.Ordinal);
+                    if (rmcIndex > 0 && stringIn.IndexOf('*', rmcIndex) < 0)
                     {
-                        num = stringIn.LastIndexOf("$GPRMC", num - 1, StringComparison.Ordinal);
+                        rmcIndex = stringIn.LastIndexOf("$GPRMC", rmcIndex - 1, StringComparison.Ordinal);
                     }
-                    if (num > -1)
+                    if (rmcIndex > -1)
                     {
                         // Only the text up to the checksum marker is used; a sentence without '*'
                         // yet is left for a later read.
-                        var startIndex = stringIn.IndexOf('*', num);
-                        if (startIndex > -1)
+                        var checksumIndex = stringIn.IndexOf('*', rmcIndex);
+                        if (checksumIndex > -1)
                         {
-                            var text2 = stringIn.Substring(num, startIndex - num);
+                            var sentence = stringIn.Substring(rmcIndex, checksumIndex - rmcIndex);
                             try
                             {
                                 DebugX.WriteLine("{0}.TryParseGpsCoordinates - Got rmc sentence", typeof(SerialGpsDevice).Name);
-                                var sArray = text2.Split(',');
+                                var sArray = sentence.Split(',');
                                 // Fields 3 to 6 of RMC are latitude, its N/S, longitude, its E/W.
-                                var item = sArray[3];
-                                var text4 = sArray[4];
-                                var item2 = sArray[5];
-                                var text5 = sArray[6];
+                                var latitudeText = sArray[3];
+                                var latitudeHemisphere = sArray[4];
+                                var longitudeText = sArray[5];
+                                var longitudeHemisphere = sArray[6];
                                 DebugX.WriteLine("{0}.TryParseGpsCoordinates - Got fields", typeof(SerialGpsDevice).Name);
                                 // Latitude is ddmm.mmmm: two degree digits, two minute digits, and
                                 // the fractional minute times 60 gives seconds, e.g. "4807.038"
                                 // gives 48°, 7', 2.28".
-                                latitude = ConvertToDecimal(text4, Convert.ToUInt32(item.Substring(0, 2)), Convert.ToUInt32(item.Substring(2, 2)),
-                                    Convert.ToDouble(item.Substring(4), CultureInfo.InvariantCulture)*60);
+                                latitude = ConvertToDecimal(latitudeHemisphere, Convert.ToUInt32(latitudeText.Substring(0, 2)), Convert.ToUInt32(latitudeText.Substring(2, 2)),
+                                    Convert.ToDouble(latitudeText.Substring(4), CultureInfo.InvariantCulture)*60);
                                 DebugX.WriteLine("{0}.TryParseGpsCoordinates - latitude: {1}", typeof(SerialGpsDevice).Name, latitude);
                                 // Longitude has three degree digits, e.g. "01131.000" gives 11°,
                                 // 31', 0".
-                                longitude = ConvertToDecimal(text5, Convert.ToUInt32(item2.Substring(0, 3)), Convert.ToUInt32(item2.Substring(3, 2)),
-                                    Convert.ToDouble(item2.Substring(5), CultureInfo.InvariantCulture)*60);
+                                longitude = ConvertToDecimal(longitudeHemisphere, Convert.ToUInt32(longitudeText.Substring(0, 3)), Convert.ToUInt32(longitudeText.Substring(3, 2)),
+                                    Convert.ToDouble(longitudeText.Substring(5), CultureInfo.InvariantCulture)*60);
                                 DebugX.WriteLine("{0}.TryParseGpsCoordinates - longitude: {1}", typeof(SerialGpsDevice).Name, longitude);
                                 result = true;
                             }
