@@ -173,16 +173,16 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite
             try
             {
                 this._AsyncScanRunning = true;
-                uint num = 0;
-                using (SafeHandle handle = PInvokes.CreateScanBuffer(this.ScanDataFormat == ScanDataFormats.Text, this.ScanDataSize, ref num))
+                uint allocSize = 0;
+                using (SafeHandle handle = PInvokes.CreateScanBuffer(this.ScanDataFormat == ScanDataFormats.Text, this.ScanDataSize, ref allocSize))
                 {
-                    using (SafeHandle handle2 = Win32.CreateEvent(true, false))
+                    using (SafeHandle eventHandle = Win32.CreateEvent(true, false))
                     {
-                        switch (Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite.PInvokes.ReadLabelEvent(barcodeHandle, handle, handle2, timeout, ref asyncScanRequestId))
+                        switch (Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite.PInvokes.ReadLabelEvent(barcodeHandle, handle, eventHandle, timeout, ref asyncScanRequestId))
                         {
                             case Results.SUCCESS:
                             {
-                                WAIT wait = Win32.WaitForSingleObject(handle2, TimeSpan.FromMilliseconds(-1.0));
+                                WAIT wait = Win32.WaitForSingleObject(eventHandle, TimeSpan.FromMilliseconds(-1.0));
                                 data = new Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite.ScanData(handle);
                                 if (data.Result == Results.CANCELED)
                                 {
