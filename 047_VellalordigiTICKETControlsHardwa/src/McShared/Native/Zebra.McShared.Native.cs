@@ -117,13 +117,13 @@ internal class UnmanagedStream : Stream
             throw new ArgumentOutOfRangeException("count");
         // Reads are capped at the remaining bytes. For example, Length 10, Position 7 and count 5
         // read 3 bytes.
-        int num = Math.Min((int)(_Length - _Position), count);
-        if (num > 0)
+        int bytesRead = Math.Min((int)(_Length - _Position), count);
+        if (bytesRead > 0)
         {
-            MarshalSafe.Write(Handle, _Position, buffer, index, num);
-            _Position += num;
+            MarshalSafe.Write(Handle, _Position, buffer, index, bytesRead);
+            _Position += bytesRead;
         }
-        return num;
+        return bytesRead;
     }
 
     /// <summary>
