@@ -471,10 +471,10 @@ namespace Lorvolin.Dormenex.GPS
             if (is_dev_selected == false)
             { return 0; }
 
-            int num = 0;
-            TBerr err = TBGPS_GetSatellitesUsedForFix(ref num);
+            int satellitesUsed = 0;
+            TBerr err = TBGPS_GetSatellitesUsedForFix(ref satellitesUsed);
             ExceptionMessage.generateTbNativeException((int)err);
-            return num;
+            return satellitesUsed;
         }
         
         /// <summary>
