@@ -1,3 +1,0 @@
-namespace Lorvolin.Dormenex.Camera
-{
-}
