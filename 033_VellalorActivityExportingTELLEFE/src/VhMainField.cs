@@ -1,2 +1,0 @@
-namespace Vellalor.Activity.Exporting.TELLEFEN {
-}
