@@ -425,8 +425,7 @@ namespace Vellalor.Activity.Common
 			using (FileStream fileStream = new FileStream("app.config", FileMode.Create, FileAccess.Write))
 				fileStream.Write(bytes, 0, bytes.Length);
 			var fileMap = new ExeConfigurationFileMap { ExeConfigFilename = "app.config" };
-			var result = ConfigurationManager.OpenMappedExeConfiguration(fileMap, ConfigurationUserLevel.None);
-			return result;
+			return ConfigurationManager.OpenMappedExeConfiguration(fileMap, ConfigurationUserLevel.None);
 		}
 
 		/// <summary>
