@@ -35,8 +35,7 @@ namespace Vellalor.Activity.Utils
             //Parse and deserialize xml
             using (IO.MemoryStream stream = new IO.MemoryStream(VellalorEncoding.Default.GetBytes(jobview.Value)))
             {
-                IJobDef definition = (IJobDef)new JobDefFormatter().Deserialize(stream);
-                return definition;
+                return (IJobDef)new JobDefFormatter().Deserialize(stream);
             }
         }
 
