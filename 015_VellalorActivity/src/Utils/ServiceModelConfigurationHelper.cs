@@ -37,8 +37,7 @@ namespace Vellalor.Activity.Utils
         {
             get
             {
-                var result = ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration ?? (_CurrentConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)));
-                return result;
+                return ServiceModelSectionGroup.GetSectionGroup(_CurrentConfiguration ?? (_CurrentConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)));
             }
         }
 
@@ -860,8 +859,7 @@ namespace Vellalor.Activity.Utils
         /// </summary>
         public static Binding[] GetBindings(ServiceModelConfigurationHelper.BindingType type)
         {
-            var result = GetBindings(type, (BindingsSection)System.Configuration.ConfigurationManager.GetSection(BINDINGS_CONFIGURATION_PATH));
-            return result;
+            return GetBindings(type, (BindingsSection)System.Configuration.ConfigurationManager.GetSection(BINDINGS_CONFIGURATION_PATH));
         }
         /// <summary>
         /// The stream is saved to a temporary file in the data directory and loaded from there, and
@@ -873,14 +871,12 @@ namespace Vellalor.Activity.Utils
         {
             using (var temporary = new TempConfiguration(configuration))
             {
-                var result = GetBindings(type, temporary.Configuration);
-                return result;
+                return GetBindings(type, temporary.Configuration);
             }
         }
         private static Binding[] GetBindings(ServiceModelConfigurationHelper.BindingType type, Configuration configuration)
         {
-            var result = GetBindings(type, (BindingsSection)configuration.GetSection(BINDINGS_CONFIGURATION_PATH));
-            return result;
+            return GetBindings(type, (BindingsSection)configuration.GetSection(BINDINGS_CONFIGURATION_PATH));
         }
         /// <summary>
         /// Cast&lt;Binding&gt; gives a Binding[] instead of an array of the derived type. An empty
