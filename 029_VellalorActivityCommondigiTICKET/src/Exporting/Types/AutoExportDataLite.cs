@@ -21,8 +21,7 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Exporting.Types
             get
             {
                 var byteArray = Convert.FromBase64String(Base64Content);
-                var stream = new MemoryStream(byteArray);
-                return stream;
+                return new MemoryStream(byteArray);
             }
         }
         public string Name { get; set; }
