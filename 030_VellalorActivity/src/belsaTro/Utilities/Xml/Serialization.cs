@@ -451,8 +451,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (!input.CanSeek || input.Position < input.Length)
             {
                 IEnumerable x = DeserializeEnumerable(typeof(T), input, knownTypes);
-                IEnumerable<T> result = x.Cast<T>();
-                return result;
+                return x.Cast<T>();
             }
 
             return Enumerable.Empty<T>();
@@ -547,8 +546,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             {
                 // Without an item type there is nothing to build a typed array from, so an untyped
                 // empty sequence is returned.
-                IEnumerable result = Enumerable.Empty<object>();
-                return result;
+                return Enumerable.Empty<object>();
             }
 
             // Items default to the IXmlConvertible base, so each element's name must resolve
@@ -567,8 +565,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             // - Read
             if (input.EOF)
             {
-                IEnumerable result = Enumerable.Empty<object>();
-                return result;
+                return Enumerable.Empty<object>();
             }
 
             return DeserializeEnumerableContent(typeof(IXmlConvertible), input, knownTypes);
@@ -585,8 +582,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             // - Read
             if (input.Length <= 0)
             {
-                IEnumerable result = Enumerable.Empty<object>();
-                return result;
+                return Enumerable.Empty<object>();
             }
 
             return DeserializeEnumerableContent(typeof(IXmlConvertible), input, knownTypes);
@@ -603,8 +599,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             // - Read
             if (input.CanSeek && input.Position >= input.Length)
             {
-                IEnumerable result = Enumerable.Empty<object>();
-                return result;
+                return Enumerable.Empty<object>();
             }
 
             return DeserializeEnumerableContent(typeof(IXmlConvertible), input, knownTypes);
@@ -656,8 +651,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
             if (!input.CanSeek || input.Position < input.Length)
             {
                 IEnumerable x = DeserializeEnumerableContent(typeof(T), input, knownTypes);
-                IEnumerable<T> result = x.Cast<T>();
-                return result;
+                return x.Cast<T>();
             }
 
             return Enumerable.Empty<T>();
@@ -1470,8 +1464,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                 if (value == null) { throw new ArgumentNullException("value"); }
 
                 // - Get the name
-                string result = GetName(value.GetType());
-                return result;
+                return GetName(value.GetType());
             }
 
             public string GetName([NotNull] Type type)
@@ -1766,8 +1759,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Xml
                     // After the length check the comparison is positional, so the same types in a
                     // different order are unequal here, while the comparer above hashes them
                     // alike.
-                    bool result = knownTypes1.SequentialEquals(knownTypes2);
-                    return result;
+                    return knownTypes1.SequentialEquals(knownTypes2);
                 }
             }
 
