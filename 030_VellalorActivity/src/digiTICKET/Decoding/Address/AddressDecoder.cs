@@ -96,8 +96,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
             var context = new AddressContext(value);
             // ForceDecode is used instead of TryDecode, so a result comes back even for input that
             // does not fully validate.
-            var result = decoder.ForceDecode(context);
-            return result;
+            return decoder.ForceDecode(context);
         }
 
         public static IDecodedAddress Decode(string line1, string line2, string city, State? state, string zipCode, string county, string country)
@@ -150,8 +149,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
 
             // Empty parts are dropped so no double spaces appear; if every part is empty the
             // result is "".
-            var value = string.Join(" ", values.Where(x => !string.IsNullOrEmpty(x)).ToArray());
-            return value;
+            return string.Join(" ", values.Where(x => !string.IsNullOrEmpty(x)).ToArray());
         }
 
         public static bool TryDecode(string value, out IDecodedAddress result)
