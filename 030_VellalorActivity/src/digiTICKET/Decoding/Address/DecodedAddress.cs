@@ -70,8 +70,7 @@ namespace Vellalor.digiTICKET.Decoding.Address
                                  ZipCode
                              };
 
-            var value = string.Join(" ", values.Where(x => !string.IsNullOrEmpty(x)).ToArray());
-            return value;
+            return string.Join(" ", values.Where(x => !string.IsNullOrEmpty(x)).ToArray());
         }
     }
 }
