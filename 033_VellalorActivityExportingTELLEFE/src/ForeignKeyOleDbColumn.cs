@@ -65,8 +65,7 @@ namespace Vellalor.Activity.Exporting.TELLEFEN
                         // itself is not used.
                         tempvar = "TC" + tempvar;
                 }
-                string result = tempvar;
-                return result;
+                return tempvar;
                 
             }
             catch (Exception ex)
