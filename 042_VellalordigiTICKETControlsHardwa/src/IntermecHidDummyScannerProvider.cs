@@ -124,8 +124,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
 
         public int CompareTo(IScanner other)
         {
-            int result = HardwareDeviceCompareHelper.DeviceIsPrimaryCompareTo<IScanner>(this, other);
-            return result;
+            return HardwareDeviceCompareHelper.DeviceIsPrimaryCompareTo<IScanner>(this, other);
         }
 
         public override void RefreshDeviceState()
