@@ -23,8 +23,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
         {
             get
             {
-                bool result = false;
-                return result;
+                return false;
             }
         }
 
