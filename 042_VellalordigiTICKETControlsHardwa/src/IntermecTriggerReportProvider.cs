@@ -24,8 +24,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
 
         protected override IntermecTriggerReport CreateReport(byte[] data)
         {
-            IntermecTriggerReport result = new IntermecTriggerReport(data, ReportDescriptor);
-            return result;
+            return new IntermecTriggerReport(data, ReportDescriptor);
         }
 
         /// <summary>
