@@ -20,8 +20,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Intermec.FZM1
             get
             {
                 IUsbDevice[] devices = UsbDeviceManager.GetDevices(INTERMEC_VID, EA30_PID);
-                bool result = (devices != null);
-                return result;
+                return (devices != null);
             }
         }
 
