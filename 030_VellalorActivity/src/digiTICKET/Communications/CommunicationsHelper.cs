@@ -69,8 +69,7 @@ namespace Vellalor.Activity.digiTICKET.Communications
             var objArray = (object[])state;
             var httpWebRequest = (HttpWebRequest)objArray[0];
             var reference = (ObjectReference<int>)objArray[1];
-            // Literal 2 and 1 are STATE_TIMEOUT and STATE_RUNNING.
-            if (Interlocked.CompareExchange(ref reference.Object, 2, 1) != 1)
+            if (Interlocked.CompareExchange(ref reference.Object, STATE_TIMEOUT, STATE_RUNNING) != STATE_RUNNING)
                 return;
             Debug.WriteLine("{0}.OnGetRequestStreamTimeout() - {1}", typeof(CommunicationsHelper).Name, httpWebRequest.Method);
             httpWebRequest.Abort();
@@ -83,21 +82,21 @@ namespace Vellalor.Activity.digiTICKET.Communications
             if (outputStream == null)
                 throw new ArgumentNullException(nameof(outputStream));
             var asyncResult = request.BeginGetResponse(null, null);
-            var reference = new ObjectReference<int> {Object = 1};
+            var reference = new ObjectReference<int> {Object = STATE_RUNNING};
             using (var safeTimer = new SafeTimer(OnTimeout, new object[] { request, reference }))
             {
                 safeTimer.Change(timeout, SafeTimer.Infinite);
                 using (var response = request.EndGetResponse(asyncResult))
                 {
                     // After a timer abort, EndGetResponse normally throws first. Reaching here
-                    // with state 2 means the timer fired just after the response arrived, and it
+                    // with STATE_TIMEOUT means the timer fired just after the response arrived, and it
                     // is still reported as a timeout.
-                    switch (Interlocked.CompareExchange(ref reference.Object, 3, 1))
+                    switch (Interlocked.CompareExchange(ref reference.Object, STATE_SUCCESS, STATE_RUNNING))
                     {
-                        case 0:
-                        case 3:
+                        case STATE_NONE:
+                        case STATE_SUCCESS:
                             throw new InvalidOperationException();
-                        case 1:
+                        case STATE_RUNNING:
                             using (var responseStream = response.GetResponseStream())
                             {
                                 if (responseStream != null)
@@ -118,7 +117,7 @@ namespace Vellalor.Activity.digiTICKET.Communications
                                 }
                                 break;
                             }
-                        case 2:
+                        case STATE_TIMEOUT:
                             throw new TimeoutException();
                         default:
                             throw new InvalidOperationException();
@@ -195,18 +194,18 @@ namespace Vellalor.Activity.digiTICKET.Communications
             if (request == null)
                 throw new ArgumentNullException(nameof(request));
             var asyncResult = request.BeginGetRequestStream(null, null);
-            var reference = new ObjectReference<int> {Object = 1};
+            var reference = new ObjectReference<int> {Object = STATE_RUNNING};
             using (var safeTimer = new SafeTimer(OnTimeout, new object[] { request, reference }))
             {
                 safeTimer.Change(timeout, SafeTimer.Infinite);
                 using (var requestStream = request.EndGetRequestStream(asyncResult))
                 {
-                    switch (Interlocked.CompareExchange(ref reference.Object, 3, 1))
+                    switch (Interlocked.CompareExchange(ref reference.Object, STATE_SUCCESS, STATE_RUNNING))
                     {
-                        case 0:
-                        case 3:
+                        case STATE_NONE:
+                        case STATE_SUCCESS:
                             throw new InvalidOperationException();
-                        case 1:
+                        case STATE_RUNNING:
                             if (inputStream != null)
                             {
                                 var buf = new byte[4096];
@@ -218,7 +217,7 @@ namespace Vellalor.Activity.digiTICKET.Communications
                                     requestStream.Write(buf, 0, bytesRead);
                             }
                             break;
-                        case 2:
+                        case STATE_TIMEOUT:
                             throw new TimeoutException();
                         default:
                             throw new InvalidOperationException();
