@@ -439,7 +439,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite
 
 			// Both buffers are disposed as soon as the IOCTL returns, so nothing written into them
 			// is readable after this method.
-			using(SafeHandle inputBuffer = Win32.Alloc(4,true))
+			using(SafeHandle inputBuffer = Win32.Alloc(DWORD_SIZE,true))
 			using(SafeHandle outputBuffer = Win32.Alloc(DWORD_SIZE,true))
 			scanResult = SCAN_Ioctl(
 				reader, IOCTL_GET_EVENT,
