@@ -63,15 +63,15 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Location {
 			if (string.IsNullOrEmpty(direction)) {
 				throw new System.ArgumentNullException("direction");
 			} else {
-				bool b;
+				bool isPositive;
 				switch (char.ToUpperInvariant(direction[0])) {
 					case 'E':
 					case 'N':
-						b = true;
+						isPositive = true;
 						break;
 					case 'S':
 					case 'W':
-						b = false;
+						isPositive = false;
 						break;
 					default:
 						throw new System.ArgumentOutOfRangeException("direction");
@@ -80,7 +80,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Location {
 				// Example: N, 51 degrees, 30 minutes, 36 seconds gives 51 + 0.5 + 0.01 = 51.51;
 				// with W or S the result would be -51.51. The parts are not range-checked, so 90
 				// minutes simply adds 1.5 degrees.
-				return (degrees + ((double)minutes / 60) + ((double)seconds / 3600)) * (b ? 1 : -1);
+				return (degrees + ((double)minutes / 60) + ((double)seconds / 3600)) * (isPositive ? 1 : -1);
 			}
 		}
 	}
