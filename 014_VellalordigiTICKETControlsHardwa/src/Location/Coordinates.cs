@@ -80,7 +80,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Location {
 				// Example: N, 51 degrees, 30 minutes, 36 seconds gives 51 + 0.5 + 0.01 = 51.51;
 				// with W or S the result would be -51.51. The parts are not range-checked, so 90
 				// minutes simply adds 1.5 degrees.
-				return (degrees + ((double)minutes / 60) + ((double)seconds / 3600)) * (isPositive ? 1 : -1);
+				return (degrees + ((double)minutes / 60) + (seconds / 3600)) * (isPositive ? 1 : -1);
 			}
 		}
 	}
