@@ -125,7 +125,7 @@ namespace Lorvolin.Dormenex.BCR
             if (status == 0)
             {
                 status = BarcodeNative.TBBCR_Initialize();
-                if (((int)status) != 0)
+                if (status != 0)
                 {
                     // A failed native initialize clears the flag before the status is turned into
                     // an exception, so the object is left marked as not initialized.
