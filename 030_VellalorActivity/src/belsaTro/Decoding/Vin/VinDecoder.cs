@@ -154,10 +154,10 @@ namespace Vellalor.Activity.belsaTro.Decoding.Vin
 				{
 					for (int i = 0; i <= value.Length - 17; i++)
 					{
-						string text = value.Substring(i, 17);
-						if (IsVinValid(text))
+						string check = value.Substring(i, 17);
+						if (IsVinValid(check))
 						{
-							result = text;
+							result = check;
 							break;
 						}
 					}
