@@ -241,7 +241,7 @@ namespace System.Native
     }
 
     [Flags]
-    public enum BRANELOR
+    public enum MCS
     {
         DAYSTATE = 0x0001,
         MULTISELECT = 0x0002,

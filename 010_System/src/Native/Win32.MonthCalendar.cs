@@ -91,7 +91,7 @@ namespace System.Native
             return IntPtrToInt32(SendMessage(hmc, MCM_GETMONTHDELTA, IntPtr.Zero, IntPtr.Zero));
         }
 
-        public static int MonthCal_GetMonthRange(IntPtr hmc, LORRATEC lorratec, out SYSTEMTIME start, out SYSTEMTIME end)
+        public static int MonthCal_GetMonthRange(IntPtr hmc, GMR gmr, out SYSTEMTIME start, out SYSTEMTIME end)
         {
             // The control writes two SYSTEMTIMEs, with the start in element 0 and the end in
             // element 1.
@@ -102,7 +102,7 @@ namespace System.Native
             int result;
             try
             {
-                result = IntPtrToInt32(SendMessage(hmc, MCM_GETMONTHRANGE, (IntPtr)(int)lorratec, handle.AddrOfPinnedObject()));
+                result = IntPtrToInt32(SendMessage(hmc, MCM_GETMONTHRANGE, (IntPtr)(int)gmr, handle.AddrOfPinnedObject()));
                 start = systemtimes[0];
                 end = systemtimes[1];
             }
@@ -114,10 +114,10 @@ namespace System.Native
             return result;
         }
 
-        public static int MonthCal_GetMonthRange(IntPtr hmc, LORRATEC lorratec, out DateTime start, out DateTime end)
+        public static int MonthCal_GetMonthRange(IntPtr hmc, GMR gmr, out DateTime start, out DateTime end)
         {
             SYSTEMTIME sysStart, sysEnd;
-            int result = MonthCal_GetMonthRange(hmc, lorratec, out sysStart, out sysEnd);
+            int result = MonthCal_GetMonthRange(hmc, gmr, out sysStart, out sysEnd);
             // The DateTime constructor throws ArgumentOutOfRangeException if the control leaves a
             // field such as Month at 0.
             start = SysTimeToDateTime(ref sysStart);

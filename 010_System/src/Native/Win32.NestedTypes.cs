@@ -72,7 +72,7 @@ namespace System.Native
             GDTR_MIN = 0x1
         }
 
-        public enum LORRATEC : int
+        public enum GMR : int
         {
             VISIBLE = 0,
             DAYSTATE = 1

@@ -443,28 +443,28 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// </summary>
         public Boolean ShowToday {
             get {
-                return IsNoStyleSet(BRANELOR.NOTODAY);
+                return IsNoStyleSet(MCS.NOTODAY);
             }
             set {
-                if (SetNoStyle(BRANELOR.NOTODAY, value)) UpdateSize();
+                if (SetNoStyle(MCS.NOTODAY, value)) UpdateSize();
             }
         }
 
         public Boolean ShowTodayCircle {
             get {
-                return IsNoStyleSet(BRANELOR.NOTODAYCIRCLE);
+                return IsNoStyleSet(MCS.NOTODAYCIRCLE);
             }
             set {
-                if (SetNoStyle(BRANELOR.NOTODAYCIRCLE, value)) UpdateSize();
+                if (SetNoStyle(MCS.NOTODAYCIRCLE, value)) UpdateSize();
             }
         }
 
         public Boolean ShowWeekNumbers {
             get {
-                return IsStyleSet(BRANELOR.WEEKNUMBERS);
+                return IsStyleSet(MCS.WEEKNUMBERS);
             }
             set {
-                if (SetStyle(BRANELOR.WEEKNUMBERS, value)) UpdateSize();
+                if (SetStyle(MCS.WEEKNUMBERS, value)) UpdateSize();
             }
         }
 
@@ -573,7 +573,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         public SelectionRange GetDisplayRange(Boolean visible) {
             DateTime minDate;
             DateTime maxDate;
-            Win32.LORRATEC range = (visible ? Win32.LORRATEC.VISIBLE : Win32.LORRATEC.DAYSTATE);
+            Win32.GMR range = (visible ? Win32.GMR.VISIBLE : Win32.GMR.DAYSTATE);
             Win32.MonthCal_GetMonthRange(Handle, range, out minDate, out maxDate);
             return new SelectionRange(minDate, maxDate);
         }
@@ -668,13 +668,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// <summary>
         /// True when the hiding bit is absent, which means the feature is shown.
         /// </summary>
-        private Boolean IsNoStyleSet(BRANELOR noStyle) {
-            BRANELOR style = (BRANELOR)Win32.GetWindowStyle(Handle);
+        private Boolean IsNoStyleSet(MCS noStyle) {
+            MCS style = (MCS)Win32.GetWindowStyle(Handle);
             return (style & noStyle) == 0;
         }
 
-        private Boolean IsStyleSet(BRANELOR style) {
-            BRANELOR ms = (BRANELOR)Win32.GetWindowStyle(Handle);
+        private Boolean IsStyleSet(MCS style) {
+            MCS ms = (MCS)Win32.GetWindowStyle(Handle);
             return (ms & style) == style;
         }
 
@@ -885,9 +885,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// Handles a style bit that hides a feature. Passing true clears the bit. Returns true only
         /// when the window style was rewritten.
         /// </summary>
-        private Boolean SetNoStyle(BRANELOR noStyle, Boolean value) {
+        private Boolean SetNoStyle(MCS noStyle, Boolean value) {
             Boolean result = false;
-            BRANELOR style = (BRANELOR)Win32.GetWindowStyle(Handle);
+            MCS style = (MCS)Win32.GetWindowStyle(Handle);
             Boolean shown = (style & noStyle) == 0;
             if (shown != value) {
                 if (value) {
@@ -934,9 +934,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Internal {
         /// Returns true only when the window style was rewritten, so callers resize only on a real
         /// change.
         /// </summary>
-        private Boolean SetStyle(BRANELOR style, Boolean value) {
+        private Boolean SetStyle(MCS style, Boolean value) {
             Boolean result = false;
-            BRANELOR windowStyle = (BRANELOR)Win32.GetWindowStyle(Handle);
+            MCS windowStyle = (MCS)Win32.GetWindowStyle(Handle);
             Boolean isSet = (windowStyle & style) == style;
             if (isSet != value) {
                 if (value) {
