@@ -26,7 +26,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.ModuleManager
 
             // This helps to workaround the "Remote end closed connection without response error"
             // that is being caused by decoding module manager trying to process when the ticket module manager
-            // has focus. By limiting it to only when the main form has focus, we work around this issue ST-3423
+            // has focus. By limiting it to only when the main form has focus, we work around this issue.
             var form = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
             // The handle of the first open form is compared with this. A dialog or any other
             // window in front makes the result false, and the base check is then never asked.
