@@ -864,8 +864,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 		/// <param name="memberNames">The names of the member we are checking.</param>
 		protected override IEnumerable<ValidationResult> Validate(string method, string checkValue, IEnumerable<string> memberNames)
 		{
-			var result = base.Validate(method, checkValue, memberNames);
-			return result;
+			return base.Validate(method, checkValue, memberNames);
 		}
 
 		/// <summary>
