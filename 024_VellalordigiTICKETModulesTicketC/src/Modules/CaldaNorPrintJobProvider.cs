@@ -15,8 +15,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules
         /// </summary>
         public override IPrintJob<Incident> GetPrintJob(PrintContext<Incident> value)
         {
-            var job = new PrintJob<Incident> {GetFrontPage(value)};
-            return job;
+            return new PrintJob<Incident> {GetFrontPage(value)};
         }
 
         private static Page GetFrontPage(PrintContext<Incident> value)

@@ -397,8 +397,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 
         protected bool IsOrdinanceFromAlreadyAddedViolation()
         {
-            var result = (ViolationsController.SelectedViolation != null);
-            return result;
+            return (ViolationsController.SelectedViolation != null);
         }
 
         protected bool TriggerOverrideIsSpeeding()
@@ -923,8 +922,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 throw new ArgumentNullException(nameof(value));
             }
 
-            var result = (value.CourtType != null) && (CircuitCourtTypeParameter != null) && (value.CourtType.Key.Equals(CircuitCourtTypeParameter.Key, StringComparison.CurrentCultureIgnoreCase));
-            return result;
+            return (value.CourtType != null) && (CircuitCourtTypeParameter != null) && (value.CourtType.Key.Equals(CircuitCourtTypeParameter.Key, StringComparison.CurrentCultureIgnoreCase));
         }
 
         protected bool IsOrdinanceMunicipalCourt([NotNull] IOrdinance value)
@@ -934,8 +932,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 throw new ArgumentNullException(nameof(value));
             }
 
-            var result = (value.CourtType != null) && (MunicipalCourtTypeParameter != null) && (value.CourtType.Key.Equals(MunicipalCourtTypeParameter.Key, StringComparison.CurrentCultureIgnoreCase));
-            return result;
+            return (value.CourtType != null) && (MunicipalCourtTypeParameter != null) && (value.CourtType.Key.Equals(MunicipalCourtTypeParameter.Key, StringComparison.CurrentCultureIgnoreCase));
         }
 
         protected bool IsOrdinanceIsMustAppear([NotNull] IOrdinance value)
@@ -945,9 +942,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 throw new ArgumentNullException("value: Ordinance");
             }
 
-            var result = (value.Category2 != null) && (OrdinanceMustAppearParameter != null) &&
+            return (value.Category2 != null) && (OrdinanceMustAppearParameter != null) &&
                          (value.Category2.Key.Equals(OrdinanceMustAppearParameter.Key, StringComparison.OrdinalIgnoreCase));
-            return result;
         }
 
         protected bool IsOrdinanceIsNotMustAppear([NotNull] IOrdinance value)
@@ -957,8 +953,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 throw new ArgumentNullException("value: Ordinance");
             }
 
-            var result = (value.Category2 != null) && (OrdinanceNotMustAppearParameter != null) && (value.Category2.Key.Equals(OrdinanceNotMustAppearParameter.Key, StringComparison.OrdinalIgnoreCase));
-            return result;
+            return (value.Category2 != null) && (OrdinanceNotMustAppearParameter != null) && (value.Category2.Key.Equals(OrdinanceNotMustAppearParameter.Key, StringComparison.OrdinalIgnoreCase));
         }
 
         protected override Page GetNextPage([NotNull] Page page)
@@ -1779,9 +1774,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 throw new ArgumentNullException("value: Ticket");
             }
 
-            var result = (value.Category2 != null) && (TicketMustAppearParameter != null) &&
+            return (value.Category2 != null) && (TicketMustAppearParameter != null) &&
                          (value.Category2.Key.Equals(TicketMustAppearParameter.Key, StringComparison.OrdinalIgnoreCase));
-            return result;
         }
 
         protected bool IsTicketIsNotMustAppear([NotNull] DataTicket value)
@@ -1791,8 +1785,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 throw new ArgumentNullException("value: Ticket");
             }
 
-            var result = (value.Category2 != null) && (TicketNotMustAppearParameter != null) && (value.Category2.Key.Equals(TicketNotMustAppearParameter.Key, StringComparison.OrdinalIgnoreCase));
-            return result;
+            return (value.Category2 != null) && (TicketNotMustAppearParameter != null) && (value.Category2.Key.Equals(TicketNotMustAppearParameter.Key, StringComparison.OrdinalIgnoreCase));
         }
 
         protected void RestoreParkingCitationValues()
@@ -1874,8 +1867,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 
         protected bool GetTabletMode()
         {
-            var result = AppConfig.IsTablet;
-            return result;
+            return AppConfig.IsTablet;
         }
 
         protected bool ModuleStateContainsFlag(ModuleStates moduleStateFlags)
