@@ -497,8 +497,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
 
 		protected bool GetTabletMode()
 		{
-			bool result = AppConfig.IsTablet;
-			return result;
+			return AppConfig.IsTablet;
 		}
 
 		// A null context or a null incident also counts as a test print, so it gets no back page.

@@ -2513,7 +2513,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         /// <returns>List of elements to be left unlocked (those to edit on "Edit").</returns>
         private List<IInputElement> GetListOfInputElementsToLeaveUnlockedForEditing()
         {
-            List<IInputElement> listToLeaveUnLocked = new List<IInputElement>
+            return new List<IInputElement>
                     {
                         IncidentInputs.Defendant.Name.Last.Input,
                         IncidentInputs.Defendant.Name.First.Input,
@@ -2569,7 +2569,6 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                         IncidentInputs.Printing.PrintButton.Input,
                         IncidentInputs.Printing.PaperFormat.Input,
                     };
-            return listToLeaveUnLocked;
         } // GetListOfInputElementsToLeaveUnlockedForEditing()
 
         /// <summary>
@@ -3438,8 +3437,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         /// <returns>Whether the Variant is a TABLET or not.</returns>
         protected bool GetIsTabletMode()
         {
-            bool result = AppConfig.IsTablet;
-            return result;
+            return AppConfig.IsTablet;
         } // GetIsTabletMode()
 
         /// <summary>
