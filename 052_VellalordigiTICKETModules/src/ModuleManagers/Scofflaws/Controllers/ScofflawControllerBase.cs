@@ -482,9 +482,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Controllers
 
             // Sorted by descending enum value, so the ranking depends on the numeric order of the
             // MatchType members; the sort is stable, so equal types keep their condensed order.
-            IEnumerable<IScofflawResult<TScofflaw>> orderedResults =
-                results.OrderByDescending(x => x.Type);
-            return orderedResults;
+            return results.OrderByDescending(x => x.Type);
         }
 
         /// <summary>
