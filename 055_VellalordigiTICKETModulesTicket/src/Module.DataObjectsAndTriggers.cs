@@ -223,8 +223,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket
         protected override Boolean OnRequestPause()
         {
             
-                Boolean result = MessageHandler.ShowQuestion("Are you sure you want to pause this ticket?", "Pause?", QuestionType.YesNo) == QuestionResult.Yes;
-            return result;
+            return MessageHandler.ShowQuestion("Are you sure you want to pause this ticket?", "Pause?", QuestionType.YesNo) == QuestionResult.Yes;
         }
 
 
@@ -308,10 +307,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket
         {
             get
             {
-                var button = _CancelButton ?? (_CancelButton = DataEntryControl.MenuItems
+                return _CancelButton ?? (_CancelButton = DataEntryControl.MenuItems
                     .OfType<digiToolStripButton>()
                     .First(x => x.Text == "Cancel"));
-                return button;
             }
         }
        
@@ -452,12 +450,11 @@ namespace Vellalor.digiTICKET.Modules.Ticket
 
         private static AudioCaptureControl CreateAudioCaptureControl(ITicketModule module)
         {
-            var audioCaptureControl = new AudioCaptureControl(module)
+            return new AudioCaptureControl(module)
             {
                 Name = "VoiceNotes",
                 Visible = false
             };
-            return audioCaptureControl;
         }
 
         /// <summary>

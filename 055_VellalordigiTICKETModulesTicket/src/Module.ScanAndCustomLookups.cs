@@ -223,8 +223,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket
             };
             // Single throws when no lookup of this type exists for the current user, and also when
             // more than one exists.
-            CustomLookup customLookup = DataAccessLocal.Select(User.CurrentUserId, searchValue).Single();
-            return customLookup;
+            return DataAccessLocal.Select(User.CurrentUserId, searchValue).Single();
         }
 
         #endregion

@@ -472,20 +472,17 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
             // With one citation number per incident, tickets sharing an IncidentKey count once.
             // Example: two incidents with 3 and 1 numbered tickets count as 2; otherwise they
             // count as 4. Tickets for which TicketGetsCitationNumber is false are never counted.
-            int itemCount = Incident.IsSingleCitationNumberPerIncident ? PreviousTickets.Where(x => Officer.TicketGetsCitationNumber(x.IsWarning)).Select(x => x.IncidentKey).Distinct().Count() : PreviousTickets.Where(x => Officer.TicketGetsCitationNumber(x.IsWarning)).Count();
-            return itemCount;
+            return Incident.IsSingleCitationNumberPerIncident ? PreviousTickets.Where(x => Officer.TicketGetsCitationNumber(x.IsWarning)).Select(x => x.IncidentKey).Distinct().Count() : PreviousTickets.Where(x => Officer.TicketGetsCitationNumber(x.IsWarning)).Count();
         }
 
         private static bool GetHasTicketBooks()
         {
-            bool result = ((Officer)User.Current).TicketBooks.Where(x => x.TicketType != null).Any();
-            return result;
+            return ((Officer)User.Current).TicketBooks.Where(x => x.TicketType != null).Any();
         }
 
         private static bool GetHasLowTicketNumbers()
         {
-            bool result = ((Officer)User.Current).TicketBooks.Where(x => x.TicketNumbersRemaining < TicketBook.LowTicketsRemainingThreshold).Any();
-            return result;
+            return ((Officer)User.Current).TicketBooks.Where(x => x.TicketNumbersRemaining < TicketBook.LowTicketsRemainingThreshold).Any();
         }
 
         private static string GetWarnLowTicketNumbersMessage() {

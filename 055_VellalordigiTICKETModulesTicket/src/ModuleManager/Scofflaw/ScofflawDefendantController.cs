@@ -32,8 +32,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager.Scofflaw
 
 		protected override ViewContext GetViewContext()
 		{
-			ViewContext result = ViewContext.Empty;
-			return result;
+			return ViewContext.Empty;
 		}
 
 		protected override IEnumerable<ScofflawGridColumn> GetColumns(IEnumerable<IScofflawResult<ScofflawDefendant>> value)

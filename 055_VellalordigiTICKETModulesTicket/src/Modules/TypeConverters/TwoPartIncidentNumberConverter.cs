@@ -107,11 +107,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.TypeConverters
 			}
 			else
 			{
-				string value = string.Format(
+				return string.Format(
 					this.Format,
 					argValues.GetCast<object>().ToArray()
 				);
-				return value;
 			}
 		}
 
