@@ -51,8 +51,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Violations.Control
             {
                 // Compared by Equals against the ordinance's Category3, so the lookup must return
                 // an instance equal to that stored on ordinances.
-                IParameter ordinanceParameter = ParameterCache.Default.Lookup(ORDINANCE_OVERWEIGHT_CATEGORY, OVERWEIGHT_CATEGORY_KEY);
-                return ordinanceParameter;
+                return ParameterCache.Default.Lookup(ORDINANCE_OVERWEIGHT_CATEGORY, OVERWEIGHT_CATEGORY_KEY);
             }
         }
 
