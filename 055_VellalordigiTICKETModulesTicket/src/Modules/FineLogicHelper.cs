@@ -67,19 +67,19 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules
 			List<KeyValuePair<RangeBase<int>, decimal>> result = new List<KeyValuePair<RangeBase<int>, decimal>>();
 			foreach (IParameter info in ParameterCache.Default.Lookup(paramterCategory))
 			{
-				int l;
-				int u;
-				if (!PipeParser.TryParse<int, int>(info.Key, out l, out u))
+				int lower;
+				int upper;
+				if (!PipeParser.TryParse<int, int>(info.Key, out lower, out upper))
 				{
 					throw new FormatException(string.Format(CultureInfo.InvariantCulture, "Invalid speeding tier range format '{0}'", info.Key));
 				}
 				string s;
-				decimal c;
-				if (!PipeParser.TryParse(info.Description, out s, out c))
+				decimal costPerMph;
+				if (!PipeParser.TryParse(info.Description, out s, out costPerMph))
 				{
 					throw new FormatException(string.Format(CultureInfo.InvariantCulture, "Invalid speeding tier amount format'{0}'", info.Description));
 				}
-				result.Add(new KeyValuePair<RangeBase<int>, decimal>(new Range<int>(l, u), c));
+				result.Add(new KeyValuePair<RangeBase<int>, decimal>(new Range<int>(lower, upper), costPerMph));
 			}
 			return result;
 		}
