@@ -396,14 +396,14 @@ namespace Vellalor.digiTICKET.Modules.Ticket
         {
             Boolean result = false;
 
-            var o = Officer;
+            var officer = Officer;
 
-            foreach (var ticketBook in o.TicketBooks)
+            foreach (var ticketBook in officer.TicketBooks)
             {
                 if (ticketBook.TicketType != null)
                 {
                     TicketBook thisTicketBook;
-                    if (o.TryGetTicketBook(ticketBook.TicketType, out thisTicketBook))
+                    if (officer.TryGetTicketBook(ticketBook.TicketType, out thisTicketBook))
                     {
                         if (thisTicketBook.TicketNumbersRemaining > 0)
                         {
