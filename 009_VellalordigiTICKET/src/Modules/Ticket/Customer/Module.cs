@@ -881,16 +881,12 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
         {
             // The prefix uses the device's local clock as two-digit year then month, so month 03
             // of year 24 gives "2403".
-            string prefix = DateTime.Now.ToString("yyMM");
-
-            return prefix;
+            return DateTime.Now.ToString("yyMM");
         }
 
         private string GetDefaultValueCourtDateDropDown()
         {
-            string retStr = GetDefaultCourtDateFromCourtDateDropDown();
-
-            return retStr;
+            return GetDefaultCourtDateFromCourtDateDropDown();
         }
     }
 }
