@@ -196,12 +196,10 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
 		// not null-checked here, unlike in the district court test.
 		private bool IsTicketParkingTicket(PrintContext<Incident> value)
 		{
-			bool result = (value != null && value.DataObject != null
+			return (value != null && value.DataObject != null
 				&& value.DataObject.Tickets.Count > 0)
 				? value.DataObject.Tickets[0].IsParking ?? false
 				: false;
-			
-			return result;
 		}
 		
 		// An incident with no tickets returns false, not true as All would on an empty list. A

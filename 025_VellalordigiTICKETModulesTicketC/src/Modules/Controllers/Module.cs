@@ -1615,9 +1615,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
             } // if
 
             // A null fine is always returned, whatever the ordinance fine is.
-            decimal? result = null;
-
-            return result;
+            return null;
         } // GetFine()
 
         /// <summary>
