@@ -392,9 +392,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.PropertyValueProvide
         {
             // A multi-line box does not select all text on focus, so clicking into it keeps the
             // caret where the user clicked.
-            var retVal = TextBoxBaseCreate(element, true);
-
-            return retVal;
+            return TextBoxBaseCreate(element, true);
         }
 
         private static ExtensibleNumericUpDown NumericSpinnerCreate(IInputElement element)

@@ -378,10 +378,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.Providers {
         private static TextBox MultiLineTextBoxCreate(IInputElement element) {
 
 
-            TextBox l_oMultiLineTextBox = TextBoxBaseCreate(element, true);
-
-
-            return l_oMultiLineTextBox;
+            return TextBoxBaseCreate(element, true);
 
         }
         /// <summary>

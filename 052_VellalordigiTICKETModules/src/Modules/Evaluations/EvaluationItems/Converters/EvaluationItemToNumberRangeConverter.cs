@@ -40,9 +40,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.EvaluationItems.Conver
             // throw.
             NumberRangeCollection numberRanges = (NumberRangeCollection)evaluationItem.Value;
 
-            bool isMatch = numberRanges.Contains(value);
-
-            return isMatch;
+            return numberRanges.Contains(value);
         }
 
         protected override bool TryGetValue(String value, CultureInfo culture, out Int32 result)

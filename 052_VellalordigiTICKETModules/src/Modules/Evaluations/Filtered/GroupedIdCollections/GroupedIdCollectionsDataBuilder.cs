@@ -140,11 +140,9 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.Filtered.GroupedIdColl
 
             // Each collection loads lazily from its file, so a file that was never built throws
             // IOException here.
-            IList<IGroupedIdCollection> collections = _CollectionBuilders
+            return _CollectionBuilders
                 .Select(x => x.Collection)
                 .ToList();
-
-            return collections;
         }
 
         private void EnsureModifiedDate()
