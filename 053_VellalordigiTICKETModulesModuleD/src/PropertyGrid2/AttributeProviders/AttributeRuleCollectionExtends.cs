@@ -236,11 +236,8 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Attribute
 
       // The TypeConverterAttribute comes first in the merge, so it presumably wins over any
       // converter already present in the incoming attributes.
-      AttributeRule _rule =
-        ((value, attributes) =>
+      return ((value, attributes) =>
          new AttributeCollection(new TypeConverterAttribute(_typeConverterType)).Merge(attributes));
-
-      return _rule;
     }
 
     private static AttributeRule GetHidePropertyRule()
@@ -253,9 +250,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Attribute
     private static AttributeRule GetRule(Attribute attribute)
     {
       // The same attribute instance is captured and shared by every evaluation of this rule.
-      AttributeRule _rule = ((value, attributes) => (new AttributeCollection(attribute).Merge(attributes)));
-
-      return _rule;
+      return ((value, attributes) => (new AttributeCollection(attribute).Merge(attributes)));
     }
 
     private static AttributeRule GetRenamePropertyRule(string name)
