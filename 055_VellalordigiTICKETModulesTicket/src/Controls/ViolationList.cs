@@ -519,9 +519,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Controls
 		{
 			get
 			{
-				var input = this._Module.IncidentInputs.Violation.CommonList;
-
-				return input;
+				return this._Module.IncidentInputs.Violation.CommonList;
 			}
 		}
 
