@@ -374,9 +374,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 
         bool AreAnyViolationsIsJuvenileCategory()
         {
-            var result = false;
-
-            return result;
+            return false;
         }
 
         protected override string TriggerFired(string method, string oldValue, string newValue)
