@@ -57,14 +57,12 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer
       {
           get
           {
-              var result = new Page
+              return new Page
               {
                   Layout = LayoutType.Vertical,
                   HorizontalAlignment = StringAlignment.Center,
                   VerticalAlignment = StringAlignment.Near
               };
-
-              return result;
           }
       }
 

@@ -717,10 +717,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ZaldaNia.Modules.Controllers
             // An incident with no ticket that carries an ordinance defaults to "MUNICIPAL".
             // Otherwise the court type of the first such ticket decides the type. incident.Tickets
             // must not be null when incident is set.
-            string retVal = incident == null || !incident.Tickets.Any(x => (x.Ordinance!=null)) ? "MUNICIPAL" :
+            return incident == null || !incident.Tickets.Any(x => (x.Ordinance!=null)) ? "MUNICIPAL" :
                 (incident.Tickets.Where(x => (x.Ordinance != null)).First().Ordinance.CourtType.Key);
-
-            return retVal;
         }
 
         #endregion
