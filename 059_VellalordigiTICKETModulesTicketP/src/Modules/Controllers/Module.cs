@@ -210,9 +210,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
             {
                 var collection = ParameterCache.Default.Lookup(ORDINANCE_CUSTOM_LOOKUP_CHART_CATEGORY);
                 // Leaves out the "no chart" entry, so a lookup by key cannot return it as a chart.
-                var speedingChartCollection = collection.Where(x => !x.Equals(OrdinanceNoSpeedingChartParameter));
-
-                return speedingChartCollection;
+                return collection.Where(x => !x.Equals(OrdinanceNoSpeedingChartParameter));
             }
         }
 
@@ -461,11 +459,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
             {
                 // With no court type chosen, DefaultCourt is used, which throws when the court
                 // cache is empty.
-                var selectedCourt = IncidentInputs.CourtType.Value != null
+                return IncidentInputs.CourtType.Value != null
                     ? GetCourtFromType(IncidentInputs.CourtType.Value)
                     : DefaultCourt;
-
-                return selectedCourt;
             }
         }
 
@@ -1703,9 +1699,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Pellavel.Modules.Controllers
         /// <returns>The collection of keys from the table.</returns>
         protected virtual IEnumerable<int> GetLookupTableKeys<TCell>(ILookupTable<int, string, TCell> table)
         {
-            var keys = table.Rows.Keys;
-
-            return keys;
+            return table.Rows.Keys;
         }
 
 
