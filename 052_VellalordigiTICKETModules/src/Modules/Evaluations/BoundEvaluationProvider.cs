@@ -71,12 +71,12 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations {
                     if(_WeakInputTarget.TryGetTarget(out var inputTarget) == false) {
                         throw new ObjectDisposedException("control");
                     }
-                    if(((IAssociatedItemProvider<EvaluationTarget>)EvaluationTargetProvider).TryGetItem(inputTarget, out EvaluationTarget evaluationTarget) == false) {
+                    if(EvaluationTargetProvider.TryGetItem(inputTarget, out EvaluationTarget evaluationTarget) == false) {
                         throw new InvalidOperationException();
                     }
                     // Without a converter the evaluation is still bound, just with a null
                     // converter, and the target's ItemsSource is left as it was.
-                    if(((IAssociatedItemProvider<IEvaluation, EvaluationTarget, IValueConverter>)EvaluationToTargetConverterProvider).TryGetItem(evaluation, evaluationTarget, out IValueConverter valueConverter)) {
+                    if(EvaluationToTargetConverterProvider.TryGetItem(evaluation, evaluationTarget, out IValueConverter valueConverter)) {
                         if(evaluationTarget.SupportsItemsSource) {
                             // Only targets that accept item lists receive the converted items;
                             // other targets are bound without an items source.

@@ -140,7 +140,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations
                 throw new InvalidOperationException();
             }
 
-            ((IChildOf<IEvaluation>) evaluation).SetParent(this);
+            evaluation.SetParent(this);
 
             Next = evaluation;
         }
@@ -156,7 +156,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations
 
             if (Next == evaluation)
             {
-                ((IChildOf<IEvaluation>) Next).SetParent(null);
+                Next.SetParent(null);
                 Next = null;
                 result = true;
             }

@@ -63,12 +63,12 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 
 		public bool IsChanged
 		{
-			get { return ( ( IChangeTracking )BaseElement ).IsChanged; }
+			get { return BaseElement.IsChanged; }
 		}
 
 		public void AcceptChanges( )
 		{
-			( ( IChangeTracking )BaseElement ).AcceptChanges( );
+			BaseElement.AcceptChanges( );
 		}
 
 		#endregion
@@ -98,7 +98,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 		{
 			// This queries the base element's children, not the impersonated children that this
 			// node enumerates.
-			return ( ( ICollection<IInputElement> )BaseElement ).Contains( item );
+			return BaseElement.Contains( item );
 		}
 
 		void ICollection<IInputElement>.CopyTo( IInputElement[ ] array, int arrayIndex )
@@ -425,8 +425,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements
 
 		public event EventHandler<Utilities.Events.ValueChangedFromEventArgs<string>> ValueChanged
 		{
-			add { ( ( Utilities.Events.INotifyValueChangedFrom<string> )BaseElement ).ValueChanged += value; }
-			remove { ( ( Utilities.Events.INotifyValueChangedFrom<string> )BaseElement ).ValueChanged -= value; }
+			add { BaseElement.ValueChanged += value; }
+			remove { BaseElement.ValueChanged -= value; }
 		}
 
 		#endregion

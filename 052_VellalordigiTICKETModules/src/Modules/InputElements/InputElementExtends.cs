@@ -114,7 +114,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements {
             var db = source.Binding;
 
             // Without a binding the call is ignored and raises no error.
-            if (db != null) db.SetValue(dataObject, (object)value);
+            if (db != null) db.SetValue(dataObject, value);
         }
 
         public static void SetValue([NotNull] this IInputElement source, [NotNull] object dataObject, object value) {
@@ -171,7 +171,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements {
                 var db = source.Binding;
 
                 if (db != null) {
-                    db.SetValue(dataObject, (object)value);
+                    db.SetValue(dataObject, value);
                     target = true;
                 }
             }

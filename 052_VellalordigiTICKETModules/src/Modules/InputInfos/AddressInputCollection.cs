@@ -110,7 +110,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 			if (value == null) throw new ArgumentNullException(nameof(value));
 			var result = value.Line1 != null && Line1.TrySetValue(context, value.Line1);
 			result = (value.City != null && City.TrySetValue(context, value.City)) || result;
-			result = (value.State != null && State.TrySetValue(context, (object)value.State.Value.ToString())) || result;
+			result = (value.State != null && State.TrySetValue(context, value.State.Value.ToString())) || result;
 			return (value.ZipCode != null && Zip.TrySetValue(context, value.ZipCode)) || result;
 		}
 	}

@@ -23,7 +23,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.TypeConverters
         protected override string GetCurrentPartValue(string value)
         {
             var values = PipeParser.Parse(value);
-            int index = (int)PartIndex;
+            int index = PartIndex;
             // A value with fewer pipe-separated parts than this index yields null for the part
             // instead of throwing.
             return values.Length > index ? values[index] : null;

@@ -884,7 +884,7 @@ namespace Vellalor.digiTICKET.Modules.SummaryItems.Controllers
 		{
 			// Skips the update before login or while summaries are unavailable. Usages are taken
 			// from the first module manager only.
-			if( ((IAuthenticatedSession)Session).IsAuthenticated && Summaries != null )
+			if( Session.IsAuthenticated && Summaries != null )
 			{
 				var		status =  ModuleManagers.First()
 										.Usages;

@@ -95,7 +95,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleManagers.Scofflaws.Views
             set
             {
                 this.EnsureNotDisposed();
-                _ItemProviderAdapter.ItemProvider = (IAssociatedItemProvider)value;
+                _ItemProviderAdapter.ItemProvider = value;
             }
         }
 

@@ -173,7 +173,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.Adapters {
             if(_ComponentValueChanged == false && _SettingComponentValue == false) {
                 _SettingComponentValue = true;
                 try {
-                    ((ISynchronizable)ExtensibleProxyManager.GetOrAddProxy(component)).InvokeSync((Action<TComponent, string>)CheckValueSet, component, value);
+                    ExtensibleProxyManager.GetOrAddProxy(component).InvokeSync((Action<TComponent, string>)CheckValueSet, component, value);
                 } finally {
                     _SettingComponentValue = false;
                 }

@@ -488,7 +488,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputElements.Providers {
             // Attaches a fill behavior that invokes the controller's "Fill" function with no
             // arguments. The lambda captures the element, so the page and controller are resolved
             // when the behavior fires, not when the box is created.
-            ExtensibleProxyManager.Add((Object)l_oTextBox, new FillBehavior("¥|££") { Action = () => element.Page.Controller.InvokeFunction("Fill", new Object[0]) });
+            ExtensibleProxyManager.Add(l_oTextBox, new FillBehavior("¥|££") { Action = () => element.Page.Controller.InvokeFunction("Fill", new Object[0]) });
 
             return l_oTextBox;
 

@@ -183,7 +183,7 @@ namespace Vellalor.digiTICKET.Modules.Modules.PhotoCapture.Controllers
         {
           // The output stream is taken from the first element of the view arguments, which
           // TryCapture supplies as outputStream through TryInvoke.
-          PhotoCaptureDevice.Capture((Stream)((object[])view.Args!)[0]);
+          PhotoCaptureDevice.Capture((Stream)view.Args![0]);
         }
         catch (Exception error)
         {
