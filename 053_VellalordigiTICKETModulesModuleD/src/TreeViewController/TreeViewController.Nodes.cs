@@ -132,7 +132,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.TreeViewController
 
             // Listeners run first, so during their call SelectedNode still holds the previous
             // node.
-            this.SelectedNode = GetNode((TreeNode)e.Node);
+            this.SelectedNode = GetNode(e.Node);
         }
 
         protected virtual void OnBeforeNodeCheck(TreeViewControllerCancelEventArgs e)

@@ -22,7 +22,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Con
 		private readonly ModuleDataExporter _Exporter;
 
 		public ModuleDataProvider(IModuleDataProviderManager manager, IEnumerable<IModuleDataImporter> importers, ImportedSessionCollection sessions)
-			: base((IController)manager.Session)
+			: base(manager.Session)
 		{
 			Manager = manager;
 			Importers = importers.ToArray();

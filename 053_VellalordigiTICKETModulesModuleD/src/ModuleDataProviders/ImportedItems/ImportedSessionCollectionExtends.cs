@@ -15,7 +15,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Imp
 		{
 			var items = source.GetDescendants().OfType<ImportedDataItem>().Where(x => x.Importer != null && x.Importer.DataRetentionPolicy == retention).ToList();
 			foreach (var item in items)
-				((ICollection<IImportedItem>)item.Parent).Remove(item);
+				item.Parent.Remove(item);
 			return items.Count > 0;
 		}
 	}

@@ -158,7 +158,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.PropertyGrid2.Attribute
                 // insertion order, with the same rule instance run only once even if it sits in
                 // several collections. When no rule applies, no collection is built and the method
                 // returns false.
-                if (this.Where(x => x.PropertyIdentifier.AppliesTo(propertyIdentifier)).SelectMany(x => (IEnumerable<AttributeRule>)x).Distinct(ReferenceEqualsComparer<AttributeRule>.Default).TryGetAny(out rules))
+                if (this.Where(x => x.PropertyIdentifier.AppliesTo(propertyIdentifier)).SelectMany(x => x).Distinct(ReferenceEqualsComparer<AttributeRule>.Default).TryGetAny(out rules))
                 {
                     // The runtime type of the value takes precedence over the declared property
                     // type; for a null value the declared type is used, and if that is also null

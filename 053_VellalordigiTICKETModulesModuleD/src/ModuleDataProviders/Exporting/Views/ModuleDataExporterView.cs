@@ -75,7 +75,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exp
 
         private void OnAfterCheck(Object sender, TreeViewControllerEventArgs e)
         {
-            TreeNode node = e.Node as TreeNode;
+            TreeNode node = e.Node;
             ImportedItemController controller = node != null ? node.Tag as ImportedItemController : null;
             IImportedItem item = null;
             if (controller != null)
@@ -87,7 +87,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Exp
 
         private void OnAfterSelect(Object sender, TreeViewControllerEventArgs e)
         {
-            TreeNode node = e.Node as TreeNode;
+            TreeNode node = e.Node;
             ImportedItemController controller = node != null ? node.Tag as ImportedItemController : null;
             IImportedItem item = null;
             if (controller != null)
