@@ -70,7 +70,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.ModuleManager
 
         public IOfficer CurrentOfficer
         {
-            get { return _CurrentOfficer ?? (_Session != null ? _Session.CurrentUser as IOfficer : null); }
+            get { return _CurrentOfficer ?? (_Session != null ? _Session.CurrentUser : null); }
         }
 
         public ModuleManagerStates ModuleManagerState

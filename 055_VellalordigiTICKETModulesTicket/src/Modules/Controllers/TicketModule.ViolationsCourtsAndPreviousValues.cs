@@ -118,7 +118,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
 
         protected virtual bool CustomerUsesRacialProfile
         {
-            get { return ((IInputInfo)IncidentInputs.RacialProfile).GetDescendantsAndSelf().Any(x => x.Exists); }
+            get { return IncidentInputs.RacialProfile.GetDescendantsAndSelf().Any(x => x.Exists); }
         }
 
         public virtual string IncidentNumberFormat

@@ -180,7 +180,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Controllers
             get
             {
                 IEnumerable<IInputInfo> common =
-                ((IInputInfo)IncidentInputs.Violation).GetDescendantsAndSelf().Where(x =>
+                IncidentInputs.Violation.GetDescendantsAndSelf().Where(x =>
                 x.Exists && (x.Input.Utilization & (InputElementUtilization.Value | InputElementUtilization.Visible)) != 0 &&
                     x.Input.Binding != null);
 

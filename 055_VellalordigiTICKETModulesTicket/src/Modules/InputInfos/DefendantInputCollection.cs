@@ -252,9 +252,9 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
 
             // The call sits left of the || so it always runs; with the operands swapped,
             // short-circuiting would skip every field after the first success.
-            successful = ((IInputInfo)this.EyeColor).TrySetValue(context, value.EyeColor) || successful;
-            successful = ((IInputInfo)this.HairColor).TrySetValue(context, value.HairColor) || successful;
-            successful = ((IInputInfo)this.Race).TrySetValue(context, value.Race) || successful;
+            successful = this.EyeColor.TrySetValue(context, value.EyeColor) || successful;
+            successful = this.HairColor.TrySetValue(context, value.HairColor) || successful;
+            successful = this.Race.TrySetValue(context, value.Race) || successful;
 
             // Height arrives as total inches; zero or missing leaves both height inputs untouched.
             if (value.Height != null && value.Height.Inches > 0)

@@ -353,8 +353,8 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             changes = Model.TrySetValue(context, value.Model) || changes;
             // Color and Style go through the non-generic IInputInfo, so the decoded value is
             // passed untyped rather than as an IParameter.
-            changes = ((IInputInfo)Color).TrySetValue(context, value.Color) || changes;
-            changes = ((IInputInfo)Style).TrySetValue(context, value.BodyStyle) || changes;
+            changes = Color.TrySetValue(context, value.Color) || changes;
+            changes = Style.TrySetValue(context, value.BodyStyle) || changes;
             return changes;
         }
         /// <summary>
@@ -385,7 +385,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             // The cast chooses the IDecodedVehicle overload. Without it, overload resolution would
             // select this method again and recurse.
             changes = TrySetValue(context, (IDecodedVehicle)value) || changes;
-            changes = ((IInputInfo)Tag.State).TrySetValue(context, value.RegState) || changes;
+            changes = Tag.State.TrySetValue(context, value.RegState) || changes;
             // A registration without an expiration date leaves Tag.Expiration as it is.
             if (value.ExpDate != null)
                 changes = Tag.Expiration.TrySetValue(context, value.ExpDate.Value) || changes;
@@ -407,7 +407,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.InputInfos
             if (value.ExpDate != null)
                 changes = Tag.Expiration.TrySetValue(context, value.ExpDate.Value) || changes;
             if (value.DecalState != null)
-                changes = ((IInputInfo)Tag.State).TrySetValue(context, value.DecalState) || changes;
+                changes = Tag.State.TrySetValue(context, value.DecalState) || changes;
             changes = Tag.Number.TrySetValue(context, value.PlateNumber) || changes;
             return changes;
         }

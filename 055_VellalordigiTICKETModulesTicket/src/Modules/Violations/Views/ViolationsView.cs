@@ -186,7 +186,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.Views
 			{
 				if (_ItemProviderAdapter != null)
 				{
-					_ItemProviderAdapter.ItemProvider = (IAssociatedItemProvider)value;
+					_ItemProviderAdapter.ItemProvider = value;
 				}
 			}
 		}

@@ -498,7 +498,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Modules.Violations.ViolationLookup.
 			Control owner;
 
 			// Without an existing module view, the dialog is shown with an empty context.
-			var context = ((IVisualController)Module).TryGetExistingView(out owner) ? ViewContext.FromOwner(owner) : ViewContext.Empty;
+			var context = Module.TryGetExistingView(out owner) ? ViewContext.FromOwner(owner) : ViewContext.Empty;
 			Exception ex;
 			object value;
 			// A failed invoke that supplies no exception is not treated as an error.
