@@ -459,7 +459,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
 				// The municipal court is preferred. Failing that, the first cached court is used.
 				// An empty court cache throws.
 				ICourt defCourt = CourtCache.Default
-						.FirstOrDefault(x => ((IExternalMapping)x).ExternalId == Parameters.CourtTypes.Municipal.Key)
+						.FirstOrDefault(x => x.ExternalId == Parameters.CourtTypes.Municipal.Key)
 						?? CourtCache.Default.FirstOrDefault();
 				if (defCourt == null)
 				{
