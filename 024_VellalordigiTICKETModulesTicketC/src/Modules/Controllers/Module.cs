@@ -179,27 +179,27 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
                 // posted, then charged, then actual. A value must be present and greater than 0.
                 if (isPostedSpeedVisible && (postedSpeed == null || !postedSpeed.HasValue))
                 {
-                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE, (object)postedSpeedName), memberNames);
+                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE, postedSpeedName), memberNames);
                 }
                 else if (isPostedSpeedVisible && postedSpeed != null && postedSpeed.HasValue && postedSpeed.Value <= 0)
                 {
-                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE_GREATER_THAN_ZERO, (object)postedSpeedName), memberNames);
+                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE_GREATER_THAN_ZERO, postedSpeedName), memberNames);
                 }
                 else if (isChargedSpeedVisible && (chargedSpeed == null || !chargedSpeed.HasValue))
                 {
-                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE, (object)chargedSpeedName), memberNames);
+                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE, chargedSpeedName), memberNames);
                 }
                 else if (isChargedSpeedVisible && chargedSpeed != null && chargedSpeed.HasValue && chargedSpeed.Value <= 0)
                 {
-                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE_GREATER_THAN_ZERO, (object)chargedSpeedName), memberNames);
+                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE_GREATER_THAN_ZERO, chargedSpeedName), memberNames);
                 }
                 else if (isActualSpeedVisible && (actualSpeed == null || !actualSpeed.HasValue))
                 {
-                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE, (object)actualSpeedName), memberNames);
+                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE, actualSpeedName), memberNames);
                 }
                 else if (isActualSpeedVisible && actualSpeed != null && actualSpeed.HasValue && actualSpeed.Value <= 0)
                 {
-                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE_GREATER_THAN_ZERO, (object)actualSpeedName), memberNames);
+                    yield return new ValidationResult(string.Format(VALIDATION_TEXT_FORMAT_SPEED_VALID_VALUE_GREATER_THAN_ZERO, actualSpeedName), memberNames);
                 }
             }
         }
@@ -854,7 +854,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.Controllers
         {
             // The default index comes from configuration and defaults to 1, the second date. An
             // index of 0, a negative index, or an index past the end falls back to the first date.
-            var itemsSourceCount = (int)(IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().Count());
+            var itemsSourceCount = IncidentInputs.Violation.CourtDateDropDown.ItemsSource.Cast<object>().Count();
             if (itemsSourceCount > 0)
             {
                 object firstValue = null;
