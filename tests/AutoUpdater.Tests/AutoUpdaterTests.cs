@@ -120,7 +120,8 @@ namespace AutoUpdater.Tests
                 if (form.Name == "UpdateSummary") Click(form, "NextButton");
             });
 
-            Assert.Equal(new[] { "UpdateDialog", "UpdateSummary", "Download" }, seen);
+            // The Download dialog can close before an idle moment finds it open, so the files below show the download.
+            Assert.Equal(new[] { "UpdateDialog", "UpdateSummary" }, seen.Take(2));
             Assert.Equal("new package", File.ReadAllText(PathOf("dl/updates/digiTICKET.txt")));
             // The '_' copy started in the downloads folder installs the package.
             string installed = PathOf("inst/digiTICKET.txt");
