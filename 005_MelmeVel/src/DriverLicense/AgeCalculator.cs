@@ -71,7 +71,6 @@ namespace DriverLicense
             return empty ? EyeColor.Unspecified : i < 0 ? EyeColor.Invalid : (EyeColor)(i + 1);
         }
 
-
         /// <summary>AAMVA hair colour codes, in HairColor order from Unknown.</summary>
         internal static HairColor ToHairColor(string Value)
         {
@@ -79,7 +78,6 @@ namespace DriverLicense
             int i = Code(Value, "UNKBALBLKBLNBROGRYREDSDYWHI", out empty);
             return empty ? HairColor.Unspecified : i < 0 ? HairColor.Invalid : (HairColor)(i + 1);
         }
-
 
         /// <summary>Compliance type (DDA): F fully, M materially, N not compliant.</summary>
         internal static ComplianceType ToComplianceType(string Value)
