@@ -87,9 +87,11 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                 ExpirationText = parsedData.EatNextValue(6, FieldParser.TrimStyles.TrimBoth);
                 ExpirationCheckDigit = byte.Parse(parsedData.EatNextValue(1, FieldParser.TrimStyles.TrimBoth));
 
-                // After 9+1+3+6+1+1+6+1 = 28 characters, 9 remain for optional data and 1 for the
-                // composite check digit, totalling 38.
-                optional2Record1 = parsedData.EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
+                // After 9+1+3+6+1+1+6+1 = 28 characters, 8 remain for optional data, 1 for its
+                // check digit and 1 for the composite check digit, totalling 38. An all-filler
+                // optional field may carry a filler check digit, which counts as 0.
+                optional2Record1 = parsedData.EatNextValue(8, FieldParser.TrimStyles.TrimBoth);
+                optional2Check1 = byte.Parse(parsedData.EatNextValue(1, FieldParser.TrimStyles.TrimBoth).Replace('<', '0'));
                 masterCheck1 = byte.Parse(parsedData.EatNextValue(1, FieldParser.TrimStyles.TrimBoth));
 
             }
@@ -145,7 +147,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
 						return true;
 					}
 
-                    // optional2Check1 is never assigned during parsing, so it is always 0 here.
                     if (!TravelDocument.ValidateCheckDigit(optional2Record1, optional2Check1))
                     {
                         return true;

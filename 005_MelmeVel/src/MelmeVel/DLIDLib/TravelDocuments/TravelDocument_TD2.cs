@@ -49,7 +49,7 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                     throw new InvalidFormatException(string.Format(EmbeddedResources.hz(0x21d7), strArray[1].Length));
                 }
                 parser = new FieldParser(strArray[1]);
-                // Second-line layout: 9 + 1 + 3 + 6 + 1 + 1 + 6 + 1 + 9 + 1 = 38 characters, so
+                // Second-line layout: 9 + 1 + 3 + 6 + 1 + 1 + 6 + 1 + 8 + 1 + 1 = 38 characters, so
                 // every width here must stay in step with the length check above.
                 this.DocumentNumber = parser.EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
                 // byte.Parse throws on a filler '<' or a letter; the general catch below turns
@@ -61,7 +61,9 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                 this.Sex = parser.EatChar();
                 this.ExpirationDateText = parser.EatNextValue(6, FieldParser.TrimStyles.TrimBoth);
                 this.ExpirationDateCheckDigit = byte.Parse(parser.EatNextValue(1, FieldParser.TrimStyles.TrimBoth));
-                this.optionalData = parser.EatNextValue(9, FieldParser.TrimStyles.TrimBoth);
+                this.optionalData = parser.EatNextValue(8, FieldParser.TrimStyles.TrimBoth);
+                // An all-filler optional field may carry a filler check digit, which counts as 0.
+                this.optionalCheckDigit = byte.Parse(parser.EatNextValue(1, FieldParser.TrimStyles.TrimBoth).Replace('<', '0'));
                 this.compositeCheckDigit = byte.Parse(parser.EatNextValue(1, FieldParser.TrimStyles.TrimBoth));
             }
             catch (InvalidFormatException ex)
@@ -126,8 +128,6 @@ namespace MelmeVel.DLIDLib.TravelDocuments
                     {
                         return true;
                     }
-                    // optionalCheckDigit is never assigned in the constructor, so it always holds 0
-                    // here.
                     if (!TravelDocument.ValidateCheckDigit(this.optionalData, this.optionalCheckDigit))
                     {
                         return true;
