@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using Xunit;
@@ -164,6 +165,29 @@ namespace System.Tests
             dcb.RtsControl = System.Native.RTS_CONTROL.HANDSHAKE;
             Assert.Equal(System.Native.DTR_CONTROL.ENABLE, dcb.DtrControl);
             Assert.Equal(System.Native.RTS_CONTROL.HANDSHAKE, dcb.RtsControl);
+        }
+    }
+
+    // Native structures read from or written to memory laid out as the Windows headers declare.
+    public class NativeLayoutTests
+    {
+        [Fact]
+        public void UserDefinedBroadcastReadsItsName()
+        {
+            var bytes = new byte[12 + 255];
+            BitConverter.GetBytes(bytes.Length).CopyTo(bytes, 0);
+            Encoding.ASCII.GetBytes("Vendor\\Event").CopyTo(bytes, 12);
+            var ptr = Marshal.AllocHGlobal(bytes.Length);
+            try
+            {
+                Marshal.Copy(bytes, 0, ptr, bytes.Length);
+                var broadcast = (System.Native.DeviceManagement.Headers.DEV_BROADCAST_USERDEFINED)Marshal.PtrToStructure(ptr, typeof(System.Native.DeviceManagement.Headers.DEV_BROADCAST_USERDEFINED));
+                Assert.Equal<object>("Vendor\\Event", broadcast.Name);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
         }
     }
 

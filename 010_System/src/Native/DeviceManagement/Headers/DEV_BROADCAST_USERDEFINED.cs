@@ -9,7 +9,7 @@ namespace System.Native.DeviceManagement.Headers
     /// structures.
     /// </para>
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     internal struct DEV_BROADCAST_USERDEFINED
     {
         /// <summary>
@@ -43,8 +43,8 @@ namespace System.Native.DeviceManagement.Headers
         /// the current event.
         /// </para>
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, ArraySubType = UnmanagedType.U2)]
-        public string[] Name;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
+        public string Name;
 
 
         /// <summary>
