@@ -255,11 +255,11 @@ namespace System.Native.DeviceManagement
             var size = 0;
             // Size probe with an empty buffer: its return code is ignored and only the required
             // size is used. If no size comes back, the empty buffer is returned with true.
-            cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, ref buffer, ref size);
+            cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, buffer, ref size);
             if (size > 0)
             {
                 buffer = new byte[size];
-                if (cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, ref buffer, ref size) != CONFIGRET.SUCCESS)
+                if (cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, buffer, ref size) != CONFIGRET.SUCCESS)
                     buffer = null;
             }
             return buffer != null;

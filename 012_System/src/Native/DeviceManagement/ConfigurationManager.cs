@@ -59,11 +59,11 @@ namespace System.Native.DeviceManagement
             // empty array. Callers therefore get an empty value rather than false.
             buffer = new Byte[0];
             int bufferSize = 0;
-            cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, ref buffer, ref bufferSize, 0);
+            cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, buffer, ref bufferSize, 0);
             if (bufferSize > 0)
             {
                 buffer = new Byte[bufferSize];
-                if (cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, ref buffer, ref bufferSize, 0) != CONFIGRET.SUCCESS)
+                if (cfgmgr32.CM_Get_DevNode_Property(devInst, ref propkey, ref propertyType, buffer, ref bufferSize, 0) != CONFIGRET.SUCCESS)
                 {
                     // Setting the buffer to null is the failure signal that the return statement
                     // checks.

@@ -104,12 +104,12 @@ namespace System.Native.DeviceManagement.Headers
             CM_GET_DEVICE_INTERFACE_LIST flags);
 
         /// <summary>
-        /// The buffer is passed by ref as a managed array, so the marshaller decides how the array
-        /// crosses the boundary; the size argument is in bytes.
+        /// The buffer is passed as a managed array, so the call writes the bytes straight into it;
+        /// the size argument is in bytes.
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_DevNode_Property(DEVINST devInst, ref DEVPROPKEY propertyKey,
-            ref DEVPROP_TYPE propertyType, ref byte[] propertyBuffer, ref int propertyBufferSize, uint flags = 0);
+            ref DEVPROP_TYPE propertyType, byte[] propertyBuffer, ref int propertyBufferSize, uint flags = 0);
 
         /// <summary>
         /// Two overloads take the same call: one writes into caller-managed unmanaged memory, the

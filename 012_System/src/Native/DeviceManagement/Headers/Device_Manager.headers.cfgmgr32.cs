@@ -123,15 +123,14 @@ namespace System.Native.DeviceManagement.Headers
         );
 
         /// <summary>
-        /// The buffer is passed by ref as an array, unlike the class property call, which takes a
-        /// plain byte array.
+        /// The buffer is passed as a plain byte array, like the class property call.
         /// </summary>
         [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
         public static extern CONFIGRET CM_Get_DevNode_Property(
             uint                    devInst,
             ref DEVPROPKEY          propertyKey,
             ref DEVPROP_TYPE        propertyType,
-            ref byte []             propertyBuffer,
+            byte []                 propertyBuffer,
             ref int                 propertyBufferSize,
             uint                    flags
         );
