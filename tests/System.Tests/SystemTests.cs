@@ -189,6 +189,12 @@ namespace System.Tests
                 Marshal.FreeHGlobal(ptr);
             }
         }
+
+        [Fact]
+        public void HidExtendedAttributesHoldTheTokensAfterThePointer()
+        {
+            Assert.Equal(new IntPtr(2 * IntPtr.Size), Marshal.OffsetOf(typeof(System.Native.DeviceManagement.Hid.Headers.HIDP_EXTENDED_ATTRIBUTES), "Data"));
+        }
     }
 
     public class ArrayStreamTests

@@ -9,7 +9,7 @@ namespace System.Native.DeviceManagement.Hid.Headers
     {
         public byte NumGlobalUnknowns;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 3)] public byte[] Reserved;
-        public HIDP_UNKNOWN_TOKEN GlobalUnknowns;
+        public IntPtr GlobalUnknowns;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 100)]  public HIDP_UNKNOWN_TOKEN[] Data;
     }
 }

@@ -134,9 +134,9 @@ namespace System.Native.DeviceManagement.Hid.Headers
         [ MarshalAs (UnmanagedType.ByValArray, SizeConst = 3) ] 
         public byte[] Reserved;                     
         /// <summary>
-        /// This field is a single token, followed by an inline array of 100 tokens.
+        /// This field is a pointer, followed by an inline array of 100 tokens.
         /// </summary>
-        public HIDP_UNKNOWN_TOKEN GlobalUnknowns;   
+        public IntPtr GlobalUnknowns;   
         [ MarshalAs (UnmanagedType.ByValArray, SizeConst = 100) ] 
         public HIDP_UNKNOWN_TOKEN[] Data;           
     }
