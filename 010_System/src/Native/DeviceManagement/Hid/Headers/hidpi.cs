@@ -205,7 +205,7 @@ namespace System.Native.DeviceManagement.Hid.Headers
         /// <param name="report">Pointer to a buffer that contains an input, output, or feature report.</param>
         /// <param name="reportLength">Length, in bytes, of the report buffer.</param>
         [DllImport("hid.dll", SetLastError = true)]
-        public static extern HIDP_STATUS HidP_SetData(HIDP_REPORT_TYPE reportType, HIDP_DATA[] dataList, out uint dataLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 5)] byte[] report, int reportLength);
+        public static extern HIDP_STATUS HidP_SetData(HIDP_REPORT_TYPE reportType, HIDP_DATA[] dataList, ref uint dataLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 5)] byte[] report, int reportLength);
 
         /// <summary>
         /// The value must fall within the physical range, or the call fails without changing the
@@ -229,17 +229,17 @@ namespace System.Native.DeviceManagement.Hid.Headers
         public static extern HIDP_STATUS HidP_SetUsageValueArray(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, ushort usage, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 5)] byte[] usageValue, ushort usageValueByteLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 8)] byte[] report, int reportLength);
 
         /// <summary>
-        /// usageLength is marked out only, so the number of usages passed in is not sent to the
-        /// callee.
+        /// usageLength is passed by ref: on entry the number of usages in the list, on return the
+        /// number the call set.
         /// </summary>
         [DllImport("hid.dll", SetLastError = true)]
-        public static extern HIDP_STATUS HidP_SetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, HIDP_DATA[] usageList, out uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
+        public static extern HIDP_STATUS HidP_SetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, HIDP_DATA[] usageList, ref uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
 
         /// <summary>
-        /// Same layout as HidP_SetUsages, but it clears the listed usages. usageLength is again out
-        /// only.
+        /// Same layout as HidP_SetUsages, but it clears the listed usages. usageLength is again
+        /// passed by ref.
         /// </summary>
         [DllImport("hid.dll", SetLastError = true)]
-        public static extern HIDP_STATUS HidP_UnsetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, HIDP_DATA[] usageList, out uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
+        public static extern HIDP_STATUS HidP_UnsetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, HIDP_DATA[] usageList, ref uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
     }
 }
