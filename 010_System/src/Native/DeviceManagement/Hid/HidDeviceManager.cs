@@ -190,6 +190,8 @@ namespace System.Native.DeviceManagement.Hid
         read = Win32.TryDeviceIoControl(hHid, IOCTL.HID_GET_REPORT_DESCRIPTOR, handle, 4096, out bytesReturned);
         if (read)
         {
+          result.Length = bytesReturned;
+          result.Value = handle.ToBinary(4096);
           // Guards the resize below so the descriptor never claims more than the buffer can hold.
           if (result.Length > 4096)
           {
