@@ -195,6 +195,13 @@ namespace System.Tests
         {
             Assert.Equal(new IntPtr(2 * IntPtr.Size), Marshal.OffsetOf(typeof(System.Native.DeviceManagement.Hid.Headers.HIDP_EXTENDED_ATTRIBUTES), "Data"));
         }
+
+        [Fact]
+        public void SystemInfoTakesPointerSizedAddressesAndMask()
+        {
+            Assert.Equal(new IntPtr(8 + 3 * IntPtr.Size), Marshal.OffsetOf(typeof(System.Native.SYSTEM_INFO), "NumberOfProcessors"));
+            Assert.Equal(24 + 3 * IntPtr.Size, Marshal.SizeOf(typeof(System.Native.SYSTEM_INFO)));
+        }
     }
 
     public class ArrayStreamTests

@@ -11,9 +11,9 @@ namespace System.Native {
     public PROCESSOR_ARCHITECTURE ProcessorArchitecture;
     ushort Reserved;
     public int PageSize;
-    public int MinimumApplicationAddress;
-    public int MaximumApplicationAddress;
-    public int ActiveProcessorMask;
+    public IntPtr MinimumApplicationAddress;
+    public IntPtr MaximumApplicationAddress;
+    public UIntPtr ActiveProcessorMask;
     public int NumberOfProcessors;
     public PROCESSOR ProcessorType;
     public int AllocationGranularity;
