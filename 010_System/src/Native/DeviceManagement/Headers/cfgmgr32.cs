@@ -20,7 +20,8 @@ namespace System.Native.DeviceManagement.Headers
 
         /// <summary>
         /// Every entry point below is imported from setupapi.dll rather than cfgmgr32.dll, so the
-        /// module named here must export each function by exactly these names.
+        /// module named here must export each function by exactly these names, or with the W
+        /// suffix for the two property calls marked Unicode, which have no other form.
         /// </summary>
         private const string SETUPAPI_DLL = "setupapi.dll";
 
@@ -44,7 +45,7 @@ namespace System.Native.DeviceManagement.Headers
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Get_Child(out DEVINST childDevInst, DEVINST devInst, uint flags = 0);
 
-        [DllImport(SETUPAPI_DLL, SetLastError = true)]
+        [DllImport(SETUPAPI_DLL, SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern CONFIGRET CM_Get_Class_Property(ref Guid classGuid,
             ref DEVPROPKEY propertyKey, ref DEVPROP_TYPE propertyType, byte[] propertyBuffer,
             ref int propertyBufferSize, CM_CLASS_PROPERTY flags);
@@ -107,7 +108,7 @@ namespace System.Native.DeviceManagement.Headers
         /// The buffer is passed as a managed array, so the call writes the bytes straight into it;
         /// the size argument is in bytes.
         /// </summary>
-        [DllImport(SETUPAPI_DLL, SetLastError = true)]
+        [DllImport(SETUPAPI_DLL, SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern CONFIGRET CM_Get_DevNode_Property(DEVINST devInst, ref DEVPROPKEY propertyKey,
             ref DEVPROP_TYPE propertyType, byte[] propertyBuffer, ref int propertyBufferSize, uint flags = 0);
 

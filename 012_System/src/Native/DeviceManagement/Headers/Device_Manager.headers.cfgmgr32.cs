@@ -78,7 +78,7 @@ namespace System.Native.DeviceManagement.Headers
         /// Call first with a null buffer and a size of zero to learn the required size, then
         /// allocate that many bytes and call again.
         /// </summary>
-        [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
+        [ DllImport (SETUPAPI_DLL, SetLastError = true, CharSet = CharSet.Unicode) ]
         public static extern CONFIGRET CM_Get_Class_Property (
             ref Guid                classGuid,
             ref DEVPROPKEY          propertyKey,
@@ -125,7 +125,7 @@ namespace System.Native.DeviceManagement.Headers
         /// <summary>
         /// The buffer is passed as a plain byte array, like the class property call.
         /// </summary>
-        [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
+        [ DllImport (SETUPAPI_DLL, SetLastError = true, CharSet = CharSet.Unicode) ]
         public static extern CONFIGRET CM_Get_DevNode_Property(
             uint                    devInst,
             ref DEVPROPKEY          propertyKey,
