@@ -54,7 +54,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.MobileToMobile
 		{
 			if (_ObjectFormatter == null)
 			{
-				_ObjectFormatter = new BinaryFormatter();
+				_ObjectFormatter = new BinaryFormatter { Binder = new Controllers.MobileToMobileImporter.DecodedObjectsBinder() };
 			}
 		}
 

@@ -1,11 +1,17 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using Vellalor.Activity.Common.Activities.Parsing.DecodedObjects;
 using Vellalor.digiTICKET.Decoding;
+using Vellalor.digiTICKET.Decoding.DriversLicense;
+using Vellalor.digiTICKET.Decoding.Person;
+using Vellalor.digiTICKET.Decoding.States;
+using Vellalor.digiTICKET.Modules.ModuleDataProvider.MobileToMobile.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviderManagers.Controllers;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.ImportedItems;
 using Vellalor.digiTICKET.Modules.ModuleDataProvider.ModuleDataProviders.Importing;
@@ -32,6 +38,33 @@ namespace Modules.Tests
             File.WriteAllText(Path.Combine(TextImporter.Folder.FullName, "one.txt"), "ABC");
             for (var i = 0; i < 50 && (manager.ActiveSession == null || manager.ActiveSession.Count == 0); i++) Thread.Sleep(100);
             Assert.Equal("ABC", System.Text.Encoding.ASCII.GetString(((IImportedDataItem)manager.ActiveSession.Single()).RawValue));
+        }
+
+        /// <summary>The mobile-to-mobile importer's formatter reads the decoded objects with raw data its *.M2M files hold, one or a list, and no other type.</summary>
+        [Fact]
+        public void MobileToMobileFormatterReadsOnlyTheDecodedObjectsOfItsFiles()
+        {
+            var formatter = new MobileToMobileImporter().ObjectFormatter;
+            var owner = new DecodedOperator(new DecodedJurisdictionCodes { Codes = "C" }, null, null, null, new DateTime(2030, 1, 2), "D1", IdType.License, null, State.TX, 1, null, null, null, null, null,
+                new DecodedName { LastName = "DOE" }, new DecodedAddress { City = "AUSTIN", State = State.TX }, new DecodedHeight { Inches = 70 }, new DecodedWeight { Lbs = 180 }, 40, new DateTime(1980, 1, 2), null, EyeColor.Brown, Gender.Male, HairColor.Black, "W");
+            var vehicle = new DecodedRegisteredVehicle(owner, null, null, null, null, new DateTime(2020, 1, 2), null, null, null, State.TX, null, null, null, null, null,
+                new DecodedVin(), "ABC123", null, "CHEV", null, 2007, null, null, null, null, 2, 6, null);
+            var list = new List<DecodedObjectWithRawData> { new DecodedObjectWithRawData(owner, new byte[] { 1 }), new DecodedObjectWithRawData(vehicle, new byte[] { 2 }) };
+            var read = (List<DecodedObjectWithRawData>)RoundTrip(formatter, list);
+            Assert.Equal("DOE", ((DecodedOperator)read[0].DecodedObject).Name.LastName);
+            Assert.Equal(State.TX, ((DecodedRegisteredVehicle)read[1].DecodedObject).Owner.Address.State);
+            Assert.Equal(new byte[] { 2 }, ((DecodedObjectWithRawData)RoundTrip(formatter, list[1])).RawData);
+            Assert.Throws<SerializationException>(() => RoundTrip(formatter, new ArrayList { "ABC" }));
+        }
+
+        private static object RoundTrip(IFormatter formatter, object value)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, value);
+                stream.Position = 0;
+                return formatter.Deserialize(stream);
+            }
         }
     }
 

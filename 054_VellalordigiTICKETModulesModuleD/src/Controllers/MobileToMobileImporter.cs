@@ -6,6 +6,9 @@ using System.IO;
 using System.Runtime.Serialization;
 using Vellalor.Activity.Common.Activities.Parsing.DecodedObjects;
 using Vellalor.digiTICKET.Decoding;
+using Vellalor.digiTICKET.Decoding.DriversLicense;
+using Vellalor.digiTICKET.Decoding.Person;
+using Vellalor.digiTICKET.Decoding.States;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
 using Vellalor.digiTICKET.Utilities.Cryptography;
@@ -136,7 +139,7 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.MobileToMobile.Controll
 		{
 			if (_ObjectFormatter == null)
 			{
-				_ObjectFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				_ObjectFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new DecodedObjectsBinder() };
 			}
 		}
 
@@ -251,6 +254,33 @@ namespace Vellalor.digiTICKET.Modules.ModuleDataProvider.MobileToMobile.Controll
 				}
 			}
 			return result != null;
+		}
+
+		/// <summary>
+		/// Lets the formatter make only the types an *.M2M file holds: one decoded object with its raw data
+		/// or a list of them, the decoded operators and vehicles with their parts, and the values these hold
+		/// (an empty decoded object is written under its declared interface).
+		/// </summary>
+		internal sealed class DecodedObjectsBinder : SerializationBinder
+		{
+			private static readonly HashSet<Type> _AllowedTypes = new HashSet<Type>
+			{
+				typeof(List<DecodedObjectWithRawData>), typeof(DecodedObjectWithRawData[]), typeof(DecodedObjectWithRawData), typeof(IDecodedObject),
+				typeof(DecodedOperator), typeof(DecodedPerson), typeof(DecodedRegisteredVehicle), typeof(DecodedVehicle), typeof(DecodedVin),
+				typeof(DecodedName), typeof(DecodedAddress), typeof(DecodedHeight), typeof(DecodedWeight), typeof(DecodedJurisdictionCodes),
+				typeof(State), typeof(IdType), typeof(EyeColor), typeof(Gender), typeof(HairColor), typeof(DateTime),
+			};
+
+			public override Type BindToType(String assemblyName, String typeName)
+			{
+				var result = Type.GetType(typeName + ", " + assemblyName, false);
+				var valueType = result == null ? null : Nullable.GetUnderlyingType(result) ?? result;
+				if (valueType == null || !(valueType.IsPrimitive || _AllowedTypes.Contains(valueType)))
+				{
+					throw new SerializationException(String.Format("Type {0} is not read from a mobile-to-mobile file", typeName));
+				}
+				return result;
+			}
 		}
 	}
 }
