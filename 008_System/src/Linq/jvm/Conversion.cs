@@ -6,8 +6,8 @@ namespace System.Linq.jvm
     class Conversion
     {
         /// <summary>
-        /// Casts a boxed primitive to the type given by to. Each cast unboxes, so the boxed object
-        /// must be exactly the type named in the cast, or InvalidCastException is thrown.
+        /// Casts a boxed primitive to the type given by to, unchecked. The casts below go through
+        /// dynamic, so the value is unboxed as its own (source) type before it is converted.
         /// </summary>
         public static object ConvertPrimitiveUnChecked(Type from, Type to, object value)
         {
@@ -38,40 +38,40 @@ namespace System.Linq.jvm
             switch (toTypeCode)
             {
                 case TypeCode.Char:
-                    return (char)value;
+                    return (char)(dynamic)value;
 
                 case TypeCode.SByte:
-                    return (SByte)value;
+                    return (SByte)(dynamic)value;
 
                 case TypeCode.Byte:
-                    return (Byte)value;
+                    return (Byte)(dynamic)value;
 
                 case TypeCode.Int16:
-                    return (Int16)value;
+                    return (Int16)(dynamic)value;
 
                 case TypeCode.UInt16:
-                    return (UInt16)value;
+                    return (UInt16)(dynamic)value;
 
                 case TypeCode.Int32:
-                    return (Int32)value;
+                    return (Int32)(dynamic)value;
 
                 case TypeCode.UInt32:
-                    return (UInt32)value;
+                    return (UInt32)(dynamic)value;
 
                 case TypeCode.Int64:
-                    return (Int64)value;
+                    return (Int64)(dynamic)value;
 
                 case TypeCode.UInt64:
-                    return (UInt64)value;
+                    return (UInt64)(dynamic)value;
 
                 case TypeCode.Single:
-                    return (Single)value;
+                    return (Single)(dynamic)value;
 
                 case TypeCode.Double:
-                    return (Double)value;
+                    return (Double)(dynamic)value;
 
                 case TypeCode.Decimal:
-                    return (Decimal)value;
+                    return (Decimal)(dynamic)value;
             }
             // Targets that are not numeric or char, such as Boolean, String or Object, give null.
             return null;
