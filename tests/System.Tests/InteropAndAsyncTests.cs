@@ -1,3 +1,5 @@
+using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace System.Tests
@@ -12,6 +14,30 @@ namespace System.Tests
             Assert.Equal(3L, Linq.jvm.Conversion.ConvertPrimitiveUnChecked(typeof(double), typeof(long), 3.7));
             Assert.Equal((byte)255, Linq.jvm.Conversion.ConvertPrimitiveUnChecked(typeof(int), typeof(byte), -1));
             Assert.Equal('A', Linq.jvm.Conversion.ConvertPrimitiveUnChecked(typeof(int), typeof(char), 65));
+        }
+    }
+
+    // 008's async results: ShineEncoder's (System.Native.Audio) and LazyAsyncResult (System.Net).
+    public class AsyncResultTests
+    {
+        // Holds the encode in its first step until the gate opens.
+        private class GateStream : MemoryStream
+        {
+            public readonly ManualResetEvent Gate = new ManualResetEvent(false);
+            public override long Length { get { Gate.WaitOne(); return base.Length; } }
+        }
+
+        [Fact]
+        public void EncoderWaitHandleTakenBeforeTheEndStillWaits()
+        {
+            var input = new GateStream();
+            var ar = Native.Audio.ShineEncoder.BeginEncode(input, 1f, new MemoryStream(), null, CancellationToken.None, null, null);
+            var handle = ar.AsyncWaitHandle;
+            input.Gate.Set();
+            Assert.True(SpinWait.SpinUntil(() => ar.IsCompleted, 5000));
+            Thread.Sleep(100);
+            Assert.True(handle.WaitOne(5000));
+            Assert.IsType<FormatException>(Native.Audio.ShineEncoder.EndEncode(ar));
         }
     }
 }

@@ -290,10 +290,8 @@ namespace System.Native.Audio
                 //
                 if (_AsyncWaitHandle != null)
                 {
-                    //This is safe because user can't access our wait handle at this point
-                    //or IF they already got it, well all I can do is try to guard against that
-                    //and YAGNI so I'm ignoring that scenario for now which means if they use our
-                    //wait handle in a potentially unsafe manner, bad things could happen.
+                    //This is safe because Close runs from EndEncode, once the wait is over, or
+                    //from the finalizer, once no one holds this result.
                     _AsyncWaitHandle.Dispose();
                     _AsyncWaitHandle = null;
                 }
@@ -302,9 +300,9 @@ namespace System.Native.Audio
                 _AsyncCallback = null;
             }
 
-            private void Close()
+            internal void Close()
             {
-                // Guards against running cleanup twice, since Complete and the finalizer can both
+                // Guards against running cleanup twice, since EndEncode and the finalizer can both
                 // call Close.
                 if (Interlocked.CompareExchange(ref _CleanedUp, 1, 0) == 0)
                 {// Dispose ourselves; we only want one call to cleanup resources
@@ -335,9 +333,6 @@ namespace System.Native.Audio
                 //
                 if (_AsyncCallback != null)
                     _AsyncCallback(this);
-
-                // Optimistically try to clean up for user if they never called Close
-                Close();
             }
 
             public void WaitForCompletion()
@@ -380,6 +375,8 @@ namespace System.Native.Audio
             if (asyncResult == null)
                 throw new InvalidOperationException();
             asyncResult.WaitForCompletion();
+            // Closed only once the wait is over, so a wait handle taken before the end still works.
+            asyncResult.Close();
 
             return asyncResult.Error;
         }
