@@ -39,5 +39,24 @@ namespace System.Tests
             Assert.True(handle.WaitOne(5000));
             Assert.IsType<FormatException>(Native.Audio.ShineEncoder.EndEncode(ar));
         }
+
+        [Fact]
+        public void WaiterGetsTheResultAnotherThreadCompletesWith()
+        {
+            var results = new Net.LazyAsyncResult[200000];
+            for (int i = 0; i < results.Length; i++)
+                results[i] = new Net.LazyAsyncResult(null, null, null);
+            var completer = new Thread(() => { foreach (var result in results) result.InvokeCallback(true, "done"); });
+            completer.Start();
+            int missed = 0;
+            foreach (var result in results)
+            {
+                SpinWait.SpinUntil(() => result.IsCompleted);
+                if (result.InternalWaitForCompletion() == null)
+                    missed++;
+            }
+            completer.Join();
+            Assert.Equal(0, missed);
+        }
     }
 }

@@ -169,9 +169,10 @@ namespace System.Net
         internal void Complete(bool asyncCompletion, object result)
         {
             _AsyncComplete = asyncCompletion;
-            Interlocked.Exchange(ref _IntCompleted, 1);
-
+            // The result is stored before the flag is raised, so a waiter that sees the operation
+            // completed also sees its result.
             Result = result;
+            Interlocked.Exchange(ref _IntCompleted, 1);
 
             if (_Event != null)
             {
