@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 
@@ -14,6 +15,17 @@ namespace System.Tests
             Assert.Equal(3L, Linq.jvm.Conversion.ConvertPrimitiveUnChecked(typeof(double), typeof(long), 3.7));
             Assert.Equal((byte)255, Linq.jvm.Conversion.ConvertPrimitiveUnChecked(typeof(int), typeof(byte), -1));
             Assert.Equal('A', Linq.jvm.Conversion.ConvertPrimitiveUnChecked(typeof(int), typeof(char), 65));
+        }
+    }
+
+    // 010's list view group helpers (System.Native.Win32); the user32 stand-in answers the message.
+    public class ListViewGroupTests
+    {
+        [Fact]
+        public void GroupInfoByIndexHandsBackAGroupThatCarriesItsSize()
+        {
+            using (var group = Native.Win32.ListView_GetGroupInfoByIndex(IntPtr.Zero, 0))
+                Assert.Equal(Marshal.SizeOf(typeof(Native.LVGROUP)), Marshal.ReadInt32(group.DangerousGetHandle()));
         }
     }
 

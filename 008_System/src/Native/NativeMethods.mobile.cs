@@ -125,9 +125,9 @@ namespace System.Native
         /// <returns></returns>
         public static SafeHandle ListView_GetGroupInfoByIndex(IntPtr hwnd, int iIndex)
         {
-            // The returned buffer comes from Alloc(0), and the message's return value is ignored.
-            // The caller owns the handle and must dispose it.
-            var hMemGroupInfo = Alloc(0);
+            // The returned buffer holds a cleared LVGROUP with cbSize set, as the message asks, and
+            // the message's return value is ignored. The caller owns the handle and must dispose it.
+            var hMemGroupInfo = Alloc<LVGROUP>(new LVGROUP { cbSize = Marshal.SizeOf(typeof(LVGROUP)) });
             SNDMSG(hwnd, LVM.GETGROUPINFOBYINDEX, iIndex, hMemGroupInfo.DangerousGetHandle());
             return hMemGroupInfo;
         }

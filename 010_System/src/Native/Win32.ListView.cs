@@ -233,8 +233,8 @@ namespace System.Native
         public static SafeHandle ListView_GetGroupInfoByIndex(IntPtr hwnd, int iIndex)
         {
             // The caller owns the returned handle and must dispose it. The control writes into it
-            // during the send.
-            var safeHandle = Alloc(0);
+            // during the send, so it holds a cleared LVGROUP with cbSize set, as the message asks.
+            var safeHandle = Alloc<LVGROUP>(new LVGROUP { cbSize = Marshal.SizeOf(typeof(LVGROUP)) });
             SendMessage(hwnd, LVM_GETGROUPINFOBYINDEX, (IntPtr)iIndex, safeHandle.DangerousGetHandle());
             return safeHandle;
         }
