@@ -182,8 +182,8 @@ namespace System.Native
 
 
         /// <summary>
-        /// acmDrvIds is used only for capacity. The enumeration uses a null driver and null
-        /// details, and each callback copies the details struct right away.
+        /// acmDrvIds is used only for capacity. The enumeration uses a null driver and one details
+        /// block with its Size set, and each callback copies the details struct right away.
         /// </summary>
         internal static IList<ACMFORMATTAGDETAILS> GetFormatTagDetails(IList<IntPtr> acmDrvIds)
         {
@@ -195,7 +195,10 @@ namespace System.Native
                     return 1;
                 };
 
-            int ret = AcmFormatTagEnum(IntPtr.Zero, IntPtr.Zero, callback, 0, 0);
+            int ret;
+            // acmFormatTagEnum fills this block for each tag; it rejects a null one.
+            using (var details = Alloc(new ACMFORMATTAGDETAILS() { Size = Marshal.SizeOf(typeof(ACMFORMATTAGDETAILS)) }))
+                ret = AcmFormatTagEnum(IntPtr.Zero, details.DangerousGetHandle(), callback, 0, 0);
 
             if (ret != MMSYSERR.NOERROR)
             {
