@@ -20,7 +20,8 @@ namespace System.Native
 
         private static long FreeRegionSize(MEMORY_BASIC_INFORMATION x) => x.RegionSize;
 
-        private static IDictionary<uint, TlsEntry> _TlsEntries = new Dictionary<uint, TlsEntry>();
+        // One map for each thread, as each thread has its own value in a TLS slot.
+        private static System.Threading.ThreadLocal<IDictionary<uint, TlsEntry>> _TlsEntries = new System.Threading.ThreadLocal<IDictionary<uint, TlsEntry>>(() => new Dictionary<uint, TlsEntry>());
 
         private static int _WmUnSubclass = -1;
 

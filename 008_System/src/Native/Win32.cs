@@ -554,13 +554,14 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Registers a managed TlsEntry for the new index so values stored through TlsSetValue have
-        /// an owner that TlsFree can dispose.
+        /// Registers a managed TlsEntry for the new index on this thread (other threads get theirs on
+        /// their first set) so values stored through TlsSetValue have an owner that TlsFree can
+        /// dispose.
         /// </summary>
         public static uint TlsAlloc()
         {
             uint hRslt = MustNotEqual(TlsAlloc_(), UInt32.MaxValue);
-            _TlsEntries[hRslt] = new TlsEntry();
+            _TlsEntries.Value[hRslt] = new TlsEntry();
             return hRslt;
         }
 
@@ -572,11 +573,11 @@ namespace System.Native
         {
             MustEqual(TlsFree_(tlsIndex), true);
 
-            // Cleanup entry so that any orphaned data is removed from memory
+            // Cleanup this thread's entry so that any orphaned data is removed from memory
             TlsEntry data;
-            if(_TlsEntries.TryGetValue(tlsIndex, out data))
+            if(_TlsEntries.Value.TryGetValue(tlsIndex, out data))
             {
-                _TlsEntries.Remove(tlsIndex);
+                _TlsEntries.Value.Remove(tlsIndex);
                 data.Dispose();
             }
         }
@@ -687,17 +688,18 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Creates an entry on demand, covering indexes allocated outside TlsAlloc. Entries are
-        /// shared across threads, keyed by index only, and the dictionary has no locking.
+        /// Creates an entry on demand, covering indexes allocated outside TlsAlloc and threads
+        /// other than the allocating one. Entries are kept for each thread, keyed by index, so
+        /// threads neither share a buffer nor a dictionary.
         /// </summary>
         private static IntPtr ValueToPtr<T>(uint tlsIndex, T value)
         {
             // verify storage is allocated for index
             TlsEntry data;
-            if(!_TlsEntries.TryGetValue(tlsIndex, out data))
+            if(!_TlsEntries.Value.TryGetValue(tlsIndex, out data))
             {
                 data = new TlsEntry();
-                _TlsEntries[tlsIndex] = data;
+                _TlsEntries.Value[tlsIndex] = data;
             }
 
             // Set value of entry with any object, pointer will be returned if it is unmanaged

@@ -13,9 +13,10 @@ namespace System.Native
     {
         #region Fields
 
-        // locks and TLS collection for handles
+        // locks and TLS collection for handles, one collection for each thread as each thread has
+        // its own value in a TLS slot
         private static object _SyncRoot = new object();
-        private static IDictionary<uint, SafeHandle> _TlsSafeHandles = new Dictionary<uint, SafeHandle>();
+        private static System.Threading.ThreadLocal<IDictionary<uint, SafeHandle>> _TlsSafeHandles = new System.Threading.ThreadLocal<IDictionary<uint, SafeHandle>>(() => new Dictionary<uint, SafeHandle>());
 
         #region Values
 

@@ -210,18 +210,19 @@ namespace System.Native
         public static void TlsFree(uint tlsIndex)
         {
             // The native index is freed before the managed buffer is released. A failure here
-            // throws and leaves the buffer in _TlsSafeHandles.
+            // throws and leaves the buffer in _TlsSafeHandles. Only this thread's buffer is
+            // released; another thread's goes when that thread sets the index again or ends.
             MustEqual(TlsFree_(tlsIndex), true);
             lock (Win32._SyncRoot)
             {
                 bool closed;
                 System.Runtime.InteropServices.SafeHandle safehandle;
-                closed = Win32._TlsSafeHandles.TryGetValue(tlsIndex, out safehandle);
+                closed = Win32._TlsSafeHandles.Value.TryGetValue(tlsIndex, out safehandle);
                 // An index that never had a value set has no entry, and that is not an error.
                 if (closed)
                 {
                     safehandle.Dispose();
-                    Win32._TlsSafeHandles.Remove(tlsIndex);
+                    Win32._TlsSafeHandles.Value.Remove(tlsIndex);
                 }
             }
         }
@@ -240,8 +241,8 @@ namespace System.Native
         /// </summary>
         public static void TlsSetValue<T>(uint tlsIndex, T value)
         {
-            // The buffer is owned by _TlsSafeHandles, not by the caller. It stays alive until the
-            // next set on this index or TlsFree.
+            // The buffer is owned by _TlsSafeHandles, not by the caller. It stays alive until this
+            // thread's next set on this index or its TlsFree.
             IntPtr ptrValue = ValueToPtr<T>(tlsIndex, value);
             MustEqual(TlsSetValue_(tlsIndex, ptrValue), true);
         }
@@ -339,8 +340,8 @@ namespace System.Native
             return retVal;
         }
         /// <summary>
-        /// At most one managed buffer is kept per index across all threads. Setting a value on one
-        /// thread disposes the buffer another thread's slot may still point at.
+        /// At most one managed buffer is kept per index for each thread, so setting a value on one
+        /// thread leaves the buffer another thread's slot points at alone.
         /// </summary>
         private static System.IntPtr ValueToPtr<T>(uint tlsIndex, T value)
         {
@@ -348,16 +349,16 @@ namespace System.Native
             lock (Win32._SyncRoot)
             {
                 bool existingItem;
-                existingItem = Win32._TlsSafeHandles.TryGetValue(tlsIndex, out safehandle);
+                existingItem = Win32._TlsSafeHandles.Value.TryGetValue(tlsIndex, out safehandle);
                 if (existingItem)
                 {
                     safehandle.Dispose();
                 }
                 safehandle = Alloc(value);
-                Win32._TlsSafeHandles[tlsIndex] = safehandle;
+                Win32._TlsSafeHandles.Value[tlsIndex] = safehandle;
             }
-            // The raw pointer is taken outside the lock. A concurrent set or free on the same
-            // index can dispose the buffer before it is stored.
+            // The raw pointer is taken outside the lock; only this thread's own set or free on
+            // the index disposes this buffer.
             return safehandle.DangerousGetHandle();
         }
         internal static void AdjustLogFont(ref LOGFONT logFont, System.Runtime.InteropServices.SafeHandle hDC)

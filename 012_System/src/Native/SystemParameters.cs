@@ -50,10 +50,11 @@ namespace System.Native
         public static readonly TimeSpan INFINITE_TIMESPAN = TimeSpan.FromMilliseconds(-1d);
 
         /// <summary>
-        /// Maps a uint key to a SafeHandle. It is a plain Dictionary, which is not thread-safe, so
-        /// any access from more than one thread has to go through a shared lock.
+        /// Maps a uint key to a SafeHandle, one map for each thread as each thread has its own
+        /// value in a TLS slot. It is a plain Dictionary, which is not thread-safe, so any access
+        /// from more than one thread has to go through a shared lock.
         /// </summary>
-        private static IDictionary<uint, SafeHandle> _TlsSafeHandles = new Dictionary<uint, SafeHandle>();
+        private static System.Threading.ThreadLocal<IDictionary<uint, SafeHandle>> _TlsSafeHandles = new System.Threading.ThreadLocal<IDictionary<uint, SafeHandle>>(() => new Dictionary<uint, SafeHandle>());
 
         /// <summary>
         /// General lock object for this class's shared static state.

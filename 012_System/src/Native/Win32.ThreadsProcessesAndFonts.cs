@@ -226,7 +226,7 @@ namespace System.Native
         }
 
         /// <summary>
-        /// The slot is released first, then the allocation tracked for it is disposed and
+        /// The slot is released first, then this thread's allocation tracked for it is disposed and
         /// forgotten. If TlsFree_ fails, MustEqual throws and the allocation stays tracked.
         /// </summary>
         public static void TlsFree(uint tlsIndex)
@@ -235,10 +235,10 @@ namespace System.Native
             SafeHandle safeHandle;
             lock (_SyncRoot)
             {
-                if (_TlsSafeHandles.TryGetValue(tlsIndex, out safeHandle))
+                if (_TlsSafeHandles.Value.TryGetValue(tlsIndex, out safeHandle))
                 {
                     safeHandle.Dispose();
-                    _TlsSafeHandles.Remove(tlsIndex);
+                    _TlsSafeHandles.Value.Remove(tlsIndex);
                 }
             }
         }
@@ -260,21 +260,21 @@ namespace System.Native
         }
 
         /// <summary>
-        /// Keeps one unmanaged allocation per TLS index in _TlsSafeHandles. The previous allocation
-        /// for the index is disposed before the new one is stored, so only the latest value stays
-        /// alive. The lock serialises this against TlsFree.
+        /// Keeps one unmanaged allocation per TLS index for each thread in _TlsSafeHandles. The
+        /// thread's previous allocation for the index is disposed before the new one is stored, so
+        /// only its latest value stays alive. The lock serialises this against TlsFree.
         /// </summary>
         private static IntPtr ValueToPtr<T>(uint tlsIndex, T value)
         {
             SafeHandle safeHandle;
             lock (_SyncRoot)
             {
-                if (_TlsSafeHandles.TryGetValue(tlsIndex, out safeHandle))
+                if (_TlsSafeHandles.Value.TryGetValue(tlsIndex, out safeHandle))
                 {
                     safeHandle.Dispose();
                 }
                 safeHandle = Alloc(value);
-                _TlsSafeHandles[tlsIndex] = safeHandle;
+                _TlsSafeHandles.Value[tlsIndex] = safeHandle;
             }
             return safeHandle.DangerousGetHandle();
         }
