@@ -51,8 +51,8 @@ namespace System.Native
 
         /// <summary>
         /// Maps a uint key to a SafeHandle, one map for each thread as each thread has its own
-        /// value in a TLS slot. It is a plain Dictionary, which is not thread-safe, so any access
-        /// from more than one thread has to go through a shared lock.
+        /// value in a TLS slot. Each map is a plain Dictionary that only its own thread touches;
+        /// access still goes through the shared lock.
         /// </summary>
         private static System.Threading.ThreadLocal<IDictionary<uint, SafeHandle>> _TlsSafeHandles = new System.Threading.ThreadLocal<IDictionary<uint, SafeHandle>>(() => new Dictionary<uint, SafeHandle>());
 
