@@ -819,15 +819,30 @@ namespace System.Native
 					(offset == 0)
 					? buffer
 					: new byte[count];
-				// ReadFileEx completes asynchronously through completionRoutine. When offset is
-				// nonzero, the copy into buffer runs as soon as the call returns.
-				if (ReadFileEx(hFile, bytes, (UInt32)count, ref overlapped, completionRoutine))
+				// ReadFileEx completes asynchronously through completionRoutine. The array read into
+				// stays pinned, and the routine handed to it alive, until then; when offset is nonzero,
+				// the bytes read are copied into buffer there, before completionRoutine runs.
+				GCHandle pinnedBytes = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+				GCHandle keptRoutine = default(GCHandle);
+				FileIOCompletionRoutine copyAndComplete = delegate (uint errorCode, uint numberOfBytesTransfered, ref NativeOverlapped lpOverlapped)
 				{
+					pinnedBytes.Free();
+					keptRoutine.Free();
 					if (offset != 0)
 					{
-						Array.Copy(bytes, 0, buffer, offset, count);
+						Array.Copy(bytes, 0, buffer, offset, numberOfBytesTransfered);
 					}
+					completionRoutine(errorCode, numberOfBytesTransfered, ref lpOverlapped);
+				};
+				keptRoutine = GCHandle.Alloc(copyAndComplete);
+				if (ReadFileEx(hFile, bytes, (UInt32)count, ref overlapped, copyAndComplete))
+				{
 					toReturn = true;
+				}
+				else
+				{
+					pinnedBytes.Free();
+					keptRoutine.Free();
 				}
 			}
 
