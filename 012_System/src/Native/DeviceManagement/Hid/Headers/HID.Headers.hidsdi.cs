@@ -475,7 +475,7 @@ namespace System.Native.DeviceManagement.Hid.Headers
     /// Only the first descriptor entry is declared. NumDescriptors tells how many entries really
     /// follow in the raw bytes.
     /// </summary>
-    [ StructLayout (LayoutKind.Sequential) ] 
+    [ StructLayout (LayoutKind.Sequential, Pack = 1) ] 
     internal struct HID_DESCRIPTOR 
     {
         public byte Length;                         
@@ -487,14 +487,13 @@ namespace System.Native.DeviceManagement.Hid.Headers
         public HID_DESCRIPTOR_DESC_LIST[] DescriptorList;              
     }
 
-    [ StructLayout (LayoutKind.Sequential) ]
+    /// <summary>
+    /// The report type is one byte in the descriptor, so the entry takes 3 bytes.
+    /// </summary>
+    [ StructLayout (LayoutKind.Sequential, Pack = 1) ]
     internal struct HID_DESCRIPTOR_DESC_LIST 
     {
-        /// <summary>
-        /// This field is a four-byte enum, while the native entry is a single byte, so the
-        /// marshalled size differs from the raw descriptor.
-        /// </summary>
-        public HIDP_REPORT_TYPE ReportType;                     
+        public byte ReportType;                     
         public ushort ReportLength;                 
     }
 
