@@ -599,14 +599,16 @@ namespace System.Native {
             // that size.
             Size size = GetBitmapSize(hSourceBitmap);
             CreateCursorMaskBitmaps(hSourceBitmap, size, (COLORREF)transparentColor, out hAndMaskBitmap, out hXorMaskBitmap);
-            // The mask handles stay referenced by the caller's locals while CreateCursor reads
-            // them.
-            IntPtr hCursor = MustNotEqual(CreateCursor(hInstance, xHotspot, yHotspot, size.Width, size.Height, hAndMaskBitmap.DangerousGetHandle(), hXorMaskBitmap.DangerousGetHandle()), IntPtr.Zero);
+            // The native CreateCursor takes raw mask bits, not bitmaps, so the cursor is made from
+            // the two mask bitmaps by CreateIconIndirect. The mask handles stay referenced by the
+            // caller's locals while it reads them.
+            ICONINFO iconInfo = new ICONINFO { fIcon = false, xHotspot = xHotspot, yHotspot = yHotspot, hbmMask = hAndMaskBitmap.DangerousGetHandle(), hBitmapColor = hXorMaskBitmap.DangerousGetHandle() };
+            IntPtr hCursor = MustNotEqual(CreateIconIndirect(ref iconInfo), IntPtr.Zero);
             return new SafeCursorHandle(hCursor, true);
         }
 
         /// <summary>
-        /// This builds the two monochrome-style masks that CreateCursor combines per pixel. AND
+        /// This builds the two monochrome-style masks that the cursor combines per pixel. AND
         /// white with XOR black leaves the screen unchanged (transparent). AND black with XOR
         /// colour paints that colour.
         /// </summary>

@@ -110,6 +110,7 @@ namespace System.Native
         [DllImport(User32, EntryPoint = "LoadCursorW", SetLastError = true)] static extern IntPtr LoadCursor_(IntPtr hInstance, IntPtr cursorName);
         [DllImport(User32, EntryPoint = "LoadCursorW", CharSet = CharSet.Unicode, SetLastError = true)] static extern IntPtr LoadCursor_(IntPtr hInstance, string cursorName);
         [DllImport(User32, SetLastError = true)] static extern IntPtr CreateCursor(IntPtr hInst, int xHotSpot, int yHotSpot, int width, int height, IntPtr andPlane, IntPtr xorPlane);
+        [DllImport(User32, SetLastError = true)] static extern IntPtr CreateIconIndirect(ref ICONINFO iconInfo);
         [DllImport(User32, SetLastError = true)] public static extern bool DestroyCursor(IntPtr hCursor);
         [DllImport(User32, SetLastError = true)] static extern bool GetIconInfo(IntPtr hIcon, out ICONINFO iconInfo);
         [DllImport(User32, SetLastError = true)] static extern bool CreateCaret(IntPtr hWnd, IntPtr hBitmap, int width, int height);

@@ -1052,9 +1052,11 @@ namespace System.Native
             System.Runtime.InteropServices.SafeHandle hMaskInv;
             System.Drawing.Size bitmapSize = Win32.GetBitmapSize(hSourceBitmap);
             // The mask bitmaps are built from the pixels matching transparentColor. The cursor
-            // takes its size from the source bitmap.
+            // takes its size from the source bitmap. The native CreateCursor takes raw mask bits,
+            // not bitmaps, so the cursor is made from the two mask bitmaps by CreateIconIndirect.
             CreateCursorMaskBitmaps(hSourceBitmap, bitmapSize, (COLORREF)transparentColor, out hMask, out hMaskInv);
-            hCursor = MustNotEqual(CreateCursor(hInstance, xHotspot, yHotspot, bitmapSize.Width, bitmapSize.Height, hMask.DangerousGetHandle(), hMaskInv.DangerousGetHandle()), System.IntPtr.Zero);
+            ICONINFO iconInfo = new ICONINFO { fIcon = false, xHotspot = xHotspot, yHotspot = yHotspot, hbmMask = hMask.DangerousGetHandle(), hBitmapColor = hMaskInv.DangerousGetHandle() };
+            hCursor = MustNotEqual(CreateIconIndirect(ref iconInfo), System.IntPtr.Zero);
             // The returned SafeCursorHandle owns the cursor. hMask and hMaskInv are not disposed
             // here.
             return new SafeCursorHandle(hCursor, true);

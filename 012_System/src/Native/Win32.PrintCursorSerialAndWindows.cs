@@ -120,8 +120,11 @@ namespace System.Native
             SafeHandle andMask, xorMask;
             Size size = GetBitmapSize(hSourceBitmap);
             CreateCursorMaskBitmaps(hSourceBitmap, size, transparentColor, out andMask, out xorMask);
-            nint hCursor = MustNotEqual(CreateCursor(hInstance, xHotspot, yHotspot, size.Width, size.Height,
-                andMask.DangerousGetHandle(), xorMask.DangerousGetHandle()), IntPtr.Zero);
+            // The native CreateCursor takes raw mask bits, not bitmaps, so the cursor is made from
+            // the two mask bitmaps by CreateIconIndirect.
+            ICONINFO iconInfo = new ICONINFO { fIcon = false, xHotspot = xHotspot, yHotspot = yHotspot,
+                hbmMask = andMask.DangerousGetHandle(), hBitmapColor = xorMask.DangerousGetHandle() };
+            nint hCursor = MustNotEqual(CreateIconIndirect(ref iconInfo), IntPtr.Zero);
             return new SafeCursorHandle(hCursor, true);
         }
 
