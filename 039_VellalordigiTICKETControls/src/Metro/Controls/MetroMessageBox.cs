@@ -263,7 +263,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
         #region Private methods
 
         /// <summary>
-        /// Maps Button1/2/3 to 1/2/3 and anything else to 0. The result feeds the TabIndex rotation
+        /// Maps Button1/2/3 to 0/1/2 and anything else to 0. The result feeds the TabIndex rotation
         /// above.
         /// </summary>
         private static int GetDefaultButtonIndex(MessageBoxDefaultButton value)
@@ -271,13 +271,13 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
             switch (value)
             {
                 case MessageBoxDefaultButton.Button1:
-                    return 1;
+                    return 0;
 
                 case MessageBoxDefaultButton.Button2:
-                    return 2;
+                    return 1;
 
                 case MessageBoxDefaultButton.Button3:
-                    return 3;
+                    return 2;
 
                 default:
                     return 0;
