@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Native;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
@@ -58,9 +59,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
             {
                 throw new ArgumentNullException("source");
             }
-            Point location = source.Location;
-            // Subtracts the control's location, which is relative to its parent, so the result is
-            // in the parent's frame only when value uses that same frame.
+            Point location = Win32.GetWindowRect(source.Handle).Location;
+            // Subtracts the window's top-left corner on the screen, frame included, so the result
+            // is relative to the window, not to its client area.
             return new Point(value.X - location.X, value.Y - location.Y);
         }
     }
