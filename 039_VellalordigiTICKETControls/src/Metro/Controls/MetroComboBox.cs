@@ -433,10 +433,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                     var button = DropDownButton;
                     if (button != null)
                     {
-                        // Padding and Content both leave out the button width minus its horizontal
+                        // Padding and Content both leave out the button width plus its horizontal
                         // margin. Content also removes Padding; Border removes only the border
                         // thickness.
-                        var width = button.GetPreferredSize(Size.Empty).Width - button.Margin.Horizontal;
+                        var width = button.GetPreferredSize(Size.Empty).Width + button.Margin.Horizontal;
                         ShapeHelper.DeflateRight(ref bounds, width);
                     }
                     break;
@@ -445,7 +445,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                     button = DropDownButton;
                     if (button != null)
                     {
-                        var width = button.GetPreferredSize(Size.Empty).Width - button.Margin.Horizontal;
+                        var width = button.GetPreferredSize(Size.Empty).Width + button.Margin.Horizontal;
                         ShapeHelper.DeflateRight(ref bounds, width);
                     }
                     ShapeHelper.Deflate(ref bounds, Padding);

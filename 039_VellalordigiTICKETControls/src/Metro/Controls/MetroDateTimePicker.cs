@@ -510,9 +510,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls
                     MetroGlyphComponent dropDownButton = this.DropDownButton;
                     if (dropDownButton != null)
                     {
-                        // Example: a preferred width of 20 with a horizontal margin of 4 takes 16
+                        // Example: a preferred width of 20 with a horizontal margin of 4 takes 24
                         // pixels off the right side.
-                        int width = dropDownButton.GetPreferredSize(Size.Empty).Width - dropDownButton.Margin.Horizontal;
+                        int width = dropDownButton.GetPreferredSize(Size.Empty).Width + dropDownButton.Margin.Horizontal;
                         ShapeHelper.DeflateRight(ref rectangle, width);
                     }
                     if (portion > MetroBoundsPortion.Padding)

@@ -131,10 +131,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
           // Arrow
           var dropDownButton = DropDownButton;
           if (dropDownButton != null) {
-            // The arrow's preferred width minus its horizontal margin. For example, a width of 20
-            // with a margin of 4 removes 16 pixels.
+            // The arrow's preferred width plus its horizontal margin. For example, a width of 20
+            // with a margin of 4 removes 24 pixels.
             var buttonWidth = dropDownButton.GetPreferredSize(Size.Empty).Width
-                              - dropDownButton.Margin.Horizontal;
+                              + dropDownButton.Margin.Horizontal;
             ShapeHelper.Deflate(ref result, 0, 0, buttonWidth, 0);
           }
 
