@@ -8,12 +8,17 @@ namespace System.Native
 
     partial class Win32
     {
-        internal static int TabCtrl_AdjustRect(nint hwnd, bool bLarger, Rectangle rect)
+        internal static int TabCtrl_AdjustRect(nint hwnd, bool bLarger, ref Rectangle rect)
         {
             RECT r = (RECT)rect;
-            // The RECT is passed by value, so any rectangle the control adjusts is not copied back
-            // to the caller.
-            return SNDMSG(hwnd, TCM.ADJUSTRECT, bLarger, r);
+            // The RECT is passed in native memory, and the rectangle the control adjusts there is
+            // copied back to the caller.
+            using (var hRect = Alloc(r))
+            {
+                int result = SNDMSG(hwnd, TCM.ADJUSTRECT, bLarger, hRect);
+                rect = (Rectangle)MarshalSafe.ToStruct<RECT>(hRect);
+                return result;
+            }
         }
 
         internal static bool TabCtrl_DeleteAllItems(nint hwnd)

@@ -6,12 +6,13 @@ namespace System.Native
 {
     public static partial class Win32
     {
-        public static void TabCtrl_AdjustRect(IntPtr hwnd, bool isDisplayRectangle, Rectangle rect)
+        public static void TabCtrl_AdjustRect(IntPtr hwnd, bool isDisplayRectangle, ref Rectangle rect)
         {
-            // The message works on a native RECT, so the Rectangle is copied into one and passed
-            // by ref.
+            // The message works on a native RECT, so the Rectangle is copied into one, passed
+            // by ref, and the adjusted RECT is copied back.
             var r = (RECT)rect;
             SendMessage(hwnd, TCM_ADJUSTRECT, BooleanIntPtrConverter.To(isDisplayRectangle), ref r);
+            rect = (Rectangle)r;
         }
 
         public static bool TabCtrl_DeleteAllItems(IntPtr hwnd)
