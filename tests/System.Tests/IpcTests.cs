@@ -53,6 +53,41 @@ namespace System.Tests
             }
         }
 
+        [Fact]
+        public void ConnectToAnEndPointThatNeverAnswersThrowsTimeout()
+        {
+            // A listener with a full backlog leaves later connection requests unanswered.
+            using (var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                listener.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                listener.Listen(0);
+                var endpoint = (IPEndPoint)listener.LocalEndPoint;
+                var queued = new Socket[8];
+                for (int i = 0; i < queued.Length; i++)
+                {
+                    queued[i] = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { Blocking = false };
+                    try { queued[i].Connect(endpoint); } catch (SocketException) { }
+                }
+
+                Exception thrown = null;
+                var connecting = new Thread(() =>
+                {
+                    try
+                    {
+                        using (var client = new IpcTcpClient(endpoint))
+                            client.Connect(TimeSpan.FromMilliseconds(500));
+                    }
+                    catch (Exception ex) { thrown = ex; }
+                }) { IsBackground = true };
+                connecting.Start();
+
+                Assert.True(connecting.Join(TimeSpan.FromSeconds(20)));
+                Assert.IsType<TimeoutException>(thrown);
+                foreach (var socket in queued)
+                    socket.Close();
+            }
+        }
+
         /// <summary>Frames each message between the start and end markers as XML.</summary>
         private class XmlStreamingProtocol : StreamingProtocol
         {

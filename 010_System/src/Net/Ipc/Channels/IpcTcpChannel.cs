@@ -239,11 +239,11 @@ namespace System.Net.Ipc.Channels
 
         // ------------ STATIC HELPERS -------------
 
-        /// <summary>Connects to the end point, retrying until the socket is connected.</summary>
+        /// <summary>Connects to the end point, retrying until the socket is connected or an attempt times out.</summary>
         private static Boolean TryConnect(Socket socket, IPEndPoint endpoint, TimeSpan timeout)
         {
-            // The loop repeats until the socket connects. Each timed-out attempt closes the socket
-            // and the error is swallowed, so the method can only return true.
+            // The loop repeats until the socket connects, retrying when the connection is refused.
+            // An attempt that times out closes the socket and returns false.
             Boolean wasBlocking = socket.Blocking; socket.Blocking = false;
             do
             {
@@ -257,6 +257,7 @@ namespace System.Net.Ipc.Channels
                     else
                     {
                         socket.Close();
+                        return false;
                     }
                 }
                 catch (SocketException socketEx) when (socketEx.ErrorCode == 10061)
