@@ -29,6 +29,17 @@ namespace System.Tests
         }
     }
 
+    // 010's month calendar helpers (System.Native.Win32); the user32 stand-in answers the message.
+    public class MonthCalendarTests
+    {
+        [Fact]
+        public void SizeRectToMinHandsBackTheRectangleTheControlLeft()
+        {
+            // The stand-in leaves the rectangle as it was sent.
+            Assert.Equal(new Drawing.Rectangle(1, 2, 30, 40), Native.Win32.MonthCal_SizeRectToMin(IntPtr.Zero, new Drawing.Rectangle(1, 2, 30, 40)));
+        }
+    }
+
     // 008's async results: ShineEncoder's (System.Native.Audio) and LazyAsyncResult (System.Net).
     public class AsyncResultTests
     {

@@ -384,8 +384,8 @@ namespace System.Native
         public static Rectangle MonthCal_SizeRectToMin(IntPtr hmc, Rectangle rect)
         {
             RECT temp = (RECT)rect;
-            var pIntPtr = SendMessage(hmc, MCM_SIZERECTTOMIN, IntPtr.Zero, ref temp);
-            return (Rectangle)Marshal.PtrToStructure(pIntPtr, typeof(RECT));
+            SendMessage(hmc, MCM_SIZERECTTOMIN, IntPtr.Zero, ref temp);
+            return (Rectangle)temp;
         }
 
         private static DateTime SysTimeToDateTime(ref SYSTEMTIME systemtime)
