@@ -75,10 +75,10 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying {
       get { return 0x020A; }
     }
     protected override int MouseXButtonDoubleClickMessageId {
-      get { return 0x020B; }
+      get { return 0x020D; }
     }
     protected override int MouseXButtonDownMessageId {
-      get { return 0x020D; }
+      get { return 0x020B; }
     }
     protected override int MouseXButtonUpMessageId {
       get { return 0x020C; }
