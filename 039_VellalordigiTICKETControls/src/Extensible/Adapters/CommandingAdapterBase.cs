@@ -201,7 +201,7 @@ namespace Vellalor.digiTICKET.Controls.Extensible.Adapters
         var component = Component;
         if (component != null)
         {
-          ExtensibleProxyManager.Remove<ItemsAdapterProviderBehaviorBase<TComponent>>(component);
+          ExtensibleProxyManager.Remove<CommandingAdapterBase<TComponent>>(component);
         }
         if (_Command != null)
           _Command.CanExecuteChanged -= OnCanExecuteChanged;
