@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -92,6 +93,40 @@ namespace Activity.Tests
 
             // The batch is now exported: the no-tickets branch ends the job without output.
             Assert.DoesNotContain("Job Output", RunMain(Json("DigiTicketExport")));
+        }
+
+        [Fact]
+        public void AnExportBatchWithNullContentTakesTheNoTicketsStep()
+        {
+            _ = Api.Value;
+            // The export service answers the batch request with a batch whose content is null.
+            var service = new HttpListener();
+            service.Prefixes.Add("http://127.0.0.1:18642/api/AutoExport/");
+            service.Start();
+            var served = false;
+            service.BeginGetContext(ar =>
+            {
+                try
+                {
+                    var response = service.EndGetContext(ar).Response;
+                    served = true;
+                    var bytes = System.Text.Encoding.UTF8.GetBytes("{\"Base64Content\":null}");
+                    response.OutputStream.Write(bytes, 0, bytes.Length);
+                    response.Close();
+                }
+                catch (Exception) { }
+            }, null);
+            try
+            {
+                var output = RunMain(Json("NullBatchExport", "{\"Text\":\"none\"}"));
+
+                Assert.True(served);
+                Assert.Contains("Job Output: {\"NoTickets\":[\"none\"]}", output);
+            }
+            finally
+            {
+                service.Close();
+            }
         }
 
         [Fact]

@@ -142,7 +142,7 @@ namespace Vellalor.Activity.Common.digiTICKET.Activities.Exporting
 
         // A null reply from a failed HTTP call is treated the same as an empty batch, so a server
         // error also takes the no-tickets branch.
-        if (autoExportData?.Content == null || autoExportData.Content.Length < 1)
+        if (autoExportData?.Base64Content == null || autoExportData.Content.Length < 1)
         {
             ParentSequence.LogInfo("No Tickets to Export");
             ParentSequence.NextId = NoTicketsToExportSequenceId;
