@@ -18,7 +18,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket.Customer.Modules.InputInfos
     {
         public const string COUNTY_INPUT_NAME = "ddlCounty";
         public const string SECONDARY_ADDRESS_CHECKBOX_INPUT_NAME = "chkDefendantSecondaryAddress";
-        public const string SECONDARY_ADDRESS_STATE_INPUT_NAME = "txtSecondaryState";
+        public const string SECONDARY_ADDRESS_STATE_INPUT_NAME = "ddlSecondaryState";
 
         /// <summary>
         /// This cast only holds because both constructors take a ViolationInputCollectionCaldaNor. A
