@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
-using System.Native;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Vellalor.digiTICKET.Controls.Metro.Controls.Internal;
@@ -59,10 +58,9 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls {
             {
                 throw new ArgumentNullException("source");
             }
-            Point location = Win32.GetWindowRect(source.Handle).Location;
             // Subtracts the window's top-left corner on the screen, frame included, so the result
             // is relative to the window, not to its client area.
-            return new Point(value.X - location.X, value.Y - location.Y);
+            return Messages.NonClientHelper.ScreenToWindow(source.Handle, value);
         }
     }
 }

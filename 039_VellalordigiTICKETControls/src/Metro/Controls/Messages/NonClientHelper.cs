@@ -73,7 +73,7 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages
             Native.Win32.RedrawWindow(hWnd, r, hUpdateRegion, flags);
         }
 
-        private static Point ScreenToWindow(IntPtr hWnd, Point value)
+        internal static Point ScreenToWindow(IntPtr hWnd, Point value)
         {
             var r = Native.Win32.GetWindowRect(hWnd);
             return new Point(value.X - r.X, value.Y - r.Y);
