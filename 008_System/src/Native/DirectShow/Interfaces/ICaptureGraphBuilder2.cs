@@ -142,8 +142,8 @@ namespace System.Native.DirectShow
             [In] DsGuid category,
             [In] DsGuid mediaType,
             [In] IBaseFilter filter,
-            [In] long start,
-            [In] long stop,
+            [In] DsLong start,
+            [In] DsLong stop,
             [In] short startCookie,
             [In] short stopCookie);
 
