@@ -86,9 +86,13 @@ namespace System.Native
         {
             RECT retval = new RECT();
 
-            // The RECT is handed over as an object, so whether the control's writes reach retval
-            // depends on how SendMessage marshals it.
-            SNDMSG(hwndCtl, LB.GETITEMRECT, index, retval);
+            // The RECT is handed over in native memory, and the rectangle the control writes there
+            // is copied back into retval.
+            using (var hRect = Alloc(retval))
+            {
+                SNDMSG(hwndCtl, LB.GETITEMRECT, index, hRect);
+                retval = MarshalSafe.ToStruct<RECT>(hRect);
+            }
 
             return retval;
         }
