@@ -133,25 +133,27 @@ namespace System.Native
             {
                 using(hFindFile)
                 {
-                    // Each entry is yielded with its own folder, directories included. With
-                    // AllDirectories, a directory other than "." or ".." is searched right after
-                    // it is yielded, using the same pattern.
+                    // Each entry is yielded with its own folder, directories included.
                     do
                     {
                         // return current file
                         yield return new KeyValuePair<string, WIN32_FIND_DATA>(folder, findData);
-                        // if option includes all directories, also enumerate subfolders
-                        if (searchOption == SearchOption.AllDirectories && (findData.FileAttributes & FILE_ATTRIBUTE.DIRECTORY) != 0 && !findData.FileName.Equals(".") && !findData.FileName.Equals(".."))
-                        {
-                            // enumerate all files
-                            foreach (KeyValuePair<string, WIN32_FIND_DATA> item in FindFilesWithDirectoryNames(Path.Combine(Path.Combine(folder, findData.FileName), Path.GetFileName(fullPath)), searchOption))
-                            {
-                                // return file with complete file name
-                                yield return item;
-                            }
-                        }
                     }
                     while (FindNextFile(hFindFile, out findData));
+                }
+            }
+            // if option includes all directories, also enumerate subfolders: every one, whether
+            // or not its name matches the pattern, searched with the same pattern
+            if (searchOption == SearchOption.AllDirectories)
+            {
+                foreach (var subfolderName in FindSubFolderNames(folder))
+                {
+                    // enumerate all files
+                    foreach (KeyValuePair<string, WIN32_FIND_DATA> item in FindFilesWithDirectoryNames(Path.Combine(Path.Combine(folder, subfolderName), Path.GetFileName(fullPath)), searchOption))
+                    {
+                        // return file with complete file name
+                        yield return item;
+                    }
                 }
             }
 		}

@@ -187,20 +187,22 @@ namespace System.Native
 						// The key is the folder that was searched, not the path of the entry
 						// itself.
 						yield return new KeyValuePair<string, WIN32_FIND_DATA>(directoryName, findData);
-						
-						// Skipping "." and ".." prevents endless recursion into the same or the
-						// parent folder. A directory is yielded before its contents.
-						if(searchOption == SearchOption.AllDirectories && (findData.FileAttributes & FILE_ATTRIBUTE.DIRECTORY) != 0 && !findData.FileName.Equals(".") && !findData.FileName.Equals(".."))
-						{
-							// Nested folders are searched with "*", so the caller's pattern
-							// applies only to the top folder.
-							foreach(KeyValuePair<string, WIN32_FIND_DATA> item in FindFilesWithDirectoryNames(System.IO.Path.Combine(System.IO.Path.Combine(directoryName, findData.FileName), "*"), searchOption))
-							{
-								yield return item;
-							}
-						}
 					}
 					while(Win32.FindNextFile(handle, out findData));
+				}
+			}
+			
+			// Every subfolder is searched, whether or not its name matches the pattern, and with
+			// the caller's pattern. FindSubFolderNames skips "." and "..", which prevents endless
+			// recursion into the same or the parent folder.
+			if(searchOption == SearchOption.AllDirectories)
+			{
+				foreach(string subFolder in FindSubFolderNames(directoryName))
+				{
+					foreach(KeyValuePair<string, WIN32_FIND_DATA> item in FindFilesWithDirectoryNames(System.IO.Path.Combine(System.IO.Path.Combine(directoryName, subFolder), System.IO.Path.GetFileName(fullPath)), searchOption))
+					{
+						yield return item;
+					}
 				}
 			}
 		}
