@@ -9,8 +9,8 @@ namespace System.Native.Audio
     {
         /// <summary>
         /// Reads and checks a RIFF/WAVE header from the current stream position. Only PCM with at
-        /// most two channels is accepted. On return the stream has been advanced past the data
-        /// chunk header and past the leading run of identical blocks, so those bytes are consumed.
+        /// most two channels is accepted. On return the stream is positioned past the data chunk
+        /// header, at the start of the sample data.
         /// </summary>
         internal static WAVEFORMATEX ReadHeader(Stream stream)
         {
@@ -175,6 +175,7 @@ namespace System.Native.Audio
             }
 
             var dataSize = BitConverter.ToInt32(dataHeaderBytes, 4);
+            var dataStart = stream.Position;
 
             // Now the fun part - we need the check the next block of data to
             // see if it is empty. Some apps (even apps that are meant to
@@ -190,12 +191,12 @@ namespace System.Native.Audio
                 throw new FormatException("Invalid file format");
             }
 
-            // Keep reading until we find a block that differs from the first one.
+            // Keep reading until we find a block that differs from the first one, or the data ends.
             while (true)
             {
                 if (stream.Read(buffer2, 0, blockAlign) != blockAlign)
                 {
-                    throw new FormatException("Invalid file format");
+                    break;
                 }
 
                 var allZero = true;
@@ -216,6 +217,7 @@ namespace System.Native.Audio
                     break;
                 }
             }
+            stream.Position = dataStart;
 
             // Finally build the format and return
 
