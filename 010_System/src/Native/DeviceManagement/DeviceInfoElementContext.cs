@@ -6,13 +6,15 @@ using System.Runtime.InteropServices;
 namespace System.Native.DeviceManagement
 {
     /// <summary>
-    /// Per-element view of a device info set that holds the set's handle only weakly and can
-    /// recreate it from Filter once the handle has been collected or invalidated.
+    /// Per-element view of a device info set that holds the set's handle only weakly until it is
+    /// first handed out, and can recreate it from Filter once the handle has been collected or
+    /// invalidated. The handle last handed out is held, so it stays open while a caller uses it.
     /// </summary>
     internal class DeviceInfoElementContext
     {
         private object _SyncRoot = new object();
         private WeakReference _WeakDeviceInfoSet;
+        private DisposingWrapper<SafeHandle> _DeviceInfoSet;
 
         public SP_DEVINFO_DATA DeviceInfoData;
 
@@ -119,6 +121,7 @@ namespace System.Native.DeviceManagement
                         this._WeakDeviceInfoSet.Target = retval;
                     }
                 }
+                this._DeviceInfoSet = retval;
             }
 
             return retval.Value;
