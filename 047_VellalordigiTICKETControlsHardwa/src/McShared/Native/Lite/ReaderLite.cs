@@ -311,6 +311,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite
                     {
                         imagerParams.AimType = value;
                         Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite.PInvokes.SetReaderParams(this._Handle, imagerParams);
+                        this._ReaderParams = imagerParams;
                     }
                 }
                 else
@@ -323,6 +324,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite
                         {
                             laserParams.AimType = value;
                             Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.Lite.PInvokes.SetReaderParams(this._Handle, laserParams);
+                            this._ReaderParams = laserParams;
                         }
                     }
                     else
