@@ -42,12 +42,12 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands.Zpl
         /// <summary>
         /// Calibrates the printer's media sensor and establishes the media type: continuous, non-continuous, or to use the value you entered with the ~JS command.
         /// </summary>
-        public const string PRINTER_CALIBRATE = "\nJC";
+        public const string PRINTER_CALIBRATE = TILDE + "JC";
         /// <summary>
         /// Prints a configuration label used to verify the setup of the printer.  The label contains information on printer darkness, country language, tear-off position,
         /// memory, firmware version, and ON/OFF status of optional accessories such as serial or parallel communications cards.
         /// </summary>
-        public const string PRINTER_CONFIG_LABEL = "\nWC";
+        public const string PRINTER_CONFIG_LABEL = TILDE + "WC";
         /// <summary>
         /// Returns information including model name, dpi, memory and firmware version.
         /// </summary>
