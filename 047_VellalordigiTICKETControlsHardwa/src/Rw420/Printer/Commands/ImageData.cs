@@ -16,6 +16,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer.Commands
 
             _BmpData = bitmap.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             _RgbValues = GetRgbValues();
+            bitmap.UnlockBits(_BmpData);
         }
         Bitmap _Bitmap;
         BitmapData _BmpData;
