@@ -152,14 +152,14 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
     }
 
 
-    internal int GetPageCount() {
+    internal virtual int GetPageCount() {
       // Counts pages across all groups. Example: groups of 2 and 3 pages give 5.
       return this.SelectMany(x => x)
                  .Count();
     }
 
 
-    internal IPage[] GetPages() {
+    internal virtual IPage[] GetPages() {
       return this.SelectMany(x => x)
                  .ToArray();
     }

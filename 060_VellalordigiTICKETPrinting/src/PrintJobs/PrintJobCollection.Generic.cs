@@ -93,6 +93,15 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         { _InternalCollection.Insert(index, item); }
 
         /// <summary>
+        /// The pages are those of the members, in member order.
+        /// </summary>
+        internal override int GetPageCount()
+        { return _InternalCollection.Cast<PrintJob>().Sum(x => x.GetPageCount()); }
+
+        internal override IPage[] GetPages()
+        { return _InternalCollection.Cast<PrintJob>().SelectMany(x => x.GetPages()).ToArray(); }
+
+        /// <summary>
         /// Each member renders itself, and the pages are joined in member order.
         /// </summary>
         public override IEnumerable<ISvgPage> CreateSvg(RectangleF pageBounds)

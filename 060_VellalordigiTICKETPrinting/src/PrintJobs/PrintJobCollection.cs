@@ -92,6 +92,15 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         { _InternalCollection.Insert(index, item); }
 
         /// <summary>
+        /// The pages are those of the members, in member order.
+        /// </summary>
+        internal override int GetPageCount()
+        { return _InternalCollection.Cast<PrintJob>().Sum(x => x.GetPageCount()); }
+
+        internal override IPage[] GetPages()
+        { return _InternalCollection.Cast<PrintJob>().SelectMany(x => x.GetPages()).ToArray(); }
+
+        /// <summary>
         /// Pages come out in member order; each member renders itself from its own data.
         /// </summary>
         public override IEnumerable<ISvgPage> CreateSvg(RectangleF pageBounds)

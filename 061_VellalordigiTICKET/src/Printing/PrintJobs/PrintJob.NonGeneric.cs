@@ -127,13 +127,14 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
 
         internal int GetPageCount()
         {
-            // Counts pages across all collections, not the collections themselves.
-            return this.SelectMany(x => x).Count();
+            // Counts pages across all collections, not the collections themselves; a combined job's
+            // descendants are those of its member jobs.
+            return GetDescendants().OfType<Page>().Count();
         }
 
         internal Page[] GetPages()
         {
-            return this.SelectMany(x => x).ToArray();
+            return GetDescendants().OfType<Page>().ToArray();
         }
 
         public void Insert(int index, Page item)
