@@ -73,16 +73,16 @@ namespace Vellalor.digiTICKET.Modules.InputInfos
 
 
 		/// <summary>
-		/// Copies references, not values, so afterwards both objects share the same input infos.
+		/// Copies values, not references: each of the target's own input infos takes this one's value.
 		/// </summary>
 		public void CopyTo(CommonAddressInputInfos target)
 		{
 			if (target == null)
 				throw new ArgumentNullException("target");
-			target.Line1 = this.Line1;
-			target.City = this.City;
-			target.State = this.State;
-			target.Zip = this.Zip;
+			target.Line1.BaseValue = this.Line1.BaseValue;
+			target.City.BaseValue = this.City.BaseValue;
+			target.State.BaseValue = this.State.BaseValue;
+			target.Zip.BaseValue = this.Zip.BaseValue;
 		}
 
 		/// <summary>
