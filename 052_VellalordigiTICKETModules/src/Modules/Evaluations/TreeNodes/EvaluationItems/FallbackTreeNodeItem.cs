@@ -40,10 +40,12 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.TreeNodes.EvaluationIt
 
         public void SetMatchingItems(IEnumerable<IEvaluationItem> value)
         {
-            IEnumerable<TreeNodeItem> oldOverrideItems = this.OverrideItems;
+            IEnumerable<TreeNodeItem> oldOverrideItems = this.OverrideItems.ToArray();
             // A null value clears the items; every element must be a TreeNodeItem, or the cast
-            // throws.
-            _OverrideItems = (value ?? Enumerable.Empty<IEvaluationItem>()).Cast<TreeNodeItem>().ToArray();
+            // throws. The list the children were built on is refilled, not replaced.
+            var overrideItems = (value ?? Enumerable.Empty<IEvaluationItem>()).Cast<TreeNodeItem>().ToArray();
+            _OverrideItems.Clear();
+            _OverrideItems.AddRange(overrideItems);
 
             OnMatchingItemsChanged();
 
@@ -53,8 +55,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.Evaluations.TreeNodes.EvaluationIt
         }
 
         /// <summary>
-        /// Filled only once; items already built are kept, so later override changes reach
-        /// listeners only through CollectionChanged.
+        /// Filled only once, with the override list itself, so later matching items show in it and
+        /// reach listeners through CollectionChanged.
         /// </summary>
         protected override void EnsureItems(ref IReadOnlyList<TreeNodeItem> items)
         {
