@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 using Vellalor.digiTICKET.Utilities;
 using Vellalor.digiTICKET.Utilities.Annotations;
@@ -94,9 +95,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
             switch (reader.Name)
             {
                 case NAME: _Name = reader.ReadElementContentAsString(); break;
-                // Values are split on commas with no escaping, so a parameter that itself contains
-                // a comma reads back as two parameters.
-                case PARAMETERS: Parameters = reader.ReadElementContentAsString().Split(','); break;
+                // Each parameter has its own element, so a value that contains a comma stays one parameter.
+                case PARAMETERS: Parameters = (Parameters ?? new string[0]).Concat(new[] { reader.ReadElementContentAsString() }).ToArray(); break;
 
                 default: base.SetValueFromXml(reader); break;
             }
@@ -111,8 +111,8 @@ namespace Vellalor.digiTICKET.Data.DataFramework.Supporting.Xsql
 
             if (Parameters != null && Parameters.Length > 0)
             {
-                // Written unescaped and comma-joined; SetValueFromXml splits it the same way.
-                writer.AddItem(PARAMETERS, String.Join(",", Parameters));
+                // One element per parameter; SetValueFromXml appends each in turn.
+                foreach (var parameter in Parameters) writer.WriteElementString(PARAMETERS, parameter);
             }
 
             base.WriteXml(writer);
