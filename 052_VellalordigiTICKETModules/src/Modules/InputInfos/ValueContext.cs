@@ -49,8 +49,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
 
         /// <summary>
         /// Rebuilds DlScannedValueOverrides from the current configuration on every call, using
-        /// only enabled mappings. ToDictionary throws if two enabled mappings have DLFields that
-        /// differ only by case.
+        /// only enabled mappings. Enabled mappings of one DLField (ignoring case) are joined into
+        /// one pair of '|'-separated lists, so each of them still replaces its values.
         /// </summary>
         public Boolean TryGetReplacementValue(string fieldName, string value, out string result)
         {
@@ -61,7 +61,8 @@ namespace Vellalor.digiTICKET.Modules.Modules.InputInfos
                 new Dictionary<string, KeyValuePair<string, string>>(
                     Configuration.Configuration.Current.ClientShared.DLScanning.ValueMappings.Values
                 .Where(x => x.IsEnabled)
-                .ToDictionary(x => x.DLField, y => new KeyValuePair<string, string>(y.FromValue, y.ToValue), StringComparer.CurrentCultureIgnoreCase)));
+                .GroupBy(x => x.DLField, StringComparer.CurrentCultureIgnoreCase)
+                .ToDictionary(x => x.Key, y => new KeyValuePair<string, string>(String.Join("|", y.Select(z => z.FromValue)), String.Join("|", y.Select(z => z.ToValue))), StringComparer.CurrentCultureIgnoreCase)));
 
 
             // With no matching field this yields a default pair whose Key is null, so the block
