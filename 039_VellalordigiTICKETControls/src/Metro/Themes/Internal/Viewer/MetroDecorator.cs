@@ -173,12 +173,12 @@ namespace Vellalor.digiTICKET.Controls.Metro.Themes.Internal.Viewer
 
         protected virtual void OnViewChanged(DecoratorView value)
         {
+            // Cleared so the text is rebuilt with the new view on the next read.
+            this._Text = null;
             // Only children already built are updated. Children built later copy this node's view
             // in their constructor.
             if (this._Children != null)
             {
-                // Cleared so the text is rebuilt with the new view on the next read.
-                this._Text = null;
                 foreach (var child in this._Children)
                 {
                     child.View = value;
