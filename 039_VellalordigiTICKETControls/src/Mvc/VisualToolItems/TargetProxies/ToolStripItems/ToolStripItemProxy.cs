@@ -36,6 +36,9 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies.ToolStr
         public ToolStripItemProxy(TToolStripItem target)
             : base(target)
         {
+            // The item's enabled changes are passed on as this proxy's EnabledChanged; a weak
+            // event subscription keeps the item from holding this proxy alive.
+            WeakEventManager.AddHandler<TToolStripItem, System.EventHandler>(target, "EnabledChanged", OnTargetEnabledChanged);
         }
 
         public object Image
@@ -220,6 +223,11 @@ namespace Vellalor.digiTICKET.Controls.Mvc.VisualToolItems.TargetProxies.ToolStr
         private void OnTargetClick(object sender, EventArgs e)
         {
             OnClick();
+        }
+
+        private void OnTargetEnabledChanged(object sender, EventArgs e)
+        {
+            OnEnabledChanged();
         }
 
         private void OnTargetOwnerChanged(object sender, System.EventArgs e)
