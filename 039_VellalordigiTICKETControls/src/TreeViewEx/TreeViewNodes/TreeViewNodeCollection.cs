@@ -146,7 +146,7 @@ namespace Vellalor.digiTICKET.Controls.TreeViewEx.TreeViewNodes
 		{
 			// This recurses through each child's own collection, so it covers every level below
 			// this one.
-			return _InternalNodeCollection.SelectMany(x => x.ParentNodeCollection.DescendantNodes);
+			return _InternalNodeCollection.SelectMany(x => x.Nodes.Concat(x.Nodes.DescendantNodes));
 		}
 
 		/// <summary>
