@@ -72,13 +72,11 @@ namespace Vellalor.digiTICKET.Utilities.Collections
 		}
 
 		/// <summary>
-		/// Unlike the public Remove, this throws NotSupportedException when the item is not present
-		/// instead of returning false.
+		/// As IList requires, an item that is not present leaves the list unchanged.
 		/// </summary>
 		void IList.Remove(object value)
 		{
-			if (!Remove(value))
-				throw new NotSupportedException();
+			Remove(value);
 		}
 
 		public void RemoveAt(int index)
