@@ -361,8 +361,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters
                 }
                 else
                 {
-                    // Bad Base64 text is passed to ExceptionHandler and then rethrown, so this
-                    // TryConvertTo throws instead of returning false.
+                    // Bad Base64 text is passed to ExceptionHandler with Ignore importance and
+                    // becomes a false return.
                     try
                     {
                         result = Convert.FromBase64String(value);
@@ -370,12 +370,11 @@ namespace Vellalor.digiTICKET.Utilities.Converters
                     catch (Exception ex)
                     {
                         result = null;
-                        ExceptionHandler.Handle(ex);
-                        throw;
+                        ExceptionHandler.Handle(ex, ErrorImportance.Ignore);
                     }
                 }
-                // Only null input returns false; empty input gives a zero-length array and
-                // succeeds.
+                // Null input and bad Base64 text return false; empty input gives a zero-length
+                // array and succeeds.
                 return (result != null);
             }
 

@@ -59,8 +59,8 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 			}
 			else
 			{
-				// Malformed Base64 is passed to the exception handler and then rethrown, so this
-				// method throws rather than returning false.
+				// Malformed Base64 is passed to the exception handler with Ignore importance and
+				// becomes a false return.
 				try
 				{
 					result = Convert.FromBase64String(value);
@@ -69,8 +69,7 @@ namespace Vellalor.digiTICKET.Utilities.Converters.TypeConverters
 				{
 					result = null;
 
-					ExceptionHandler.Handle(exc);
-					throw;
+					ExceptionHandler.Handle(exc, ErrorImportance.Ignore);
 				}
 			}
 

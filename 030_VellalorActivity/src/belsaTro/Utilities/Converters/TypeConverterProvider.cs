@@ -523,7 +523,7 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
 
         /// <summary>
         /// Null fails. An empty string gives an empty array. Any other value must be valid Base64,
-        /// or the FormatException from Convert is rethrown.
+        /// or it fails.
         /// </summary>
         private static bool TryConvert(string value, out byte[] result)
         {
@@ -544,7 +544,6 @@ namespace Vellalor.Activity.belsaTro.Utilities.Converters
                 catch
                 {
                     result = null;
-                    throw;
                 }
             }
 
