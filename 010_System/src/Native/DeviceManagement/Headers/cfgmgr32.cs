@@ -146,12 +146,12 @@ namespace System.Native.DeviceManagement.Headers
             CM_LOCATE_DEVNODE flags);
 
         /// <summary>
-        /// vetoName is an immutable string passed as an output buffer; nameLength is the capacity
+        /// vetoName is the output buffer the veto name is written into; nameLength is its capacity
         /// in characters that the call may write.
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
         public static extern CONFIGRET CM_Request_Device_Eject(DEVINST devInst,
-            out PNP_VETO_TYPE vetoType, string vetoName, int nameLength, uint flags = 0);
+            out PNP_VETO_TYPE vetoType, StringBuilder vetoName, int nameLength, uint flags = 0);
 
         /// <summary>
         /// Returns normally only on SUCCESS; every other known code throws an IOException with a

@@ -277,14 +277,14 @@ namespace System.Native.DeviceManagement.Headers
         );
 
         /// <summary>
-        /// vetoName is a plain string, so the marshaller does not copy text back into it. Any veto
-        /// name the call writes is not seen by the caller.
+        /// vetoName is a buffer the marshaller copies back from, so the veto name the call writes
+        /// is seen by the caller.
         /// </summary>
         [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
         public static extern CONFIGRET CM_Request_Device_Eject (
             uint                    devInst,
             out PNP_VETO_TYPE       vetoType,
-            string                  vetoName,
+            System.Text.StringBuilder vetoName,
             int                     nameLength,
             uint                    flags
         );        
