@@ -202,6 +202,26 @@ namespace System.Tests
             Assert.Equal(new IntPtr(8 + 3 * IntPtr.Size), Marshal.OffsetOf(typeof(System.Native.SYSTEM_INFO), "NumberOfProcessors"));
             Assert.Equal(24 + 3 * IntPtr.Size, Marshal.SizeOf(typeof(System.Native.SYSTEM_INFO)));
         }
+
+        [Fact]
+        public void MenuBarInfoReadsBothFocusFlagsFromOneValue()
+        {
+            // Natively both flags are the low two bits of the one 4-byte value after the handles.
+            var bytes = new byte[IntPtr.Size == 8 ? 48 : 32];
+            bytes[IntPtr.Size == 8 ? 40 : 28] = 3;
+            Assert.Equal(bytes.Length, Marshal.SizeOf(typeof(System.Native.MENUBARINFO)));
+            var ptr = Marshal.AllocHGlobal(bytes.Length);
+            try
+            {
+                Marshal.Copy(bytes, 0, ptr, bytes.Length);
+                var info = (System.Native.MENUBARINFO)Marshal.PtrToStructure(ptr, typeof(System.Native.MENUBARINFO));
+                Assert.True(info.fBarFocused && info.fFocused);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
+        }
     }
 
     public class ArrayStreamTests

@@ -94,11 +94,12 @@ namespace System.Native
         public IntPtr hMenu;
         public IntPtr hwndMenu;
         /// <summary>
-        /// These bool fields use the default marshalling as a 4-byte Win32 BOOL, so each flag takes
-        /// four bytes in the layout.
+        /// Natively fBarFocused and fFocused are bit fields, the low two bits of this one 4-byte
+        /// value.
         /// </summary>
-        public bool fBarFocused;
-        public bool fFocused;
+        uint focusFlags;
+        public bool fBarFocused { get { return (focusFlags & 1) != 0; } }
+        public bool fFocused { get { return (focusFlags & 2) != 0; } }
     }
 
     public struct MENUINFO
