@@ -162,7 +162,7 @@ namespace System.Native
         [DllImport(User32, SetLastError = true)] static extern bool RemoveMenu(IntPtr hMenu, uint position, MF flags);
         [DllImport(User32, SetLastError = true)] static extern bool DrawMenuBar(IntPtr hWnd);
         [DllImport(User32)] static extern MF GetMenuState(IntPtr hMenu, uint id, MF flags);
-        [DllImport(User32, SetLastError = true)] static extern bool GetMenuBarInfo(IntPtr hWnd, OBJID idObject, long idItem, ref MENUBARINFO info);
+        [DllImport(User32, SetLastError = true)] static extern bool GetMenuBarInfo(IntPtr hWnd, OBJID idObject, int idItem, ref MENUBARINFO info);
         [DllImport(User32, SetLastError = true)] static extern bool GetMenuInfo(IntPtr hMenu, ref MENUINFO info);
         [DllImport(User32, EntryPoint = "GetMenuItemInfoW", SetLastError = true)] static extern bool GetMenuItemInfo(IntPtr hMenu, uint item, bool byPosition, ref MENUITEMINFO info);
         [DllImport(User32, SetLastError = true)] static extern bool GetMenuItemRect(IntPtr hWnd, IntPtr hMenu, uint item, ref RECT rect);

@@ -48,7 +48,7 @@ namespace System.Native {
         {
             // cbSize must be set before the call or the API rejects the structure.
             MENUBARINFO value = new MENUBARINFO() { cbSize = (uint)Marshal.SizeOf(typeof(MENUBARINFO)) };
-            MustEqual(GetMenuBarInfo(hwnd, idObject, idItem, ref value), true);
+            MustEqual(GetMenuBarInfo(hwnd, idObject, (int)idItem, ref value), true);
             return value;
         }
 
