@@ -233,13 +233,13 @@ namespace System.Native.DeviceManagement.Hid.Headers
         /// number the call set.
         /// </summary>
         [DllImport("hid.dll", SetLastError = true)]
-        public static extern HIDP_STATUS HidP_SetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, HIDP_DATA[] usageList, ref uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
+        public static extern HIDP_STATUS HidP_SetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, ushort[] usageList, ref uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
 
         /// <summary>
         /// Same layout as HidP_SetUsages, but it clears the listed usages. usageLength is again
         /// passed by ref.
         /// </summary>
         [DllImport("hid.dll", SetLastError = true)]
-        public static extern HIDP_STATUS HidP_UnsetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, HIDP_DATA[] usageList, ref uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
+        public static extern HIDP_STATUS HidP_UnsetUsages(HIDP_REPORT_TYPE reportType, HID_USAGE_PAGE usagePage, ushort linkCollection, ushort[] usageList, ref uint usageLength, SafeHandle preparsedData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 7)] byte[] report, int reportLength);
     }
 }
