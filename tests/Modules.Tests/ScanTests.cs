@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Native;
 using System.Net.Bluetooth.Stacks;
@@ -7,6 +8,8 @@ using System.Text;
 using System.Threading;
 using Stubs.BluetoothLoopback;
 using Stubs.Rw420Printer;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands;
+using Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing.Commands.Imaging;
 using Vellalor.digiTICKET.Controls.Hardware.Printer;
 using Vellalor.digiTICKET.Controls.Hardware.Providers.Bluetooth;
 using Vellalor.digiTICKET.Controls.Hardware.Zebra.Rw420.Printer;
@@ -78,6 +81,19 @@ namespace Modules.Tests
                     session.SelectedController = summary;
                 }
             }
+        }
+
+        [Fact]
+        public void HoneywellImageShipSetsHistogramStretchApartFromHistogramShip()
+        {
+            // "1H" turns the histogram stretch on; histogram shipping ("W") stays off.
+            var stream = new MemoryStream(Encoding.ASCII.GetBytes("IMGSHP1H"));
+            IHoneywellCommand command;
+            Assert.True(ImagingCommand.TryParse(stream, out command));
+            var ship = (ImageShipCommand)command;
+            Assert.True(ship.TrySetModifier(stream));
+            Assert.True(ship.HistogramStretchEnabled);
+            Assert.False(ship.ShipHistogram);
         }
     }
 }

@@ -23,6 +23,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
         private const string FORMAT = "F";
         private const string GAMMA_CORRECTION = "K";
         private const string HISTOGRAM_SHIP = "W";
+        private const string HISTOGRAM_STRETCH = "H";
         private const string INFINITY_FILTER = "A";
         private const string INVERT_X_AXIS = "IX";
         private const string INVERT_Y_AXIS = "IY";
@@ -73,7 +74,8 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
             { PIXEL_SHIP,					new HoneywellEnumCommandModifier<PixelShip>(PixelShip.Every1)},
             { DOCUMENT_FILTER,				new HoneywellCommandModifier<Byte>(0, x => x > -1 && x < 256, x => (byte)x)},
             { BLUR,							new HoneywellBooleanCommandModifier()},
-            { HISTOGRAM_SHIP,				new HoneywellBooleanCommandModifier()}
+            { HISTOGRAM_SHIP,				new HoneywellBooleanCommandModifier()},
+            { HISTOGRAM_STRETCH,			new HoneywellBooleanCommandModifier()}
         };
 
         public Rectangle CropBounds {
@@ -99,7 +101,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
         }
 
         public Boolean HistogramStretchEnabled {
-            get { return (Boolean)this.CommandModifierDictionary[HISTOGRAM_SHIP].Value; }
+            get { return (Boolean)this.CommandModifierDictionary[HISTOGRAM_STRETCH].Value; }
         }
 
         public Boolean InfinityFilterEnabled {
@@ -143,7 +145,7 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Honeywell.Scanning.Preprocessing
         }
 
         /// <summary>
-        /// This reads the same "W" entry as HistogramStretchEnabled.
+        /// This reads the "W" entry; HistogramStretchEnabled reads the "H" entry.
         /// </summary>
         public Boolean ShipHistogram {
             get { return (Boolean)this.CommandModifierDictionary[HISTOGRAM_SHIP].Value; }
