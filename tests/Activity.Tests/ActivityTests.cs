@@ -155,6 +155,13 @@ namespace Activity.Tests
         }
 
         [Fact]
+        public void FastJobMarksAParkingTicketAsAParkingViolation()
+        {
+            // The incident has no injuries: the flag comes from the ticket's IsParking.
+            Assert.Contains("\"IsParkingViolation\":true", RunMain(Json("FastVelriRix", "{\"CitationNumber\":\"T101\"}")));
+        }
+
+        [Fact]
         public void IxvevioJobChopsPdfPerPage()
         {
             var pdf = WorkFile("pdf/C1.pdf");

@@ -205,7 +205,7 @@ namespace Vellalor.Activity.Exporting.FAST.VelriRix.Activities
                                            IsCommercialVehicle = bool.Parse((string)m.m.m.m.m.m.m.m.m.vehicle?.Element("IsCommercial") ?? "false"),
                                            OccurenceCity = "Dravarex",
                                            OccurenceState = "Texas",
-                                           IsParkingViolation = bool.Parse((string)m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.incident.Element("HasInjuries") ?? "false"),
+                                           IsParkingViolation = bool.Parse((string)m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.firstTicket.Element("IsParking") ?? "false"),
                                            CourtInformation = new Courtinformation
                                            {
                                                CourtDate = (DateTime?)m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.m.firstTicket.Element("CourtDate")
