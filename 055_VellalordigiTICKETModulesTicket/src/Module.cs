@@ -517,7 +517,7 @@ namespace Vellalor.digiTICKET.Modules.Ticket
     {
       try
       {
-        if (IncidentInputs.Violation.IsAllDistrict.Exists)
+        if (IncidentInputs.Violation.IsAllDistrict.Exists && incident.Tickets.Count > 0)
           IncidentInputs.Violation.IsAllDistrict.Value = incident.Tickets[0].Court.CourtType.Key.Equals(DistrictCourtTypeKey, StringComparison.CurrentCultureIgnoreCase);
 
         Violations.Clear();
