@@ -79,6 +79,12 @@ namespace Decoding.Tests
         }
 
         [Fact]
+        public void PrinterConfigurationBarcodeWithOnlyTheAddressDecodes()
+        {
+            Assert.Equal("001122334455", Scans.Decode<IDecodedPrinterConfiguration>("PcFg;00:11:22:33:44:55").MacAddress);
+        }
+
+        [Fact]
         public void DecalParserTakesRequiredNumberAndRefusesBlankOrOtherLength()
         {
             // Set up as the PritaNix decal decoder (026) sets it up.

@@ -75,9 +75,9 @@ namespace Vellalor.digiTICKET.Decoding.Configuration.Printer
 										};
 									}
 								}
-
-								result = configuration;
 							}
+
+							result = configuration;
 						}
 					}
 				}
