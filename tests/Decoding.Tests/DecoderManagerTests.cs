@@ -133,6 +133,14 @@ namespace Decoding.Tests
         }
 
         [Fact]
+        public void NameOfATitleAndOneWordParses()
+        {
+            IDecodedName name;
+            Assert.True(DecodedName.TryParse("MR SMITH", out name));
+            Assert.Equal("SMITH", name.LastName);
+        }
+
+        [Fact]
         public void StreetParsesIntoItsParts()
         {
             IDecodedAddress address;

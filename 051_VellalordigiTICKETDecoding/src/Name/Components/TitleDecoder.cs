@@ -43,9 +43,8 @@ namespace Vellalor.digiTICKET.Decoding.Name.Components
 
         private static bool IsValid(string[] values, int startIndex, int length)
         {
-            // For length above 1, the token at startIndex + length is checked, one past the span's
-            // end, so the caller must keep that index within the array.
-            return IsValid(values[startIndex]) && (length == 1 || IsValid(values[startIndex + length]));
+            // For length above 1, the span's first and last tokens are checked.
+            return IsValid(values[startIndex]) && (length == 1 || IsValid(values[startIndex + length - 1]));
         }
 
         public static bool IsValid(string value)
