@@ -152,6 +152,15 @@ namespace Decoding.Tests
         }
 
         [Fact]
+        public void StreetKeepsAUnitNumberTooLongToBeValidWithAWarning()
+        {
+            IDecodedAddress address;
+            Assert.True(DecodedAddress.TryParseStreet("123 MAIN ST APT 123456", out address));
+            Assert.Equal("APT 123456", address.SecondaryUnit);
+            Assert.True(((DecodedAddress)address).ComponentWarnings.ContainsKey(AddressComponent.SecondaryUnit));
+        }
+
+        [Fact]
         public void StreetWithAFractionalHouseNumberParses()
         {
             IDecodedAddress address;

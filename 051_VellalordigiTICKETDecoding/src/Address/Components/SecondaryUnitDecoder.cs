@@ -16,7 +16,7 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
 
     /// <summary>
     /// Unit numbers must be shorter than this. For example "12A" with length 3 passes, while
-    /// "123456" with length 6 is dropped.
+    /// "123456" with length 6 is refused and kept with a warning.
     /// </summary>
     private const int MIN_SECONDARY_UNIT_NUMBER_LENGTH = 6;
 
@@ -56,8 +56,8 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
         string[] normalizedValues;
 
         // Tries the designator and number pair first, then falls back to checking only the last
-        // value.
-        if (TryNormalizeSecondaryUnit(values, 0, values.Length, out normalizedValues))
+        // value when that fails or drops a refused number.
+        if (TryNormalizeSecondaryUnit(values, 0, values.Length, out normalizedValues) && normalizedValues.Length == values.Length)
         {
           result = DecoderHelper.MergeReversedValues(normalizedValues);
         }
@@ -141,7 +141,7 @@ namespace Vellalor.digiTICKET.Decoding.Address.Components
           string normalizedSecondaryUnit;
 
           // In a two-value span only a ranged designator, one that takes a number, is accepted. If
-          // the number is rejected, just the designator is kept.
+          // the number is rejected, just the designator is returned.
           if (TryNormalizeSecondaryUnitRanged(reversedValues[startIndex + 1], out normalizedSecondaryUnit))
           {
             string normalizedSecondaryUnitNumber;

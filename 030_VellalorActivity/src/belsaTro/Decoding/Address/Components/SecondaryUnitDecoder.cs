@@ -13,8 +13,8 @@ namespace Vellalor.Activity.belsaTro.Decoding.Address.Components
 	internal class SecondaryUnitDecoder : ComponentContextDecoder<AddressComponent>
 	{
 		/// <summary>
-		/// Unit numbers this long or longer are rejected, so "123456" after APT leaves only the
-		/// designator.
+		/// Unit numbers this long or longer are rejected, so "123456" after APT is kept with a
+		/// warning.
 		/// </summary>
 		private const int MIN_SECONDARY_UNIT_NUMBER_LENGTH = 6;
 
@@ -39,9 +39,9 @@ namespace Vellalor.Activity.belsaTro.Decoding.Address.Components
 			if (values != null && values.Length > 0)
 			{
 				string[] textValues;
-				// The whole value is tried first; only when that fails is the last word, which is
-				// the first word in reading order, tried on its own.
-				if (TryNormalizeSecondaryUnit(values, 0, values.Length, out textValues))
+				// The whole value is tried first; only when that fails or drops a rejected number is
+				// the last word, which is the first word in reading order, tried on its own.
+				if (TryNormalizeSecondaryUnit(values, 0, values.Length, out textValues) && textValues.Length == values.Length)
 				{
 					result = DecoderHelper.MergeReversedValues(textValues);
 				}
@@ -125,7 +125,7 @@ namespace Vellalor.Activity.belsaTro.Decoding.Address.Components
 					{
 						var normalizedNumber = (string)null;
 						// A bad number does not fail the pair; the number is dropped and the
-						// designator alone is kept.
+						// designator alone is returned.
 						result = TryNormalizeSecondaryUnitNumber(reversedValues[startIndex], out normalizedNumber)
 						         	? new[] {normalizedNumber, normalizedRanged}
 						         	: new[] {normalizedRanged};
