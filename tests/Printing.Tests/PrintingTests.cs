@@ -258,6 +258,14 @@ public class PrintingTests
         Assert.Equal(8, status.DataBits);
     }
 
+    [Fact]
+    public void McSharedReadStringReadsOnlyTheRequestedChars()
+    {
+        var stream = new MemoryStream(System.Text.Encoding.ASCII.GetBytes("ABCDEF"));
+        Assert.Equal("ABC", Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native.StreamExtends.ReadString(stream, 3, System.Text.Encoding.ASCII));
+        Assert.Equal(3, stream.Position);
+    }
+
     private sealed class PaperOutOnceRjHost : Rw420PrinterHost
     {
         private int _Requests;

@@ -83,9 +83,14 @@ namespace Vellalor.digiTICKET.Controls.Hardware.Zebra.McShared.Native
             {
                 throw new ArgumentNullException("encoding");
             }
-            byte[] bytes = new byte[encoding.GetMaxByteCount((int) Math.Min(source.Length - source.Position, (long) count))];
-            source.Read(bytes, 0, bytes.Length);
-            return encoding.GetDecoder().GetChars(bytes, 0, bytes.Length, buffer, startIndex, true);
+            Decoder decoder = encoding.GetDecoder();
+            byte[] bytes = new byte[1];
+            int read = 0;
+            while ((read < count) && (source.Read(bytes, 0, 1) == 1))
+            {
+                read += decoder.GetChars(bytes, 0, 1, buffer, startIndex + read, false);
+            }
+            return read;
         }
 
         public static void Write(this Stream source, ushort value)
