@@ -108,12 +108,18 @@ namespace Vellalor.digiTICKET.Controls.Metro.Controls.Messages.MessageRelaying {
     protected override Point GetCursorLocation(
       ref Message m) {
       // The enter message carries no cursor position in its lParam, so the last cursor point is
-      // mapped from screen to this window; all other messages carry client coordinates in lParam.
+      // mapped from screen to this window; on Windows the wheel message carries screen coordinates
+      // in lParam, mapped the same way (Mono's carries client coordinates, as all other messages do).
       return (m.Msg == Win32.WM_MOUSEENTER) ?
           Win32.MapWindowPoints(
             IntPtr.Zero,
             m.HWnd,
             Win32.LastCursorPoint) :
+          (m.Msg == MouseWheelMessageId && Environment.OSVersion.Platform == PlatformID.Win32NT) ?
+          Win32.MapWindowPoints(
+            IntPtr.Zero,
+            m.HWnd,
+            Win32.GET_POINT_LPARAM(m.LParam)) :
           Win32.GET_POINT_LPARAM(m.LParam);
     }
   }
