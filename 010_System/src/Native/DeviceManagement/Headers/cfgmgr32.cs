@@ -51,11 +51,11 @@ namespace System.Native.DeviceManagement.Headers
             ref int propertyBufferSize, CM_CLASS_PROPERTY flags);
 
         /// <summary>
-        /// The key array is declared as a single out struct, so the native side can write only as
-        /// many keys as fit in one DEVPROPKEY unless the caller passes a larger pinned region.
+        /// The key array takes as many keys as propertyKeyCount says; pass null with a count of
+        /// zero to get the count needed.
         /// </summary>
         [DllImport(SETUPAPI_DLL, SetLastError = true)]
-        public static extern CONFIGRET CM_Get_Class_Property_Keys(ref Guid classGuid, out DEVPROPKEY propertyKeyArray,
+        public static extern CONFIGRET CM_Get_Class_Property_Keys(ref Guid classGuid, [Out] DEVPROPKEY[] propertyKeyArray,
             ref int propertyKeyCount, CM_CLASS_PROPERTY flags);
 
         [DllImport(SETUPAPI_DLL, SetLastError = true)]

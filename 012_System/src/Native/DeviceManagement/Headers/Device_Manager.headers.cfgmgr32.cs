@@ -89,13 +89,13 @@ namespace System.Native.DeviceManagement.Headers
         );
 
         /// <summary>
-        /// An out DEVPROPKEY marshals a single key only. A count above one would write beyond that
-        /// one slot.
+        /// The key array takes as many keys as propertyKeyCount says; pass null with a count of
+        /// zero to get the count needed.
         /// </summary>
         [ DllImport (SETUPAPI_DLL, SetLastError = true) ]
         public static extern CONFIGRET CM_Get_Class_Property_Keys (
             ref Guid                classGuid,
-            out DEVPROPKEY          propertyKeyArray,
+            [ Out ] DEVPROPKEY []   propertyKeyArray,
             ref int                 propertyKeyCount,
             CM_CLASS_PROPERTY       flags
         );
