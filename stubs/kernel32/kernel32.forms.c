@@ -1,7 +1,8 @@
 /*
  * More kernel32 stand-ins, for the paths a themed form takes under Mono on Linux: the last-error
  * word (Mono keeps it in errno), the Windows version test, which no Windows version passes here,
- * the memory status the app start logs, the Bluetooth monitor's event and the clock a sync sets.
+ * the memory status the app start logs, the Bluetooth monitor's event, the clock a sync sets and
+ * the clearing of buffers the System layer allocates.
  * Built into the same libkernel32.so as kernel32.c:
  *
  *   gcc -shared -fPIC -o libkernel32.so kernel32.c kernel32.forms.c
@@ -49,3 +50,8 @@ int GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
     status->dwMemoryLoad = status->ullTotalPhys ? (uint32_t)(100 - status->ullAvailPhys * 100 / status->ullTotalPhys) : 0;
     return 1;
 }
+
+#include <string.h>
+
+/* The System layer clears the buffers it allocates for controls to fill with kernel32's RtlZeroMemory. */
+void RtlZeroMemory(void *destination, size_t length) { memset(destination, 0, length); }

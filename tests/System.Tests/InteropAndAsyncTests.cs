@@ -27,6 +27,14 @@ namespace System.Tests
             using (var group = Native.Win32.ListView_GetGroupInfoByIndex(IntPtr.Zero, 0))
                 Assert.Equal(Marshal.SizeOf(typeof(Native.LVGROUP)), Marshal.ReadInt32(group.DangerousGetHandle()));
         }
+
+        [Fact]
+        public void GroupMetricsHandsBackMetricsThatCarryTheirSize()
+        {
+            // LVGROUPMETRICS: twelve 32-bit fields.
+            using (var metrics = Native.Win32.ListView_GetGroupMetrics(IntPtr.Zero))
+                Assert.Equal(48, Marshal.ReadInt32(metrics.DangerousGetHandle()));
+        }
     }
 
     // 010's month calendar helpers (System.Native.Win32); the user32 stand-in answers the message.

@@ -245,8 +245,10 @@ namespace System.Native
         public static SafeHandle ListView_GetGroupMetrics(IntPtr hwnd)
         {
             // The caller owns the returned handle and must dispose it, as with the group info call
-            // above.
-            var safeHandle = Alloc(0);
+            // above. LVGROUPMETRICS is twelve 32-bit fields (48 bytes): cbSize is set, the rest
+            // cleared.
+            var safeHandle = Alloc(48, true);
+            Marshal.WriteInt32(safeHandle.DangerousGetHandle(), 48);
             SendMessage(hwnd, LVM_GETGROUPMETRICS, IntPtr.Zero, safeHandle.DangerousGetHandle());
             return safeHandle;
         }
