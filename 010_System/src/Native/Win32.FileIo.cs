@@ -784,15 +784,25 @@ namespace System.Native
 				&& offset + count <= buffer.Length
 				&& completionRoutine != null)
 			{
-				// A fresh overlapped structure is used for each call. If an event handle was
-				// given, its raw handle goes in EventHandle. The SafeHandle has to stay alive
-				// until the read completes.
-				NativeOverlapped overlapped = new NativeOverlapped();
+				// A fresh overlapped structure is used for each call. The read completes after this
+				// call returns, so it lives in a pinned one-element array, not on the stack, until
+				// completionRoutine has run. If an event handle was given, its raw handle goes in
+				// EventHandle. The SafeHandle has to stay alive until the read completes.
+				NativeOverlapped[] overlapped = new NativeOverlapped[1];
 				if (cancelEventArgs != null)
 				{
-					overlapped.EventHandle = cancelEventArgs.DangerousGetHandle();
+					overlapped[0].EventHandle = cancelEventArgs.DangerousGetHandle();
 				}
-				toReturn = TryReadFileEx(hFile, buffer, offset, count, ref overlapped, completionRoutine);
+				GCHandle pinnedOverlapped = GCHandle.Alloc(overlapped, GCHandleType.Pinned);
+				toReturn = TryReadFileEx(hFile, buffer, offset, count, ref overlapped[0], delegate (uint errorCode, uint numberOfBytesTransfered, ref NativeOverlapped lpOverlapped)
+				{
+					completionRoutine(errorCode, numberOfBytesTransfered, ref lpOverlapped);
+					pinnedOverlapped.Free();
+				});
+				if (!toReturn)
+				{
+					pinnedOverlapped.Free();
+				}
 			}
 
 			return toReturn;
@@ -889,14 +899,26 @@ namespace System.Native
 				// Make sure we don't read more bytes than we have had allocated.
 				&& offset + count <= buffer.Length)
 			{
-				NativeOverlapped overlapped = new NativeOverlapped();
+				// As in the IntPtr overload, the overlapped structure stays pinned off the stack
+				// until completionRoutine has run.
+				NativeOverlapped[] overlapped = new NativeOverlapped[1];
 				if (cancelEventArgs != null)
 				{
-					overlapped.EventHandle = cancelEventArgs.DangerousGetHandle();
+					overlapped[0].EventHandle = cancelEventArgs.DangerousGetHandle();
 				}
-				// Unlike the IntPtr overload, completionRoutine is not checked at this level. The
-				// overload called next checks it again and returns false for null.
-				toReturn = TryReadFileEx(hFile, buffer, offset, count, ref overlapped, completionRoutine);
+				GCHandle pinnedOverlapped = GCHandle.Alloc(overlapped, GCHandleType.Pinned);
+				// Unlike the IntPtr overload, completionRoutine is not checked at this level. A null
+				// one is passed on as null; the overload called next checks it again and returns
+				// false for null.
+				toReturn = TryReadFileEx(hFile, buffer, offset, count, ref overlapped[0], completionRoutine == null ? null : (FileIOCompletionRoutine)delegate (uint errorCode, uint numberOfBytesTransfered, ref NativeOverlapped lpOverlapped)
+				{
+					completionRoutine(errorCode, numberOfBytesTransfered, ref lpOverlapped);
+					pinnedOverlapped.Free();
+				});
+				if (!toReturn)
+				{
+					pinnedOverlapped.Free();
+				}
 			}
 
 			return toReturn;
