@@ -182,18 +182,21 @@ namespace System.Native.DirectShow
 
 				if (IsRotated)
 				{
-					VideoInfoHeader outHeader = (VideoInfoHeader)Input.CurrentMediaType;
-					int width = Math.Abs(outHeader.BmiHeader.Height);
+					// A VideoInfo2 block holds more fields before its bitmap header than a VideoInfo
+					// block, so the header is read and written at the offset of the block's own layout.
+					IntPtr bmiPtr = pMediaType.formatPtr + Marshal.OffsetOf(pMediaType.formatType == FormatType.VideoInfo2 ? typeof(VideoInfoHeader2) : typeof(VideoInfoHeader), "BmiHeader").ToInt32();
+					BitmapInfoHeader outHeader = (BitmapInfoHeader)Marshal.PtrToStructure(bmiPtr, typeof(BitmapInfoHeader));
+					int width = Math.Abs(outHeader.Height);
 					// Keeps the sign of the height so a top-down image stays top-down.
-					outHeader.BmiHeader.Height = outHeader.BmiHeader.Height < 0
-						? -outHeader.BmiHeader.Width : outHeader.BmiHeader.Width;
-					outHeader.BmiHeader.Width = width;
+					outHeader.Height = outHeader.Height < 0
+						? -outHeader.Width : outHeader.Width;
+					outHeader.Width = width;
 					// Rows are padded to a multiple of 4 bytes; example: width 480 at 24 bits gives
 					// 1440 bytes per row, and 640 rows give 921600 bytes.
-					int stride = ((width * outHeader.BmiHeader.BitCount + 31) / 32) * 4;
-					outHeader.BmiHeader.ImageSize = Math.Abs(outHeader.BmiHeader.Height) * stride;
+					int stride = ((width * outHeader.BitCount + 31) / 32) * 4;
+					outHeader.ImageSize = Math.Abs(outHeader.Height) * stride;
 					// copy out the new format
-					Marshal.StructureToPtr(outHeader, pMediaType.formatPtr, true);
+					Marshal.StructureToPtr(outHeader, bmiPtr, true);
 				}
 				value = HRESULT.NOERROR;
 			}
