@@ -207,6 +207,26 @@ public class PrintingTests
     }
 
     [Fact]
+    public void SectionCollectionKeepsItsVerticalLayoutWrittenAndReadBack()
+    {
+        var xml = new StringWriter();
+        using (var writer = XmlWriter.Create(xml))
+        {
+            writer.WriteStartElement("Sections");
+            ((IXmlConvertible)new SectionCollection { Layout = LayoutType.Vertical }).WriteXml(writer);
+            writer.WriteEndElement();
+        }
+        var sections = new SectionCollection();
+        sections.Parameters.Clear(); // the written Parameters bring the seeded Index entry again
+        using (var reader = XmlReader.Create(new StringReader(xml.ToString())))
+        {
+            reader.MoveToContent();
+            ((IXmlConvertible)sections).ReadXml(reader);
+        }
+        Assert.Equal(LayoutType.Vertical, sections.Layout);
+    }
+
+    [Fact]
     public void BrotherStatusGivesModelAndErrors()
     {
         var reply = new byte[32];

@@ -17,6 +17,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
    public class SectionCollection : SectionBase, ISectionCollection, IChildOf<IPage>
    {
       private const string ITEMS = "Items";
+      private const string LAYOUT = "Layout";
       private IList<ISection> _InternalCollection;
 
 
@@ -305,6 +306,11 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
                }
                break;
             }
+            case SectionCollection.LAYOUT:
+            {
+               this.Layout = reader.ReadElementContentAsEnum<LayoutType>();
+               break;
+            }
             default:
             {
                base.SetValueFromXml(reader);
@@ -318,6 +324,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
          if (writer == null) { throw new ArgumentNullException("writer"); }
 
          base.WriteXml(writer);
+         writer.AddItem(SectionCollection.LAYOUT, this.Layout, LayoutType.Horizontal);
          writer.AddItem<ISection>(SectionCollection.ITEMS, this);
       }
 

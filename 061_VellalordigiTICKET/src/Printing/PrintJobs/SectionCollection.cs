@@ -19,6 +19,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
         #region members
 
         private const string ITEMS = "Items";
+        private const string LAYOUT = "Layout";
 
         private IList<SectionBase> _InternalCollection;
         private LayoutType _Layout;
@@ -375,6 +376,7 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
             if (writer == null)
                 throw new ArgumentNullException("writer");
             base.WriteXml(writer);
+            writer.AddItem(LAYOUT, this.Layout, LayoutType.Horizontal);
             writer.AddItem(ITEMS, this);
         }
 
@@ -390,6 +392,9 @@ namespace Vellalor.digiTICKET.Printing.PrintJobs
                     this.Clear();
                     foreach (SectionBase section in reader.ReadElementContentAsEnumerable<SectionBase>())
                         this.Add(section);
+                    break;
+                case LAYOUT:
+                    this.Layout = reader.ReadElementContentAsEnum<LayoutType>();
                     break;
                 default:
                     base.SetValueFromXml(reader);
