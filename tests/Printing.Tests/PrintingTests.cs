@@ -371,6 +371,13 @@ public class PrintingTests
     }
 
     [Fact]
+    public void CpclWirelessNetworkNameReadsAsText()
+    {
+        Assert.Equal<object>("Office", new Vellalor.digiTICKET.Printing.SvgRendering.Cpcl.SetGetDoCommands.WirelessLan().EssId.FormatResponse("Office"));
+        Assert.Equal<object>("Office", new Vellalor.digiTICKET.Printing.SvgRendering.Cpcl.SetGetDoCommands.WirelessLan.Current().EssId.FormatResponse("Office"));
+    }
+
+    [Fact]
     public void CpclStartLineWritesTheDotsPerInch()
     {
         var commands = new Vellalor.digiTICKET.Printing.SvgRendering.Cpcl.CpclCommands(true);

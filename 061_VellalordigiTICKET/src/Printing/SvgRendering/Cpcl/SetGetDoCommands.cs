@@ -2993,11 +2993,11 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
                                                                                      x => x.ToString());
 
             /// <summary>
-            /// Parsed as an int, so a non-numeric reply throws FormatException.
+            /// Passed through.
             /// </summary>
-            public IGetVarSetVarCommand<int> EssId => new GetVarSetVarCommand<int>(WLAN_ESSID,
-                                                                                   int.Parse,
-                                                                                   x => x.ToString());
+            public IGetVarSetVarCommand<string> EssId => new GetVarSetVarCommand<string>(WLAN_ESSID,
+                                                                                         x => x,
+                                                                                         x => x);
 
             /// <summary>
             /// Integer in both directions.
@@ -3183,11 +3183,11 @@ namespace Vellalor.digiTICKET.Printing.SvgRendering.Cpcl
                 #region IGetVarSetVarCommands
 
                 /// <summary>
-                /// Parsed as an int; a non-numeric reply throws.
+                /// Passed through.
                 /// </summary>
-                public IGetVarSetVarCommand<int> EssId => new GetVarSetVarCommand<int>(WLAN_CURRENT_ESSID,
-                                                                                       int.Parse,
-                                                                                       x => x.ToString());
+                public IGetVarSetVarCommand<string> EssId => new GetVarSetVarCommand<string>(WLAN_CURRENT_ESSID,
+                                                                                             x => x,
+                                                                                             x => x);
 
                 /// <summary>
                 /// Integer in both directions.
