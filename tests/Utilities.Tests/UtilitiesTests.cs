@@ -306,6 +306,18 @@ namespace Utilities.Tests
         }
 
         [Fact]
+        public void ObjectCache_GetAndRemoveOfAMissingValueTypeEntryGiveTheDefault()
+        {
+            using (var memoryCache = new MemoryCache("Missing"))
+            {
+                var cache = new ObjectCache<int>(memoryCache);
+                Assert.Equal(0, cache.Get("Unit", null));
+                Assert.Equal(0, cache.Remove("Unit", null));
+                Assert.Equal(0, cache["Unit"]);
+            }
+        }
+
+        [Fact]
         public void ExceptionTypeConverter_ReadsBackTheTypeAndEveryMessageLine()
         {
             // As a transaction's stored error is read back and written again.

@@ -50,9 +50,9 @@ namespace Vellalor.digiTICKET.Utilities.Caching
         {
             get
             {
-                // A missing key gives null from the underlying cache; the cast then throws
-                // NullReferenceException when T is a value type.
-                return (T)_objectCache[key];
+                // A missing key gives null from the underlying cache, which reads as default(T).
+                var value = _objectCache[key];
+                return value == null ? default(T) : (T)value;
             }
             set
             {
@@ -108,7 +108,8 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 
         public T Get(string key, string regionName)
         {
-            return (T)_objectCache.Get(key, regionName);
+            var value = _objectCache.Get(key, regionName);
+            return value == null ? default(T) : (T)value;
         }
 
         public CacheItem GetCacheItem(string key, string regionName)
@@ -148,7 +149,8 @@ namespace Vellalor.digiTICKET.Utilities.Caching
 
         public T Remove(string key, string regionName)
         {
-            return (T)_objectCache.Remove(key, regionName);
+            var removed = _objectCache.Remove(key, regionName);
+            return removed == null ? default(T) : (T)removed;
         }
 
         public long GetCount(string regionName)
