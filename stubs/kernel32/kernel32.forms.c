@@ -9,6 +9,7 @@
  */
 #include <errno.h>
 #include <stdint.h>
+#include <string.h>
 
 void SetLastError(uint32_t error) { errno = (int)error; }
 
@@ -50,8 +51,6 @@ int GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
     status->dwMemoryLoad = status->ullTotalPhys ? (uint32_t)(100 - status->ullAvailPhys * 100 / status->ullTotalPhys) : 0;
     return 1;
 }
-
-#include <string.h>
 
 /* The System layer clears the buffers it allocates for controls to fill with kernel32's RtlZeroMemory. */
 void RtlZeroMemory(void *destination, size_t length) { memset(destination, 0, length); }

@@ -899,26 +899,12 @@ namespace System.Native
 				// Make sure we don't read more bytes than we have had allocated.
 				&& offset + count <= buffer.Length)
 			{
-				// As in the IntPtr overload, the overlapped structure stays pinned off the stack
-				// until completionRoutine has run.
-				NativeOverlapped[] overlapped = new NativeOverlapped[1];
-				if (cancelEventArgs != null)
-				{
-					overlapped[0].EventHandle = cancelEventArgs.DangerousGetHandle();
-				}
-				GCHandle pinnedOverlapped = GCHandle.Alloc(overlapped, GCHandleType.Pinned);
-				// Unlike the IntPtr overload, completionRoutine is not checked at this level. A null
-				// one is passed on as null; the overload called next checks it again and returns
-				// false for null.
-				toReturn = TryReadFileEx(hFile, buffer, offset, count, ref overlapped[0], completionRoutine == null ? null : (FileIOCompletionRoutine)delegate (uint errorCode, uint numberOfBytesTransfered, ref NativeOverlapped lpOverlapped)
-				{
-					completionRoutine(errorCode, numberOfBytesTransfered, ref lpOverlapped);
-					pinnedOverlapped.Free();
-				});
-				if (!toReturn)
-				{
-					pinnedOverlapped.Free();
-				}
+				// The handle is checked before its raw value is taken. The IntPtr overload builds
+				// the overlapped structure and keeps it pinned until completionRoutine has run;
+				// unlike this level, it checks completionRoutine and returns false for null.
+				toReturn = hFile != null
+					&& !hFile.IsInvalid
+					&& TryReadFileEx(hFile.DangerousGetHandle(), buffer, offset, count, cancelEventArgs, completionRoutine);
 			}
 
 			return toReturn;
